@@ -1,0 +1,8 @@
+namespace NationalInstruments.TestStand.IOConfigurationUI
+{
+    public enum Mode
+    {
+        CreateAndApplyConfiguration,
+        ApplyConfiguration,
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.AdapterAPI;
+using NationalInstruments.TestStand.Interop.UI;
+using NationalInstruments.TestStand.Interop.UI.Support;
+
+namespace NationalInstruments.TestStand.SeqEdit.Support
+{
+    /// <summary>
+    /// Read-only view of the parameter's default value. IsEditable returns false, so editing code
+    /// that honors it never calls SetValue or the undo methods.
+    /// </summary>
+    public class DotNetParameterDefaultValuePropertySpecifier : DotNetParameterPropertySpecifier, IPropertySpecifier
+    {
+
+        public DotNetParameterDefaultValuePropertySpecifier() : base(null)
+        {
+        }
+
+        public virtual object GetValue(object paramObject)
+        {
+            return GetDotNetParameter(paramObject).DefaultValue;
+        }
+
+        public virtual object GetDefaultValue(object paramObject)
+        {
+            // There is no default for the default value itself; this always returns null.
+            return null;
+        }
+
+        public virtual void SetValue(object paramObject, object newValue)
+        {
+            throw new System.Exception("The method or operation is not implemented.");
+        }
+
+        public virtual bool IsEditable(object paramObject)
+        {
+            return false;
+        }
+
+        public virtual object GetStateForUndo(object paramObject)
+        {
+            throw new System.Exception("The method or operation is not implemented.");
+        }
+
+        public virtual void RestoreStateForUndo(object paramObject, object stateObject)
+        {
+            throw new System.Exception("The method or operation is not implemented.");
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using NationalInstruments.TestStand.Interop.UI;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.AdapterAPI;
+
+namespace NationalInstruments.TestStand.SeqEdit.Support
+{
+    /// <summary>
+    /// Read-only set of valid evaluation types, with no lookup string.
+    /// </summary>
+    public class DotNetParameterValidEvaluationTypesPropertySpecifier : DotNetParameterPropertySpecifier, IPropertySpecifier
+    {
+        public DotNetParameterValidEvaluationTypesPropertySpecifier()
+            : base(null) { }
+
+        public virtual object GetValue(object paramObject)
+        {
+            // Throws when the object is not a DotNetParameter.
+            return GetDotNetParameter(paramObject).ValidEvaluationTypes;
+        }
+
+        public virtual object GetDefaultValue(object paramObject)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// SetValue and both undo members throw. IsEditable always returns false, so none of them
+        /// should be reached.
+        /// </summary>
+        public virtual void SetValue(object paramObject, object newValue)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public virtual bool IsEditable(object paramObject)
+        {
+            return false;
+        }
+
+        public virtual object GetStateForUndo(object paramObject)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public virtual void RestoreStateForUndo(object paramObject, object stateObject)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+    }
+}
