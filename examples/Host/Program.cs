@@ -1,0 +1,50 @@
+// The host example: does the host's part for each job and no more.
+// Usage: Host.exe <job> [args]; with no job it prints the list of jobs, one a line.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Host
+{
+	public static partial class Program
+	{
+		// One row a job: its name, what it takes, and the few lines that run it.
+		public sealed class Job
+		{
+			public string Name;
+			public string Usage;
+			public Func<string[], int> Run;
+		}
+
+		static Job Row(string name, string usage, Func<string[], int> run)
+		{
+			return new Job { Name = name, Usage = usage, Run = run };
+		}
+
+		public static Job Find(string name)
+		{
+			return Jobs.Find(j => j.Name == name);
+		}
+
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			if (args.Length == 0)
+			{
+				foreach (Job j in Jobs)
+					Console.WriteLine(j.Name + (string.IsNullOrEmpty(j.Usage) ? "" : " " + j.Usage));
+				return 0;
+			}
+			Job job = Find(args[0]);
+			if (job == null)
+			{
+				Console.Error.WriteLine("unknown job: " + args[0]);
+				return 2;
+			}
+			Application.EnableVisualStyles();
+			string[] rest = new string[args.Length - 1];
+			Array.Copy(args, 1, rest, 0, rest.Length);
+			return job.Run(rest);
+		}
+	}
+}
