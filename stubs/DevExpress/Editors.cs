@@ -100,8 +100,8 @@ namespace DevExpress.XtraEditors
 		public void EndInit() { }
 	}
 
-	/// <summary>The text editor the grid opens in a text cell.</summary>
-	public class TextEdit : DataGridViewTextBoxEditingControl
+	/// <summary>The text editor the grid opens over a text cell.</summary>
+	public class TextEdit : TextBox
 	{
 		public string EditorTypeName => "TextEdit";
 	}
@@ -112,7 +112,7 @@ namespace DevExpress.XtraEditors.Controls
 	public enum BorderStyles { Default, NoBorder, Simple, Flat }
 	public enum PaintStyles { Default, Light }
 	public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
-	public enum ExceptionMode { Default, DisplayError, NoAction, ThrowException, Ignore }
+	public enum ExceptionMode { DisplayError, NoAction }
 
 	public class BaseContainerValidateEditorEventArgs : EventArgs
 	{
@@ -148,7 +148,7 @@ namespace DevExpress.XtraEditors.Repository
 		public FormatInfo EditFormat { get; } = new FormatInfo();
 		public bool ValidateOnEnterKey { get; set; }
 		public override string EditorTypeName => "TextEdit";
-		internal override DataGridViewColumn CreateColumn() { return new DataGridViewColumn(new TextEditCell()); }
+		internal override DataGridViewColumn CreateColumn() { return new DataGridViewTextBoxColumn(); }
 		internal override string GetDisplayText(object value) { return DisplayFormat.GetDisplayText(value); }
 	}
 
@@ -183,10 +183,4 @@ namespace DevExpress.XtraEditors.Repository
 	}
 
 	public class RepositoryItemCollection : Collection<RepositoryItem> { }
-
-	/// <summary>A text cell whose editor is the suite's TextEdit.</summary>
-	internal class TextEditCell : DataGridViewTextBoxCell
-	{
-		public override Type EditType => typeof(DevExpress.XtraEditors.TextEdit);
-	}
 }

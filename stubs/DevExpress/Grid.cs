@@ -363,6 +363,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 			Grid.CellPainting += OnCellPainting;
 			Grid.CellBeginEdit += (s, e) =>
 			{
+				if (IsTextCell(Grid[e.ColumnIndex, e.RowIndex]))
+				{
+					e.Cancel = true;
+					ShowEditor();
+					return;
+				}
 				var args = new CancelEventArgs(RowToHandle(e.RowIndex) == GridControl.NewItemRowHandle);
 				ShowingEditor?.Invoke(this, args);
 				e.Cancel = args.Cancel;
@@ -541,8 +547,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 		}
 
 		public GridColumn FocusedColumn => Grid.CurrentCell?.OwningColumn.Tag as GridColumn;
-		public DevExpress.XtraEditors.TextEdit ActiveEditor => Grid.EditingControl as DevExpress.XtraEditors.TextEdit;
-		public bool IsEditing => Grid.IsCurrentCellInEditMode;
+		public DevExpress.XtraEditors.TextEdit ActiveEditor => mEditor;
+		public bool IsEditing => mEditor != null || Grid.IsCurrentCellInEditMode;
 		public bool IsLastRow => FocusedRowHandle == DataRowCount - 1;
 
 		public void MoveNext()
@@ -573,46 +579,122 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		#region Editing
 
+		// Text cells are edited in the view's own TextEdit laid over the cell; check box and combo box cells use
+		// the grid's editing.
+		DevExpress.XtraEditors.TextEdit mEditor;
+		int mEditorRow, mEditorColumn;
+		bool mEditorModified, mReportingInvalid;
+
+		bool IsTextCell(DataGridViewCell cell) => cell?.OwningColumn.Tag is GridColumn column && column.RealColumnEdit is RepositoryItemTextEdit;
+
+		bool CanEdit(DataGridViewCell cell) => cell?.OwningColumn.Tag is GridColumn column && CanEditColumn(column);
+		bool CanEditColumn(GridColumn column) => OptionsBehavior.Editable && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly;
+
 		public void ShowEditor()
 		{
 			EnsureSynced();
-			if (Grid.CurrentCell != null)
+			DataGridViewCell cell = Grid.CurrentCell;
+			if (cell == null || mEditor != null || !CanEdit(cell))
+				return;
+			if (!IsTextCell(cell))
+			{
 				Grid.BeginEdit(true);
+				return;
+			}
+			var args = new CancelEventArgs(RowToHandle(cell.RowIndex) == GridControl.NewItemRowHandle);
+			ShowingEditor?.Invoke(this, args);
+			if (args.Cancel)
+				return;
+			var column = (GridColumn)cell.OwningColumn.Tag;
+			var edit = (RepositoryItemTextEdit)column.RealColumnEdit;
+			mEditorRow = cell.RowIndex;
+			mEditorColumn = cell.ColumnIndex;
+			mEditor = new DevExpress.XtraEditors.TextEdit
+			{
+				Bounds = Grid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false),
+				Text = edit.EditFormat.GetDisplayText(GetValue(RowToHandle(cell.RowIndex), column)),
+				Font = Grid.Font,
+			};
+			mEditorModified = false;
+			mEditor.TextChanged += (s, e) =>
+			{
+				mEditorModified = true;
+				edit.OnEditValueChanged(s);
+			};
+			mEditor.Leave += (s, e) =>
+			{
+				if (!mReportingInvalid)
+					CloseEditor(true);
+			};
+			Grid.Controls.Add(mEditor);
+			mEditor.Focus();
+			mEditor.SelectAll();
 		}
 
 		public void HideEditor()
 		{
-			if (Grid.IsCurrentCellInEditMode)
+			if (mEditor != null)
+				CloseEditor(false);
+			else if (Grid.IsCurrentCellInEditMode)
 			{
 				Grid.CancelEdit();
 				Grid.EndEdit();
 			}
 		}
 
-		/// <summary>Saves the editor's value to the data source.</summary>
+		/// <summary>Saves the editor's value to the data source; the editor stays open.</summary>
 		public void PostEditor()
 		{
-			if (Grid.IsCurrentCellDirty)
+			if (mEditor != null)
+				PostText();
+			else if (Grid.IsCurrentCellDirty)
 				Grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
 		}
 
+		/// <summary>Saves the editor's value and closes the editor.</summary>
 		public void UpdateCurrentRow()
 		{
-			if (Grid.IsCurrentCellInEditMode)
+			if (mEditor != null)
+				CloseEditor(true);
+			else if (Grid.IsCurrentCellInEditMode)
 				Grid.EndEdit();
 		}
 
-		void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		/// <summary>Closes the text editor; with save, an invalid value keeps it open.</summary>
+		void CloseEditor(bool save)
 		{
-			if (!Grid.IsCurrentCellInEditMode || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
+			DevExpress.XtraEditors.TextEdit editor = mEditor;
+			if (editor == null || (save && mEditorModified && !PostText()))
 				return;
-			var args = new BaseContainerValidateEditorEventArgs(e.FormattedValue);
+			mEditor = null;
+			Grid.Controls.Remove(editor);
+			editor.Dispose();
+			if (!Grid.IsDisposed)
+				Grid.Focus();
+		}
+
+		bool PostText()
+		{
+			var column = (GridColumn)Grid.Columns[mEditorColumn].Tag;
+			if (!Validate(column, mEditor.Text, out object value))
+				return false;
+			mEditorModified = false;
+			PushValue(mEditorRow, column, value);
+			Grid.InvalidateRow(mEditorRow);
+			return true;
+		}
+
+		/// <summary>Raises ValidatingEditor and converts to the property's type; on failure raises InvalidValueException.</summary>
+		bool Validate(GridColumn column, object text, out object value)
+		{
+			value = null;
+			var args = new BaseContainerValidateEditorEventArgs(text);
 			ValidatingEditor?.Invoke(this, args);
 			if (args.Valid)
 			{
 				try
 				{
-					ConvertToProperty(column, args.Value);
+					value = ConvertToProperty(column, args.Value);
 				}
 				catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
 				{
@@ -621,17 +703,26 @@ namespace DevExpress.XtraGrid.Views.Grid
 				}
 			}
 			if (args.Valid)
-				return;
+				return true;
 			var invalid = new InvalidValueExceptionEventArgs(args.ErrorText);
-			InvalidValueException?.Invoke(this, invalid);
-			if (invalid.ExceptionMode == ExceptionMode.Ignore)
+			mReportingInvalid = true;
+			try
 			{
-				Grid.CancelEdit();
-				return;
+				InvalidValueException?.Invoke(this, invalid);
+				if (invalid.ExceptionMode == ExceptionMode.DisplayError)
+					MessageBox.Show(Grid, invalid.ErrorText, Name ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			if (invalid.ExceptionMode == ExceptionMode.DisplayError || invalid.ExceptionMode == ExceptionMode.Default)
-				MessageBox.Show(Grid, invalid.ErrorText, Name ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
-			e.Cancel = true;
+			finally
+			{
+				mReportingInvalid = false;
+			}
+			return false;
+		}
+
+		void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		{
+			if (Grid.IsCurrentCellInEditMode && Grid.Columns[e.ColumnIndex].Tag is GridColumn column && !Validate(column, e.FormattedValue, out object value))
+				e.Cancel = true;
 		}
 
 		object ConvertToProperty(GridColumn column, object value)
@@ -641,6 +732,15 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (value == null || type == typeof(object) || type.IsInstanceOfType(value))
 				return value;
 			return Convert.ChangeType(value, type);
+		}
+
+		void PushValue(int row, GridColumn column, object value)
+		{
+			int handle = RowToHandle(row);
+			if (mSource == null || handle < 0)
+				return;
+			mSource.SetValue(GetDataSourceRowIndex(handle), column.FieldName, value);
+			RowUpdated?.Invoke(this, new RowObjectEventArgs(handle));
 		}
 
 		#endregion
@@ -689,14 +789,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
 		{
-			int handle = RowToHandle(e.RowIndex);
-			if (mSource == null || handle < 0 || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
+			if (!(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
 				return;
-			object value;
-			try { value = ConvertToProperty(column, e.Value); }
-			catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException) { return; }
-			mSource.SetValue(GetDataSourceRowIndex(handle), column.FieldName, value);
-			RowUpdated?.Invoke(this, new RowObjectEventArgs(handle));
+			try { PushValue(e.RowIndex, column, ConvertToProperty(column, e.Value)); }
+			catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException) { }
 		}
 
 		public void RefreshRow(int rowHandle)
@@ -741,8 +837,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			try
 			{
 				mDirty = false;
-				if (Grid.IsCurrentCellInEditMode)
-					Grid.EndEdit();
+				CloseEditor(true);
+				HideEditor();
 				int[] selected = GetSelectedRowsRaw();
 				int focusedRow = Grid.CurrentCell?.RowIndex ?? -1;
 				int focusedColumn = Grid.CurrentCell?.ColumnIndex ?? 0;
@@ -756,7 +852,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 					gridColumn.HeaderText = column.OptionsColumn.ShowCaption ? column.Caption : string.Empty;
 					gridColumn.MinimumWidth = Math.Max(column.MinWidth, 2);
 					gridColumn.Width = Math.Max(column.Width, gridColumn.MinimumWidth);
-					gridColumn.ReadOnly = !OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly;
+					gridColumn.ReadOnly = !CanEditColumn(column);
 					gridColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
 					gridColumn.ToolTipText = column.ToolTip;
 					Grid.Columns.Add(gridColumn);
@@ -1034,8 +1130,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (e.Button == MouseButtons.Left && hit.HitTest == GridHitTest.Column && hit.Column != null && Control.ModifierKeys == Keys.None)
 				ToggleSort(hit.Column);
 			else if (e.Button == MouseButtons.Left && hit.InRow && Grid.CurrentCell != null && Grid.CurrentCell == mCellAtMouseDown && Control.ModifierKeys == Keys.None
-				&& OptionsBehavior.EditorShowMode != EditorShowMode.MouseDown && !Grid.CurrentCell.ReadOnly)
-				Grid.BeginEdit(true);
+				&& OptionsBehavior.EditorShowMode != EditorShowMode.MouseDown)
+				ShowEditor();
 			else if (e.Button == MouseButtons.Right)
 			{
 				if (hit.InRow && !IsRowSelected(hit.RowHandle))
@@ -1102,7 +1198,32 @@ namespace DevExpress.XtraGrid.Views.Grid
 		{
 			var e = new KeyEventArgs(keyData);
 			KeyDown?.Invoke(this, e);
-			return e.Handled || e.SuppressKeyPress;
+			if (e.Handled || e.SuppressKeyPress)
+				return true;
+			if (mEditor != null && (keyData == Keys.Enter || keyData == Keys.Escape))
+			{
+				CloseEditor(keyData == Keys.Enter);
+				return true;
+			}
+			if (mEditor == null && keyData == Keys.F2 && IsTextCell(Grid.CurrentCell))
+			{
+				ShowEditor();
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>Typing in a text cell opens its editor with the typed character.</summary>
+		internal void ProcessChar(char c)
+		{
+			if (mEditor != null || char.IsControl(c) || !IsTextCell(Grid.CurrentCell))
+				return;
+			ShowEditor();
+			if (mEditor != null)
+			{
+				mEditor.Text = c.ToString();
+				mEditor.SelectionStart = 1;
+			}
 		}
 
 		#endregion
@@ -1133,6 +1254,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			return mView.ProcessKey(keyData) || base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			base.OnKeyPress(e);
+			mView.ProcessChar(e.KeyChar);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
