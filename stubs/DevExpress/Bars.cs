@@ -87,7 +87,7 @@ namespace DevExpress.XtraBars
 
 		public void RemoveLink(BarItemLink link) { ItemLinks.Remove(link); }
 
-		public void ShowPopup(Point screenPoint)
+		internal void ShowPopup(Point screenPoint)
 		{
 			var strip = new ContextMenuStrip { ShowItemToolTips = Manager != null && Manager.ShowScreenTipsInMenus };
 			foreach (BarItemLink link in ItemLinks)

@@ -31,7 +31,7 @@ namespace DevExpress.XtraGrid
 	{
 		/// <summary>Handle of the row for adding items, shown below the data rows.</summary>
 		public const int NewItemRowHandle = -2147483647;
-		public const int InvalidRowHandle = -2147483648;
+		internal const int InvalidRowHandle = -2147483648;
 		object mDataSource;
 		BaseView mMainView;
 
@@ -149,20 +149,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
 	public class CustomColumnSortEventArgs : EventArgs
 	{
-		internal CustomColumnSortEventArgs(GridColumn column, int row1, int row2, object value1, object value2)
-		{
-			Column = column;
-			ListSourceRowIndex1 = row1;
-			ListSourceRowIndex2 = row2;
-			Value1 = value1;
-			Value2 = value2;
-		}
-
+		internal CustomColumnSortEventArgs(GridColumn column) { Column = column; }
 		public GridColumn Column { get; }
-		public int ListSourceRowIndex1 { get; }
-		public int ListSourceRowIndex2 { get; }
-		public object Value1 { get; }
-		public object Value2 { get; }
 		public int Result { get; set; }
 		public bool Handled { get; set; }
 	}
@@ -210,7 +198,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 		internal PopupMenuShowingEventArgs(GridHitInfo hitInfo) { HitInfo = hitInfo; }
 		public GridHitInfo HitInfo { get; }
 		public DXPopupMenu Menu { get; } = new DXPopupMenu();
-		public bool Allow { get; set; } = true;
 	}
 
 	public class RowCellStyleEventArgs : EventArgs
@@ -385,6 +372,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 					column.Width = e.Column.Width;
 			};
 			Grid.DataError += (s, e) => e.ThrowException = false;
+			Grid.Scroll += (s, e) => CloseEditor(true);
 			Grid.MouseDown += OnGridMouseDown;
 			Grid.MouseMove += OnGridMouseMove;
 			Grid.MouseUp += OnGridMouseUp;
@@ -911,7 +899,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			{
 				if (column.SortMode == ColumnSortMode.Custom)
 				{
-					var args = new CustomColumnSortEventArgs(column, a, b, values[a], values[b]);
+					var args = new CustomColumnSortEventArgs(column);
 					CustomColumnSort?.Invoke(this, args);
 					if (args.Handled)
 						return args.Result;
@@ -1141,7 +1129,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				}
 				var menu = new PopupMenuShowingEventArgs(hit);
 				PopupMenuShowing?.Invoke(this, menu);
-				if (menu.Allow && menu.Menu.Items.Count > 0)
+				if (menu.Menu.Items.Count > 0)
 					menu.Menu.Show(Grid, e.Location);
 			}
 		}
@@ -1194,8 +1182,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 			mDragBehavior.Events?.OnDragDrop(new DragDropEventArgs { Source = grid.Source, Target = this, Data = grid.Data, Location = grid.Location, Action = grid.Action, InsertType = grid.InsertType });
 		}
 
+		/// <summary>Raises KeyDown; while a text editor is open only the keys that leave or close it reach the view.</summary>
 		internal bool ProcessKey(Keys keyData)
 		{
+			Keys key = keyData & Keys.KeyCode;
+			if (mEditor != null && key != Keys.Enter && key != Keys.Escape && key != Keys.Tab && key != Keys.Up && key != Keys.Down)
+				return false;
 			var e = new KeyEventArgs(keyData);
 			KeyDown?.Invoke(this, e);
 			if (e.Handled || e.SuppressKeyPress)

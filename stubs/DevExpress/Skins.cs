@@ -80,7 +80,7 @@ namespace DevExpress.LookAndFeel
 	public class UserLookAndFeel
 	{
 		public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
-		public string SkinName { get; private set; }
+		internal string SkinName { get; private set; }
 		public void SetSkinStyle(string skinName) { SkinName = skinName; }
 	}
 }

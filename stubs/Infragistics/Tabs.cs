@@ -16,9 +16,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class SelectedTabChangedEventArgs : EventArgs
 	{
-		internal SelectedTabChangedEventArgs(UltraTab tab, UltraTab previous) { Tab = tab; PreviousSelectedTab = previous; }
+		internal SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
 		public UltraTab Tab { get; }
-		public UltraTab PreviousSelectedTab { get; }
 	}
 
 	public class UltraTab
@@ -99,10 +98,9 @@ namespace Infragistics.Win.UltraWinTabControl
 			SelectedTabChanging?.Invoke(this, changing);
 			if (changing.Cancel)
 				return;
-			UltraTab previous = mSelectedTab;
 			mSelectedTab = mActiveTab = tab;
 			LayoutPages();
-			SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(tab, previous));
+			SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(tab));
 		}
 
 		internal void TabsChanged()

@@ -19,8 +19,8 @@ namespace Infragistics.Win
 	/// <summary>What an element is drawn with when a draw filter is asked about it.</summary>
 	public struct UIElementDrawParams
 	{
-		public Graphics Graphics { get; internal set; }
-		public Rectangle ElementBounds { get; internal set; }
+		internal Graphics Graphics;
+		internal Rectangle ElementBounds;
 	}
 
 	/// <summary>Lets a control's owner take over drawing phases of its elements; DrawElement returns true when it drew.</summary>
