@@ -94,6 +94,7 @@ namespace DevExpress.XtraGrid.Columns
 		public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
 		public string Caption { get => mCaption ?? FieldName; set { mCaption = value; Changed(); } }
 		public int Width { get => mWidth; set { mWidth = value; Changed(); } }
+		internal int WidthFromGrid { set => mWidth = value; }
 		public RepositoryItem ColumnEdit { get => mColumnEdit; set { mColumnEdit = value; Changed(); } }
 		public RepositoryItem RealColumnEdit => mColumnEdit ?? (mDefaultEdit ?? (mDefaultEdit = new RepositoryItemTextEdit()));
 
@@ -350,12 +351,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 			Grid.CellPainting += OnCellPainting;
 			Grid.CellBeginEdit += (s, e) =>
 			{
-				if (IsTextCell(Grid[e.ColumnIndex, e.RowIndex]))
-				{
-					e.Cancel = true;
-					ShowEditor();
-					return;
-				}
 				var args = new CancelEventArgs(RowToHandle(e.RowIndex) == GridControl.NewItemRowHandle);
 				ShowingEditor?.Invoke(this, args);
 				e.Cancel = args.Cancel;
@@ -369,7 +364,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			Grid.ColumnWidthChanged += (s, e) =>
 			{
 				if (!mSyncing && e.Column.Tag is GridColumn column)
-					column.Width = e.Column.Width;
+					column.WidthFromGrid = e.Column.Width;
 			};
 			Grid.DataError += (s, e) => e.ThrowException = false;
 			Grid.Scroll += (s, e) => CloseEditor(true);
@@ -475,14 +470,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 			return visibleIndex == DataRowCount && HasNewItemRow ? GridControl.NewItemRowHandle : GridControl.InvalidRowHandle;
 		}
 
+		/// <summary>Handles of the selected data rows (the new-item row doesn't count), in ascending order.</summary>
 		public int[] GetSelectedRows()
 		{
 			EnsureSynced();
-			var handles = new List<int>();
-			for (int row = 0; row < Grid.RowCount; row++)
-				if ((Grid.Rows.GetRowState(row) & DataGridViewElementStates.Selected) != 0)
-					handles.Add(RowToHandle(row));
-			return handles.ToArray();
+			return GetSelectedRowsRaw().Where(row => row < DataRowCount).ToArray();
 		}
 
 		public int SelectedRowsCount => GetSelectedRows().Length;
@@ -853,7 +845,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				Grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
 				Grid.ColumnHeadersHeight = HeaderHeight * (BandRows + 1);
 				Grid.StandardTab = !OptionsNavigation.UseTabKey || OptionsBehavior.FocusLeaveOnTab;
-				Grid.RowCount = DataRowCount + (HasNewItemRow ? 1 : 0);
+				Grid.RowCount = Grid.ColumnCount == 0 ? 0 : DataRowCount + (HasNewItemRow ? 1 : 0);
 				if (Grid.ColumnCount > 0 && focusedRow >= 0 && focusedRow < Grid.RowCount)
 					Grid.CurrentCell = Grid[Math.Min(focusedColumn, Grid.ColumnCount - 1), focusedRow];
 				Grid.ClearSelection();
@@ -1089,7 +1081,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			var hit = Grid.HitTest(mDragStart.X, mDragStart.Y);
 			mDragStart = Point.Empty;
-			int[] rows = GetSelectedRows().Where(h => h >= 0).ToArray();
+			int[] rows = GetSelectedRows();
 			if (hit.Type != DataGridViewHitTestType.Cell || rows.Length == 0 || Grid.IsCurrentCellInEditMode)
 				return;
 			var begin = new BeginDragDropEventArgs { Source = this, Data = rows, Location = Control.MousePosition, Action = DragDropActions.Move };
@@ -1197,7 +1189,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				CloseEditor(keyData == Keys.Enter);
 				return true;
 			}
-			if (mEditor == null && keyData == Keys.F2 && IsTextCell(Grid.CurrentCell))
+			if (mEditor == null && keyData == Keys.F2)
 			{
 				ShowEditor();
 				return true;
@@ -1236,7 +1228,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			AllowUserToResizeRows = false;
 			AllowUserToOrderColumns = false;
 			SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
+			EditMode = DataGridViewEditMode.EditProgrammatically;
 			BorderStyle = BorderStyle.None;
 			ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
 			RowTemplate.Height = 20;

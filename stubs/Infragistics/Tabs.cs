@@ -2,6 +2,7 @@
 // a strip of tab headers over one page per tab; a click on a header switches pages, asking SelectedTabChanging first.
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -58,7 +59,7 @@ namespace Infragistics.Win.UltraWinTabControl
 		}
 	}
 
-	public class UltraTabControl : Control
+	public class UltraTabControl : Control, ISupportInitialize
 	{
 		const int StripHeight = 24;
 		UltraTab mSelectedTab, mActiveTab;
@@ -177,6 +178,9 @@ namespace Infragistics.Win.UltraWinTabControl
 			var p = new UIElementDrawParams { Graphics = graphics, ElementBounds = bounds };
 			return (DrawFilter.GetPhasesToFilter(ref p) & DrawPhase.BeforeDrawFocus) != 0 && DrawFilter.DrawElement(DrawPhase.BeforeDrawFocus, ref p);
 		}
+
+		public void BeginInit() { }
+		public void EndInit() { LayoutPages(); }
 
 		protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); Invalidate(); }
 		protected override void OnLostFocus(EventArgs e) { base.OnLostFocus(e); Invalidate(); }
