@@ -1,0 +1,25 @@
+// Stand-in for the engine's API (can't be had here): the hooks through which a step gets its module and the engine its adapters.
+namespace NationalInstruments.TestStand.Interop.API
+{
+	// The adapter stand-in (stubs/Interop.AdapterAPI/AdapterHooks.cs) implements these partial methods;
+	// without it a step gets a plain generic Module and the engine a plain generic Adapter.
+	static partial class AdapterHooks
+	{
+		static partial void CreateModule(Step step, string adapterKeyName, ref Module module);
+		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter);
+
+		internal static Module NewModule(Step step, string adapterKeyName)
+		{
+			Module module = null;
+			CreateModule(step, adapterKeyName, ref module);
+			return module ?? new GenericModule(step, adapterKeyName);
+		}
+
+		internal static Adapter NewAdapter(Engine engine, string adapterKeyName)
+		{
+			Adapter adapter = null;
+			CreateAdapter(engine, adapterKeyName, ref adapter);
+			return adapter ?? new GenericAdapter(adapterKeyName);
+		}
+	}
+}
