@@ -81,7 +81,7 @@ namespace NationalInstruments.TestStand.TSUtils
             {
                 // Only key-down messages are examined; returning true keeps the message from
                 // reaching the focused control.
-                return (m.Msg == MiscUtil.WM_KEYDOWN) && ProcessKeyDownMessage(m);
+                return (m.Msg == WMMessages.WM_KEYDOWN) && ProcessKeyDownMessage(m);
             }
             #endregion
 
