@@ -1,5 +1,7 @@
 // The host's job table: one row a job. Each row's few lines create the first commit's own class.
 using System.Collections.Generic;
+using System.IO;
+using NationalInstruments.TestStand.Shared.TSDotNetLib;
 
 namespace Host
 {
@@ -7,6 +9,18 @@ namespace Host
 	{
 		public static readonly List<Job> Jobs = new List<Job>
 		{
+			Row("report-edit", "<file> insert <offset> <text> | delete <offset> <length> | replace <offset> <size> <text> | move <offset> <newOffset> <count>", a =>
+			{
+				using (var s = new ReportFileStream(a[0], FileMode.Open))
+					switch (a[1])
+					{
+						case "insert": s.Insert(long.Parse(a[2]), a[3]); return 0;
+						case "delete": s.Delete(long.Parse(a[2]), long.Parse(a[3])); return 0;
+						case "replace": s.Replace(long.Parse(a[2]), long.Parse(a[3]), a[4]); return 0;
+						case "move": s.Move(long.Parse(a[2]), long.Parse(a[3]), long.Parse(a[4])); return 0;
+						default: return 2;
+					}
+			}),
 		};
 	}
 }
