@@ -36,7 +36,7 @@ namespace NationalInstruments.TestStand.TSDotNetControls
             if (Style == Interop.Controls.ComboBoxStyles.DropDown && Enabled && !ReadOnly)
             {
                 // Only plain ANSI text on the clipboard enables Paste.
-                bResult = WindowsFunction.IsClipboardFormatAvailable((uint)ClipboardFormat.CF_TEXT);
+                bResult = WindowsFunction.IsClipboardFormatAvailable((uint)ClipboardFormats.CF_TEXT);
             }
             return bResult;
         }
