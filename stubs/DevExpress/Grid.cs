@@ -368,7 +368,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 			};
 			Grid.DataError += (s, e) => e.ThrowException = false;
 			Grid.Scroll += (s, e) => CloseEditor(true);
-			Grid.MouseDown += OnGridMouseDown;
 			Grid.MouseMove += OnGridMouseMove;
 			Grid.MouseUp += OnGridMouseUp;
 			Grid.MouseClick += (s, e) => Click?.Invoke(this, DXMouseEventArgs.GetMouseArgs(e));
@@ -1063,7 +1062,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 			return info;
 		}
 
-		void OnGridMouseDown(object sender, MouseEventArgs e)
+		/// <summary>A press on one of several selected rows keeps the selection until release, so they can be dragged together.</summary>
+		internal bool KeepsSelectionOnPress(MouseEventArgs e)
+		{
+			if (mDragBehavior == null || !mDragBehavior.AllowDrag || e.Button != MouseButtons.Left || Control.ModifierKeys != Keys.None)
+				return false;
+			var hit = Grid.HitTest(e.X, e.Y);
+			return hit.Type == DataGridViewHitTestType.Cell && IsRowSelected(RowToHandle(hit.RowIndex)) && SelectedRowsCount > 1;
+		}
+
+		internal void OnGridMouseDown(MouseEventArgs e)
 		{
 			mCellAtMouseDown = Grid.CurrentCell;
 			mDragStart = e.Button == MouseButtons.Left ? e.Location : Point.Empty;
@@ -1081,6 +1089,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			var hit = Grid.HitTest(mDragStart.X, mDragStart.Y);
 			mDragStart = Point.Empty;
+			Grid.PendingMouseDown = null;
 			int[] rows = GetSelectedRows();
 			if (hit.Type != DataGridViewHitTestType.Cell || rows.Length == 0 || Grid.IsCurrentCellInEditMode)
 				return;
@@ -1233,6 +1242,24 @@ namespace DevExpress.XtraGrid.Views.Grid
 			ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
 			RowTemplate.Height = 20;
 			DoubleBuffered = true;
+		}
+
+		internal MouseEventArgs PendingMouseDown;
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			mView.OnGridMouseDown(e);
+			PendingMouseDown = mView.KeepsSelectionOnPress(e) ? e : null;
+			if (PendingMouseDown == null)
+				base.OnMouseDown(e);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (PendingMouseDown != null)
+				base.OnMouseDown(PendingMouseDown);
+			PendingMouseDown = null;
+			base.OnMouseUp(e);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
