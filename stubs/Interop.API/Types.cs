@@ -1,150 +1,152 @@
-// Stand-in for the engine's API (can't be had here): the types of NationalInstruments.TestStand.Interop.API.
+// Stand-in for the engine's API (can't be had here): the smaller object types of NationalInstruments.TestStand.Interop.API.
 using System;
-using System.Runtime.InteropServices;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
-	public interface ATEError
+	public interface PropertyObjectType
 	{
-	}
-
-	public interface Adapter
-	{
-	}
-
-	public interface AdditionalResult
-	{
-	}
-
-	public interface AdditionalResults
-	{
+		PropertyValueTypes ValueType { get; }
+		PropertyRepresentations Representation { get; }
+		string TypeName { get; }
+		string ClassName { get; }
+		string DisplayString { get; }
+		bool IsObject { get; }
+		PropertyObjectType ElementType { get; }
+		ArrayDimensions ArrayDimensions { get; }
+		bool IsEqualTo(PropertyObjectType other, int options);
 	}
 
 	public interface ArrayDimensions
 	{
+		int[] GetLowerBounds();
+		int[] GetUpperBounds();
+		int[] GetDimensionsSizes();
+		void SetBounds(int[] lowerBounds, int[] upperBounds);
 	}
 
-	public interface CsvFileInputRecordStream
+	public interface Adapter
 	{
-	}
-
-	public interface CsvFileOutputRecordStream
-	{
-	}
-
-	public interface EditArgs
-	{
-	}
-
-	public interface ErrorProvider
-	{
-	}
-
-	public interface EvaluationTypes
-	{
-	}
-
-	public interface Execution
-	{
-	}
-
-	public interface Expression
-	{
-	}
-
-	public interface FileInformation
-	{
-	}
-
-	public interface Filter
-	{
-	}
-
-	public interface IEngine
-	{
-	}
-
-	public interface IUndoItem
-	{
-	}
-
-	public interface InputRecordStream
-	{
-	}
-
-	public interface Location
-	{
-	}
-
-	public interface Locations
-	{
+		string KeyName { get; }
+		string DisplayName { get; }
+		string IconName { get; }
+		int SmallIconIndex { get; }
 	}
 
 	public interface Module
 	{
+		PropertyObject AsPropertyObject();
+		Adapter Adapter { get; }
+		bool CreateCode();
+		bool EditCode();
+		bool IsPrototypeIncompatible { get; }
+		bool LoadPrototype(int options);
+		void Unload();
+		UnmappedArgumentValues UnmappedArgumentValues { get; }
 	}
 
-	public interface Operation
+	public interface UnmappedArgumentValue
 	{
+		string Name { get; }
+		string TypeName { get; }
+		string ValueExpr { get; }
+		UnmappedArgumentValues UnmappedArgumentValues { get; }
 	}
 
-	public interface OutputMessage
+	public interface UnmappedArgumentValues : IEnumerable
 	{
+		int Count { get; }
+		void Clear();
 	}
 
-	public interface OutputRecordStream
+	internal class UnmappedArgumentValuesObj : UnmappedArgumentValues
 	{
+		readonly List<UnmappedArgumentValue> list = new List<UnmappedArgumentValue>();
+
+		public int Count { get { return list.Count; } }
+		public void Clear() { list.Clear(); }
+		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}
 
-	public interface ParameterizedInputRecordStream
+	public interface Execution
 	{
+		int Id { get; }
+		bool IsController { get; }
+		void GetStates(out ExecutionRunStates runState, out ExecutionTerminationStates termState);
 	}
 
-	public interface Property
+	public interface FileInformation
 	{
+		bool FileExists { get; }
+		bool IsSequenceFile { get; }
+		bool IsCustomFile { get; }
+		bool IsDotNetAssembly { get; }
+		string GetFileFormatDisplayVersion();
 	}
 
-	public interface PropertyObject
+	internal class FileInformationObj : FileInformation
 	{
+		readonly string path;
+
+		internal FileInformationObj(string path)
+		{
+			this.path = path ?? "";
+		}
+
+		public bool FileExists { get { return File.Exists(path); } }
+		public bool IsSequenceFile { get { return XmlForm.IsSequenceFile(path); } }
+		public bool IsCustomFile { get { return FileExists && !IsSequenceFile && !IsDotNetAssembly; } }
+		public bool IsDotNetAssembly { get { return FileExists && (path.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)); } }
+		public string GetFileFormatDisplayVersion() { return IsSequenceFile ? "1.0" : ""; }
 	}
 
-	public interface PropertyObjectFile
+	public interface WatchExpression
 	{
+		string ClientSequenceFile { get; set; }
+		string SequenceFileScope { get; set; }
 	}
 
-	public interface PropertyObjectType
+	public interface WatchExpressions : IEnumerable
 	{
+		void Clear();
+		WatchExpressions Clone(bool deep);
 	}
 
-	public interface Report
+	internal class WatchExpressionsObj : WatchExpressions
 	{
+		readonly List<WatchExpression> list = new List<WatchExpression>();
+
+		public void Clear() { list.Clear(); }
+		public WatchExpressions Clone(bool deep) { WatchExpressionsObj c = new WatchExpressionsObj(); c.list.AddRange(list); return c; }
+		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}
 
-	public interface SearchMatch
+	public interface WorkspaceFile
 	{
+		PropertyObjectFile AsPropertyObjectFile();
+		WorkspaceObject RootWorkspaceObject { get; }
+		WorkspaceObject FindWorkspaceObject(string path);
 	}
 
-	public interface SearchResults
+	public interface WorkspaceObject
 	{
+		WorkspaceObjectTypes ObjectType { get; }
+		string Path { get; }
+		string GetAbsolutePath();
+		PropertyObjectFile ProjectFile { get; }
+		int NumContainedObjects { get; }
+		WorkspaceObject GetContainedObject(int index);
+		int SourceControlStatus { get; }
+		string LastSourceControlMessages { get; }
+		void UpdateStatus(int options);
+		bool CanDoSourceControlCommand(object command, int options, WorkspaceObject[] objects);
+		bool DoSourceControlCommand(object command, out bool partialFailure, int options, WorkspaceObject[] objects);
 	}
 
-	public interface Sequence
-	{
-	}
-
-	public interface SequenceContext
-	{
-	}
-
-	public interface SequenceFile
-	{
-	}
-
-	public interface Step
-	{
-	}
-
-	public interface StepType
+	public interface Sequence2 : Sequence
 	{
 	}
 
@@ -152,383 +154,37 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 	}
 
-	public interface TypeDefinition
+	public interface Report
 	{
 	}
 
-	public interface TypeUsageList
+	public interface Property
 	{
 	}
 
-	public interface UndoItemCreator
+	public interface Filter
 	{
 	}
 
-	public interface UndoStack
+	public interface Operation
 	{
 	}
 
-	public interface UnmappedArgumentValue
+	public interface ErrorProvider
 	{
 	}
 
-	public interface UnmappedArgumentValues
+	public interface ATEError
 	{
 	}
+}
 
-	public interface WatchExpression
+// The window messages the code names through the engine's API.
+namespace NationalInstruments.TestStand.Interop.API.Windows
+{
+	public enum WindowMessages
 	{
+		EM_UNDO = 0x00C7,
+		WM_UNDO = 0x0304,
 	}
-
-	public interface WatchExpressions
-	{
-	}
-
-	public interface WorkspaceFile
-	{
-	}
-
-	public interface WorkspaceObject
-	{
-	}
-
-	[ComImport, Guid("6C1A3D2E-5B7F-4E1A-9C0D-2F3E4A5B6C70"), CoClass(typeof(EngineClass))]
-	public interface Engine : IEngine
-	{
-	}
-
-	public interface Engine2 : Engine
-	{
-	}
-
-	public interface Sequence2 : Sequence
-	{
-	}
-
-	[ComImport, Guid("6C1A3D2E-5B7F-4E1A-9C0D-2F3E4A5B6C71"), CoClass(typeof(EngineEnvironmentClass))]
-	public interface EngineEnvironment
-	{
-	}
-
-	[ComImport, Guid("6C1A3D2E-5B7F-4E1A-9C0D-2F3E4A5B6C72"), CoClass(typeof(FeatureToggleClass))]
-	public interface FeatureToggle
-	{
-	}
-
-	public enum ATEErrorSrc
-	{
-	}
-
-	public enum ATEErrorType
-	{
-	}
-
-	public enum AdditionalResultKinds
-	{
-	}
-
-	public enum AllowAutomaticTypeConflictResolutionOptions
-	{
-	}
-
-	public enum ApplicationLicenseFlags
-	{
-	}
-
-	public enum ApplicationLicenses
-	{
-	}
-
-	public enum ApplicationSites
-	{
-	}
-
-	public enum AutoCreateVariableLocationOptions
-	{
-	}
-
-	public enum BatchSynchronizationOptions
-	{
-	}
-
-	public enum CheckedStates
-	{
-	}
-
-	public enum DecimalPointLocalizationOptions
-	{
-	}
-
-	public enum DisplayDlgOptions
-	{
-	}
-
-	public enum DisplayDlgOutputStatus
-	{
-	}
-
-	public enum EditKinds
-	{
-	}
-
-	public enum EvalPrecondOptions
-	{
-	}
-
-	public enum EvaluationOptions
-	{
-	}
-
-	public enum EvaluationType
-	{
-	}
-
-	public enum ExecutionRunStates
-	{
-	}
-
-	public enum ExecutionTerminationStates
-	{
-	}
-
-	public enum ExpressionEvaluationOptions
-	{
-	}
-
-	public enum FileDialogExFlags
-	{
-	}
-
-	public enum FileDialogFlags
-	{
-	}
-
-	public enum FileDialogOptions
-	{
-	}
-
-	public enum FileOpenModes
-	{
-	}
-
-	public enum FileWritingFormats
-	{
-	}
-
-	public enum FindFilePromptOptions
-	{
-	}
-
-	public enum FindFileSearchListOptions
-	{
-	}
-
-	public enum FindPathStatusValues
-	{
-	}
-
-	public enum HelpContextIds
-	{
-	}
-
-	public enum InternalOptions
-	{
-	}
-
-	public enum LoadModuleOption
-	{
-	}
-
-	public enum LocationKinds
-	{
-	}
-
-	public enum ModuleAdapter
-	{
-	}
-
-	public enum ModuleLoadOptions
-	{
-	}
-
-	public enum ModuleUnloadOptions
-	{
-	}
-
-	public enum MsgBoxTypes
-	{
-	}
-
-	public enum NativeWindowCommands
-	{
-	}
-
-	public enum OptionFlags
-	{
-	}
-
-	public enum OutputMessageSeverityTypes
-	{
-	}
-
-	public enum PasswordProtections
-	{
-	}
-
-	public enum PropFlags
-	{
-	}
-
-	public enum PropOption
-	{
-	}
-
-	public enum PropertyFlags
-	{
-	}
-
-	public enum PropertyObjTypeFlags
-	{
-	}
-
-	public enum PropertyObjectAccessFlags
-	{
-	}
-
-	public enum PropertyObjectCloneFlags
-	{
-	}
-
-	public enum PropertyObjectElements
-	{
-	}
-
-	public enum PropertyObjectFileTypes
-	{
-	}
-
-	public enum PropertyObjectFlags
-	{
-	}
-
-	public enum PropertyObjectOptions
-	{
-	}
-
-	public enum PropertyObjectReturnTypes
-	{
-	}
-
-	public enum PropertyOptions
-	{
-	}
-
-	public enum PropertyRepresentations
-	{
-	}
-
-	public enum PropertyValueTypeFlags
-	{
-	}
-
-	public enum PropertyValueTypes
-	{
-	}
-
-	public enum PropertyValueTypesFlags
-	{
-	}
-
-	public enum ResultRecordingOptions
-	{
-	}
-
-	public enum SequenceFileTypes
-	{
-	}
-
-	public enum SequenceTypes
-	{
-	}
-
-	public enum StepGroups
-	{
-	}
-
-	public enum StepTypeCategories
-	{
-	}
-
-	public enum SweepErrorType
-	{
-	}
-
-	public enum SwitchExecLifetimes
-	{
-	}
-
-	public enum SwitchExecMulticonnectModes
-	{
-	}
-
-	public enum SwitchExecOperationOrders
-	{
-	}
-
-	public enum SwitchExecOperations
-	{
-	}
-
-	public enum TSError
-	{
-	}
-
-	public enum TestStandAbsolutePathOptions
-	{
-	}
-
-	public enum TestStandPaths
-	{
-	}
-
-	public enum TokenCode
-	{
-	}
-
-	public enum TypeCategories
-	{
-	}
-
-	public enum TypeConflictHandlerTypes
-	{
-	}
-
-	public enum TypeVersionAutoIncrement
-	{
-	}
-
-	public enum UIMessageCodes
-	{
-	}
-
-	public enum WindowActivationOptions
-	{
-	}
-
-	public enum WindowStyles
-	{
-	}
-
-	public enum WorkspaceObjectTypes
-	{
-	}
-
-	public enum WriteFileFormat
-	{
-	}
-
-	public static class EvaluationTypeConstants
-	{
-	}
-
 }

@@ -1,0 +1,614 @@
+// Stand-in for the engine's API (can't be had here): undo items and stacks, locations, additional results, search results, output messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace NationalInstruments.TestStand.Interop.API
+{
+	public interface IUndoItem
+	{
+		bool CanUndo { get; }
+		bool CanRedo { get; }
+		void Undo();
+		void Redo();
+		string UndoDescription { get; }
+		string RedoDescription { get; }
+		PropertyObjectFile EditedFile { get; }
+		PropertyObject[] EditedObjects { get; }
+		EditKinds UndoEditKind { get; }
+		EditKinds RedoEditKind { get; }
+		UndoStack UndoStack { get; set; }
+		bool RefreshEnabled { get; set; }
+		Locations PreEditLocations { get; }
+		Locations PostEditLocations { get; }
+		int PreEditChangeCount { get; }
+		int PostEditChangeCount { get; }
+	}
+
+	public interface UndoItemCreator
+	{
+		void BeginEdit(PropertyObject objectToEdit);
+		void BeginEditEx(PropertyObject objectToEdit, string lookupString);
+		void BeginBatchEdit(PropertyObject[] objectsToEdit);
+		void EndEdit();
+		void EndBatchEdit();
+		bool HaveEditsBeenMade { get; }
+		IUndoItem CreateAndPostUndoItem(int options, ApplicationSites applicationSite = 0, object locationsUserData = null);
+	}
+
+	public interface UndoStack
+	{
+		UndoItems UndoItems { get; }
+		void Push(IUndoItem undoItem);
+		void Undo();
+		void Redo();
+		void AggregateTopUndoItems(int numItems, string description = null, Locations locations = null, object reserved = null);
+	}
+
+	public interface UndoItems
+	{
+		int Count { get; }
+		IUndoItem Remove(int index);
+	}
+
+	// Records the edited objects before and after the edit; undo and redo copy one state back into the objects.
+	internal class UndoItemCreatorObj : UndoItemCreator
+	{
+		readonly EditKinds editKind;
+		readonly PropertyObjectFile file;
+		readonly string description;
+		readonly List<PropObj> edited = new List<PropObj>();
+		readonly List<PropObj> before = new List<PropObj>();
+		readonly List<PropObj> after = new List<PropObj>();
+		int preChangeCount;
+
+		internal UndoItemCreatorObj(EditKinds editKind, PropertyObjectFile file, string description)
+		{
+			this.editKind = editKind;
+			this.file = file;
+			this.description = description ?? "";
+		}
+
+		public void BeginEdit(PropertyObject objectToEdit)
+		{
+			BeginBatchEdit(new[] { objectToEdit });
+		}
+
+		public void BeginEditEx(PropertyObject objectToEdit, string lookupString)
+		{
+			BeginEdit(objectToEdit);
+		}
+
+		public void BeginBatchEdit(PropertyObject[] objectsToEdit)
+		{
+			preChangeCount = file == null ? 0 : file.ChangeCount;
+			foreach (PropertyObject o in objectsToEdit)
+			{
+				PropObj p = PropObj.Of(o).Target;
+				edited.Add(p);
+				before.Add(p.Copy());
+			}
+		}
+
+		public void EndEdit()
+		{
+			EndBatchEdit();
+		}
+
+		public void EndBatchEdit()
+		{
+			after.Clear();
+			after.AddRange(edited.Select(p => p.Copy()));
+			if (HaveEditsBeenMade && file != null)
+				file.IncChangeCount();
+		}
+
+		public bool HaveEditsBeenMade
+		{
+			get
+			{
+				for (int i = 0; i < edited.Count; i++)
+					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])))
+						return true;
+				return false;
+			}
+		}
+
+		public IUndoItem CreateAndPostUndoItem(int options, ApplicationSites applicationSite = 0, object locationsUserData = null)
+		{
+			if (after.Count == 0)
+				EndBatchEdit();
+			return new UndoItemObj(editKind, file, description, edited.ToArray(), before.ToArray(), after.ToArray(), preChangeCount);
+		}
+	}
+
+	internal class UndoItemObj : IUndoItem
+	{
+		readonly EditKinds editKind;
+		readonly PropertyObjectFile file;
+		readonly string description;
+		readonly PropObj[] edited, before, after;
+		readonly int preChangeCount, postChangeCount;
+		bool undone;
+
+		internal UndoItemObj(EditKinds editKind, PropertyObjectFile file, string description, PropObj[] edited, PropObj[] before, PropObj[] after, int preChangeCount)
+		{
+			this.editKind = editKind;
+			this.file = file;
+			this.description = description;
+			this.edited = edited;
+			this.before = before;
+			this.after = after;
+			this.preChangeCount = preChangeCount;
+			postChangeCount = file == null ? 0 : file.ChangeCount;
+			RefreshEnabled = true;
+		}
+
+		public bool CanUndo { get { return !undone; } }
+		public bool CanRedo { get { return undone; } }
+
+		public void Undo()
+		{
+			Apply(before);
+			undone = true;
+		}
+
+		public void Redo()
+		{
+			Apply(after);
+			undone = false;
+		}
+
+		void Apply(PropObj[] state)
+		{
+			for (int i = 0; i < edited.Length; i++)
+			{
+				string name = edited[i].name;
+				edited[i].CopyFrom(state[i]);
+				edited[i].name = name;
+			}
+			if (file != null)
+				file.IncChangeCount();
+		}
+
+		public string UndoDescription { get { return "Undo " + description; } }
+		public string RedoDescription { get { return "Redo " + description; } }
+		public PropertyObjectFile EditedFile { get { return file; } }
+		public PropertyObject[] EditedObjects { get { return edited.ToArray(); } }
+		public EditKinds UndoEditKind { get { return editKind; } }
+		public EditKinds RedoEditKind { get { return editKind; } }
+		public UndoStack UndoStack { get; set; }
+		public bool RefreshEnabled { get; set; }
+		public Locations PreEditLocations { get { return LocationsObj.Of(file, edited); } }
+		public Locations PostEditLocations { get { return LocationsObj.Of(file, edited); } }
+		public int PreEditChangeCount { get { return preChangeCount; } }
+		public int PostEditChangeCount { get { return postChangeCount; } }
+	}
+
+	// Items done are below the top; undone items wait above it for a redo. A push drops the undone ones.
+	internal class UndoStackObj : UndoStack, UndoItems
+	{
+		readonly List<IUndoItem> items = new List<IUndoItem>();
+		int top;
+
+		public UndoItems UndoItems { get { return this; } }
+		public int Count { get { return items.Count; } }
+
+		public IUndoItem Remove(int index)
+		{
+			IUndoItem item = items[index];
+			items.RemoveAt(index);
+			if (index < top)
+				top--;
+			return item;
+		}
+
+		public void Push(IUndoItem undoItem)
+		{
+			items.RemoveRange(top, items.Count - top);
+			items.Add(undoItem);
+			undoItem.UndoStack = this;
+			top = items.Count;
+		}
+
+		public void Undo()
+		{
+			if (top > 0)
+				items[--top].Undo();
+		}
+
+		public void Redo()
+		{
+			if (top < items.Count)
+				items[top++].Redo();
+		}
+
+		public void AggregateTopUndoItems(int numItems, string description = null, Locations locations = null, object reserved = null)
+		{
+			int n = Math.Min(numItems, top);
+			if (n < 2)
+				return;
+			List<IUndoItem> parts = items.GetRange(top - n, n);
+			items.RemoveRange(top - n, n);
+			top -= n;
+			Push(new AggregateUndoItem(parts, description));
+		}
+	}
+
+	internal class AggregateUndoItem : IUndoItem
+	{
+		readonly List<IUndoItem> parts;
+		readonly string description;
+
+		internal AggregateUndoItem(List<IUndoItem> parts, string description)
+		{
+			this.parts = parts;
+			this.description = description ?? parts.Last().UndoDescription;
+			RefreshEnabled = true;
+		}
+
+		public bool CanUndo { get { return parts.All(p => p.CanUndo); } }
+		public bool CanRedo { get { return parts.All(p => p.CanRedo); } }
+		public void Undo() { for (int i = parts.Count - 1; i >= 0; i--) parts[i].Undo(); }
+		public void Redo() { foreach (IUndoItem p in parts) p.Redo(); }
+		public string UndoDescription { get { return description; } }
+		public string RedoDescription { get { return description; } }
+		public PropertyObjectFile EditedFile { get { return parts[0].EditedFile; } }
+		public PropertyObject[] EditedObjects { get { return parts.SelectMany(p => p.EditedObjects).ToArray(); } }
+		public EditKinds UndoEditKind { get { return parts[0].UndoEditKind; } }
+		public EditKinds RedoEditKind { get { return parts[0].RedoEditKind; } }
+		public UndoStack UndoStack { get; set; }
+		public bool RefreshEnabled { get; set; }
+		public Locations PreEditLocations { get { return parts[0].PreEditLocations; } }
+		public Locations PostEditLocations { get { return parts.Last().PostEditLocations; } }
+		public int PreEditChangeCount { get { return parts[0].PreEditChangeCount; } }
+		public int PostEditChangeCount { get { return parts.Last().PostEditChangeCount; } }
+	}
+
+	public interface Location
+	{
+		LocationKinds Kind { get; }
+		string FilePath { get; set; }
+		string FileDisplayName { get; set; }
+		int FileId { get; set; }
+		string PropertyPath { get; set; }
+		string PropertyPathWithNames { get; set; }
+		string AttributesPath { get; set; }
+		string BaseAttributesPath { get; }
+		PropertyObjectElements Element { get; set; }
+		int SelStart { get; set; }
+		int SelLength { get; set; }
+		string StepId { get; }
+		int StepIndex { get; }
+		StepGroups StepGroup { get; }
+	}
+
+	public interface Locations
+	{
+		int Count { get; }
+		Location this[int index] { get; }
+		object UserData { get; set; }
+		bool CanDisplayDialog { get; set; }
+		bool LocationFound { get; set; }
+		void AddFileLocation(PropertyObjectFile file, string propertyPath, PropertyObjectElements element, int selStart, int selLength);
+		Location AddFileLocationByObject(PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength);
+		Location AddTypeLocationByObject(PropertyObjectFile file, PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength);
+		void GotoLocation(int index);
+		PropertyObject ToPropertyObject();
+		void FromPropertyObject(PropertyObject propObj);
+	}
+
+	internal class LocationObj : Location
+	{
+		public LocationKinds Kind { get; set; }
+		public string FilePath { get; set; }
+		public string FileDisplayName { get; set; }
+		public int FileId { get; set; }
+		public string PropertyPath { get; set; }
+		public string PropertyPathWithNames { get; set; }
+		public string AttributesPath { get; set; }
+		public string BaseAttributesPath { get { return AttributesPath; } }
+		public PropertyObjectElements Element { get; set; }
+		public int SelStart { get; set; }
+		public int SelLength { get; set; }
+		public string StepId { get; set; }
+		public int StepIndex { get; set; }
+		public StepGroups StepGroup { get; set; }
+
+		// Location fields by name, for ToPropertyObject/FromPropertyObject.
+		static readonly string[] Fields = { "FilePath", "FileDisplayName", "PropertyPath", "PropertyPathWithNames", "AttributesPath", "StepId" };
+		static readonly string[] Numbers = { "Kind", "FileId", "Element", "SelStart", "SelLength", "StepIndex", "StepGroup" };
+
+		internal PropObj ToProp()
+		{
+			PropObj p = new PropObj(PropertyValueTypes.PropValType_Container);
+			foreach (string f in Fields)
+				p.SetValString(f, 1, (string)typeof(LocationObj).GetProperty(f).GetValue(this) ?? "");
+			foreach (string f in Numbers)
+				p.SetValNumber(f, 1, Convert.ToDouble(typeof(LocationObj).GetProperty(f).GetValue(this)));
+			return p;
+		}
+
+		internal static LocationObj FromProp(PropObj p)
+		{
+			LocationObj l = new LocationObj();
+			foreach (string f in Fields)
+				if (p.Exists(f))
+					typeof(LocationObj).GetProperty(f).SetValue(l, p.GetValString(f, 0));
+			foreach (string f in Numbers)
+				if (p.Exists(f))
+				{
+					Type t = typeof(LocationObj).GetProperty(f).PropertyType;
+					int n = (int)p.GetValNumber(f, 0);
+					typeof(LocationObj).GetProperty(f).SetValue(l, t.IsEnum ? Enum.ToObject(t, n) : (object)n);
+				}
+			return l;
+		}
+	}
+
+	internal class LocationsObj : Locations
+	{
+		readonly List<LocationObj> list = new List<LocationObj>();
+
+		internal static LocationsObj Of(PropertyObjectFile file, IEnumerable<PropObj> objects)
+		{
+			LocationsObj l = new LocationsObj();
+			foreach (PropObj p in objects)
+				l.AddFileLocationByObject(p, PropertyObjectElements.Value, 0, -1);
+			return l;
+		}
+
+		public int Count { get { return list.Count; } }
+		public Location this[int index] { get { return list[index]; } }
+		public object UserData { get; set; }
+		public bool CanDisplayDialog { get; set; }
+		public bool LocationFound { get; set; }
+
+		public void AddFileLocation(PropertyObjectFile file, string propertyPath, PropertyObjectElements element, int selStart, int selLength)
+		{
+			list.Add(new LocationObj { Kind = LocationKinds.LocationKind_File, FilePath = file == null ? "" : file.Path, FileDisplayName = file == null ? "" : file.DisplayName, PropertyPath = propertyPath ?? "", PropertyPathWithNames = propertyPath ?? "", Element = element, SelStart = selStart, SelLength = selLength });
+		}
+
+		public Location AddFileLocationByObject(PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength)
+		{
+			PropObj p = PropObj.Of(propObj);
+			FileObj file = SequenceObj.FindUp<FileObj>(p);
+			StepObj step = SequenceObj.FindUp<StepObj>(p);
+			LocationObj l = new LocationObj { Kind = LocationKinds.LocationKind_File, FilePath = file == null ? "" : file.Path, FileDisplayName = file == null ? "" : file.DisplayName, PropertyPath = p.GetLocation(file), PropertyPathWithNames = p.GetLocation(file), Element = element, SelStart = selStart, SelLength = selLength };
+			if (step != null)
+			{
+				l.StepId = step.UniqueStepId;
+				l.StepIndex = step.StepIndex;
+				l.StepGroup = step.StepGroup;
+			}
+			list.Add(l);
+			return l;
+		}
+
+		public Location AddTypeLocationByObject(PropertyObjectFile file, PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength)
+		{
+			LocationObj l = (LocationObj)AddFileLocationByObject(propObj, element, selStart, selLength);
+			if (file != null)
+			{
+				l.FilePath = file.Path;
+				l.FileDisplayName = file.DisplayName;
+			}
+			return l;
+		}
+
+		// Going to a location is the editor's window work; the stand-in reports whether the location names a file it can find.
+		public void GotoLocation(int index)
+		{
+			LocationFound = index >= 0 && index < list.Count && (list[index].FilePath.Length == 0 || System.IO.File.Exists(list[index].FilePath));
+		}
+
+		public PropertyObject ToPropertyObject()
+		{
+			PropObj p = new PropObj(PropertyValueTypes.PropValType_Array, "Locations") { prototype = new PropObj(PropertyValueTypes.PropValType_Container) };
+			foreach (LocationObj l in list)
+				p.Add(l.ToProp(), -1);
+			p.SetCount(list.Count);
+			return p;
+		}
+
+		public void FromPropertyObject(PropertyObject propObj)
+		{
+			list.Clear();
+			foreach (PropObj p in PropObj.Of(propObj).Items)
+				list.Add(LocationObj.FromProp(p));
+		}
+	}
+
+	public interface AdditionalResult
+	{
+		string Name { get; set; }
+		string ValueToLog { get; set; }
+		string Condition { get; set; }
+		int Flags { get; set; }
+		bool IsAnyType { get; set; }
+		PropertyObjectType Type { get; set; }
+		CheckedStates CheckedState { get; set; }
+		AdditionalResultKinds Kind { get; }
+		AdditionalResult ParentAdditionalResult { get; }
+		AdditionalResults Elements { get; }
+		AdditionalResults UnmappedAdditionalResults { get; }
+		bool AreElementsIncompatibleWithType { get; }
+	}
+
+	public interface AdditionalResults : IEnumerable
+	{
+		void Clear();
+		int Count { get; }
+		AdditionalResult this[int index] { get; }
+		AdditionalResult Insert(string name, string valueToLog, string condition, int flags, int index);
+		void Move(int fromIndex, int toIndex);
+		void Remove(int index);
+	}
+
+	// Additional results of a step, kept in the step as a container of {Name, ValueToLog, Condition, Flags, ...}.
+	internal class ResultList : AdditionalResults
+	{
+		readonly PropObj store;
+		readonly ResultObj parent;
+
+		internal ResultList(PropObj store, ResultObj parent = null)
+		{
+			this.store = store;
+			this.parent = parent;
+		}
+
+		public int Count { get { return store.Items.Count; } }
+		public AdditionalResult this[int index] { get { return new ResultObj(store.Items[index], parent); } }
+
+		public AdditionalResult Insert(string name, string valueToLog, string condition, int flags, int index)
+		{
+			PropObj r = new PropObj(PropertyValueTypes.PropValType_Container, "Result" + store.Items.Count);
+			store.Add(r, index);
+			ResultObj result = new ResultObj(r, parent) { Name = name, ValueToLog = valueToLog, Condition = condition, Flags = flags };
+			return result;
+		}
+
+		public void Move(int fromIndex, int toIndex)
+		{
+			PropObj r = store.Items[fromIndex];
+			store.Items.RemoveAt(fromIndex);
+			store.Items.Insert(toIndex, r);
+		}
+
+		public void Remove(int index)
+		{
+			store.Items.RemoveAt(index);
+		}
+
+		public void Clear()
+		{
+			store.Items.Clear();
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			for (int i = 0; i < Count; i++)
+				yield return this[i];
+		}
+	}
+
+	internal class ResultObj : AdditionalResult
+	{
+		readonly PropObj p;
+		readonly ResultObj parent;
+
+		internal ResultObj(PropObj p, ResultObj parent)
+		{
+			this.p = p;
+			this.parent = parent;
+		}
+
+		string S(string n) { return p.Exists(n) ? p.GetValString(n, 0) : ""; }
+
+		public string Name { get { return S("Name"); } set { p.SetValString("Name", 1, value ?? ""); } }
+		public string ValueToLog { get { return S("ValueToLog"); } set { p.SetValString("ValueToLog", 1, value ?? ""); } }
+		public string Condition { get { return S("Condition"); } set { p.SetValString("Condition", 1, value ?? ""); } }
+		public int Flags { get { return p.Exists("Flags") ? (int)p.GetValNumber("Flags", 0) : 0; } set { p.SetValNumber("Flags", 1, value); } }
+		public bool IsAnyType { get { return !p.Exists("Type"); } set { if (value) p.DeleteSubProperty("Type", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists); } }
+
+		public PropertyObjectType Type
+		{
+			get { return p.Exists("Type") ? p.Get("Type").Type : null; }
+			set { p.DeleteSubProperty("Type", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists); if (value != null) p.NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+		}
+
+		public CheckedStates CheckedState { get { return p.Exists("Checked") ? (CheckedStates)(int)p.GetValNumber("Checked", 0) : CheckedStates.CS_True; } set { p.SetValNumber("Checked", 1, (int)value); } }
+		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(p.Exists("Kind") ? (int)p.GetValNumber("Kind", 0) : 0); } }
+		public AdditionalResult ParentAdditionalResult { get { return parent; } }
+		public AdditionalResults Elements { get { return new ResultList(p.Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
+		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(p.Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }
+		public bool AreElementsIncompatibleWithType { get { return false; } }
+	}
+
+	public interface SearchResults
+	{
+		int NumMatches { get; }
+		SearchMatch GetMatch(int index);
+		bool IsComplete(bool processMessages, bool waitUntilComplete);
+	}
+
+	public interface SearchMatch
+	{
+		string MatchedText { get; }
+		bool MatchIsValid { get; }
+		TypeCategories TypeCategoryOfMatch { get; }
+		int UserData { get; }
+		string GetPropertyPath(bool withNames);
+		void GetLocation(out int element, out int selStart, out int selLength);
+		void UpdateForReplace(string replacementText);
+	}
+
+	internal class SearchResultsObj : SearchResults
+	{
+		readonly List<SearchMatchObj> matches = new List<SearchMatchObj>();
+
+		internal void Add(string path, string text, int start, int length, PropertyObjectElements element)
+		{
+			matches.Add(new SearchMatchObj { path = path, text = text, start = start, length = length, element = element });
+		}
+
+		public int NumMatches { get { return matches.Count; } }
+		public SearchMatch GetMatch(int index) { return matches[index]; }
+		public bool IsComplete(bool processMessages, bool waitUntilComplete) { return true; }
+	}
+
+	internal class SearchMatchObj : SearchMatch
+	{
+		internal string path, text;
+		internal int start, length;
+		internal PropertyObjectElements element;
+
+		public string MatchedText { get { return text; } }
+		public bool MatchIsValid { get { return true; } }
+		public TypeCategories TypeCategoryOfMatch { get { return TypeCategories.TypeCategory_PropertyObject; } }
+		public int UserData { get { return 0; } }
+		public string GetPropertyPath(bool withNames) { return path; }
+
+		public void GetLocation(out int element, out int selStart, out int selLength)
+		{
+			element = (int)this.element;
+			selStart = start;
+			selLength = length;
+		}
+
+		public void UpdateForReplace(string replacementText)
+		{
+			text = text.Substring(0, start) + replacementText + text.Substring(start + length);
+			length = replacementText.Length;
+		}
+	}
+
+	public interface OutputMessage
+	{
+		Locations FileLocations { get; }
+		void Post();
+	}
+
+	// Output messages go to standard error, one line each: severity, category, text.
+	internal class OutputMessageObj : OutputMessage
+	{
+		readonly string text, category;
+		readonly OutputMessageSeverityTypes severity;
+		readonly LocationsObj locations = new LocationsObj();
+
+		internal OutputMessageObj(string text, string category, OutputMessageSeverityTypes severity)
+		{
+			this.text = text;
+			this.category = category;
+			this.severity = severity;
+		}
+
+		public Locations FileLocations { get { return locations; } }
+
+		public void Post()
+		{
+			Console.Error.WriteLine(severity + " [" + category + "] " + text);
+		}
+	}
+}
