@@ -330,6 +330,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			StepObj def = TypeRegistry.Palette.Find(stepTypeName) as StepObj;
 			StepObj step = def != null ? (StepObj)def.Instance() : new StepObj { typeName = stepTypeName ?? "" };
 			step.name = stepTypeName ?? "Step";
+			string id = step.UniqueStepId;
 			if (!string.IsNullOrEmpty(adapterKeyName))
 				step.ChangeAdapter(adapterKeyName);
 			return step;

@@ -448,9 +448,9 @@ namespace NationalInstruments.TestStand.Interop.API
 	[Flags]
 	public enum PropertyObjectOptions
 	{
-		ClearModified = 0x1,
-		ThrowOnError = 0x2,
-		ThrowOnErrorOrNull = 0x4,
+		ClearModified = 0x10000,
+		ThrowOnError = 0x20000,
+		ThrowOnErrorOrNull = 0x40000,
 	}
 
 	[Flags]

@@ -280,7 +280,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropObj Evaluate(string text, PropObj context)
 		{
 			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
-			return result;
+			return result.parent != null ? result.Copy() : result;
 		}
 
 		class Parser
