@@ -264,6 +264,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		LoadModuleOption_LoadParameters = 0x1,
 	}
 
+	[Flags]
+	public enum LoadOptions
+	{
+		DoNotWarnOnReadOnly = 0x1,
+	}
+
 	public enum LocationKinds
 	{
 		LocationKind_File = 0,
@@ -616,6 +622,24 @@ namespace NationalInstruments.TestStand.Interop.API
 		SeqType_Reserved = 4,
 		kSequenceTypeFinallySequence = 5,
 		kSequenceTypeSetupCleanup = 6,
+	}
+
+	[Flags]
+	public enum SourceControlActionOptions
+	{
+		OPT_JUST_SELECTED_FILES = 0x1,
+	}
+
+	public enum SourceControlCommands
+	{
+		SCC_GET = 0,
+		SCC_CHECKIN = 1,
+		SCC_CHECKOUT = 2,
+		SCC_UNDO_CHECKOUT = 3,
+		SCC_SYNC = 4,
+		SCC_RENAME = 5,
+		SCC_DELETE_FROM_WORKAREA = 6,
+		SCC_OVERWRITE = 7,
 	}
 
 	public enum StepGroups

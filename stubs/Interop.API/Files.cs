@@ -217,7 +217,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	public interface TypeUsageList
 	{
 		int NumTypes { get; }
-		PropertyObject GetTypeDefinition(int index);
+		TypeDefinition GetTypeDefinition(int index);
 		int GetTypeIndex(string typeName);
 		void InsertType(PropertyObject typeDefinition, int index, TypeCategories category);
 		void RemoveType(int index);
@@ -234,7 +234,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public int NumTypes { get { return types.Count; } }
 
-		public PropertyObject GetTypeDefinition(int index)
+		public TypeDefinition GetTypeDefinition(int index)
 		{
 			return types[index];
 		}

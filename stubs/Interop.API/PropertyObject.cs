@@ -130,8 +130,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		public static implicit operator int(OptionsValue options) { return options.value; }
 	}
 
-	// A type definition is a property object registered under a type name.
-	public interface TypeDefinition : PropertyObject
+	// A type definition is a property object registered under a type name (TypeUsageDef: as a type usage list hands it out).
+	public interface TypeUsageDef : PropertyObject
+	{
+	}
+
+	public interface TypeDefinition : TypeUsageDef
 	{
 	}
 

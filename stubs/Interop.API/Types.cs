@@ -142,8 +142,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		int SourceControlStatus { get; }
 		string LastSourceControlMessages { get; }
 		void UpdateStatus(int options);
-		bool CanDoSourceControlCommand(object command, int options, WorkspaceObject[] objects);
-		bool DoSourceControlCommand(object command, out bool partialFailure, int options, WorkspaceObject[] objects);
+		bool CanDoSourceControlCommand(SourceControlCommands command, int options, WorkspaceObject[] objects);
+		bool DoSourceControlCommand(SourceControlCommands command, out bool partialFailure, int options, WorkspaceObject[] objects);
 	}
 
 	public interface Sequence2 : Sequence
