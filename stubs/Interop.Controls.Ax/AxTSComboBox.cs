@@ -1,0 +1,255 @@
+// Stand-in for the engine's combo-box ActiveX control and its .NET wrapper (can't be had here):
+// a plain WinForms ComboBox whose items are TSComboBoxItem objects, raising the control's
+// Changed, KeyDownEvent, ContextMenuEvent and EditWindowMessage events as the user works it.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace NationalInstruments.TestStand.Interop.Controls.Ax
+{
+	public class AxTSComboBox : ComboBox, ISupportInitialize
+	{
+		const int WM_CONTEXTMENU = 0x7B;
+		readonly TSComboBoxItems mItems;
+		bool mReadOnly;
+		bool mRaising;
+		bool mTyping;
+		int mLastIndex = -1;
+		string mLastText = "";
+
+		public AxTSComboBox()
+		{
+			mItems = new TSComboBoxItems(base.Items);
+			DrawMode = DrawMode.OwnerDrawFixed;
+		}
+
+		// The designer's saved ActiveX state; nothing is read from it.
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public AxHost.State OcxState { get; set; }
+
+		void ISupportInitialize.BeginInit() { }
+		void ISupportInitialize.EndInit() { }
+
+		public event _TSComboBoxEvents_ChangedEventHandler Changed;
+		public event _TSComboBoxEvents_KeyDownEventHandler KeyDownEvent;
+		public event _TSComboBoxEvents_ContextMenuEventHandler ContextMenuEvent;
+		public event _TSComboBoxEvents_EditWindowMessageEventHandler EditWindowMessage;
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public new TSComboBoxItems Items { get { return mItems; } }
+
+		public ComboBoxStyles Style
+		{
+			get { return DropDownStyle == ComboBoxStyle.DropDownList ? (ComboBoxStyles)1 : ComboBoxStyles.DropDown; }
+			set { DropDownStyle = value == ComboBoxStyles.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+		}
+
+		public new virtual bool Enabled
+		{
+			get { return base.Enabled; }
+			set { base.Enabled = value; }
+		}
+
+		// A read-only box keeps its text and selection: user changes are reverted.
+		public virtual bool ReadOnly
+		{
+			get { return mReadOnly; }
+			set { mReadOnly = value; }
+		}
+
+		public bool CaseSensitive { get; set; }
+		public bool ScaleWithDPI { get; set; }
+		// Shown in place of the text while set (multiple or unspecified values).
+		public string DisplayString { get; set; }
+		public Font DisplayStringFont { get; set; }
+		public virtual Color UnspecifiedValueTextColor { get; set; }
+		// A handle to an image list for the items' images; kept only.
+		public object ImageListHandle { get; set; }
+		public Control ContainingControl { get { return Parent; } }
+
+		// The selected item's Value; setting it selects the first item with an equal Value.
+		public new object SelectedValue
+		{
+			get { return SelectedIndex >= 0 ? mItems[SelectedIndex].Value : null; }
+			set
+			{
+				for (int i = 0; i < mItems.Count; i++)
+					if (Equals(mItems[i].Value, value))
+					{
+						SelectedIndex = i;
+						return;
+					}
+			}
+		}
+
+		public int EditHwnd { get { return IsHandleCreated ? Handle.ToInt32() : 0; } }
+		public int EditSelStart { get { return SelectionStart; } set { SelectionStart = value; } }
+
+		// -1 selects to the end of the text.
+		public int EditSelLength
+		{
+			get { return SelectionLength; }
+			set { SelectionLength = value < 0 ? Math.Max(0, Text.Length - SelectionStart) : value; }
+		}
+
+		// The resource category the control's own strings come from; they are plain here.
+		public void Localize(string category)
+		{
+		}
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			var args = new _TSComboBoxEvents_KeyDownEvent((int)e.KeyCode, (int)(e.Modifiers) >> 16);
+			KeyDownEvent?.Invoke(this, args);
+			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x100, (int)e.KeyCode);
+			EditWindowMessage?.Invoke(this, msg);
+			e.Handled |= msg.cancel;
+			mTyping = !e.Handled;
+			base.OnKeyDown(e);
+		}
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x102, e.KeyChar);
+			EditWindowMessage?.Invoke(this, msg);
+			e.Handled |= msg.cancel || (mReadOnly && !char.IsControl(e.KeyChar));
+			base.OnKeyPress(e);
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			if (mTyping && SelectedIndex == mLastIndex)
+				RaiseChanged(1);
+		}
+
+		protected override void OnSelectionChangeCommitted(EventArgs e)
+		{
+			base.OnSelectionChangeCommitted(e);
+			RaiseChanged(2);
+		}
+
+		// Draws each item indented, in its own colour, greyed when not selectable, under a line
+		// when it has a separator above.
+		protected override void OnDrawItem(DrawItemEventArgs e)
+		{
+			if (e.Index < 0 || e.Index >= mItems.Count)
+				return;
+			TSComboBoxItem item = mItems[e.Index];
+			bool selectable = item.IsSelectable;
+			e.DrawBackground();
+			Color color = !selectable ? SystemColors.GrayText : (e.State & DrawItemState.Selected) != 0 ? SystemColors.HighlightText
+				: item.ForeColor != 0 ? ColorTranslator.FromOle((int)item.ForeColor) : ForeColor;
+			Rectangle bounds = e.Bounds;
+			bounds.X += item.IndentationLevel * 8;
+			TextRenderer.DrawText(e.Graphics, item.Text, e.Font, bounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+			if (item.HasSeparatorAbove && (e.State & DrawItemState.ComboBoxEdit) == 0)
+				e.Graphics.DrawLine(SystemPens.GrayText, e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Top);
+		}
+
+		protected override void OnGotFocus(EventArgs e)
+		{
+			Remember();
+			base.OnGotFocus(e);
+		}
+
+		// changeFlags: 1 the user typed, 2 the user picked an item. A handler or ReadOnly may revert.
+		void RaiseChanged(int changeFlags)
+		{
+			if (mRaising)
+				return;
+			if (SelectedIndex >= 0 && !mItems[SelectedIndex].IsSelectable)
+			{
+				SelectedIndex = mLastIndex;
+				return;
+			}
+			mRaising = true;
+			try
+			{
+				var e = new _TSComboBoxEvents_ChangedEvent(changeFlags);
+				e.revertChange = mReadOnly;
+				if (!mReadOnly)
+					Changed?.Invoke(this, e);
+				if (e.revertChange)
+				{
+					SelectedIndex = mLastIndex;
+					if (mLastIndex < 0)
+						Text = mLastText;
+				}
+				Remember();
+			}
+			finally
+			{
+				mRaising = false;
+				mTyping = false;
+			}
+		}
+
+		void Remember()
+		{
+			mLastIndex = SelectedIndex;
+			mLastText = Text;
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == WM_CONTEXTMENU)
+			{
+				long lp = m.LParam.ToInt64();
+				int x = lp == -1 ? -1 : (short)(lp & 0xFFFF), y = lp == -1 ? -1 : (short)((lp >> 16) & 0xFFFF);
+				var e = new _TSComboBoxEvents_ContextMenuEvent(x, y);
+				ContextMenuEvent?.Invoke(this, e);
+				if (e.cancel)
+					return;
+			}
+			base.WndProc(ref m);
+		}
+	}
+
+	// The items of an AxTSComboBox, each a TSComboBoxItem shown by its Text.
+	public class TSComboBoxItems : IEnumerable
+	{
+		readonly ComboBox.ObjectCollection mList;
+
+		internal TSComboBoxItems(ComboBox.ObjectCollection list)
+		{
+			mList = list;
+		}
+
+		public int Count { get { return mList.Count; } }
+		public TSComboBoxItem this[int index] { get { return (TSComboBoxItem)mList[index]; } }
+
+		public void Clear()
+		{
+			mList.Clear();
+		}
+
+		// index -1 appends.
+		public void InsertItem(int index, TSComboBoxItem item)
+		{
+			if (index < 0 || index > mList.Count)
+				mList.Add(item);
+			else
+				mList.Insert(index, item);
+		}
+
+		public TSComboBoxItem Insert(int index, string text, int imageIndex = -1, object value = null)
+		{
+			TSComboBoxItem item = new TSComboBoxItemClass { Text = text, ImageIndex = imageIndex, Value = value };
+			InsertItem(index, item);
+			return item;
+		}
+
+		public void Remove(int index)
+		{
+			mList.RemoveAt(index);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return mList.GetEnumerator();
+		}
+	}
+}

@@ -1,0 +1,217 @@
+// Stand-in for the engine's expression edit ActiveX control and its .NET wrapper (can't be had
+// here): a plain WinForms TextBox that holds the expression, its context, style, buttons and
+// drop-down items, and raises the control's events as the user types or clicks.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
+
+namespace NationalInstruments.TestStand.Interop.UI.Ax
+{
+	public class AxExpressionEdit : TextBox, ISupportInitialize
+	{
+		PropertyObject mContext;
+		ExpressionEditStyles mStyle;
+		ExpressionEditButtons mButtons;
+		ExpressionEditBorders mBorders;
+		ErrorCheck mErrorCheck;
+		BooleanOrPreference mWordWrap;
+		ContextMenuStrip mDropDown;
+		readonly Color mNormalColor;
+
+		public AxExpressionEdit()
+		{
+			mNormalColor = ForeColor;
+			mButtons = new ExpressionEditButtons(this, OnButtonClicked);
+			mBorders = new ExpressionEditBorders(this);
+			ComboBoxItems = new ExpressionEditComboBoxItems();
+		}
+
+		// The designer's saved ActiveX state; nothing is read from it.
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public AxHost.State OcxState { get; set; }
+
+		void ISupportInitialize.BeginInit() { }
+		void ISupportInitialize.EndInit() { }
+
+		public event EventHandler Change;
+		public event _ExpressionEditEvents_CheckExpressionEventHandler CheckExpressionEvent;
+		public event _ExpressionEditEvents_ButtonClickEventHandler ButtonClick;
+		public event _ExpressionEditEvents_ContextChangedEventHandler ContextChanged;
+		public event _ExpressionEditEvents_MouseDownEventHandler MouseDownEvent;
+		public event _ExpressionEditEvents_BrowseExprDialogOpenedEventHandler BrowseExprDialogOpened;
+		public event _ExpressionEditEvents_BrowseExprDialogClosedEventHandler BrowseExprDialogClosed;
+		public event _ExpressionEditEvents_CreateContextMenuEventHandler CreateContextMenu;
+		public event _ExpressionEditEvents_ContextMenuItemClickEventHandler ContextMenuItemClick;
+		public event _ExpressionEditEvents_InsertComboBoxItemEventHandler InsertComboBoxItem;
+
+		// The expression as the engine reads it; the same text as DisplayText here.
+		public override string Text
+		{
+			get { return base.Text; }
+			set { base.Text = value; }
+		}
+
+		public virtual string DisplayText
+		{
+			get { return base.Text; }
+			set { base.Text = value; }
+		}
+
+		public PropertyObject Context
+		{
+			get { return mContext; }
+			set
+			{
+				if (mContext == value)
+					return;
+				mContext = value;
+				ContextChanged?.Invoke(this, new _ExpressionEditEvents_ContextChangedEvent(0));
+				CheckText();
+			}
+		}
+
+		public ExpressionEditStyles Style
+		{
+			get { return mStyle; }
+			set { mStyle = value; }
+		}
+
+		public virtual ExpressionEditButtons Buttons { get { return mButtons; } }
+		public ExpressionEditBorders Borders { get { return mBorders; } }
+		public ExpressionEditComboBoxItems ComboBoxItems { get; private set; }
+
+		public ErrorCheck ErrorCheck
+		{
+			get { return mErrorCheck; }
+			set { mErrorCheck = value; CheckText(); }
+		}
+
+		// PropertyValueTypesFlags the value must have, when ErrorCheckConstants says so.
+		public int RequiredTypes { get; set; }
+		public bool AllowEmpty { get; set; }
+		public EvaluationTypes ValidEvaluationTypes { get; private set; }
+		public PropertyObject[] AdditionalEvaluationConstants { get; private set; }
+		public TextTypes TextType { get; set; }
+		public string NumericFormat { get; set; }
+		public bool DisplayFormattedValue { get; set; }
+		public BooleanOrPreference AutomaticallyPrefixVariables { get; set; }
+		public BooleanOrPreference WantReturn { get; set; }
+		public int BrowseExprDialogOptions { get; set; }
+		public bool ScaleWithDPI { get; set; }
+
+		public new BooleanOrPreference WordWrap
+		{
+			get { return mWordWrap; }
+			set { mWordWrap = value; base.WordWrap = value != BooleanOrPreference.BOOLEAN_OR_PREFERENCE_FALSE; }
+		}
+
+		public new ScrollBars ScrollBars
+		{
+			get { return (ScrollBars)(int)base.ScrollBars; }
+			set { base.ScrollBars = (System.Windows.Forms.ScrollBars)(int)value; }
+		}
+
+		// The resource category the control's own strings come from; they are plain here.
+		public void Localize(string category)
+		{
+		}
+
+		public void SetValidEvaluationTypes(EvaluationTypes types)
+		{
+			ValidEvaluationTypes = types;
+			CheckText();
+		}
+
+		public void SetAdditionalEvaluationConstants(PropertyObject[] constants)
+		{
+			AdditionalEvaluationConstants = constants;
+		}
+
+		public int hWnd { get { return Handle.ToInt32(); } }
+		// The pop-up windows of the native control; a plain TextBox has none.
+		public int DropDownListHwnd { get { return mDropDown != null && mDropDown.Visible ? mDropDown.Handle.ToInt32() : 0; } }
+		public int FunctionTipHwnd { get { return 0; } }
+		public int AutoCompletionHwnd { get { return 0; } }
+
+		public int SelStart { get { return SelectionStart; } set { SelectionStart = value; } }
+		public int SelLength { get { return SelectionLength; } set { SelectionLength = value; } }
+		public string SelText { get { return SelectedText; } set { SelectedText = value; } }
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			Change?.Invoke(this, e);
+			CheckText();
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			int btn = e.Button == MouseButtons.Left ? 1 : e.Button == MouseButtons.Right ? 2 : 16;
+			MouseDownEvent?.Invoke(this, new _ExpressionEditEvents_MouseDownEvent(btn, e.X, e.Y));
+		}
+
+		// Alt+Down or F4 opens the drop-down list of the combo-box styles.
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (!e.Handled && mStyle != ExpressionEditStyles.EditStyle_TextBox
+				&& (e.KeyCode == Keys.F4 || (e.Alt && e.KeyCode == Keys.Down)))
+			{
+				ShowDropDown();
+				e.Handled = true;
+			}
+		}
+
+		void ShowDropDown()
+		{
+			if (mDropDown == null)
+				mDropDown = new ContextMenuStrip();
+			mDropDown.Items.Clear();
+			foreach (var item in ComboBoxItems.mItems)
+			{
+				string value = item.Key;
+				mDropDown.Items.Add(item.Value, null, (s, e) =>
+				{
+					InsertComboBoxItem?.Invoke(this, new _ExpressionEditEvents_InsertComboBoxItemEvent());
+					if (!ReadOnly)
+						Text = value;
+				});
+			}
+			if (mDropDown.Items.Count > 0)
+				mDropDown.Show(this, new Point(0, Height));
+		}
+
+		void OnButtonClicked(ExpressionEditButton button)
+		{
+			// Style 1 opens the expression browser: opened and closed are raised around it.
+			if ((int)button.Style == 1)
+			{
+				var opened = new _ExpressionEditEvents_BrowseExprDialogOpenedEvent(BrowseExprDialogOptions);
+				BrowseExprDialogOpened?.Invoke(this, opened);
+				BrowseExprDialogClosed?.Invoke(this, new _ExpressionEditEvents_BrowseExprDialogClosedEvent());
+			}
+			else if ((int)button.Style == 2)
+				CheckText();
+			ButtonClick?.Invoke(this, new _ExpressionEditEvents_ButtonClickEvent(button));
+		}
+
+		// Checks the text against the context and shows an error in red; handlers of
+		// CheckExpressionEvent may add their own error.
+		void CheckText()
+		{
+			if (mErrorCheck == ErrorCheck.ErrorCheck_None || DesignMode)
+			{
+				ForeColor = mNormalColor;
+				return;
+			}
+			var e = new _ExpressionEditEvents_CheckExpressionEvent(0, "", 0, 0);
+			if (Text.Length == 0 && !AllowEmpty && ((int)mErrorCheck & (int)ErrorCheckConstants.ErrorCheck_ExpectValueForRequiredType) != 0)
+				e.errorCode = (TSError)(-17300);
+			CheckExpressionEvent?.Invoke(this, e);
+			ForeColor = e.errorCode == 0 ? mNormalColor : Color.Red;
+		}
+	}
+}
