@@ -7,8 +7,6 @@ using NationalInstruments.TestStand.Interop.UI;
 using Win32Interop;
 using System.Runtime.InteropServices;
 using System.Collections;
-using DragonNet.Utils.PropertyEditor;
-using NationalInstruments.TestStand.Shared.TSDotNetLib.TSConstants;
 
 //COMPATIBILITY HACK: 
 //Version 1.0.9.178 of TAS Tree View contains what seems to be a BUG IN THE DOT NET COM INTEROP LAYER...

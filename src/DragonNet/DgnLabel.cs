@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using TSDotNetHelpers;
 using NationalInstruments.TestStand.Interop.UI;
 
 namespace DragonNet

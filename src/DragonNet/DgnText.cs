@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using Win32Interop;
-using DragonNet.Utils.TSVariant;
 
 namespace DragonNet
 {
@@ -56,7 +55,7 @@ namespace DragonNet
             // Zero means no length limit for a TextBox.
             mTextBox.MaxLength = 0; // no limit
             mTextBox.Multiline = mMultiline;
-            mTextBox.ReadOnly = iw.ReadOnly;
+            mTextBox.ReadOnly = iw.ReadOnly || args.bReadOnly;
             mTextBox.Parent = iw.GetParent().Control;
             mTextBox.BorderStyle = BorderStyle.FixedSingle;
             mTextBox.TextAlign = Utils.UserInterface.GetTextAlignment(args.flags);

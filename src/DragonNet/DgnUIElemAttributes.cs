@@ -354,6 +354,18 @@ namespace DragonNet
       public bool bMultiline;
       public bool bPopup;
       public ElementId id;
+      /// <summary>
+      /// The editor shows the value but does not change it, and the text is emptied when editing starts.
+      /// </summary>
+      public bool bReadOnly;
+      public bool bClearOnEditStart;
+
+      public TIWEditorArgs(bool bSecondClickEdit = false, bool bMultiline = false, bool bPopup = false, bool readOnly = false, bool clearOnEditStart = false)
+         : this(bSecondClickEdit, bMultiline, bPopup, ElementId.kDgnNone)
+      {
+         bReadOnly = readOnly;
+         bClearOnEditStart = clearOnEditStart;
+      }
 
       public TIWEditorArgs(bool bSecondClickEdit, bool bMultiline)
          : this(bSecondClickEdit, bMultiline, false, ElementId.kDgnNone)

@@ -29,7 +29,8 @@ namespace DragonNet
 		/// mPopup, mMultiline and mSecondClickEdit are copied once from the editor args in the
 		/// constructor and never change afterwards.
 		/// </summary>
-		protected bool       mPopup;																		
+		protected bool       mPopup;
+		protected bool       mClearOnEditStart;																		
 		protected bool       mMultiline;																	
 		protected bool       mSecondClickEdit;																
 		protected string     mOldString;																	
@@ -72,6 +73,7 @@ namespace DragonNet
 			mSecondClickEdit = args.bSecondClickEdit;
 			mMultiline = args.bMultiline;
 			mPopup = args.bPopup;
+			mClearOnEditStart = args.bClearOnEditStart;
 			mClickTimer = new DoubleClickTimer();
 			// The click timer lets a second single click, arriving after the double-click
 			// interval, enter edit mode when second-click editing is on.
@@ -162,7 +164,7 @@ namespace DragonNet
 					// Reloads the text from the property on every entry, so the editor never shows
 					// text left over from an earlier session.
 					mOldString = mWindow.GetProperty().GetStringValue(new TIWValueArgs(mWindow));
-					DisplayText = mOldString;
+					DisplayText = mClearOnEditStart ? string.Empty : mOldString;
 					mWindow.EnsureVisible();
 					if (mMultiline)
 					{

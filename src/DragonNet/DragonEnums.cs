@@ -2,11 +2,16 @@ using System;
 
 namespace DragonNet
 {
+    /// <summary>
+    /// EM_ACTIVE and NotActive are the other spellings of True and False.
+    /// </summary>
     public enum EditMode
     {
         True,
         False,
-        Revert
+        Revert,
+        EM_ACTIVE = True,
+        NotActive = False
     }
 
     public enum ElementId
@@ -36,16 +41,22 @@ namespace DragonNet
         kDgnLabelBtn0 = 48,
         kDgnImageImageText0 = 49,
         kDgnMultiImageTextButton0 = 50,
+        kDgnSlash = 51,
         /// <summary>
         /// These are aliases of the range bases, so they compare equal to them and share their
         /// value when converted to strings.
         /// </summary>
         kDgnEdit0 = kDgnEditBase,
+        kDgnEdit1 = kDgnEditBase,
+        kDgnEdit9 = kDgnEditLast,
         kDgnImage0 = kDgnImageBase,
         kDgnImage1 = kDgnImageBase + 1,
         kDgnButton0 = kDgnButtonBase,
         kDgnButton1 = kDgnButtonBase + 1,
-        kDgnCombo0 = kDgnComboBase
+        kDgnButton2 = kDgnButtonBase + 2,
+        kDgnCombo0 = kDgnComboBase,
+        kDgnCombo9 = kDgnComboLast,
+        kDgnComboBase9 = kDgnComboLast
     }
 
     public enum EventType
@@ -81,7 +92,13 @@ namespace DragonNet
         DRAWFLAG_FIRST = 4,
         DRAWFLAG_LAST = 8,
         DRAWFLAG_SUB = 16,
-        DRAWFLAG_TREE = 32
+        DRAWFLAG_TREE = 32,
+        DRAWFLAG_EXPANDEDPROPERTY = DRAWFLAG_MINUS,
+        DRAWFLAG_COLLAPSEDPROPERTY = DRAWFLAG_PLUS,
+        /// <summary>
+        /// Both expander states: clearing it draws a non-leaf row without its plus or minus box.
+        /// </summary>
+        expandIndicator = DRAWFLAG_PLUS | DRAWFLAG_MINUS
     }
 
     /// <summary>
@@ -120,6 +137,25 @@ namespace DragonNet
         DestroyWindows = 8
     }
 
+    /// <summary>
+    /// Placement and output kind of a cell's elements, passed as the counts of a TIWElementArgs.
+    /// </summary>
+    public enum HorizAlignEnum
+    {
+        Align_Middle = 1
+    }
+
+    public enum VertAlignEnum
+    {
+        Align_Middle = 1
+    }
+
+    public enum TIWOutputEnum
+    {
+        Output_Name = 0,
+        Output_Picture = 1
+    }
+
     public enum ValueContext
     {
         EditValue = 0,
@@ -129,6 +165,20 @@ namespace DragonNet
         /// This is an alias of ToolTipValue (2), so a switch cannot use both names as case labels.
         /// </summary>
         ToolTipValue_Normal = ToolTipValue,
-        ToolTipValue_ShowAtCursor = 3
+        ToolTipValue_ShowAtCursor = 3,
+        /// <summary>
+        /// The value as drawn in the grid: other spellings of RenderValue.
+        /// </summary>
+        ValueInGrid = RenderValue,
+        DrawingValue = RenderValue,
+        /// <summary>
+        /// Contexts that the grid never sets itself; callers ask for them when they need the bare
+        /// item, its source name, or the text of a drop list entry.
+        /// </summary>
+        ItemValue = 4,
+        SourceName = 5,
+        ListValue = 6,
+        DisplayValue_SubItem = 7,
+        DisplayValue_GroupItem = 8
     }
 }

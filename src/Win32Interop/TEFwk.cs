@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using NationalInstruments.TestStand.Interop.UI;
 
 namespace Win32Interop
 {

@@ -10,6 +10,16 @@ namespace DragonNet.Utils
     /// </summary>
     internal abstract class Win32
     {
+        public const int WM_KEYDOWN = 0x0100;
+        public const int WM_CUT = 0x0300;
+        public const int WM_COPY = 0x0301;
+        public const int WM_PASTE = 0x0302;
+        public const int WM_CLEAR = 0x0303;
+        public const uint CF_TEXT = 1;
+        public const int DLGC_WANTMESSAGE = 0x0004;
+        public const int MK_LBUTTON = 0x0001;
+        public const int SW_HIDE = 0;
+
         /// <summary>
         /// Keyboard messages occupy the contiguous range from WM_KEYFIRST to WM_KEYLAST, so a range
         /// check covers them all.

@@ -12,7 +12,7 @@ using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 using DragonNet;
 using DragonNet.HeaderManager;
-using DragonNet.WndPropertyPanel;
+using static DragonNet.WndPropertyPanel;
 
 namespace NationalInstruments.TestStand.IOConfigurationUI
 {

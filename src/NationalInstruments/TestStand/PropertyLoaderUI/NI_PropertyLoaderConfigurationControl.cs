@@ -1,5 +1,5 @@
 using Infragistics.Win.UltraWinToolbars;
-using NationalInstruments.TestStand.DragonNet.HeaderManager;
+using DragonNet.HeaderManager;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.PropertyLoaderUI;

@@ -439,7 +439,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 // A non-default value context gets the alias wrapped in double quotes. For
                 // example, the alias Volt becomes "Volt" (with the quotes), while the default
                 // context returns Volt as is.
-                if (args.ValueContext != default(DragonNet.TIWValueContext))
+                if (args.ValueContext != default(DragonNet.ValueContext))
                 {
                     return "\"" + mVariablesView.mCache.GetAliasName(data.PropertyObject) + "\"";
                 }

@@ -1,4 +1,5 @@
 using System;
+using Win32 = DragonNet.Utils.Win32;
 using System.Drawing;
 using System.Windows.Forms;
 using DragonNet;
@@ -218,7 +219,7 @@ namespace NationalInstruments.TestStand.TSDotNetControls
             {
                 if (mWindow.SetEditMode(EditMode.True))
                 {
-                    Utils.Win32.PostKeyDown(mTextBox, keyArgs);
+                    Win32.PostKeyDown(mTextBox, keyArgs);
                     keyArgs.SuppressKeyPress = true;
                 }
             }

@@ -3,6 +3,7 @@ using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.TSUtils;
 using System;
+using Win32 = DragonNet.Utils.Win32;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Runtime.InteropServices;

@@ -1,4 +1,5 @@
 using System;
+using Win32 = DragonNet.Utils.Win32;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;

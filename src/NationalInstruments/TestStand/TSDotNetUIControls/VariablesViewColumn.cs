@@ -4,7 +4,6 @@ using System.Resources;
 
 using Infragistics.Win;
 using NationalInstruments.TestStand.Interop.API;
-using DragonNet = NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.Interop.UI.AxControls;
 
 namespace NationalInstruments.TestStand.TSDotNetUIControls

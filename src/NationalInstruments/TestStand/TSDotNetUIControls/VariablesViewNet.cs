@@ -19,6 +19,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
     using NationalInstruments.TestStand.TSUtils;
 
     using DragonNet = NationalInstruments.TestStand.Shared.TSDotNetLib.DragonNet;
+    using global::DragonNet;
 
     /// <summary>
     /// This class is a .NET alternative to the VariablesView control.
@@ -534,7 +535,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             get
             {
                 InputWindow inputWindow = WndPropertyPanel.GetInputWindowFocus();
-                return inputWindow != null && inputWindow.GetEditMode() == DragonNet.EditMode.True;
+                return inputWindow != null && inputWindow.GetEditMode() == global::DragonNet.EditMode.True;
             }
         }
 
@@ -5978,7 +5979,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
                 if (WndPropertyPanel.GetInputWindowFocus() != null
                     && WndPropertyPanel.GetInputWindowFocus().GetEditMode()
-                        == DragonNet.EditMode.True)
+                        == global::DragonNet.EditMode.True)
                 {
                     selectionState.EditMode = true;
                 }

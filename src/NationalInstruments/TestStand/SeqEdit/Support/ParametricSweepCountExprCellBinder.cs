@@ -23,7 +23,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// A disabled, empty cell is drawn as a placeholder so it does not look like an editable
         /// blank cell. Editing contexts still get the real value.
         /// </summary>
-        public override string GetStringValue(DragonNet.TIWValueArgs args, DragonNet.IPropertySource propertySource)
+        public override string GetStringValue(DragonNet.TIWValueArgs args, IPropertySource propertySource)
         {
             //We want to render a placeholder if the cell is not enabled and no value is present in the sweep count cell
             if (args.ValueContext == DragonNet.ValueContext.RenderValue && Enabled == false && string.IsNullOrEmpty(GetControlText(propertySource)))

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using DNFormsPropertyPanelCellBinder = DragonNet.PropertyPanelCellBinder;
+using DNFormsPropertyPanelCellBinder = NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelCellBinder;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -1,6 +1,6 @@
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using DNFormsPropertyPanelCellBinder = DragonNet.PropertyPanelCellBinder;
+using DNFormsPropertyPanelCellBinder = NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelCellBinder;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

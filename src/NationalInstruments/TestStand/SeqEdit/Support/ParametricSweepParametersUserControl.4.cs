@@ -13,7 +13,7 @@ using NationalInstruments.TestStand.Shared.TSDotNetLib.UIUtil;
 using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.Interop.Controls.AxControls;
 using NationalInstruments.TestStand.Interop.UI.AxControls;
-using NationalInstruments.TestStand.DragonNet;
+using DragonNet;
 using System.Linq;
 using DragonNet;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;

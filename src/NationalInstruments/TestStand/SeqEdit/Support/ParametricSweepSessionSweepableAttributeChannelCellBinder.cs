@@ -2,7 +2,7 @@ using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.IOConfigurationPlugin;
 using System.Collections.Generic;
-using DNFormsPropertyPanelCellBinder = DragonNet.PropertyPanelCellBinder;
+using DNFormsPropertyPanelCellBinder = NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelCellBinder;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -2,7 +2,6 @@ using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using DNSForm = DragonNet.SForm;
 using DragonNet;
 using NationalInstruments.TestStand.IOConfigurationInterface;
 

@@ -21,7 +21,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// Disabled and empty cells render the placeholder only while drawing. Other contexts get
         /// the stored text.
         /// </summary>
-        public override string GetStringValue(DragonNet.TIWValueArgs args, DragonNet.IPropertySource propertySource)
+        public override string GetStringValue(DragonNet.TIWValueArgs args, IPropertySource propertySource)
         {
             //We want to render a placeholder if the cell is not enabled and no value is present in the step cell
             if (args.ValueContext == DragonNet.ValueContext.RenderValue && Enabled== false && string.IsNullOrEmpty(GetControlText(propertySource)))

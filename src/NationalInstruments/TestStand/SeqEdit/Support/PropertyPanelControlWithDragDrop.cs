@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using DragonNet.WndPropertyPanel;
+using static DragonNet.WndPropertyPanel;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -10,7 +10,7 @@ using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.TSDotNetControls;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
-using DragonNet.WndPropertyPanel;
+using static DragonNet.WndPropertyPanel;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -14,7 +14,7 @@ using Win32Interop;
 using NationalInstruments.TestStand.Shared.SeqEditLib;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using DragonNet;
-using DragonNet.WndPropertyPanel;
+using static DragonNet.WndPropertyPanel;
 using System.Windows.Forms.Layout;
 using NationalInstruments.TestStand.TSInterfaces;
 

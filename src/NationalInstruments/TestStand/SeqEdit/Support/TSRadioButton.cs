@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DragonNet.WndPropertyPanel;
+using static DragonNet.WndPropertyPanel;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -33,7 +33,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib.DragonNet
         {
             try
             {
-                foreach (var child in data.GetCreatedChildren())
+                foreach (global::DragonNet.Data child in data.GetCreatedChildren())
                 {
                     // A non-leaf child that expands by default is recorded even when collapsed. On
                     // restore, that entry keeps it out of the expand-by-default pass, so the
