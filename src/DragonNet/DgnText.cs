@@ -55,7 +55,7 @@ namespace DragonNet
             // Zero means no length limit for a TextBox.
             mTextBox.MaxLength = 0; // no limit
             mTextBox.Multiline = mMultiline;
-            mTextBox.ReadOnly = iw.ReadOnly || args.bReadOnly;
+            mTextBox.ReadOnly = iw.ReadOnly || mReadOnlyEditor;
             mTextBox.Parent = iw.GetParent().Control;
             mTextBox.BorderStyle = BorderStyle.FixedSingle;
             mTextBox.TextAlign = Utils.UserInterface.GetTextAlignment(args.flags);

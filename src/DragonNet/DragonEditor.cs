@@ -30,7 +30,8 @@ namespace DragonNet
 		/// constructor and never change afterwards.
 		/// </summary>
 		protected bool       mPopup;
-		protected bool       mClearOnEditStart;																		
+		protected bool       mClearOnEditStart;
+		protected bool       mReadOnlyEditor;																		
 		protected bool       mMultiline;																	
 		protected bool       mSecondClickEdit;																
 		protected string     mOldString;																	
@@ -74,6 +75,7 @@ namespace DragonNet
 			mMultiline = args.bMultiline;
 			mPopup = args.bPopup;
 			mClearOnEditStart = args.bClearOnEditStart;
+			mReadOnlyEditor = args.bReadOnly;
 			mClickTimer = new DoubleClickTimer();
 			// The click timer lets a second single click, arriving after the double-click
 			// interval, enter edit mode when second-click editing is on.

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using NationalInstruments.TestStand.TSUtils.TSToolTip;
+using static NationalInstruments.TestStand.TSUtils.TSToolTip;
 
 namespace DragonNet.HeaderManager
 {
