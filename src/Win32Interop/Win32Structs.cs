@@ -72,18 +72,6 @@ namespace Win32Interop
         public IntPtr lItemlParam;
     }
 
-    [StructLayout(LayoutKind.Sequential)]
-    public struct PAINTSTRUCT
-    {
-        public IntPtr hdc;
-        public bool fErase;
-        public RECT rcPaint;
-        public bool fRestore;
-        public bool fIncUpdate;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
-        public byte[] rgbReserved;
-    }
-
     /// <summary>
     /// Input of SHBrowseForFolder; displayname must point to a buffer of MAX_PATH characters.
     /// </summary>

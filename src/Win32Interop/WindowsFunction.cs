@@ -113,10 +113,10 @@ namespace Win32Interop
         public static extern int GetSystemMetrics(SystemMetric metric);
 
         [DllImport("user32.dll")]
-        public static extern IntPtr BeginPaint(HandleRef hWnd, ref PAINTSTRUCT ps);
+        public static extern IntPtr BeginPaint(HandleRef hWnd, ref NationalInstruments.TestStand.PAINTSTRUCT ps);
 
         [DllImport("user32.dll")]
-        public static extern bool EndPaint(HandleRef hWnd, ref PAINTSTRUCT ps);
+        public static extern bool EndPaint(HandleRef hWnd, ref NationalInstruments.TestStand.PAINTSTRUCT ps);
 
         [DllImport("user32.dll")]
         public static extern bool InvertRect(HandleRef hdc, ref RECT rect);
