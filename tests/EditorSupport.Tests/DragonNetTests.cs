@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DragonNet;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	public class DragonNetTests
+	{
+		class Item
+		{
+			public string Name, Value;
+			public bool Flag;
+			public List<Item> Children = new List<Item>();
+			public Item(string name, string value, params Item[] children) { Name = name; Value = value; Children.AddRange(children); }
+		}
+
+		/// <summary>
+		/// A row: column 0 the name and 1 the value in text editors, 2 a check box.
+		/// </summary>
+		class ItemData : Data
+		{
+			public readonly Item Item;
+			public ItemData(Item root) { Item = root; }
+			public ItemData(Data parent, Item item) : base(parent) { Item = item; }
+			public override int GetNumChildren() { return Item.Children.Count; }
+			public override Data CreateChildData(int num) { return new ItemData(this, Item.Children[num]); }
+			public override void MessageItem(ref TIWMsg msg)
+			{
+				if (msg.ColumnID == 2)
+					CheckBoxInputWindow.GetSink().Message(ref msg);
+				else
+					TextInputWindow.GetSink().Message(ref msg);
+			}
+			public override InputWindow CreateInputWindow(TIWCreate create)
+			{
+				if (create.ColumnID == 2)
+					return new CheckBoxInputWindow(create);
+				return new TextInputWindow(create, new TIWEditorArgs(false, false));
+			}
+			public override string GetStringValue(TIWValueArgs args) { return args.ColumnID == 0 ? Item.Name : Item.Value; }
+			public override bool SetStringValue(TIWValueArgs args, string str)
+			{
+				if (args.ColumnID == 0) Item.Name = str; else Item.Value = str;
+				return true;
+			}
+			public override long GetNumericValue(TIWValueArgs args) { return Item.Flag ? 1 : 0; }
+			public override bool SetNumericValue(TIWValueArgs args, long value) { Item.Flag = value != 0; return true; }
+		}
+
+		class Panel : WndPropertyPanel
+		{
+			public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
+			public void Click(Point p) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0)); }
+		}
+
+		static Item NewModel()
+		{
+			return new Item("root", "",
+				new Item("Locals", "", new Item("Count", "3"), new Item("Name", "abc")),
+				new Item("Parameters", "", new Item("Limit", "10.5")),
+				new Item("FileGlobals", "12"));
+		}
+
+		static Panel Show(Form form, Item model)
+		{
+			Panel panel = new Panel { Dock = DockStyle.Fill };
+			panel.Columns.Add("Name", 180, true, 0);
+			panel.Columns.Add("Value", 150, true, 1);
+			panel.Columns.Add("Flag", 60, true, 2);
+			form.ClientSize = new Size(420, 220);
+			form.Controls.Add(panel);
+			form.Show();
+			panel.RootObject = new ItemData(model);
+			return panel;
+		}
+
+		[Fact]
+		public void RowsComeFromTheModelAndExpandInPlace()
+		{
+			using (Form form = new Form())
+			{
+				Panel panel = Show(form, NewModel());
+				int expandEvents = 0;
+				panel.ExpandStateChanged += delegate { expandEvents++; };
+				Assert.Equal(3, panel.GetNumberOfLines());
+				Assert.Equal("FileGlobals", ((ItemData)panel.GetRowData(2)).Item.Name);
+
+				panel.GetRowData(0).Expand();
+				Assert.Equal(5, panel.GetNumberOfLines());
+				Assert.Equal("Name", ((ItemData)panel.GetRowData(2)).Item.Name);
+				Assert.Equal(2u, panel.GetRowData(2).GetLevel());
+				panel.GetRowData(0).Collapse();
+				Assert.Equal(3, panel.GetNumberOfLines());
+
+				panel.SetFocusCell(1, 0);
+				panel.Key(Keys.Right);
+				Assert.Equal(4, panel.GetNumberOfLines());
+				Assert.Equal(1, expandEvents);
+				panel.Key(Keys.Down);
+				panel.Key(Keys.Left);
+				Assert.Equal(1, panel.FocusCellRow);
+			}
+		}
+
+		[Fact]
+		public void SelectionFollowsItsRowsAndUpdatersBatchEvents()
+		{
+			using (Form form = new Form())
+			{
+				Panel panel = Show(form, NewModel());
+				int changed = 0;
+				panel.SelectedRowChanged += delegate { changed++; };
+				panel.SelectedRows.SetRowHilite(1, true);
+				Assert.Equal(1, changed);
+
+				panel.SetFocusCell(0, 0);
+				panel.Key(Keys.Right);
+				Assert.Equal(3, panel.SelectedRows.FirstSelectedRow);
+				Assert.Same(panel.GetRowData(3), panel.FirstSelectedItem);
+
+				panel.SelectedRows.Clear();
+				panel.SelectedRows.Add(2);
+				panel.Key(Keys.Left);
+				Assert.True(panel.SelectedRows.Contains(0));
+
+				changed = 0;
+				using (panel.NewAutoSelectionUpdater())
+				{
+					panel.SelectedRows.Clear();
+					panel.SelectedRows.Add(2);
+					panel.SelectedRows.Add(0);
+					Assert.Equal(0, changed);
+				}
+				Assert.Equal(1, changed);
+				Assert.Equal(new[] { 0, 2 }, panel.SelectedRows.CreateOrderedIndexList());
+			}
+		}
+
+		[Fact]
+		public void CellsAreEditedThroughTheirInputWindows()
+		{
+			using (Form form = new Form())
+			{
+				Item model = NewModel();
+				Panel panel = Show(form, model);
+				Assert.True(panel.StartEditing(2, 1));
+				TextBox box = (TextBox)panel.ActiveChildControl;
+				Assert.Equal("12", box.Text);
+				box.Text = "42";
+				Assert.True(panel.StopEditing());
+				Assert.Equal("42", model.Children[2].Value);
+				Assert.False(box.Visible);
+
+				panel.StartEditing(2, 1);
+				((TextBox)panel.ActiveChildControl).Text = "99";
+				panel.Key(Keys.Escape);
+				Assert.Equal("42", model.Children[2].Value);
+				Assert.False(panel.FocusedInputWindowIsEditing);
+
+				int headerHeight = panel.Font.Height + 8;
+				panel.Click(new Point(panel.Columns.GetLeft(2) + 6, headerHeight + 2 * panel.RowHeight + panel.RowHeight / 2));
+				Assert.True(model.Children[2].Flag);
+			}
+		}
+	}
+}
