@@ -129,7 +129,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			// direction. Past the last or first button the key stays Tab, so focus leaves the
 			// toolbar.
 			if (
-				msg.Msg == WindowsMessage.WM_KEYDOWN
+				msg.Msg == (int)WindowsMessage.WM_KEYDOWN
 			)
 			{
 				Keys keyData = (Keys)msg.WParam.ToInt32();
