@@ -19,10 +19,8 @@ namespace NationalInstruments.TestStand.TSUtils
     using System.Diagnostics.CodeAnalysis;
     using System.Reflection;
     using NationalInstruments.TestStand.SeqEdit.Support;
-    using TSFileDifferLib;
     using System.Text.RegularExpressions;
 
-    using TSConfigurationInterface.Common;
     using System.Security.Cryptography;
 
     using Microsoft.Win32;
