@@ -6,6 +6,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.Interop.Controls.Ax
 {
@@ -94,9 +95,17 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			set { SelectionLength = value < 0 ? Math.Max(0, Text.Length - SelectionStart) : value; }
 		}
 
-		// The resource category the control's own strings come from; they are plain here.
+		// Replaces each item's text, taken as a resource key of the category, by the engine's
+		// string for it (the text stays when there is none).
 		public void Localize(string category)
 		{
+			Engine engine = new Engine();
+			foreach (TSComboBoxItem item in mItems)
+			{
+				object found;
+				item.Text = engine.GetResourceString(category, item.Text, item.Text, out found);
+			}
+			RefreshItems();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)

@@ -11,6 +11,10 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 {
 	public class AxExpressionEdit : TextBox, ISupportInitialize
 	{
+		const TSError SyntaxError = (TSError)(-17322);
+		Engine mEngine;
+		EvaluationTypes mValidEvaluationTypes;
+		PropertyObject[] mAdditionalConstants;
 		PropertyObject mContext;
 		ExpressionEditStyles mStyle;
 		ExpressionEditButtons mButtons;
@@ -91,8 +95,6 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 		// PropertyValueTypesFlags the value must have, when ErrorCheckConstants says so.
 		public int RequiredTypes { get; set; }
 		public bool AllowEmpty { get; set; }
-		public EvaluationTypes ValidEvaluationTypes { get; private set; }
-		public PropertyObject[] AdditionalEvaluationConstants { get; private set; }
 		public TextTypes TextType { get; set; }
 		public string NumericFormat { get; set; }
 		public bool DisplayFormattedValue { get; set; }
@@ -107,12 +109,6 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 			set { mWordWrap = value; base.WordWrap = value != BooleanOrPreference.BOOLEAN_OR_PREFERENCE_FALSE; }
 		}
 
-		public new ScrollBars ScrollBars
-		{
-			get { return (ScrollBars)(int)base.ScrollBars; }
-			set { base.ScrollBars = (System.Windows.Forms.ScrollBars)(int)value; }
-		}
-
 		// The resource category the control's own strings come from; they are plain here.
 		public void Localize(string category)
 		{
@@ -120,13 +116,13 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 
 		public void SetValidEvaluationTypes(EvaluationTypes types)
 		{
-			ValidEvaluationTypes = types;
+			mValidEvaluationTypes = types;
 			CheckText();
 		}
 
 		public void SetAdditionalEvaluationConstants(PropertyObject[] constants)
 		{
-			AdditionalEvaluationConstants = constants;
+			mAdditionalConstants = constants;
 		}
 
 		public int hWnd { get { return Handle.ToInt32(); } }
@@ -184,22 +180,48 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 				mDropDown.Show(this, new Point(0, Height));
 		}
 
+		// Style 1 browses: the engine's expression browser opens with the dialog options a
+		// BrowseExprDialogOpened handler leaves, and its choice replaces the text (not when read
+		// only). Style 2 checks the text again. Every click raises ButtonClick.
 		void OnButtonClicked(ExpressionEditButton button)
 		{
-			// Style 1 opens the expression browser: opened and closed are raised around it.
 			if ((int)button.Style == 1)
 			{
 				var opened = new _ExpressionEditEvents_BrowseExprDialogOpenedEvent(BrowseExprDialogOptions);
 				BrowseExprDialogOpened?.Invoke(this, opened);
+				string expression;
+				int start, end;
+				bool ok = GetEngine().DisplayBrowseExprDialogEx("Expression Browser", mContext, Text, SelStart, SelStart + SelLength, "",
+					opened.dlgOptions, out expression, out start, out end);
 				BrowseExprDialogClosed?.Invoke(this, new _ExpressionEditEvents_BrowseExprDialogClosedEvent());
+				if (ok && !ReadOnly && (opened.dlgOptions & (int)BrowseExprDlgOptionBits.BROWSE_EXPR_READONLY) == 0)
+				{
+					Text = expression;
+					Select(Math.Min(start, Text.Length), Math.Max(0, Math.Min(end, Text.Length) - start));
+				}
 			}
 			else if ((int)button.Style == 2)
 				CheckText();
 			ButtonClick?.Invoke(this, new _ExpressionEditEvents_ButtonClickEvent(button));
 		}
 
-		// Checks the text against the context and shows an error in red; handlers of
-		// CheckExpressionEvent may add their own error.
+		// The engine is one per process: each new Engine shares its state.
+		Engine GetEngine()
+		{
+			return mEngine ?? (mEngine = new Engine());
+		}
+
+		// Evaluates the text in the context.
+		public PropertyObject Evaluate(int options)
+		{
+			Expression expression = GetEngine().NewExpression();
+			expression.Text = Text;
+			return expression.Evaluate(mContext, (OptionsValue)options);
+		}
+
+		// Checks the text in the context: its syntax, then (for the syntax-and-type check) the
+		// types it evaluates to. Handlers of CheckExpressionEvent see the result and may change
+		// it; an error shows the text in red.
 		void CheckText()
 		{
 			if (mErrorCheck == ErrorCheck.ErrorCheck_None || DesignMode)
@@ -208,8 +230,20 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 				return;
 			}
 			var e = new _ExpressionEditEvents_CheckExpressionEvent(0, "", 0, 0);
-			if (Text.Length == 0 && !AllowEmpty && ((int)mErrorCheck & (int)ErrorCheckConstants.ErrorCheck_ExpectValueForRequiredType) != 0)
-				e.errorCode = (TSError)(-17300);
+			if (Text.Trim().Length == 0)
+			{
+				if (!AllowEmpty && ((int)mErrorCheck & (int)ErrorCheckConstants.ErrorCheck_ExpectValueForRequiredType) != 0)
+					e = new _ExpressionEditEvents_CheckExpressionEvent(TSError.kTSErr_Eng_EMPTY_EXPRESSION, "An expression is required.", 0, 0);
+			}
+			else if (!GetEngine().CheckExpression(mContext, Text, 0, out e.errorDescription, out e.errorStartPosition, out e.errorEndPosition))
+				e.errorCode = SyntaxError;
+			else if (((int)mErrorCheck & 0xFF) >= (int)ErrorCheck.eSyntaxAndTypeErrorCheck && mValidEvaluationTypes != null)
+			{
+				Expression expression = GetEngine().NewExpression();
+				expression.Text = Text;
+				e.errorCode = expression.ValidateEvaluationType(mValidEvaluationTypes, mAdditionalConstants, mContext, 0,
+					out e.errorDescription, out e.errorStartPosition, out e.errorEndPosition);
+			}
 			CheckExpressionEvent?.Invoke(this, e);
 			ForeColor = e.errorCode == 0 ? mNormalColor : Color.Red;
 		}

@@ -44,9 +44,20 @@ namespace NationalInstruments.TestStand.Interop.UI
 		BOOLEAN_OR_PREFERENCE_AFTER_USER_INPUT = 2,
 	}
 
+	// The dlgOptions of the expression browser opened from an expression edit.
+	public enum BrowseExprDlgOptionBits
+	{
+		BROWSE_EXPR_NONE = 0, BROWSE_EXPR_READONLY = 1,
+	}
+
 	public enum ScrollBars
 	{
 		SCROLLBARS_NONE = 0, SCROLLBARS_HORIZ = 1, SCROLLBARS_VERT = 2, SCROLLBARS_BOTH = 3,
+	}
+
+	// What a QueryShutdown handler of the application manager answers; no names are used.
+	public enum QueryShutdownOptions
+	{
 	}
 
 	public enum ContextChangedReasons

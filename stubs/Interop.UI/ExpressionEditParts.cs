@@ -139,11 +139,9 @@ namespace NationalInstruments.TestStand.Interop.UI
 	}
 
 	// The value/display pairs the combo-box styles offer in their drop-down list.
-	public class ExpressionEditComboBoxItems : IEnumerable
+	public class ExpressionEditComboBoxItems
 	{
 		internal readonly List<KeyValuePair<string, string>> mItems = new List<KeyValuePair<string, string>>();
-
-		public int Count { get { return mItems.Count; } }
 
 		public void Clear()
 		{
@@ -156,11 +154,6 @@ namespace NationalInstruments.TestStand.Interop.UI
 			if (index < 0 || index > mItems.Count)
 				index = mItems.Count;
 			mItems.Insert(index, new KeyValuePair<string, string>(value, string.IsNullOrEmpty(displayText) ? value : displayText));
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return mItems.GetEnumerator();
 		}
 	}
 }
