@@ -45,7 +45,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropertyObjectType NewPropertyObjectType(PropertyValueTypes valueType, string typeName, PropertyObjectType elementType, bool asArray);
 		PropertyObjectFile NewPropertyObjectFile(PropertyObjectFileTypes fileType);
 		PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options);
-		SequenceFile NewSequenceFile();
 		SequenceFile GetSequenceFileEx(string seqFilePath, int getSeqFileFlags, TypeConflictHandlerTypes handlerType);
 		void ReleaseSequenceFileEx(SequenceFile sequenceFileToRelease, int options);
 		Sequence NewSequence();
@@ -285,13 +284,6 @@ namespace NationalInstruments.TestStand.Interop.API
 			FileObj file = XmlForm.IsSequenceFile(pathString) ? new SeqFileObj() : new FileObj(PropertyObjectFileTypes.PropertyObjectFileType_Properties);
 			file.Path = pathString;
 			fileWasRead = file.ReadFile(handlerType);
-			return file;
-		}
-
-		public SequenceFile NewSequenceFile()
-		{
-			SeqFileObj file = new SeqFileObj();
-			file.InsertSequenceEx(0, new SequenceObj("MainSequence"));
 			return file;
 		}
 

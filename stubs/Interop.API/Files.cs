@@ -47,7 +47,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		Sequence GetSequence(int index);
 		Sequence GetSequenceByName(string sequenceName);
 		bool SequenceNameExists(string sequenceName);
-		void InsertSequenceEx(int index, Sequence sequenceToInsert);
 		PropertyObject FileGlobalsDefaultValues { get; }
 		SequenceFileTypes SequenceFileType { get; }
 		bool IsExecuting { get; }
@@ -447,12 +446,6 @@ namespace NationalInstruments.TestStand.Interop.API
 			return GetSequenceByName(sequenceName) != null;
 		}
 
-		public void InsertSequenceEx(int index, Sequence sequenceToInsert)
-		{
-			Get("Seq").Add((PropObj)sequenceToInsert, index);
-			IncChangeCount();
-		}
-
 		public PropertyObject FileGlobalsDefaultValues { get { return Create("FileGlobalDefaults", PropertyValueTypes.PropValType_Container); } }
 		public SequenceFileTypes SequenceFileType { get { return Str("SequenceFileType") == "Model" ? SequenceFileTypes.SF_ProcessModel : SequenceFileTypes.SeqFileType_Normal; } }
 		public bool IsExecuting { get { return false; } }
@@ -692,7 +685,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public bool SwitchExecWaitForDebounce { get { return B("SwitchExecWaitForDebounce"); } set { B("SwitchExecWaitForDebounce", value); } }
 
 		// StepType: a step type is a type definition of this same shape.
-		string StepType.Name { get { return name; } }
+		string StepType.Name { get { return isTypeDefinition || typeName.Length == 0 ? name : typeName; } }
 		public string IconName { get { return S("IconName"); } }
 		public object MenuIcon { get { return null; } }
 		public StepTypeCategories Category { get { return (StepTypeCategories)N("Category"); } }

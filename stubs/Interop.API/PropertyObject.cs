@@ -316,8 +316,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		// ---- values
-		static readonly string[] TypeNames = { "", "Number", "String", "Boolean", "Container", "Array", "Object Reference", "Enumeration", "", "", "", "" };
-
 		internal object Value
 		{
 			get
@@ -761,8 +759,13 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = new List<string>();
 			for (PropObj p = this; p != null && p != top; p = p.parent)
 			{
-				if (p.parent == null && top != null)
+				// Relative to a context, a path starts at the alias that stands for one of the ancestors (Locals, Step ...).
+				PropObj viaAlias = top == null || top.items == null ? null : top.items.FirstOrDefault(c => c.alias != null && c.Target == p);
+				if (viaAlias != null)
+				{
+					parts.Insert(0, viaAlias.name);
 					break;
+				}
 				if (p.parent == null)
 					break;
 				parts.Insert(0, p.name);
