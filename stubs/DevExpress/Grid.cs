@@ -31,7 +31,7 @@ namespace DevExpress.XtraGrid
 	{
 		/// <summary>Handle of the row for adding items, shown below the data rows.</summary>
 		public const int NewItemRowHandle = -2147483647;
-		public const int InvalidRowHandle = -2147483648;
+		internal const int InvalidRowHandle = -2147483648;
 		object mDataSource;
 		BaseView mMainView;
 
@@ -94,6 +94,7 @@ namespace DevExpress.XtraGrid.Columns
 		public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
 		public string Caption { get => mCaption ?? FieldName; set { mCaption = value; Changed(); } }
 		public int Width { get => mWidth; set { mWidth = value; Changed(); } }
+		internal int WidthFromGrid { set => mWidth = value; }
 		public RepositoryItem ColumnEdit { get => mColumnEdit; set { mColumnEdit = value; Changed(); } }
 		public RepositoryItem RealColumnEdit => mColumnEdit ?? (mDefaultEdit ?? (mDefaultEdit = new RepositoryItemTextEdit()));
 
@@ -149,20 +150,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
 	public class CustomColumnSortEventArgs : EventArgs
 	{
-		internal CustomColumnSortEventArgs(GridColumn column, int row1, int row2, object value1, object value2)
-		{
-			Column = column;
-			ListSourceRowIndex1 = row1;
-			ListSourceRowIndex2 = row2;
-			Value1 = value1;
-			Value2 = value2;
-		}
-
+		internal CustomColumnSortEventArgs(GridColumn column) { Column = column; }
 		public GridColumn Column { get; }
-		public int ListSourceRowIndex1 { get; }
-		public int ListSourceRowIndex2 { get; }
-		public object Value1 { get; }
-		public object Value2 { get; }
 		public int Result { get; set; }
 		public bool Handled { get; set; }
 	}
@@ -210,7 +199,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 		internal PopupMenuShowingEventArgs(GridHitInfo hitInfo) { HitInfo = hitInfo; }
 		public GridHitInfo HitInfo { get; }
 		public DXPopupMenu Menu { get; } = new DXPopupMenu();
-		public bool Allow { get; set; } = true;
 	}
 
 	public class RowCellStyleEventArgs : EventArgs
@@ -376,10 +364,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 			Grid.ColumnWidthChanged += (s, e) =>
 			{
 				if (!mSyncing && e.Column.Tag is GridColumn column)
-					column.Width = e.Column.Width;
+					column.WidthFromGrid = e.Column.Width;
 			};
 			Grid.DataError += (s, e) => e.ThrowException = false;
-			Grid.MouseDown += OnGridMouseDown;
+			Grid.Scroll += (s, e) => CloseEditor(true);
 			Grid.MouseMove += OnGridMouseMove;
 			Grid.MouseUp += OnGridMouseUp;
 			Grid.MouseClick += (s, e) => Click?.Invoke(this, DXMouseEventArgs.GetMouseArgs(e));
@@ -481,14 +469,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 			return visibleIndex == DataRowCount && HasNewItemRow ? GridControl.NewItemRowHandle : GridControl.InvalidRowHandle;
 		}
 
+		/// <summary>Handles of the selected data rows (the new-item row doesn't count), in ascending order.</summary>
 		public int[] GetSelectedRows()
 		{
 			EnsureSynced();
-			var handles = new List<int>();
-			for (int row = 0; row < Grid.RowCount; row++)
-				if ((Grid.Rows.GetRowState(row) & DataGridViewElementStates.Selected) != 0)
-					handles.Add(RowToHandle(row));
-			return handles.ToArray();
+			return GetSelectedRowsRaw().Where(row => row < DataRowCount).ToArray();
 		}
 
 		public int SelectedRowsCount => GetSelectedRows().Length;
@@ -541,8 +526,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 		}
 
 		public GridColumn FocusedColumn => Grid.CurrentCell?.OwningColumn.Tag as GridColumn;
-		public DevExpress.XtraEditors.TextEdit ActiveEditor => Grid.EditingControl as DevExpress.XtraEditors.TextEdit;
-		public bool IsEditing => Grid.IsCurrentCellInEditMode;
+		public DevExpress.XtraEditors.TextEdit ActiveEditor => mEditor;
+		public bool IsEditing => mEditor != null || Grid.IsCurrentCellInEditMode;
 		public bool IsLastRow => FocusedRowHandle == DataRowCount - 1;
 
 		public void MoveNext()
@@ -573,46 +558,122 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		#region Editing
 
+		// Text cells are edited in the view's own TextEdit laid over the cell; check box and combo box cells use
+		// the grid's editing.
+		DevExpress.XtraEditors.TextEdit mEditor;
+		int mEditorRow, mEditorColumn;
+		bool mEditorModified, mReportingInvalid;
+
+		bool IsTextCell(DataGridViewCell cell) => cell?.OwningColumn.Tag is GridColumn column && column.RealColumnEdit is RepositoryItemTextEdit;
+
+		bool CanEdit(DataGridViewCell cell) => cell?.OwningColumn.Tag is GridColumn column && CanEditColumn(column);
+		bool CanEditColumn(GridColumn column) => OptionsBehavior.Editable && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly;
+
 		public void ShowEditor()
 		{
 			EnsureSynced();
-			if (Grid.CurrentCell != null)
+			DataGridViewCell cell = Grid.CurrentCell;
+			if (cell == null || mEditor != null || !CanEdit(cell))
+				return;
+			if (!IsTextCell(cell))
+			{
 				Grid.BeginEdit(true);
+				return;
+			}
+			var args = new CancelEventArgs(RowToHandle(cell.RowIndex) == GridControl.NewItemRowHandle);
+			ShowingEditor?.Invoke(this, args);
+			if (args.Cancel)
+				return;
+			var column = (GridColumn)cell.OwningColumn.Tag;
+			var edit = (RepositoryItemTextEdit)column.RealColumnEdit;
+			mEditorRow = cell.RowIndex;
+			mEditorColumn = cell.ColumnIndex;
+			mEditor = new DevExpress.XtraEditors.TextEdit
+			{
+				Bounds = Grid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false),
+				Text = edit.EditFormat.GetDisplayText(GetValue(RowToHandle(cell.RowIndex), column)),
+				Font = Grid.Font,
+			};
+			mEditorModified = false;
+			mEditor.TextChanged += (s, e) =>
+			{
+				mEditorModified = true;
+				edit.OnEditValueChanged(s);
+			};
+			mEditor.Leave += (s, e) =>
+			{
+				if (!mReportingInvalid)
+					CloseEditor(true);
+			};
+			Grid.Controls.Add(mEditor);
+			mEditor.Focus();
+			mEditor.SelectAll();
 		}
 
 		public void HideEditor()
 		{
-			if (Grid.IsCurrentCellInEditMode)
+			if (mEditor != null)
+				CloseEditor(false);
+			else if (Grid.IsCurrentCellInEditMode)
 			{
 				Grid.CancelEdit();
 				Grid.EndEdit();
 			}
 		}
 
-		/// <summary>Saves the editor's value to the data source.</summary>
+		/// <summary>Saves the editor's value to the data source; the editor stays open.</summary>
 		public void PostEditor()
 		{
-			if (Grid.IsCurrentCellDirty)
+			if (mEditor != null)
+				PostText();
+			else if (Grid.IsCurrentCellDirty)
 				Grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
 		}
 
+		/// <summary>Saves the editor's value and closes the editor.</summary>
 		public void UpdateCurrentRow()
 		{
-			if (Grid.IsCurrentCellInEditMode)
+			if (mEditor != null)
+				CloseEditor(true);
+			else if (Grid.IsCurrentCellInEditMode)
 				Grid.EndEdit();
 		}
 
-		void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		/// <summary>Closes the text editor; with save, an invalid value keeps it open.</summary>
+		void CloseEditor(bool save)
 		{
-			if (!Grid.IsCurrentCellInEditMode || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
+			DevExpress.XtraEditors.TextEdit editor = mEditor;
+			if (editor == null || (save && mEditorModified && !PostText()))
 				return;
-			var args = new BaseContainerValidateEditorEventArgs(e.FormattedValue);
+			mEditor = null;
+			Grid.Controls.Remove(editor);
+			editor.Dispose();
+			if (!Grid.IsDisposed)
+				Grid.Focus();
+		}
+
+		bool PostText()
+		{
+			var column = (GridColumn)Grid.Columns[mEditorColumn].Tag;
+			if (!Validate(column, mEditor.Text, out object value))
+				return false;
+			mEditorModified = false;
+			PushValue(mEditorRow, column, value);
+			Grid.InvalidateRow(mEditorRow);
+			return true;
+		}
+
+		/// <summary>Raises ValidatingEditor and converts to the property's type; on failure raises InvalidValueException.</summary>
+		bool Validate(GridColumn column, object text, out object value)
+		{
+			value = null;
+			var args = new BaseContainerValidateEditorEventArgs(text);
 			ValidatingEditor?.Invoke(this, args);
 			if (args.Valid)
 			{
 				try
 				{
-					ConvertToProperty(column, args.Value);
+					value = ConvertToProperty(column, args.Value);
 				}
 				catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
 				{
@@ -621,17 +682,26 @@ namespace DevExpress.XtraGrid.Views.Grid
 				}
 			}
 			if (args.Valid)
-				return;
+				return true;
 			var invalid = new InvalidValueExceptionEventArgs(args.ErrorText);
-			InvalidValueException?.Invoke(this, invalid);
-			if (invalid.ExceptionMode == ExceptionMode.Ignore)
+			mReportingInvalid = true;
+			try
 			{
-				Grid.CancelEdit();
-				return;
+				InvalidValueException?.Invoke(this, invalid);
+				if (invalid.ExceptionMode == ExceptionMode.DisplayError)
+					MessageBox.Show(Grid, invalid.ErrorText, Name ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			if (invalid.ExceptionMode == ExceptionMode.DisplayError || invalid.ExceptionMode == ExceptionMode.Default)
-				MessageBox.Show(Grid, invalid.ErrorText, Name ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
-			e.Cancel = true;
+			finally
+			{
+				mReportingInvalid = false;
+			}
+			return false;
+		}
+
+		void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		{
+			if (Grid.IsCurrentCellInEditMode && Grid.Columns[e.ColumnIndex].Tag is GridColumn column && !Validate(column, e.FormattedValue, out object value))
+				e.Cancel = true;
 		}
 
 		object ConvertToProperty(GridColumn column, object value)
@@ -641,6 +711,15 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (value == null || type == typeof(object) || type.IsInstanceOfType(value))
 				return value;
 			return Convert.ChangeType(value, type);
+		}
+
+		void PushValue(int row, GridColumn column, object value)
+		{
+			int handle = RowToHandle(row);
+			if (mSource == null || handle < 0)
+				return;
+			mSource.SetValue(GetDataSourceRowIndex(handle), column.FieldName, value);
+			RowUpdated?.Invoke(this, new RowObjectEventArgs(handle));
 		}
 
 		#endregion
@@ -689,14 +768,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
 		{
-			int handle = RowToHandle(e.RowIndex);
-			if (mSource == null || handle < 0 || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
+			if (!(Grid.Columns[e.ColumnIndex].Tag is GridColumn column))
 				return;
-			object value;
-			try { value = ConvertToProperty(column, e.Value); }
-			catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException) { return; }
-			mSource.SetValue(GetDataSourceRowIndex(handle), column.FieldName, value);
-			RowUpdated?.Invoke(this, new RowObjectEventArgs(handle));
+			try { PushValue(e.RowIndex, column, ConvertToProperty(column, e.Value)); }
+			catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException) { }
 		}
 
 		public void RefreshRow(int rowHandle)
@@ -741,8 +816,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			try
 			{
 				mDirty = false;
-				if (Grid.IsCurrentCellInEditMode)
-					Grid.EndEdit();
+				CloseEditor(true);
+				HideEditor();
 				int[] selected = GetSelectedRowsRaw();
 				int focusedRow = Grid.CurrentCell?.RowIndex ?? -1;
 				int focusedColumn = Grid.CurrentCell?.ColumnIndex ?? 0;
@@ -756,7 +831,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 					gridColumn.HeaderText = column.OptionsColumn.ShowCaption ? column.Caption : string.Empty;
 					gridColumn.MinimumWidth = Math.Max(column.MinWidth, 2);
 					gridColumn.Width = Math.Max(column.Width, gridColumn.MinimumWidth);
-					gridColumn.ReadOnly = !OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly;
+					gridColumn.ReadOnly = !CanEditColumn(column);
 					gridColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
 					gridColumn.ToolTipText = column.ToolTip;
 					Grid.Columns.Add(gridColumn);
@@ -769,7 +844,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				Grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
 				Grid.ColumnHeadersHeight = HeaderHeight * (BandRows + 1);
 				Grid.StandardTab = !OptionsNavigation.UseTabKey || OptionsBehavior.FocusLeaveOnTab;
-				Grid.RowCount = DataRowCount + (HasNewItemRow ? 1 : 0);
+				Grid.RowCount = Grid.ColumnCount == 0 ? 0 : DataRowCount + (HasNewItemRow ? 1 : 0);
 				if (Grid.ColumnCount > 0 && focusedRow >= 0 && focusedRow < Grid.RowCount)
 					Grid.CurrentCell = Grid[Math.Min(focusedColumn, Grid.ColumnCount - 1), focusedRow];
 				Grid.ClearSelection();
@@ -815,7 +890,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			{
 				if (column.SortMode == ColumnSortMode.Custom)
 				{
-					var args = new CustomColumnSortEventArgs(column, a, b, values[a], values[b]);
+					var args = new CustomColumnSortEventArgs(column);
 					CustomColumnSort?.Invoke(this, args);
 					if (args.Handled)
 						return args.Result;
@@ -987,7 +1062,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 			return info;
 		}
 
-		void OnGridMouseDown(object sender, MouseEventArgs e)
+		/// <summary>A press on one of several selected rows keeps the selection until release, so they can be dragged together.</summary>
+		internal bool KeepsSelectionOnPress(MouseEventArgs e)
+		{
+			if (mDragBehavior == null || !mDragBehavior.AllowDrag || e.Button != MouseButtons.Left || Control.ModifierKeys != Keys.None)
+				return false;
+			var hit = Grid.HitTest(e.X, e.Y);
+			return hit.Type == DataGridViewHitTestType.Cell && IsRowSelected(RowToHandle(hit.RowIndex)) && SelectedRowsCount > 1;
+		}
+
+		internal void OnGridMouseDown(MouseEventArgs e)
 		{
 			mCellAtMouseDown = Grid.CurrentCell;
 			mDragStart = e.Button == MouseButtons.Left ? e.Location : Point.Empty;
@@ -1005,7 +1089,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			var hit = Grid.HitTest(mDragStart.X, mDragStart.Y);
 			mDragStart = Point.Empty;
-			int[] rows = GetSelectedRows().Where(h => h >= 0).ToArray();
+			Grid.PendingMouseDown = null;
+			int[] rows = GetSelectedRows();
 			if (hit.Type != DataGridViewHitTestType.Cell || rows.Length == 0 || Grid.IsCurrentCellInEditMode)
 				return;
 			var begin = new BeginDragDropEventArgs { Source = this, Data = rows, Location = Control.MousePosition, Action = DragDropActions.Move };
@@ -1034,8 +1119,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (e.Button == MouseButtons.Left && hit.HitTest == GridHitTest.Column && hit.Column != null && Control.ModifierKeys == Keys.None)
 				ToggleSort(hit.Column);
 			else if (e.Button == MouseButtons.Left && hit.InRow && Grid.CurrentCell != null && Grid.CurrentCell == mCellAtMouseDown && Control.ModifierKeys == Keys.None
-				&& OptionsBehavior.EditorShowMode != EditorShowMode.MouseDown && !Grid.CurrentCell.ReadOnly)
-				Grid.BeginEdit(true);
+				&& OptionsBehavior.EditorShowMode != EditorShowMode.MouseDown)
+				ShowEditor();
 			else if (e.Button == MouseButtons.Right)
 			{
 				if (hit.InRow && !IsRowSelected(hit.RowHandle))
@@ -1045,7 +1130,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				}
 				var menu = new PopupMenuShowingEventArgs(hit);
 				PopupMenuShowing?.Invoke(this, menu);
-				if (menu.Allow && menu.Menu.Items.Count > 0)
+				if (menu.Menu.Items.Count > 0)
 					menu.Menu.Show(Grid, e.Location);
 			}
 		}
@@ -1098,11 +1183,40 @@ namespace DevExpress.XtraGrid.Views.Grid
 			mDragBehavior.Events?.OnDragDrop(new DragDropEventArgs { Source = grid.Source, Target = this, Data = grid.Data, Location = grid.Location, Action = grid.Action, InsertType = grid.InsertType });
 		}
 
+		/// <summary>Raises KeyDown; while a text editor is open only the keys that leave or close it reach the view.</summary>
 		internal bool ProcessKey(Keys keyData)
 		{
+			Keys key = keyData & Keys.KeyCode;
+			if (mEditor != null && key != Keys.Enter && key != Keys.Escape && key != Keys.Tab && key != Keys.Up && key != Keys.Down)
+				return false;
 			var e = new KeyEventArgs(keyData);
 			KeyDown?.Invoke(this, e);
-			return e.Handled || e.SuppressKeyPress;
+			if (e.Handled || e.SuppressKeyPress)
+				return true;
+			if (mEditor != null && (keyData == Keys.Enter || keyData == Keys.Escape))
+			{
+				CloseEditor(keyData == Keys.Enter);
+				return true;
+			}
+			if (mEditor == null && keyData == Keys.F2)
+			{
+				ShowEditor();
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>Typing in a text cell opens its editor with the typed character.</summary>
+		internal void ProcessChar(char c)
+		{
+			if (mEditor != null || char.IsControl(c) || !IsTextCell(Grid.CurrentCell))
+				return;
+			ShowEditor();
+			if (mEditor != null)
+			{
+				mEditor.Text = c.ToString();
+				mEditor.SelectionStart = 1;
+			}
 		}
 
 		#endregion
@@ -1123,16 +1237,40 @@ namespace DevExpress.XtraGrid.Views.Grid
 			AllowUserToResizeRows = false;
 			AllowUserToOrderColumns = false;
 			SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-			EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
+			EditMode = DataGridViewEditMode.EditProgrammatically;
 			BorderStyle = BorderStyle.None;
 			ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
 			RowTemplate.Height = 20;
 			DoubleBuffered = true;
 		}
 
+		internal MouseEventArgs PendingMouseDown;
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			mView.OnGridMouseDown(e);
+			PendingMouseDown = mView.KeepsSelectionOnPress(e) ? e : null;
+			if (PendingMouseDown == null)
+				base.OnMouseDown(e);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (PendingMouseDown != null)
+				base.OnMouseDown(PendingMouseDown);
+			PendingMouseDown = null;
+			base.OnMouseUp(e);
+		}
+
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			return mView.ProcessKey(keyData) || base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			base.OnKeyPress(e);
+			mView.ProcessChar(e.KeyChar);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
