@@ -643,6 +643,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public PropertyObject AsPropertyObject() { return step.Create("TS.SData", PropertyValueTypes.PropValType_Container); }
+		public Step Step { get { return step; } }
 		public Adapter Adapter { get { return new GenericAdapter(adapterKeyName); } }
 		public bool CreateCode() { return false; }
 		public bool EditCode() { return false; }

@@ -39,6 +39,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	public interface Module
 	{
 		PropertyObject AsPropertyObject();
+		Step Step { get; }
 		Adapter Adapter { get; }
 		bool CreateCode();
 		bool EditCode();
