@@ -545,27 +545,32 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public string EnvironmentPath { get; set; }
 
+		// One folder under the engine's home for each path concept.
 		internal static string PathOf(TestStandPaths path, string home)
 		{
+			string sub;
 			switch (path)
 			{
-				case TestStandPaths.TestStandPath_TestStand:
-					return home;
-				case TestStandPaths.TestStandPath_Bin:
-					return Path.Combine(home, "Bin");
-				case TestStandPaths.TestStandPath_Config:
-					return Path.Combine(home, "Cfg");
-				case TestStandPaths.TestStandPath_Components:
-					return Path.Combine(home, "Components");
-				case TestStandPaths.TestStandPath_SequenceFiles:
-					return Path.Combine(home, "Examples");
-				case TestStandPaths.TestStandPath_TSUIFolder:
-					return Path.Combine(home, "UserInterfaces");
-				case TestStandPaths.TestStandPath_SystemDir:
-					return Environment.SystemDirectory;
-				default:
-					return Path.Combine(home, path.ToString());
+				case TestStandPaths.TestStandPath_Bin: sub = "Bin"; break;
+				case TestStandPaths.TestStandPath_Config: sub = "Cfg"; break;
+				case TestStandPaths.TestStandPath_Components: sub = "Components"; break;
+				case TestStandPaths.kPropertyLoaderPlugin: sub = "Components/PropertyLoader"; break;
+				case TestStandPaths.AdminIcons: sub = "Components/Icons"; break;
+				case TestStandPaths.TestStandPath_SequenceFiles: sub = "Examples"; break;
+				case TestStandPaths.TestStandPath_SystemDir: sub = "System"; break;
+				case TestStandPaths.TestStandPath_TSUIFolder: sub = "UserInterfaces"; break;
+				case TestStandPaths.TestStandPaths_UserDir: sub = "Public"; break;
+				case TestStandPaths.PublicIcons: sub = "Public/Icons"; break;
+				case TestStandPaths.tsGlobalPublicDir: sub = "GlobalPublic"; break;
+				case TestStandPaths.ApplicationData: sub = "AppData"; break;
+				case TestStandPaths.tsGlobalCommonAppDataDir: sub = "GlobalAppData"; break;
+				case TestStandPaths.tsLocalAppDataDir: sub = "LocalAppData"; break;
+				case TestStandPaths.tsGlobalLocalAppDataDir: sub = "GlobalLocalAppData"; break;
+				case TestStandPaths.TestStandLocalCache: sub = "LocalCache"; break;
+				case TestStandPaths.AdminCurrentVersion: sub = "Admin"; break;
+				default: return home;
 			}
+			return Path.Combine(home, sub);
 		}
 
 		public string GetTestStandPath(TestStandPaths path, bool useDefault)

@@ -348,7 +348,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public virtual PropertyObject Data { get { return Get("Data"); } }
 		public string Path { get { return path; } set { path = value ?? ""; } }
-		public string DisplayName { get { return path.Length > 0 ? System.IO.Path.GetFileName(path) : "Untitled"; } set { } }
+		internal string displayName = "";
+		public string DisplayName { get { return displayName.Length > 0 ? displayName : path.Length > 0 ? System.IO.Path.GetFileName(path) : "Untitled"; } set { displayName = value ?? ""; } }
 		public string Id { get { return "#" + id; } }
 		public PropertyObjectFileTypes FileType { get { return fileType; } }
 		public string FileTypeDescription { get { return Str("FileTypeDescription"); } set { SetStr("FileTypeDescription", value); } }

@@ -333,6 +333,13 @@ namespace NationalInstruments.TestStand.Interop.API
 					case PropertyValueTypes.PropValType_Reference:
 						return t.reference;
 					case PropertyValueTypes.PropValType_Array:
+						PropertyValueTypes e = t.prototype != null ? t.prototype.valueType : PropertyValueTypes.PropValType_Number;
+						if (e == PropertyValueTypes.PropValType_String)
+							return t.items.Select(x => x.Target.text).ToArray();
+						if (e == PropertyValueTypes.PropValType_Number)
+							return t.items.Select(x => x.Target.number).ToArray();
+						if (e == PropertyValueTypes.PropValType_Boolean)
+							return t.items.Select(x => x.Target.boolean).ToArray();
 						return t.items.Select(x => x.Value).ToArray();
 					default:
 						return t;
@@ -642,7 +649,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = Split(lookupString);
 			string last = parts[parts.Count - 1];
 			string owner = lookupString.Substring(0, lookupString.Length - last.Length).TrimEnd('.');
-			PropObj container = owner.Length == 0 ? Target : Get(owner).Target;
+			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options, PropertyValueTypes.PropValType_Container);
 			made.name = last;
 			container.Add(made, -1);
 		}
