@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
 
 namespace Host
 {
@@ -19,6 +20,14 @@ namespace Host
 		static Job Row(string name, string usage, Func<string[], int> run)
 		{
 			return new Job { Name = name, Usage = usage, Run = run };
+		}
+
+		static Engine engine;
+
+		// The engine stand-in, created once for the jobs that need it.
+		public static Engine Engine
+		{
+			get { return engine ?? (engine = new Engine()); }
 		}
 
 		public static Job Find(string name)
