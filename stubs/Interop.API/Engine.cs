@@ -281,7 +281,10 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options)
 		{
-			FileObj file = XmlForm.IsSequenceFile(pathString) ? new SeqFileObj() : new FileObj(PropertyObjectFileTypes.PropertyObjectFileType_Properties);
+			PropertyObjectFileTypes fileType;
+			if (!Enum.TryParse(XmlForm.FileKind(pathString), out fileType))
+				fileType = PropertyObjectFileTypes.PropertyObjectFileType_Properties;
+			FileObj file = XmlForm.IsSequenceFile(pathString) ? new SeqFileObj() : new FileObj(fileType);
 			file.Path = pathString;
 			fileWasRead = file.ReadFile(handlerType);
 			return file;

@@ -626,7 +626,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void ChangeAdapter(string adapterKeyName)
 		{
-			DeleteSubProperty("TS.SData", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists);
+			Drop("TS.SData");
 			S("AdapterKeyName", adapterKeyName);
 			module = null;
 		}

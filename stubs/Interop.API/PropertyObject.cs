@@ -684,12 +684,15 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Find(lookupString);
 			if (p == null)
-			{
-				if ((options & (int)PropertyOptions.PropOption_DoNothingIfExists) != 0 || options == (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists)
-					return;
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			}
-			if (p.parent != null)
+			Drop(lookupString);
+		}
+
+		// Removes the property if it exists.
+		internal void Drop(string lookupString)
+		{
+			PropObj p = Find(lookupString);
+			if (p != null && p.parent != null)
 			{
 				p.parent.items.Remove(p);
 				p.parent.Renumber();

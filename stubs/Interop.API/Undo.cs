@@ -510,12 +510,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string ValueToLog { get { return S("ValueToLog"); } set { p.SetValString("ValueToLog", 1, value ?? ""); } }
 		public string Condition { get { return S("Condition"); } set { p.SetValString("Condition", 1, value ?? ""); } }
 		public int Flags { get { return p.Exists("Flags") ? (int)p.GetValNumber("Flags", 0) : 0; } set { p.SetValNumber("Flags", 1, value); } }
-		public bool IsAnyType { get { return !p.Exists("Type"); } set { if (value) p.DeleteSubProperty("Type", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists); } }
+		public bool IsAnyType { get { return !p.Exists("Type"); } set { if (value) p.Drop("Type"); } }
 
 		public PropertyObjectType Type
 		{
 			get { return p.Exists("Type") ? p.Get("Type").Type : null; }
-			set { p.DeleteSubProperty("Type", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists); if (value != null) p.NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+			set { p.Drop("Type"); if (value != null) p.NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
 		}
 
 		public CheckedStates CheckedState { get { return p.Exists("Checked") ? (CheckedStates)(int)p.GetValNumber("Checked", 0) : CheckedStates.CS_True; } set { p.SetValNumber("Checked", 1, (int)value); } }

@@ -126,16 +126,22 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
-		internal static bool IsSequenceFile(string path)
+		// The kind a file says it is: "SequenceFile" or a file type name; "" when it is no file of this form.
+		internal static string FileKind(string path)
 		{
 			try
 			{
-				return File.Exists(path) && (string)XElement.Load(path).Attribute("kind") == "SequenceFile";
+				return File.Exists(path) ? (string)XElement.Load(path).Attribute("kind") ?? "" : "";
 			}
 			catch (System.Xml.XmlException)
 			{
-				return false;
+				return "";
 			}
+		}
+
+		internal static bool IsSequenceFile(string path)
+		{
+			return FileKind(path) == "SequenceFile";
 		}
 
 		internal static void WriteFile(FileObj file, string path)
