@@ -159,10 +159,10 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	}
 	[Flags] public enum DotNetModuleAssemblyLocations
 	{
-		dotNetModuleAssemblyLocAll = 1,
-		DotNetModuleAssemblyLocation_File = 2,
-		DotNetModuleAssemblyLocation_GAC = 4,
-		kDotNetModuleAssemblyLocationUnresolved = 8,
+		kDotNetModuleAssemblyLocationUnresolved = 0,
+		DotNetModuleAssemblyLocation_File = 1,
+		DotNetModuleAssemblyLocation_GAC = 2,
+		dotNetModuleAssemblyLocAll = 3,
 	}
 	public enum DotNetModuleMemberTypes
 	{
@@ -186,11 +186,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	}
 	public enum DotNetParameterTypes
 	{
-		Class = 0,
-		kDotNetValueArrayParameter = 1,
-		kDotNetValueDotNetObjectParameter = 2,
-		kDotNetValueEnum = 3,
-		kDotNetValueStruct = 4,
+		Class = 1,
+		kDotNetValueArrayParameter = 2,
+		kDotNetValueDotNetObjectParameter = 3,
+		kDotNetValueEnum = 4,
+		kDotNetValueStruct = 5,
 	}
 	public enum HTBasicWorkingDirTypes
 	{

@@ -1,0 +1,50 @@
+// Stand-in for the engine's module adapters API (can't be had here): the adapter side of the API's AdapterHooks.
+namespace NationalInstruments.TestStand.Interop.API
+{
+	using NationalInstruments.TestStand.Interop.AdapterAPI;
+
+	// The adapter stand-in's side of the API's hooks: each adapter key name gets its module objects, and one adapter
+	// object (which keeps the adapter's settings) for the process.
+	static partial class AdapterHooks
+	{
+		static readonly System.Collections.Generic.Dictionary<string, Adapter> adapters = new System.Collections.Generic.Dictionary<string, Adapter>();
+
+		static partial void CreateModule(Step step, string adapterKeyName, ref Module module)
+		{
+			switch (adapterKeyName)
+			{
+				case "G Flexible VI Adapter": module = new LVModule(step); break;
+				case "LabVIEW NXG Adapter": module = new NXGModule(step); break;
+				case "DotNet Adapter": module = new NetModule(step); break;
+				case "Python Adapter": module = new PyModule(step); break;
+				case "DLL Flexible Prototype Adapter": module = new CModule(step, false); break;
+				case "C/CVI Flexible Prototype Adapter": module = new CModule(step, true); break;
+				case "Automation Adapter": module = new AxModule(step); break;
+				case "HTBasic Adapter": module = new HTBModule(step); break;
+				case "Sequence Adapter": module = new SeqCallModule(step); break;
+			}
+		}
+
+		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter)
+		{
+			lock (adapters)
+			{
+				if (!adapters.TryGetValue(adapterKeyName ?? "", out adapter))
+					adapters[adapterKeyName ?? ""] = adapter = NewAdapter(adapterKeyName);
+			}
+		}
+
+		static Adapter NewAdapter(string adapterKeyName)
+		{
+			switch (adapterKeyName)
+			{
+				case "G Flexible VI Adapter": return new LVAdapter(adapterKeyName);
+				case "LabVIEW NXG Adapter": return new NXGAdapter(adapterKeyName);
+				case "DotNet Adapter": return new NetAdapter(adapterKeyName);
+				case "Python Adapter": return new PyAdapter(adapterKeyName);
+				case "DLL Flexible Prototype Adapter": return new CAdapter(adapterKeyName);
+				default: return new AdapterBase(adapterKeyName ?? "");
+			}
+		}
+	}
+}

@@ -1,0 +1,121 @@
+// Stand-in for the engine's module adapters API (can't be had here): the adapters; those whose programs (the VI and GVI
+// environments, Python, DLLs) don't run here keep their settings and report "not loadable here".
+using NationalInstruments.TestStand.Interop.API;
+
+namespace NationalInstruments.TestStand.Interop.AdapterAPI
+{
+	internal class AdapterBase : Adapter
+	{
+		internal AdapterBase(string keyName)
+		{
+			KeyName = keyName;
+		}
+
+		public string KeyName { get; }
+		public string DisplayName { get { return KeyName; } }
+		public string IconName { get { return ""; } }
+		public int SmallIconIndex { get { return 0; } }
+	}
+
+	internal sealed class LVAdapter : AdapterBase, LabVIEWAdapter
+	{
+		internal LVAdapter(string keyName) : base(keyName)
+		{
+		}
+
+		public string CurrentLabVIEWServerVersion { get; set; } = "AutoDetect";
+		public bool IsCurrentLabVIEWServerAnEditor { get { return false; } }
+		public bool IsLabVIEWActiveXServerConnectionValid { get { return false; } }
+		public LabVIEWModuleOverrideOptions OverrideModuleOptions { get; set; }
+
+		static System.Exception NoServer()
+		{
+			return Store.NotHere("The VI server", Store.NoLabVIEWServer);
+		}
+
+		public void Initialize() { throw NoServer(); }
+		public void DisplayHelpForNodeProperty(string libraryName, string genericType, string classDataName, string propertyDataName, string propertyUniqueID) { throw NoServer(); }
+		public bool FileExistsInLLB(string path) { throw NoServer(); }
+		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypes, out string[] genericTypeNames) { throw NoServer(); }
+		public void GetClassesForNodeLibrary(string libraryName, string genericType, out string[] longNames, out string[] dataNames) { throw NoServer(); }
+		public void GetPropertiesForNodeClass(string libraryName, string genericType, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
+		public void GetPropertiesForLabVIEWClass(string libraryName, string genericType, string projectPath, string classPath, out string classLongName, out string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
+		public object GetExpressVIMenuStructure(bool refresh, int parentWindow) { throw NoServer(); }
+		public string[] GetMemberNames(string projectPath, string classPath) { throw NoServer(); }
+		public string GetVINamespace(string viPath) { throw NoServer(); }
+		public string GetVIVersion(string viPath) { throw NoServer(); }
+		public bool IsExpressVI(string viPath, out string expressVIName) { throw NoServer(); }
+	}
+
+	internal sealed class NXGAdapter : AdapterBase, LabVIEWNXGAdapter
+	{
+		internal NXGAdapter(string keyName) : base(keyName)
+		{
+		}
+
+		public bool AutoBuildComponentOutput { get; set; }
+		public bool ValidateGLLPath { get; set; } = true;
+		public LabVIEWNXGServerTypes ServerInfo { get; set; }
+		public bool IsActiveXServerConnectionValid { get { return false; } }
+		public bool IsCurrentServerAnEditor { get { return false; } }
+
+		static System.Exception NoRuntime(int code = Store.NoNXGRuntime)
+		{
+			return Store.NotHere("The GVI runtime", code);
+		}
+
+		public bool IsLabVIEWNXGInstalled(out string version, out string supportedVersion, out string runtimeVersion)
+		{
+			version = supportedVersion = runtimeVersion = "";
+			return false;
+		}
+
+		// A module of no step, for browsing a project.
+		public LabVIEWNXGModule NewModule()
+		{
+			return new NXGModule(null, new PropObj(PropertyValueTypes.PropValType_Container));
+		}
+
+		public void Initialize() { throw NoRuntime(); }
+		public string[] GetItemsInGLL(string gllPath) { throw NoRuntime(Store.GviNotLoadable); }
+		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypeNames) { throw NoRuntime(); }
+		public void GetClassesForNodeLibrary(string libraryName, out string[] longNames, out string[] dataNames) { throw NoRuntime(); }
+		public void GetPropertiesForNodeClass(string className, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoRuntime(); }
+	}
+
+	internal sealed class PyAdapter : AdapterBase, PythonAdapter
+	{
+		internal PyAdapter(string keyName) : base(keyName)
+		{
+		}
+
+		public bool DisplayConsoleForInterpreterSessions { get; set; }
+		public PythonInterpreterSessionScopes InterpreterSessionScope { get; set; }
+		public string PythonVersion { get; set; } = "";
+		public string PythonVirtualEnvironmentPath { get; set; } = "";
+
+		// Search paths, modules and versions are Python's to tell, and no interpreter runs here.
+		public string[] GetPythonSearchPaths(string pythonVersion, string virtualEnvironmentPath) { throw Store.NotHere("Python " + pythonVersion); }
+		public void ValidateModule(string pythonVersion, string virtualEnvironmentPath, string modulePath) { throw Store.NotHere("The Python module " + modulePath); }
+		public string[] GetClassNames(string pythonVersion, string virtualEnvironmentPath, string modulePath) { throw Store.NotHere("The Python module " + modulePath); }
+		public void GetFunctionAndAttributes(string pythonVersion, string virtualEnvironmentPath, string modulePath, PythonOperationScopes scope, string className, out string[] functionNames, out string[] attributeNames) { throw Store.NotHere("The Python module " + modulePath); }
+		public void ValidatePythonVersionAndVirtualEnvironmentPath(string pythonVersion, string virtualEnvironmentPath) { throw Store.NotHere("Python " + pythonVersion); }
+	}
+
+	internal sealed class CAdapter : AdapterBase, DllAdapter, AdapterCommonC
+	{
+		internal CAdapter(string keyName) : base(keyName)
+		{
+		}
+
+		public AdapterCommonC AsCommonCAdapter()
+		{
+			return this;
+		}
+
+		public DllFunctions GetDllFunctions(string dllPath)
+		{
+			throw Store.NotHere("The DLL " + dllPath);
+		}
+	}
+}

@@ -1,0 +1,219 @@
+// Stand-in for the engine's module adapters API (can't be had here): adapter objects keep their data on the step's property tree.
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using NationalInstruments.TestStand.Interop.API;
+
+namespace NationalInstruments.TestStand.Interop.AdapterAPI
+{
+	internal static class Store
+	{
+		const int Insert = (int)PropertyOptions.PropOption_InsertIfMissing;
+
+		// Error codes the callers test: no VI server, GVI not loadable, no GVI runtime.
+		internal const int NoLabVIEWServer = -18001, GviNotLoadable = -18521, NoNXGRuntime = -18525, NotLoadable = -17000;
+
+		internal static T Get<T>(PropertyObject po, string path, T fallback = default(T))
+		{
+			if (po == null || !po.Exists(path, 0))
+				return fallback;
+			Type t = typeof(T);
+			if (t == typeof(string))
+				return (T)(object)po.GetValString(path, 0);
+			if (t == typeof(bool))
+				return (T)(object)po.GetValBoolean(path, 0);
+			double n = po.GetValNumber(path, 0);
+			return t.IsEnum ? (T)Enum.ToObject(t, (long)n) : (T)Convert.ChangeType(n, t);
+		}
+
+		internal static void Put(PropertyObject po, string path, object value)
+		{
+			int dot = path.LastIndexOf('.');
+			if (dot > 0)
+				Container(po, path.Substring(0, dot));
+			if (value is string s)
+				po.SetValString(path, Insert, s);
+			else if (value is bool b)
+				po.SetValBoolean(path, Insert, b);
+			else
+				po.SetValNumber(path, Insert, Convert.ToDouble(value));
+		}
+
+		// The container at a dotted path, made (with the containers above it) when missing.
+		internal static PropertyObject Container(PropertyObject po, string path, bool array = false)
+		{
+			for (int dot = path.IndexOf('.'); dot > 0; dot = path.IndexOf('.', dot + 1))
+				if (!po.Exists(path.Substring(0, dot), 0))
+					po.NewSubProperty(path.Substring(0, dot), PropertyValueTypes.PropValType_Container, false, "", 0);
+			if (!po.Exists(path, 0))
+				po.NewSubProperty(path, PropertyValueTypes.PropValType_Container, array, "", 0);
+			return po.GetPropertyObject(path, 0);
+		}
+
+		internal static string Absolute(string path, string baseDir)
+		{
+			if (string.IsNullOrEmpty(path) || System.IO.Path.IsPathRooted(path) || string.IsNullOrEmpty(baseDir))
+				return path ?? "";
+			return System.IO.Path.GetFullPath(System.IO.Path.Combine(baseDir, path));
+		}
+
+		internal static COMException NotHere(string what, int code = NotLoadable)
+		{
+			return new COMException(what + " is not loadable here: the program it needs does not run on this machine.", code);
+		}
+	}
+
+	// A property of the tree seen as an adapter object (a call, a parameter ...): an alias of the property, so every
+	// PropertyObject member works on it, keeping its settings as subproperties named after the members.
+	internal abstract class Node : PropObj, PropertyObject
+	{
+		static readonly ConditionalWeakTable<PropertyObject, Node> views = new ConditionalWeakTable<PropertyObject, Node>();
+		protected readonly PropertyObject Po;
+
+		protected Node(PropertyObject po) : base(PropertyValueTypes.PropValType_Container)
+		{
+			Po = po;
+			alias = Of(po);
+		}
+
+		internal static T View<T>(PropertyObject po, Func<PropertyObject, T> make) where T : Node
+		{
+			if (po == null || po is T)
+				return po as T;
+			return (T)views.GetValue(po, p => make(p));
+		}
+
+		// The adapter object of a type (made with its constructor taking the property) for a property.
+		internal static T View<T>(PropertyObject po) where T : Node
+		{
+			return (T)View(po, typeof(T));
+		}
+
+		internal static Node View(PropertyObject po, Type type)
+		{
+			const BindingFlags ctor = BindingFlags.NonPublic | BindingFlags.Instance;
+			return View(po, p => (Node)Activator.CreateInstance(type, ctor, null, new object[] { p }, null));
+		}
+
+		public PropertyObject AsPropertyObject()
+		{
+			return this;
+		}
+
+		public override string Name
+		{
+			get { return Po.Name; }
+			set { Po.Name = value; }
+		}
+
+		// The nearest enclosing adapter object (a parameter's call or parent parameter), else the plain parent.
+		PropertyObject PropertyObject.Parent
+		{
+			get
+			{
+				for (PropertyObject p = Po.Parent; p != null; p = p.Parent)
+					if (views.TryGetValue(p, out Node n))
+						return n;
+				return Po.Parent;
+			}
+		}
+
+		bool PropertyObject.IsArrayElement()
+		{
+			return Po.IsArrayElement();
+		}
+
+		PropertyObject PropertyObject.Clone(string lookupString, OptionsValue options)
+		{
+			return Po.Clone(lookupString, options);
+		}
+
+		string PropertyObject.GetLocation(PropertyObject relativeTo)
+		{
+			return Po.GetLocation(relativeTo);
+		}
+
+		protected T G<T>(T fallback = default(T), [CallerMemberName] string member = null)
+		{
+			return Store.Get(Po, member, fallback);
+		}
+
+		protected void P(object value, [CallerMemberName] string member = null)
+		{
+			Store.Put(Po, member, value);
+		}
+
+		protected PropertyObject List(string name)
+		{
+			return Store.Container(Po, name, true);
+		}
+	}
+
+	// An array property of the tree seen as a collection of adapter objects.
+	internal class NodeList : System.Collections.IEnumerable
+	{
+		protected readonly Func<PropertyObject> Array;
+		readonly Func<PropertyObject, object> view;
+
+		internal NodeList(Func<PropertyObject> array, Func<PropertyObject, object> view)
+		{
+			Array = array;
+			this.view = view;
+		}
+
+		public int Count
+		{
+			get { return Array().GetNumElements(); }
+		}
+
+		protected object At(int index)
+		{
+			if (index < 0 || index >= Count)
+				throw new ArgumentOutOfRangeException(nameof(index));
+			return view(Array().GetPropertyObjectByOffset(index, 0));
+		}
+
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			for (int i = 0; i < Count; i++)
+				yield return At(i);
+		}
+
+		public void Clear()
+		{
+			Array().SetNumElements(0, 0);
+		}
+
+		public void Delete(int index)
+		{
+			Array().DeleteElements(index, 1, 0);
+		}
+
+		public void DeleteAllAfterIndex(int index)
+		{
+			Array().SetNumElements(Math.Max(0, index + 1), 0);
+		}
+
+		public void Move(int from, int to)
+		{
+			PropertyObject array = Array(), moved = array.GetPropertyObjectByOffset(from, 0).Clone("", 0);
+			array.DeleteElements(from, 1, 0);
+			array.InsertElements(to, 1, 0);
+			array.SetPropertyObjectByOffset(to, 0, moved);
+		}
+
+		// A new element at index (-1: at the end), with its settings.
+		internal object Add(int index, params object[] settings)
+		{
+			PropertyObject array = Array();
+			if (index < 0 || index > array.GetNumElements())
+				index = array.GetNumElements();
+			array.InsertElements(index, 1, 0);
+			PropertyObject element = array.GetPropertyObjectByOffset(index, 0);
+			for (int i = 0; i < settings.Length; i += 2)
+				Store.Put(element, (string)settings[i], settings[i + 1]);
+			return view(element);
+		}
+	}
+}
