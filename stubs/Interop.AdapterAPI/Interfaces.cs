@@ -271,7 +271,6 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		string HelpDescription { get; }
 		string ModuleQualifiedName { get; }
-		string QualifiedName { get; }
 		string Path { get; }
 		string TargetName { get; }
 		LabVIEWNXGProjectItemTypes Type { get; }
@@ -547,7 +546,6 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	public interface PythonParameters : System.Collections.IEnumerable
 	{
 		int Count { get; }
-		PythonParameter this[int index] { get; }
 		void Delete(int index);
 		void Move(int from, int to);
 		PythonParameter New(int index, string name, string valueExpr, PythonParameterCategories category);

@@ -321,7 +321,6 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		CVIParameter CVIParameters.this[int index] { get { return (CVIParameter)At(index); } }
 		DllParameter DllParameters.this[int index] { get { return (DllParameter)At(index); } }
 		ActiveXParameter ActiveXParameters.this[int index] { get { return (ActiveXParameter)At(index); } }
-		PythonParameter PythonParameters.this[int index] { get { return (PythonParameter)At(index); } }
 		SequenceCallParameter SequenceCallParameters.this[int index] { get { return (SequenceCallParameter)At(index); } }
 		LabVIEWNodeProperty LabVIEWNodeProperties.this[int index] { get { return (LabVIEWNodeProperty)At(index); } }
 		LabVIEWNXGNodeProperty LabVIEWNXGNodeProperties.this[int index] { get { return (LabVIEWNXGNodeProperty)At(index); } }
