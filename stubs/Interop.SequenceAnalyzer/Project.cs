@@ -160,9 +160,16 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			return configuration != null && configuration.Severity != RuleSeverity.RuleSeverityDefault ? configuration.Severity : rule.Severity;
 		}
 
-		public void Report(string ruleId, string text, PropertyObject property)
+		/// <summary>A file that can't be read becomes an error message without a rule.</summary>
+		public void ReportFile(string path, string error)
 		{
-			RuleSeverity severity = ruleId.Length == 0 ? RuleSeverity.Warning : SeverityOf(ruleId);
+			mFilePath = path;
+			Report("", "The file cannot be read: " + error, null, RuleSeverity.Error);
+		}
+
+		public void Report(string ruleId, string text, PropertyObject property, RuleSeverity severityWithoutRule = RuleSeverity.Warning)
+		{
+			RuleSeverity severity = ruleId.Length == 0 ? severityWithoutRule : SeverityOf(ruleId);
 			if (severity == RuleSeverity.RuleSeverityNoAlarm)
 				return;
 			Locations locations = Engine.NewLocations();
@@ -386,7 +393,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		}
 
 		/// <summary>The sequence files of the project: its files, the *.seq files of its directories and the files of its workspace.</summary>
-		List<string> CollectFiles(out PropertyObjectFile workspace)
+		List<string> CollectFiles(out PropertyObjectFile workspace, Analysis analysis)
 		{
 			List<string> files = FilesToAnalyze.Select(Resolve).ToList();
 			foreach (DirectoryToAnalyze d in mDirectories)
@@ -399,7 +406,8 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			if (!string.IsNullOrEmpty(WorkspaceFileToAnalyze) && File.Exists(Resolve(WorkspaceFileToAnalyze)))
 			{
 				bool reloaded;
-				workspace = Analyzer.Engine.ReadPropertyObjectFile(Resolve(WorkspaceFileToAnalyze), out reloaded, default(TypeConflictHandlerTypes), 0);
+				try { workspace = Analyzer.Engine.ReadPropertyObjectFile(Resolve(WorkspaceFileToAnalyze), out reloaded, default(TypeConflictHandlerTypes), 0); }
+				catch (Exception e) { analysis.ReportFile(Resolve(WorkspaceFileToAnalyze), e.Message); }
 				WorkspaceFile workspaceFile = workspace as WorkspaceFile;
 				if (workspaceFile != null)
 					AddWorkspaceFiles(workspaceFile.RootWorkspaceObject, files);
@@ -449,7 +457,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 						return;
 					}
 					PropertyObjectFile workspace;
-					List<string> files = CollectFiles(out workspace);
+					List<string> files = CollectFiles(out workspace, analysis);
 					mStatus.NumberOfFilesToAnalyze = files.Count;
 					Action analyzeAll = () =>
 					{
@@ -457,7 +465,9 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 						{
 							if (mStatus.AnalysisStopped)
 								break;
-							SequenceFile file = engine.GetSequenceFileEx(path, 0, default(TypeConflictHandlerTypes));
+							SequenceFile file;
+							try { file = engine.GetSequenceFileEx(path, 0, default(TypeConflictHandlerTypes)); }
+							catch (Exception e) { analysis.ReportFile(path, e.Message); continue; }
 							try { AnalyzeFile(file, analysis, analyzed); }
 							finally { engine.ReleaseSequenceFileEx(file, 0); }
 						}
