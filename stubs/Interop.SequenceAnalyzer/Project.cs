@@ -224,14 +224,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			Pair(AnalysisTransition.ATSequenceFileBefore, file.AsPropertyObject(), TsAnalyzerObjectKinds.kKindSequenceFiles, () =>
 			{
 				Pair(AnalysisTransition.ATFileGlobalsBefore, file.FileGlobalsDefaultValues, TsAnalyzerObjectKinds.kKindFileGlobals, null);
-				TypeUsageList types = poFile.TypeUsageList;
-				for (int i = 0; i < types.NumTypes; i++)
-				{
-					PropertyObject type = types.GetTypeDefinition(i);
-					TsAnalyzerObjectKinds kind = type is StepType ? TsAnalyzerObjectKinds.kKindStepTypes : TsAnalyzerObjectKinds.kKindCustomTypes;
-					Call(AnalysisTransition.ATFileTypesBefore, type, kind, null, type.Name);
-					Call(AnalysisTransition.ATFileTypesAfter, type, kind, null, type.Name);
-				}
+				Types(poFile);
 				status.NumberOfSequencesToAnalyze = file.NumSequences;
 				status.NumberOfSequencesAnalyzed = 0;
 				Pair(AnalysisTransition.ATSequencesBefore, null, 0, () =>
@@ -280,6 +273,45 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 					Call(AnalysisTransition.ATStepAfter, step.AsPropertyObject(), TsAnalyzerObjectKinds.kKindSteps, adapter, typeName);
 				}
 			});
+		}
+
+		/// <summary>The engine's own files the project options name: station globals, users file and type palettes.</summary>
+		public void EngineFiles(ProjectImpl project)
+		{
+			if (project.AnalyzeStationGlobalsFile)
+			{
+				mFilePath = "";
+				Pair(AnalysisTransition.ATStationGlobalsFileBefore, Engine.GlobalsFile.AsPropertyObject(), TsAnalyzerObjectKinds.kKindStationGlobalsFile,
+					() => Pair(AnalysisTransition.ATStationGlobalsBefore, Engine.Globals, TsAnalyzerObjectKinds.kKindStationGlobals, null));
+			}
+			if (project.AnalyzeUsersFile)
+			{
+				PropertyObjectFile users = Engine.GetEngineConfigFile(PropertyObjectFileTypes.FileType_UsersFile);
+				mFilePath = users.Path ?? "";
+				Pair(AnalysisTransition.ATUsersFileBefore, users.AsPropertyObject(), TsAnalyzerObjectKinds.kKindUsersFile,
+					() => Pair(AnalysisTransition.ATUsersBefore, users.Data, TsAnalyzerObjectKinds.kKindUsers, null));
+			}
+			if (project.AnalyzeNITypePalettes || project.AnalyzePublicTypePalettes)
+				Pair(AnalysisTransition.ATTypePalettesBefore, null, 0, () =>
+				{
+					foreach (PropertyObjectFile palette in Engine.GetTypePaletteFileList())
+					{
+						mFilePath = palette.Path ?? "";
+						Pair(AnalysisTransition.ATTypePaletteBefore, palette.AsPropertyObject(), TsAnalyzerObjectKinds.kKindTypePalettes, () => Types(palette));
+					}
+				});
+		}
+
+		void Types(PropertyObjectFile file)
+		{
+			TypeUsageList types = file.TypeUsageList;
+			for (int i = 0; i < types.NumTypes; i++)
+			{
+				PropertyObject type = types.GetTypeDefinition(i);
+				TsAnalyzerObjectKinds kind = type is StepType ? TsAnalyzerObjectKinds.kKindStepTypes : TsAnalyzerObjectKinds.kKindCustomTypes;
+				Call(AnalysisTransition.ATFileTypesBefore, type, kind, null, type.Name);
+				Call(AnalysisTransition.ATFileTypesAfter, type, kind, null, type.Name);
+			}
 		}
 
 		public void Workspace(PropertyObjectFile file, Action inner)
@@ -476,6 +508,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 						analysis.Workspace(workspace, analyzeAll);
 					else
 						analyzeAll();
+					analysis.EngineFiles(this);
 				});
 			}
 			finally
