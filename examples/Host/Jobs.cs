@@ -21,6 +21,17 @@ namespace Host
 						default: return 2;
 					}
 			}),
+			Row("tefwk", "regex <pattern> | identical <file1> <file2> | path <path> | bitness <library>", a =>
+			{
+				string error = null;
+				bool result =
+					a[0] == "regex" ? Win32Interop.TEFwk.IsValidRegularExpression(a[1], out error) :
+					a[0] == "identical" ? Win32Interop.TEFwk.FilesAreIdentical(a[1], a[2]) :
+					a[0] == "path" ? Win32Interop.TEFwk.IsValidPath(a[1], false) :
+					Win32Interop.TEFwk.DLLIsWrongBitness(a[1]);
+				System.Console.WriteLine(error ?? result.ToString());
+				return result ? 0 : 1;
+			}),
 		};
 	}
 }

@@ -54,6 +54,13 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void TefwkJobReportsTheCheck()
+		{
+			Assert.Equal(0, Host.Program.Main(new[] { "tefwk", "regex", @"(\d+)\.(\d+)" }));
+			Assert.Equal(1, Host.Program.Main(new[] { "tefwk", "path", "a<b" }));
+		}
+
+		[Fact]
 		public void MessageParametersPackSignedWords()
 		{
 			int xy = WindowsFunction.MakeLong(-5, 300);
