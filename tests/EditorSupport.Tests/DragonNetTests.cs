@@ -12,12 +12,13 @@ namespace EditorSupport.Tests
 		{
 			public string Name, Value;
 			public bool Flag;
+			public int Level = 1;
 			public List<Item> Children = new List<Item>();
 			public Item(string name, string value, params Item[] children) { Name = name; Value = value; Children.AddRange(children); }
 		}
 
 		/// <summary>
-		/// A row: column 0 the name and 1 the value in text editors, 2 a check box.
+		/// A row: column 0 the name and 1 the value in text editors, 2 a check box, 3 a drop list.
 		/// </summary>
 		class ItemData : Data
 		{
@@ -28,18 +29,26 @@ namespace EditorSupport.Tests
 			public override Data CreateChildData(int num) { return new ItemData(this, Item.Children[num]); }
 			public override void MessageItem(ref TIWMsg msg)
 			{
-				if (msg.ColumnID == 2)
+				if (msg.ColumnID == 3)
+					DropDownComboBoxInputWindow.GetSink().Message(ref msg);
+				else if (msg.ColumnID == 2)
 					CheckBoxInputWindow.GetSink().Message(ref msg);
 				else
 					TextInputWindow.GetSink().Message(ref msg);
 			}
 			public override InputWindow CreateInputWindow(TIWCreate create)
 			{
+				if (create.ColumnID == 3)
+					return new DropDownComboBoxInputWindow(create, new TIWDropListArgs(new[] { new ValuePair("Low", 1), new ValuePair("High", 2) }));
 				if (create.ColumnID == 2)
 					return new CheckBoxInputWindow(create);
 				return new TextInputWindow(create, new TIWEditorArgs(false, false));
 			}
-			public override string GetStringValue(TIWValueArgs args) { return args.ColumnID == 0 ? Item.Name : Item.Value; }
+			public override string GetStringValue(TIWValueArgs args)
+			{
+				return args.ColumnID == 0 ? Item.Name : args.ColumnID == 3 ? (Item.Level == 2 ? "High" : "Low") : Item.Value;
+			}
+			public override bool SetObjectValue(TIWValueArgs args, object itemData) { Item.Level = (int)itemData; return true; }
 			public override bool SetStringValue(TIWValueArgs args, string str)
 			{
 				if (args.ColumnID == 0) Item.Name = str; else Item.Value = str;
@@ -69,7 +78,8 @@ namespace EditorSupport.Tests
 			panel.Columns.Add("Name", 180, true, 0);
 			panel.Columns.Add("Value", 150, true, 1);
 			panel.Columns.Add("Flag", 60, true, 2);
-			form.ClientSize = new Size(420, 220);
+			panel.Columns.Add("Level", 90, true, 3);
+			form.ClientSize = new Size(520, 220);
 			form.Controls.Add(panel);
 			form.Show();
 			panel.RootObject = new ItemData(model);
@@ -162,6 +172,13 @@ namespace EditorSupport.Tests
 				int headerHeight = panel.Font.Height + 8;
 				panel.Click(new Point(panel.Columns.GetLeft(2) + 6, headerHeight + 2 * panel.RowHeight + panel.RowHeight / 2));
 				Assert.True(model.Children[2].Flag);
+
+				Assert.True(panel.StartEditing(2, 3));
+				ComboBox combo = (ComboBox)panel.ActiveChildControl;
+				Assert.Equal(0, combo.SelectedIndex);
+				combo.SelectedIndex = 1;
+				Assert.True(panel.StopEditing());
+				Assert.Equal(2, model.Children[2].Level);
 			}
 		}
 	}
