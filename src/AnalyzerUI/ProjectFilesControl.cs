@@ -50,7 +50,7 @@ namespace AnalyzerUI
 		{
 			// Column 1 is an unlabelled narrow column that holds the option checkboxes. Its
 			// numbering matches FilesDragonColumn, and column 2 is where selection happens.
-			HeaderManager.Column emptyColumn = new HeaderManager.Column(String.Empty, 25, 25, true, 1);
+			DragonNet.HeaderManager.Column emptyColumn = new DragonNet.HeaderManager.Column(String.Empty, 25, 25, true, 1);
 			emptyColumn.HiddenInHeader = true;
 			mFilesDragon.Columns.Add(emptyColumn);
 			mFilesDragon.Columns.Add("PATH_COLUMN", 580, true, 2);

@@ -28,7 +28,7 @@ namespace ModuleUI
         /// <summary>
         ///  Support for legacy step layout.
         /// </summary>
-        public BLVModuleLayout(HeaderManager.ColumnCollection columns,
+        public BLVModuleLayout(DragonNet.HeaderManager.ColumnCollection columns,
             double parameterSplitterRatio, Size helpFormSize, Point helpFormLocation, bool helpFormDocked)
         {
             // Name, Type, Direction, Default and Value columns are expected to be present; only

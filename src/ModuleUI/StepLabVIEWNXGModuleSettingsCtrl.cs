@@ -212,7 +212,7 @@ namespace ModuleUI
             mParametersPropertyPanelControl.Columns.GetColumnById(ColumnId.Type).Width = layout.TypeColumnWidth;
             mParametersPropertyPanelControl.Columns.GetColumnById(ColumnId.Direction).Width = layout.InOutColumnWidth;
             mParametersPropertyPanelControl.Columns.GetColumnById(ColumnId.Default).Width = layout.DefaultColumnWidth;
-            HeaderManager.Column valueColumn = mParametersPropertyPanelControl.Columns.GetColumnById(ColumnId.Value);
+            DragonNet.HeaderManager.Column valueColumn = mParametersPropertyPanelControl.Columns.GetColumnById(ColumnId.Value);
             valueColumn.Width = layout.ValueColumnWidth;
             // The log column exists only when parameter logging is supported, because
             // InitializeParameterPanel adds it under the same condition and GetColumnById would

@@ -481,11 +481,11 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             _mPropertyPanelManager.ArrayLookupString = "IOConfigurations";
             _mPropertyPanelManager.ChildArrayLookupString = "IOSessions";
             //Lookups
-            var columnNameLookup = new HeaderManager.Column(Translator.Translate("IO_CONFIGURATIONS", CreateSessionCategory), /*width*/325,
+            var columnNameLookup = new DragonNet.HeaderManager.Column(Translator.Translate("IO_CONFIGURATIONS", CreateSessionCategory), /*width*/325,
                 MinColumnWidth, true, (int)CreateSessionColumnIds.Name);
-            var columnSessionDescLookup = new HeaderManager.Column(Translator.Translate("SESSION_DESC", CreateSessionCategory), /*width*/175,
+            var columnSessionDescLookup = new DragonNet.HeaderManager.Column(Translator.Translate("SESSION_DESC", CreateSessionCategory), /*width*/175,
                 MinColumnWidth, true, (int)CreateSessionColumnIds.SessionDesc);
-            var columnSessionValLookup = new HeaderManager.Column(Translator.Translate("SESSION_VAR_VALUE", CreateSessionCategory), /*width*/175,
+            var columnSessionValLookup = new DragonNet.HeaderManager.Column(Translator.Translate("SESSION_VAR_VALUE", CreateSessionCategory), /*width*/175,
                 MinColumnWidth, true, (int)CreateSessionColumnIds.SessionVal);
 
             IOConfigPropertyPanel.Columns.Add(columnNameLookup);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
+using DragonNet;
 
 using NationalInstruments.TestStand.Shared.TSDotNetLib.DragonNet;
 

@@ -67,7 +67,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             for (ColumnIds column = ColumnIds.kFirstColumn; column < ColumnIds.kNumColumns; column++)
             {
                 mSweepParametersPropertyPanelControl.Columns.Add(GetColumnName(column), GetDefaultColumnWidth(column), true, (int)column);
-                HeaderManager.Column columnManager = mSweepParametersPropertyPanelControl.Columns[(int)column];
+                DragonNet.HeaderManager.Column columnManager = mSweepParametersPropertyPanelControl.Columns[(int)column];
 
                 int imageIndex = GetColumnImageIndex(column);
 

@@ -62,7 +62,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             get { return mColumnsTable; }
         }
 
-		public void AddColumn (HeaderManager.Column column, PropertyPanelCell cellBinder)
+		public void AddColumn (DragonNet.HeaderManager.Column column, PropertyPanelCell cellBinder)
 		{
 			AddColumn(column.ID, cellBinder);
 		}

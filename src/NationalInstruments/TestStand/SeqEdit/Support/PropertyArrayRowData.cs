@@ -106,7 +106,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             object childLocation = null;
 
-            foreach (HeaderManager.Column column in PropertyPanelManager.PropertyPanelControl.Columns)
+            foreach (DragonNet.HeaderManager.Column column in PropertyPanelManager.PropertyPanelControl.Columns)
             {
                 PropertyPanelCellBinder propertyCellBinder = GetPropertyCellBinder(column.ID) as PropertyPanelCellBinder;
 

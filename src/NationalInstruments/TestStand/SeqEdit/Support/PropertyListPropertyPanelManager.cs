@@ -49,26 +49,26 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             var labelHeaderName = propertyPanelControl.Translator.Translate("PROPERTY_COLUMN", "PROPERTY_PANEL");
             var valueHeaderName = propertyPanelControl.Translator.Translate("VALUE_COLUMN", "PROPERTY_PANEL");
 
-            var columns = new List<HeaderManager.Column>
+            var columns = new List<DragonNet.HeaderManager.Column>
             {
-                 new HeaderManager.Column(labelHeaderName, 100, 0, false, 0),
-                 new HeaderManager.Column(valueHeaderName, 100, 0, true, 1)
+                 new DragonNet.HeaderManager.Column(labelHeaderName, 100, 0, false, 0),
+                 new DragonNet.HeaderManager.Column(valueHeaderName, 100, 0, true, 1)
             };
             Initialize(propertyPanelControl, columns);
          }
 
-        public PropertyListPropertyPanelManager(PropertyPanelControl propertyPanelControl, IList<HeaderManager.Column> columns)
+        public PropertyListPropertyPanelManager(PropertyPanelControl propertyPanelControl, IList<DragonNet.HeaderManager.Column> columns)
         {
             Initialize(propertyPanelControl, columns);
         }
 
-        private void Initialize(PropertyPanelControl propertyPanelControl, IList<HeaderManager.Column> columns)
+        private void Initialize(PropertyPanelControl propertyPanelControl, IList<DragonNet.HeaderManager.Column> columns)
         {
             mPropertyPanelControl = propertyPanelControl;
             // The control keeps a reference to its manager.
             mPropertyPanelControl.Manager = this; // Manage this PanelManager's life cycle
 
-            foreach (HeaderManager.Column column in columns)
+            foreach (DragonNet.HeaderManager.Column column in columns)
             { 
                 mPropertyPanelControl.Columns.Add(column);
             }
