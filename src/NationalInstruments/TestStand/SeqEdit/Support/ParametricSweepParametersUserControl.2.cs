@@ -530,7 +530,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 if (mSweepParametersPropertyPanelControl.GetColumnIndexFromPoint(((MouseEventArgs)e).Location.X, ((MouseEventArgs)e).Location.Y) == (int)ColumnIds.kName)
                 {
-                    CellInputWindow focus = mSweepParametersPropertyPanelControl.GetInputWindowFocus();
+                    DragonNet.InputWindow focus = mSweepParametersPropertyPanelControl.GetInputWindowFocus();
                     if (focus != null)
                         focus.SetEditMode(EditMode.True);
                 }
