@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using NationalInstruments.TestStand.Interop.API;
 using System.Linq;
 using NationalInstruments.TestStand.TSUtils;
-using SmartRename;
+using static NationalInstruments.TestStand.Shared.TSDotNetLib.SmartRename;
 
 namespace NationalInstruments.TestStand.Shared.TSDotNetLib
 {
