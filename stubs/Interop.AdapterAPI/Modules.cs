@@ -9,7 +9,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 {
 	internal abstract class ModuleBase : Module
 	{
-		internal readonly Step Step;
+		public Step Step { get; }
 		readonly PropertyObject detached;
 		readonly string adapterKeyName, prefix, what;
 		readonly string[] renames;
