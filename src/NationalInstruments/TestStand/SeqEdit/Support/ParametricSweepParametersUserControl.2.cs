@@ -67,7 +67,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             for (ColumnIds column = ColumnIds.kFirstColumn; column < ColumnIds.kNumColumns; column++)
             {
                 mSweepParametersPropertyPanelControl.Columns.Add(GetColumnName(column), GetDefaultColumnWidth(column), true, (int)column);
-                HeaderManager.Column columnManager = mSweepParametersPropertyPanelControl.Columns[(int)column];
+                DragonNet.HeaderManager.Column columnManager = mSweepParametersPropertyPanelControl.Columns[(int)column];
 
                 int imageIndex = GetColumnImageIndex(column);
 
@@ -530,7 +530,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 if (mSweepParametersPropertyPanelControl.GetColumnIndexFromPoint(((MouseEventArgs)e).Location.X, ((MouseEventArgs)e).Location.Y) == (int)ColumnIds.kName)
                 {
-                    CellInputWindow focus = mSweepParametersPropertyPanelControl.GetInputWindowFocus();
+                    DragonNet.InputWindow focus = mSweepParametersPropertyPanelControl.GetInputWindowFocus();
                     if (focus != null)
                         focus.SetEditMode(EditMode.True);
                 }
