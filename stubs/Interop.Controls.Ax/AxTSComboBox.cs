@@ -19,6 +19,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mTyping;
 		int mLastIndex = -1;
 		string mLastText = "";
+		string mDisplayString;
 
 		public AxTSComboBox()
 		{
@@ -62,8 +63,13 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 
 		public bool CaseSensitive { get; set; }
 		public bool ScaleWithDPI { get; set; }
-		// Shown in place of the text while set (multiple or unspecified values).
-		public string DisplayString { get; set; }
+		// Shown in the closed list-style box in place of the text while set (multiple or
+		// unspecified values).
+		public string DisplayString
+		{
+			get { return mDisplayString; }
+			set { mDisplayString = value; Invalidate(); }
+		}
 		public Font DisplayStringFont { get; set; }
 		public virtual Color UnspecifiedValueTextColor { get; set; }
 		// A handle to an image list for the items' images; kept only.
@@ -144,6 +150,14 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		// when it has a separator above.
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
+			bool inEdit = (e.State & DrawItemState.ComboBoxEdit) != 0;
+			if (inEdit && !string.IsNullOrEmpty(DisplayString))
+			{
+				e.DrawBackground();
+				TextRenderer.DrawText(e.Graphics, DisplayString, DisplayStringFont ?? e.Font, e.Bounds,
+					UnspecifiedValueTextColor.IsEmpty ? SystemColors.GrayText : UnspecifiedValueTextColor, TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+				return;
+			}
 			if (e.Index < 0 || e.Index >= mItems.Count)
 				return;
 			TSComboBoxItem item = mItems[e.Index];
@@ -152,9 +166,11 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			Color color = !selectable ? SystemColors.GrayText : (e.State & DrawItemState.Selected) != 0 ? SystemColors.HighlightText
 				: item.ForeColor != 0 ? ColorTranslator.FromOle((int)item.ForeColor) : ForeColor;
 			Rectangle bounds = e.Bounds;
-			bounds.X += item.IndentationLevel * 8;
-			TextRenderer.DrawText(e.Graphics, item.Text, e.Font, bounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
-			if (item.HasSeparatorAbove && (e.State & DrawItemState.ComboBoxEdit) == 0)
+			if (!inEdit)
+				bounds.X += item.IndentationLevel * 8;
+			string text = inEdit && !string.IsNullOrEmpty(item.DisplayString) ? item.DisplayString : item.Text;
+			TextRenderer.DrawText(e.Graphics, text, e.Font, bounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+			if (item.HasSeparatorAbove && !inEdit)
 				e.Graphics.DrawLine(SystemPens.GrayText, e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Top);
 		}
 

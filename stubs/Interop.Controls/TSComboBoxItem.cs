@@ -19,6 +19,8 @@ namespace NationalInstruments.TestStand.Interop.Controls
 		// An OLE colour; 0 draws in the box's own colour.
 		uint ForeColor { get; set; }
 		int ImageIndex { get; set; }
+		// Shown in the closed box in place of Text while the item is selected.
+		string DisplayString { get; set; }
 	}
 
 	public interface TSComboBoxItem : ITSComboBoxItem
@@ -42,6 +44,7 @@ namespace NationalInstruments.TestStand.Interop.Controls
 		public virtual int IndentationLevel { get; set; }
 		public virtual uint ForeColor { get; set; }
 		public virtual int ImageIndex { get; set; }
+		public virtual string DisplayString { get; set; }
 
 		public override string ToString()
 		{
