@@ -50,13 +50,7 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 		public event _ExpressionEditEvents_ContextMenuItemClickEventHandler ContextMenuItemClick;
 		public event _ExpressionEditEvents_InsertComboBoxItemEventHandler InsertComboBoxItem;
 
-		// The expression as the engine reads it; the same text as DisplayText here.
-		public override string Text
-		{
-			get { return base.Text; }
-			set { base.Text = value; }
-		}
-
+		// The text as shown; the same as the expression (Text) here.
 		public virtual string DisplayText
 		{
 			get { return base.Text; }
