@@ -164,7 +164,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public DotNetCallFlags MemberFlags { get { return G<DotNetCallFlags>(); } }
 		public string Signature { get { return G(""); } }
 		public bool IsPrototypeIncompatible { get { return G<bool>(); } }
-		public DotNetParameters Parameters { get { return new Items(() => List("Parameters"), Node.View<DotNetParam>); } }
+		public DotNetParameters Parameters { get { return new Items(Po, "Parameters", Node.View<DotNetParam>); } }
 		public UnmappedArgumentValues UnmappedArgumentValues { get { return new UnmappedArgumentValuesObj(); } }
 
 		NetCall Previous
@@ -254,7 +254,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 				"DefaultValue", defaultValue ?? "", "ValueExpr", value ?? "", "UseDefaultValue", value == null && defaultValue != null);
 			if (t.IsEnum)
 			{
-				var values = new Items(() => Store.Container(param, "EnumValues", true), p => p);
+				var values = new Items(param, "EnumValues", p => p);
 				foreach (string n in Enum.GetNames(t))
 					values.Add(-1, "Name", n, "Value", Convert.ToDouble(Enum.Parse(t, n)));
 			}

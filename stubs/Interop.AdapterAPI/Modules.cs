@@ -49,7 +49,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		protected Items List(string member, Func<PropertyObject, object> view)
 		{
-			return new Items(() => Store.Container(Data, PathOf(member), true), view);
+			return new Items(Data, PathOf(member), view);
 		}
 
 		// The folder of the step's sequence file, against which relative paths resolve.
@@ -450,8 +450,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			int count = parameters.GetNumSubProperties("");
 			for (int i = 0; i < count; i++)
 			{
-				PropertyObject p = parameters.GetNthSubProperty("", 0, i);
-				string name = parameters.GetNthSubPropertyName("", 0, i);
+				PropertyObject p = parameters.GetNthSubProperty("", i, 0);
+				string name = parameters.GetNthSubPropertyName("", i, 0);
 				kept.TryGetValue(name, out string value);
 				args.Add(i, "ParameterName", name, "ValueExpr", value ?? "", "UseDefaultValue", value == null, "Comment", p.Comment ?? "",
 					"Type", p.Type.ValueType, "TypeDisplayString", p.GetTypeDisplayString("", 0));

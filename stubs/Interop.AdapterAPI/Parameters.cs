@@ -39,7 +39,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		internal Items ElementList
 		{
-			get { return new Items(() => List("Elements"), e => View(e, GetType())); }
+			get { return new Items(Po, "Elements", e => View(e, GetType())); }
 		}
 
 		protected PropertyObject Prototype
@@ -60,8 +60,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public PropertyObject[] GetEnumValues()
 		{
-			PropertyObject values = List("EnumValues");
-			return Enumerable.Range(0, values.GetNumElements()).Select(i => values.GetPropertyObjectByOffset(i, 0)).ToArray();
+			return new Items(Po, "EnumValues", p => p).Cast<PropertyObject>().ToArray();
 		}
 
 		public string GetArrayIndex(int index, int options = 0)
@@ -226,8 +225,10 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		// The C declaration of the parameter, from its type and how it is passed.
 		public string GetDllInfoType()
 		{
-			string name = Type.ToString().Replace("CParamType_", "").Replace("CommonCParameterType", "").ToLowerInvariant();
-			bool pointer = Pass == CommonCParameterPassOptions.CParamPass_ByPointer || Pass == CommonCParameterPassOptions.CParamPass_ByConstPointer || ArrayDimensions > 0;
+			string t = Type.ToString().Replace("CParamType_", ""), name = t == "CString" || t == "CStringBuffer" ? "char *" : t.StartsWith("UnicodeString") ? "wchar_t *"
+				: t.StartsWith("Int") || t.StartsWith("UInt") ? t.ToLowerInvariant() + "_t" : t == "Float32" ? "float" : t == "Float64" ? "double" : t == "CVIHandle" ? "int"
+				: t == "CommonCParameterTypeVoid" ? "void" : t + " *";
+			bool pointer = (Pass == CommonCParameterPassOptions.CParamPass_ByPointer || Pass == CommonCParameterPassOptions.CParamPass_ByConstPointer) && !name.EndsWith("*") || ArrayDimensions > 0;
 			bool isConst = Pass == CommonCParameterPassOptions.CParamPass_ByConst || Pass == CommonCParameterPassOptions.CParamPass_ByConstPointer || Pass == CommonCParameterPassOptions.CParamPass_ByConstReference;
 			return (isConst ? "const " : "") + name + (pointer ? " *" : Pass == CommonCParameterPassOptions.CParamPass_ByReference ? " &" : "");
 		}
@@ -297,7 +298,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	internal sealed class Items : NodeList, LabVIEWParameterElements, LabVIEWNXGParameters, DotNetParameters, DotNetCalls, CVIParameters, DllParameters,
 		ActiveXParameters, PythonParameters, SequenceCallParameters, LabVIEWNodeProperties, LabVIEWNXGNodeProperties
 	{
-		internal Items(Func<PropertyObject> array, Func<PropertyObject, object> view) : base(array, view)
+		internal Items(PropertyObject owner, string path, Func<PropertyObject, object> view) : base(owner, path, view)
 		{
 		}
 

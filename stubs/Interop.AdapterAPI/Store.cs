@@ -144,34 +144,42 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			Store.Put(Po, member, value);
 		}
 
-		protected PropertyObject List(string name)
-		{
-			return Store.Container(Po, name, true);
-		}
 	}
 
-	// An array property of the tree seen as a collection of adapter objects.
+	// An array property of the tree seen as a collection of adapter objects; the array is made on the first change.
 	internal class NodeList : System.Collections.IEnumerable
 	{
-		protected readonly Func<PropertyObject> Array;
+		readonly PropertyObject owner;
+		readonly string path;
 		readonly Func<PropertyObject, object> view;
 
-		internal NodeList(Func<PropertyObject> array, Func<PropertyObject, object> view)
+		internal NodeList(PropertyObject owner, string path, Func<PropertyObject, object> view)
 		{
-			Array = array;
+			this.owner = owner;
+			this.path = path;
 			this.view = view;
+		}
+
+		PropertyObject Existing
+		{
+			get { return owner.Exists(path, 0) ? owner.GetPropertyObject(path, 0) : null; }
+		}
+
+		protected PropertyObject Array()
+		{
+			return Store.Container(owner, path, true);
 		}
 
 		public int Count
 		{
-			get { return Array().GetNumElements(); }
+			get { return Existing?.GetNumElements() ?? 0; }
 		}
 
 		protected object At(int index)
 		{
 			if (index < 0 || index >= Count)
 				throw new ArgumentOutOfRangeException(nameof(index));
-			return view(Array().GetPropertyObjectByOffset(index, 0));
+			return view(Existing.GetPropertyObjectByOffset(index, 0));
 		}
 
 		public System.Collections.IEnumerator GetEnumerator()
@@ -182,7 +190,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public void Clear()
 		{
-			Array().SetNumElements(0, 0);
+			Existing?.SetNumElements(0, 0);
 		}
 
 		public void Delete(int index)
