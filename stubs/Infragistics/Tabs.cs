@@ -2,6 +2,7 @@
 // a strip of tab headers over one page per tab; a click on a header switches pages, asking SelectedTabChanging first.
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -16,9 +17,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class SelectedTabChangedEventArgs : EventArgs
 	{
-		internal SelectedTabChangedEventArgs(UltraTab tab, UltraTab previous) { Tab = tab; PreviousSelectedTab = previous; }
+		internal SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
 		public UltraTab Tab { get; }
-		public UltraTab PreviousSelectedTab { get; }
 	}
 
 	public class UltraTab
@@ -59,7 +59,7 @@ namespace Infragistics.Win.UltraWinTabControl
 		}
 	}
 
-	public class UltraTabControl : Control
+	public class UltraTabControl : Control, ISupportInitialize
 	{
 		const int StripHeight = 24;
 		UltraTab mSelectedTab, mActiveTab;
@@ -99,10 +99,9 @@ namespace Infragistics.Win.UltraWinTabControl
 			SelectedTabChanging?.Invoke(this, changing);
 			if (changing.Cancel)
 				return;
-			UltraTab previous = mSelectedTab;
 			mSelectedTab = mActiveTab = tab;
 			LayoutPages();
-			SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(tab, previous));
+			SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(tab));
 		}
 
 		internal void TabsChanged()
@@ -179,6 +178,9 @@ namespace Infragistics.Win.UltraWinTabControl
 			var p = new UIElementDrawParams { Graphics = graphics, ElementBounds = bounds };
 			return (DrawFilter.GetPhasesToFilter(ref p) & DrawPhase.BeforeDrawFocus) != 0 && DrawFilter.DrawElement(DrawPhase.BeforeDrawFocus, ref p);
 		}
+
+		public void BeginInit() { }
+		public void EndInit() { LayoutPages(); }
 
 		protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); Invalidate(); }
 		protected override void OnLostFocus(EventArgs e) { base.OnLostFocus(e); Invalidate(); }
