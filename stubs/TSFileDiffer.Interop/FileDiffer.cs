@@ -74,19 +74,73 @@ namespace TSFileDiffer.Interop
 		bool RefreshPropertyInMergedFileAndApplyAllChanges(int options);
 	}
 
-	/// <summary>Declared ahead of the engine stand-in's property objects; the comparing follows once they can be read.</summary>
+	/// <summary>Diffs synchronously: DiffFiles has built the whole tree when it returns.</summary>
 	public class FileDifferClass : FileDiffer
 	{
-		public void DiffFiles(PropertyObjectFile[] files, int options, int filterOptions) { throw new NotSupportedException(); }
-		public bool IsComplete(bool wait, bool processMessages) { return RootDifference != null; }
+		internal const int kTreatFirstFileAsBase = 2;
+		internal const int kFilterAll = 1, kFilterElements = 2, kFilterStepProperties = 4;
+		DiffNode mRoot;
+		PropertyObjectFile mMergedFile;
+		int mToDiff;
+		internal int Processed, Filters;
+		internal bool ThreeWay, FirstFileIsBase;
+
+		public void DiffFiles(PropertyObjectFile[] files, int options, int filterOptions)
+		{
+			if (files == null || files.Length < 2 || files.Length > 3)
+				throw new ArgumentException("The differ compares two or three files.");
+			ThreeWay = files.Length == 3;
+			FirstFileIsBase = !ThreeWay && (options & kTreatFirstFileAsBase) != 0;
+			Filters = filterOptions;
+			PropertyObject[] data = new PropertyObject[4];
+			for (int i = 0; i < files.Length; i++)
+				data[i + (ThreeWay ? 0 : 1)] = files[i].Data;
+			if (ThreeWay)
+			{
+				mMergedFile = NewMergedFile(files[0]);
+				data[DiffNode.Merged] = mMergedFile.Data;
+			}
+			mToDiff = 0;
+			foreach (PropertyObject d in data)
+				mToDiff = Math.Max(mToDiff, DiffNode.CountProperties(d));
+			Processed = 0;
+			mRoot = new DiffNode(this, null, data);
+			mRoot.Build();
+			if (ThreeWay)
+			{
+				mRoot.ApplyDescendants(DiffNode.Base);
+				mRoot.Build();
+			}
+		}
+
+		/// <summary>The merged file starts as a copy of the base file; the changes of the two files are then applied to it.</summary>
+		static PropertyObjectFile NewMergedFile(PropertyObjectFile baseFile)
+		{
+			PropertyObjectFile merged = new EngineClass().NewPropertyObjectFile(baseFile.FileType);
+			PropertyObject from = baseFile.Data, to = merged.Data;
+			while (to.GetNumSubProperties("") > 0)
+				to.DeleteSubProperty(to.GetNthSubProperty("", 0, 0).Name, 0);
+			for (int i = 0; i < from.GetNumSubProperties(""); i++)
+			{
+				PropertyObject sub = from.GetNthSubProperty("", i, 0);
+				to.SetPropertyObject(sub.Name, (int)PropertyOptions.PropOption_InsertIfMissing, sub.Clone("", 0));
+			}
+			return merged;
+		}
+
+		public bool IsComplete(bool wait, bool processMessages) { return mRoot != null; }
 		public void Cancel(bool wait, bool processMessages) { }
-		public int NumberOfPropertiesToDiff { get { return 0; } }
-		public int NumberOfPropertiesProcessed { get { return 0; } }
-		public Difference RootDifference { get { return null; } }
-		public PropertyObjectFile MergedFile { get { return null; } }
-		public bool DifferencesInTypes { get { return false; } }
+		public int NumberOfPropertiesToDiff { get { return mToDiff; } }
+		public int NumberOfPropertiesProcessed { get { return Math.Min(Processed, mToDiff); } }
+		public Difference RootDifference { get { return mRoot; } }
+		public PropertyObjectFile MergedFile { get { return mMergedFile; } }
+		public bool DifferencesInTypes { get { return mRoot != null && mRoot.HasTypeDifference(); } }
 		public bool IgnoreFiltering { get; set; }
-		public void ApplyFilters(int filterOptions) { }
-		public void GenerateReport(string reportPath, PropertyObject reportOptions) { throw new NotSupportedException(); }
+		public void ApplyFilters(int filterOptions) { Filters = filterOptions; }
+
+		public void GenerateReport(string reportPath, PropertyObject reportOptions)
+		{
+			DiffReport.Write(this, mRoot, reportPath, reportOptions);
+		}
 	}
 }
