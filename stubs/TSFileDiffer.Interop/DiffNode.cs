@@ -313,7 +313,7 @@ namespace TSFileDiffer.Interop
 				: (f & FileDifferClass.kFilterAll) == 0 && ((f & FileDifferClass.kFilterStepProperties) == 0 || n.mKey != "TS")));
 		}
 
-				#endregion
+		#endregion
 
 		#region Merging
 
