@@ -235,9 +235,9 @@ namespace TSFileDiffer.Interop
 			if (Props[s] == null || Props[r] == null)
 				return Props[s] == Props[r] ? DifferenceTypes.msNoChanges
 					: Props[r] == null ? DifferenceTypes.msInsertDifference : DifferenceTypes.msDeleteDifference;
-			if (mElements.Exists(e => e.Compare(s, r) != DifferenceTypes.msNoChanges))
+			if (mElements.Exists(e => e.IgnoredBy == 0 && e.Compare(s, r) != DifferenceTypes.msNoChanges))
 				return DifferenceTypes.msValueDifference;
-			if (mChildren.Exists(c => c.Compare(s, r) != DifferenceTypes.msNoChanges))
+			if (mChildren.Exists(c => c.IgnoredBy == 0 && c.Compare(s, r) != DifferenceTypes.msNoChanges))
 				return DifferenceTypes.msSubpropertyDifference;
 			return DifferenceTypes.msNoChanges;
 		}
@@ -264,12 +264,18 @@ namespace TSFileDiffer.Interop
 				// Both files changed it, and differently (a deletion against a change of the other file counts too).
 				bool conflict = mTypes[File1] != DifferenceTypes.msNoChanges && mTypes[File2] != DifferenceTypes.msNoChanges
 					&& (changed1 || changed2) && OwnChange(File1, File2);
+				int ignoredBy = IgnoredBy;
+				conflict &= ignoredBy == 0;
 				mTypes[Merged] = conflict && !mResolved ? DifferenceTypes.msConflictingDifference : Compare(Merged, Base);
 				if (!mAppliedSet)
 				{
-					// Initially the merged file takes each change from the file that made it; a conflict keeps the base.
+					// Initially the merged file takes each change from the file that made it (an ignored one from the
+					// source its option names); a conflict keeps the base.
 					mAppliedSet = true;
-					mApplied = conflict ? DifferSourceFiles.DifferSourceFileBase : changed1 ? DifferSourceFiles.DifferSourceFileFirst
+					int resolve = (mDiffer.IgnoreOptions / (ignoredBy == FileDifferClass.kIgnoreShared
+						? FileDifferClass.kResolveSharedBase : FileDifferClass.kResolveModuleCallBase)) & 7;
+					mApplied = ignoredBy != 0 && resolve != 0 ? (DifferSourceFiles)(resolve / 2)
+						: conflict ? DifferSourceFiles.DifferSourceFileBase : changed1 ? DifferSourceFiles.DifferSourceFileFirst
 						: changed2 ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileBase;
 				}
 			}
@@ -280,6 +286,29 @@ namespace TSFileDiffer.Interop
 				// Two-way without a base: each file shows what it has that the other lacks, never a deletion.
 				mTypes[File1] = NoDeletion(Compare(File1, File2));
 				mTypes[File2] = NoDeletion(Compare(File2, File1));
+			}
+			if (IgnoredBy != 0)
+				for (int s = File1; s <= Merged; s++)
+					mTypes[s] = mTypes[s] == DifferenceTypes.msInsertDifference ? DifferenceTypes.msIgnoredInsertDifference
+						: mTypes[s] == DifferenceTypes.msDeleteDifference ? DifferenceTypes.msIgnoredDeleteDifference
+						: mTypes[s] == DifferenceTypes.msValueDifference ? DifferenceTypes.msIgnoredChange : mTypes[s];
+		}
+
+		/// <summary>The ignore option that covers this node's difference, 0 if none: a change both files made alike
+		/// (three-way), or one inside a step's module settings (TS.SData).</summary>
+		int IgnoredBy
+		{
+			get
+			{
+				int options = mDiffer.IgnoreOptions;
+				if ((options & (FileDifferClass.kIgnoreModuleCall | FileDifferClass.kIgnoreShared)) == 0)
+					return 0;
+				if ((options & FileDifferClass.kIgnoreModuleCall) != 0)
+					for (DiffNode n = this; n != null && n.mParent != null; n = n.mParent)
+						if (!n.mIsElement && n.Name == "SData" && n.mParent.Name == "TS")
+							return FileDifferClass.kIgnoreModuleCall;
+				bool alike = mDiffer.ThreeWay && OwnChange(File1, Base) && OwnChange(File2, Base) && !OwnChange(File1, File2);
+				return (options & FileDifferClass.kIgnoreShared) != 0 && alike ? FileDifferClass.kIgnoreShared : 0;
 			}
 		}
 

@@ -79,10 +79,13 @@ namespace TSFileDiffer.Interop
 	{
 		internal const int kTreatFirstFileAsBase = 2;
 		internal const int kFilterAll = 1, kFilterElements = 2, kFilterStepProperties = 4;
+		// Ignore options (they take effect at DiffFiles): changes both files made alike, minor module-call changes;
+		// with each, the source the merged file takes them from (base, file 1, file 2).
+		internal const int kIgnoreShared = 16, kIgnoreModuleCall = 32, kResolveSharedBase = 64, kResolveModuleCallBase = 512;
 		DiffNode mRoot;
 		PropertyObjectFile mMergedFile;
 		int mToDiff;
-		internal int Processed, Filters;
+		internal int Processed, Filters, IgnoreOptions;
 		internal bool ThreeWay, FirstFileIsBase;
 
 		public void DiffFiles(PropertyObjectFile[] files, int options, int filterOptions)
@@ -92,6 +95,7 @@ namespace TSFileDiffer.Interop
 			ThreeWay = files.Length == 3;
 			FirstFileIsBase = !ThreeWay && (options & kTreatFirstFileAsBase) != 0;
 			Filters = filterOptions;
+			IgnoreOptions = filterOptions & 0xFF0;
 			PropertyObject[] data = new PropertyObject[4];
 			for (int i = 0; i < files.Length; i++)
 				data[i + (ThreeWay ? 0 : 1)] = files[i].Data;
