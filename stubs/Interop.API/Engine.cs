@@ -45,7 +45,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropertyObjectType NewPropertyObjectType(PropertyValueTypes valueType, string typeName, PropertyObjectType elementType, bool asArray);
 		PropertyObjectFile NewPropertyObjectFile(PropertyObjectFileTypes fileType);
 		PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options);
-		SequenceFile NewSequenceFile();
 		SequenceFile GetSequenceFileEx(string seqFilePath, int getSeqFileFlags, TypeConflictHandlerTypes handlerType);
 		void ReleaseSequenceFileEx(SequenceFile sequenceFileToRelease, int options);
 		Sequence NewSequence();
@@ -282,16 +281,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options)
 		{
-			FileObj file = XmlForm.IsSequenceFile(pathString) ? new SeqFileObj() : new FileObj(PropertyObjectFileTypes.PropertyObjectFileType_Properties);
+			PropertyObjectFileTypes fileType;
+			if (!Enum.TryParse(XmlForm.FileKind(pathString), out fileType))
+				fileType = PropertyObjectFileTypes.PropertyObjectFileType_Properties;
+			FileObj file = XmlForm.IsSequenceFile(pathString) ? new SeqFileObj() : new FileObj(fileType);
 			file.Path = pathString;
 			fileWasRead = file.ReadFile(handlerType);
-			return file;
-		}
-
-		public SequenceFile NewSequenceFile()
-		{
-			SeqFileObj file = new SeqFileObj();
-			file.InsertSequenceEx(0, new SequenceObj("MainSequence"));
 			return file;
 		}
 
@@ -553,27 +548,32 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public string EnvironmentPath { get; set; }
 
+		// One folder under the engine's home for each path concept.
 		internal static string PathOf(TestStandPaths path, string home)
 		{
+			string sub;
 			switch (path)
 			{
-				case TestStandPaths.TestStandPath_TestStand:
-					return home;
-				case TestStandPaths.TestStandPath_Bin:
-					return Path.Combine(home, "Bin");
-				case TestStandPaths.TestStandPath_Config:
-					return Path.Combine(home, "Cfg");
-				case TestStandPaths.TestStandPath_Components:
-					return Path.Combine(home, "Components");
-				case TestStandPaths.TestStandPath_SequenceFiles:
-					return Path.Combine(home, "Examples");
-				case TestStandPaths.TestStandPath_TSUIFolder:
-					return Path.Combine(home, "UserInterfaces");
-				case TestStandPaths.TestStandPath_SystemDir:
-					return Environment.SystemDirectory;
-				default:
-					return Path.Combine(home, path.ToString());
+				case TestStandPaths.TestStandPath_Bin: sub = "Bin"; break;
+				case TestStandPaths.TestStandPath_Config: sub = "Cfg"; break;
+				case TestStandPaths.TestStandPath_Components: sub = "Components"; break;
+				case TestStandPaths.kPropertyLoaderPlugin: sub = "Components/PropertyLoader"; break;
+				case TestStandPaths.AdminIcons: sub = "Components/Icons"; break;
+				case TestStandPaths.TestStandPath_SequenceFiles: sub = "Examples"; break;
+				case TestStandPaths.TestStandPath_SystemDir: sub = "System"; break;
+				case TestStandPaths.TestStandPath_TSUIFolder: sub = "UserInterfaces"; break;
+				case TestStandPaths.TestStandPaths_UserDir: sub = "Public"; break;
+				case TestStandPaths.PublicIcons: sub = "Public/Icons"; break;
+				case TestStandPaths.tsGlobalPublicDir: sub = "GlobalPublic"; break;
+				case TestStandPaths.ApplicationData: sub = "AppData"; break;
+				case TestStandPaths.tsGlobalCommonAppDataDir: sub = "GlobalAppData"; break;
+				case TestStandPaths.tsLocalAppDataDir: sub = "LocalAppData"; break;
+				case TestStandPaths.tsGlobalLocalAppDataDir: sub = "GlobalLocalAppData"; break;
+				case TestStandPaths.TestStandLocalCache: sub = "LocalCache"; break;
+				case TestStandPaths.AdminCurrentVersion: sub = "Admin"; break;
+				default: return home;
 			}
+			return Path.Combine(home, sub);
 		}
 
 		public string GetTestStandPath(TestStandPaths path, bool useDefault)
@@ -651,6 +651,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public PropertyObject AsPropertyObject() { return step.Create("TS.SData", PropertyValueTypes.PropValType_Container); }
+		public Step Step { get { return step; } }
 		public Adapter Adapter { get { return new GenericAdapter(adapterKeyName); } }
 		public bool CreateCode() { return false; }
 		public bool EditCode() { return false; }

@@ -316,8 +316,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		// ---- values
-		static readonly string[] TypeNames = { "", "Number", "String", "Boolean", "Container", "Array", "Object Reference", "Enumeration", "", "", "", "" };
-
 		internal object Value
 		{
 			get
@@ -335,6 +333,13 @@ namespace NationalInstruments.TestStand.Interop.API
 					case PropertyValueTypes.PropValType_Reference:
 						return t.reference;
 					case PropertyValueTypes.PropValType_Array:
+						PropertyValueTypes e = t.prototype != null ? t.prototype.valueType : PropertyValueTypes.PropValType_Number;
+						if (e == PropertyValueTypes.PropValType_String)
+							return t.items.Select(x => x.Target.text).ToArray();
+						if (e == PropertyValueTypes.PropValType_Number)
+							return t.items.Select(x => x.Target.number).ToArray();
+						if (e == PropertyValueTypes.PropValType_Boolean)
+							return t.items.Select(x => x.Target.boolean).ToArray();
 						return t.items.Select(x => x.Value).ToArray();
 					default:
 						return t;
@@ -644,7 +649,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = Split(lookupString);
 			string last = parts[parts.Count - 1];
 			string owner = lookupString.Substring(0, lookupString.Length - last.Length).TrimEnd('.');
-			PropObj container = owner.Length == 0 ? Target : Get(owner).Target;
+			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options, PropertyValueTypes.PropValType_Container);
 			made.name = last;
 			container.Add(made, -1);
 		}
@@ -679,12 +684,15 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Find(lookupString);
 			if (p == null)
-			{
-				if ((options & (int)PropertyOptions.PropOption_DoNothingIfExists) != 0 || options == (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists)
-					return;
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			}
-			if (p.parent != null)
+			Drop(lookupString);
+		}
+
+		// Removes the property if it exists.
+		internal void Drop(string lookupString)
+		{
+			PropObj p = Find(lookupString);
+			if (p != null && p.parent != null)
 			{
 				p.parent.items.Remove(p);
 				p.parent.Renumber();
@@ -761,8 +769,13 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = new List<string>();
 			for (PropObj p = this; p != null && p != top; p = p.parent)
 			{
-				if (p.parent == null && top != null)
+				// Relative to a context, a path starts at the alias that stands for one of the ancestors (Locals, Step ...).
+				PropObj viaAlias = top == null || top.items == null ? null : top.items.FirstOrDefault(c => c.alias != null && c.Target == p);
+				if (viaAlias != null)
+				{
+					parts.Insert(0, viaAlias.name);
 					break;
+				}
 				if (p.parent == null)
 					break;
 				parts.Insert(0, p.name);
