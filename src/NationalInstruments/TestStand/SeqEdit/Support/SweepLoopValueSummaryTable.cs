@@ -10,6 +10,7 @@ using NationalInstruments.TestStand.SweepLoopEditor;
 using NationalInstruments.TestStand.SweepLoopEditor.Support;
 using NationalInstruments.TestStand.TSUtils;
 using Application = System.Windows.Forms.Application;
+using AutoWaitCursor = NationalInstruments.TestStand.TSUtils.AutoWaitCursor;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
