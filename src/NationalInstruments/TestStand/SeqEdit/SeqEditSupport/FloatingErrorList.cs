@@ -8,7 +8,7 @@ using NationalInstruments.TestStand.TSUtils;
 
 namespace NationalInstruments.TestStand.SeqEdit.SeqEditSupport
 {
-    internal class FloatingErrorList : ShadowedForm
+    internal partial class FloatingErrorList : ShadowedForm
     {
         /// <summary>
         /// Checked on each access, not cached for the lifetime of the form.

@@ -16,7 +16,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public string GetRawText(IPropertySource propertySource)
         {
-            PropertyAccessor propertyAccessor = GetPropertyAccessor(propertySource);
+            IPropertyValueAccessor propertyAccessor = GetPropertyAccessor(propertySource);
             // Returns null when the value is not a string.
             return propertyAccessor.Value as string;
         }

@@ -101,7 +101,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// <param name="propertySource">PropertyValue source to be modified.</param>
         override public void GetTextAttributes(DragonNet.TIWTextAttributes textAttr, IPropertySource propertySource)
         {
-            PropertyAccessor accessor = GetPropertyAccessor(propertySource);
+            IPropertyValueAccessor accessor = GetPropertyAccessor(propertySource);
             PropertyObject po = accessor.Value as PropertyObject;
 
             // The invalid color is applied only when the panel and the cell are both enabled and
@@ -155,7 +155,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 // Get default tooltip and add error message if applicable
                 errorMessage = base.GetToolTip(propertySource, out showAtCursor);
-                PropertyAccessor accessor = GetPropertyAccessor(propertySource);
+                IPropertyValueAccessor accessor = GetPropertyAccessor(propertySource);
                 PropertyObject po = accessor.Value as PropertyObject;
                 // The base tooltip is overwritten, not added to, when the value is an invalid
                 // enum.

@@ -41,7 +41,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         protected bool IsDataTypeCompatible(IPropertySource propertySource, object propertyValue, out string reasonNotCompatible)
         {
             CommonCParameterAccessor parameterAccessor = GetParameterAccessor(propertySource);
-            IPropertyAccessor propertyAccessor = GetPropertyAccessor(propertySource);
+            IPropertyValueAccessor propertyAccessor = GetPropertyAccessor(propertySource);
             reasonNotCompatible = string.Empty;
 
             string propValueString;

@@ -52,7 +52,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         protected bool IsEnumTypeCompatible(IPropertySource propertySource, object propertyValue, out string reasonNotCompatible)
         {
             CommonCParameterAccessor parameterAccessor = GetParameterAccessor(propertySource);
-            IPropertyAccessor propertyAccessor = GetPropertyAccessor(propertySource);
+            IPropertyValueAccessor propertyAccessor = GetPropertyAccessor(propertySource);
             reasonNotCompatible = string.Empty;
             if (IsEnumParam(parameterAccessor))
             {

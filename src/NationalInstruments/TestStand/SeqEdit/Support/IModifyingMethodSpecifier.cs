@@ -1,3 +1,5 @@
+using NationalInstruments.TestStand.Interop.API;
+
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
     /// <summary>
@@ -25,5 +27,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// Invokes the method on the specified object.
         /// </summary>
         bool Invoke(int index, TSelectedObject rootPropertyObject, ref object invokeData, object[] arguments);
+    }
+
+    /// <summary>
+    /// The form of IModifyingMethodSpecifier that works on property objects.
+    /// </summary>
+    public interface IModifyingMethodSpecifier : IModifyingMethodSpecifier<PropertyObject>
+    {
     }
 }

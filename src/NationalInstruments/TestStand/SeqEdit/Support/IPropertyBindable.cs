@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 
-using NationalInstruments.Controls;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -22,7 +22,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// </summary>
         /// <param name="logPropertySpecifier">The property specifier for accessing the log property.</param>
         public LogCellBinderBase(LogPropertySpecifierBase logPropertySpecifier)
-            : base(logPropertySpecifier, "CHANGE_LOG")
+            : base((IPropertySpecifier)logPropertySpecifier, "CHANGE_LOG")
         {
         }
 

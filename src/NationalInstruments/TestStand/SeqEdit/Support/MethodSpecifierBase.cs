@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.SeqEdit.StepPalette;
 
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

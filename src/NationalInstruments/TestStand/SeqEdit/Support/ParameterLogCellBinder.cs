@@ -1,4 +1,3 @@
-using NationalInstruments.TestStand.SeqEditApi;
 using System;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;

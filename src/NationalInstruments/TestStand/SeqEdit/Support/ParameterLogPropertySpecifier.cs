@@ -1,6 +1,5 @@
 using System;
 
-using NationalInstruments.TestStand.SeqEditApi;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

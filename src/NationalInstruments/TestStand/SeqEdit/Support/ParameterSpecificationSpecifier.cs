@@ -1,4 +1,3 @@
-using NationalInstruments.TestStand.SeqEditApi;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -8,7 +8,6 @@ using NationalInstruments.TestStand.Interop.UI.AxControls;
 using NationalInstruments.TestStand.TSDotNetControls;
 using NationalInstruments.TestStand.TSUtils;
 using DragonNet;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

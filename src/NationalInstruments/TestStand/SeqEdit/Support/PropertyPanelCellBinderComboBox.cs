@@ -5,7 +5,6 @@ using NationalInstruments.TestStand.Interop.API;
 using System.Globalization;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.SeqEdit.Support.SequenceView;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

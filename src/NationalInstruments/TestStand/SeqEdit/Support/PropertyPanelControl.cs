@@ -511,7 +511,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     if (columnID != -1)
                     {
                         StartEditing(child.GetRow(), columnID);
-						IInputWindow inputWindow;
+						DragonNet.InputWindow inputWindow;
 						// Returns the control the input window wants highlighted, falling back to
 						// the panel when there is no input window or no highlight target.
 						return (inputWindow = GetInputWindowFocus()) == null ? (System.ComponentModel.Component)this : inputWindow.ControlToHighlight ?? this;

@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.AxControls;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSInterfaces.Sequence;
-using NationalInstruments.TestStand.TSInterfaces.VariablesView;
 using System.Collections.Generic;
 
 

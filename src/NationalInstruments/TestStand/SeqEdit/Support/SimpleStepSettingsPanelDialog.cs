@@ -4,8 +4,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using System.Drawing;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TsPropertyLibrary;
-using IOConfigurationFramework;
 using static NationalInstruments.TestStand.SeqEdit.Support.SimpleStepSettingsPanelDialog;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEditTypes;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -1,4 +1,3 @@
-using C = NationalInstruments.TestStand.SeqEditSup;
 using T = NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.TSUtils;
 

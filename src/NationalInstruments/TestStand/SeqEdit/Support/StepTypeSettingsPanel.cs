@@ -4,7 +4,6 @@ using System.Drawing;
 
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.Support.Forms;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
@@ -60,7 +59,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         #endregion
     }
 
-    public abstract class StepTypeEditPanelTabInfo : NationalInstruments.TestStand.StationEditor.Support.IStepTypeEditPanelSpecification
+    public abstract class StepTypeEditPanelTabInfo : IStepTypeEditPanelSpecification
     {
         /// <summary>
         /// Subclasses of StepTypeEditPanelTabInfoEx cannot override this and must implement

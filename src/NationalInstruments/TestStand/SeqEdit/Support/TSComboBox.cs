@@ -17,23 +17,38 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	#region TSComboBox
 
 	#region ComboBox Serializer
-	public class TSComboBoxSerializer : TSRichTextBoxSerializer
+	public class TSComboBoxSerializer : ActiveXControlSerializer
 	{
-		protected override void Serialize(IDesignerSerializationManager manager, Control control)
+		public TSComboBoxSerializer() : base(typeof(TSComboBox))
 		{
-			base.Serialize(manager, control);
-			TSComboBox comboBox = control as TSComboBox;
+		}
+
+		// Writes "this.<control>.<property> = this.<value>;" for a sited value of the control.
+		private static void SerializeIndentifierPropertyAssignment(System.CodeDom.CodeStatementCollection statements, Control control, IComponent value, string propertyName)
+		{
+			System.CodeDom.CodeThisReferenceExpression self = new System.CodeDom.CodeThisReferenceExpression();
+			statements.Add(new System.CodeDom.CodeAssignStatement(
+				new System.CodeDom.CodePropertyReferenceExpression(new System.CodeDom.CodeFieldReferenceExpression(self, control.Site.Name), propertyName),
+				new System.CodeDom.CodeFieldReferenceExpression(self, value.Site.Name)));
+		}
+
+		public override object Serialize(IDesignerSerializationManager manager, object control)
+		{
+			object code = base.Serialize(manager, control);
+			System.CodeDom.CodeStatementCollection statements = code as System.CodeDom.CodeStatementCollection;
+			TSComboBox comboBox = statements != null ? control as TSComboBox : null;
 			if ((object)comboBox != null)
 			{
 				if ((null != comboBox.Label) && comboBox.Label.Site != null)
 				{
-					SerializeIndentifierPropertyAssignment(manager, comboBox, comboBox.Label, "Label");
+					SerializeIndentifierPropertyAssignment(statements, comboBox, comboBox.Label, "Label");
 				}
 				if (null != comboBox.ImageList && comboBox.ImageList.Site != null)
 				{
-					SerializeIndentifierPropertyAssignment(manager, comboBox, comboBox.ImageList, "ImageList");
+					SerializeIndentifierPropertyAssignment(statements, comboBox, comboBox.ImageList, "ImageList");
 				}
 			}
+			return code;
 		}
 	}
 	#endregion ComboBox Serializer

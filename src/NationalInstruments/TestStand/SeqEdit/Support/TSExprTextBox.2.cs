@@ -11,12 +11,10 @@ using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using Win32Interop;
-using NationalInstruments.TestStand.Shared.SeqEditLib;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using DragonNet;
 using static DragonNet.WndPropertyPanel;
 using System.Windows.Forms.Layout;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.Controls.AxControls;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
@@ -21,22 +20,6 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// </summary>
         public TSExprTextBoxSerializer()
             : base(typeof(TSExprTextBox))
-        { }
-    }
-
-    /// <summary>
-    /// TSComboBox serializable class.
-    /// All Serialize methods are trivial since AxHost does it all for all properties marked by [Browsable (true)]. 
-    /// If anyone derives from these ax controls in the future and add clr control members,
-    /// they would implement the respective overrides of serializers.
-    /// </summary>    
-    internal class TSComboBoxSerializer : TSDotNetControls.ActiveXControlSerializer
-    {
-        /// <summary>
-        /// Same as above, for TSComboBox.
-        /// </summary>
-        public TSComboBoxSerializer()
-            : base(typeof(TSComboBox))
         { }
     }
 

@@ -3,7 +3,6 @@ using NationalInstruments.TestStand.TSUtils;
 using System.Windows.Forms;
 using System.ComponentModel;
 using NationalInstruments.TestStand.Interop.UI.AxControls;
-using NationalInstruments.TestStand.TSUtils.Graphics;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
