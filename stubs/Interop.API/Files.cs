@@ -47,7 +47,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		Sequence GetSequence(int index);
 		Sequence GetSequenceByName(string sequenceName);
 		bool SequenceNameExists(string sequenceName);
-		void InsertSequenceEx(int index, Sequence sequenceToInsert);
 		PropertyObject FileGlobalsDefaultValues { get; }
 		SequenceFileTypes SequenceFileType { get; }
 		bool IsExecuting { get; }
@@ -349,7 +348,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public virtual PropertyObject Data { get { return Get("Data"); } }
 		public string Path { get { return path; } set { path = value ?? ""; } }
-		public string DisplayName { get { return path.Length > 0 ? System.IO.Path.GetFileName(path) : "Untitled"; } set { } }
+		internal string displayName = "";
+		public string DisplayName { get { return displayName.Length > 0 ? displayName : path.Length > 0 ? System.IO.Path.GetFileName(path) : "Untitled"; } set { displayName = value ?? ""; } }
 		public string Id { get { return "#" + id; } }
 		public PropertyObjectFileTypes FileType { get { return fileType; } }
 		public string FileTypeDescription { get { return Str("FileTypeDescription"); } set { SetStr("FileTypeDescription", value); } }
@@ -445,12 +445,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		public bool SequenceNameExists(string sequenceName)
 		{
 			return GetSequenceByName(sequenceName) != null;
-		}
-
-		public void InsertSequenceEx(int index, Sequence sequenceToInsert)
-		{
-			Get("Seq").Add((PropObj)sequenceToInsert, index);
-			IncChangeCount();
 		}
 
 		public PropertyObject FileGlobalsDefaultValues { get { return Create("FileGlobalDefaults", PropertyValueTypes.PropValType_Container); } }
@@ -632,7 +626,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void ChangeAdapter(string adapterKeyName)
 		{
-			DeleteSubProperty("TS.SData", (int)PropertyObjectElements.PropertyObjectElement_IgnoreIfNotExists);
+			Drop("TS.SData");
 			S("AdapterKeyName", adapterKeyName);
 			module = null;
 		}
@@ -692,7 +686,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public bool SwitchExecWaitForDebounce { get { return B("SwitchExecWaitForDebounce"); } set { B("SwitchExecWaitForDebounce", value); } }
 
 		// StepType: a step type is a type definition of this same shape.
-		string StepType.Name { get { return name; } }
+		string StepType.Name { get { return isTypeDefinition || typeName.Length == 0 ? name : typeName; } }
 		public string IconName { get { return S("IconName"); } }
 		public object MenuIcon { get { return null; } }
 		public StepTypeCategories Category { get { return (StepTypeCategories)N("Category"); } }
