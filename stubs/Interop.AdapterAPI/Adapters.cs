@@ -33,7 +33,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			return Store.NotHere("The VI server", Store.NoLabVIEWServer);
 		}
 
-		public void Initialize() { throw NoServer(); }
+		public void Initialize() { throw Store.NotHere("The VI runtime", Store.NoVIRuntime); }
 		public void DisplayHelpForNodeProperty(string libraryName, string genericType, string classDataName, string propertyDataName, string propertyUniqueID) { throw NoServer(); }
 		public bool FileExistsInLLB(string path) { throw NoServer(); }
 		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypes, out string[] genericTypeNames) { throw NoServer(); }

@@ -153,7 +153,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	public interface LabVIEWNodeProperties
 	{
 		int Count { get; }
-		LabVIEWNodeProperty this[int index] { get; }
+		LabVIEWNodeProperty this[object index] { get; }
 		void Clear();
 		LabVIEWNodeProperty New(int index, string longName, string dataName, string uniqueID, LabVIEWNodePropertyDirections direction);
 	}
@@ -169,7 +169,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	public interface LabVIEWNXGNodeProperties
 	{
 		int Count { get; }
-		LabVIEWNXGNodeProperty this[int index] { get; }
+		LabVIEWNXGNodeProperty this[object index] { get; }
 		void Clear();
 		LabVIEWNXGNodeProperty New(int index, string longName, string dataName, string uniqueID, LabVIEWNXGNodePropertyDirections direction);
 	}
@@ -402,7 +402,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		string FunctionName { get; set; }
 		string FunctionCall { get; }
 		string CodeTemplateName { get; set; }
-		bool AcceptFunctionCall(string functionCall, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc);
+		bool AcceptFunctionCall(PropertyObject functionCall, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc);
 		bool LoadPrototypeFromCodeTemplate();
 		void NotifyModuleFileChanged();
 		bool VerifyPrototype(out CommonCVerifyPrototypeResults results);
@@ -540,7 +540,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		string PythonVirtualEnvironmentPath { get; set; }
 		PythonParameterCategories DefaultParameterCategoryForArray { get; set; }
 		PythonParameters Parameters { get; }
-		void LoadPrototype(bool invokingPrototype);
+		bool LoadPrototype(int options);
 	}
 
 	public interface PythonParameters : System.Collections.IEnumerable

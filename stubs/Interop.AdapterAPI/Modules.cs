@@ -288,12 +288,6 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string PythonVirtualEnvironmentPath { get { return G(""); } set { P(value); } }
 		public PythonParameterCategories DefaultParameterCategoryForArray { get { return G<PythonParameterCategories>(); } set { P(value); } }
 		public PythonParameters Parameters { get { return List("Parameters", Node.View<PyParam>); } }
-
-		// The function's prototype is read by running Python, which is not available here.
-		public void LoadPrototype(bool invokingPrototype)
-		{
-			throw NotHere();
-		}
 	}
 
 	// The DLL and C adapters' module: a C function call.
@@ -326,10 +320,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			get { return FunctionName + "(" + string.Join(", ", Params.Cast<CParam>().Select(p => p.DisplayValueExpr)) + ")"; }
 		}
 
-		// Takes "Name(arg, arg ...)": the function name, and the arguments as the parameters' values, in order.
-		public bool AcceptFunctionCall(string functionCall, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc)
+		// Takes a call "Name(arg, arg ...)" (the property's text): the function name, and the arguments as the parameters'
+		// values, in order.
+		public bool AcceptFunctionCall(PropertyObject call, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc)
 		{
 			haveMSVCFunctionCallInfo = requireCMalloc = false;
+			string functionCall = call.GetValString("", 0);
 			int open = functionCall.IndexOf('('), close = functionCall.LastIndexOf(')');
 			if (open <= 0 || close < open)
 				return false;
@@ -439,6 +435,15 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string CustomCPUAffinityForNewThread { get { return G(""); } set { P(value); } }
 		public string StoreActiveXReferenceExpr { get { return G(""); } set { P(value); } }
 		public SequenceCallParameters Parameters { get { return List("Parameters", Node.View<SeqParam>); } }
+
+		// Only a sequence of the step's own file can be found without an execution.
+		public override bool LoadPrototype(int options)
+		{
+			SequenceFile file = Step?.Sequence?.SequenceFile;
+			if (!UseCurrentFile || SpecifyByExpression || file == null || !file.SequenceNameExists(SequenceName))
+				return false;
+			return LoadPrototypeFromSequence(file.GetSequenceByName(SequenceName), options);
+		}
 
 		// The arguments become the sequence's parameters, in order; values typed for a parameter of the same name are kept.
 		public bool LoadPrototypeFromSequence(Sequence sequence, int options)

@@ -323,8 +323,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		DllParameter DllParameters.this[int index] { get { return (DllParameter)At(index); } }
 		ActiveXParameter ActiveXParameters.this[int index] { get { return (ActiveXParameter)At(index); } }
 		SequenceCallParameter SequenceCallParameters.this[int index] { get { return (SequenceCallParameter)At(index); } }
-		LabVIEWNodeProperty LabVIEWNodeProperties.this[int index] { get { return (LabVIEWNodeProperty)At(index); } }
-		LabVIEWNXGNodeProperty LabVIEWNXGNodeProperties.this[int index] { get { return (LabVIEWNXGNodeProperty)At(index); } }
+		LabVIEWNodeProperty LabVIEWNodeProperties.this[object index] { get { return (LabVIEWNodeProperty)At(Convert.ToInt32(index)); } }
+		LabVIEWNXGNodeProperty LabVIEWNXGNodeProperties.this[object index] { get { return (LabVIEWNXGNodeProperty)At(Convert.ToInt32(index)); } }
 
 		DotNetCall DotNetCalls.New(int index)
 		{

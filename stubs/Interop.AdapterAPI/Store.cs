@@ -11,8 +11,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		const int Insert = (int)PropertyOptions.PropOption_InsertIfMissing;
 
-		// Error codes the callers test: no VI server, GVI not loadable, no GVI runtime.
-		internal const int NoLabVIEWServer = -18001, GviNotLoadable = -18521, NoNXGRuntime = -18525, NotLoadable = -17000;
+		// Error codes the callers test: no VI runtime, no VI server, GVI not loadable, no GVI runtime.
+		internal const int NoVIRuntime = -17338, NoLabVIEWServer = -18001, GviNotLoadable = -18521, NoNXGRuntime = -18525, NotLoadable = -17000;
 
 		internal static T Get<T>(PropertyObject po, string path, T fallback = default(T))
 		{
