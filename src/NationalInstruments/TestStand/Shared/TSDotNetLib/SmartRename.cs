@@ -37,7 +37,13 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             DirectReference = 0b_000_00_001,
             AmbiguousReference = 0b_000_00_010,
             StringLiterals = 0b_000_00_100,
-            Comments = 0b_000_01_000
+            Comments = 0b_000_01_000,
+            UnresolvedReference = 0b_000_10_000,
+            Variables = 0b_001_00_000,
+            Steps = 0b_010_00_000,
+            DirectReferenceAndOtherReference = DirectReference | AmbiguousReference,
+            DirectReferenceAndUnresolvedReference = DirectReference | UnresolvedReference,
+            VariableAndOtherAutoCreatedVariable = DirectReference | AmbiguousReference | UnresolvedReference
         }
 
         #region Variables
