@@ -42,6 +42,7 @@ namespace NationalInstruments.TestStand.TSUtils.ThemeServices
         AutoRendering = 0,
         NoRendering = 1,
         ThemedOnly = 2,
-        NonThemedOnly = 3
+        NonThemedOnly = 3,
+        StandardOnly = NonThemedOnly
     }
 }
