@@ -1,4 +1,3 @@
-using TestStandToNT = NationalInstruments.TestStand.Utility.TestStandTypesConverter;
 
 namespace AnalyzerUI
 {

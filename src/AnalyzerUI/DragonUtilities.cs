@@ -85,6 +85,11 @@ namespace AnalyzerUI
         /// Without a move delegate, DoMoveUpButton and DoMoveDownButton would call a null delegate,
         /// so this form suits grids that only add and remove.
         /// </summary>
+        public DragonUtilities(WndPropertyPanel dragon)
+        {
+            mDragon = dragon;
+        }
+
         public DragonUtilities(WndPropertyPanel dragon, RemoveRowItemsDelegate removeRowItemsDelegate)
         {
             mDragon = dragon;

@@ -9,6 +9,7 @@ using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.TSUtils;
 
 using NationalInstruments.TestStand.Interop.API;
+using Rule = NationalInstruments.TestStand.Interop.SequenceAnalyzer.Rule;
 
 namespace AnalyzerUI
 {

@@ -621,14 +621,14 @@ namespace AnalyzerUI
             string ext = System.IO.Path.GetExtension(path);
             // Only .vi, .dll and .lvproject set a mode. Any other extension gives None, which
             // shows the unknown icon and hides every selector.
-            if (ext.StringEqualsIgnoreCase(".vi"))
+            if (MiscUtil.StringEqualsIgnoreCase(ext, ".vi"))
                 mMode = ModuleMode.LabVIEW;
-			else if (ext.StringEqualsIgnoreCase(".dll"))
+			else if (MiscUtil.StringEqualsIgnoreCase(ext, ".dll"))
             {
                 bool isManaged = Utilities.Engine.GetFileInformation(path).IsDotNetAssembly;
 				mMode = isManaged ? ModuleMode.DotNet : ModuleMode.Dll;
             }
-            else if (ext.StringEqualsIgnoreCase(".lvproject"))
+            else if (MiscUtil.StringEqualsIgnoreCase(ext, ".lvproject"))
                 mMode = ModuleMode.LabVIEWNXG;
             else
 				mMode = ModuleMode.None;

@@ -3,7 +3,6 @@ using Microsoft.Win32;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 using System;
 using System.Collections;
