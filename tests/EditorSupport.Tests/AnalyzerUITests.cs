@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AnalyzerUI;
+using Host;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>
+	/// The analyzer job: a sequence file with one bad and one good precondition, a project naming it and a rules file whose
+	/// one rule calls CheckPrecondition below, all written into a temporary engine folder.
+	/// </summary>
+	public class AnalyzerUITests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "aui" + Guid.NewGuid().ToString("N"));
+		string ProjectPath { get { return Path.Combine(dir, "p.tsaproj"); } }
+
+		public AnalyzerUITests()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "Analyzer"));
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
+			File.WriteAllText(Path.Combine(dir, "Analyzer", "BuiltinRules.tsarules"),
+				"<RulesFile><Rule Id=\"TEST_Precondition\" Name=\"Precondition\" Category=\"Test\" Severity=\"Error\" Builtin=\"true\"><Description>Checks preconditions</Description></Rule>" +
+				"<RuleModule RuleId=\"TEST_Precondition\" Builtin=\"true\"><Module Type=\"ModuleTypeCodeModule\" Adapter=\"moduleAdapterDotNet\" Path=\"" + typeof(AnalyzerUITests).Assembly.Location +
+				"\" Class=\"EditorSupport.Tests.AnalyzerUITests\" Function=\"CheckPrecondition\"/><Scope ObjectKinds=\"1\" Transitions=\"ATStepBefore\"/></RuleModule></RulesFile>");
+			File.WriteAllText(Path.Combine(dir, "a.seq"),
+				"<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Main\" type=\"Container\">" + Step("Bad", "Locals.x &gt;") + Step("Good", "1 &gt; 0") +
+				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+			File.WriteAllText(ProjectPath, "<AnalyzerProject><File Path=\"a.seq\"/></AnalyzerProject>");
+			Utilities.Initialize();
+		}
+
+		static string Step(string name, string precondition)
+		{
+			return "<Prop name=\"" + name + "\" type=\"Container\" kind=\"Step\" typeName=\"Action\"><Prop name=\"TS\" type=\"Container\">" +
+				"<Prop name=\"Precondition\" type=\"String\" value=\"" + precondition + "\"/><Prop name=\"AdapterKeyName\" type=\"String\" value=\"None Adapter\"/></Prop></Prop>";
+		}
+
+		public void Dispose()
+		{
+			Utilities.Uninitialize();
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
+		public static void CheckPrecondition(AnalysisContext context)
+		{
+			context.Utilities.ValidateExpression(((Step)context.Object).Precondition, context.Object, default(APILocations), null, 2);
+		}
+
+		static AnalyzerHost Show(string projectPath)
+		{
+			AnalyzerHost host = new AnalyzerHost(projectPath);
+			host.Show();
+			Application.DoEvents();
+			return host;
+		}
+
+		static void Analyze(AnalyzerHost host)
+		{
+			host.Manager.StartAnalysis();
+			while (host.Manager.IsAnalyzing)
+				Application.DoEvents();
+		}
+
+		[Fact]
+		public void InitializeStartsAStandAloneAnalyzerAndUninitializeReleasesIt()
+		{
+			Assert.True(Utilities.IsStandaloneApp);
+			Assert.Equal(1, Utilities.Analyzer.Rules.Count);
+			Utilities.Uninitialize();
+			Assert.Null(Utilities.Analyzer);
+			Utilities.Initialize();
+		}
+
+		[Fact]
+		public void ProjectNewOpenSaveAsAndCloseWithRecentFilesAndStatus()
+		{
+			using (AnalyzerHost host = Show(null))
+			{
+				Assert.NotNull(host.Manager.Project);
+				Assert.True(host.Manager.OpenProject(ProjectPath, false));
+				Assert.Equal(new[] { "a.seq" }, Array.ConvertAll(host.Manager.Project.FilesToAnalyze, Path.GetFileName));
+				string copy = Path.Combine(dir, "copy.tsaproj");
+				host.Manager.Project.Path = copy;
+				Assert.True(host.Manager.SaveProjectNoDialogs());
+				Assert.True(File.Exists(copy));
+				host.UpdateStatusBar();
+				Assert.Contains(host.FileMenu.DropDownItems.Cast<ToolStripItem>(), i => i.Text.Contains("p.tsaproj"));
+				Assert.True(host.Manager.CloseProject());
+				Assert.Null(host.Manager.Project);
+			}
+		}
+
+		[Fact]
+		public void AnalysisOfTheProjectAndOfOneFileListsTheRulesMessages()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				Assert.Equal(1, host.Manager.Project.Messages.Count);
+				Assert.Equal("TEST_Precondition", host.Manager.Project.Messages[0].RuleId);
+				host.Manager.StopAnalysis();
+				host.Manager.AbortAnalysis();
+				Assert.False(host.Manager.IsAnalyzing);
+				SequenceFile file = Program.Engine.GetSequenceFileEx(Path.Combine(dir, "a.seq"), 0, TypeConflictHandlerTypes.Prompt);
+				host.Manager.StartAnalysis(file.AsPropertyObjectFile());
+				while (host.Manager.IsAnalyzing)
+					Application.DoEvents();
+				Assert.Equal(1, host.Manager.Project.Messages.Count);
+			}
+		}
+
+		[Fact]
+		public void ReportListsTheMessages()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				string report = Path.Combine(dir, "report.xml");
+				host.Manager.GenerateReportUsingPath(report);
+				Assert.Contains("TEST_Precondition", File.ReadAllText(report));
+			}
+		}
+
+		[Fact]
+		public void MessagesAreSelectedCopiedAsTextAndGoToTheirLocation()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				host.Messages.DoSelectAll();
+				Assert.Equal(1, host.Messages.NumSelectedMessages);
+				Assert.Contains("Locals.x", host.Messages.GetSelectedMessagesAsText());
+				StringWriter output = new StringWriter();
+				TextWriter console = Console.Out;
+				Console.SetOut(output);
+				ContextMenu menu = (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
+				menu.MenuItems[0].PerformClick();
+				Console.SetOut(console);
+				Assert.Contains("goto " + Path.Combine(dir, "a.seq"), output.ToString());
+			}
+		}
+	}
+}
