@@ -41,7 +41,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		WorkspaceFile CurrentWorkspaceFile { get; }
 		EngineUtility Utility { get; }
 
-		PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray, string typeNameParam, OptionsValue options);
+		PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray = false, string typeNameParam = "", OptionsValue options = default(OptionsValue));
 		PropertyObjectType NewPropertyObjectType(PropertyValueTypes valueType, string typeName, PropertyObjectType elementType, bool asArray);
 		PropertyObjectFile NewPropertyObjectFile(PropertyObjectFileTypes fileType);
 		PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options);
@@ -66,7 +66,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		WatchExpressions GetWatchExpressions(SequenceFile sequenceFile, object reserved, int options);
 		int IsCurrentSequenceFileVersion(string fileVersion);
 		FileInformation GetFileInformation(string path);
-		bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile);
+		bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile = null);
 		bool FindPath(string pathToFind, out string absolutePath, out FindPathStatusValues status, SequenceFile currentSequenceFile = null);
 
 		// The engine's dialogs and windows can't be shown here: each answers as if the user cancelled.
@@ -261,7 +261,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public WorkspaceFile CurrentWorkspaceFile { get { return null; } }
 		public EngineUtility Utility { get { return new EngineUtilityObj(this); } }
 
-		public PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray, string typeNameParam, OptionsValue options)
+		public PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray = false, string typeNameParam = "", OptionsValue options = default(OptionsValue))
 		{
 			return PropObj.Make(globals, valueType, asArray, typeNameParam);
 		}
@@ -428,7 +428,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new FileInformationObj(path);
 		}
 
-		public bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile)
+		public bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile = null)
 		{
 			userCancelled = false;
 			absolutePath = SearchFor(fileToFind, currentSequenceFile as SequenceFile);

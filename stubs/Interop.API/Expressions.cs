@@ -14,7 +14,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		void Tokenize(int options, int reserved);
 		void GetToken(int tokenIndex, out TokenCode tokenCode, out int startIndex, out int endIndex, out string tokenText);
 		object GetConstantValue();
-		PropertyObject Evaluate(PropertyObject context, OptionsValue options);
+		PropertyObject Evaluate(PropertyObject context, OptionsValue options = default(OptionsValue));
 		bool Validate(PropertyObject context, bool allowEmpty, int options, out string errorMessage, out int errorStart, out int errorEnd);
 		TSError ValidateEvaluationType(EvaluationTypes validTypes, PropertyObject[] additionalConstants, PropertyObject context, int options, out string errorMessage, out int errorStart, out int errorEnd);
 	}
@@ -116,7 +116,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
-		public PropertyObject Evaluate(PropertyObject context, OptionsValue options)
+		public PropertyObject Evaluate(PropertyObject context, OptionsValue options = default(OptionsValue))
 		{
 			return ExpressionParser.Evaluate(text, context == null ? null : PropObj.Of(context));
 		}

@@ -1231,7 +1231,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public PropertyValueTypes ValueType { get { return p.valueType; } }
-		public PropertyRepresentations Representation { get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; } }
+		public PropertyRepresentations Representation
+		{
+			get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; }
+			set { p.representation = value; }
+		}
 		public string TypeName { get { return p.typeName; } }
 		public bool IsObject { get { return p.valueType == PropertyValueTypes.PropValType_Reference; } }
 		public string ClassName { get { return p.reference == null ? "" : p.reference.GetType().Name; } }

@@ -10,7 +10,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	public interface PropertyObjectType
 	{
 		PropertyValueTypes ValueType { get; }
-		PropertyRepresentations Representation { get; }
+		PropertyRepresentations Representation { get; set; }
 		string TypeName { get; }
 		string ClassName { get; }
 		string DisplayString { get; }
@@ -60,6 +60,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	public interface UnmappedArgumentValues : IEnumerable
 	{
 		int Count { get; }
+		UnmappedArgumentValue this[int index] { get; }
 		void Clear();
 	}
 
@@ -68,6 +69,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		readonly List<UnmappedArgumentValue> list = new List<UnmappedArgumentValue>();
 
 		public int Count { get { return list.Count; } }
+		public UnmappedArgumentValue this[int index] { get { return list[index]; } }
 		public void Clear() { list.Clear(); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}
@@ -185,6 +187,10 @@ namespace NationalInstruments.TestStand.Interop.API.Windows
 {
 	public enum WindowMessages
 	{
+		WM_SETFOCUS = 0x0007,
+		WM_KILLFOCUS = 0x0008,
+		WM_KEYDOWN = 0x0100,
+		WM_CHAR = 0x0102,
 		EM_UNDO = 0x00C7,
 		WM_UNDO = 0x0304,
 	}

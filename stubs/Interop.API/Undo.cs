@@ -49,6 +49,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	public interface UndoItems
 	{
 		int Count { get; }
+		IUndoItem this[int index] { get; }
 		IUndoItem Remove(int index);
 	}
 
@@ -194,6 +195,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public UndoItems UndoItems { get { return this; } }
 		public int Count { get { return items.Count; } }
+		public IUndoItem this[int index] { get { return items[index]; } }
 
 		public IUndoItem Remove(int index)
 		{
