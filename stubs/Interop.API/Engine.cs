@@ -61,6 +61,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		CsvFileOutputRecordStream NewCsvFileOutputRecordStream(string path, int options);
 		bool CheckExpression(PropertyObject context, string expression, int options, out string errorDescription, out int errorStartPos, out int errorEndPos);
 		string DelocalizeExpression(string expression, DecimalPointLocalizationOptions options);
+		string LocalizeExpression(string expression, DecimalPointLocalizationOptions options);
 		string SerializeObjects(PropertyObject[] objects, int options);
 		PropertyObject[] UnserializeObjectsAndTypes(string serializedObjects, out TypeUsageList typesInUse, int options, TypeConflictHandlerTypes handlerType);
 		WatchExpressions GetWatchExpressions(SequenceFile sequenceFile, object reserved, int options);
@@ -387,7 +388,13 @@ namespace NationalInstruments.TestStand.Interop.API
 			return ExpressionParser.Check(expression, context == null ? null : PropObj.Of(context), out errorDescription, out errorStartPos, out errorEndPos) == 0;
 		}
 
+		// Expressions keep '.' as the decimal point in every locale here, so (de)localizing leaves them as they are.
 		public string DelocalizeExpression(string expression, DecimalPointLocalizationOptions options)
+		{
+			return expression;
+		}
+
+		public string LocalizeExpression(string expression, DecimalPointLocalizationOptions options)
 		{
 			return expression;
 		}

@@ -284,6 +284,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		string StepId { get; }
 		int StepIndex { get; }
 		StepGroups StepGroup { get; }
+		string TypeName { get; }
 	}
 
 	public interface Locations
@@ -317,9 +318,10 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string StepId { get; set; }
 		public int StepIndex { get; set; }
 		public StepGroups StepGroup { get; set; }
+		public string TypeName { get; set; }
 
 		// Location fields by name, for ToPropertyObject/FromPropertyObject.
-		static readonly string[] Fields = { "FilePath", "FileDisplayName", "PropertyPath", "PropertyPathWithNames", "AttributesPath", "StepId" };
+		static readonly string[] Fields = { "FilePath", "FileDisplayName", "PropertyPath", "PropertyPathWithNames", "AttributesPath", "StepId", "TypeName" };
 		static readonly string[] Numbers = { "Kind", "FileId", "Element", "SelStart", "SelLength", "StepIndex", "StepGroup" };
 
 		internal PropObj ToProp()
@@ -378,6 +380,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			FileObj file = SequenceObj.FindUp<FileObj>(p);
 			StepObj step = SequenceObj.FindUp<StepObj>(p);
 			LocationObj l = new LocationObj { Kind = LocationKinds.LocationKind_File, FilePath = file == null ? "" : file.Path, FileDisplayName = file == null ? "" : file.DisplayName, PropertyPath = p.GetLocation(file), PropertyPathWithNames = p.GetLocation(file), Element = element, SelStart = selStart, SelLength = selLength };
+			l.TypeName = p.Target.typeName;
 			if (step != null)
 			{
 				l.StepId = step.UniqueStepId;
