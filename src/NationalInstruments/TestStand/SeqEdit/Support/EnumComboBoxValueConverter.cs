@@ -12,7 +12,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	/// </summary>
 	public class EnumComboBoxValueConverter : TSComboBox.ComboBoxValueConverter
 	{
-		public override bool ComparePropertyValueToComboBoxItem(object propertyValue, TSComboBoxItem item, bool caseSensitive)
+		public override bool ComparePropertyValueToComboBoxItem(object propertyValue, Interop.Controls.TSComboBoxItem item, bool caseSensitive)
 		{
 			// An invalid enum value matches no item, so the combo shows no selection rather than a
 			// wrong one; a non-property value throws.

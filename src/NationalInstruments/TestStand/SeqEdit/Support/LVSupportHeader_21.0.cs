@@ -1476,7 +1476,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // The deletion runs on a separate thread that is joined at once, so the caller
                 // still blocks until it finishes. The existing comment above gives the reason:
                 // calling straight from a read-only thread caused crashes in the UI.
-                Thread thread = new Thread(new ParameterizedThreadStart(this.DeleteArrayElementInWorkerThread));
+                System.Threading.Thread thread = new System.Threading.Thread(new ParameterizedThreadStart(this.DeleteArrayElementInWorkerThread));
                 // The index is passed boxed as an object because ParameterizedThreadStart only
                 // accepts an object argument. The worker unboxes it back to int.
                 thread.Start(index);

@@ -836,7 +836,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // lookup.
             if (sForceSlowFileSystem > 0)
             {
-                Thread.Sleep(sForceSlowFileSystem);
+                System.Threading.Thread.Sleep(sForceSlowFileSystem);
             }
             bool isExternalFile;
             // Searches without prompting the user. mIsCommand lets the engine try command
@@ -872,7 +872,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             if (sForceSlowFileSystem > 0)
             {
-                Thread.Sleep(sForceSlowFileSystem);
+                System.Threading.Thread.Sleep(sForceSlowFileSystem);
             }
             if (mEngine.FindPath(directoryToFind, out string foundPath, out FindPathStatusValues findStatus, mCurrentSequenceFile))
             {

@@ -59,9 +59,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
     public enum RefreshInfoFlags : uint
     {
         /// <summary>
-        /// The flags are powers of two and can be combined; there is no zero member, so an empty
-        /// set has no name.
+        /// The flags are powers of two and can be combined; None (kNoFlags) is the empty set.
         /// </summary>
+        None = 0u, kNoFlags = 0u,
         ValueChangeOnly = 1u,
         ForceRefresh = 2u,
         ExecutionStatusChange = 4u,

@@ -3,7 +3,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
     using NationalInstruments.TestStand.Interop.API;
     using NationalInstruments.TestStand.Interop.UI;
     using NationalInstruments.TestStand.TSUtils;
-    using NationalInstruments.TestStand.TSUtils.MenuUtility;
+    using static NationalInstruments.TestStand.TSUtils.MenuUtility;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -837,7 +837,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			get
 			{
-				return ThemeServices.UITheme.ErrorTextForegroundColor;
+				return Shared.TSDotNetLib.ThemeServices.UITheme.ErrorTextForegroundColor;
 			}
 		}
 

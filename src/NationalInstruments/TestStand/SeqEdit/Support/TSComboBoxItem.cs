@@ -21,6 +21,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			Value = value;
 			ImageIndex = imageIndex;
 		}
+
+		public TSComboBoxItem(IEnumerationItem item) : this(item.DisplayText, item.EnumValue)
+		{
+		}
 	}
 
 	/// <summary>

@@ -698,7 +698,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			Win32Interop.WindowsFunction.SetWindowLongPtr(new HandleRef(this, Handle), GWLIndex.GWLP_USERDATA, new System.IntPtr(MiscUtil.Cat4Chrs('N', 'U', 'N', 'D')));
 			//Set Frame border for SeqEdit
 			this.Borders.FrameEdgeStyle = EdgeStyles.EDGE_STYLE_UI;
-			this.Borders.FrameEdgeUIStyleColor = (uint)ColorTranslator.ToWin32(ThemeServices.UITheme.GridLineColor);
+			this.Borders.FrameEdgeUIStyleColor = (uint)ColorTranslator.ToWin32(Shared.TSDotNetLib.ThemeServices.UITheme.GridLineColor);
 		}
 
 		protected override void OnValidating(System.ComponentModel.CancelEventArgs e)

@@ -40,7 +40,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // The negative padding places the error icon over the right edge of the box, not
             // beside it.
             mErrorProvider.SetIconPadding(this, -20);
-            mOldErrorProvider = new ErrorProvider();
+            mOldErrorProvider = new System.Windows.Forms.ErrorProvider();
             if (!this.InDesignMode())
             {
                 // Icon resources are loaded only at run time, not in the designer.
@@ -85,7 +85,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         private bool mDisplayDebugMessages = false;
         private ControlPropertyBinder mPropertyBinder;
         private TestStandNumberConverter mNumberConverter;
-        private ErrorProvider mOldErrorProvider;
+        private System.Windows.Forms.ErrorProvider mOldErrorProvider;
         private TSErrorProvider mErrorProvider;
         private Timer mUserChangeTimer;
         private int mTypingCommitDelay = 500;
@@ -107,7 +107,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private bool HasDisplayString
         {
-            get { return !mDisplayString.IsEmpty(); }
+            get { return !string.IsNullOrEmpty(mDisplayString); }
         }
 
         private bool DrawDisplayString
