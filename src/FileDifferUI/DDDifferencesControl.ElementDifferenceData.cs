@@ -7,7 +7,6 @@ using System.Text;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using DragonNet;
-using IODataFileTypeController;
 using TSFileDiffer.Interop;
 
 namespace FileDifferUI

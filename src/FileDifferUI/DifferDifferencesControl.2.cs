@@ -15,15 +15,11 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Data;
 using DevExpress.XtraTreeList.Nodes;
 using DragonNet;
-using NationalInstruments.TestStand.ATMLSupport;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NationalInstruments.TestStand.PropertyLoader;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.UIUtils;
 using TSFileDiffer.Interop;
-using IOCONFIG = IOConfigurationFramework;
 
 namespace FileDifferUI
 {

@@ -10,11 +10,7 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win;
 using NationalInstruments.TestStand.Interop.API.Support;
-using NationalInstruments.TestStand.SequenceFileEditor;
-using IOConfigurationFramework.Interfaces;
 using System.IO;
-using NationalInstruments.TestStand.TSDotNetSerializationSupport;
-using NationalInstruments.TestStand.TSUtilsHelper;
 using System.Windows.Forms.VisualStyles;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 using System.IO.Compression;
@@ -361,12 +357,12 @@ namespace FileDifferUI
             private void GotoToMovedProperty(MatchingMovedInfo matchingInfo)
             {
                 // First select the property.  We do them both at the same time since two rows can be selected
-                DragonNet.WndPropertyPanel.SelectedIndicesCollection indexCollection = new DragonNet.WndPropertyPanel.SelectedIndicesCollection(DifferencesControl.DifferencesPropertyPanel);
+                DragonNet.WndPropertyPanel.SelectedIndicesCollection indexCollection = DifferencesControl.DifferencesPropertyPanel.SelectedRows;
+                indexCollection.Clear();
                 indexCollection.Add(matchingInfo.mRowIndexForCurrentSelectedProperty);
                 indexCollection.Add(matchingInfo.mRowIndexForMatchingMovedProperty);
-                DifferencesControl.DifferencesPropertyPanel.SelectedRows = indexCollection;
+                // Setting the focus cell scrolls its row into view.
                 DifferencesControl.DifferencesPropertyPanel.SetFocusCell(matchingInfo.mRowIndexForMatchingMovedProperty, matchingInfo.mColumnIdForMatchingMovedProperty);
-                DifferencesControl.DifferencesPropertyPanel.MakeSelectedItemVisible();
 
                 DifferencesControl.DifferencesPropertyPanel.Refresh();
             }

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.Interop.UI.Support.Forms;
-using NationalInstruments.TestStand.TSInterfaces.Wrappers;
 using NationalInstruments.TestStand.TSUtils;
 
 using TSFileDiffer.Interop;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DragonNet;
+using DragonNet.HeaderManager;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using NationalInstruments.TestStand.Interop.API;
@@ -1130,6 +1131,304 @@ namespace FileDifferUI
 		private void mDifferencesPropertyPanel_ExpandStateChanged(object sender, DragonNet.ExpandStateChangeEventArgs e)
 		{
 			this.RefreshBreadCrumbFlowLayoutPanel();
+		}
+
+		// The root difference's child that holds a file's data.
+		private const string FILE_DATA_PROP = "Data";
+
+		private System.ComponentModel.IContainer components = null;
+		private FlowLayoutPanel mBreadCrumbFlowLayoutPanel;
+		private Panel mDifferencesPanel;
+		private WndPropertyPanel mDifferencesPropertyPanel;
+		private ContextMenu mTemporaryContextMenu;
+		private IDifferControl mFileDifferControl;
+		private ILegendControl mLegendControl;
+		private bool mIsReadOnly;
+		private Difference mRootDifference;
+		private Locations mLocations;
+
+		public event SelectionChangeEventHandler SelectedRowChanged;
+
+		public DifferDifferencesControl()
+		{
+			InitializeComponent();
+		}
+
+		public IDifferControl FileDifferControl { get { return mFileDifferControl; } }
+		public ILegendControl LegendControl { get { return mLegendControl; } }
+		public ITranslator Translator { get { return mFileDifferControl.Translator; } }
+		public WndPropertyPanel DifferencesPropertyPanel { get { return mDifferencesPropertyPanel; } }
+		public ContextMenu TemporaryContextMenu { get { return mTemporaryContextMenu; } set { mTemporaryContextMenu = value; } }
+		public Difference RootDifference { get { return mRootDifference; } }
+		public bool IsReadOnly { get { return mIsReadOnly; } }
+		public string TypesSectionName { get { return "Types"; } }
+		public string CustomTypeSectionName { get { return "Custom Types"; } }
+		public string StandardTypeSectionName { get { return "Standard Types"; } }
+		public string StepTypeSectionName { get { return "Step Types"; } }
+
+		// Locations of the properties "Go to location" shows in the editor.
+		public Locations Locations
+		{
+			get { return mLocations ?? (mLocations = mFileDifferControl.Engine.NewLocations()); }
+		}
+
+		public void InitializeControl(IDifferControl differControl, ILegendControl legendControl, bool isReadOnly)
+		{
+			mFileDifferControl = differControl;
+			mLegendControl = legendControl;
+			mIsReadOnly = isReadOnly;
+			mDifferencesPropertyPanel.GridLines = true;
+			mDifferencesPropertyPanel.MultiSelect = true;
+		}
+
+		public void CleanupForExit()
+		{
+			SetRootDiff(null, true, null);
+			TemporaryContextMenu = null;
+			mLocations = null;
+			mLegendControl = null;
+			mFileDifferControl = null;
+		}
+
+		/// <summary>
+		/// Shows the tree of rootDifference (null empties the panel); with newColumns the item column
+		/// and one column a compared file are made anew, their widths from settingsFile.
+		/// </summary>
+		public void SetRootDiff(Difference rootDifference, bool newColumns, FileDifferSettingsFile settingsFile)
+		{
+			mRootDifference = rootDifference;
+			if (newColumns)
+			{
+				mDifferencesPropertyPanel.Columns.Clear();
+				if (rootDifference != null && settingsFile != null)
+				{
+					bool threeFiles = mFileDifferControl.NumberOfFilesDiffed > 2;
+					mDifferencesPropertyPanel.Columns.Add(Translator.Translate("ITEM_COLUMN"), threeFiles ? settingsFile.ThreeFilesItemColumnWidth : settingsFile.TwoFilesItemColumnWidth, true, 100);
+					if (threeFiles)
+						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesBaseColumnWidth, true, (int)DifferSourceFiles.kBaseFile);
+					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile1ColumnWidth : settingsFile.TwoFilesFile1ColumnWidth, true, (int)DifferSourceFiles.kOriginalFile);
+					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile2ColumnWidth : settingsFile.TwoFilesFile2ColumnWidth, true, (int)DifferSourceFiles.kModifiedFile);
+					if (threeFiles)
+						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesMergedColumnWidth, true, (int)DifferSourceFiles.kMergedFile);
+					UpdateColumnNames();
+				}
+			}
+			mDifferencesPropertyPanel.RootObject = (rootDifference == null) ? null : new PropertyDifferenceData(rootDifference, this, 0);
+			RefreshBreadCrumbFlowLayoutPanel();
+		}
+
+		// Builds the rows anew from the same differences, keeping what was expanded and selected.
+		public void Rebuild()
+		{
+			ExpandedState expandedState = GetExpandedState();
+			SelectionStates selectionState = GetSelectionState();
+			SetRootDiff(mRootDifference, false, null);
+			RestoreExpandedState(expandedState);
+			RestoreSelectionState(selectionState);
+		}
+
+		public void UpdateColumnNames()
+		{
+			foreach (Column column in mDifferencesPropertyPanel.Columns)
+				if (!ItemDifferData.IsItemColumn(column.ID))
+					UpdateColumnName((DifferSourceFiles)column.ID);
+		}
+
+		// A file column shows the file's role and name, then its locked, read-only and modified marks.
+		public void UpdateColumnName(DifferSourceFiles sourceFile)
+		{
+			Column column = mDifferencesPropertyPanel.Columns.GetColumnById((int)sourceFile);
+			if (column != null)
+				column.Name = mFileDifferControl.GetFileName(sourceFile) + mFileDifferControl.GetFileIndicators(sourceFile);
+		}
+
+		public void SaveColumnWidths(FileDifferSettingsFile settingsFile)
+		{
+			ColumnCollection columns = mDifferencesPropertyPanel.Columns;
+			if (columns.Count == 0)
+				return;
+			if (columns.Contains((int)DifferSourceFiles.kMergedFile))
+			{
+				settingsFile.ThreeFilesItemColumnWidth = columns.GetColumnById(100).Width;
+				settingsFile.ThreeFilesBaseColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kBaseFile).Width;
+				settingsFile.ThreeFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kOriginalFile).Width;
+				settingsFile.ThreeFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kModifiedFile).Width;
+				settingsFile.ThreeFilesMergedColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kMergedFile).Width;
+			}
+			else
+			{
+				settingsFile.TwoFilesItemColumnWidth = columns.GetColumnById(100).Width;
+				settingsFile.TwoFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kOriginalFile).Width;
+				settingsFile.TwoFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kModifiedFile).Width;
+			}
+		}
+
+		public ExpandedState GetExpandedState()
+		{
+			return new ExpandedState(mDifferencesPropertyPanel.RootObject as ItemDifferData);
+		}
+
+		public void RestoreExpandedState(ExpandedState expandedState)
+		{
+			RestoreExpandedState(expandedState, mDifferencesPropertyPanel.RootObject as ItemDifferData);
+		}
+
+		// Items are matched by name, so the state outlives a rediff that rebuilt every row.
+		private void RestoreExpandedState(ExpandedState expandedState, ItemDifferData data)
+		{
+			if (expandedState == null || data == null)
+				return;
+			if (expandedState.IsExpanded && !data.IsExpanded() && data.GetNumChildren() > 0)
+				data.Expand();
+			foreach (ExpandedState child in expandedState.Children)
+				RestoreExpandedState(child, data.GetMatchingChildData(child.Identifier));
+		}
+
+		public SelectionStates GetSelectionState()
+		{
+			SelectionStates selectionStates = new SelectionStates();
+			foreach (int row in mDifferencesPropertyPanel.SelectedRows)
+				selectionStates.SelectionList.Add(GetSelectionState(row));
+			selectionStates.Focus = GetSelectionState(mDifferencesPropertyPanel.FocusCellRow);
+			if (mDifferencesPropertyPanel.FocusCellColumnIndex != -1)
+				selectionStates.ColumnFocus = mDifferencesPropertyPanel.FocusCellColumn;
+			return selectionStates;
+		}
+
+		// The names from the root down to the row's item; none for no row.
+		private SelectionState GetSelectionState(int row)
+		{
+			SelectionState selectionState = new SelectionState();
+			for (DragonNet.Data data = (row == -1) ? null : mDifferencesPropertyPanel.GetRowData(row); data != null && data.GetParentData() != null; data = data.GetParentData())
+				selectionState.PathToSelection.Insert(0, ((ItemDifferData)data).ItemName);
+			return selectionState;
+		}
+
+		public void RestoreSelectionState(SelectionStates selectionStates)
+		{
+			if (selectionStates == null || mDifferencesPropertyPanel.RootObject == null)
+				return;
+			mDifferencesPropertyPanel.SelectedRows.Clear();
+			foreach (SelectionState selectionState in selectionStates.SelectionList)
+			{
+				ItemDifferData data = FindItem(selectionState);
+				if (data != null)
+					mDifferencesPropertyPanel.SelectedRows.SetRowHilite(data.GetRow(), true);
+			}
+			ItemDifferData focus = FindItem(selectionStates.Focus);
+			if (focus != null)
+				mDifferencesPropertyPanel.SetFocusCell(focus.GetRow(), selectionStates.ColumnFocus);
+		}
+
+		// The shown item at the path, or null when the path is empty or leads to a gone or hidden item.
+		private ItemDifferData FindItem(SelectionState selectionState)
+		{
+			ItemDifferData data = mDifferencesPropertyPanel.RootObject as ItemDifferData;
+			if (selectionState == null || selectionState.PathToSelection.Count == 0)
+				return null;
+			foreach (string name in selectionState.PathToSelection)
+			{
+				if (data == null || !data.IsExpanded())
+					return null;
+				data = data.GetMatchingChildData(name);
+			}
+			return data;
+		}
+
+		// Shows the item: opens its parents, then selects and focuses its row.
+		private void SelectItem(ItemDifferData data)
+		{
+			List<DragonNet.Data> parents = new List<DragonNet.Data>();
+			for (DragonNet.Data parent = data.GetParentData(); parent != null; parent = parent.GetParentData())
+				parents.Insert(0, parent);
+			foreach (DragonNet.Data parent in parents)
+				if (!parent.IsExpanded())
+					parent.Expand();
+			int row = data.GetRow();
+			mDifferencesPropertyPanel.SelectedRows.Clear();
+			mDifferencesPropertyPanel.SelectedRows.Add(row);
+			mDifferencesPropertyPanel.SetFocusCell(row, 100);
+			mDifferencesPropertyPanel.ScrollToRow(row);
+		}
+
+		// The item before currentItem: the last item inside the previous sibling (when searching
+		// children), the previous sibling, or the parent.
+		private ItemDifferData FindPreviousItem(ItemDifferData currentItem, bool searchChildren)
+		{
+			ItemDifferData parentData = currentItem.GetParentData() as ItemDifferData;
+			if (parentData == null)
+				return null;
+			if (currentItem.ChildIndex == 0)
+				return (parentData.GetParentData() == null) ? null : parentData;
+			ItemDifferData previous = parentData.GetChild(currentItem.ChildIndex - 1) as ItemDifferData;
+			return searchChildren ? FindLastChildrenInItem(previous) : previous;
+		}
+
+		// The last item inside data, going down through children that have differences of their own.
+		private ItemDifferData FindLastChildrenInItem(ItemDifferData data)
+		{
+			while (data != null && data.GetNumChildren() > 0 && (data.ChildrenHaveIndividualDifferences || data.HasConflictInSubProperties || data.GetParentData() == null))
+				data = data.GetChild(data.GetNumChildren() - 1) as ItemDifferData;
+			return data;
+		}
+
+		// Selects the next item that differs itself; without searchChildren the items inside the
+		// current one are stepped over.
+		public void FindNextDifference(bool searchChildren)
+		{
+			ItemDifferData data = (mDifferencesPropertyPanel.FocusCellRow != -1) ? mDifferencesPropertyPanel.GetRowData(mDifferencesPropertyPanel.FocusCellRow) as ItemDifferData : null;
+			data = (data == null) ? FindNextItem(mDifferencesPropertyPanel.RootObject as ItemDifferData, true) : FindNextItem(data, searchChildren);
+			while (data != null && !data.HasDifferenceInThisItem)
+				data = FindNextItem(data, true);
+			if (data != null)
+				SelectItem(data);
+		}
+
+		public void FindPreviousDifference(bool searchChildren)
+		{
+			ItemDifferData data = (mDifferencesPropertyPanel.FocusCellRow != -1) ? mDifferencesPropertyPanel.GetRowData(mDifferencesPropertyPanel.FocusCellRow) as ItemDifferData : null;
+			data = (data == null) ? FindLastChildrenInItem(mDifferencesPropertyPanel.RootObject as ItemDifferData) : FindPreviousItem(data, searchChildren);
+			while (data != null && !data.HasDifferenceInThisItem)
+				data = FindPreviousItem(data, true);
+			if (data != null)
+				SelectItem(data);
+		}
+
+		public void ExpandAll()
+		{
+			ExpandCollapseAll(mDifferencesPropertyPanel.RootObject, true);
+		}
+
+		public void CollapseAll()
+		{
+			ExpandCollapseAll(mDifferencesPropertyPanel.RootObject, false);
+		}
+
+		public void ExpandCollapseAllUnderSelectedItem(bool expand)
+		{
+			foreach (int row in mDifferencesPropertyPanel.SelectedRows.CreateOrderedIndexList())
+				ExpandCollapseAll(mDifferencesPropertyPanel.GetRowData(row), expand);
+		}
+
+		// The root stays open; every item below data is opened or closed.
+		private void ExpandCollapseAll(DragonNet.Data data, bool expand)
+		{
+			if (data == null || data.GetNumChildren() == 0)
+				return;
+			bool isRoot = (data.GetParentData() == null);
+			if (expand && !isRoot && !data.IsExpanded())
+				data.Expand();
+			if (isRoot || data.IsExpanded())
+				for (int i = 0; i < data.GetNumChildren(); i++)
+					ExpandCollapseAll(data.GetChild(i), expand);
+			if (!expand && !isRoot)
+				data.Collapse();
+		}
+
+		protected virtual void OnSelectedRowChanged(object sender, SelectionChangedEventArgs e)
+		{
+			if (SelectedRowChanged != null)
+				SelectedRowChanged(sender, e);
 		}
 
 		protected override void Dispose(bool disposing)

@@ -988,7 +988,8 @@ namespace FileDifferUI
             {
                 // FinalReleaseComObject drops every reference the runtime callable wrapper holds
                 // at once, rather than waiting for the garbage collector.
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(mFileDiffer);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(mFileDiffer))
+                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(mFileDiffer);
                 mFileDiffer = null;
             }
 
