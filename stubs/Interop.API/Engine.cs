@@ -41,7 +41,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		WorkspaceFile CurrentWorkspaceFile { get; }
 		EngineUtility Utility { get; }
 
-		PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray, string typeNameParam, OptionsValue options);
+		PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray = false, string typeNameParam = "", OptionsValue options = default(OptionsValue));
 		PropertyObjectType NewPropertyObjectType(PropertyValueTypes valueType, string typeName, PropertyObjectType elementType, bool asArray);
 		PropertyObjectFile NewPropertyObjectFile(PropertyObjectFileTypes fileType);
 		PropertyObjectFile ReadPropertyObjectFile(string pathString, out bool fileWasRead, TypeConflictHandlerTypes handlerType, int options);
@@ -61,12 +61,13 @@ namespace NationalInstruments.TestStand.Interop.API
 		CsvFileOutputRecordStream NewCsvFileOutputRecordStream(string path, int options);
 		bool CheckExpression(PropertyObject context, string expression, int options, out string errorDescription, out int errorStartPos, out int errorEndPos);
 		string DelocalizeExpression(string expression, DecimalPointLocalizationOptions options);
+		string LocalizeExpression(string expression, DecimalPointLocalizationOptions options);
 		string SerializeObjects(PropertyObject[] objects, int options);
 		PropertyObject[] UnserializeObjectsAndTypes(string serializedObjects, out TypeUsageList typesInUse, int options, TypeConflictHandlerTypes handlerType);
 		WatchExpressions GetWatchExpressions(SequenceFile sequenceFile, object reserved, int options);
 		int IsCurrentSequenceFileVersion(string fileVersion);
 		FileInformation GetFileInformation(string path);
-		bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile);
+		bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile = null);
 		bool FindPath(string pathToFind, out string absolutePath, out FindPathStatusValues status, SequenceFile currentSequenceFile = null);
 
 		// The engine's dialogs and windows can't be shown here: each answers as if the user cancelled.
@@ -261,7 +262,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public WorkspaceFile CurrentWorkspaceFile { get { return null; } }
 		public EngineUtility Utility { get { return new EngineUtilityObj(this); } }
 
-		public PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray, string typeNameParam, OptionsValue options)
+		public PropertyObject NewPropertyObject(PropertyValueTypes valueType, bool asArray = false, string typeNameParam = "", OptionsValue options = default(OptionsValue))
 		{
 			return PropObj.Make(globals, valueType, asArray, typeNameParam);
 		}
@@ -387,7 +388,13 @@ namespace NationalInstruments.TestStand.Interop.API
 			return ExpressionParser.Check(expression, context == null ? null : PropObj.Of(context), out errorDescription, out errorStartPos, out errorEndPos) == 0;
 		}
 
+		// Expressions keep '.' as the decimal point in every locale here, so (de)localizing leaves them as they are.
 		public string DelocalizeExpression(string expression, DecimalPointLocalizationOptions options)
+		{
+			return expression;
+		}
+
+		public string LocalizeExpression(string expression, DecimalPointLocalizationOptions options)
 		{
 			return expression;
 		}
@@ -428,7 +435,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new FileInformationObj(path);
 		}
 
-		public bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile)
+		public bool FindFile(string fileToFind, out string absolutePath, out bool userCancelled, FindFilePromptOptions promptOption, FindFileSearchListOptions srchListOption, bool isCommand, object currentSequenceFile = null)
 		{
 			userCancelled = false;
 			absolutePath = SearchFor(fileToFind, currentSequenceFile as SequenceFile);

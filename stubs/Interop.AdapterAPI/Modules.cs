@@ -49,7 +49,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		protected Items List(string member, Func<PropertyObject, object> view)
 		{
-			return new Items(() => Store.Container(Data, PathOf(member), true), view);
+			return new Items(Data, PathOf(member), view);
 		}
 
 		// The folder of the step's sequence file, against which relative paths resolve.
@@ -288,12 +288,6 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string PythonVirtualEnvironmentPath { get { return G(""); } set { P(value); } }
 		public PythonParameterCategories DefaultParameterCategoryForArray { get { return G<PythonParameterCategories>(); } set { P(value); } }
 		public PythonParameters Parameters { get { return List("Parameters", Node.View<PyParam>); } }
-
-		// The function's prototype is read by running Python, which is not available here.
-		public void LoadPrototype(bool invokingPrototype)
-		{
-			throw NotHere();
-		}
 	}
 
 	// The DLL and C adapters' module: a C function call.
@@ -326,10 +320,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			get { return FunctionName + "(" + string.Join(", ", Params.Cast<CParam>().Select(p => p.DisplayValueExpr)) + ")"; }
 		}
 
-		// Takes "Name(arg, arg ...)": the function name, and the arguments as the parameters' values, in order.
-		public bool AcceptFunctionCall(string functionCall, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc)
+		// Takes a call "Name(arg, arg ...)" (the property's text): the function name, and the arguments as the parameters'
+		// values, in order.
+		public bool AcceptFunctionCall(PropertyObject call, string prototype, bool clearMSVCIncompatibilityFlags, out bool haveMSVCFunctionCallInfo, out bool requireCMalloc)
 		{
 			haveMSVCFunctionCallInfo = requireCMalloc = false;
+			string functionCall = call.GetValString("", 0);
 			int open = functionCall.IndexOf('('), close = functionCall.LastIndexOf(')');
 			if (open <= 0 || close < open)
 				return false;
@@ -440,6 +436,15 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string StoreActiveXReferenceExpr { get { return G(""); } set { P(value); } }
 		public SequenceCallParameters Parameters { get { return List("Parameters", Node.View<SeqParam>); } }
 
+		// Only a sequence of the step's own file can be found without an execution.
+		public override bool LoadPrototype(int options)
+		{
+			SequenceFile file = Step?.Sequence?.SequenceFile;
+			if (!UseCurrentFile || SpecifyByExpression || file == null || !file.SequenceNameExists(SequenceName))
+				return false;
+			return LoadPrototypeFromSequence(file.GetSequenceByName(SequenceName), options);
+		}
+
 		// The arguments become the sequence's parameters, in order; values typed for a parameter of the same name are kept.
 		public bool LoadPrototypeFromSequence(Sequence sequence, int options)
 		{
@@ -450,8 +455,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			int count = parameters.GetNumSubProperties("");
 			for (int i = 0; i < count; i++)
 			{
-				PropertyObject p = parameters.GetNthSubProperty("", 0, i);
-				string name = parameters.GetNthSubPropertyName("", 0, i);
+				PropertyObject p = parameters.GetNthSubProperty("", i, 0);
+				string name = parameters.GetNthSubPropertyName("", i, 0);
 				kept.TryGetValue(name, out string value);
 				args.Add(i, "ParameterName", name, "ValueExpr", value ?? "", "UseDefaultValue", value == null, "Comment", p.Comment ?? "",
 					"Type", p.Type.ValueType, "TypeDisplayString", p.GetTypeDisplayString("", 0));

@@ -11,12 +11,10 @@ using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using Win32Interop;
-using NationalInstruments.TestStand.Shared.SeqEditLib;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using DragonNet;
 using static DragonNet.WndPropertyPanel;
 using System.Windows.Forms.Layout;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
@@ -700,7 +698,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			Win32Interop.WindowsFunction.SetWindowLongPtr(new HandleRef(this, Handle), GWLIndex.GWLP_USERDATA, new System.IntPtr(MiscUtil.Cat4Chrs('N', 'U', 'N', 'D')));
 			//Set Frame border for SeqEdit
 			this.Borders.FrameEdgeStyle = EdgeStyles.EDGE_STYLE_UI;
-			this.Borders.FrameEdgeUIStyleColor = (uint)ColorTranslator.ToWin32(ThemeServices.UITheme.GridLineColor);
+			this.Borders.FrameEdgeUIStyleColor = (uint)ColorTranslator.ToWin32(Shared.TSDotNetLib.ThemeServices.UITheme.GridLineColor);
 		}
 
 		protected override void OnValidating(System.ComponentModel.CancelEventArgs e)
