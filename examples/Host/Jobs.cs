@@ -32,6 +32,24 @@ namespace Host
 				System.Console.WriteLine(error ?? result.ToString());
 				return result ? 0 : 1;
 			}),
+			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
+			{
+				bool read;
+				var file = Engine.ReadPropertyObjectFile(a[0], out read, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt, 0);
+				var cfg = new NationalInstruments.TestStand.SeqEdit.Support.AdapterCfg(file);
+				switch (a[1])
+				{
+					case "get": System.Console.WriteLine(cfg.GetString(a[2])); return 0;
+					case "get-bool": System.Console.WriteLine(cfg.GetBool(a[2])); return 0;
+					case "list": foreach (string s in cfg.GetStringArray(a[2])) System.Console.WriteLine(s); return 0;
+					case "set": cfg.SetString(a[2], a[3]); break;
+					case "set-bool": cfg.SetBool(a[2], bool.Parse(a[3])); break;
+					case "add": cfg.InsertStringIntoArray(a[2], a[3], true, int.Parse(a[4])); break;
+					default: return 2;
+				}
+				file.WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
+				return 0;
+			}),
 		};
 	}
 }
