@@ -62,6 +62,16 @@ namespace EditorSupport.Tests
 			return host;
 		}
 
+		static T Find<T>(Control control, string name) where T : Control
+		{
+			return (T)control.Controls.Find(name, true)[0];
+		}
+
+		static void Click(Control control)
+		{
+			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+		}
+
 		static void Analyze(AnalyzerHost host)
 		{
 			host.Manager.StartAnalysis();
@@ -114,6 +124,23 @@ namespace EditorSupport.Tests
 				while (host.Manager.IsAnalyzing)
 					Application.DoEvents();
 				Assert.Equal(1, host.Manager.Project.Messages.Count);
+				// Closing while it runs asks to stop it first; the prompt closes itself once the analysis has ended.
+				host.Manager.Project.AutoSave = true;
+				host.Manager.StartAnalysis();
+				Timer stop = new Timer { Interval = 100 };
+				stop.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms)
+						if (form is PromptToStopAnalysisOnClose)
+						{
+							stop.Stop();
+							Click(Find<Button>(form, "mStopButton"));
+						}
+				};
+				stop.Start();
+				host.Close();
+				Assert.False(host.Manager.IsAnalyzing);
+				Assert.Null(host.Manager.Project);
 			}
 		}
 
@@ -145,6 +172,30 @@ namespace EditorSupport.Tests
 				menu.MenuItems[0].PerformClick();
 				Console.SetOut(console);
 				Assert.Contains("goto " + Path.Combine(dir, "a.seq"), output.ToString());
+			}
+		}
+
+		[Fact]
+		public void OptionsSetTheProjectsAnalysisOptions()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Click(Find<CheckBox>(host.Options, "mAnalyzeSkippedStepsCheckBox"));
+				Assert.True(host.Manager.Project.AnalyzeSkippedSteps);
+				Assert.True(host.Manager.Project.IsModified);
+			}
+		}
+
+		[Fact]
+		public void SummaryCountsTheMessagesAndListsTheAnalyzedFiles()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				Assert.Equal("1", Find<Label>(host.Summary, "mNumActiveMessagesValueLabel").Text);
+				Assert.Equal("1", Find<Label>(host.Summary, "mNumFilesValueLabel").Text);
+				ListView files = (ListView)host.Summary.AnalyzedFilesControl.Controls[0];
+				Assert.Equal(new[] { Path.Combine(dir, "a.seq"), "1" }, files.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text));
 			}
 		}
 	}
