@@ -40,7 +40,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public void GetClassesForNodeLibrary(string libraryName, string genericType, out string[] longNames, out string[] dataNames) { throw NoServer(); }
 		public void GetPropertiesForNodeClass(string libraryName, string genericType, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
 		public void GetPropertiesForLabVIEWClass(string libraryName, string genericType, string projectPath, string classPath, out string classLongName, out string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
-		public object GetExpressVIMenuStructure(bool refresh, int parentWindow) { throw NoServer(); }
+		public PropertyObject GetExpressVIMenuStructure(bool refresh, int parentWindow) { throw NoServer(); }
 		public string[] GetMemberNames(string projectPath, string classPath) { throw NoServer(); }
 		public string GetVINamespace(string viPath) { throw NoServer(); }
 		public string GetVIVersion(string viPath) { throw NoServer(); }

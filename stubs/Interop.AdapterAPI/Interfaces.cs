@@ -16,7 +16,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		void GetClassesForNodeLibrary(string libraryName, string genericType, out string[] longNames, out string[] dataNames);
 		void GetPropertiesForNodeClass(string libraryName, string genericType, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options);
 		void GetPropertiesForLabVIEWClass(string libraryName, string genericType, string projectPath, string classPath, out string classLongName, out string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options);
-		object GetExpressVIMenuStructure(bool refresh, int parentWindow);
+		PropertyObject GetExpressVIMenuStructure(bool refresh, int parentWindow);
 		string[] GetMemberNames(string projectPath, string classPath);
 		string GetVINamespace(string viPath);
 		string GetVIVersion(string viPath);
