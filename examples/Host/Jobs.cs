@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
+using NationalInstruments.TestStand.TSUtils;
 
 namespace Host
 {
@@ -20,6 +21,15 @@ namespace Host
 						case "move": s.Move(long.Parse(a[2]), long.Parse(a[3]), long.Parse(a[4])); return 0;
 						default: return 2;
 					}
+			}),
+			Row("number", "<text> [numericFormat]: reads a number as the engine does and writes it in the format", a =>
+			{
+				var converter = new TestStandNumberConverter(Engine);
+				double number;
+				if (!converter.StringToNumber(a[0], out number, false))
+					return 1;
+				System.Console.WriteLine(converter.NumberToString(number, a.Length > 1 ? a[1] : "", false));
+				return 0;
 			}),
 			Row("tefwk", "regex <pattern> | identical <file1> <file2> | path <path> | bitness <library>", a =>
 			{
