@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	public class TSUtilsJobsTests
+	{
+		// Runs a host job and, once a form of the given type shows, lets act press its buttons.
+		static string RunWithForm(string formType, Action<Form> act, params string[] args)
+		{
+			var closer = new Thread(() =>
+			{
+				if (formType == null)
+					return;
+				for (int i = 0; i < 200; i++)
+				{
+					Thread.Sleep(50);
+					foreach (Form form in Application.OpenForms)
+						if (form.GetType().Name == formType && form.IsHandleCreated)
+						{
+							form.BeginInvoke(new Action(() => act(form)));
+							return;
+						}
+				}
+			});
+			closer.Start();
+			var output = new StringWriter();
+			TextWriter old = Console.Out;
+			Console.SetOut(output);
+			try { Assert.Equal(0, Host.Program.Main(args)); }
+			finally { Console.SetOut(old); closer.Join(); }
+			return output.ToString().Trim();
+		}
+
+		static void Press(Form form, string button)
+		{
+			((Button)form.Controls.Find(button, true)[0]).PerformClick();
+		}
+
+		[Fact]
+		public void DeleteConfirmTellsYesToAllFromYes()
+		{
+			Assert.Equal("YesToAll", RunWithForm("DeleteDialog", f => Press(f, "mYesToAllButton"), "delete-confirm", "Delete 3 steps?", "multi"));
+			Assert.Equal("Yes", RunWithForm("DeleteDialog", f => Press(f, "mYesButton"), "delete-confirm", "Delete the step?"));
+		}
+
+		[Fact]
+		public void PathJobChecksPathsAndWritesThemAsCsv()
+		{
+			Assert.Equal("invalid PATH_HAS_EMPTY_COMPONENT\tdir//x\nvalid\ta,b\ndir//x,\"a,b\"",
+				RunWithForm(null, null, "path", "dir//x", "a,b").Replace("\r", ""));
+		}
+
+		[Fact]
+		public void ThemeJobLoadsTheDefaultThemeIntoTheUsersFolder()
+		{
+			string home = Path.Combine(Path.GetTempPath(), "theme-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(home, "Bin"));
+			File.WriteAllText(Path.Combine(home, "Bin", "DefaultSequenceEditorTheme.isl"), "<styleLibrary><styleSets defaultStyleSet=\"D\"><styleSet name=\"D\"><styles>"
+				+ "<style role=\"Base\"><states><state name=\"Normal\" fontName=\"Serif\" foreColor=\"#0000FF\"/></states></style></styles></styleSet></styleSets></styleLibrary>");
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			try
+			{
+				Assert.Equal("{\"FontName\":\"Serif\",\"Foreground\":16711680}", RunWithForm("Form", f => f.Close(), "theme"));
+				Assert.True(File.Exists(Path.Combine(home, "Cfg", "SeqEdit", "SequenceEditor.isl")));
+			}
+			finally { Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", null); }
+		}
+
+		[Fact]
+		public void WaitEndsByItselfOrOnCancel()
+		{
+			Assert.Equal("OK", RunWithForm(null, null, "wait", "0.2"));
+			Assert.Equal("Cancel", RunWithForm("CancellableWaitForSomethingDialog", f => Press(f, "mCancelButton"), "wait", "30"));
+		}
+	}
+}
