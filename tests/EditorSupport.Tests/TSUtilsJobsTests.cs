@@ -19,7 +19,7 @@ namespace EditorSupport.Tests
 				{
 					Thread.Sleep(50);
 					foreach (Form form in Application.OpenForms)
-						if (form.GetType().Name == formType && form.IsHandleCreated)
+						if (form.GetType().Name == formType && form.IsHandleCreated && form.Visible)
 						{
 							form.BeginInvoke(new Action(() => act(form)));
 							return;
