@@ -65,8 +65,18 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 		}
 
+		/// <summary>
+		/// Lets the TestStand controls this container holds drop their TestStand references.
+		/// </summary>
 		public virtual void ReleaseTestStandReferences()
 		{
+			ForEachControl(delegate(Control control)
+			{
+				ITestStandControl tsControl = control as ITestStandControl;
+				if (tsControl != null)
+					tsControl.ReleaseTestStandReferences();
+				return !(control is TSContainer);
+			});
 		}
 
 		public virtual void RefreshAppearance()
