@@ -1,6 +1,7 @@
 // The step-settings job: the engine's edit substep for a step, with a custom step-type tab whose
-// text boxes edit the step's precondition and post-expression. Waits for SeqEdit/Support to come
-// into the build (see Host.csproj); its row is then: Row("step-settings", "<sequence file> <step>", StepSettings).
+// text boxes edit the step's precondition and post-expression; and the attributes job. They wait
+// for SeqEdit/Support to come into the build (see Host.csproj); their rows are then
+// Row("step-settings", "<sequence file> <step>", StepSettings) and Row("attributes", "<file> <lookup>", Attributes).
 using System;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
@@ -39,6 +40,18 @@ namespace Host
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 			Console.WriteLine(step.AsPropertyObject().GetValString("TS.PreCond", 0));
 			return changeCount > 0 ? 0 : 1;
+		}
+
+		// Shows the attributes of the object at the lookup string in the file's data; saves the file when they changed.
+		static int Attributes(string[] a)
+		{
+			bool read, cancelled, modified;
+			PropertyObjectFile file = Engine.ReadPropertyObjectFile(a[0], out read, TypeConflictHandlerTypes.ConflictHandler_Prompt, 0);
+			PropertyObject obj = file.Data.GetPropertyObject(a[1], 0);
+			AttributesDialog.Display(Engine, obj, file, a[1], 0, out cancelled, out modified);
+			if (modified)
+				file.WriteFile(WriteFileFormat.CurrentVersion);
+			return cancelled ? 1 : 0;
 		}
 	}
 }
