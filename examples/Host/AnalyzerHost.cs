@@ -75,6 +75,11 @@ namespace Host
 				Manager.InitializeMruFileList(FileMenu, beforeMru);
 				Manager.StatusUpdated += delegate { UpdateStatusBar(); };
 				Manager.ProjectChanged += delegate { UpdateStatusBar(); };
+				Messages.ConfigureRule += delegate(object sender, ConfigureRuleEventArgs e)
+				{
+					tabs.SelectedIndex = 2;
+					Rules.GotoRule(e.RuleId);
+				};
 				if (this.projectPath != null)
 					Manager.OpenProject(this.projectPath, true);
 				else

@@ -198,5 +198,18 @@ namespace EditorSupport.Tests
 				Assert.Equal(new[] { Path.Combine(dir, "a.seq"), "1" }, files.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text));
 			}
 		}
+
+		[Fact]
+		public void ConfiguringTheRuleOfAMessageGoesToTheRule()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				host.Messages.DoSelectAll();
+				ContextMenu menu = (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
+				menu.MenuItems[10].PerformClick();
+				Assert.True(Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon").SelectedRows.IsAnyRowSelected);
+			}
+		}
 	}
 }
