@@ -42,7 +42,8 @@ namespace Host
 				new ToolStripMenuItem("&Start", null, delegate { Manager.StartAnalysis(); }),
 				new ToolStripMenuItem("S&top", null, delegate { Manager.StopAnalysis(); }),
 				new ToolStripMenuItem("A&bort", null, delegate { Manager.AbortAnalysis(); }),
-				new ToolStripMenuItem("&Report...", null, delegate { Manager.GenerateReport(); }) });
+				new ToolStripMenuItem("&Report...", null, delegate { Manager.GenerateReport(); }),
+				new ToolStripMenuItem("&Global Rules...", null, delegate { EditGlobalRules(); }) });
 			menu.Items.AddRange(new ToolStripItem[] { FileMenu, analyze });
 			StatusStrip statusBar = new StatusStrip();
 			statusBar.Items.AddRange(new ToolStripItem[] { status, environment, selected, messages, files, progress });
@@ -90,6 +91,19 @@ namespace Host
 			{
 				e.Cancel = !AnalyzerUIManager.ConfirmStopAnalysis(new List<AnalyzerUIManager> { Manager }, "Stop the analysis and close?") || !Manager.CloseProject();
 			};
+		}
+
+		public void EditGlobalRules()
+		{
+			using (AnalyzerUI.RuleEditor.EditSystemRulesDialog dialog = new AnalyzerUI.RuleEditor.EditSystemRulesDialog())
+			{
+				dialog.Initialize();
+				if (dialog.ShowDialog(this) == DialogResult.OK && Manager.Project != null)
+				{
+					Utilities.UpdateRuleSet(Manager.Project.RuleSet, dialog.RenamedRuleIds);
+					Rules.RefreshViews();
+				}
+			}
 		}
 
 		public void UpdateStatusBar()
