@@ -72,6 +72,28 @@ namespace EditorSupport.Tests
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
 		}
 
+		/// <summary>Runs the action on the next form of type T that opens (a modal dialog the code under test shows).</summary>
+		static void WhenShown<T>(Action<T> action) where T : Form
+		{
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form is T && form.Visible)
+					{
+						timer.Dispose();
+						action((T)form);
+						return;
+					}
+			};
+			timer.Start();
+		}
+
+		static ContextMenu MessagesMenu(AnalyzerHost host)
+		{
+			return (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
+		}
+
 		static void Analyze(AnalyzerHost host)
 		{
 			host.Manager.StartAnalysis();
@@ -127,17 +149,7 @@ namespace EditorSupport.Tests
 				// Closing while it runs asks to stop it first; the prompt closes itself once the analysis has ended.
 				host.Manager.Project.AutoSave = true;
 				host.Manager.StartAnalysis();
-				Timer stop = new Timer { Interval = 100 };
-				stop.Tick += delegate
-				{
-					foreach (Form form in Application.OpenForms)
-						if (form is PromptToStopAnalysisOnClose)
-						{
-							stop.Stop();
-							Click(Find<Button>(form, "mStopButton"));
-						}
-				};
-				stop.Start();
+				WhenShown<PromptToStopAnalysisOnClose>(prompt => Click(Find<Button>(prompt, "mStopButton")));
 				host.Close();
 				Assert.False(host.Manager.IsAnalyzing);
 				Assert.Null(host.Manager.Project);
@@ -168,8 +180,7 @@ namespace EditorSupport.Tests
 				StringWriter output = new StringWriter();
 				TextWriter console = Console.Out;
 				Console.SetOut(output);
-				ContextMenu menu = (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
-				menu.MenuItems[0].PerformClick();
+				MessagesMenu(host).MenuItems[0].PerformClick();
 				Console.SetOut(console);
 				Assert.Contains("goto " + Path.Combine(dir, "a.seq"), output.ToString());
 			}
@@ -206,9 +217,36 @@ namespace EditorSupport.Tests
 			{
 				Analyze(host);
 				host.Messages.DoSelectAll();
-				ContextMenu menu = (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
-				menu.MenuItems[10].PerformClick();
+				MessagesMenu(host).MenuItems[10].PerformClick();
 				Assert.True(Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon").SelectedRows.IsAnyRowSelected);
+			}
+		}
+
+		[Fact]
+		public void MessagesAreIgnoredWithAJustificationInTheProjectOrInTheSequenceFile()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				AnalysisMessage message = host.Manager.Project.Messages[0];
+				host.Messages.DoSelectAll();
+				WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "known"; Find<Button>(form, "mOKButton").PerformClick(); });
+				MessagesMenu(host).MenuItems[4].PerformClick();
+				Assert.Equal(MessageStatus.Ignored, message.Status);
+				Assert.Equal("known", message.JustificationForIgnore);
+				host.Messages.DisplayMode = DisplayMode.ShowingMessagesIgnoredByProject;
+				host.Messages.DoSelectAll();
+				MessagesMenu(host).MenuItems[5].PerformClick();
+				Assert.Equal(MessageStatus.Active, message.Status);
+				host.Messages.DisplayMode = DisplayMode.ShowingActiveMessages;
+				host.Messages.DoSelectAll();
+				WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "in file"; Find<Button>(form, "mOKButton").PerformClick(); });
+				MessagesMenu(host).MenuItems[3].PerformClick();
+				PropertyObjectFile file = Program.Engine.GetSequenceFileEx(Path.Combine(dir, "a.seq"), 0, TypeConflictHandlerTypes.Prompt).AsPropertyObjectFile();
+				Assert.Equal("in file", host.Manager.Project.GetMessagesIgnoredInFile(file)[0].JustificationForIgnore);
+				host.Messages.DoSelectAll();
+				MessagesMenu(host).MenuItems[2].PerformClick();
+				Assert.Equal(0, host.Manager.Project.Messages.Count);
 			}
 		}
 	}
