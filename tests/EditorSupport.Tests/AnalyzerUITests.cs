@@ -124,6 +124,7 @@ namespace EditorSupport.Tests
 				Assert.True(host.Manager.SaveProjectNoDialogs());
 				Assert.True(File.Exists(copy));
 				host.UpdateStatusBar();
+				Assert.Equal("NOT_STARTED_STATUS", host.Controls.OfType<StatusStrip>().Single().Items[0].Text);
 				Assert.Contains(host.FileMenu.DropDownItems.Cast<ToolStripItem>(), i => i.Text.Contains("p.tsaproj"));
 				Assert.True(host.Manager.CloseProject());
 				Assert.Null(host.Manager.Project);
