@@ -1,0 +1,90 @@
+// The differ job: the shortest stand-alone differ window, a form holding the file differ; it diffs the files it is given
+// and answers the differ's events (open, save, rediff, merged file closed, diffing ended or cancelled).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using FileDifferUI;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.UI.Ax;
+using NationalInstruments.TestStand.SeqEdit.Support;
+
+namespace Host
+{
+	public class DifferHost : Form, ITSApplication
+	{
+		public readonly FileDifferControl Differ = new FileDifferControl();
+		public List<DifferFileHolder> Files = new List<DifferFileHolder>();
+		readonly Engine engine;
+
+		public DifferHost(Engine engine, IList<string> paths)
+		{
+			this.engine = engine;
+			Text = MessageBoxCaption;
+			Width = 1000;
+			Height = 700;
+			Differ.Dock = DockStyle.Fill;
+			Controls.Add(Differ);
+			// The differ's settings and layout live in FileDiffer.ini in the engine's config folder.
+			Differ.InitializeControl(this, engine, new FileDifferSettingsFile(engine, Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Config), "FileDiffer.ini")));
+			Differ.OpenFiles += (s, e) =>
+			{
+				List<string> current = Files.ConvertAll(f => f.FileObject.Path);
+				using (DifferSelectFilesForm select = new DifferSelectFilesForm(engine, Differ.DifferSettingsFile, true, current, e.FileToSelect))
+					if (select.ShowDialog(this) == DialogResult.OK)
+						Diff(select.SelectedFiles);
+			};
+			Differ.SaveFiles += (s, e) =>
+			{
+				foreach (DifferFileHolder file in Files)
+					if (file.IsModifiedByUser)
+						file.Save();
+				if (Differ.MergedFileHolder != null)
+					Differ.MergedFileHolder.Save();
+			};
+			Differ.RediffFiles += (s, e) => Differ.DiffFiles(null);
+			Differ.CloseMergedFile += (s, e) => Text = MessageBoxCaption;
+			Differ.EndDiffing += (s, e) => Text = MessageBoxCaption + " - " + string.Join(", ", Files.ConvertAll(f => f.DisplayName));
+			Differ.CancelDiffing += (s, e) => Text = MessageBoxCaption + " - cancelled";
+			Diff(paths);
+		}
+
+		// Opens the sequence files and hands them to the differ: two to compare, or a base and two to merge.
+		public void Diff(IList<string> paths)
+		{
+			Files = new List<DifferFileHolder>();
+			foreach (string path in paths)
+				Files.Add(new DifferFileHolder(this, null, engine.GetSequenceFileEx(Path.GetFullPath(path), 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).AsPropertyObjectFile(), true, paths.Count == 2));
+			Differ.DiffFiles(Files);
+		}
+
+		// What the differ and its file holders ask of the application.
+		public Engine Engine { get { return engine; } }
+		public string MessageBoxCaption { get { return "File Differ"; } }
+		public AxApplicationMgr ApplicationManager { get { return null; } }
+		public bool AllowEditingOfReadOnlyFiles { get { return Differ.AllowEditingOfReadOnlyFiles; } }
+		public bool IgnoreUIMsg_RefreshWindows { get; set; }
+		public Form TopLevelForm { get { return this; } }
+		public void RefreshAllViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { Differ.RefreshViews(false); }
+		public void RefreshForAddUsedTypes(ITSFileHolder fileHolder) { Differ.RefreshViews(false); }
+
+		// An editor's other duties, which a differ window has none of.
+		public SequenceFile GetLoadedSequenceFile(string fullPath) { return null; }
+		public void CheckToLoadModifiedDiskFiles() { }
+		public void AddStandardClipboardMenuItems(ArrayList menuItems) { }
+		public ITSFileHolder GetFileHolder(string fullpath) { return null; }
+		public ITSFileHolder GetFileHolder(int fileId) { return null; }
+		public ITSFileHolder WorkspaceFileHolder { get { return null; } }
+		public void RefreshWorkspaceView(bool refreshSCCStateOnly) { }
+		public int NumberOfExecutions { get { return 0; } }
+		public int NumberOfExecutionsRunning { get { return 0; } }
+		public int NumberOfExecutionsPaused { get { return 0; } }
+		public int NumberOfExecutionsStopped { get { return 0; } }
+		public void NotifyTypeAddedOrRemoved(bool added, PropertyObject type, PropertyObjectFile file) { }
+		public Shortcut ResolveShortcut(string commandName) { return Shortcut.None; }
+		public void DropFile(DragEventArgs e) { }
+		public void ShowSweepLoopTestVectorsTable(Step sweepLoopStep, PropertyObject record, ParameterizedInputRecordStream inputStream,
+			ParametricSweepParametersUserControl sweepLoopParametersUserControl, TestVectorsTableLocationsDetail testVectorsTableLocationsDetail) { throw new NotSupportedException(); }
+	}
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DragonNet;
+using FileDifferUI;
+using Host;
+using NationalInstruments.TestStand.Interop.API;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>
+	/// The differ job: small sequence files whose MainSequence differs in Locals.x, written into a temporary engine folder
+	/// and diffed by the host's differ window.
+	/// </summary>
+	public class FileDifferUITests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "dui" + Guid.NewGuid().ToString("N"));
+		readonly Engine engine;
+
+		public FileDifferUITests()
+		{
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
+			engine = new Engine();
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(dir, true); } catch (IOException) { }
+		}
+
+		string Seq(string name, int x)
+		{
+			string path = Path.Combine(dir, name);
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"" + x +
+				"\"/></Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+			return path;
+		}
+
+		// The host's window on the files, shown and left to finish diffing.
+		DifferHost Diff(params string[] files)
+		{
+			DifferHost host = new DifferHost(engine, files);
+			bool ended = false;
+			host.Differ.EndDiffing += delegate { ended = true; };
+			host.Show();
+			for (int i = 0; i < 200 && !ended; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			Assert.True(ended);
+			return host;
+		}
+
+		static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control c in parent.Controls)
+			{
+				T found = c as T ?? Find<T>(c);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		// Every shown row of a grid, its cells joined by '|'.
+		static List<string> Rows(WndPropertyPanel panel)
+		{
+			List<string> rows = new List<string>();
+			for (int row = 0; row < panel.GetNumberOfLines(); row++)
+				rows.Add(string.Join("|", panel.Columns.Select(c => panel.GetRowData(row).GetStringValue(new TIWValueArgs((short)c.ID)))));
+			return rows;
+		}
+
+		[Fact]
+		public void DiffFilesShowsTheValuesThatDiffer()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				differences.ExpandAll();
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("41") && r.Contains("42"));
+				Assert.DoesNotContain(Rows(differences.DifferencesPropertyPanel), r => r.Contains("FileGlobalDefaults"));
+			}
+		}
+
+		[Fact]
+		public void SettingsAndLayoutAreKeptInTheConfigFolder()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				host.Differ.DifferSettingsFile.ShowRawPropertyNames = true;
+				host.Differ.SaveLayout();
+			}
+			string ini = Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Config), "FileDiffer.ini");
+			Assert.True(new FileDifferSettingsFile(engine, ini).ShowRawPropertyNames);
+		}
+
+		[Fact]
+		public void ReportListsTheDifferences()
+		{
+			string report = Path.Combine(dir, "report.txt");
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+				host.Differ.GenerateReport(report);
+			string text = File.ReadAllText(report);
+			Assert.Contains("41", text);
+			Assert.Contains("42", text);
+		}
+
+		[Fact]
+		public void LegendNamesTheComparedFiles()
+		{
+			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
+			{
+				List<string> rows = Rows(Find<DifferFileLegendControl>(host).Controls.OfType<WndPropertyPanel>().Single());
+				foreach (string name in new[] { "base.seq", "a.seq", "b.seq" })
+					Assert.Contains(rows, r => r.Contains(name));
+			}
+		}
+
+		[Fact]
+		public void MergedFileTakesTheChangeOfOneFile()
+		{
+			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
+			{
+				PropertyObject merged = host.Differ.MergedFileHolder.FileObject.Data;
+				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
+			}
+		}
+	}
+}
