@@ -12,7 +12,6 @@ using DragonNet;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.DragonNet;
 
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSDotNetUIControls.Forms;
 
 namespace NationalInstruments.TestStand.TSDotNetUIControls
 {

@@ -110,7 +110,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                 for (int i = 0, count = container.GetNumSubProperties(""); i < count; i++)
                 {
                     PropertyObject item = container.GetNthSubProperty("", i, 0);
-                    TreeNode node = nodes.Add(item.Name);
+                    TreeNode node = nodes.Add(item.Name, item.Name);
                     if (item is Step)
                         node.Tag = item;
                     else
@@ -142,6 +142,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         private string[] mStepTypeNames;
         private SplitContainer mSplitContainer;
         private TreeView mStepTypesView;
+        private TreeView mActiveView;
         private TemplatesViewNet mTemplatesView;
         private IOConfigurationsViewNet mIOConfigurationsView;
 
@@ -157,6 +158,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             Controls.Add(mIOConfigurationsView);
             mStepTypesView.NodeMouseDoubleClick += OnNodeMouseDoubleClick;
             mTemplatesView.NodeMouseDoubleClick += OnNodeMouseDoubleClick;
+            mStepTypesView.AfterSelect += OnAfterSelect;
+            mTemplatesView.AfterSelect += OnAfterSelect;
         }
 
         public IntPtr WndHandle
@@ -252,6 +255,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             mTemplatesView.Nodes.Clear();
             mIOConfigurationsView.Items.Clear();
             mStepTypeNames = null;
+            mActiveView = null;
             mTemplatesFile = null;
             mSelectedFile = null;
             mEngine = null;
@@ -274,7 +278,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             mStepTypesView.BeginUpdate();
             mStepTypesView.Nodes.Clear();
             foreach (string name in mStepTypeNames)
-                mStepTypesView.Nodes.Add(name);
+                mStepTypesView.Nodes.Add(name, name);
             mStepTypesView.EndUpdate();
         }
 
@@ -320,13 +324,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         }
 
         /// <summary>
-        /// Picks the selected step type or template of the focused list (the step types when neither has
-        /// the focus): asks the host whether the selected file may be edited, then raises InsertStep.
+        /// Picks the step type or template selected last: asks the host whether the selected file may be edited, then raises InsertStep.
         /// Returns true if a step was offered for insertion.
         /// </summary>
         public bool InsertSelectedItem()
         {
-            TreeNode node = mTemplatesView.Focused || mStepTypesView.SelectedNode == null ? mTemplatesView.SelectedNode : mStepTypesView.SelectedNode;
+            TreeNode node = mActiveView != null ? mActiveView.SelectedNode : null;
             if (node == null || mEngine == null || PreventEditing || !Enabled)
                 return false;
             Step newStep;
@@ -345,6 +348,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             if (InsertStep != null)
                 InsertStep(new InsertStepEventArgs(newStep, node.Text));
             return true;
+        }
+
+        private void OnAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            mActiveView = (TreeView)sender;
         }
 
         private void OnNodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
+using ErrorProvider = System.Windows.Forms.ErrorProvider;
 
 namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
 {
