@@ -46,6 +46,12 @@ namespace Host
 					System.Console.WriteLine(step);
 				return inserted ? 0 : 1;
 			}),
+			Row("property-loader", "sheets <workbook>", a =>
+			{
+				foreach (string name in NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.ExcelUtility.GetExcelWorkSheetNames(Program.Engine, a[1]))
+					System.Console.WriteLine(name);
+				return 0;
+			}),
 		};
 	}
 }

@@ -52,5 +52,32 @@ namespace EditorSupport.Tests
 			Assert.Equal("Locals.x > 40", saved.GetStep(1, StepGroups.StepGroup_Main).Precondition);
 			Assert.Contains("Check x", File.ReadAllText(SeqPath));
 		}
+
+		[Fact]
+		public void PropertyLoaderHelpersListTheWorksheetsThePlugInFinds()
+		{
+			// The property loader's Excel plug-in, reduced to its entry point: one worksheet name a line of the file.
+			string plugin = Path.Combine(dir, "Components", "PropertyLoader", "PropertyLoader", "NI_Excel.dll");
+			Directory.CreateDirectory(Path.GetDirectoryName(plugin));
+			var results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
+				new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Core.dll" }, plugin),
+				"namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel { public static class ExcelPluginHelper { " +
+				"public static System.Collections.Generic.List<string> GetWorksheetsInFile(string path) { return new System.Collections.Generic.List<string>(System.IO.File.ReadAllLines(path)); } } }");
+			Assert.False(results.Errors.HasErrors);
+			string workbook = Path.Combine(dir, "book.xlsx");
+			File.WriteAllLines(workbook, new[] { "Limits", "Globals", "Main" });
+			TextWriter stdout = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Program.Find("property-loader").Run(new[] { "sheets", workbook }));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.Equal(new[] { "Globals", "Limits", "Main" }, output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+		}
 	}
 }
