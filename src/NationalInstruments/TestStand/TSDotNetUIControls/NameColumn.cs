@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.IOConfigurationFramework;
-using VariablesViewNet;
+using static NationalInstruments.TestStand.TSDotNetUIControls.VariablesViewNet;
 using DragonNet;
 using NationalInstruments.TestStand.IOConfigurationUI;
  

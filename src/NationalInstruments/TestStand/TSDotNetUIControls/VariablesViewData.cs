@@ -12,7 +12,6 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 	using NationalInstruments.TestStand.TSUtils;
 	using DragonNet;
 	using WPP = DragonNet.WndPropertyPanel;
-	using IIOLib = IOConfigurationInterface;
 	using ColumnId = System.Int32;
 	using System.IO;
 

@@ -1633,7 +1633,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                 else if (e.ModifierKeys == Keys.Control)
                 {
                     // Get our selected rows and maintain this information for us.
-                    SelectedIndicesClone selectedIndices = SelectedRows.Clone();
+                    ArrayList selectedIndices = SelectedRows.Clone();
                     VariablesViewData lastDataChanged =
                         WndPropertyPanel.GetRowData(e.LastRowChanged) as VariablesViewData;
                     // The group rows can not take part in the multiple selection. instead they are a
