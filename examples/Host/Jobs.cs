@@ -50,6 +50,8 @@ namespace Host
 			{
 				foreach (string name in NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.ExcelUtility.GetExcelWorkSheetNames(Program.Engine, a[1]))
 					System.Console.WriteLine(name);
+				return 0;
+			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
 				bool read;
