@@ -1,0 +1,56 @@
+// The UI controls' rows that wait for MiscUtil (TSUtils) and SeqEdit.Support's TSButton, TSTextBox and TSLabel
+// to join the build (see src/EditorSupport.csproj); they join the job table with them.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
+using NationalInstruments.TestStand.TSDotNetUIControls;
+
+namespace Host
+{
+	public static partial class Program
+	{
+		static readonly bool uiControlsJobsJoined = Join(new List<Job>
+		{
+			Row("enum-value", "<file.seq> <lookup of an enumeration in its first sequence, e.g. Locals.color>: edits it, saves on OK", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				PropertyObject value = file.GetSequence(0).AsPropertyObject().GetPropertyObject(a[1], 0);
+				using (EditEnumValueDialog dialog = new EditEnumValueDialog(value, Engine))
+					if (dialog.ShowDialog() != DialogResult.OK)
+						return 1;
+				Console.WriteLine(value.GetValString("", 0));
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				return 0;
+			}),
+			Row("engine-environment", "[<environment file>] [readonly]: configures it, prints its path and whether to restart", a =>
+			{
+				string path = a.Length > 0 ? a[0] : null;
+				bool doRestart;
+				ConfigEngineEnvironmentDialog.Display(Engine, a.Length > 1 && a[1] == "readonly", 0, ref path, out doRestart);
+				Console.WriteLine(path);
+				Console.WriteLine(doRestart ? "restart" : "no restart");
+				return 0;
+			}),
+			Row("property-loader-csv", ": the decimal point choices of CSV and text files", a =>
+			{
+				foreach (ComboBoxItem item in CSVandTXTUtility.GetCSVandTXTComboBoxItems(Engine))
+					Console.WriteLine(item.ItemIndex + "\t" + item.EnumValue + "\t" + item.DisplayText);
+				return 0;
+			}),
+			Row("property-loader-tables", "group|property <group table> <property table> <table>...: checks the chosen tables against the database's", a =>
+			{
+				string error = DatabaseUtility.GetErrorString(Engine, new System.Windows.Forms.ErrorProvider(), new List<string>(a).GetRange(3, a.Length - 3), a[0] == "group", a[1], a[2]);
+				Console.WriteLine(error.Length == 0 ? "ok" : error);
+				return error.Length == 0 ? 0 : 1;
+			}),
+		});
+
+		static bool Join(List<Job> jobs)
+		{
+			Jobs.AddRange(jobs);
+			return true;
+		}
+	}
+}
