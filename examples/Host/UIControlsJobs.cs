@@ -1,5 +1,6 @@
-// The UI controls' rows that wait for MiscUtil (TSUtils) and SeqEdit.Support's TSButton, TSTextBox and TSLabel
-// to join the build (see src/EditorSupport.csproj); they join the job table with them.
+// The UI controls' rows that wait for MiscUtil (TSUtils), SeqEdit.Support's TSButton, TSTextBox and TSLabel and (the
+// variables view) DragonNet's grid and the IO configuration framework to join the build (see src/EditorSupport.csproj);
+// they join the job table with them.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -13,6 +14,11 @@ namespace Host
 	{
 		static readonly bool uiControlsJobsJoined = Join(new List<Job>
 		{
+			Row("variables", "<file.seq> [readonly]: the variables of its first sequence, editable unless read-only", a =>
+			{
+				Application.Run(new VariablesViewHost(a[0], a.Length > 1 && a[1] == "readonly"));
+				return 0;
+			}),
 			Row("enum-value", "<file.seq> <lookup of an enumeration in its first sequence, e.g. Locals.color>: edits it, saves on OK", a =>
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
