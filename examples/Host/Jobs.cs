@@ -42,6 +42,26 @@ namespace Host
 				System.Console.WriteLine(error ?? result.ToString());
 				return result ? 0 : 1;
 			}),
+			Row("step-insert", "<file.seq> [<step type or template>]", a =>
+			{
+				StepInsertHost host = new StepInsertHost(a[0]);
+				if (a.Length < 2)
+				{
+					System.Windows.Forms.Application.Run(host);
+					return 0;
+				}
+				host.Show();
+				bool inserted = host.Pick(a[1]);
+				foreach (object step in host.Steps.Items)
+					System.Console.WriteLine(step);
+				return inserted ? 0 : 1;
+			}),
+			Row("property-loader", "sheets <workbook>", a =>
+			{
+				foreach (string name in NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.ExcelUtility.GetExcelWorkSheetNames(Program.Engine, a[1]))
+					System.Console.WriteLine(name);
+				return 0;
+			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
 				bool read;
