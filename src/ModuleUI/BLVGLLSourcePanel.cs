@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.SeqEdit.GUIModel;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 

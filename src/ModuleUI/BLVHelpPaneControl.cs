@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.SeqEdit.GUIModel;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using System.IO;
 using NationalInstruments.TestStand.Interop.API;

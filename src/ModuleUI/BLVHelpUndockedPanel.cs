@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.Shared.TSDotNetLib.Resources;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.Interop.API;
 

@@ -7,7 +7,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 
 namespace ModuleUI

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using TSUIDotNet;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using System.Windows.Forms.VisualStyles;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;

@@ -3,13 +3,11 @@ using System.Threading;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.SeqEditInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using System.Collections.Generic;
 using ModuleUI;
-using ModuleUI.Interfaces;
 using System.ComponentModel;
 using System.Drawing;
 

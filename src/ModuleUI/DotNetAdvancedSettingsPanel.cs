@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using NationalInstruments.TestStand.WindowsForms;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.SeqEdit.Support;

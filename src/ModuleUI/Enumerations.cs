@@ -1,13 +1,11 @@
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.Interop.Controls.AxControls;
 using NationalInstruments.TestStand.Interop.Controls;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using TestStandToNT = NationalInstruments.TestStand.Utility.TestStandTypesConverter;
 using ST = NationalInstruments.TestStand.Interop.Controls;
 
 namespace ModuleUI

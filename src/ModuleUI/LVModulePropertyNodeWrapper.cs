@@ -1,7 +1,6 @@
 using System;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.API;
-using Ni.Tap.Framework.LV.PropertyNode.Core.Support;
 
 namespace ModuleUI
 {
@@ -29,11 +28,11 @@ namespace ModuleUI
                 {
                     // The enum is converted through its int value, so members of the two enum
                     // types must share the same numbers.
-                    return PropertyNodeUtility.GetConvertedEnum<Ni.Tap.Framework.LV.PropertyNode.Core.Support.PropertyNodeOperationModes>((int)mLVModule.NodeOperationMode);
+                    return PropertyNodeUtility.GetConvertedEnum<PropertyNodeOperationModes>((int)mLVModule.NodeOperationMode);
                 }
                 else
                 {
-                    return PropertyNodeUtility.GetConvertedEnum<Ni.Tap.Framework.LV.PropertyNode.Core.Support.PropertyNodeOperationModes>((int)mLabVIEWNXGModule.NodeOperationMode);
+                    return PropertyNodeUtility.GetConvertedEnum<PropertyNodeOperationModes>((int)mLabVIEWNXGModule.NodeOperationMode);
                 }
             }
             set

@@ -12,8 +12,6 @@ using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSInterface;
-using NationalInstruments.TestStand.TSInterfaces.Action.CodeModule;
 using NationalInstruments.TestStand.TSUtils;
 
 using DragonNet;

@@ -8,8 +8,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.WindowsForms;
-using NationalInstruments.TestStand.TSUtils.ResourceLookup;
 
 namespace ModuleUI
 {

@@ -5,7 +5,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
-using TSTypes = NationalInstruments.TestStand.TSInterfaces.TSTypes;
 
 namespace ModuleUI
 {

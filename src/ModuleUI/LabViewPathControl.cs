@@ -10,7 +10,7 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSUtils.MenuUtility;
+using static NationalInstruments.TestStand.TSUtils.MenuUtility;
 
 namespace ModuleUI
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using NationalInstruments.TestStand.ExtensionUtils;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
 

@@ -7,7 +7,6 @@ using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using NationalInstruments.TestStand.TSUtils;
-using ModuleUI.Common;
 
 namespace ModuleUI
 {

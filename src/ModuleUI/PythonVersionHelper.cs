@@ -4,8 +4,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.AxControls;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.SeqEditor;
-using NationalInstruments.TestStand.StepTypes;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

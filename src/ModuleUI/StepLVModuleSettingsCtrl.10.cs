@@ -7,8 +7,6 @@ using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.SeqEdit;
-using NationalInstruments.TestStand.SeqEdit.API;
-using NationalInstruments.TestStand.SeqEdit.GUI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 using DragonNet;

@@ -12,14 +12,11 @@ using System.Text.RegularExpressions;
 using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinToolbars;
 using DevExpress.XtraBars;
-using IOConfigurationInterface;          // For Interoperability
 using NationalInstruments.TestStand.Interop.API;          
 using NationalInstruments.TestStand.Interop.UI;          
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NationalInstruments.TestStand.SeqEdit.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSInterfaces;
 using TSErrorProviderSarix = NationalInstruments.TestStand.SeqEdit.Support.TSErrorProvider;
 using TestStandErrorProviderInteropAPI = NationalInstruments.TestStand.Interop.API.ErrorProvider;
 

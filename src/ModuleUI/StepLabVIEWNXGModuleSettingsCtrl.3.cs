@@ -3,11 +3,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 using AdapterAPI = NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.UI.TypeConversion;
 
 namespace ModuleUI
 {    

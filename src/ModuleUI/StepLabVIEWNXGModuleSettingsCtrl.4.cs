@@ -10,7 +10,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 
 namespace ModuleUI

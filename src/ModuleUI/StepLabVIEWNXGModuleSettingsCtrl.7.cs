@@ -7,7 +7,6 @@ using System.IO;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.API;
-using TSInterfaces;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.TSUtils;

@@ -6,7 +6,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.TSUtils;
 using ATEError = NationalInstruments.TestStand.Interop.API.ATEError;
 using ATEErrorType = NationalInstruments.TestStand.Interop.API.ATEErrorType;

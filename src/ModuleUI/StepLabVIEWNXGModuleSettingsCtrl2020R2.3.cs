@@ -9,8 +9,6 @@ using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.UI.Support;
 
-using ModuleUI.Utilities;
-using ModuleUI.LabVIEWCommon;
 
 namespace ModuleUI
 {

@@ -5,7 +5,6 @@ using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.SeqEdit;
-using NationalInstruments.TestStand.SeqEdit.LabVIEWNXGCommon;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 

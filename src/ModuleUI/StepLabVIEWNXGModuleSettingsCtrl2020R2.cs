@@ -7,12 +7,10 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Ax;
-using NationalInstruments.TestStand.UIInteropsWinFormsSupport;
 using NationalInstruments.TestStand.Interop.Controls.AxControls;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments;
 
-using IOConfigurationFramework;
 using Engine = NationalInstruments.TestStand.Interop.API;
 using System.Diagnostics.Contracts;
 
@@ -20,7 +18,6 @@ using System.Diagnostics.Contracts;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using System.Resources;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
-using OperationMode = IOConfigurationFramework.OperationMode;
 
 using EngineTS = NationalInstruments.TestStand.Interop.API;
 
