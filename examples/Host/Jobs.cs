@@ -50,6 +50,29 @@ namespace Host
 				file.WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
 				return 0;
 			}),
+			Row("module-helpers", "lv-version <version> <minimum> | express-vi <name> <name=path>... | py-viewer", a =>
+			{
+				switch (a[0])
+				{
+					case "lv-version":
+						bool valid;
+						int cmp = ModuleUI.LabVIEWUtils.LVVersionCompare(a[1], a[2], out valid);
+						System.Console.WriteLine(valid ? cmp.ToString() : "invalid");
+						return ModuleUI.LabVIEWUtils.LVVersionIsGivenVersionOrGreater(a[1], a[2]) ? 0 : 1;
+					case "express-vi":
+						var list = new ModuleUI.ExpressVIList();
+						for (int i = 2; i < a.Length; i++)
+							list.Add(a[i].Split('=')[0], a[i].Substring(a[i].IndexOf('=') + 1));
+						System.Console.WriteLine(list[a[1]]);
+						return list.IsExpressVI(a[1]) ? 0 : 1;
+					case "py-viewer":
+						var viewer = new ModuleUI.PythonModuleViewerSettingsFile(Engine);
+						System.Console.WriteLine((viewer.ModuleViewerAppLocation == "" ? viewer.PythonModuleViewerAppDefaultLocation : viewer.ModuleViewerAppLocation) + " " +
+							(viewer.ModuleViewerAppArguments == "" ? viewer.PythonModuleViewerAppDefaultArguments : viewer.ModuleViewerAppArguments));
+						return 0;
+					default: return 2;
+				}
+			}),
 		};
 	}
 }
