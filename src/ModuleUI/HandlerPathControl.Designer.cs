@@ -59,7 +59,7 @@ public class HandlerPathControl : PathControl
         var resources = new ComponentResourceManager(typeof(HandlerPathControl));
         ((ISupportInitialize)mComboBox).BeginInit();
         SuspendLayout();
-        ((AxHost)mComboBox).OcxState = (AxHost.State)resources.GetObject("mComboBox.OcxState");
+        mComboBox.OcxState = (AxHost.State)resources.GetObject("mComboBox.OcxState");
         AutoScaleDimensions = new SizeF(6F, 13F);
         AutoScaleMode = AutoScaleMode.Font;
         Name = "HandlerPathControl";

@@ -344,7 +344,7 @@ namespace ModuleUI
 						string name = MiscUtil.UnescapeSpecialChars(enuma.Name, false);
 						// The list shows the unescaped name but inserts the quoted, escaped name
 						// as the expression.
-						enumValues.Add(new TSComboBoxItem(name, "\"" + enuma.Name + "\""));
+						enumValues.Add(new NationalInstruments.TestStand.SeqEdit.Support.TSComboBoxItem(name, "\"" + enuma.Name + "\""));
 					}
 				}
 
@@ -521,7 +521,17 @@ namespace ModuleUI
 			InvalidBinaryOverrideProjectPath        = 1L << 43, // Binary Override Project path is not valid
 			BinaryOverrideProjectNotFound           = 1L << 44, // Binary Override Project not found
 			VIInClassInPackedLibrary                    = 1L << 45, // The VI in class lives in a packed library
-			VIInClassInPackedLibraryWithoutProject      = 1L << 46 // The VI in class lives in a packed library with no project
+			VIInClassInPackedLibraryWithoutProject      = 1L << 46, // The VI in class lives in a packed library with no project
+			ExecutionsRunning						= 1L << 8, // Executions are running
+			// The names StepLVModuleSettingsCtrl.4.cs uses for the flags above
+			NotLVEditor = LVServerNotAnEditor, MultipleProjectPathsSelected = MultipleProjectPathSelected,
+			MultipleClassPathsSelected = MultipleClassPathSelected, MultipleVIPathsSelected = MultipleVIPathSelected,
+			ClassNotSupportedInLVVersion = LVVersion_ClassNotSupported, PropertyNodeNotSupportedInLVVersion = LVVersion_PropertyNodeNotSupported,
+			CallTypeNotVICall = CallType_NotVICall, CallTypeNotClassMemberCall = CallType_NotClassMemberCall,
+			CallTypeNotPropertyNodeCall = CallType_NotPropertyNodeCall, InvalidLVClassPath = InvalidClassPath,
+			NotUsingExpressVI = NoExpressVI, UsingExpressVI = ContainsExpressVI, LVClassNotUsed = PropertyNodeNotUsingLVClass,
+			ProjectNotUsed = ProjectNotInUse, CannotCreateVIInPackedLibrary = VIInPackedLibraryWithoutProject,
+			VIHelpDocumentation = NoVIHelpDocumentation
 		}
 	}
 
@@ -930,7 +940,7 @@ namespace ModuleUI
 				if (lastElementIndex < 0)
 					descriptionString = descriptionString.Replace("%3", translator.Translate("EMPTY_INDEX", "OBJECT TYPES"));
 				else
-					descriptionString = descriptionString.Replace("%3", lastElementIndex.IntToString(true));
+					descriptionString = descriptionString.Replace("%3", MiscUtil.IntToString(lastElementIndex, true));
 			}
 
 			// Build last Dim part
@@ -946,7 +956,7 @@ namespace ModuleUI
 			if (lastIndex < 0)
 				descriptionString = descriptionString.Replace("%3", translator.Translate("EMPTY_INDEX", "OBJECT TYPES"));
 			else
-				descriptionString = descriptionString.Replace("%3", lastIndex.IntToString(true));
+				descriptionString = descriptionString.Replace("%3", MiscUtil.IntToString(lastIndex, true));
 
 			return descriptionString;
 		}

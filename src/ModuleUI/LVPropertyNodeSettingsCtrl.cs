@@ -9,6 +9,7 @@ using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.Controls;
 using DragonNet;
 using System.Linq;
+using TSUtils = NationalInstruments.TestStand.TSUtils;
 
 namespace ModuleUI
 {

@@ -854,7 +854,7 @@ namespace ModuleUI
 							return true;
 					}
 
-					expressVIMenuObj = mLVAdapter.GetExpressVIMenuStructure(refreshMenu, (int)this.Handle);
+					expressVIMenuObj = (PropertyObject)mLVAdapter.GetExpressVIMenuStructure(refreshMenu, (int)this.Handle);
 					// The name-to-path list is cleared and then filled again by CreateMenu. The
 					// first path seen for a duplicate name is the one kept.
 					mExpressVIList.Clear();

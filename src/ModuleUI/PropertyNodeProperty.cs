@@ -9,6 +9,13 @@ namespace ModuleUI
 /// </summary>
 public class PropertyNodeProperty
 {
+    [System.Flags]
+    internal enum TypeOptions
+    {
+        TypeOption_ReadOnly = 1,
+        TypeOption_WriteOnly = 2
+    }
+
     private bool _isBLV;
     private LabVIEWNXGNodeProperty _blvProperty;
     private LabVIEWNodeProperty _lvProperty;

@@ -113,7 +113,7 @@ namespace ModuleUI
             mHelpButton.Text = NationalInstruments.TestStand.TSUtils.MiscUtil.RString(mEngine, "COMMON_DLG", "HELP_BTN_LABEL");
             mCancelButton.Text = NationalInstruments.TestStand.TSUtils.MiscUtil.RString(mEngine, "COMMON_DLG", "CANCEL_BTN_LABEL");
 
-            this.mPythonModuleSettingsCtrl.SetDialogMode(isDialogMode: true);
+            this.mPythonModuleSettingsCtrl.SetDialogMode(true);
             this.mPythonModuleSettingsCtrl.SupportsParameterLogging = !hideParameterLoggingExpandableGrid;
 
             object stepUI;

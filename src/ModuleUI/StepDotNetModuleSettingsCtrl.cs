@@ -2871,7 +2871,7 @@ namespace ModuleUI
             /// Initializes a new instance of the <see cref="DotNetParameterIsParameterMappingInvalidPropertySpecifier"/> class.
             /// </summary>
             public DotNetParameterIsParameterMappingInvalidPropertySpecifier()
-                : base(null)
+                : base((string)null)
             {
 
             }
@@ -2948,7 +2948,7 @@ namespace ModuleUI
             /// Initializes a new instance of the <see cref="DotNetParameterInvalidParameterMappingDescriptionPropertySpecifier"/> class.
             /// </summary>
             public DotNetParameterInvalidParameterMappingDescriptionPropertySpecifier()
-                : base(null)
+                : base((string)null)
             {
 
             }

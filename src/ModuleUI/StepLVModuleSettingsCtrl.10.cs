@@ -222,7 +222,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}
@@ -237,7 +237,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}
@@ -252,7 +252,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}

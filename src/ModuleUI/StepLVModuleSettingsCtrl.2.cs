@@ -8,6 +8,7 @@ using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
+using Thread = System.Threading.Thread;
 
 namespace ModuleUI
 {
@@ -163,7 +164,7 @@ namespace ModuleUI
             RefreshControls();
           }
 
-          if(mPanelState.GetState(LVPanelState.StatusFlags.LVRTENotFound))
+          if(mPanelState.GetState(StatusFlags.LVRTENotFound))
           {
               mErrorHandler.SetError(mLVRTENotAvailableErrorMessage,
                 ErrorHandler.LVErrorCategories.LV_NOT_RESPONDING, true);
@@ -358,11 +359,11 @@ namespace ModuleUI
       switch((LabVIEWCallTypes)ModuleCallType)
       {
         case LabVIEWCallTypes.LabVIEWCallType_VI:
-          canProcess = !PanelState.GetState(LVPanelState.StatusFlags.VIInPackedLibrary);
+          canProcess = !PanelState.GetState(StatusFlags.VIInPackedLibrary);
           canProcess &= !MiscUtil.IsEmpty(OverrideBinaryVIPath);
           break;
         case LabVIEWCallTypes.LabVIEWCallType_Method:
-          canProcess = !PanelState.GetState(LVPanelState.StatusFlags.VIInClassInPackedLibrary);
+          canProcess = !PanelState.GetState(StatusFlags.VIInClassInPackedLibrary);
           canProcess &= !MiscUtil.IsEmpty(OverrideBinaryClassPath);
           break;
         default:
@@ -417,7 +418,7 @@ namespace ModuleUI
       return string.IsNullOrEmpty(module.NodeLibraryName) || ModuleContainsVI(module);
     }
 
-    void ReloadVI(IUndoControl control, bool keepParameters, bool showParameterDifferencesForExpressVIs)
+    void ReloadVI(IUndoControl controlToBlink, bool resetParameters, bool showParameterChanges)
     {
       CancelBackgroundWorker();
 
@@ -425,7 +426,7 @@ namespace ModuleUI
       {
         // A null control means the call comes from the prototype panel, where the prototype
         // configuration does not match the module configuration yet.
-        bool loadForNewPrototype = control == null; // when called from prototype panel, prototype config doesn't match module config yet
+        bool loadForNewPrototype = controlToBlink == null; // when called from prototype panel, prototype config doesn't match module config yet
 
         InternalOptions option = InternalOptions.InternalOption_DetectExpressVIParameterChangesDuringPrototyping;
         // The engine option is saved and restored in the finally block, so the temporary change to
@@ -437,11 +438,11 @@ namespace ModuleUI
           // Turning detection on while the caller asks not to show differences follows the shown
           // code; this inversion is deliberate and must not be "fixed" without checking the
           // option's meaning.
-          if(!showParameterDifferencesForExpressVIs)
+          if(!showParameterChanges)
             Engine.SetInternalOption(option, true);
           // With CatchAndReturn a COM failure is returned in exception instead of being thrown, so
           // the parameter panel below is refreshed on failure too.
-          Modules.LoadLVPrototypeInvoker.InvokeEx(control, COMExceptionHandlingOption.CatchAndReturn, out exception, loadForNewPrototype, keepParameters);
+          Modules.LoadLVPrototypeInvoker.InvokeEx(controlToBlink, COMExceptionHandlingOption.CatchAndReturn, out exception, loadForNewPrototype, resetParameters);
         }
         finally
         {

@@ -388,7 +388,7 @@ namespace ModuleUI
 
                 foreach (string member in GenerateMemberList())
                 {
-                    errorItemsList.Add(new TSComboBoxItem(member, member));
+                    errorItemsList.Add(new NationalInstruments.TestStand.SeqEdit.Support.TSComboBoxItem(member, member));
                 }
 
                 mMemberNameComboBox.Initialize(errorItemsList);

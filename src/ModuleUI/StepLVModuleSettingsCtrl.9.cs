@@ -4,6 +4,7 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
+using ThemeServices = NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
 using NationalInstruments.TestStand.TSUtils;
 using System;
 using System.Collections;

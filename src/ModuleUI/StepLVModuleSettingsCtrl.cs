@@ -257,7 +257,7 @@ namespace ModuleUI
             //
             // Set up the Call Type Combo Box
             //
-            EnumerationCollection optionsList = EnumerationInfo.GetLabVIEWCallTypes("STEP_MODULE_LABVIEW_SETTINGS");
+            System.Collections.IEnumerable optionsList = EnumerationInfo.GetLabVIEWCallTypes("STEP_MODULE_LABVIEW_SETTINGS");
             mCallTypeComboBox.Initialize(optionsList);
             mCallTypeComboBox.PropertySpecifier = new LabVIEWCallTypePropertySpecifier();
 

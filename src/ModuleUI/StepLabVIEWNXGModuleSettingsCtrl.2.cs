@@ -244,6 +244,9 @@ namespace ModuleUI
             return successfullyBuilt;
         }
 
+        // The module property bits HavePropertiesChanged reports
+        private enum Properties { GLLPath = 1 }
+
         private bool HavePropertiesChanged(int propertiesToCheck, out int changedProperties)
         {
             changedProperties = 0;

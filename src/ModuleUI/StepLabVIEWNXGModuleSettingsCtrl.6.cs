@@ -159,14 +159,14 @@ namespace ModuleUI
 				RefreshErrorDisplay();
 			}
 
-			public void SetError(string errorMessage, BLVErrorCategories category, bool readOnly)
+			public void SetError(string errorMessage, BLVErrorCategories category, bool readOnly = false)
 			{
 				SetErrorProviderIcon(TSImages.ImageToIcon(TSImages.ImageList.Images["Error.ico"]));
 
 				SetErrorProviderText(errorMessage, category, readOnly);
 			}
 
-			public void SetError(Exception ex, BLVErrorCategories category, bool readOnly)
+			public void SetError(Exception ex, BLVErrorCategories category, bool readOnly = false)
 			{
 				SetErrorProviderIcon(TSImages.ImageToIcon(TSImages.ImageList.Images["Error.ico"]));
 

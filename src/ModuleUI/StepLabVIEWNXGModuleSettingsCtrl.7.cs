@@ -20,12 +20,12 @@ using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ModuleUI
 {
-    public partial class StepLabVIEWNXGModuleSettingsCtrl : NationalInstruments.TestStand.SeqEdit.Support.StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport
+    public partial class StepLabVIEWNXGModuleSettingsCtrl : StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport
     {
 
         #region ParameterValueCellBinder
 
-        private class ParameterValueCellBinder : NationalInstruments.TestStand.SeqEdit.Support.ExtendedExpressionTextBoxPropertyPanelCellBinder
+        private class ParameterValueCellBinder : ExtendedExpressionTextBoxPropertyPanelCellBinder
         {
             private const string PathDisplayValue = "Path";
 
@@ -501,7 +501,7 @@ namespace ModuleUI
                             mParentControl.SelectedSteps.EditManager.EndEdit();
                             if (mParentControl.TSApplication != null)
                             {
-                                mParentControl.TSApplication.RefreshAllViews();
+                                mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
                             }
                         }
                     }
@@ -514,7 +514,7 @@ namespace ModuleUI
                             mParentControl.SelectedSteps.EditManager.EndEdit();
                             if (mParentControl.TSApplication != null)
                             {
-                                mParentControl.TSApplication.RefreshAllViews();
+                                mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
                             }
                         }
                     }

@@ -895,7 +895,14 @@ namespace ModuleUI
             MultipleGLLPathSelected = 0x400000000,
             LabVIEWNXGNotInstalled = 0x800000000,
             GLLMismatch = 0x1000000000,
-            BLVNotRTE = 0x2000000000
+            BLVNotRTE = 0x2000000000,
+            // The names StepLabVIEWNXGModuleSettingsCtrl.4.cs uses for the flags above
+            None = StatusClear, BLVRTENotAvailable = BLVRTENotFound, LVNXGNotInstalled = LabVIEWNXGNotInstalled,
+            CommunicationProblem = BLVNotResponding, NotLVNXGRTE = BLVNotRTE, NotLVNXGEditor = BLVServerNotAnEditor,
+            IsMultiple = MultipleStepsSelected, ProjectPathIsMultiple = MultipleProjectPathSelected, GLLPathIsMultiple = MultipleGLLPathSelected,
+            GVIPathIsMultiple = MultipleGVIQualifiedNameSelected, ProjectPathInvalid = InvalidProjectPath, ProjectPathNotFound = ProjectNotFound,
+            GVIPathInvalid = InvalidGVIPath, GLLPathInvalid = InvalidGLLPath, ProjectIsNotUsed = ProjectNotInUse, ProjectIsInUse = ProjectInUse,
+            HelpDocumentation = NoGVIHelpDocumentation, GLLDoesNotMatchGVI = GLLMismatch
         }
 
         private delegate void BLVInitializationCompleteDelegate();

@@ -103,34 +103,5 @@ namespace ModuleUI
         }
 
         private delegate void BLVInitializationCompleteDelegate();
-
-        [global::System.FlagsAttribute]
-        private enum StatusFlags : long
-        {
-            StatusClear = 0x00000000,
-            ReadOnly = 0x00000001,
-            BLVNotResponding = 0x00000002,
-            BLVServerNotAnEditor = 0x00000004,
-            MultipleStepsSelected = 0x00000008,
-            MultipleGVIQualifiedNameSelected = 0x0000000020,
-            MultipleProjectPathSelected = 0x0000000080,
-            BLVVersion_PropertyNodeNotSupported = 0x00000400,
-            CannotCreateCode = 0x00000800,
-            CannotEditCode = 0x00001000,
-            InvalidProjectPath = 0x00002000,
-            InvalidGVIPath = 0x00010000,
-            ProjectNotInUse = 0x00020000,
-            ProjectInUse = 0x00040000,
-            ProjectNotFound = 0x00080000,
-            NoGVIHelpDocumentation = 0x08000000,
-            BLVRTENotFound = 0x80000000,
-
-            InvalidGLLPath = 0x000100000000,
-            GLLNotFound = 0x000200000000,
-            MultipleGLLPathSelected = 0x000400000000,
-            LabVIEWNXGNotInstalled = 0x000800000000,
-            GLLMismatch = 0x001000000000,
-            BLVNotRTE = 0x002000000000
-        }
     }
 }

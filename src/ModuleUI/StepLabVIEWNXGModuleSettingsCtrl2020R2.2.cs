@@ -254,6 +254,9 @@ namespace ModuleUI
         }
 
 
+        // The module property bits HavePropertiesChanged reports
+        private enum BLVProperties { ProjectPath = 1 }
+
         private bool HavePropertiesChanged(int propertiesToCheck, out int changedProperties)
         {
             changedProperties = 0;

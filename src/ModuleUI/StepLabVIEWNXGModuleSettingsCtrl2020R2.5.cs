@@ -57,6 +57,12 @@ namespace ModuleUI
 
             NoGVIHelpDocumentation = 1 << 25,
             LabVIEWNXGNotInstalled = 1 << 26,
+            // The names StepLabVIEWNXGModuleSettingsCtrl2020R2.4.cs uses for the flags above
+            RTENotAvailable = BLVRTENotFound, LabVIEWNXGNotResponding = BLVNotResponding, NotLabVIEWNXGRTE = BLVNotRTE,
+            NotLabVIEWNXGEditor = BLVServerNotAnEditor, MultipleProjectPathsSelected = MultipleProjectPathSelected,
+            MultipleGllPathsSelected = MultipleGLLPathSelected, MultipleVIPathsSelected = MultipleGVIQualifiedNameSelected,
+            GllNotFound = GLLNotFound, InvalidVIPath = InvalidGVIPath, InvalidGllPath = InvalidGLLPath, ProjectNotUsed = ProjectNotInUse,
+            VIHelpDocumentation = NoGVIHelpDocumentation, GllMismatch = GLLMismatch,
         };
 
         internal class ErrorHandler
@@ -468,7 +474,7 @@ namespace ModuleUI
         /// </summary>
         static int sMaxNumberOfArrayElementsToCreateByDefault = 10000;
 
-        private class StringParameterArrayTypeCellBinder : VariableComboBoxPropertyPanelCellBinder
+        private partial class StringParameterArrayTypeCellBinder : VariableComboBoxPropertyPanelCellBinder
         {
             private StepLabVIEWNXGModuleSettingsCtrl2020R2 mParentControl;
 

@@ -117,7 +117,7 @@ namespace ModuleUI
                 if (operationType != null && (PythonOperationTypes)operationType == PythonOperationTypes.PythonOpCallFunction)
                 {
                     // Change a function's name triggers the prototype's replacement.
-                    PythonModule pythonModule = GetModule(stepObject);
+                    PythonModule pythonModule = (PythonModule)GetModule(stepObject);
                     // Passed as 1 to LoadPrototype; the name says the load is made on behalf of an
                     // operation that invokes a prototype.
                     const int isOperationInvokingPrototype = 1;
