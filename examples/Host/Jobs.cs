@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
+using NationalInstruments.TestStand.TSUtils;
 
 namespace Host
 {
@@ -21,6 +22,15 @@ namespace Host
 						default: return 2;
 					}
 			}),
+			Row("number", "<text> [numericFormat]: reads a number as the engine does and writes it in the format", a =>
+			{
+				var converter = new TestStandNumberConverter(Engine);
+				double number;
+				if (!converter.StringToNumber(a[0], out number, false))
+					return 1;
+				System.Console.WriteLine(converter.NumberToString(number, a.Length > 1 ? a[1] : "", false));
+				return 0;
+			}),
 			Row("tefwk", "regex <pattern> | identical <file1> <file2> | path <path> | bitness <library>", a =>
 			{
 				string error = null;
@@ -31,6 +41,26 @@ namespace Host
 					Win32Interop.TEFwk.DLLIsWrongBitness(a[1]);
 				System.Console.WriteLine(error ?? result.ToString());
 				return result ? 0 : 1;
+			}),
+			Row("step-insert", "<file.seq> [<step type or template>]", a =>
+			{
+				StepInsertHost host = new StepInsertHost(a[0]);
+				if (a.Length < 2)
+				{
+					System.Windows.Forms.Application.Run(host);
+					return 0;
+				}
+				host.Show();
+				bool inserted = host.Pick(a[1]);
+				foreach (object step in host.Steps.Items)
+					System.Console.WriteLine(step);
+				return inserted ? 0 : 1;
+			}),
+			Row("property-loader", "sheets <workbook>", a =>
+			{
+				foreach (string name in NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.ExcelUtility.GetExcelWorkSheetNames(Program.Engine, a[1]))
+					System.Console.WriteLine(name);
+				return 0;
 			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
@@ -49,6 +79,29 @@ namespace Host
 				}
 				file.WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
 				return 0;
+			}),
+			Row("module-helpers", "lv-version <version> <minimum> | express-vi <name> <name=path>... | py-viewer", a =>
+			{
+				switch (a[0])
+				{
+					case "lv-version":
+						bool valid;
+						int cmp = ModuleUI.LabVIEWUtils.LVVersionCompare(a[1], a[2], out valid);
+						System.Console.WriteLine(valid ? cmp.ToString() : "invalid");
+						return ModuleUI.LabVIEWUtils.LVVersionIsGivenVersionOrGreater(a[1], a[2]) ? 0 : 1;
+					case "express-vi":
+						var list = new ModuleUI.ExpressVIList();
+						for (int i = 2; i < a.Length; i++)
+							list.Add(a[i].Split('=')[0], a[i].Substring(a[i].IndexOf('=') + 1));
+						System.Console.WriteLine(list[a[1]]);
+						return list.IsExpressVI(a[1]) ? 0 : 1;
+					case "py-viewer":
+						var viewer = new ModuleUI.PythonModuleViewerSettingsFile(Engine);
+						System.Console.WriteLine((viewer.ModuleViewerAppLocation == "" ? viewer.PythonModuleViewerAppDefaultLocation : viewer.ModuleViewerAppLocation) + " " +
+							(viewer.ModuleViewerAppArguments == "" ? viewer.PythonModuleViewerAppDefaultArguments : viewer.ModuleViewerAppArguments));
+						return 0;
+					default: return 2;
+				}
 			}),
 		};
 	}

@@ -7,8 +7,6 @@ using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.SeqEdit;
-using NationalInstruments.TestStand.SeqEdit.API;
-using NationalInstruments.TestStand.SeqEdit.GUI;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
 using DragonNet;
@@ -224,7 +222,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}
@@ -239,7 +237,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}
@@ -254,7 +252,7 @@ namespace ModuleUI
 							// not be associated with open sequences, e.g.step property result of step
 							if (mParentControl.TSApplication != null)
 							{
-								mParentControl.TSApplication.RefreshAllViews();
+								mParentControl.TSApplication.RefreshAllViews(null, RefreshInfoFlags.None);
 							}
 						}
 					}
