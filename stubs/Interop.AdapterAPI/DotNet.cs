@@ -201,18 +201,19 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool ReloadPrototype(int flags)
 		{
 			string before = Signature;
-			return Signature.Length > 0 && LoadPrototypeFromSignature(Signature, true, flags) && before != Signature;
+			return Signature.Length > 0 && LoadPrototypeFromSignature(Signature, false, flags) && before != Signature;
 		}
 
-		// Finds the member the signature names in the call's class and makes the call's parameters from it.
-		public bool LoadPrototypeFromSignature(string signature, bool keepArguments, int flags)
+		// Finds the member the signature names in the call's class (text the user typed may name it only) and makes the
+		// call's parameters from it, keeping the values of same-named parameters when the flags ask so.
+		public bool LoadPrototypeFromSignature(string signature, bool typed, int flags)
 		{
 			GetAssembly(out DotNetModuleAssemblyLocations location, out string assembly);
 			Type type = CallIndex == 0 ? module.ReflectClass() : Reflect.Class(Reflect.Load(location, assembly, null), ClassName);
 			var members = Reflect.Members(type).ToList();
 			string name = signature.Split('(', ' ')[0];
 			KeyValuePair<string, MemberInfo> found = members.FirstOrDefault(m => m.Key == signature);
-			if (found.Value == null)
+			if (found.Value == null && typed)
 				found = members.FirstOrDefault(m => m.Key.Split('(', ' ')[0] == name);
 			P(signature, "Signature");
 			P(found.Value == null, "IsPrototypeIncompatible");
@@ -231,7 +232,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			P(DotNetModuleAssemblyLocations.DotNetModuleAssemblyLocation_File, "NextAssemblyLocation");
 
 			Items parameters = (Items)Parameters;
-			var kept = keepArguments ? parameters.Cast<DotNetParam>().ToDictionary(p => p.ParameterName, p => p.ValueExpr) : new Dictionary<string, string>();
+			var kept = (flags & (int)ReloadPrototypeFlags.kReloadPrototypeKeepParameterData) != 0 ? parameters.Cast<DotNetParam>().ToDictionary(p => p.ParameterName, p => p.ValueExpr) : new Dictionary<string, string>();
 			parameters.Clear();
 			if (result != typeof(void))
 				Add(parameters, "Return Value", result, Reflect.Return, 0, null, kept);

@@ -174,6 +174,14 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		DotNetMember_GetProperty = 5, kDotNetModuleMemberPropertyGet = 5,
 		DotNetMember_SetProperty = 6, kDotNetModuleMemberPropertySet = 6,
 	}
+	[Flags] public enum LVModuleViCallOptions
+	{
+		Idle = 4,
+	}
+	[Flags] public enum ReloadPrototypeFlags
+	{
+		kReloadPrototypeKeepParameterData = 1,
+	}
 	public static class DotNetParameterDirection
 	{
 		public const int OutReturn = 4;

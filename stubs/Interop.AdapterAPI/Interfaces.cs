@@ -358,7 +358,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		void GetAssembly(out DotNetModuleAssemblyLocations location, out string assembly);
 		void GetAssemblyForNextCall(out DotNetModuleAssemblyLocations location, out string assembly);
 		bool IsCallValid(out string invalidCallDescription);
-		bool LoadPrototypeFromSignature(string signature, bool keepArguments, int flags);
+		bool LoadPrototypeFromSignature(string signature, bool typed, int flags);
 		void SetIncompleteSignature(string signature);
 		bool ReloadPrototype(int flags);
 		bool CreateCode();
