@@ -41,13 +41,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		}
 
 		/// <summary>
-		/// Keeps the translator (one of this container's category, if it names one) and the data,
+		/// Keeps the translator (bound to this container's category, if it names one) and the data,
 		/// then initializes the TestStand controls it holds.
 		/// </summary>
 		public virtual void Initialize(ITranslator translator, ITestStandControlData initializationData)
 		{
 			mTestStandData = initializationData;
-			mTranslator = string.IsNullOrEmpty(mResourceStringCategory) || initializationData == null ? translator : new Translator(initializationData.Engine, mResourceStringCategory);
+			mTranslator = string.IsNullOrEmpty(mResourceStringCategory) ? translator : new ControlTranslator(mResourceStringCategory, translator);
 			Initialize();
 			ForEachControl(delegate(Control control)
 			{
