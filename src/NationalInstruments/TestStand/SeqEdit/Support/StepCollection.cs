@@ -4,7 +4,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -1,5 +1,4 @@
 using T = NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEditTypes;
 using NationalInstruments.TestStand.TSUtils;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
