@@ -100,10 +100,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 				settings.Button = new TSBlinkingButton();
 				settings.Button.AssociatedControl = control;
 				settings.Button.Press += delegate(object sender, EventArgs e) { if (Press != null) Press(sender, e); };
-				if (control.Parent != null)
-					control.Parent.Controls.Add(settings.Button);
 			}
 			TSBlinkingButton button = settings.Button;
+			// The button sits beside the control, in the control's parent.
+			if (button.Parent != control.Parent && control.Parent != null)
+				control.Parent.Controls.Add(button);
 			if (mIcon != null)
 				button.Icon = mIcon;
 			button.IconAlignment = settings.Alignment;
