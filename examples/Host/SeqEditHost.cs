@@ -1,10 +1,14 @@
 // The step-settings job: the engine's edit substep for a step, with a custom step-type tab whose
 // text boxes edit the step's precondition and post-expression; and the attributes job. They wait
 // for SeqEdit/Support to come into the build (see Host.csproj); their rows are then
-// Row("step-settings", "<sequence file> <step>", StepSettings) and Row("attributes", "<file> <lookup>", Attributes).
+// Row("step-settings", "<sequence file> <step>", StepSettings), Row("attributes", "<file> <lookup>", Attributes)
+// and Row("save-as", "<sequence file> <new path>", SaveAs).
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit.Support;
 
 namespace Host
@@ -18,6 +22,49 @@ namespace Host
 			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
 			return panel;
 		}
+	}
+
+	// The application and the document a file holder asks for: the members the file holders, source
+	// control and the save-format prompts call; the others are not called by the jobs.
+	public class HostApplication : ITSApplication, ITSDocument
+	{
+		readonly Engine engine;
+		readonly AxApplicationMgr manager = new AxApplicationMgr();
+		public ITSFileHolder FileHolder { get; set; }
+
+		public HostApplication(Engine engine) { this.engine = engine; }
+		public Engine Engine { get { return engine; } }
+		public AxApplicationMgr ApplicationManager { get { return manager; } }
+		public string MessageBoxCaption { get { return "Host"; } }
+		public Form TopLevelForm { get { return null; } }
+		public bool AllowEditingOfReadOnlyFiles { get { return false; } }
+		public bool IgnoreUIMsg_RefreshWindows { get; set; }
+		public ITSFileHolder WorkspaceFileHolder { get { return null; } }
+		public ITSFileHolder GetFileHolder(string fullpath) { return FileHolder != null && string.Equals(FileHolder.FileObject.Path, fullpath, StringComparison.OrdinalIgnoreCase) ? FileHolder : null; }
+		public ITSFileHolder GetFileHolder(int fileId) { return FileHolder; }
+		public SequenceFile GetLoadedSequenceFile(string fullPath) { return null; }
+		public List<ITSFileHolder> AllFileHolders { get { return new List<ITSFileHolder> { FileHolder }; } }
+		public UndoStack UndoStack { get { return null; } }
+		public void RefreshWorkspaceView(bool refreshSCCStateOnly) { }
+		public void RefreshAllViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { }
+		public void RefreshForAddUsedTypes(ITSFileHolder fileHolder) { }
+		public void RefreshViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { }
+		public void UpdateCaption() { Console.WriteLine(FileHolder.GetCaption(true)); }
+		public void OnPathChangedBySaveAs(string originalPath) { Console.WriteLine(originalPath + " -> " + FileHolder.FileObject.Path); }
+		public void RefreshForFileUnlock() { }
+
+		public void CheckToLoadModifiedDiskFiles() { throw new NotSupportedException(); }
+		public void AddStandardClipboardMenuItems(ArrayList menuItems) { throw new NotSupportedException(); }
+		public int NumberOfExecutions { get { return 0; } }
+		public int NumberOfExecutionsRunning { get { return 0; } }
+		public int NumberOfExecutionsPaused { get { return 0; } }
+		public int NumberOfExecutionsStopped { get { return 0; } }
+		public void NotifyTypeAddedOrRemoved(bool added, PropertyObject type, PropertyObjectFile file) { }
+		public Shortcut ResolveShortcut(string commandName) { return Shortcut.None; }
+		public void DropFile(DragEventArgs e) { throw new NotSupportedException(); }
+		public void ShowSweepLoopTestVectorsTable(Step sweepLoopStep, PropertyObject record, ParameterizedInputRecordStream inputStream, ParametricSweepParametersUserControl sweepLoopParametersUserControl, TestVectorsTableLocationsDetail testVectorsTableLocationsDetail) { throw new NotSupportedException(); }
+		public void UpdateForChangedType(PropertyObject type) { }
+		public void UpdateForTypeAddedOrRemoved(bool added, PropertyObject type, PropertyObjectFile file) { }
 	}
 
 	public static partial class Program
@@ -52,6 +99,19 @@ namespace Host
 			if (modified)
 				file.WriteFile(WriteFileFormat.CurrentVersion);
 			return cancelled ? 1 : 0;
+		}
+
+		// Saves a sequence file under a new path through its file holder, as the editor's Save As does.
+		static int SaveAs(string[] a)
+		{
+			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			HostApplication app = new HostApplication(Engine);
+			SeqFileHolder holder = new SeqFileHolder(new AxSequenceFileViewMgr { SequenceFile = file }, app, app, file);
+			app.FileHolder = holder;
+			bool cancelled;
+			bool written = holder.WriteFile(a[1], WriteFileFormat.CurrentVersion, out cancelled);
+			Console.WriteLine(holder.GetCaption(true));
+			return written ? 0 : 1;
 		}
 	}
 }
