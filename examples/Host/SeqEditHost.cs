@@ -1,5 +1,5 @@
 // The step-settings job: the engine's edit substep for a step, with a custom step-type tab whose
-// text boxes edit the step's precondition and post-expression; and the attributes job. They wait
+// text boxes edit the step's precondition and post-expression; the attributes job; the save-as job. They wait
 // for SeqEdit/Support to come into the build (see Host.csproj); their rows are then
 // Row("step-settings", "<sequence file> <step>", StepSettings), Row("attributes", "<file> <lookup>", Attributes)
 // and Row("save-as", "<sequence file> <new path>", SaveAs).
