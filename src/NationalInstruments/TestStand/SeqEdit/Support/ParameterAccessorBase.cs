@@ -132,7 +132,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class DisplayAttributesDialogMethodSpecifier : ParameterMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
+		private class DisplayAttributesDialogMethodSpecifier : ParameterMethodSpecifier, IModifyingMethodSpecifier
 		{
 			#region IModifyingMethodSpecifier<Parameter> Members
 
@@ -180,7 +180,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class DisplayAdditionalResultsDialogMethodSpecifier : ParameterMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
+		private class DisplayAdditionalResultsDialogMethodSpecifier : ParameterMethodSpecifier, IModifyingMethodSpecifier
 		{
 			#region IModifyingMethodSpecifier<Parameter> Members
 
