@@ -4,7 +4,6 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	using System.Windows.Forms;
 	using System.Resources;
 
-	using NationalInstruments.DotNetSupport;
 	using NationalInstruments.TestStand.Interop.API;
 	using NationalInstruments.TestStand.Interop.UI;
 	using NationalInstruments.TestStand.Interop.UI.Support;

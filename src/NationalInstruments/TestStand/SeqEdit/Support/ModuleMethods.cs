@@ -1,6 +1,5 @@
 using System;
 
-using NationalInstruments.TestStand.SeqEditAPI;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.Interop.AdapterAPI;

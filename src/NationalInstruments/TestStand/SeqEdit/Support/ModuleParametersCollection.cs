@@ -3,7 +3,6 @@ using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NationalInstruments.TestStand.SeqEditAPI;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 
 using PropertyObjectProperty = NationalInstruments.TestStand.Interop.API.Property;
