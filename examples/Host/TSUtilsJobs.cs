@@ -64,7 +64,7 @@ namespace Host
 				{
 					form.Controls.Add(new Label { Text = json, Dock = DockStyle.Fill, ForeColor = UITheme.TextColor });
 					UIStyler.ApplyStyle(form);
-					Application.Run(form);
+					form.ShowDialog();
 				}
 				return 0;
 			}),

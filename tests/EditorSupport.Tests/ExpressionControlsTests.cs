@@ -28,7 +28,7 @@ namespace EditorSupport.Tests
 				var text = new TextBoxEx { Top = 40 };
 				form.Controls.Add(expression);
 				form.Controls.Add(text);
-				form.Show();
+				form.CreateControl();
 				SelectAllThenDelete(expression, expression);
 				SelectAllThenDelete(text, text);
 			}
