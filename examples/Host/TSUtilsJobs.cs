@@ -34,6 +34,8 @@ namespace Host
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				int status;
 				FlagsDialog.Display(Engine, file.AsPropertyObject().GetPropertyObject(a[1], 0), a[1], 0, out status);
+				if ((status & (int)DisplayDlgOutputStatus.kiDlgOutputValueChanged) != 0)
+					file.AsPropertyObjectFile().IncChangeCount();
 				file.AsPropertyObjectFile().SaveFileIfModified(false);
 				Console.WriteLine(status + "\t" + file.AsPropertyObject().GetFlags(a[1], 0));
 				return 0;

@@ -71,6 +71,21 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void FlagsJobSetsTheCheckedFlagAndSaves()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">"
+				+ "<Prop name=\"Main\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"1\"/></Prop>"
+				+ "</Prop></Prop></Prop></PropertyObjectFile>");
+			Assert.Equal("3\t1", RunWithForm("FlagsDialog", f =>
+			{
+				((CheckedListBox)f.Controls.Find("mFlagsList", true)[0]).SetItemChecked(0, true);
+				Press(f, "mOkBtn");
+			}, "flags", path, "Seq[0].Locals.x"));
+			Assert.Contains("flags=\"1\"", File.ReadAllText(path));
+		}
+
+		[Fact]
 		public void WaitEndsByItselfOrOnCancel()
 		{
 			Assert.Equal("OK", RunWithForm(null, null, "wait", "0.2"));
