@@ -190,6 +190,14 @@ namespace NationalInstruments.TestStand.TSUtils
         }
 
         /// <summary>
+        /// Help topics of dialogs, by the dialog's name.
+        /// </summary>
+        public static class Topic
+        {
+            public const int SelectModuleDialog = (int)HelpIDs.BLV_DLG_MODULE_GLL_HELP_ID;
+        }
+
+        /// <summary>
         /// IDs for all TestStand help topics.
         /// </summary>
         public  enum HelpIDs
