@@ -250,5 +250,44 @@ namespace EditorSupport.Tests
 				Assert.Equal(0, host.Manager.Project.Messages.Count);
 			}
 		}
+
+		[Fact]
+		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
+		{
+			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
+			module.Path = typeof(AnalyzerUITests).Assembly.Location;
+			module.ClassName = typeof(AnalyzerUITests).FullName;
+			module.Function = "CheckPrecondition";
+			using (SpecifyModuleControl control = new SpecifyModuleControl())
+			{
+				control.Initialize(module, ModuleType.ModuleTypeCodeModule);
+				AnalyzerModule applied = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
+				control.ApplyChanges(applied);
+				Assert.Equal(ModuleAdapter.moduleAdapterDotNet, applied.Adapter);
+				Assert.Equal(module.ClassName, applied.ClassName);
+				Assert.Contains("CheckPrecondition", applied.Function);
+			}
+		}
+
+		[Fact]
+		public void TheRuleDialogAppliesTheRuleOnOK()
+		{
+			Rule rule = Utilities.Analyzer.NewRule("TEST_Other");
+			using (AnalyzerUI.RuleEditor.EditRuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleDialog())
+			{
+				dialog.Initialize(rule, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleDialog>(form =>
+				{
+					Find<TextBox>(form, "mNameTextBox").Text = "Other";
+					Find<TextBox>(form, "mCategoryTextBox").Text = "Test";
+					Find<ComboBox>(form, "mSeverityComboBox").SelectedIndex = 0;
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Equal("Other", rule.Name);
+			Assert.Equal("Test", rule.Category);
+			Assert.Equal(RuleSeverity.Information, rule.Severity);
+		}
 	}
 }
