@@ -46,6 +46,8 @@ namespace EditorSupport.Tests
 				Assert.True(host.Pick("UicStep"));
 				Assert.True(host.Pick("Check x"));
 				Assert.False(host.Pick("NoSuchType"));
+				host.Palette.CanEditActiveSequenceFile += e => e.CanEdit = false;
+				Assert.False(host.Pick("UicStep"));
 				Assert.Equal(new object[] { "UicStep", "Check x" }, host.Steps.Items.Cast<object>().ToArray());
 			}
 			Sequence saved = Program.Engine.GetSequenceFileEx(SeqPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).GetSequence(0);
