@@ -298,7 +298,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
         public void FileClosed(int fileId)
         {
-            if (mSelectedFile != null && mSelectedFile.Id == fileId.ToString(CultureInfo.InvariantCulture))
+            if (mSelectedFile != null && mSelectedFile.Id.ToString() == fileId.ToString(CultureInfo.InvariantCulture))
                 mSelectedFile = null;
         }
 
@@ -324,8 +324,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         }
 
         /// <summary>
-        /// Picks the step type or template selected last: asks the host whether the selected file may be edited, then raises InsertStep.
-        /// Returns true if a step was offered for insertion.
+        /// Picks the step type or template selected last: asks the host whether the selected file may be
+        /// edited, then raises InsertStep. Returns true if a step was offered for insertion.
         /// </summary>
         public bool InsertSelectedItem()
         {
