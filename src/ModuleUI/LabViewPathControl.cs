@@ -10,7 +10,7 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.TSUtils.MenuUtility;
+using static NationalInstruments.TestStand.TSUtils.MenuUtility;
 
 namespace ModuleUI
 {
@@ -854,7 +854,7 @@ namespace ModuleUI
 							return true;
 					}
 
-					expressVIMenuObj = mLVAdapter.GetExpressVIMenuStructure(refreshMenu, (int)this.Handle);
+					expressVIMenuObj = (PropertyObject)mLVAdapter.GetExpressVIMenuStructure(refreshMenu, (int)this.Handle);
 					// The name-to-path list is cleared and then filled again by CreateMenu. The
 					// first path seen for a duplicate name is the one kept.
 					mExpressVIList.Clear();
