@@ -1,0 +1,81 @@
+// The module-call jobs: each opens its dialog the way the adapter does (a static Display on a step of a
+// sequence file or on the engine) and saves the file when the dialog changed the step's module.
+using System;
+using NationalInstruments.TestStand.Interop.API;
+
+namespace Host
+{
+	public static class ModuleHost
+	{
+		// Runs one job on the step named `stepName` in MainSequence of the sequence file at `path`;
+		// prints "cancelled", "modified" or "unchanged".
+		public static int Run(Engine engine, string job, string path, string stepName)
+		{
+			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			Step step = null;
+			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main) && step == null; i++)
+				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
+					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			if (step == null)
+				return 2;
+			bool cancelled;
+			bool modified = Display(engine, job, file, step, out cancelled);
+			if (modified && !cancelled)
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			Console.WriteLine(cancelled ? "cancelled" : modified ? "modified" : "unchanged");
+			return cancelled ? 1 : 0;
+		}
+
+		// The adapter settings jobs: the dialog keeps its settings in the engine's adapter configuration.
+		public static int Configure(Engine engine, string job)
+		{
+			bool cancelled;
+			if (job == "nxg-adapter")
+				ModuleUI.BLVConfigureDialog.Display(engine, out cancelled);
+			else if (job == "nxg-adapter-2020r2")
+				ModuleUI.BLVConfigureDialog2020R2.Display(engine, out cancelled);
+			else
+				ModuleUI.PythonAdapterConfig.Display(engine, out cancelled);
+			Console.WriteLine(cancelled ? "cancelled" : "ok");
+			return cancelled ? 1 : 0;
+		}
+
+		static bool Display(Engine engine, string job, SequenceFile file, Step step, out bool cancelled)
+		{
+			string name;
+			switch (job)
+			{
+				case "dotnet-module": return ModuleUI.DotNetModuleSettingsDialog.Display(engine, step, 0, out cancelled);
+				case "lv-module": return ModuleUI.LVModuleSettingsDialog.Display(engine, step, 0, out cancelled);
+				case "nxg-module": return ModuleUI.LabVIEWNXGModuleSettingsDialog.Display(engine, step, 0, out cancelled);
+				case "nxg-module-2020r2": return ModuleUI.LabVIEWNXGModuleSettingsDialog2020R2.Display(engine, step, 0, out cancelled);
+				case "python-module": return ModuleUI.PythonModuleSettingsDialog.Display(engine, step, 0, out cancelled);
+				case "nxg-select":
+				case "nxg-select-gll":
+					// As the NXG step panel does: the pick goes into the step's module.
+					var module = (NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGModule)step.Module;
+					string gll = module.GLLPath;
+					if (job == "nxg-select")
+						ModuleUI.BLVSelectModuleDialog.Display(engine, step.Module as PropertyObject, false, out cancelled, out name);
+					else
+						ModuleUI.BLVSelectModuleFromGLL.Display(engine, step.Module as PropertyObject, out cancelled, out name, out gll);
+					if (!cancelled)
+					{
+						module.QualifiedName = name;
+						module.GLLPath = gll;
+					}
+					return !cancelled;
+				case "property-node":
+				case "nxg-property-node":
+					// As the LabVIEW and NXG step panels open it from their property node button.
+					using (var dialog = new ModuleUI.LVPropertyNodeSettingsDialog(file, step, engine, 0, 0, 0, "", job == "nxg-property-node"))
+					{
+						cancelled = dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK;
+						return !cancelled;
+					}
+				default: throw new ArgumentException("unknown module job: " + job);
+			}
+		}
+	}
+}
