@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
+using NationalInstruments.TestStand.TSUtils;
 
 namespace Host
 {
@@ -21,6 +22,15 @@ namespace Host
 						default: return 2;
 					}
 			}),
+			Row("number", "<text> [numericFormat]: reads a number as the engine does and writes it in the format", a =>
+			{
+				var converter = new TestStandNumberConverter(Engine);
+				double number;
+				if (!converter.StringToNumber(a[0], out number, false))
+					return 1;
+				System.Console.WriteLine(converter.NumberToString(number, a.Length > 1 ? a[1] : "", false));
+				return 0;
+			}),
 			Row("tefwk", "regex <pattern> | identical <file1> <file2> | path <path> | bitness <library>", a =>
 			{
 				string error = null;
@@ -31,6 +41,26 @@ namespace Host
 					Win32Interop.TEFwk.DLLIsWrongBitness(a[1]);
 				System.Console.WriteLine(error ?? result.ToString());
 				return result ? 0 : 1;
+			}),
+			Row("step-insert", "<file.seq> [<step type or template>]", a =>
+			{
+				StepInsertHost host = new StepInsertHost(a[0]);
+				if (a.Length < 2)
+				{
+					System.Windows.Forms.Application.Run(host);
+					return 0;
+				}
+				host.Show();
+				bool inserted = host.Pick(a[1]);
+				foreach (object step in host.Steps.Items)
+					System.Console.WriteLine(step);
+				return inserted ? 0 : 1;
+			}),
+			Row("property-loader", "sheets <workbook>", a =>
+			{
+				foreach (string name in NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.ExcelUtility.GetExcelWorkSheetNames(Program.Engine, a[1]))
+					System.Console.WriteLine(name);
+				return 0;
 			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
