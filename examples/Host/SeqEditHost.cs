@@ -1,8 +1,9 @@
-// The step-settings job: the engine's edit substep for a step, with a custom step-type tab whose
-// text boxes edit the step's precondition and post-expression; the attributes job; the save-as job. They wait
-// for SeqEdit/Support to come into the build (see Host.csproj); their rows are then
-// Row("step-settings", "<sequence file> <step>", StepSettings), Row("attributes", "<file> <lookup>", Attributes)
-// and Row("save-as", "<sequence file> <new path>", SaveAs).
+// SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
+// tab whose text boxes and check box edit the step's precondition, post-expression and failure option;
+// attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
+// file holder. They wait for SeqEdit/Support to come into the build (see Host.csproj); their rows are
+// then Row("step-settings", "<sequence file> <step>", StepSettings), Row("attributes", "<file> <lookup>",
+// Attributes) and Row("save-as", "<sequence file> <new path>", SaveAs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace Host
 		public override StepSettingsPanel CreatePanel()
 		{
 			StepTypeSettingsPanel panel = new StepTypeSettingsPanel();
+			panel.Controls.Add(new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", Dock = DockStyle.Top, PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() });
 			panel.Controls.Add(new TSExprTextBox { Name = "mPostExpression", Dock = DockStyle.Top, PropertySpecifier = new StepPostExpressionPropertySpecifier() });
 			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
 			return panel;
