@@ -7,7 +7,7 @@ namespace EditorSupport.Tests
 	public class SeqEditSupportTests
 	{
 		// A temp copy of one of the host's example files.
-		static string CopyExample(string name)
+		internal static string CopyExample(string name)
 		{
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(dir, "examples", "Host", "files", name)))
