@@ -848,4 +848,28 @@ namespace NationalInstruments.TestStand.Interop.API
 		public const int TS_EvaluationType_PropertyObject = 0x100000;
 		public const int TS_EvaluationType_Variable = 0x200000;
 	}
+
+	public static class ExpressionCompilationOptions
+	{
+		public const int AllowValueChangesAfterExpressionIsSaved = 1;
+	}
+
+	public enum PreconditionBuilderOptionBits
+	{
+		PRECONDBUILDER_NONE = 0,
+		PRECONDBUILDER_READONLY = 1,
+	}
+
+	public enum ValidateExpressionOptions
+	{
+		eValidate_AllowEmpty = 1,
+		eValidate_PermitQualifiedRuntimeReference = 2,
+	}
+
+	// The Windows file dialog's flags, as plain ints.
+	public static class WinFileDialogFlags
+	{
+		public const int OFN_HIDEREADONLY = 0x4;
+		public const int OFN_FILEMUSTEXIST = 0x1000;
+	}
 }

@@ -12,7 +12,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropertyObject Data { get; }
 		string Path { get; set; }
 		string DisplayName { get; set; }
-		string Id { get; }
+		int Id { get; }
 		PropertyObjectFileTypes FileType { get; }
 		string FileTypeDescription { get; set; }
 		string ContentType { get; set; }
@@ -350,7 +350,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string Path { get { return path; } set { path = value ?? ""; } }
 		internal string displayName = "";
 		public string DisplayName { get { return displayName.Length > 0 ? displayName : path.Length > 0 ? System.IO.Path.GetFileName(path) : "Untitled"; } set { displayName = value ?? ""; } }
-		public string Id { get { return "#" + id; } }
+		public int Id { get { return id; } }
 		public PropertyObjectFileTypes FileType { get { return fileType; } }
 		public string FileTypeDescription { get { return Str("FileTypeDescription"); } set { SetStr("FileTypeDescription", value); } }
 		public string ContentType { get { return Str("ContentType"); } set { SetStr("ContentType", value); } }
@@ -428,7 +428,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public override PropertyObject Data { get { return this; } }
-		int SequenceFile.Id { get { return int.Parse(Id.Substring(1)); } }
 		internal List<PropObj> Sequences { get { return Create("Seq", PropertyValueTypes.PropValType_Container).Items; } }
 		public int NumSequences { get { return Sequences.Count; } }
 
@@ -540,7 +539,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
-	// A step: its settings live under "TS" (TS.Precondition, TS.RunMode ...); its adapter's key name is
+	// A step: its settings live under "TS" (TS.PreCond, TS.Mode ...); its adapter's key name is
 	// TS.AdapterKeyName and its module's data is the container TS.SData.
 	internal class StepObj : PropObj, Step, StepType, StepAdditionalResults
 	{
@@ -645,45 +644,45 @@ namespace NationalInstruments.TestStand.Interop.API
 		public AdditionalResults AdditionalResultsHints { get { return new ResultList(Create("TS.AdditionalResults.Hints", PropertyValueTypes.PropValType_Container)); } }
 		public bool DisplayAdditionalResultsDialog(string dlgTitle, int options) { return false; }
 
-		public string Precondition { get { return S("Precondition"); } set { S("Precondition", value); } }
+		public string Precondition { get { return S("PreCond"); } set { S("PreCond", value); } }
 		public string PreExpression { get { return S("PreExpr"); } set { S("PreExpr", value); } }
 		public string PostExpression { get { return S("PostExpr"); } set { S("PostExpr", value); } }
 		public string StatusExpression { get { return S("StatusExpr"); } set { S("StatusExpr", value); } }
-		public string RunMode { get { return S("RunMode"); } set { S("RunMode", value); } }
-		public string PassAction { get { return S("PassAction"); } set { S("PassAction", value); } }
-		public string PassActionTargetByExpr { get { return S("PassActionTargetByExpr"); } set { S("PassActionTargetByExpr", value); } }
-		public string FailAction { get { return S("FailAction"); } set { S("FailAction", value); } }
-		public string FailActionTargetByExpr { get { return S("FailActionTargetByExpr"); } set { S("FailActionTargetByExpr", value); } }
-		public string CustomActionExpression { get { return S("CustomActionExpr"); } set { S("CustomActionExpr", value); } }
-		public string CustomTrueAction { get { return S("CustomTrueAction"); } set { S("CustomTrueAction", value); } }
-		public string CustomTrueActionTargetByExpr { get { return S("CustomTrueActionTargetByExpr"); } set { S("CustomTrueActionTargetByExpr", value); } }
-		public string CustomFalseAction { get { return S("CustomFalseAction"); } set { S("CustomFalseAction", value); } }
-		public string CustomFalseActionTargetByExpr { get { return S("CustomFalseActionTargetByExpr"); } set { S("CustomFalseActionTargetByExpr", value); } }
+		public string RunMode { get { return S("Mode"); } set { S("Mode", value); } }
+		public string PassAction { get { return S("PassAct"); } set { S("PassAct", value); } }
+		public string PassActionTargetByExpr { get { return S("PassActTarget"); } set { S("PassActTarget", value); } }
+		public string FailAction { get { return S("FailAct"); } set { S("FailAct", value); } }
+		public string FailActionTargetByExpr { get { return S("FailActTarget"); } set { S("FailActTarget", value); } }
+		public string CustomActionExpression { get { return S("CustExpr"); } set { S("CustExpr", value); } }
+		public string CustomTrueAction { get { return S("CustTrueAct"); } set { S("CustTrueAct", value); } }
+		public string CustomTrueActionTargetByExpr { get { return S("CustTrueActTarget"); } set { S("CustTrueActTarget", value); } }
+		public string CustomFalseAction { get { return S("CustFalseAct"); } set { S("CustFalseAct", value); } }
+		public string CustomFalseActionTargetByExpr { get { return S("CustFalseActTarget"); } set { S("CustFalseActTarget", value); } }
 		public string LoopType { get { return S("LoopType"); } set { S("LoopType", value); } }
-		public string LoopInitExpression { get { return S("LoopInitExpr"); } set { S("LoopInitExpr", value); } }
-		public string LoopIncExpression { get { return S("LoopIncExpr"); } set { S("LoopIncExpr", value); } }
-		public string LoopWhileExpression { get { return S("LoopWhileExpr"); } set { S("LoopWhileExpr", value); } }
-		public string LoopStatusExpression { get { return S("LoopStatusExpr"); } set { S("LoopStatusExpr", value); } }
+		public string LoopInitExpression { get { return S("LoopInitialize"); } set { S("LoopInitialize", value); } }
+		public string LoopIncExpression { get { return S("LoopIncrement"); } set { S("LoopIncrement", value); } }
+		public string LoopWhileExpression { get { return S("LoopWhile"); } set { S("LoopWhile", value); } }
+		public string LoopStatusExpression { get { return S("LoopStatus"); } set { S("LoopStatus", value); } }
 		public bool RecordLoopIterationResults { get { return B("RecordLoopIterationResults"); } set { B("RecordLoopIterationResults", value); } }
 		public bool IgnoreRTE { get { return B("IgnoreRTE"); } set { B("IgnoreRTE", value); } }
-		public bool StepFailCausesSequenceFail { get { return B("StepFailCausesSequenceFail"); } set { B("StepFailCausesSequenceFail", value); } }
+		public bool StepFailCausesSequenceFail { get { return B("StepFCSeqF"); } set { B("StepFCSeqF", value); } }
 		public bool UseMutex { get { return B("UseMutex"); } set { B("UseMutex", value); } }
-		public string MutexNameOrRefExpr { get { return S("MutexNameOrRefExpr"); } set { S("MutexNameOrRefExpr", value); } }
-		public BatchSynchronizationOptions BatchSyncOption { get { return (BatchSynchronizationOptions)N("BatchSyncOption"); } set { N("BatchSyncOption", (int)value); } }
-		public EvalPrecondOptions EvalPrecondForInteractiveExecution { get { return (EvalPrecondOptions)N("EvalPrecondForInteractiveExecution"); } set { N("EvalPrecondForInteractiveExecution", (int)value); } }
-		public ModuleLoadOptions ModuleLoadOption { get { return (ModuleLoadOptions)N("ModuleLoadOption"); } set { N("ModuleLoadOption", (int)value); } }
-		public ModuleUnloadOptions ModuleUnloadOption { get { return (ModuleUnloadOptions)N("ModuleUnloadOption"); } set { N("ModuleUnloadOption", (int)value); } }
-		public ResultRecordingOptions ResultRecordingOption { get { return (ResultRecordingOptions)N("ResultRecordingOption"); } set { N("ResultRecordingOption", (int)value); } }
+		public string MutexNameOrRefExpr { get { return S("MutexNameOrRef"); } set { S("MutexNameOrRef", value); } }
+		public BatchSynchronizationOptions BatchSyncOption { get { return (BatchSynchronizationOptions)N("BatchSyncOpt"); } set { N("BatchSyncOpt", (int)value); } }
+		public EvalPrecondOptions EvalPrecondForInteractiveExecution { get { return (EvalPrecondOptions)N("PrecondIntExe"); } set { N("PrecondIntExe", (int)value); } }
+		public ModuleLoadOptions ModuleLoadOption { get { return (ModuleLoadOptions)N("LoadOpt"); } set { N("LoadOpt", (int)value); } }
+		public ModuleUnloadOptions ModuleUnloadOption { get { return (ModuleUnloadOptions)N("UnloadOpt"); } set { N("UnloadOpt", (int)value); } }
+		public ResultRecordingOptions ResultRecordingOption { get { return (ResultRecordingOptions)N("ResultOption"); } set { N("ResultOption", (int)value); } }
 		public WindowActivationOptions WindowActivation { get { return (WindowActivationOptions)N("WindowActivation"); } set { N("WindowActivation", (int)value); } }
-		public bool SwitchExecEnabled { get { return B("SwitchExecEnabled"); } set { B("SwitchExecEnabled", value); } }
-		public string SwitchExecVirtualDevice { get { return S("SwitchExecVirtualDevice"); } set { S("SwitchExecVirtualDevice", value); } }
-		public string SwitchExecRoutesToConnect { get { return S("SwitchExecRoutesToConnect"); } set { S("SwitchExecRoutesToConnect", value); } }
-		public string SwitchExecRoutesToDisconnect { get { return S("SwitchExecRoutesToDisconnect"); } set { S("SwitchExecRoutesToDisconnect", value); } }
-		public SwitchExecOperations SwitchExecOperation { get { return (SwitchExecOperations)N("SwitchExecOperation"); } set { N("SwitchExecOperation", (int)value); } }
-		public SwitchExecOperationOrders SwitchExecOperationOrder { get { return (SwitchExecOperationOrders)N("SwitchExecOperationOrder"); } set { N("SwitchExecOperationOrder", (int)value); } }
-		public SwitchExecMulticonnectModes SwitchExecMulticonnectMode { get { return (SwitchExecMulticonnectModes)N("SwitchExecMulticonnectMode"); } set { N("SwitchExecMulticonnectMode", (int)value); } }
-		public SwitchExecLifetimes SwitchExecConnectionLifetime { get { return (SwitchExecLifetimes)N("SwitchExecConnectionLifetime"); } set { N("SwitchExecConnectionLifetime", (int)value); } }
-		public bool SwitchExecWaitForDebounce { get { return B("SwitchExecWaitForDebounce"); } set { B("SwitchExecWaitForDebounce", value); } }
+		public bool SwitchExecEnabled { get { return B("SwitchEnabled"); } set { B("SwitchEnabled", value); } }
+		public string SwitchExecVirtualDevice { get { return S("VirtualDeviceName"); } set { S("VirtualDeviceName", value); } }
+		public string SwitchExecRoutesToConnect { get { return S("RouteGroupConnect"); } set { S("RouteGroupConnect", value); } }
+		public string SwitchExecRoutesToDisconnect { get { return S("RouteGroupDisconnect"); } set { S("RouteGroupDisconnect", value); } }
+		public SwitchExecOperations SwitchExecOperation { get { return (SwitchExecOperations)N("SwitchOperation"); } set { N("SwitchOperation", (int)value); } }
+		public SwitchExecOperationOrders SwitchExecOperationOrder { get { return (SwitchExecOperationOrders)N("OperationOrder"); } set { N("OperationOrder", (int)value); } }
+		public SwitchExecMulticonnectModes SwitchExecMulticonnectMode { get { return (SwitchExecMulticonnectModes)N("MulticonnectMode"); } set { N("MulticonnectMode", (int)value); } }
+		public SwitchExecLifetimes SwitchExecConnectionLifetime { get { return (SwitchExecLifetimes)N("ConnectionLifetime"); } set { N("ConnectionLifetime", (int)value); } }
+		public bool SwitchExecWaitForDebounce { get { return B("WaitForDebounce"); } set { B("WaitForDebounce", value); } }
 
 		// StepType: a step type is a type definition of this same shape.
 		string StepType.Name { get { return isTypeDefinition || typeName.Length == 0 ? name : typeName; } }

@@ -954,8 +954,14 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		PropObj Element(int arrayOffset, OptionsValue options)
 		{
-			if (arrayOffset >= Items.Count && (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0)
-				SetCount(arrayOffset + 1);
+			// With InsertIfMissing a setter by offset puts a new element at the offset (callers keep most-recent-first lists so).
+			if ((options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0)
+			{
+				if (arrayOffset >= Items.Count)
+					SetCount(arrayOffset + 1);
+				else
+					InsertElements(arrayOffset, 1, 0);
+			}
 			return (PropObj)GetPropertyObjectByOffset(arrayOffset, options);
 		}
 

@@ -200,6 +200,12 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 		}
 
 		// The engine is one per process: each new Engine shares its state.
+		public Engine Engine
+		{
+			get { return GetEngine(); }
+			set { mEngine = value; }
+		}
+
 		Engine GetEngine()
 		{
 			return mEngine ?? (mEngine = new Engine());
