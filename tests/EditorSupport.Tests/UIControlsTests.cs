@@ -28,7 +28,7 @@ namespace EditorSupport.Tests
 			File.WriteAllText(Path.Combine(dir, "Cfg", "Templates.xml"),
 				"<PropertyObjectFile kind=\"PropertyObjectFileType_Properties\"><Prop name=\"\" type=\"Container\"><Prop name=\"Data\" type=\"Container\">" +
 				"<Prop name=\"Checks\" type=\"Container\"><Prop name=\"Check x\" type=\"Container\" kind=\"Step\" typeName=\"UicStep\"><Prop name=\"TS\" type=\"Container\">" +
-				"<Prop name=\"Precondition\" type=\"String\" value=\"Locals.x &gt; 40\"/></Prop></Prop></Prop></Prop></Prop></PropertyObjectFile>");
+				"<Prop name=\"PreCond\" type=\"String\" value=\"Locals.x &gt; 40\"/></Prop></Prop></Prop></Prop></Prop></PropertyObjectFile>");
 		}
 
 		public void Dispose()
