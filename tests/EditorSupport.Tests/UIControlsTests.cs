@@ -28,7 +28,7 @@ namespace EditorSupport.Tests
 			File.WriteAllText(Path.Combine(dir, "Cfg", "Templates.xml"),
 				"<PropertyObjectFile kind=\"PropertyObjectFileType_Properties\"><Prop name=\"\" type=\"Container\"><Prop name=\"Data\" type=\"Container\">" +
 				"<Prop name=\"Checks\" type=\"Container\"><Prop name=\"Check x\" type=\"Container\" kind=\"Step\" typeName=\"UicStep\"><Prop name=\"TS\" type=\"Container\">" +
-				"<Prop name=\"Precondition\" type=\"String\" value=\"Locals.x &gt; 40\"/></Prop></Prop></Prop></Prop></Prop></PropertyObjectFile>");
+				"<Prop name=\"PreCond\" type=\"String\" value=\"Locals.x &gt; 40\"/></Prop></Prop></Prop></Prop></Prop></PropertyObjectFile>");
 		}
 
 		public void Dispose()
@@ -46,6 +46,8 @@ namespace EditorSupport.Tests
 				Assert.True(host.Pick("UicStep"));
 				Assert.True(host.Pick("Check x"));
 				Assert.False(host.Pick("NoSuchType"));
+				host.Palette.CanEditActiveSequenceFile += e => e.CanEdit = false;
+				Assert.False(host.Pick("UicStep"));
 				Assert.Equal(new object[] { "UicStep", "Check x" }, host.Steps.Items.Cast<object>().ToArray());
 			}
 			Sequence saved = Program.Engine.GetSequenceFileEx(SeqPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).GetSequence(0);
