@@ -39,7 +39,7 @@ namespace EditorSupport.Tests
 		static string Step(string name, string precondition)
 		{
 			return "<Prop name=\"" + name + "\" type=\"Container\" kind=\"Step\" typeName=\"Action\"><Prop name=\"TS\" type=\"Container\">" +
-				"<Prop name=\"Precondition\" type=\"String\" value=\"" + precondition + "\"/><Prop name=\"AdapterKeyName\" type=\"String\" value=\"None Adapter\"/></Prop></Prop>";
+				"<Prop name=\"PreCond\" type=\"String\" value=\"" + precondition + "\"/><Prop name=\"AdapterKeyName\" type=\"String\" value=\"None Adapter\"/></Prop></Prop>";
 		}
 
 		public void Dispose()
