@@ -1377,7 +1377,11 @@ namespace FileDifferUI
 		public void FindNextDifference(bool searchChildren)
 		{
 			ItemDifferData data = (mDifferencesPropertyPanel.FocusCellRow != -1) ? mDifferencesPropertyPanel.GetRowData(mDifferencesPropertyPanel.FocusCellRow) as ItemDifferData : null;
-			data = (data == null) ? FindNextItem(mDifferencesPropertyPanel.RootObject as ItemDifferData, true) : FindNextItem(data, searchChildren);
+			DragonNet.Data root = mDifferencesPropertyPanel.RootObject;
+			if (data != null)
+				data = FindNextItem(data, searchChildren);
+			else if (root != null && root.GetNumChildren() > 0)
+				data = root.GetChild(0) as ItemDifferData;
 			while (data != null && !data.HasDifferenceInThisItem)
 				data = FindNextItem(data, true);
 			if (data != null)

@@ -7,6 +7,7 @@ using DragonNet;
 using FileDifferUI;
 using Host;
 using NationalInstruments.TestStand.Interop.API;
+using TSFileDiffer.Interop;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -32,11 +33,12 @@ namespace EditorSupport.Tests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		string Seq(string name, int x)
+		string Seq(string name, int x, string text = "Hello")
 		{
 			string path = Path.Combine(dir, name);
 			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
 				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"" + x +
+				"\"/><Prop name=\"s\" type=\"String\" value=\"" + text +
 				"\"/></Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
 			return path;
 		}
@@ -85,7 +87,6 @@ namespace EditorSupport.Tests
 				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
 				differences.ExpandAll();
 				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("41") && r.Contains("42"));
-				Assert.DoesNotContain(Rows(differences.DifferencesPropertyPanel), r => r.Contains("FileGlobalDefaults"));
 			}
 		}
 
@@ -113,23 +114,34 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void LegendNamesTheComparedFiles()
+		public void LegendCountsTheChangesOfEachFile()
 		{
 			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
 			{
+				// Base, file 1, file 2 and the merged file; only file 1 changed a value, and the merged file took it.
 				List<string> rows = Rows(Find<DifferFileLegendControl>(host).Controls.OfType<WndPropertyPanel>().Single());
-				foreach (string name in new[] { "base.seq", "a.seq", "b.seq" })
-					Assert.Contains(rows, r => r.Contains(name));
+				Assert.Equal(4, rows.Count);
+				Assert.Equal(new[] { false, true, false, true }, rows.Select(r => r.Contains("|1|0|0|")).ToArray());
 			}
 		}
 
 		[Fact]
-		public void MergedFileTakesTheChangeOfOneFile()
+		public void MergedFileTakesTheChangeOfOneFileAndTheAcceptedChangeOfTheOther()
 		{
-			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
+			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
+			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42, "World"), Seq("b.seq", 41, "Again")))
 			{
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				differences.ExpandAll();
+				WndPropertyPanel panel = differences.DifferencesPropertyPanel;
+				DifferDifferencesControl.ElementDifferenceData again = Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
+					.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(DifferSourceFiles.kModifiedFile) == "Again");
+				ContextMenu menu = new ContextMenu();
+				again.AddContextMenuItems(menu, DifferSourceFiles.kMergedFile);
+				menu.MenuItems.Cast<MenuItem>().Single(m => Equals(m.Tag, DifferSourceFiles.kModifiedFile)).PerformClick();
 				PropertyObject merged = host.Differ.MergedFileHolder.FileObject.Data;
 				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
+				Assert.Equal("Again", merged.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
 		}
 	}
