@@ -1197,6 +1197,8 @@ namespace FileDifferUI
 		public void SetRootDiff(Difference rootDifference, bool newColumns, FileDifferSettingsFile settingsFile)
 		{
 			mRootDifference = rootDifference;
+			// The old rows go before the columns change, so no row is drawn without its columns.
+			mDifferencesPropertyPanel.RootObject = null;
 			if (newColumns)
 			{
 				mDifferencesPropertyPanel.Columns.Clear();
@@ -1213,7 +1215,8 @@ namespace FileDifferUI
 					UpdateColumnNames();
 				}
 			}
-			mDifferencesPropertyPanel.RootObject = (rootDifference == null) ? null : new PropertyDifferenceData(rootDifference, this, 0);
+			if (rootDifference != null)
+				mDifferencesPropertyPanel.RootObject = new PropertyDifferenceData(rootDifference, this, 0);
 			RefreshBreadCrumbFlowLayoutPanel();
 		}
 

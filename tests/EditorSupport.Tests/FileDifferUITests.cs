@@ -47,16 +47,25 @@ namespace EditorSupport.Tests
 		DifferHost Diff(params string[] files)
 		{
 			DifferHost host = new DifferHost(engine, files);
-			bool ended = false;
-			host.Differ.EndDiffing += delegate { ended = true; };
 			host.Show();
+			WaitForDiff(host, delegate { });
+			return host;
+		}
+
+		// Starts a diff and pumps messages until the differ has ended it.
+		static void WaitForDiff(DifferHost host, Action start)
+		{
+			bool ended = false;
+			EventHandler end = delegate { ended = true; };
+			host.Differ.EndDiffing += end;
+			start();
 			for (int i = 0; i < 200 && !ended; i++)
 			{
 				Application.DoEvents();
 				System.Threading.Thread.Sleep(20);
 			}
+			host.Differ.EndDiffing -= end;
 			Assert.True(ended);
-			return host;
 		}
 
 		static T Find<T>(Control parent) where T : Control
@@ -87,6 +96,41 @@ namespace EditorSupport.Tests
 				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
 				differences.ExpandAll();
 				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("41") && r.Contains("42"));
+			}
+		}
+
+		[Fact]
+		public void FilterAllHidesTheItemsWithoutDifferences()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("FileGlobalDefaults|"));
+				DifferFiltersControl filters = Find<DifferFiltersControl>(host);
+				((CheckBox)filters.Controls.Find("mFilterAllCheck", true).Single()).Checked = true;
+				((Button)filters.Controls.Find("mApplyFiltersBtn", true).Single()).PerformClick();
+				Assert.DoesNotContain(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("FileGlobalDefaults|"));
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("Seq|"));
+			}
+		}
+
+		[Fact]
+		public void OpenFilesDiffsTheFilesChosenInTheDialog()
+		{
+			string c = Seq("c.seq", 43), d = Seq("d.seq", 44);
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				host.BeginInvoke((Action)delegate
+				{
+					DifferSelectFilesForm select = Application.OpenForms.OfType<DifferSelectFilesForm>().Single();
+					select.Controls.Find("mDiffFile1Edit", true).Single().Text = c;
+					select.Controls.Find("mDiffFile2Edit", true).Single().Text = d;
+					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, 0));
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				differences.ExpandAll();
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("43") && r.Contains("44"));
 			}
 		}
 
