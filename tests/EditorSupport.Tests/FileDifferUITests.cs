@@ -68,15 +68,14 @@ namespace EditorSupport.Tests
 			Assert.True(ended);
 		}
 
+		static IEnumerable<Control> All(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+		}
+
 		static T Find<T>(Control parent) where T : Control
 		{
-			foreach (Control c in parent.Controls)
-			{
-				T found = c as T ?? Find<T>(c);
-				if (found != null)
-					return found;
-			}
-			return null;
+			return All(parent).OfType<T>().FirstOrDefault();
 		}
 
 		// Every shown row of a grid, its cells joined by '|'.
@@ -131,6 +130,26 @@ namespace EditorSupport.Tests
 				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
 				differences.ExpandAll();
 				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("43") && r.Contains("44"));
+			}
+		}
+
+		[Fact]
+		public void OptionsLeaveTheValuesOutOfThePropertyNames()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				differences.ExpandAll();
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("x|x {41}|x {42}"));
+				host.BeginInvoke((Action)delegate
+				{
+					DifferOptionsForm options = Application.OpenForms.OfType<DifferOptionsForm>().Single();
+					((CheckBox)options.Controls.Find("mIncludeValuesInPropertiesCheck", true).Single()).Checked = false;
+					((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				All(host).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "mOptionsToolButton").PerformClick();
+				Assert.False(host.Differ.DifferSettingsFile.IncludeValuesInPropertyNames);
+				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r == "x|x|x");
 			}
 		}
 
