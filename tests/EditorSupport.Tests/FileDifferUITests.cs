@@ -154,6 +154,28 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ADifferingValueIsEditedByHand()
+		{
+			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
+			using (DifferHost host = Diff(Seq("a.seq", 41, "Hello"), Seq("b.seq", 41, "World")))
+			{
+				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+				differences.ExpandAll();
+				WndPropertyPanel panel = differences.DifferencesPropertyPanel;
+				DifferDifferencesControl.ElementDifferenceData world = Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
+					.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(DifferSourceFiles.kModifiedFile) == "World");
+				host.BeginInvoke((Action)delegate
+				{
+					CustomValueChangeForm edit = Application.OpenForms.OfType<CustomValueChangeForm>().Single();
+					edit.Controls.Find("mFile2ValueRichTextBox", true).Single().Text = "Both";
+					((Button)edit.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				world.HandleDoubleClick((int)DifferSourceFiles.kModifiedFile);
+				Assert.Equal("Both", host.Files[1].FileObject.Data.GetValString("Seq.MainSequence.Locals.s", 0));
+			}
+		}
+
+		[Fact]
 		public void SettingsAndLayoutAreKeptInTheConfigFolder()
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
