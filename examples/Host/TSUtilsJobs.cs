@@ -34,6 +34,8 @@ namespace Host
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				int status;
 				FlagsDialog.Display(Engine, file.AsPropertyObject().GetPropertyObject(a[1], 0), a[1], 0, out status);
+				if ((status & (int)DisplayDlgOutputStatus.kiDlgOutputValueChanged) != 0)
+					file.AsPropertyObjectFile().IncChangeCount();
 				file.AsPropertyObjectFile().SaveFileIfModified(false);
 				Console.WriteLine(status + "\t" + file.AsPropertyObject().GetFlags(a[1], 0));
 				return 0;
@@ -64,7 +66,7 @@ namespace Host
 				{
 					form.Controls.Add(new Label { Text = json, Dock = DockStyle.Fill, ForeColor = UITheme.TextColor });
 					UIStyler.ApplyStyle(form);
-					Application.Run(form);
+					form.ShowDialog();
 				}
 				return 0;
 			}),
