@@ -87,14 +87,35 @@ namespace EditorSupport.Tests
 			return rows;
 		}
 
+		// Answers the next dialog of that kind the host opens.
+		static void Answer<T>(DifferHost host, Action<T> answer) where T : Form
+		{
+			host.BeginInvoke((Action)delegate { answer(Application.OpenForms.OfType<T>().Single()); });
+		}
+
+		// The rows of the differences, every item expanded.
+		static List<string> ShownRows(DifferHost host)
+		{
+			DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+			differences.ExpandAll();
+			return Rows(differences.DifferencesPropertyPanel);
+		}
+
+		// The shown element row whose value in the file is the one given, every item expanded.
+		static DifferDifferencesControl.ElementDifferenceData Element(DifferHost host, DifferSourceFiles file, string value)
+		{
+			ShownRows(host);
+			WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+			return Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
+				.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(file) == value);
+		}
+
 		[Fact]
 		public void DiffFilesShowsTheValuesThatDiffer()
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("41") && r.Contains("42"));
+				Assert.Contains(ShownRows(host), r => r.Contains("41") && r.Contains("42"));
 			}
 		}
 
@@ -103,13 +124,12 @@ namespace EditorSupport.Tests
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("FileGlobalDefaults|"));
+				Assert.Contains(ShownRows(host), r => r.StartsWith("FileGlobalDefaults|"));
 				DifferFiltersControl filters = Find<DifferFiltersControl>(host);
 				((CheckBox)filters.Controls.Find("mFilterAllCheck", true).Single()).Checked = true;
 				((Button)filters.Controls.Find("mApplyFiltersBtn", true).Single()).PerformClick();
-				Assert.DoesNotContain(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("FileGlobalDefaults|"));
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("Seq|"));
+				Assert.DoesNotContain(ShownRows(host), r => r.StartsWith("FileGlobalDefaults|"));
+				Assert.Contains(ShownRows(host), r => r.StartsWith("Seq|"));
 			}
 		}
 
@@ -119,17 +139,14 @@ namespace EditorSupport.Tests
 			string c = Seq("c.seq", 43), d = Seq("d.seq", 44);
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
-				host.BeginInvoke((Action)delegate
+				Answer<DifferSelectFilesForm>(host, select =>
 				{
-					DifferSelectFilesForm select = Application.OpenForms.OfType<DifferSelectFilesForm>().Single();
 					select.Controls.Find("mDiffFile1Edit", true).Single().Text = c;
 					select.Controls.Find("mDiffFile2Edit", true).Single().Text = d;
 					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
 				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, 0));
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("43") && r.Contains("44"));
+				Assert.Contains(ShownRows(host), r => r.Contains("43") && r.Contains("44"));
 			}
 		}
 
@@ -138,18 +155,15 @@ namespace EditorSupport.Tests
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.StartsWith("x|x {41}|x {42}"));
-				host.BeginInvoke((Action)delegate
+				Assert.Contains(ShownRows(host), r => r.StartsWith("x|x {41}|x {42}"));
+				Answer<DifferOptionsForm>(host, options =>
 				{
-					DifferOptionsForm options = Application.OpenForms.OfType<DifferOptionsForm>().Single();
 					((CheckBox)options.Controls.Find("mIncludeValuesInPropertiesCheck", true).Single()).Checked = false;
 					((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
 				All(host).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "mOptionsToolButton").PerformClick();
 				Assert.False(host.Differ.DifferSettingsFile.IncludeValuesInPropertyNames);
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r == "x|x|x");
+				Assert.Contains(ShownRows(host), r => r == "x|x|x");
 			}
 		}
 
@@ -159,14 +173,9 @@ namespace EditorSupport.Tests
 			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
 			using (DifferHost host = Diff(Seq("a.seq", 41, "Hello"), Seq("b.seq", 41, "World")))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				WndPropertyPanel panel = differences.DifferencesPropertyPanel;
-				DifferDifferencesControl.ElementDifferenceData world = Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
-					.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(DifferSourceFiles.kModifiedFile) == "World");
-				host.BeginInvoke((Action)delegate
+				DifferDifferencesControl.ElementDifferenceData world = Element(host, DifferSourceFiles.kModifiedFile, "World");
+				Answer<CustomValueChangeForm>(host, edit =>
 				{
-					CustomValueChangeForm edit = Application.OpenForms.OfType<CustomValueChangeForm>().Single();
 					edit.Controls.Find("mFile2ValueRichTextBox", true).Single().Text = "Both";
 					((Button)edit.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
@@ -216,11 +225,7 @@ namespace EditorSupport.Tests
 			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
 			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42, "World"), Seq("b.seq", 41, "Again")))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				WndPropertyPanel panel = differences.DifferencesPropertyPanel;
-				DifferDifferencesControl.ElementDifferenceData again = Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
-					.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(DifferSourceFiles.kModifiedFile) == "Again");
+				DifferDifferencesControl.ElementDifferenceData again = Element(host, DifferSourceFiles.kModifiedFile, "Again");
 				ContextMenu menu = new ContextMenu();
 				again.AddContextMenuItems(menu, DifferSourceFiles.kMergedFile);
 				menu.MenuItems.Cast<MenuItem>().Single(m => Equals(m.Tag, DifferSourceFiles.kModifiedFile)).PerformClick();
