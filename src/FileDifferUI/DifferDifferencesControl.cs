@@ -1197,6 +1197,8 @@ namespace FileDifferUI
 		public void SetRootDiff(Difference rootDifference, bool newColumns, FileDifferSettingsFile settingsFile)
 		{
 			mRootDifference = rootDifference;
+			// The old rows go before the columns change, so no row is drawn without its columns.
+			mDifferencesPropertyPanel.RootObject = null;
 			if (newColumns)
 			{
 				mDifferencesPropertyPanel.Columns.Clear();
@@ -1213,7 +1215,8 @@ namespace FileDifferUI
 					UpdateColumnNames();
 				}
 			}
-			mDifferencesPropertyPanel.RootObject = (rootDifference == null) ? null : new PropertyDifferenceData(rootDifference, this, 0);
+			if (rootDifference != null)
+				mDifferencesPropertyPanel.RootObject = new PropertyDifferenceData(rootDifference, this, 0);
 			RefreshBreadCrumbFlowLayoutPanel();
 		}
 
@@ -1377,7 +1380,11 @@ namespace FileDifferUI
 		public void FindNextDifference(bool searchChildren)
 		{
 			ItemDifferData data = (mDifferencesPropertyPanel.FocusCellRow != -1) ? mDifferencesPropertyPanel.GetRowData(mDifferencesPropertyPanel.FocusCellRow) as ItemDifferData : null;
-			data = (data == null) ? FindNextItem(mDifferencesPropertyPanel.RootObject as ItemDifferData, true) : FindNextItem(data, searchChildren);
+			DragonNet.Data root = mDifferencesPropertyPanel.RootObject;
+			if (data != null)
+				data = FindNextItem(data, searchChildren);
+			else if (root != null && root.GetNumChildren() > 0)
+				data = root.GetChild(0) as ItemDifferData;
 			while (data != null && !data.HasDifferenceInThisItem)
 				data = FindNextItem(data, true);
 			if (data != null)

@@ -7,6 +7,7 @@ using DragonNet;
 using FileDifferUI;
 using Host;
 using NationalInstruments.TestStand.Interop.API;
+using TSFileDiffer.Interop;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -32,11 +33,12 @@ namespace EditorSupport.Tests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		string Seq(string name, int x)
+		string Seq(string name, int x, string text = "Hello")
 		{
 			string path = Path.Combine(dir, name);
 			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
 				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"" + x +
+				"\"/><Prop name=\"s\" type=\"String\" value=\"" + text +
 				"\"/></Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
 			return path;
 		}
@@ -45,27 +47,35 @@ namespace EditorSupport.Tests
 		DifferHost Diff(params string[] files)
 		{
 			DifferHost host = new DifferHost(engine, files);
-			bool ended = false;
-			host.Differ.EndDiffing += delegate { ended = true; };
 			host.Show();
+			WaitForDiff(host, delegate { });
+			return host;
+		}
+
+		// Starts a diff and pumps messages until the differ has ended it.
+		static void WaitForDiff(DifferHost host, Action start)
+		{
+			bool ended = false;
+			EventHandler end = delegate { ended = true; };
+			host.Differ.EndDiffing += end;
+			start();
 			for (int i = 0; i < 200 && !ended; i++)
 			{
 				Application.DoEvents();
 				System.Threading.Thread.Sleep(20);
 			}
+			host.Differ.EndDiffing -= end;
 			Assert.True(ended);
-			return host;
+		}
+
+		static IEnumerable<Control> All(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 		}
 
 		static T Find<T>(Control parent) where T : Control
 		{
-			foreach (Control c in parent.Controls)
-			{
-				T found = c as T ?? Find<T>(c);
-				if (found != null)
-					return found;
-			}
-			return null;
+			return All(parent).OfType<T>().FirstOrDefault();
 		}
 
 		// Every shown row of a grid, its cells joined by '|'.
@@ -77,15 +87,100 @@ namespace EditorSupport.Tests
 			return rows;
 		}
 
+		// Answers the next dialog of that kind the host opens.
+		static void Answer<T>(DifferHost host, Action<T> answer) where T : Form
+		{
+			host.BeginInvoke((Action)delegate { answer(Application.OpenForms.OfType<T>().Single()); });
+		}
+
+		// The rows of the differences, every item expanded.
+		static List<string> ShownRows(DifferHost host)
+		{
+			DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
+			differences.ExpandAll();
+			return Rows(differences.DifferencesPropertyPanel);
+		}
+
+		// The shown element row whose value in the file is the one given, every item expanded.
+		static DifferDifferencesControl.ElementDifferenceData Element(DifferHost host, DifferSourceFiles file, string value)
+		{
+			ShownRows(host);
+			WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+			return Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
+				.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(file) == value);
+		}
+
 		[Fact]
 		public void DiffFilesShowsTheValuesThatDiffer()
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
-				DifferDifferencesControl differences = Find<DifferDifferencesControl>(host);
-				differences.ExpandAll();
-				Assert.Contains(Rows(differences.DifferencesPropertyPanel), r => r.Contains("41") && r.Contains("42"));
-				Assert.DoesNotContain(Rows(differences.DifferencesPropertyPanel), r => r.Contains("FileGlobalDefaults"));
+				Assert.Contains(ShownRows(host), r => r.Contains("41") && r.Contains("42"));
+			}
+		}
+
+		[Fact]
+		public void FilterAllHidesTheItemsWithoutDifferences()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				Assert.Contains(ShownRows(host), r => r.StartsWith("FileGlobalDefaults|"));
+				DifferFiltersControl filters = Find<DifferFiltersControl>(host);
+				((CheckBox)filters.Controls.Find("mFilterAllCheck", true).Single()).Checked = true;
+				((Button)filters.Controls.Find("mApplyFiltersBtn", true).Single()).PerformClick();
+				Assert.DoesNotContain(ShownRows(host), r => r.StartsWith("FileGlobalDefaults|"));
+				Assert.Contains(ShownRows(host), r => r.StartsWith("Seq|"));
+			}
+		}
+
+		[Fact]
+		public void OpenFilesDiffsTheFilesChosenInTheDialog()
+		{
+			string c = Seq("c.seq", 43), d = Seq("d.seq", 44);
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				Answer<DifferSelectFilesForm>(host, select =>
+				{
+					select.Controls.Find("mDiffFile1Edit", true).Single().Text = c;
+					select.Controls.Find("mDiffFile2Edit", true).Single().Text = d;
+					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, 0));
+				Assert.Contains(ShownRows(host), r => r.Contains("43") && r.Contains("44"));
+			}
+		}
+
+		[Fact]
+		public void OptionsLeaveTheValuesOutOfThePropertyNames()
+		{
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				Assert.Contains(ShownRows(host), r => r.StartsWith("x|x {41}|x {42}"));
+				Answer<DifferOptionsForm>(host, options =>
+				{
+					((CheckBox)options.Controls.Find("mIncludeValuesInPropertiesCheck", true).Single()).Checked = false;
+					((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				All(host).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "mOptionsToolButton").PerformClick();
+				Assert.False(host.Differ.DifferSettingsFile.IncludeValuesInPropertyNames);
+				Assert.Contains(ShownRows(host), r => r == "x|x|x");
+			}
+		}
+
+		[Fact]
+		public void ADifferingValueIsEditedByHand()
+		{
+			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
+			using (DifferHost host = Diff(Seq("a.seq", 41, "Hello"), Seq("b.seq", 41, "World")))
+			{
+				DifferDifferencesControl.ElementDifferenceData world = Element(host, DifferSourceFiles.kModifiedFile, "World");
+				Answer<CustomValueChangeForm>(host, edit =>
+				{
+					edit.Controls.Find("mFile2ValueRichTextBox", true).Single().Text = "Both";
+					((Button)edit.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				world.HandleDoubleClick((int)DifferSourceFiles.kModifiedFile);
+				Assert.Equal("Both", host.Files[1].FileObject.Data.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
 		}
 
@@ -113,23 +208,30 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void LegendNamesTheComparedFiles()
+		public void LegendCountsTheChangesOfEachFile()
 		{
 			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
 			{
+				// Base, file 1, file 2 and the merged file; only file 1 changed a value, and the merged file took it.
 				List<string> rows = Rows(Find<DifferFileLegendControl>(host).Controls.OfType<WndPropertyPanel>().Single());
-				foreach (string name in new[] { "base.seq", "a.seq", "b.seq" })
-					Assert.Contains(rows, r => r.Contains(name));
+				Assert.Equal(4, rows.Count);
+				Assert.Equal(new[] { false, true, false, true }, rows.Select(r => r.Contains("|1|0|0|")).ToArray());
 			}
 		}
 
 		[Fact]
-		public void MergedFileTakesTheChangeOfOneFile()
+		public void MergedFileTakesTheChangeOfOneFileAndTheAcceptedChangeOfTheOther()
 		{
-			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))
+			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
+			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42, "World"), Seq("b.seq", 41, "Again")))
 			{
+				DifferDifferencesControl.ElementDifferenceData again = Element(host, DifferSourceFiles.kModifiedFile, "Again");
+				ContextMenu menu = new ContextMenu();
+				again.AddContextMenuItems(menu, DifferSourceFiles.kMergedFile);
+				menu.MenuItems.Cast<MenuItem>().Single(m => Equals(m.Tag, DifferSourceFiles.kModifiedFile)).PerformClick();
 				PropertyObject merged = host.Differ.MergedFileHolder.FileObject.Data;
 				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
+				Assert.Equal("Again", merged.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
 		}
 	}
