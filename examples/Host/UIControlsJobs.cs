@@ -12,6 +12,7 @@ namespace Host
 {
 	public static partial class Program
 	{
+		// Static initializers run in file-name order, so Jobs (Jobs.cs) is set before this one.
 		static readonly bool uiControlsJobsJoined = Join(new List<Job>
 		{
 			Row("variables", "<file.seq> [readonly]: the variables of its first sequence, editable unless read-only", a =>
