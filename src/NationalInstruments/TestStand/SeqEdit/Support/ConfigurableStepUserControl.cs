@@ -6,11 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEdit.Implementations;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSUtils.TSHelpManager;
-using NationalInstruments.TestStand.UI;
 using TS = NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

@@ -3,7 +3,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using System.Windows.Forms;
 using DragonNet;
-using NationalInstruments.TestStand.SeqEdit.API;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

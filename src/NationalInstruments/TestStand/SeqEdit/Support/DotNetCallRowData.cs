@@ -4,7 +4,7 @@ using System.Runtime.Versioning;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.SeqEdit.ModuleUI;
+using ModuleUI;
 
 #endregion
 

@@ -1,7 +1,7 @@
 using System;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEdit.ModuleUI;
+using ModuleUI;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

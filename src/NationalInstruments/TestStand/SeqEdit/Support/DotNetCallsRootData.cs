@@ -1,7 +1,7 @@
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using DragonNet;
-using NationalInstruments.TestStand.SeqEdit.ModuleUI;
+using ModuleUI;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

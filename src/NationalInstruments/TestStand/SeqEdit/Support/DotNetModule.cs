@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using ModuleUI = NationalInstruments.TestStand.SeqEdit.Support.ModuleUI;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.SeqEdit.ModuleUI;
+using ModuleUI;
 
 #endregion
 

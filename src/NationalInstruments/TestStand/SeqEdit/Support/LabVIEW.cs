@@ -1,10 +1,8 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.TSInterfaces;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

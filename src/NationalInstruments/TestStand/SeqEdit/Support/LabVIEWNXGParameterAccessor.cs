@@ -1,5 +1,4 @@
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEdit.API;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

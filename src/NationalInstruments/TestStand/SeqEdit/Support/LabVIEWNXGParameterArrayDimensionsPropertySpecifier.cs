@@ -1,7 +1,6 @@
 using System;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEdit.API;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

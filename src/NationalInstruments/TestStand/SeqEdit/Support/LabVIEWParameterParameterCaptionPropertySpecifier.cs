@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms.Design;
-using NationalInstruments.TestStand.SeqEditUICore;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 

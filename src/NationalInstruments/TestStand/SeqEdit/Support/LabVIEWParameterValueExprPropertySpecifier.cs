@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows.Forms.Design;
-using NationalInstruments.TestStand.SeqEditUICore;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 

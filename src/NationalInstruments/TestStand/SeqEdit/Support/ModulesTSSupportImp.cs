@@ -10,11 +10,9 @@ using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 
-using NationalInstruments.TestStand.SeqEdit.Internal;
 
 using InfraWin = Infragistics.Win;
 
-using NationalInstruments.TestStandSupport;
 using System.Runtime.CompilerServices;
 using IOConfiguration;
 using NationalInstruments.TestStand.Interop.API.Support;

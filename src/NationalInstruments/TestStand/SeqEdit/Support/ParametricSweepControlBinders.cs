@@ -4,7 +4,6 @@ using System.Linq;
 using NationalInstruments.TestStand.Interop.API;
 using DragonNet;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.SequenceAnalyzer.Interop;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

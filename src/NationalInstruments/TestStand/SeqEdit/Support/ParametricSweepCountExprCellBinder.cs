@@ -1,6 +1,5 @@
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NTForms = NationalInstruments.TestStand.SeqEdit.Support.SForm;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

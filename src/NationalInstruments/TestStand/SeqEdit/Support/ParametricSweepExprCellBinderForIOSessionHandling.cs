@@ -1,7 +1,6 @@
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using DragonNet;
-using NTForms = NationalInstruments.TestStand.SeqEdit.Support.SForm;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -22,9 +22,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEditLib;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
-using NationalInstruments.TestStand.Support.NIControls;
 using NationalInstruments.TestStand.TSUtils;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

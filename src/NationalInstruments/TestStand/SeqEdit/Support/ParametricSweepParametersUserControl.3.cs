@@ -8,14 +8,7 @@ using System.Windows.Forms;
 using DragonNet;
 using Newtonsoft.Json.Linq;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEdit.Support.Dialogs;
-using NationalInstruments.TestStand.SeqEdit.Support.Properties;
-using NationalInstruments.TestStand.SeqEdit.Support.Utilities;
-using NationalInstruments.TestStand.TSSupport.Common;
-using NationalInstruments.TestStand.TSSupport.Common.AutoId;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSUtils.Support;
-using SMESupport;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -9,7 +9,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.Shared.TSDotNetLib.UIUtil;
 using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.Interop.Controls.AxControls;
 using NationalInstruments.TestStand.Interop.UI.AxControls;

@@ -10,9 +10,7 @@ using System.Windows.Forms;
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.SeqEdit.SequenceModification;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.Tools.SeqEditor.Support;
 using TSOperation = NationalInstruments.TestStand.Interop.API.Operation;
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -11,8 +11,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraEditors;
 using hex = System.Convert;
-using NationalInstruments.Tools;
-using NationalInstruments.Composite.UI;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.SeqEdit.SeqEditSupport;
@@ -22,15 +20,8 @@ using DevExpress.XtraBars;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win;
 using System.Linq;
-using IOUIControlV2;
-using NationalInstruments.TestStand.SeqEdit.Specifiers;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NationalInstruments.TestStand.TestStepSupport;
 using System.ComponentModel.Design;
-using NationalInstruments.TestStand.Controls.Interop;
-using NationalInstruments.TestStand.Controls;
-using NationalInstruments.Composite.FormatSupport;
-using NationalInstruments.SourceModel;
 using NationalInstruments.TestStand.Interop.UI;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.SequenceAnalyzer;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 using System;
 using System.Collections;

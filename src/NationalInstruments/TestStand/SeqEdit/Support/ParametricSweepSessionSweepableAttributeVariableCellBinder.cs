@@ -1,7 +1,6 @@
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Support;
-using NTForm = NationalInstruments.TestStand.SeqEdit.Support.SForm;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

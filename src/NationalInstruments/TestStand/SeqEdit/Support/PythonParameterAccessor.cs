@@ -1,6 +1,5 @@
 using System;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.SeqEditUICore;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -1,7 +1,5 @@
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.SeqEdit.Models;
-using NationalInstruments.TestStand.SeqEditUICore;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

@@ -1,8 +1,6 @@
 using System.Linq;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
-using NationalInstruments.TestStand.SeqEdit.Models;
-using NationalInstruments.TestStand.SeqEditUICore;
 using PropertyObject = NationalInstruments.TestStand.Interop.API.PropertyObject;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

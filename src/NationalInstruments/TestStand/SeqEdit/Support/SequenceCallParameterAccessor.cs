@@ -1,8 +1,6 @@
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
-using NationalInstruments.TestStand.SeqEdit.Models;
-using NationalInstruments.TestStand.SeqEditUICore;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {

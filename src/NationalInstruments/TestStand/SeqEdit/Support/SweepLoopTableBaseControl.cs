@@ -9,7 +9,6 @@ using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;

@@ -6,8 +6,6 @@ using DevExpress.XtraGrid.Columns;
 using DragonNet.Utils;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
-using NationalInstruments.TestStand.SweepLoopEditor;
-using NationalInstruments.TestStand.SweepLoopEditor.Support;
 using NationalInstruments.TestStand.TSUtils;
 using Application = System.Windows.Forms.Application;
 using AutoWaitCursor = NationalInstruments.TestStand.TSUtils.AutoWaitCursor;

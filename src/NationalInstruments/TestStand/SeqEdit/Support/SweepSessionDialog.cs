@@ -1,4 +1,3 @@
-using NationalInstruments.Controls;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using System;
