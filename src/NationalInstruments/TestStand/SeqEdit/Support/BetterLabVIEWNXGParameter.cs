@@ -261,7 +261,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // The delete runs on a separate thread and the caller blocks on Join until it
                 // finishes, so the element is gone before this method returns. An index at or past
                 // Elements.Count is ignored without error; a negative index is not filtered here.
-                Thread deleteElementInWorkerThread = new Thread(DeleteArrayElementInWorkerThread);
+                System.Threading.Thread deleteElementInWorkerThread = new System.Threading.Thread(DeleteArrayElementInWorkerThread);
                 deleteElementInWorkerThread.Start(index);
                 deleteElementInWorkerThread.Join();
             }

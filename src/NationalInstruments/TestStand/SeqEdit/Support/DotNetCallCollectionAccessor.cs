@@ -425,7 +425,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// The arguments are read as one boxed int, which is the insert index. The method always
 		/// reports a change.
 		/// </summary>
-		private class NewDotNetCallMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class NewDotNetCallMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			public bool Invoke(int index, PropertyObject rootProperty, ref 
 				object invokeData, params object[] arguments)
@@ -445,7 +445,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// The arguments are read as one boxed int, which is the zero-based index to delete. The
 		/// method always reports a change.
 		/// </summary>
-		private class DeleteDotNetCallMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class DeleteDotNetCallMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			public bool Invoke(int index, PropertyObject rootProperty, ref object invokeData, params object[] arguments)
 			{
@@ -462,7 +462,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// The arguments are read as one boxed int, which is the last index to keep. The method
 		/// always reports a change.
 		/// </summary>
-		private class DeleteAllCallsAfterIndexMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class DeleteAllCallsAfterIndexMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			public bool Invoke(int index, PropertyObject rootProperty, ref object invokeData, params object[] arguments)
 			{
@@ -479,7 +479,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// Reloads every call's prototype, with 1 passed as the argument to ReloadPrototype. Unlike
 		/// the other specifiers, it returns false when no call changed.
 		/// </summary>
-		private class ReloadAllCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class ReloadAllCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			public bool Invoke(int index, PropertyObject rootProperty, ref object invokeData, params object[] arguments)
 			{
@@ -505,7 +505,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// <summary>
 		/// Removes every call. The method reports a change even when the list was already empty.
 		/// </summary>
-		private class ClearDotNetCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class ClearDotNetCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			public bool Invoke(int index, PropertyObject rootProperty, ref object invokeData, params object[] arguments)
 			{
@@ -518,7 +518,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		#region Combined support
 
-		private class CombinedMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class CombinedMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			/// <summary>
 			/// Order matters here. Bulk delete runs first, then individual deletes, then inserts,
@@ -664,7 +664,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		#region UpdateNumCalls support
 
-		private class UpdateNumCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class UpdateNumCallsMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			/// <summary>
 			/// The arguments are read as one boxed int, which is the target number of calls. A

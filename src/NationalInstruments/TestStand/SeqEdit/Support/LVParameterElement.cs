@@ -251,7 +251,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // The delete runs on a separate thread, but Join blocks the caller until it
                 // finishes, so the call still behaves synchronously. Exceptions are caught and
                 // displayed on the worker thread, so they never reach the caller.
-                Thread deleteArrayElementWorkerThread = new Thread(DeleteArrayElementInWorkerThread);
+                System.Threading.Thread deleteArrayElementWorkerThread = new System.Threading.Thread(DeleteArrayElementInWorkerThread);
                 deleteArrayElementWorkerThread.Start(index);
                 deleteArrayElementWorkerThread.Join();
             }

@@ -30,7 +30,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The argument object is taken as the LabVIEW parameter itself, so the value comes
             // from the step's own argument and not from its type definition.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.DefaultValue;
         }
 

@@ -31,7 +31,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The caption is read from the step's argument object. The constructor lists two
             // property lookups for it, "Caption" and "Label".
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.ParameterCaption;
         }
 

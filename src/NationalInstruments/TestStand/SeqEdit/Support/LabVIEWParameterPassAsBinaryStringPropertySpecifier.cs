@@ -29,7 +29,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         public virtual object GetValue(object paramObject)
         {
             // The current value comes from the step's argument object.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.PassAsBinaryString;
         }
 
@@ -44,7 +44,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The default comes from the argument's type definition, not from the argument itself.
             // This lets the editor compare the two to show whether the step overrides the type.
-            LabVIEWParameter parameter = GetLabVIEWParameterType(paramObject);
+            LVParameter parameter = GetLabVIEWParameterType(paramObject);
             return parameter.PassAsBinaryString;
         }
 
@@ -57,7 +57,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// <param name="newValue">The new value to assign to the property.</param>
         public virtual void SetValue(object paramObject, object newValue)
         {
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             // An unboxing cast: newValue must be a boxed bool. A null or any other type throws
             // here before the parameter is changed.
             bool value = (bool)newValue;

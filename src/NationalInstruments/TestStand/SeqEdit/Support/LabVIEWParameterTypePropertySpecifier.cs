@@ -31,7 +31,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The type is read from the step's argument object. The constructor lists the numeric,
             // cluster and reference type lookups, so a change to any of them affects this value.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.Type;
         }
 

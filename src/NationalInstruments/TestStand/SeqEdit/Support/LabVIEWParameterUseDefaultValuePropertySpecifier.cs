@@ -29,7 +29,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The flag is read from the step's argument object. Its lookup name "UseDefaultValues"
             // is plural, unlike the property name.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.UseDefaultValue;
         }
 
@@ -44,7 +44,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The default comes from the argument's type definition. This lets the editor tell
             // whether the step overrides it.
-            LabVIEWParameter parameter = GetLabVIEWParameterType(paramObject);
+            LVParameter parameter = GetLabVIEWParameterType(paramObject);
             return parameter.UseDefaultValue;
         }
 
@@ -57,7 +57,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// <param name="newValue">The new value to assign to the property.</param>
         public virtual void SetValue(object paramObject, object newValue)
         {
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             // An unboxing cast: newValue must be a boxed bool, otherwise this throws before
             // anything is changed.
             bool value = (bool)newValue;

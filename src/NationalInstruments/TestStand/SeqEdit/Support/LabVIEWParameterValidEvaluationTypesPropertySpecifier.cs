@@ -30,7 +30,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // ValidEvaluationTypes is read from the step's argument object. The base is given a
             // null lookup, so no property lookup is tied to it.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.ValidEvaluationTypes;
         }
 

@@ -30,7 +30,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The value expression is read from the step's argument object. The constructor looks
             // it up through both "ArgVal" and "ArgDisplayVal".
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.ValueExpr;
         }
 
@@ -44,7 +44,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         public virtual object GetDefaultValue(object paramObject)
         {
             // The default expression comes from the argument's type definition.
-            LabVIEWParameter parameter = GetLabVIEWParameterType(paramObject);
+            LVParameter parameter = GetLabVIEWParameterType(paramObject);
             return parameter.ValueExpr;
         }
 
@@ -57,7 +57,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// <param name="newValue">The new value to assign to the property.</param>
         public virtual void SetValue(object paramObject, object newValue)
         {
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             // A null newValue passes this cast as a null string. A value that is not a string
             // throws InvalidCastException.
             string value = (string)newValue;

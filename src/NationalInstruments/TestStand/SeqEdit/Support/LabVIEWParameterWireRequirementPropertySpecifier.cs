@@ -29,7 +29,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         public virtual object GetValue(object paramObject)
         {
             // WireRequirement is read from the step's argument object.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.WireRequirement;
         }
 

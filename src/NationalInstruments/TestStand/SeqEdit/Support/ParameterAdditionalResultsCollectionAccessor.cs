@@ -853,7 +853,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 
     class SetAdditionalResultTypeMethodSpecifier : StepMethodSpecifierBase,
-                                                   IModifyingMethodSpecifier<PropertyObject>
+                                                   IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
     {
         /// <summary>
         /// customResultIndex indexes CustomResults of the step and must still be valid when Invoke
@@ -963,7 +963,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 
     class SetAdditionalResultIsAnyTypeMethodSpecifier : StepMethodSpecifierBase,
-                                                        IModifyingMethodSpecifier<PropertyObject>
+                                                        IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
     {
         public SetAdditionalResultIsAnyTypeMethodSpecifier(int customResultIndex)
         {

@@ -789,12 +789,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			kEnabled = kFirstColumn,
 			kLevel,
 			kName,
+			kSweepVariable = kName,
 			kSpecification,
 			kLog,
 			kValue,
 			kSweepRange,
 			kLastColumn = kSweepRange,
 			kNumberOfColumns,
+			kNumColumns = kNumberOfColumns,
 			kValueSession,
 			kValueExpression
 		}

@@ -1447,7 +1447,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			#endregion
 		}
 
-		private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 			public MoveParameterMethodSpecifier(string arrayPath) : base()
@@ -1487,7 +1487,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 			public RemoveParameterMethodSpecifier(string arrayPath)
@@ -1525,7 +1525,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 		    private readonly SweepLoopParametersUserControl mControl;
@@ -1574,7 +1574,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class GenerateParamterValuesMethodSpecifier : StepMethodSpecifierWithRedoState, IModifyingMethodSpecifier<PropertyObject>
+		private class GenerateParamterValuesMethodSpecifier : StepMethodSpecifierWithRedoState, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
             private readonly SweepLoopParametersUserControl mControl;

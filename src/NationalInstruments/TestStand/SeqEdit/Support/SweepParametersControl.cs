@@ -228,6 +228,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 				return 131079;
 			}
 		}
+
+		/// <summary>
+		/// The numeric representations a sweep parameter takes: double, signed and unsigned 64-bit integers.
+		/// </summary>
+		internal static PropertyRepresentations[] SupportedParameterRepresentations
+		{
+			get
+			{
+				return new PropertyRepresentations[] { PropertyRepresentations.PropType_Number64, PropertyRepresentations.PropType_Int64, PropertyRepresentations.PropType_UInt64 };
+			}
+		}
 		#endregion
 
 	}
