@@ -257,7 +257,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public virtual void SetValue(object stepObject, object newValue)
         {
-            base.GetActiveXModule(stepObject).MemberType = (Interop.AdapterAPI.ActiveXModuleMemberTypes) newValue;
+            base.GetActiveXModule(stepObject).MemberType = (Interop.AdapterAPI.ActiveXMemberTypes) newValue;
         }
     }
 

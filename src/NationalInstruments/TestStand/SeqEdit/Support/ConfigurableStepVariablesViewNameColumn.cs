@@ -46,7 +46,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 ConfigurableStepUserControl userControl =
                     (data.VariablesViewControl as ConfigurableStepSettingsVariablesView).ConfigurableUserControl;
 
-                Step step = userControl.StepToProcess;
+                Step step = (Step)userControl.StepToProcess;
 
                 if (((ConfigurableStepSettingsVariablesView)data.VariablesViewControl)
                     .ConfigurableUserControl.StepSettingsPanel.TestStandData.PropertySource.SelectedObjects.Count != 1)

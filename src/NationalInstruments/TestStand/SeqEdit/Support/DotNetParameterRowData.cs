@@ -73,7 +73,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		public override int GetNumChildren()
 		{
-			bool itemHasNameAndValueSubitems = (ParameterAccessor.TypeAccessor.Value == DotNetParameterTypes.Class);
+			bool itemHasNameAndValueSubitems = DotNetParameterTypes.Class.Equals(ParameterAccessor.TypeAccessor.Value);
 
 			// A ParamArray parameter that is a class or has more than one dimension is passed as a
 			// single expression, so its elements are hidden.

@@ -637,7 +637,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // Enum(type, value).
             if (specificationValue == "String" || specificationValue == "Path")
             {
-                itemValue = FormattableString.Invariant($"\"{itemValue.EscapeSpecialChars(false)}\"");
+                itemValue = FormattableString.Invariant($"\"{MiscUtil.EscapeSpecialChars(itemValue, false)}\"");
             }
             else if (specificationValue == "64-bit signed integer")
             {
@@ -655,7 +655,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 }
                 else
                 {
-                    itemValue = "Enum(" + typeName.ConvertStringToExpression() + ", " + itemValue.ConvertStringToExpression() + ")";
+                    itemValue = "Enum(" + MiscUtil.ConvertStringToExpression(typeName) + ", " + MiscUtil.ConvertStringToExpression(itemValue) + ")";
                 }
             }
             return itemValue;

@@ -193,7 +193,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             string filterString = MiscUtil.GetCommonDialogFilterString(Engine, MiscUtil.CommonFileDialogFilters.CsvFiles);
             filterString += MiscUtil.GetCommonDialogFilterString(Engine, MiscUtil.CommonFileDialogFilters.AllFiles);
             filterString += "|";
-            object selectedExtension = "csv";
+            string selectedExtension = "csv";
             object selectedLoadOption = Type.Missing;
             object selectedNetworkPathOption = Type.Missing;
 
@@ -226,7 +226,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 if (!userCancelled)
                 {
                     using (new AutoWaitCursor())
-                    using (CsvRowSelector selector = new CsvRowSelector(Engine, resolvedPath, mDataTagTextBox.Text, false))
+                    using (CsvRowSelector selector = new CsvRowSelector(Engine, resolvedPath, mDataTagTextBox.Text, false, 0))
                     {
                         // The MRU data is updated before the row selector is shown, so the path
                         // and tag are remembered even if the user cancels the selector.

@@ -635,7 +635,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         internal static bool IsSupportedParameterType(PropertyObjectType type)
         {
-            PropertyValueTypeFlags propValTypeFlagsOfParam = MiscUtil.PropValTypeToPropValTypeFlags(type.ValueType, false);
+            int propValTypeFlagsOfParam = MiscUtil.PropValTypeToPropValTypeFlags(type.ValueType, false);
             // A type is supported when its value-type flags share at least one bit with
             // SupportedParamterTypeFlags.
             return (propValTypeFlagsOfParam & SupportedParamterTypeFlags) != 0;

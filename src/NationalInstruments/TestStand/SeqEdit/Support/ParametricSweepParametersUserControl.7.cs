@@ -412,7 +412,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 if (controlForToast != null && count > 0)
                 {
                     ShowInfoMessage(
-                        SequenceContext.Engine.GetResourceString("SWEEP_LOOP_STEP_TYPE", count == 1 ? "AUTO_CREATED_VARIABLE_DELETED" : "AUTO_CREATED_VARIABLES_DELETED", string.Empty)
+                        SequenceContext.Engine.GetResourceString("SWEEP_LOOP_STEP_TYPE", count == 1 ? "AUTO_CREATED_VARIABLE_DELETED" : "AUTO_CREATED_VARIABLES_DELETED", string.Empty, out _)
                             .Replace("%1", variablesDeleted), controlForToast, MessageType.Information, Placement.AboveTopLeft);
                 }
 
@@ -734,7 +734,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 {
                     var strCreatingCommand = SequenceContext.Engine.GetResourceString(
                       "UNDO", "DELETE_PROPERTY_X",
-                      string.Empty);
+                      string.Empty, out _);
                     strCreatingCommand = strCreatingCommand.Replace("%1", fullVariableName);
 
                     undoItemCreator = SequenceContext.Engine.NewUndoItemCreator(EditKinds.EditKinds_Delete,
@@ -758,7 +758,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
                 if (controlForToast != null)
                 {
-                    ShowInfoMessage(SequenceContext.Engine.GetResourceString("SWEEP_LOOP_STEP_TYPE", "AUTO_CREATED_VARIABLE_DELETED", string.Empty)
+                    ShowInfoMessage(SequenceContext.Engine.GetResourceString("SWEEP_LOOP_STEP_TYPE", "AUTO_CREATED_VARIABLE_DELETED", string.Empty, out _)
                         .Replace("%1", fullVariableName), controlForToast, MessageType.Information, Placement.AboveTopLeft);
                 }
                 

@@ -231,6 +231,50 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
     }
 
     //-------------------------------------------------------------------------
+    /// <summary>
+    /// Binds the rows of the parameter settings to the parameter that propertySource holds; the
+    /// left control lists the parameters and owns the step settings panel.
+    /// </summary>
+    public void Initialize(SweepLoopParametersUserControl leftControl, IPropertySource propertySource, PropertyArrayPropertyPanelManager leftControlPanelManager)
+    {
+      // Translator and Engine go through mLeftControl, so it is set first.
+      mLeftControl = leftControl;
+      mLeftControlPanelManager = leftControlPanelManager;
+
+      mSweepParamPropPanelControl.HierarchicalView = false;
+      mSweepParamPropPanelControl.Resize += new EventHandler(SweepParamPropPanelControl_Resize);
+      mPropertyListManager = new PropertyListPropertyPanelManager(mSweepParamPropPanelControl);
+      mPropertyListManager.RootData = new PropertyListRootData(mPropertyListManager);
+      mPropertyListManager.PropertySource = propertySource;
+
+      mStrategyCellBinder = new ParameterStrategyCellBinder(new ParameterStrategyPropertySpecifier(this), Translator, this);
+      mStartCellBinder = new BasicExprCellBinder(new ExprPropertySpecifier(this, "StartExpr", false), "EDIT_PARAMETER_START", 2, SweepParametersControl.SupportedParameterRepresentations, false, leftControl);
+      mStopCellBinder = new ParameterStopOrStepCellBinder(leftControl, new ExprPropertySpecifier(this, "StopExpr", false), "EDIT_PARAMETER_STOP", this);
+      mStepCellBinder = new ParameterStopOrStepCellBinder(leftControl, new ExprPropertySpecifier(this, "StepExpr", false), "EDIT_PARAMETER_STEP", this);
+      mStepOperationCellBinder = new ParameterStepOperationCellBinder(new ParameterStepOperationPropertySpecifier(this), Translator, this);
+      mSweepPointsCellBinder = new BasicExprCellBinder(new ExprPropertySpecifier(this, "SweepPointsExpr", false), "EDIT_PARAMETER_SWEEP_POINTS", 2, SweepParametersControl.SupportedParameterRepresentations, false, leftControl);
+      mConstantCellBinder = new BasicExprCellBinder(new ExprPropertySpecifier(this, "ConstantExpr", false), "EDIT_PARAMETER_CONSTANT",
+        SweepParametersControl.SupportedParamterTypeFlags, SweepParametersControl.SupportedParameterRepresentations, false, leftControl);
+      mArrayCellBinder = new BasicExprCellBinder(new ExprPropertySpecifier(this, "ArrayExpr", false), "EDIT_PARAMETER_ARRAY",
+        SweepParametersControl.SupportedParamterTypeFlags, SweepParametersControl.SupportedParameterRepresentations, false, leftControl);
+      // The input field is a number or a string: flags 6 with the Int64 representation, as in the parametric sweep.
+      mFieldIdCellBinder = new BasicExprCellBinder(new ExprPropertySpecifier(this, "InputFieldExpr", false), "EDIT_PARAMETER_INPUT_FIELD_ID", 6,
+        new PropertyRepresentations[] { PropertyRepresentations.PropRep_Int64 }, false, leftControl);
+
+      mSessionAttributeChannelSpecifier = new SessionSweepableAttributeChannelPropertySpecifier(this);
+      mChannelCellBinder = new SessionSweepableAttributeChannelCellBinder(mSessionAttributeChannelSpecifier, Translator, this);
+      mSessionAttributeSpecifier = new SessionSweepableAttributePropertySpecifier(this);
+      mAttributeCellBinder = new SessionSweepableAttributeCellBinder(mSessionAttributeSpecifier, Translator, this);
+      mAttributeCellBinder.ControlCreated += ParameterCellBinder_ControlCreated;
+      mSessionAttributeIndexSpecifier = new SessionSweepableAttributeIndexPropertySpecifier(this);
+      mVariableCellBinder = new SessionSweepableAttributeVariableCellBinder(leftControl, new ExprPropertySpecifier(this, "SessionSettings.ExportVariable", false), Translator, this);
+
+      mRightDragonReadOnlyToolTip = new TSToolTip(mSweepParamPropPanelControl, components, mRightDragonReadOnlyToolTip_QueryHasToolTip);
+      ResizeColumns();
+      mPropertyListManager.GetProperties += new PropertyListPropertyPanelManager.GetPropertiesEventHandler(mSweepParamPanelManager_GetProperties);
+    }
+
+    //-------------------------------------------------------------------------
 
     private void ParameterCellBinder_ControlCreated(object sender, ControlCreatedEventArgs e)
     {

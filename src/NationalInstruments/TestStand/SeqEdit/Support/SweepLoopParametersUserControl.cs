@@ -349,7 +349,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 			//Create Cell Binders
 			mSweepParameterIndexPropertySpecifier = new ParameterIndexPropertySpecifier(this);
-			mIndexCellBinder = new TextBoxPropertyPanelCellBinder(mSweepParameterIndexPropertySpecifier);
+			mIndexCellBinder = new TextBoxPropertyPanelCellBinder(mSweepParameterIndexPropertySpecifier, string.Empty);
 			mIndexCellBinder.TextBoxProperties.IsLabel = true;
 			mIndexCellBinder.HighlightNonDefaultValues = false;
 
@@ -1272,7 +1272,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			this.mIterationExprEdit.DisplayString = "";
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Location = new System.Drawing.Point(319, 6);
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Name = "mIterationExprEdit";
-			((System.Windows.Forms.AxHost)(this.mIterationExprEdit)).OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("mIterationExprEdit.OcxState")));
+			this.mIterationExprEdit.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("mIterationExprEdit.OcxState")));
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Size = new System.Drawing.Size(213, 19);
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).TabIndex = 3;
 			// 

@@ -679,6 +679,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         #endregion
 
+        /// <summary>
+        /// A row's context menu offers Copy when the table allows copying its data.
+        /// </summary>
+        private void OnGridViewPopupMenuShowing(object sender, PopupMenuShowingEventArgs e)
+        {
+            if (AllowCopyingData && e.HitInfo.InRow)
+            {
+                e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem(Translator.Translate("COPY_MENU_ITEM"), (s, args) => CopySelectedItems()));
+            }
+        }
+
         #region CTRL+C
 
         private void OnGridViewKeyDown(object sender, KeyEventArgs e)

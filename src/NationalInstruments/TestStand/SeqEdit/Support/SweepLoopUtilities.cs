@@ -346,7 +346,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     // strategy rejects it.
                     if (strategy == Constants.ParameterSweepStrategy.Array)
                     {
-                        evalTypes.PropertyValueTypeFlags = MiscUtil.PropValTypeToPropValTypeFlags(retEvalType.ElementType.ValueType);
+                        evalTypes.PropertyValueTypeFlags = MiscUtil.PropValTypeToPropValTypeFlags(retEvalType.ElementType.ValueType, false);
                         evalTypes.AllowedRepresentations = null;
                         evalTypes.AllowedArrayRepresentations = new PropertyRepresentations[]
                         {
@@ -360,7 +360,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 }
                 else
                 {
-                    evalTypes.PropertyValueTypeFlags = MiscUtil.PropValTypeToPropValTypeFlags(retEvalType.ValueType);
+                    evalTypes.PropertyValueTypeFlags = MiscUtil.PropValTypeToPropValTypeFlags(retEvalType.ValueType, false);
                     evalTypes.AllowedRepresentations = new PropertyRepresentations[]
                         {
                             retEvalType.Representation
@@ -1078,7 +1078,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                         // An empty string stays empty instead of becoming "".
                         if (!string.IsNullOrEmpty(value))
                         {
-                            retVal = FormattableString.Invariant($"\"{MiscUtil.EscapeSpecialChars(value, insertNewlineChars: false)}\"");
+                            retVal = FormattableString.Invariant($"\"{MiscUtil.EscapeSpecialChars(value, false)}\"");
                         }
                         break;
                     }
