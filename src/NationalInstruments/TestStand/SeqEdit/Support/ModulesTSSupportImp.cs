@@ -14,7 +14,6 @@ using NationalInstruments.TestStand.Interop.AdapterAPI;
 using InfraWin = Infragistics.Win;
 
 using System.Runtime.CompilerServices;
-using IOConfiguration;
 using NationalInstruments.TestStand.Interop.API.Support;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support

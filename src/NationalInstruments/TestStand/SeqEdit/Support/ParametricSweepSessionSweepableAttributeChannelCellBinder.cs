@@ -1,6 +1,5 @@
 using DragonNet;
 using NationalInstruments.TestStand.Interop.API;
-using NationalInstruments.TestStand.IOConfigurationPlugin;
 using System.Collections.Generic;
 using DNFormsPropertyPanelCellBinder = NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelCellBinder;
 

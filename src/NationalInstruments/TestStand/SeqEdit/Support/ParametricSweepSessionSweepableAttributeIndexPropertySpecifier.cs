@@ -3,7 +3,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using DragonNet;
-using NationalInstruments.TestStand.IOConfigurationInterface;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
