@@ -269,6 +269,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
       mSessionAttributeIndexSpecifier = new SessionSweepableAttributeIndexPropertySpecifier(this);
       mVariableCellBinder = new SessionSweepableAttributeVariableCellBinder(leftControl, new ExprPropertySpecifier(this, "SessionSettings.ExportVariable", false), Translator, this);
 
+      components = components ?? new Container();
       mRightDragonReadOnlyToolTip = new TSToolTip(mSweepParamPropPanelControl, components, mRightDragonReadOnlyToolTip_QueryHasToolTip);
       ResizeColumns();
       mPropertyListManager.GetProperties += new PropertyListPropertyPanelManager.GetPropertiesEventHandler(mSweepParamPanelManager_GetProperties);
