@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms.Design;
-using NationalInstruments.TestStand.SeqEditUICore;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 
@@ -31,7 +30,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // The argument object is taken as the LabVIEW parameter itself, so the value comes
             // from the step's own argument and not from its type definition.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.DefaultValue;
         }
 

@@ -349,7 +349,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 			//Create Cell Binders
 			mSweepParameterIndexPropertySpecifier = new ParameterIndexPropertySpecifier(this);
-			mIndexCellBinder = new TextBoxPropertyPanelCellBinder(mSweepParameterIndexPropertySpecifier);
+			mIndexCellBinder = new TextBoxPropertyPanelCellBinder(mSweepParameterIndexPropertySpecifier, string.Empty);
 			mIndexCellBinder.TextBoxProperties.IsLabel = true;
 			mIndexCellBinder.HighlightNonDefaultValues = false;
 
@@ -1272,7 +1272,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			this.mIterationExprEdit.DisplayString = "";
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Location = new System.Drawing.Point(319, 6);
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Name = "mIterationExprEdit";
-			((System.Windows.Forms.AxHost)(this.mIterationExprEdit)).OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("mIterationExprEdit.OcxState")));
+			this.mIterationExprEdit.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("mIterationExprEdit.OcxState")));
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).Size = new System.Drawing.Size(213, 19);
 			((System.Windows.Forms.Control)(this.mIterationExprEdit)).TabIndex = 3;
 			// 
@@ -1447,7 +1447,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			#endregion
 		}
 
-		private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 			public MoveParameterMethodSpecifier(string arrayPath) : base()
@@ -1487,7 +1487,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 			public RemoveParameterMethodSpecifier(string arrayPath)
@@ -1525,7 +1525,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+		private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
 		    private readonly SweepLoopParametersUserControl mControl;
@@ -1574,7 +1574,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			}
 		}
 
-		private class GenerateParamterValuesMethodSpecifier : StepMethodSpecifierWithRedoState, IModifyingMethodSpecifier<PropertyObject>
+		private class GenerateParamterValuesMethodSpecifier : StepMethodSpecifierWithRedoState, IModifyingMethodSpecifier, IModifyingMethodSpecifier<PropertyObject>
 		{
 			string mArrayPath;
             private readonly SweepLoopParametersUserControl mControl;

@@ -9,7 +9,6 @@ using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using NationalInstruments.TestStand.TSInterfaces;
 using NationalInstruments.TestStand.TSUtils;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Shared.TSDotNetLib.ThemeServices;
@@ -679,6 +678,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         }
 
         #endregion
+
+        /// <summary>
+        /// A row's context menu offers Copy when the table allows copying its data.
+        /// </summary>
+        private void OnGridViewPopupMenuShowing(object sender, PopupMenuShowingEventArgs e)
+        {
+            if (AllowCopyingData && e.HitInfo.InRow)
+            {
+                e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem(Translator.Translate("COPY_MENU_ITEM"), (s, args) => CopySelectedItems()));
+            }
+        }
 
         #region CTRL+C
 
