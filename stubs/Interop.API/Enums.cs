@@ -872,4 +872,18 @@ namespace NationalInstruments.TestStand.Interop.API
 		public const int OFN_HIDEREADONLY = 0x4;
 		public const int OFN_FILEMUSTEXIST = 0x1000;
 	}
+
+	// The CSV output stream's open modes; the code lists these fields by reflection.
+	public static class FileOpenModes
+	{
+		public const int FileOpenMode_NoOptions = 0;
+		public const int FileOpenMode_Truncate = 1;
+		public const int FileOpenMode_Append = 2;
+		public const int FileOpenMode_Uniquify = 4;
+	}
+
+	public enum ResultExpressionOptions
+	{
+		AllowEmpty = 1,
+	}
 }
