@@ -572,6 +572,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				case TestStandPaths.TestStandPaths_UserDir: sub = "Public"; break;
 				case TestStandPaths.PublicIcons: sub = "Public/Icons"; break;
 				case TestStandPaths.tsGlobalPublicDir: sub = "GlobalPublic"; break;
+				case TestStandPaths.tsTargetPublicDir: sub = "TargetPublic"; break;
+				case TestStandPaths.tsTargetGlobalPublicDir: sub = "TargetGlobalPublic"; break;
 				case TestStandPaths.ApplicationData: sub = "AppData"; break;
 				case TestStandPaths.tsGlobalCommonAppDataDir: sub = "GlobalAppData"; break;
 				case TestStandPaths.tsLocalAppDataDir: sub = "LocalAppData"; break;

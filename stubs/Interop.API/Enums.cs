@@ -730,9 +730,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		TestStandPath_TSUIFolder = 6,
 		TestStandPaths_UserDir = 7,
 		tsPublicDir = TestStandPaths_UserDir,
-		tsTargetPublicDir = TestStandPaths_UserDir,
 		tsGlobalPublicDir = 8,
-		tsTargetGlobalPublicDir = tsGlobalPublicDir,
 		ApplicationData = 9,
 		tsCommonAppDataDir = ApplicationData,
 		tsGlobalCommonAppDataDir = 10,
@@ -743,6 +741,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		AdminIcons = 15,
 		PublicIcons = 16,
 		kPropertyLoaderPlugin = 17,
+		tsTargetPublicDir = 18,
+		tsTargetGlobalPublicDir = 19,
 	}
 
 	public enum TokenCode
@@ -885,5 +885,15 @@ namespace NationalInstruments.TestStand.Interop.API
 	public enum ResultExpressionOptions
 	{
 		AllowEmpty = 1,
+	}
+
+	public enum GotoLocationFlags
+	{
+		kGotoLocationFlag_NewFile = 1,
+	}
+
+	public enum DlgOpenAdditionalFlags
+	{
+		DlgOpenAdditionalFlags_ShowLLBFiles = 32,
 	}
 }

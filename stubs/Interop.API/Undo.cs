@@ -298,6 +298,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		Location AddFileLocationByObject(PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength);
 		Location AddTypeLocationByObject(PropertyObjectFile file, PropertyObject propObj, PropertyObjectElements element, int selStart, int selLength);
 		void GotoLocation(int index);
+		void GotoLocationInApplication(string applicationPath, int flags);
+		void Clear();
 		PropertyObject ToPropertyObject();
 		void FromPropertyObject(PropertyObject propObj);
 	}
@@ -406,6 +408,19 @@ namespace NationalInstruments.TestStand.Interop.API
 		public void GotoLocation(int index)
 		{
 			LocationFound = index >= 0 && index < list.Count && (list[index].FilePath.Length == 0 || System.IO.File.Exists(list[index].FilePath));
+		}
+
+		// Starts the application on the first location's file.
+		public void GotoLocationInApplication(string applicationPath, int flags)
+		{
+			LocationFound = System.IO.File.Exists(applicationPath) && list.Count > 0;
+			if (LocationFound)
+				System.Diagnostics.Process.Start(applicationPath, "\"" + list[0].FilePath + "\"");
+		}
+
+		public void Clear()
+		{
+			list.Clear();
 		}
 
 		public PropertyObject ToPropertyObject()

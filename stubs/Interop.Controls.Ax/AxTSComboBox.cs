@@ -74,7 +74,8 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		public virtual Color UnspecifiedValueTextColor { get; set; }
 		// A handle to an image list for the items' images; kept only.
 		public object ImageListHandle { get; set; }
-		public Control ContainingControl { get { return Parent; } }
+		Control mContainingControl;
+		public Control ContainingControl { get { return mContainingControl ?? Parent; } set { mContainingControl = value; } }
 
 		// The selected item's Value; setting it selects the first item with an equal Value.
 		public new object SelectedValue

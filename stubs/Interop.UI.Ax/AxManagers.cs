@@ -34,6 +34,9 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 			get { return mConfigFile ?? (mConfigFile = GetEngine().GetEngineConfigFile(PropertyObjectFileTypes.PropertyObjectFileType_UserInterface)); }
 		}
 
+		public event _ApplicationMgrEvents_QueryShutdownEventHandler QueryShutdown;
+		public event _ApplicationMgrEvents_ExitApplicationEventHandler ExitApplication;
+
 		public SequenceFile OpenSequenceFile(string path)
 		{
 			SequenceFile file = GetEngine().GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);

@@ -15,7 +15,12 @@ namespace NationalInstruments.TestStand.Interop.UI
 		SelectedPropertyObjects SelectedPropertyObjects { get; }
 		PropertyObjectFile ConfigFile { get; }
 		SequenceFile OpenSequenceFile(string path);
+		event _ApplicationMgrEvents_QueryShutdownEventHandler QueryShutdown;
+		event _ApplicationMgrEvents_ExitApplicationEventHandler ExitApplication;
 	}
+
+	public delegate void _ApplicationMgrEvents_QueryShutdownEventHandler(ref QueryShutdownOptions opt);
+	public delegate void _ApplicationMgrEvents_ExitApplicationEventHandler();
 
 	public interface SequenceFileViewMgr
 	{
