@@ -197,14 +197,23 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void ReportListsTheDifferences()
+		public void ReportListsTheDifferencesAndTheComment()
 		{
-			string report = Path.Combine(dir, "report.txt");
+			string report = Path.Combine(dir, "report.xml"); // the dialog takes .xml reports
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
-				host.Differ.GenerateReport(report);
+			{
+				Answer<DifferReportOptionsForm>(host, options =>
+				{
+					options.Controls.Find("mReportPathText", true).Single().Text = report;
+					options.Controls.Find("mCommentsForReportText", true).Single().Text = "Checked by hand";
+					((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
+				});
+				host.Differ.GenerateReport();
+			}
 			string text = File.ReadAllText(report);
 			Assert.Contains("41", text);
 			Assert.Contains("42", text);
+			Assert.Contains("Checked by hand", text);
 		}
 
 		[Fact]
