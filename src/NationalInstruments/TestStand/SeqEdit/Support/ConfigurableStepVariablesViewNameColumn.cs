@@ -3,7 +3,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using System.Windows.Forms;
 using DragonNet;
-using NationalInstruments.TestStand.SeqEdit.API;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
@@ -47,7 +46,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 ConfigurableStepUserControl userControl =
                     (data.VariablesViewControl as ConfigurableStepSettingsVariablesView).ConfigurableUserControl;
 
-                Step step = userControl.StepToProcess;
+                Step step = (Step)userControl.StepToProcess;
 
                 if (((ConfigurableStepSettingsVariablesView)data.VariablesViewControl)
                     .ConfigurableUserControl.StepSettingsPanel.TestStandData.PropertySource.SelectedObjects.Count != 1)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms.Design;
-using NationalInstruments.TestStand.SeqEditUICore;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 
@@ -30,7 +29,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         public virtual object GetValue(object paramObject)
         {
             // EnumValues is read from the step's argument object.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.EnumValues;
         }
 

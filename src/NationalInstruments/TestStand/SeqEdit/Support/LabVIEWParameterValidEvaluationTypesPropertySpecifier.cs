@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms.Design;
-using NationalInstruments.TestStand.SeqEditUICore;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
 
@@ -31,7 +30,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // ValidEvaluationTypes is read from the step's argument object. The base is given a
             // null lookup, so no property lookup is tied to it.
-            LabVIEWParameter parameter = GetLabVIEWParameter(paramObject);
+            LVParameter parameter = GetLabVIEWParameter(paramObject);
             return parameter.ValidEvaluationTypes;
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using NationalInstruments.TestStand.Interop.API;
 using DragonNet;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.SequenceAnalyzer.Interop;
 
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
@@ -638,7 +637,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // Enum(type, value).
             if (specificationValue == "String" || specificationValue == "Path")
             {
-                itemValue = FormattableString.Invariant($"\"{itemValue.EscapeSpecialChars(false)}\"");
+                itemValue = FormattableString.Invariant($"\"{MiscUtil.EscapeSpecialChars(itemValue, false)}\"");
             }
             else if (specificationValue == "64-bit signed integer")
             {
@@ -656,7 +655,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 }
                 else
                 {
-                    itemValue = "Enum(" + typeName.ConvertStringToExpression() + ", " + itemValue.ConvertStringToExpression() + ")";
+                    itemValue = "Enum(" + MiscUtil.ConvertStringToExpression(typeName) + ", " + MiscUtil.ConvertStringToExpression(itemValue) + ")";
                 }
             }
             return itemValue;
