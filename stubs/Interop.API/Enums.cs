@@ -889,7 +889,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	public enum GotoLocationFlags
 	{
-		kGotoLocationFlag_NewFile = 1,
+		kGotoLocationFlag_NewFile = 16,
 	}
 
 	public enum DlgOpenAdditionalFlags

@@ -574,6 +574,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			PropObj value = Of(newValue);
 			List<string> parts = Split(lookupString);
 			if (parts.Count == 0)
@@ -832,8 +834,16 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
+		// DoNothingIfExists: a setter leaves a property that is there already as it is.
+		bool KeepsExisting(string lookupString, OptionsValue options)
+		{
+			return (options & (int)PropertyOptions.PropOption_DoNothingIfExists) != 0 && Find(lookupString) != null;
+		}
+
 		public void SetValString(string lookupString, OptionsValue options, string newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_String).Value = newValue;
 		}
 
@@ -849,6 +859,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValNumber(string lookupString, OptionsValue options, double newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_Number).Value = newValue;
 		}
 
@@ -864,6 +876,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValBoolean(string lookupString, OptionsValue options, bool newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_Boolean).Value = newValue;
 		}
 
@@ -874,6 +888,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValInteger64(string lookupString, OptionsValue options, long newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			PropObj p = GetForSet(lookupString, options, PropertyValueTypes.PropValType_Number);
 			p.Value = newValue;
 			p.representation = PropertyRepresentations.Int64;
@@ -886,6 +902,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValUnsignedInteger64(string lookupString, OptionsValue options, ulong newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			PropObj p = GetForSet(lookupString, options, PropertyValueTypes.PropValType_Number);
 			p.Value = newValue;
 			p.representation = PropertyRepresentations.UInt64;
@@ -901,6 +919,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValInterface(string lookupString, OptionsValue options, object newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_Reference).Value = newValue;
 		}
 
@@ -911,6 +931,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValVariant(string lookupString, OptionsValue options, object newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_Unknown).Value = newValue;
 		}
 
@@ -924,6 +946,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetValBinary(string lookupString, OptionsValue options, byte[] newValue)
 		{
+			if (KeepsExisting(lookupString, options))
+				return;
 			GetForSet(lookupString, options, PropertyValueTypes.PropValType_String).Value = Convert.ToBase64String(newValue ?? new byte[0]);
 		}
 
@@ -970,6 +994,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj p = Get(lookupString).Target;
 			if (p.valueType == PropertyValueTypes.PropValType_Array)
 				return "{" + string.Join(string.IsNullOrEmpty(separator) ? "," : separator, p.items.Select(x => x.GetFormattedValue("", options, formatString, useValueFormatIfDefined, separator))) + "}";
+			if (p.valueType == PropertyValueTypes.PropValType_Container)
+				return "";
 			if (p.valueType != PropertyValueTypes.PropValType_Number)
 				return p.valueType == PropertyValueTypes.PropValType_String ? p.text : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
 			string format = useValueFormatIfDefined && p.numericFormat.Length > 0 ? p.numericFormat : formatString;

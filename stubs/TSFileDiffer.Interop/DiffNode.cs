@@ -10,6 +10,18 @@ namespace TSFileDiffer.Interop
 	internal sealed class DiffNode : Difference, ElementDifference
 	{
 		internal const int Base = 0, File1 = 1, File2 = 2, Merged = 3;
+
+		// The UI numbers the source files as its columns: base 0, merged 1, first 2, second 3.
+		internal static int Slot(DifferSourceFiles f)
+		{
+			int i = (int)f;
+			return i == 1 ? Merged : i == 0 ? Base : i - 1;
+		}
+
+		internal static DifferSourceFiles Source(int slot)
+		{
+			return (DifferSourceFiles)(slot == Merged ? 1 : slot == Base ? 0 : slot + 1);
+		}
 		// Elements a property is compared on, in the order the tree lists them.
 		static readonly DifferPropertyElements[] sParts =
 		{
@@ -274,7 +286,7 @@ namespace TSFileDiffer.Interop
 					mAppliedSet = true;
 					int resolve = (mDiffer.IgnoreOptions / (ignoredBy == FileDifferClass.kIgnoreShared
 						? FileDifferClass.kResolveSharedBase : FileDifferClass.kResolveModuleCallBase)) & 7;
-					mApplied = ignoredBy != 0 && resolve != 0 ? (DifferSourceFiles)(resolve / 2)
+					mApplied = ignoredBy != 0 && resolve != 0 ? Source(resolve / 2)
 						: conflict ? DifferSourceFiles.DifferSourceFileBase : changed1 ? DifferSourceFiles.DifferSourceFileFirst
 						: changed2 ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileBase;
 				}
@@ -380,7 +392,7 @@ namespace TSFileDiffer.Interop
 
 		void ApplyElement()
 		{
-			PropertyObject merged = mParent.Props[Merged], src = mParent.Props[(int)mApplied];
+			PropertyObject merged = mParent.Props[Merged], src = mParent.Props[Slot(mApplied)];
 			if (merged == null || src == null)
 				return;
 			switch (mPart)
@@ -417,11 +429,11 @@ namespace TSFileDiffer.Interop
 		internal void ApplyDescendants(int src)
 		{
 			foreach (DiffNode e in mElements.ToArray())
-				if ((int)e.mApplied != src)
+				if (Slot(e.mApplied) != src)
 					e.ApplyElement();
 			foreach (DiffNode child in mChildren.ToArray())
 			{
-				int chosen = (int)child.mApplied;
+				int chosen = Slot(child.mApplied);
 				if (chosen != src)
 				{
 					child.ReplaceMerged(child.Props[chosen]);
@@ -484,7 +496,7 @@ namespace TSFileDiffer.Interop
 
 		public string GetValue(DifferSourceFiles sourceFile)
 		{
-			return Text(Property((int)sourceFile), mPart) ?? "";
+			return Text(Property(Slot(sourceFile)), mPart) ?? "";
 		}
 
 		public int NumberOfChildDifferences
@@ -535,17 +547,17 @@ namespace TSFileDiffer.Interop
 
 		public PropertyObject GetPropertyObject(DifferSourceFiles sourceFile)
 		{
-			return Property((int)sourceFile);
+			return Property(Slot(sourceFile));
 		}
 
 		public void SetPropertyObject(DifferSourceFiles sourceFile, PropertyObject propertyObject)
 		{
-			Props[(int)sourceFile] = propertyObject;
+			Props[Slot(sourceFile)] = propertyObject;
 		}
 
 		public DifferenceTypes GetDifferenceType(DifferSourceFiles sourceFile)
 		{
-			return mTypes[(int)sourceFile];
+			return mTypes[Slot(sourceFile)];
 		}
 
 		public DifferSourceFiles SourceFileForPropertyAppliedToMergedFile
@@ -575,27 +587,27 @@ namespace TSFileDiffer.Interop
 
 		public int GetNumberOfChanges(DifferSourceFiles sourceFile)
 		{
-			return CountAll((int)sourceFile, DifferenceTypes.msValueDifference);
+			return CountAll(Slot(sourceFile), DifferenceTypes.msValueDifference);
 		}
 
 		public int GetNumberOfInsertions(DifferSourceFiles sourceFile)
 		{
-			return CountAll((int)sourceFile, DifferenceTypes.msInsertDifference);
+			return CountAll(Slot(sourceFile), DifferenceTypes.msInsertDifference);
 		}
 
 		public int GetNumberOfDeletions(DifferSourceFiles sourceFile)
 		{
-			return CountAll((int)sourceFile, DifferenceTypes.msDeleteDifference);
+			return CountAll(Slot(sourceFile), DifferenceTypes.msDeleteDifference);
 		}
 
 		public int GetNumberOfConflicts(DifferSourceFiles sourceFile)
 		{
-			return CountAll((int)sourceFile, DifferenceTypes.msConflictingDifference);
+			return CountAll(Slot(sourceFile), DifferenceTypes.msConflictingDifference);
 		}
 
 		public int GetNumberOfIgnoredChanges(DifferSourceFiles sourceFile)
 		{
-			return CountAll((int)sourceFile, DifferenceTypes.msIgnoredChange);
+			return CountAll(Slot(sourceFile), DifferenceTypes.msIgnoredChange);
 		}
 
 		/// <summary>Indices, among the parent's children, of the siblings whose order against this property differs between two compared files.</summary>
@@ -675,10 +687,10 @@ namespace TSFileDiffer.Interop
 			}
 			if (mParent != null)
 			{
-				ReplaceMerged(Props[(int)mApplied]);
+				ReplaceMerged(Props[Slot(mApplied)]);
 				Build();
 			}
-			ApplyDescendants((int)mApplied);
+			ApplyDescendants(Slot(mApplied));
 			Build();
 			ComputeAncestors();
 			return true;

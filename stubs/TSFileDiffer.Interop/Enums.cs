@@ -4,22 +4,22 @@ namespace TSFileDiffer.Interop
 {
 	public enum DifferSourceFiles
 	{
-		// the base (common ancestor) file: slot one
+		// the base (common ancestor) file: the UI's column 0
 		DifferSourceFileBase = 0, DifferSourceFilesBase = 0, DifferFileBase = 0, BASE_FILE = 0, kBaseFile = 0,
 		kDifferSourceFile_Base = 0, msDifferBaseFile = 0, DifferSourceFiles_FileBase = 0, DiffSourceBase = 0,
 		DiffSourceFileOld = 0, DifferSourceFileForOriginalFile = 0, sourceFile = 0,
-		// the first compared file: slot two
-		DifferSourceFileFirst = 1, DifferFileOne = 1, NEW_FILE = 1, kOriginalFile = 1, kDifferSourceFile_Local = 1,
-		msDifferNewFile1 = 1, DifferSourceFiles_File1 = 1, DiffSourceFile1 = 1, DiffSourceFileNew = 1,
-		DifferSourceFileForParentFile = 1, destinationFile = 1, DifferSrcFileA = 1, DifferSourceFileTwo = 1, dsOrignalFile = 1,
-		// the second compared file: slot three
-		DifferSourceFileSecond = 2, DifferFileTwo = 2, UPDATED_FILE = 2, kModifiedFile = 2, kDifferSourceFile_Updated = 2,
-		msDifferNewFile2 = 2, DifferSourceFiles_File2 = 2, DiffSourceFile2 = 2, DiffSourceFileThird = 2,
-		DifferSourceFileForSiblingFile = 2, secondDestination = 2, DifferSrcFileB = 2, DifferSourceFileThree = 2, dsNewFile = 2,
-		// the merged (target) file
-		DifferSourceFileMerge = 3, DifferFileConflictMerge = 3, MERGED_FILE = 3, kMergedFile = 3, kDestinationFile = 3,
-		kDifferSourceFile_Merged = 3, msDifferMergedFile = 3, DifferSourceFiles_FileMerged = 3, DiffSourceFileMerge = 3,
-		DifferSourceFileForMergedFile = 3, mergedFile = 3, DifferSrcFileMerged = 3, DifferSourceFileTargetFile = 3, dsMergedFile = 3,
+		// the first compared file: the UI's column 2
+		DifferSourceFileFirst = 2, DifferFileOne = 2, NEW_FILE = 2, kOriginalFile = 2, kDifferSourceFile_Local = 2,
+		msDifferNewFile1 = 2, DifferSourceFiles_File1 = 2, DiffSourceFile1 = 2, DiffSourceFileNew = 2,
+		DifferSourceFileForParentFile = 2, destinationFile = 2, DifferSrcFileA = 2, DifferSourceFileTwo = 2, dsOrignalFile = 2,
+		// the second compared file: the UI's column 3
+		DifferSourceFileSecond = 3, DifferFileTwo = 3, UPDATED_FILE = 3, kModifiedFile = 3, kDifferSourceFile_Updated = 3,
+		msDifferNewFile2 = 3, DifferSourceFiles_File2 = 3, DiffSourceFile2 = 3, DiffSourceFileThird = 3,
+		DifferSourceFileForSiblingFile = 3, secondDestination = 3, DifferSrcFileB = 3, DifferSourceFileThree = 3, dsNewFile = 3,
+		// the merged (target) file: the UI's column 1
+		DifferSourceFileMerge = 1, DifferFileConflictMerge = 1, MERGED_FILE = 1, kMergedFile = 1, kDestinationFile = 1,
+		kDifferSourceFile_Merged = 1, msDifferMergedFile = 1, DifferSourceFiles_FileMerged = 1, DiffSourceFileMerge = 1,
+		DifferSourceFileForMergedFile = 1, mergedFile = 1, DifferSrcFileMerged = 1, DifferSourceFileTargetFile = 1, dsMergedFile = 1,
 	}
 
 	public enum DifferenceTypes
