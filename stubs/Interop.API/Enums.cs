@@ -730,9 +730,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		TestStandPath_TSUIFolder = 6,
 		TestStandPaths_UserDir = 7,
 		tsPublicDir = TestStandPaths_UserDir,
-		tsTargetPublicDir = TestStandPaths_UserDir,
 		tsGlobalPublicDir = 8,
-		tsTargetGlobalPublicDir = tsGlobalPublicDir,
 		ApplicationData = 9,
 		tsCommonAppDataDir = ApplicationData,
 		tsGlobalCommonAppDataDir = 10,
@@ -743,6 +741,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		AdminIcons = 15,
 		PublicIcons = 16,
 		kPropertyLoaderPlugin = 17,
+		tsTargetPublicDir = 18,
+		tsTargetGlobalPublicDir = 19,
 	}
 
 	public enum TokenCode
@@ -871,5 +871,29 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 		public const int OFN_HIDEREADONLY = 0x4;
 		public const int OFN_FILEMUSTEXIST = 0x1000;
+	}
+
+	// The CSV output stream's open modes; the code lists these fields by reflection.
+	public static class FileOpenModes
+	{
+		public const int FileOpenMode_NoOptions = 0;
+		public const int FileOpenMode_Truncate = 1;
+		public const int FileOpenMode_Append = 2;
+		public const int FileOpenMode_Uniquify = 4;
+	}
+
+	public enum ResultExpressionOptions
+	{
+		AllowEmpty = 1,
+	}
+
+	public enum GotoLocationFlags
+	{
+		kGotoLocationFlag_NewFile = 16,
+	}
+
+	public enum DlgOpenAdditionalFlags
+	{
+		DlgOpenAdditionalFlags_ShowLLBFiles = 32,
 	}
 }
