@@ -99,7 +99,7 @@ namespace NationalInstruments.TestStand.IOConfigurationFramework
 
 		public List<IOSessionInfo> Sessions { get; } = new List<IOSessionInfo>();
 
-		public IEngine Engine { get; private set; }
+		public Engine Engine { get; private set; }
 
 		public string ShortPath => IOConfigsConstants.ImportDepotPath + "/" + IOConfigFrameworkUtil.GetFileNameFromDisplayName(DisplayName, Extension);
 
@@ -140,7 +140,7 @@ namespace NationalInstruments.TestStand.IOConfigurationFramework
 		{
 			var configuration = new IOConfiguration
 			{
-				Engine = engine,
+				Engine = engine as Engine,
 				DisplayName = IOConfigurationStore.Attr(element, "name"),
 				PluginId = pluginId,
 				Extension = IOConfigurationStore.Attr(element, "extension"),

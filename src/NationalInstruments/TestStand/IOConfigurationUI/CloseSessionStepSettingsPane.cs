@@ -1078,7 +1078,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         #region InsertParameterMethodSpecifier
 
-        private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+        private class InsertParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier
         {
             readonly string _mArrayPath;
             readonly CloseSessionStepSettingsPane _mControl;
@@ -1103,7 +1103,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         #region InsertSelectedParameterMethodSpecifier
 
-        private class InsertSelectedParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+        private class InsertSelectedParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier
         {
             readonly string _mArrayPath;
             readonly CloseSessionStepSettingsPane _mControl;
@@ -1187,7 +1187,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         #region MoveParameterMethodSpecifier
 
-        private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+        private class MoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier
         {
             readonly string _mArrayPath;
 
@@ -1232,7 +1232,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         #region RemoveParameterMethodSpecifier
 
-        private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier<PropertyObject>
+        private class RemoveParameterMethodSpecifier : StepMethodSpecifierBase, IModifyingMethodSpecifier
         {
             readonly string _mArrayPath;
 

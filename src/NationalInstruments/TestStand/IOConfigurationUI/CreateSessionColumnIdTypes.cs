@@ -22,6 +22,11 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
         SessionDesc,
         SessionVal,
         IOConfigurationName,
+        AliasName,
+        InstrumentType,
+        Model,
+        Location,
+        Description,
         Blank
     }
 }

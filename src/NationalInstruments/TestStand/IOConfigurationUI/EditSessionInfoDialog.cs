@@ -139,10 +139,10 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             var newInstrType = _mRootObj.GetValString("Attributes.SessionData.SessionInfo.InstrumentType", PropertyOptions.NoOptions);
             // The sweepable list is rebuilt only when the instrument type changed, ignoring case;
             // other edits leave it as it is.
-            if (!originalInstrType.StringEqualsIgnoreCase(newInstrType))
+            if (!MiscUtil.StringEqualsIgnoreCase(originalInstrType, newInstrType))
             {
                 //don't continue if user has literally saved as Custom Panel
-                if (newInstrType.StringEqualsIgnoreCase(Translator.Translate("CUSTOM_PANEL")))
+                if (MiscUtil.StringEqualsIgnoreCase(newInstrType, Translator.Translate("CUSTOM_PANEL")))
                     return;
                 Dictionary<string, IOConfigFramework.AttributeInfo> sweepableAttributesInfo = new Dictionary<string, IOConfigFramework.AttributeInfo>();
 

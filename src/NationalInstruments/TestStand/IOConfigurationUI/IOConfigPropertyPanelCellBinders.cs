@@ -8,7 +8,6 @@ using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.TypeSpecific;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.TSUtils.Languages;
 
 namespace NationalInstruments.TestStand.IOConfigurationUI
 {

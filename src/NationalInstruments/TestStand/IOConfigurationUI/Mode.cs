@@ -4,5 +4,6 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
     {
         CreateAndApplyConfiguration,
         ApplyConfiguration,
+        CreateSession,
     }
 }

@@ -254,12 +254,12 @@ namespace NationalInstruments.TestStand.LVNXGStepTypesUI
             if (mStepSettingsPanel.SelectedSteps.EditManager.ReadOnly)
             {
                 NI_LVNXG_RunGVIAsynchronouslyControl.ViewModuleMethodSpecifier ms = new NI_LVNXG_RunGVIAsynchronouslyControl.ViewModuleMethodSpecifier();
-                mStepSettingsPanel.SelectedSteps.GetNonModifyingMethodInvoker(ms)(new object[1] { mStepSettingsPanel.SelectedSteps.EditManager.EditContext });
+                mStepSettingsPanel.SelectedSteps.GetNonModifyingMethodInvoker(ms).Invoke(new object[1] { mStepSettingsPanel.SelectedSteps.EditManager.EditContext });
             }
             else
             {
                 NI_LVNXG_RunGVIAsynchronouslyControl.SpecifyModuleMethodSpecifier ms = new NI_LVNXG_RunGVIAsynchronouslyControl.SpecifyModuleMethodSpecifier();
-                mStepSettingsPanel.SelectedSteps.GetModifyingMethodInvoker(ms)(mGVIPathTextBox, new object[1] { mStepSettingsPanel.SelectedSteps.EditManager.EditContext });
+                mStepSettingsPanel.SelectedSteps.GetModifyingMethodInvoker(ms).Invoke(mGVIPathTextBox, new object[1] { mStepSettingsPanel.SelectedSteps.EditManager.EditContext });
             }
 
             // Forced refresh so the path text reflects the newly specified module.
