@@ -2,7 +2,6 @@ using System;
 using NationalInstruments.TestStand.Interop.API;
 using System.Windows.Forms;
 using System.IO;
-using ConfigurationSelector;
 
 namespace ManagedModelSupport
 {

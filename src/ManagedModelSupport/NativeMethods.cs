@@ -16,6 +16,8 @@ namespace ManagedModelSupport
         /// Buffer size for guid strings returned by GetGUID.
         /// </summary>
         public const int GUID_SIZE = 64;
+        internal const int RESULT_SUCCESS = 0;
+        internal const int MAX_PATH = 260;
             /// <summary>
             /// Strings are marshaled as ANSI; with best fit off and throwing on unmappable
             /// characters, non-ANSI text raises an exception instead of being silently replaced.
