@@ -252,7 +252,9 @@ namespace NationalInstruments.TestStand.Interop.API
 					return null;
 				return index >= 0 && index < t.items.Count ? t.items[index] : null;
 			}
-			return t.items.FirstOrDefault(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase));
+			PropObj found = t.items.FirstOrDefault(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase));
+			// A sequence file's data is its root, so its "Data" names the root itself.
+			return found == null && t is SeqFileObj && string.Equals(part, "Data", StringComparison.OrdinalIgnoreCase) ? t : found;
 		}
 
 		internal PropObj Find(string lookup)
