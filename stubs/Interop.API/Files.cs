@@ -148,7 +148,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 		string Name { get; }
 		string IconName { get; }
-		object MenuIcon { get; }
+		stdole.IPictureDisp MenuIcon { get; }
 		StepTypeCategories Category { get; }
 		Module Module { get; }
 		AdditionalResults AdditionalResultsHints { get; }
@@ -687,7 +687,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		// StepType: a step type is a type definition of this same shape.
 		string StepType.Name { get { return isTypeDefinition || typeName.Length == 0 ? name : typeName; } }
 		public string IconName { get { return S("IconName"); } }
-		public object MenuIcon { get { return null; } }
+		public stdole.IPictureDisp MenuIcon { get { return null; } }
 		public StepTypeCategories Category { get { return (StepTypeCategories)N("Category"); } }
 	}
 

@@ -115,7 +115,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			m_representation = m_obj.Type.Representation;
 			m_engine = engine;
 
-			m_enumerators = m_obj.Enumerators.ToArray();
+			m_enumerators = PropertyObjectUtilities.ToArray(m_obj.Enumerators);
 
 			m_numberConverter = new TestStandNumberConverter(engine);
 

@@ -994,7 +994,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             bool isValid;
             if (NumericType == NumericType.FloatingPoint)
-                isValid = mNumberConverter.IsValidNumber(text, acceptExpression: true);
+                isValid = mNumberConverter.IsValidNumber(text, true);
             else if (NumericType == NumericType.NonNegativeFloatingPoint)
                 isValid = TextToDouble(text, out double dValue) && dValue >= 0;
             else if (NumericType == NumericType.Int64)
@@ -1005,7 +1005,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 // For Integer types, the text has to pass the Int32 check and also evaluate to at
                 // most int.MaxValue. NonNegativeInteger also rejects values below zero.
-                isValid = mNumberConverter.IsValidInt32(text, acceptExpression: true);
+                isValid = mNumberConverter.IsValidInt32(text, true);
                 if (isValid)
                 {
                     double number = TextToDouble(text);
@@ -1019,17 +1019,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private bool TextToDouble(string text, out double number)
         {
-            return mNumberConverter.StringToNumber(text, out number, acceptExpression: true);
+            return mNumberConverter.StringToNumber(text, out number, true);
         }
 
         private bool TextToInt64(string text, out long number)
         {
-            return mNumberConverter.StringToInt64(text, out number, acceptExpression: true);
+            return mNumberConverter.StringToInt64(text, out number, true);
         }
 
         private bool TextToUInt64(string text, out ulong number)
         {
-            return mNumberConverter.StringToUInt64(text, out number, acceptExpression: true);
+            return mNumberConverter.StringToUInt64(text, out number, true);
         }
 
         private double TextToDouble(string text)
@@ -1054,17 +1054,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private string NumberToText(double number)
         {
-            return mNumberConverter.NumberToString(number, NumericFormat, acceptExpression: true);
+            return mNumberConverter.NumberToString(number, NumericFormat, true);
         }
 
         private string NumberToText(long number)
         {
-            return mNumberConverter.Int64ToString(number, NumericFormat, acceptExpression: true);
+            return mNumberConverter.Int64ToString(number, NumericFormat, true);
         }
 
         private string NumberToText(ulong number)
         {
-            return mNumberConverter.UInt64ToString(number, NumericFormat, acceptExpression: true);
+            return mNumberConverter.UInt64ToString(number, NumericFormat, true);
         }
 
         #region Implementation of ITestStandControl
