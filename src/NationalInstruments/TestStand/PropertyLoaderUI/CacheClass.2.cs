@@ -5,7 +5,6 @@ using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
-using IOConfigurationFramework = NationalInstruments.TestStand.PropertyLoader.Interface;
 
 namespace NationalInstruments.TestStand.PropertyLoaderUI
 {

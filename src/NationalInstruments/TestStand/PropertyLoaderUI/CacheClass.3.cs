@@ -8,7 +8,6 @@ using Infragistics.Win.UltraWinTree;
 
 using NationalInstruments.TestStand.Interop.API;
 
-using NationalInstruments.TestStand.Utility;
 using NationalInstruments.TestStand.TSUtils;
 using Infragistics.Win.UltraWinToolbars;
 
@@ -510,7 +509,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 									pod.CheckedStateExcludingHidden = PropertySelectorCheckedState.Checked;
 									pod.CompleteCheckedState = PropertySelectorCheckedState.Checked;
 
-									UpdateCheckedToParent(pod.Parent, mRootPropertyTreeCache, mRootPropertyObject, false, mEngine.ShowHiddenProperties, onlyForHiddenProperties: false);
+									UpdateCheckedToParent(pod.Parent, mRootPropertyTreeCache, mRootPropertyObject, false, mEngine.ShowHiddenProperties, false);
 									UpdateCheckedToChild(pod, mRootPropertyTreeCache, mRootPropertyObject, PropertySelectorCheckedState.Checked, false, isSearch: true);
 								}
 							}
@@ -816,6 +815,15 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A search result's state is pushed through its whole hierarchy, even where a child already holds it.
+		/// </summary>
+		private void UpdateCheckedToChild(PropertyObjectDetails propertyObjectDetails, Dictionary<string, PropertyObjectDetails> dictionary, PropertyObject rootPropertyObject,
+			PropertySelectorCheckedState checkedState, bool updateGroupDetails, bool isSearch)
+		{
+			UpdateCheckedToChild(propertyObjectDetails, dictionary, rootPropertyObject, checkedState, updateGroupDetails, false, isSearch);
 		}
 	}
 }

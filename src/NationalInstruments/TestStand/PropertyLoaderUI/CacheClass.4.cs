@@ -596,7 +596,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// lookup missing from the dictionary ends the walk through the null check in the other
         /// overload.
         /// </summary>
-        private void UpdateCheckedToParent(PropertyObject objectToBeUpdated, Dictionary<string, PropertyObjectDetails> dictionary, PropertyObject rootPropertyObject, bool updateGroupDetails, bool forHidden, bool force)
+        private void UpdateCheckedToParent(PropertyObject objectToBeUpdated, Dictionary<string, PropertyObjectDetails> dictionary, PropertyObject rootPropertyObject, bool updateGroupDetails, bool forHidden, bool force = false)
         {
             if (objectToBeUpdated != rootPropertyObject)
             {
@@ -612,7 +612,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// unchanged.
         /// </summary>
         private void UpdateCheckedToParent(PropertyObjectDetails objectDetails, Dictionary<string, PropertyObjectDetails> dictionary
-            , PropertyObject rootPropertyObject, bool updateGroupDetails, bool forHidden, bool force)
+            , PropertyObject rootPropertyObject, bool updateGroupDetails, bool forHidden, bool force = false)
         {
             if (objectDetails != null && objectDetails.PropertyObject != null)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using NationalInstruments.TestStand.Interop.API;
 using Infragistics;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.PropertyLoaderUI.Properties;
 
 
 
@@ -266,7 +265,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// </summary>
         private void UpdateImportGroupDetails(string propertyLoaderLookUpString, PropertySelectorCheckedState checkedState)
         {
-            string[] lookupStrings = GetPropertyObjectLookUpString(propertyLoaderLookUpString);
+            List<string> lookupStrings = GetPropertyObjectLookUpString(propertyLoaderLookUpString);
 
             foreach (string lookUp in lookupStrings)
             {
@@ -476,7 +475,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// </summary>
         private void UpdateExportGroupDetails(string propertyLoaderLookUpString, PropertySelectorCheckedState checkedState)
         {
-            string[] lookupStrings = GetPropertyObjectLookUpString(propertyLoaderLookUpString);
+            List<string> lookupStrings = GetPropertyObjectLookUpString(propertyLoaderLookUpString);
 
             foreach (string lookUp in lookupStrings)
             {

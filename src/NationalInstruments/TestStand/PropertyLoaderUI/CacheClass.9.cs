@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.UIControls.Support;
 using System;
 using System.Collections.Generic;
 using System.Linq;

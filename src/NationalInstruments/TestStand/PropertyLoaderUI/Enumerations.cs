@@ -44,7 +44,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// Unknown is last, so it is not the zero default. A default-initialized value reads as
         /// StationGlobals.
         /// </summary>
-        Unknown
+        Unknown,
+        Station = StationGlobals
     }
 
     public enum PropertySelectorCheckedState
@@ -58,7 +59,11 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
     {
         Import,
         Export,
-        ValidateImport
+        ValidateImport,
+        PropertyLoader,
+        NonCustomPropertySelection,
+        Save = Export,
+        LoadProperties = Import
     }
 
     public enum PropertySelectorPluginType
@@ -72,7 +77,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
     {
         File,
         Database,
-        Custom
+        Custom,
+        Directory,
+        XML
     }
 
     public enum ViewOptions
@@ -80,7 +87,13 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         DisplayNames,
         ActualNames,
         StepUnion,
-        AliasNames
+        AliasNames,
+        Unknown,
+        GroupByType,
+        None = Unknown,
+        Default = DisplayNames,
+        ShowHierarchy = ActualNames,
+        AssociatedNames = AliasNames
     }
 
     public delegate void LoadPrototype(object source, EventArgs e);

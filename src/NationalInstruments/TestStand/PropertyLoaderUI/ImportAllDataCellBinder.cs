@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.SeqEdit.Support;
-using NationalInstruments.TestStand.PropertyLoaderUI.Properties;
 
 namespace NationalInstruments.TestStand.PropertyLoaderUI
 {

@@ -251,7 +251,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 			// Preview always diffs without type merging and starts with the diffNoChange filter,
 			// whatever the settings file held.
 			mDifferSettingsFile.AutomaticTypeMerging = false;
-			mDifferSettingsFile.FilterOptions = (int)FilterOptions.diffNoChange;
+			mDifferSettingsFile.FilterOptions = (int)DifferFilterOptions.diffNoChange;
 
 			// The files control is initialized before the differences control, which is given it
 			// as a dependency.
@@ -642,7 +642,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 					mFileDiffer = new FileDifferClass();
 					// Keeps only the buildOrIgnoreFlags bits of the filter options in effect when
 					// this diff was built.
-					mFileDifferPrevBuildIgnoreFlag = mDifferSettingsFile.FilterOptions & (int)FilterOptions.buildOrIgnoreFlags;
+					mFileDifferPrevBuildIgnoreFlag = mDifferSettingsFile.FilterOptions & (int)DifferFilterOptions.buildOrIgnoreFlags;
 					// The diff continues in the background after this call returns. Completion is
 					// detected by the timer through IsComplete, not by this call returning.
 					mFileDiffer.DiffFiles(files.ToArray(), mDifferOptions, mDifferSettingsFile.FilterOptions);

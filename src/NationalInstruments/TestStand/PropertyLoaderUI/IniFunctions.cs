@@ -54,14 +54,14 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // truncated.
             for (int maxsize = 500; true; maxsize *= 2)
             {
-                char[] bytes = new char[maxsize];
+                byte[] bytes = new byte[maxsize];
                 string headerSection = "";
                 int size = WindowsFunction.GetPrivateProfileString(null, null, null, bytes, bytes.Length, IniFilePath);
                 if (size < bytes.Length - 2)
                 {
                     // The API returns names separated by '\0' and ending in a double '\0', so
                     // splitting leaves empty entries that the loop below removes.
-                    List<string> names = new List<string>(new string(bytes, 0, size).Split('\0'));
+                    List<string> names = new List<string>(System.Text.Encoding.Default.GetString(bytes, 0, size).Split('\0'));
                     for (int i = names.Count - 1; i >= 0; i--)
                     {
                         if (String.IsNullOrEmpty(names[i]))
@@ -94,11 +94,11 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // Same doubling strategy as ReadSectionNames, here for the key names of one section.
             for (int maxsize = 500; true; maxsize *= 2)
             {
-                char[] bytes = new char[maxsize];
+                byte[] bytes = new byte[maxsize];
                 int size = WindowsFunction.GetPrivateProfileString(section, null, null, bytes, bytes.Length, IniFilePath);
                 if (size < bytes.Length - 2)
                 {
-                    List<string> names = new List<string>(new string(bytes, 0, size).Split('\0'));
+                    List<string> names = new List<string>(System.Text.Encoding.Default.GetString(bytes, 0, size).Split('\0'));
                     for (int i = names.Count - 1; i >= 0; i--)
                     {
                         if (String.IsNullOrEmpty(names[i]))
@@ -128,12 +128,12 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     // Each stored line is read into a buffer of LineLengthLimit (100) characters;
                     // WriteConnectionString writes at most 80 characters plus two quotes, which
                     // fits.
-                    char[] bytes = new char[LineLengthLimit];
+                    byte[] bytes = new byte[LineLengthLimit];
                     int size = WindowsFunction.GetPrivateProfileString(section, keyName, "", bytes, bytes.Length, IniFilePath);
                     // The surrounding quotes written by WriteConnectionString are not part of the
                     // returned text, because GetPrivateProfileString strips them, so the chunks
                     // join back into the original string.
-                    sectionString += new string(bytes, 0, size);
+                    sectionString += System.Text.Encoding.Default.GetString(bytes, 0, size);
                 }
                 KeyValuePair<string, string> connectionString = new KeyValuePair<string, string>(section, sectionString);
                 entireStringList.Add(connectionString);
@@ -182,9 +182,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             string headerString = "";
             foreach (string keyName in keyNames)
             {
-                char[] bytes = new char[LineLengthLimit];
+                byte[] bytes = new byte[LineLengthLimit];
                 int size = WindowsFunction.GetPrivateProfileString("__Header__", keyName, "", bytes, bytes.Length, IniFilePath);
-                headerString += new string(bytes, 0, size);
+                headerString += System.Text.Encoding.Default.GetString(bytes, 0, size);
             }
             Header = new KeyValuePair<string, string>("__Header__", headerString);
         }

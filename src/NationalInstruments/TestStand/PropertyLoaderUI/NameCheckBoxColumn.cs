@@ -778,7 +778,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // below level 2, on rows that are not a sequence, a sequence's direct child or a step,
             // and on rows that are containers or named types.
             if ((mVariablesViewControl.mCache.SelectedView == ViewOptions.ActualNames || mVariablesViewControl.mCache.SelectedView == ViewOptions.GroupByType) &&
-                (mVariablesViewControl.mCache.SelectedFilter == FilterOptions.ShowAllProperties && mVariablesViewControl.mCache.Operation == TraversalOptions.TraverseDuringPreEvaluate &&
+                (mVariablesViewControl.mCache.SelectedFilter == FilterOptions.ShowAllProperties && mVariablesViewControl.mCache.Operation == PropertySelectorOperation.Export &&
                 string.IsNullOrEmpty(mVariablesViewControl.mCache.SearchString) && data.GetLevel() != 1 && data.GetLevel() != 2 &&
                 (data.PropertyObject as Sequence) == null && data.PropertyObject.Parent as Sequence == null && (data.PropertyObject as Step) == null))
             {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 
 namespace NationalInstruments.TestStand.PropertyLoaderUI
 {

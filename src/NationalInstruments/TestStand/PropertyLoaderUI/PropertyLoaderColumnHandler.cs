@@ -4,13 +4,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ConfigureIOInterface;
 using Infragistics.Win.UltraWinTree;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSDotNetControls;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 using NationalInstruments.TestStand.TSUtils;
-using NationalInstruments.TestStand.UI.Dialogs.Support;
 
 namespace NationalInstruments.TestStand.PropertyLoaderUI
 {

@@ -541,7 +541,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             filterBuilder.Append(dsn + "|*.dsn|"); // Dsn File (*.dsn)
             filterBuilder.Append(udl + "|*.udl|"); //Udl To show any udl file
 
-            if (mEngine.DisplayFileDialog("", "", currentDirectory, out filenames, out _, options, "udl", filterIndex, filterBuilder.ToString()))
+            if (mEngine.DisplayFileDialog("", "", currentDirectory, out filenames, out _, options, "udl", filterIndex, filterBuilder.ToString(), null, null, null))
             {
                 string fileName = ("FILE NAME=" + filenames[0] + ";");
                 // Only the unnamed entry, and only when expressions are supported, is turned into

@@ -1,4 +1,5 @@
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 using NationalInstruments.TestStand.TSUtils;
 using System;
 using System.Collections.Generic;

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.TSUtils;

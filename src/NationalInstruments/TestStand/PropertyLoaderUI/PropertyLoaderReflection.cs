@@ -51,7 +51,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// <param name="functionName"></param>
         /// <param name="parameters"></param>
         /// <returns></returns>
-        public static object InvokeFunction(object obj, string name, string functionName, object[] parameters)
+        public static object InvokeFunction(object obj, string name, string functionName, params object[] parameters)
         {
             try
             {

@@ -153,7 +153,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         {
                             numChildren = PropertyObject.GetNumElements();
                         }
-                        else if (valType == PropertyValueTypes.PropValType_Reference && VariablesViewControl.ReferenceValueIsPropertyObject(PropertyObject))
+                        else if (valType == PropertyValueTypes.PropValType_Reference && VariablesViewNet.ReferenceValueIsPropertyObject(PropertyObject))
                         {
                             numChildren = 1;
                         }

@@ -251,7 +251,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
         public void RaisePropertyCheckedEvent()
         {
-            mVariablesViewControl.mCache.RaisePropertyCheckedEvent(raiseOnSourceCheck: true);
+            mVariablesViewControl.mCache.RaisePropertyCheckedEvent(true);
         }
 
         /// <summary>

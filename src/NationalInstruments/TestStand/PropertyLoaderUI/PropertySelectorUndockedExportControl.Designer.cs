@@ -453,7 +453,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
 
                 mGroupListView.SelectedIndexChanged -= mGroupListView_SelectedIndexChanged;
-                if (mCache.SelectedFilter != PropertyLoader.PropertyFilterType.ShowAll)
+                if (mCache.SelectedFilter != FilterOptions.ShowAllProperties)
                 {
                     mPropertySelector.RefreshPropertySelector(true, false);
                 }

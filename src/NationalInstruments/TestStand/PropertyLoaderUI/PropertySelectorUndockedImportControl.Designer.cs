@@ -394,7 +394,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 SetImageKey(mGroupListView.Items[listViewItem.Index], checkState);
                 mPropertySelector.VariablesViewControl.mCache.GroupDetailsCollection.UpdateSelectionForGroup(listViewItem.Index, checkState);
                 mPropertySelector.RaisePropertyCheckedEvent();
-                if (mCache.SelectedFilter != PropertySelectorFilterState.None)
+                if (mCache.SelectedFilter != FilterOptions.ShowAllProperties)
                 {
                     mPropertySelector.RefreshPropertySelector(true, false);
                 }

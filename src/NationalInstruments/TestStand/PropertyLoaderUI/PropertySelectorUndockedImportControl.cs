@@ -28,7 +28,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         private const string Partial = "Partial";
         private const string GroupDisabled = "Disabled";
         private const string GroupEnabled = "Enabled";
-        private CheckedStates clicked = CheckedAll;
+        private CheckedStates clicked = CheckedStates.Checked;
         private CheckBoxState state = CheckBoxState.CheckedNormal;
         private string mSequenceFilterExpression;
 
@@ -395,9 +395,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             {
                 // PartiallyChecked is also written when unchecking everything, so the next click
                 // checks all groups again.
-                if (clicked == CheckedNone || clicked == PartiallyChecked)
+                if (clicked == CheckedStates.Unchecked || clicked == PartiallyChecked)
                 {
-                    clicked = CheckedAll;
+                    clicked = CheckedStates.Checked;
                     state = CheckBoxState.CheckedNormal;
                     foreach (ListViewItem item in mGroupListView.Items)
                     {
@@ -423,7 +423,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 // rebuilt only when a filter is active, because filtered lists depend on which
                 // properties are checked.
                 propertySelector.RaisePropertyCheckedEvent();
-                if (mCache.SelectedFilter != PropertySelectorFilterState.None)
+                if (mCache.SelectedFilter != FilterOptions.ShowAllProperties)
                 {
                     propertySelector.RefreshPropertySelector(true, false);
                 }
@@ -565,11 +565,11 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
             if (state == CheckBoxState.CheckedNormal)
             {
-                clicked = CheckedAll;
+                clicked = CheckedStates.Checked;
             }
             else if (state == CheckBoxState.UncheckedDisabled)
             {
-                clicked = CheckedNone;
+                clicked = CheckedStates.Unchecked;
             }
             else if (state == CheckBoxState.MixedNormal)
             {

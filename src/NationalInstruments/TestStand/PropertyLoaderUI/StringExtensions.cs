@@ -19,5 +19,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 return false;
             return source.IndexOf(value, compareMode) >= 0;
         }
+
+        public static bool StringEqualsIgnoreCase(this string source, string value)
+        {
+            return string.Equals(source, value, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }
