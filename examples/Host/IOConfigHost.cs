@@ -1,0 +1,50 @@
+// The IO configuration jobs. io-settings: the plug-in settings dialog (read-only with "read-only"), then each
+// plug-in's saved version; io-step-desc: puts a configuration of the store into a Create Session step of a
+// sequence file (as the step's pane does), saves the file and prints the step's description. They wait for
+// IOConfigurationUI to come into the build (see Host.csproj); their rows are then
+// Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")) and
+// Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)).
+using System;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.IOConfigurationFramework;
+using NationalInstruments.TestStand.IOConfigurationUI;
+
+namespace Host
+{
+	public static class IOConfigHost
+	{
+		public static int Settings(Engine engine, bool readOnly)
+		{
+			bool cancelled;
+			IOConfigurationSettingsDialog.Display(engine, readOnly, out cancelled);
+			var settings = IOConfigurationPluginsSetting.GetInstance(engine, IOConfigFrameworkHelper.GetAllPlugins(engine));
+			for (int i = 0; i < settings.GetNumPlugins(); i++)
+				Console.WriteLine(settings.GetPluginInfo(i).Name + " " + settings.GetPluginInfo(i).SelectedVersion);
+			return cancelled ? 1 : 0;
+		}
+
+		public static int StepDesc(Engine engine, string path, string stepName, string configuration)
+		{
+			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			Step step = null;
+			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
+				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
+					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			if (step == null)
+				return 2;
+			if (configuration != null)
+			{
+				IOConfiguration config;
+				if (!IOConfigurationManager.GetInstance(engine).TryGetIOConfiguration(configuration, out config))
+					return 3;
+				PropertyObject configurations = step.AsPropertyObject().GetPropertyObject("IOConfigurations", 0);
+				configurations.SetNumElements(1, 0);
+				configurations.SetPropertyObjectByOffset(0, 0, config.ToPropertyObject(engine));
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			}
+			Console.WriteLine(IOConfigUIHelper.GetIOConfigurationStepDesc(step, engine));
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>
+	/// The IO configuration jobs on a store and a sequence file written into a temporary engine folder.
+	/// </summary>
+	public class IOConfigJobsTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "iocj" + Guid.NewGuid().ToString("N"));
+
+		public IOConfigJobsTests()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
+			File.WriteAllText(Path.Combine(dir, "Cfg", "IOConfigurations.xml"),
+				"<IOConfigurationStore><Plugin id=\"dmm\" name=\"DMM\" versions=\"1.0;2.0\" selectedVersion=\"2.0\"/>" +
+				"<IOConfiguration name=\"Bench\" pluginId=\"dmm\"><Session logicalName=\"DMM1\" instrumentType=\"DMM\" modelName=\"4071\" location=\"PXI1Slot2\"/></IOConfiguration></IOConfigurationStore>");
+			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Main\" type=\"Container\">" +
+				"<Prop name=\"Create\" type=\"Container\" kind=\"Step\" typeName=\"NI_CreateIOSessionAndApplyIOConfig\"><Prop name=\"TS\" type=\"Container\"/>" +
+				"<Prop name=\"IOConfigurations\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype></Prop></Prop>" +
+				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void StepDescriptionNamesTheAppliedConfigurationAndItsSessions()
+		{
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", "Bench"));
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", null));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			// The stand-in engine has no resource strings: each line is its symbol; the step's first line names the configuration.
+			string[] lines = output.ToString().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			// The second run, without a configuration, describes what the first put into the step.
+			var description = new[] { "CREATE_SESSION_UPDATED_NAME Bench", "CONFIG_DESC_LINE", "SESSION_DESC_LINE" };
+			Assert.Equal(description.Concat(description), lines);
+			Assert.Contains("Bench", File.ReadAllText(Path.Combine(dir, "a.seq")));
+		}
+
+		[Fact]
+		public void SettingsDialogCancelKeepsTheSavedVersion()
+		{
+			var watcher = new Thread(() =>
+			{
+				Form dialog = null;
+				while (dialog == null)
+				{
+					Thread.Sleep(200);
+					foreach (Form form in Application.OpenForms)
+						dialog = form;
+				}
+				dialog.Invoke((Action)(() => dialog.Close()));
+			});
+			watcher.Start();
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Host.IOConfigHost.Settings(Host.Program.Engine, true);
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			watcher.Join();
+			Assert.Equal("DMM 2.0", output.ToString().Trim());
+		}
+	}
+}
