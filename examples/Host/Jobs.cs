@@ -62,6 +62,13 @@ namespace Host
 					System.Console.WriteLine(name);
 				return 0;
 			}),
+			Row("property-lookup", "escape <text>: the text as a quoted expression string, then read back", a =>
+			{
+				string escaped = NationalInstruments.TestStand.PropertyLoaderUI.StringUtility.EscapeString(a[1]);
+				System.Console.WriteLine(escaped);
+				System.Console.WriteLine(NationalInstruments.TestStand.PropertyLoaderUI.StringUtility.StripEscapedString(escaped));
+				return 0;
+			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
 				bool read;
