@@ -69,6 +69,21 @@ namespace Host
 				System.Console.WriteLine(NationalInstruments.TestStand.PropertyLoaderUI.StringUtility.StripEscapedString(escaped));
 				return 0;
 			}),
+			Row("property-import", "<sequence file> <source .csv|.txt> import [lookup...] | export <lookup>...: through the engine's Bin/PropertyLoader.dll", a =>
+			{
+				var file = Engine.GetSequenceFileEx(a[0], 0, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				var core = System.Reflection.Assembly.LoadFrom(Path.Combine(Engine.GetTestStandPath(NationalInstruments.TestStand.Interop.API.TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"));
+				object context = core.GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
+					.Invoke(null, new object[] { null, a[1], "", null, null, file, true, false });
+				string[] lookups = a.Length > 3 ? System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(a, 3)) : null;
+				object result = context.GetType().GetMethod(a[2] == "import" ? "Import" : "Export").Invoke(context, new object[] { lookups });
+				if (a[2] == "import")
+				{
+					file.AsPropertyObjectFile().WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
+					System.Console.WriteLine(result);
+				}
+				return 0;
+			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
 				bool read;

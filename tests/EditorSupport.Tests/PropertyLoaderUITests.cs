@@ -59,6 +59,29 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void CsvImportSetsTheSequenceFilesValuesAndExportWritesThemBack()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
+			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location), "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
+			string seq = Path.Combine(dir, "a.seq"), csv = Path.Combine(dir, "in.csv"), txt = Path.Combine(dir, "out.txt");
+			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"name\" type=\"String\" value=\"old\"/></Prop>" +
+				"<Prop name=\"Main\" type=\"Container\"/></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"Limit\" type=\"Number\" value=\"1\"/>" +
+				"<Prop name=\"Skip\" type=\"Number\" value=\"7\"/></Prop></Prop></PropertyObjectFile>");
+			File.WriteAllText(csv, "Property,Value\r\nFileGlobals.Limit,2.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.name\",\"a,\"\"b\"\"\"\r\nFileGlobals.Skip,9\r\n");
+			try
+			{
+				Assert.Equal(new[] { "2" }, Run("property-import", seq, csv, "import", "FileGlobals.Limit", "Sequence[\"MainSequence\"].Locals.name"));
+				Run("property-import", seq, txt, "export", "FileGlobals.Limit", "FileGlobals.Skip", "Sequence[\"MainSequence\"].Locals.name");
+				Assert.Equal("Property\tValue\r\nFileGlobals.Limit\t2.5\r\nFileGlobals.Skip\t7\r\n\"Sequence[\"\"MainSequence\"\"].Locals.name\"\t\"a,\"\"b\"\"\"\r\n", File.ReadAllText(txt));
+				Assert.Contains("value=\"2.5\"", File.ReadAllText(seq));
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+
+		[Fact]
 		public void LookupTextIsEscapedAsAnExpressionStringAndReadBack()
 		{
 			Assert.Equal(new[] { "\"C:\\\\a\\\\\\\"b\\\".csv\"", "C:\\a\\\"b\".csv" }, Run("property-lookup", "escape", "C:\\a\\\"b\".csv"));

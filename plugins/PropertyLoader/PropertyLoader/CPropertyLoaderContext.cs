@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using NationalInstruments.TestStand.Interop.API;
+
+namespace NationalInstruments.TestStand.PropertyLoader
+{
+	/// <summary>
+	/// Moves property values between a sequence file and a source file. A .txt source is tab separated, any other a CSV
+	/// (RFC 4180 quoting); each row is a lookup and its value, after the header row "Property" and "Value".
+	/// </summary>
+	public class CPropertyLoaderContext
+	{
+		private static readonly Regex sLocationPattern = new Regex(@"^(StationGlobals|FileGlobals|Sequence\[""([^""]+)""\]\.(Locals|Parameters|Step\[""([^""]+)""\]))\.(.+)$");
+		private readonly SequenceContext mContext;
+		private readonly SequenceFile mSequenceFile;
+
+		public CPropertyLoaderContext(SequenceContext context, string sourcePath, string aliasPath, object operation, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
+		{
+			mContext = context;
+			mSequenceFile = sequenceFile ?? (context != null ? context.SequenceFile : null);
+			SourcePath = sourcePath;
+			AliasPath = aliasPath;
+			Operation = operation;
+			IsUsingTool = isUsingTool;
+			UseAlias = useAlias;
+		}
+
+		public string SourcePath { get; private set; }
+		public string AliasPath { get; private set; }
+		public object Operation { get; private set; }
+		public bool IsUsingTool { get; private set; }
+		public bool UseAlias { get; private set; }
+
+		private char Separator
+		{
+			get { return string.Equals(Path.GetExtension(SourcePath), ".txt", StringComparison.OrdinalIgnoreCase) ? '\t' : ','; }
+		}
+
+		/// <summary>
+		/// Sets each chosen lookup (all rows when lookups is null) to the source's value; returns how many were set. A row
+		/// whose property is missing from the sequence file throws.
+		/// </summary>
+		public int Import(IEnumerable<string> lookups)
+		{
+			HashSet<string> chosen = lookups == null ? null : new HashSet<string>(lookups, StringComparer.OrdinalIgnoreCase);
+			int count = 0;
+			foreach (string[] row in ReadRows(File.ReadAllText(SourcePath), Separator).Skip(1))
+			{
+				if (row.Length < 2 || (chosen != null && !chosen.Contains(row[0])))
+					continue;
+				string lookup;
+				PropertyObject property = Resolve(row[0], out lookup);
+				if (property == null || !property.Exists(lookup, 0))
+					throw new InvalidOperationException("The property " + row[0] + " is not in the sequence file.");
+				PropertyObject target = property.GetPropertyObject(lookup, 0);
+				switch (target.Type.ValueType)
+				{
+					case PropertyValueTypes.PropValType_Number:
+						target.SetValNumber("", 0, double.Parse(row[1], CultureInfo.InvariantCulture));
+						break;
+					case PropertyValueTypes.PropValType_Boolean:
+						target.SetValBoolean("", 0, bool.Parse(row[1]));
+						break;
+					default:
+						target.SetValString("", 0, row[1]);
+						break;
+				}
+				count++;
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Writes the lookups and their current values to the source file.
+		/// </summary>
+		public void Export(IEnumerable<string> lookups)
+		{
+			StringBuilder text = new StringBuilder();
+			AppendRow(text, "Property", "Value");
+			foreach (string location in lookups)
+			{
+				string lookup;
+				PropertyObject property = Resolve(location, out lookup);
+				if (property == null || !property.Exists(lookup, 0))
+					throw new InvalidOperationException("The property " + location + " is not in the sequence file.");
+				PropertyObject source = property.GetPropertyObject(lookup, 0);
+				AppendRow(text, location, source.Type.ValueType == PropertyValueTypes.PropValType_Number
+					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture) : source.GetValString("", 0));
+			}
+			File.WriteAllText(SourcePath, text.ToString());
+		}
+
+		private PropertyObject Resolve(string location, out string lookup)
+		{
+			Match match = sLocationPattern.Match(location);
+			lookup = match.Groups[5].Value;
+			if (!match.Success)
+				return null;
+			if (match.Groups[1].Value == "StationGlobals")
+				return mContext != null ? mContext.Engine.Globals : null;
+			if (match.Groups[1].Value == "FileGlobals")
+				return mSequenceFile.FileGlobalsDefaultValues;
+			Sequence sequence = mSequenceFile.GetSequenceByName(match.Groups[2].Value);
+			if (sequence == null)
+				return null;
+			if (match.Groups[3].Value == "Locals")
+				return sequence.Locals;
+			if (match.Groups[3].Value == "Parameters")
+				return sequence.Parameters;
+			// A step is named by its name or its unique id, in the main group.
+			for (int i = 0, count = sequence.GetNumSteps(StepGroups.StepGroup_Main); i < count; i++)
+			{
+				Step step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+				if (step.Name == match.Groups[4].Value || step.UniqueStepId == match.Groups[4].Value)
+					return step.AsPropertyObject();
+			}
+			return null;
+		}
+
+		private void AppendRow(StringBuilder text, string lookup, string value)
+		{
+			char separator = Separator;
+			text.Append(Quote(lookup, separator)).Append(separator).Append(Quote(value, separator)).Append("\r\n");
+		}
+
+		private static string Quote(string field, char separator)
+		{
+			return field.IndexOfAny(new[] { separator, '"', '\r', '\n' }) < 0 ? field : "\"" + field.Replace("\"", "\"\"") + "\"";
+		}
+
+		/// <summary>
+		/// Splits the text into rows of fields; a quoted field may hold separators, doubled quotes and line breaks.
+		/// </summary>
+		internal static List<string[]> ReadRows(string text, char separator)
+		{
+			List<string[]> rows = new List<string[]>();
+			List<string> fields = new List<string>();
+			StringBuilder field = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				char c = text[i];
+				if (quoted)
+				{
+					if (c != '"')
+						field.Append(c);
+					else if (i + 1 < text.Length && text[i + 1] == '"')
+						field.Append(text[++i]);
+					else
+						quoted = false;
+				}
+				else if (c == '"')
+					quoted = true;
+				else if (c == separator)
+				{
+					fields.Add(field.ToString());
+					field.Clear();
+				}
+				else if (c == '\n' || c == '\r')
+				{
+					if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n')
+						i++;
+					fields.Add(field.ToString());
+					field.Clear();
+					rows.Add(fields.ToArray());
+					fields.Clear();
+				}
+				else
+					field.Append(c);
+			}
+			if (field.Length > 0 || fields.Count > 0)
+			{
+				fields.Add(field.ToString());
+				rows.Add(fields.ToArray());
+			}
+			return rows;
+		}
+	}
+}
