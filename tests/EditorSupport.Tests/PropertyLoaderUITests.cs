@@ -20,6 +20,44 @@ namespace EditorSupport.Tests
 			return output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n');
 		}
 
+		static readonly string Bin = Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location);
+
+		// Runs a host job in its own process, so the real plug-ins load apart from the test's own stand-in plug-ins.
+		static string[] RunHost(string home, params string[] args)
+		{
+			var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "Host.exe") + "\" " + string.Join(" ", Array.ConvertAll(args, arg => "\"" + arg.Replace("\"", "\\\"") + "\"")))
+				{ UseShellExecute = false, RedirectStandardOutput = true };
+			start.EnvironmentVariables["EDITOR_ENGINE_HOME"] = home;
+			using (Process host = Process.Start(start))
+			{
+				string output = host.StandardOutput.ReadToEnd();
+				host.WaitForExit();
+				Assert.Equal(0, host.ExitCode);
+				return output.Replace("\r", "").TrimEnd('\n').Split('\n');
+			}
+		}
+
+		[Fact]
+		public void WorkbookExportAndImportGoThroughTheExcelPlugIn()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
+			foreach (string dll in new[] { "PropertyLoader.dll", "NI_Excel.dll", "DocumentFormat.OpenXml.dll" })
+				File.Copy(Path.Combine(Bin, dll), Path.Combine(dir, "Bin", dll));
+			string seq = Path.Combine(dir, "a.seq"), book = Path.Combine(dir, "b.xlsx");
+			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/>" +
+				"<Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"Limit\" type=\"Number\" value=\"1.5\"/><Prop name=\"On\" type=\"Boolean\" value=\"True\"/></Prop></Prop></PropertyObjectFile>");
+			try
+			{
+				RunHost(dir, "property-import", seq, book, "export", "FileGlobals.Limit", "FileGlobals.On");
+				File.WriteAllText(seq, File.ReadAllText(seq).Replace("1.5", "9").Replace("True", "False"));
+				Assert.Equal(new[] { "2" }, RunHost(dir, "property-import", seq, book, "import"));
+				Assert.Contains("value=\"1.5\"", File.ReadAllText(seq));
+				Assert.Contains("value=\"True\"", File.ReadAllText(seq));
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+
 		[Fact]
 		public void ExcelPlugInListsTheWorkbooksSheetsSorted()
 		{
@@ -27,9 +65,8 @@ namespace EditorSupport.Tests
 			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
 			string plugins = Path.Combine(dir, "Components", "PropertyLoader", "PropertyLoader");
 			Directory.CreateDirectory(plugins);
-			string bin = Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location);
 			foreach (string dll in new[] { "NI_Excel.dll", "DocumentFormat.OpenXml.dll" })
-				File.Copy(Path.Combine(bin, dll), Path.Combine(plugins, dll));
+				File.Copy(Path.Combine(Bin, dll), Path.Combine(plugins, dll));
 			string path = Path.Combine(dir, "book.xlsx");
 			using (SpreadsheetDocument document = SpreadsheetDocument.Create(path, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
 			{
@@ -43,18 +80,7 @@ namespace EditorSupport.Tests
 					book.Workbook.Sheets.AppendChild(new Sheet { Id = book.GetIdOfPart(sheet), SheetId = id++, Name = name });
 				}
 			}
-			var start = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "Host.exe") + "\" property-loader sheets \"" + path + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-			start.EnvironmentVariables["EDITOR_ENGINE_HOME"] = dir;
-			try
-			{
-				using (Process host = Process.Start(start))
-				{
-					string output = host.StandardOutput.ReadToEnd();
-					host.WaitForExit();
-					Assert.Equal(0, host.ExitCode);
-					Assert.Equal(new[] { "Limits", "Main", "StationGlobals" }, output.Replace("\r", "").TrimEnd('\n').Split('\n'));
-				}
-			}
+			try { Assert.Equal(new[] { "Limits", "Main", "StationGlobals" }, RunHost(dir, "property-loader", "sheets", path)); }
 			finally { Directory.Delete(dir, true); }
 		}
 
@@ -63,8 +89,7 @@ namespace EditorSupport.Tests
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
-			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
-			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location), "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
+			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
 			string seq = Path.Combine(dir, "a.seq"), csv = Path.Combine(dir, "in.csv"), txt = Path.Combine(dir, "out.txt");
 			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
 				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"name\" type=\"String\" value=\"old\"/></Prop>" +
@@ -73,8 +98,8 @@ namespace EditorSupport.Tests
 			File.WriteAllText(csv, "Property,Value\r\nFileGlobals.Limit,2.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.name\",\"a,\"\"b\"\"\"\r\nFileGlobals.Skip,9\r\n");
 			try
 			{
-				Assert.Equal(new[] { "2" }, Run("property-import", seq, csv, "import", "FileGlobals.Limit", "Sequence[\"MainSequence\"].Locals.name"));
-				Run("property-import", seq, txt, "export", "FileGlobals.Limit", "FileGlobals.Skip", "Sequence[\"MainSequence\"].Locals.name");
+				Assert.Equal(new[] { "2" }, RunHost(dir, "property-import", seq, csv, "import", "FileGlobals.Limit", "Sequence[\"MainSequence\"].Locals.name"));
+				RunHost(dir, "property-import", seq, txt, "export", "FileGlobals.Limit", "FileGlobals.Skip", "Sequence[\"MainSequence\"].Locals.name");
 				Assert.Equal("Property\tValue\r\nFileGlobals.Limit\t2.5\r\nFileGlobals.Skip\t7\r\n\"Sequence[\"\"MainSequence\"\"].Locals.name\"\t\"a,\"\"b\"\"\"\r\n", File.ReadAllText(txt));
 				Assert.Contains("value=\"2.5\"", File.ReadAllText(seq));
 			}

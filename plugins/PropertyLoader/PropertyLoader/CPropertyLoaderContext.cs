@@ -10,8 +10,9 @@ using NationalInstruments.TestStand.Interop.API;
 namespace NationalInstruments.TestStand.PropertyLoader
 {
 	/// <summary>
-	/// Moves property values between a sequence file and a source file. A .txt source is tab separated, any other a CSV
-	/// (RFC 4180 quoting); each row is a lookup and its value, after the header row "Property" and "Value".
+	/// Moves property values between a sequence file and a source file. A .xlsx source is read and written by the Excel
+	/// plug-in, a .txt source is tab separated, any other a CSV (RFC 4180 quoting); each row is a lookup and its value,
+	/// after the header row "Property" and "Value".
 	/// </summary>
 	public class CPropertyLoaderContext
 	{
@@ -49,7 +50,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		{
 			HashSet<string> chosen = lookups == null ? null : new HashSet<string>(lookups, StringComparer.OrdinalIgnoreCase);
 			int count = 0;
-			foreach (string[] row in ReadRows(File.ReadAllText(SourcePath), Separator).Skip(1))
+			foreach (string[] row in ReadSource().Skip(1))
 			{
 				if (row.Length < 2 || (chosen != null && !chosen.Contains(row[0])))
 					continue;
@@ -80,8 +81,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		/// </summary>
 		public void Export(IEnumerable<string> lookups)
 		{
-			StringBuilder text = new StringBuilder();
-			AppendRow(text, "Property", "Value");
+			List<string[]> rows = new List<string[]> { new[] { "Property", "Value" } };
 			foreach (string location in lookups)
 			{
 				string lookup;
@@ -89,10 +89,28 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				if (property == null || !property.Exists(lookup, 0))
 					throw new InvalidOperationException("The property " + location + " is not in the sequence file.");
 				PropertyObject source = property.GetPropertyObject(lookup, 0);
-				AppendRow(text, location, source.Type.ValueType == PropertyValueTypes.PropValType_Number
-					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture) : source.GetValString("", 0));
+				rows.Add(new[] { location, source.Type.ValueType == PropertyValueTypes.PropValType_Number
+					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture) : source.GetValString("", 0) });
 			}
+			if (IsWorkbook)
+			{
+				NI_Excel.ExcelPluginHelper.WriteRows(SourcePath, rows);
+				return;
+			}
+			StringBuilder text = new StringBuilder();
+			foreach (string[] row in rows)
+				text.Append(string.Join(Separator.ToString(), row.Select(field => Quote(field, Separator)))).Append("\r\n");
 			File.WriteAllText(SourcePath, text.ToString());
+		}
+
+		private bool IsWorkbook
+		{
+			get { return string.Equals(Path.GetExtension(SourcePath), ".xlsx", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		private List<string[]> ReadSource()
+		{
+			return IsWorkbook ? NI_Excel.ExcelPluginHelper.ReadRows(SourcePath) : ReadRows(File.ReadAllText(SourcePath), Separator);
 		}
 
 		private PropertyObject Resolve(string location, out string lookup)
@@ -120,12 +138,6 @@ namespace NationalInstruments.TestStand.PropertyLoader
 					return step.AsPropertyObject();
 			}
 			return null;
-		}
-
-		private void AppendRow(StringBuilder text, string lookup, string value)
-		{
-			char separator = Separator;
-			text.Append(Quote(lookup, separator)).Append(separator).Append(Quote(value, separator)).Append("\r\n");
 		}
 
 		private static string Quote(string field, char separator)
