@@ -59,7 +59,7 @@ namespace ModuleUI
 				// element state.
 				if (flag)
 				{
-					this.PropertyPanelControl.Manager.Refresh();
+					((PropertyArrayPropertyPanelManager)this.PropertyPanelControl.Manager).Refresh();
 					this.PropertyPanelControl.DestroyInputWindows();
 				}
 				this.mParentControl.mParametersPropertyPanelControl.EndUpdate();
@@ -599,7 +599,7 @@ namespace ModuleUI
 				// recreated because its button count may now differ.
 				if (flag2)
 				{
-					this.PropertyPanelControl.Manager.Refresh();
+					((PropertyArrayPropertyPanelManager)this.PropertyPanelControl.Manager).Refresh();
 					this.mParentControl.mParametersPropertyPanelControl.RecreateInputWindow(1);
 				}
 				this.mParentControl.mParametersPropertyPanelControl.EndUpdate();
