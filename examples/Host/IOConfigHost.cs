@@ -4,6 +4,9 @@
 // IOConfigurationUI to come into the build (see Host.csproj); their rows are then
 // Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")) and
 // Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)).
+// io-new-step: a configuration put into a Create Session step, then the step initialized as a new one (session
+// variables, name, description, adapter); prints the step's name and its sequence's locals. Row
+// Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])).
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.IOConfigurationFramework;
@@ -23,14 +26,36 @@ namespace Host
 			return cancelled ? 1 : 0;
 		}
 
+		public static int NewStep(Engine engine, string path, string stepName, string configuration)
+		{
+			int result = StepDesc(engine, path, stepName, configuration);
+			if (result != 0)
+				return result;
+			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			object token;
+			Step step = FindStep(sequence, stepName);
+			IOConfigUIHelper.OnNewCreateSessionStep(engine.NewEditContext(step.AsPropertyObject(), null, out token));
+			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			Console.WriteLine(step.Name);
+			foreach (PropertyObject local in sequence.Locals.GetSubProperties("", 0))
+				Console.WriteLine(local.Name);
+			return 0;
+		}
+
+		static Step FindStep(Sequence sequence, string stepName)
+		{
+			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
+				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
+					return sequence.GetStep(i, StepGroups.StepGroup_Main);
+			return null;
+		}
+
 		public static int StepDesc(Engine engine, string path, string stepName, string configuration)
 		{
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = null;
-			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
-				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
-					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			Step step = FindStep(sequence, stepName);
 			if (step == null)
 				return 2;
 			if (configuration != null)

@@ -21,9 +21,12 @@ namespace EditorSupport.Tests
 			File.WriteAllText(Path.Combine(dir, "Cfg", "IOConfigurations.xml"),
 				"<IOConfigurationStore><Plugin id=\"dmm\" name=\"DMM\" versions=\"1.0;2.0\" selectedVersion=\"2.0\"/>" +
 				"<IOConfiguration name=\"Bench\" pluginId=\"dmm\"><Session logicalName=\"DMM1\" instrumentType=\"DMM\" modelName=\"4071\" location=\"PXI1Slot2\"/></IOConfiguration></IOConfigurationStore>");
-			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
-				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Main\" type=\"Container\">" +
+			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Types><Prop name=\"NI_IOSession\" type=\"Container\" version=\"1.0.0.0\"><Attributes><Prop name=\"SessionData\" type=\"Container\"/></Attributes></Prop></Types>" +
+				"<Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"/>" +
+				"<Prop name=\"Setup\" type=\"Container\"/><Prop name=\"Cleanup\" type=\"Container\"/><Prop name=\"Main\" type=\"Container\">" +
 				"<Prop name=\"Create\" type=\"Container\" kind=\"Step\" typeName=\"NI_CreateIOSessionAndApplyIOConfig\"><Prop name=\"TS\" type=\"Container\"/>" +
+				"<Prop name=\"StepDescription\" type=\"String\" value=\"\"/><Prop name=\"Adapter\" type=\"String\" value=\"\"/>" +
 				"<Prop name=\"IOConfigurations\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype></Prop></Prop>" +
 				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
 		}
@@ -54,6 +57,25 @@ namespace EditorSupport.Tests
 			var description = new[] { "CREATE_SESSION_UPDATED_NAME Bench", "CONFIG_DESC_LINE", "SESSION_DESC_LINE" };
 			Assert.Equal(description.Concat(description), lines);
 			Assert.Contains("Bench", File.ReadAllText(Path.Combine(dir, "a.seq")));
+		}
+
+		[Fact]
+		public void NewCreateSessionStepTakesItsNameAndSessionVariableFromTheConfiguration()
+		{
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Host.IOConfigHost.NewStep(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", "Bench"));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			string[] lines = output.ToString().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal("CREATE_SESSION_UPDATED_NAME Bench", lines[3]);
+			Assert.Contains(lines.Skip(4), l => l.Contains("DMM1"));
 		}
 
 		[Fact]
