@@ -1,6 +1,7 @@
 // The host's job table: one row a job. Each row's few lines create the first commit's own class.
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using NationalInstruments.TestStand.TSUtils;
 
@@ -125,6 +126,34 @@ namespace Host
 					default: return 2;
 				}
 			}),
+			Row("analyzer", "[project.tsaproj]: the analyzer window, on the project if one is named", a =>
+			{
+				Application.Run(new AnalyzerHost(a.Length > 0 ? a[0] : null));
+				return 0;
+			}),
+			Row("differ", "<file1> <file2> [<file3>]: compares the files, the third the base of a merge", a =>
+			{
+				Application.Run(new DifferHost(Engine, a));
+				return 0;
+			}),
+			Row("dotnet-module", "<sequence file> <step>", a => ModuleHost.Run(Engine, "dotnet-module", a[0], a[1])),
+			Row("lv-module", "<sequence file> <step>", a => ModuleHost.Run(Engine, "lv-module", a[0], a[1])),
+			Row("nxg-module", "<sequence file> <step>", a => ModuleHost.Run(Engine, "nxg-module", a[0], a[1])),
+			Row("nxg-module-2020r2", "<sequence file> <step>", a => ModuleHost.Run(Engine, "nxg-module-2020r2", a[0], a[1])),
+			Row("python-module", "<sequence file> <step>", a => ModuleHost.Run(Engine, "python-module", a[0], a[1])),
+			Row("nxg-select", "<sequence file> <step>", a => ModuleHost.Run(Engine, "nxg-select", a[0], a[1])),
+			Row("nxg-select-gll", "<sequence file> <step>", a => ModuleHost.Run(Engine, "nxg-select-gll", a[0], a[1])),
+			Row("property-node", "<sequence file> <step>", a => ModuleHost.Run(Engine, "property-node", a[0], a[1])),
+			Row("nxg-property-node", "<sequence file> <step>", a => ModuleHost.Run(Engine, "nxg-property-node", a[0], a[1])),
+			Row("nxg-adapter", "", a => ModuleHost.Configure(Engine, "nxg-adapter")),
+			Row("nxg-adapter-2020r2", "", a => ModuleHost.Configure(Engine, "nxg-adapter-2020r2")),
+			Row("python-adapter", "", a => ModuleHost.Configure(Engine, "python-adapter")),
+			Row("step-settings", "<sequence file> <step>", StepSettings),
+			Row("attributes", "<file> <lookup>", Attributes),
+			Row("save-as", "<sequence file> <new path>", SaveAs),
+			Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")),
+			Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)),
+			Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])),
 		};
 	}
 }

@@ -22,6 +22,13 @@ namespace Host
 			return new Job { Name = name, Usage = usage, Run = run };
 		}
 
+		// The parts' own lists join the table.
+		static Program()
+		{
+			Jobs.AddRange(TSUtilsJobs);
+			Jobs.AddRange(UIControlsJobs);
+		}
+
 		static Engine engine;
 
 		// The engine stand-in, created once for the jobs that need it.

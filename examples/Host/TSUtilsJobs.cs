@@ -12,8 +12,6 @@ namespace Host
 {
 	public static partial class Program
 	{
-		static Program() { Jobs.AddRange(TSUtilsJobs); }
-
 		static readonly List<Job> TSUtilsJobs = new List<Job>
 		{
 			Row("path", "<path>...: checks each path, prints its valid form, then the paths as one CSV line", a =>

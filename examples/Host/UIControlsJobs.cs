@@ -12,8 +12,7 @@ namespace Host
 {
 	public static partial class Program
 	{
-		// Static initializers run in file-name order, so Jobs (Jobs.cs) is set before this one.
-		static readonly bool uiControlsJobsJoined = Join(new List<Job>
+		static readonly List<Job> UIControlsJobs = new List<Job>
 		{
 			Row("variables", "<file.seq> [readonly]: the variables of its first sequence, editable unless read-only", a =>
 			{
@@ -52,12 +51,7 @@ namespace Host
 				Console.WriteLine(error.Length == 0 ? "ok" : error);
 				return error.Length == 0 ? 0 : 1;
 			}),
-		});
+		};
 
-		static bool Join(List<Job> jobs)
-		{
-			Jobs.AddRange(jobs);
-			return true;
-		}
 	}
 }
