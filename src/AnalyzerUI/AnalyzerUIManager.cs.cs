@@ -426,7 +426,8 @@ namespace AnalyzerUI
                 // Releases the previous COM project completely. After this call the old reference
                 // must not be used, so no holder may keep it past SetProject.
                 if (mProject != null)
-                    Marshal.FinalReleaseComObject(mProject);
+                    if (Marshal.IsComObject(mProject))
+                        Marshal.FinalReleaseComObject(mProject);
                 mProject = project;
                 // Refresh must come after mProject is assigned, because it hands mProject to every
                 // attached control and derives the project name from it.

@@ -245,7 +245,8 @@ namespace ManagedModelSupport
                 {
                     // Only the configuration wrapper is released; the options object returned to
                     // the caller stays alive.
-                    Marshal.FinalReleaseComObject( readOptions );
+                    if (Marshal.IsComObject(readOptions))
+                        Marshal.FinalReleaseComObject( readOptions );
                 }
                 readOptions = null;
                 MiscUtil.DoSynchronousGCForCOMObjectDestruction();
@@ -279,7 +280,8 @@ namespace ManagedModelSupport
             {
                 if ( writeOptions != null )
                 {
-                    Marshal.FinalReleaseComObject( writeOptions );
+                    if (Marshal.IsComObject(writeOptions))
+                        Marshal.FinalReleaseComObject( writeOptions );
                 }
                 writeOptions = null;
                 MiscUtil.DoSynchronousGCForCOMObjectDestruction();

@@ -344,18 +344,17 @@ namespace NationalInstruments.TestStand.Interop.API
 		NoOptions = 0,
 	}
 
-	[Flags]
-	public enum PropertyFlags
+	// The flags dialog and the differ list these constants by reflection, one row a field.
+	public static class PropertyFlags
 	{
-		PropFlags_Hidden = 0x8,
-		kiFlagsWait = 0x1000,
-		kiFlagsWritable = 0x2000,
+		public const int PropFlags_ReadOnly = 0x1;
+		public const int PropFlags_Hidden = 0x8;
+		public const int kiFlagsWait = 0x1000;
+		public const int kiFlagsWritable = 0x2000;
 	}
 
-	[Flags]
-	public enum PropertyObjTypeFlags
+	public static class PropertyObjTypeFlags
 	{
-		Placeholder = 0,
 	}
 
 	[Flags]

@@ -527,7 +527,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 			{
 				// Releases the COM wrapper at once rather than waiting for finalization. After
 				// this, mFileDiffer must not be used, so it is nulled on the next line.
-				Marshal.FinalReleaseComObject(mFileDiffer);
+				if (Marshal.IsComObject(mFileDiffer))
+					Marshal.FinalReleaseComObject(mFileDiffer);
 				mFileDiffer = null;
 			}
 			
