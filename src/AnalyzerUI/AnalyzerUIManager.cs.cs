@@ -425,7 +425,7 @@ namespace AnalyzerUI
 
                 // Releases the previous COM project completely. After this call the old reference
                 // must not be used, so no holder may keep it past SetProject.
-                if (mProject != null)
+                if (mProject != null && Marshal.IsComObject(mProject))
                     Marshal.FinalReleaseComObject(mProject);
                 mProject = project;
                 // Refresh must come after mProject is assigned, because it hands mProject to every

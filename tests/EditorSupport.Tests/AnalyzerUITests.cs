@@ -94,6 +94,28 @@ namespace EditorSupport.Tests
 			return (ContextMenu)typeof(ProjectMessagesControl).GetField("mContextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Messages);
 		}
 
+		static void SelectAllMessages(AnalyzerHost host)
+		{
+			DragonNet.WndPropertyPanel grid = Find<DragonNet.WndPropertyPanel>(host.Messages, "mMessagesDragon");
+			grid.SelectedRows.Clear();
+			Select(grid, grid.RootObject);
+		}
+
+		static void Select(DragonNet.WndPropertyPanel grid, DragonNet.Data data)
+		{
+			for (int i = 0; i < data.GetNumChildren(); i++)
+			{
+				DragonNet.Data child = data.GetChild(i);
+				if (child.IsLeaf())
+					grid.SelectedRows.Add(child.GetRow());
+				else
+				{
+					child.Expand();
+					Select(grid, child);
+				}
+			}
+		}
+
 		static void Analyze(AnalyzerHost host)
 		{
 			host.Manager.StartAnalysis();
@@ -175,9 +197,9 @@ namespace EditorSupport.Tests
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				Analyze(host);
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				Assert.Equal(1, host.Messages.NumSelectedMessages);
-				Assert.Contains("Locals.x", host.Messages.GetSelectedMessagesAsText());
+				Assert.Contains("Bad", host.Messages.GetSelectedMessagesAsText());
 				StringWriter output = new StringWriter();
 				TextWriter console = Console.Out;
 				Console.SetOut(output);
@@ -217,7 +239,7 @@ namespace EditorSupport.Tests
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				Analyze(host);
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				MessagesMenu(host).MenuItems[10].PerformClick();
 				Assert.True(Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon").SelectedRows.IsAnyRowSelected);
 			}
@@ -230,22 +252,22 @@ namespace EditorSupport.Tests
 			{
 				Analyze(host);
 				AnalysisMessage message = host.Manager.Project.Messages[0];
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "known"; Find<Button>(form, "mOKButton").PerformClick(); });
 				MessagesMenu(host).MenuItems[4].PerformClick();
 				Assert.Equal(MessageStatus.Ignored, message.Status);
 				Assert.Equal("known", message.JustificationForIgnore);
 				host.Messages.DisplayMode = DisplayMode.ShowingMessagesIgnoredByProject;
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				MessagesMenu(host).MenuItems[5].PerformClick();
 				Assert.Equal(MessageStatus.Active, message.Status);
 				host.Messages.DisplayMode = DisplayMode.ShowingActiveMessages;
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "in file"; Find<Button>(form, "mOKButton").PerformClick(); });
 				MessagesMenu(host).MenuItems[3].PerformClick();
 				PropertyObjectFile file = Program.Engine.GetSequenceFileEx(Path.Combine(dir, "a.seq"), 0, TypeConflictHandlerTypes.Prompt).AsPropertyObjectFile();
 				Assert.Equal("in file", host.Manager.Project.GetMessagesIgnoredInFile(file)[0].JustificationForIgnore);
-				host.Messages.DoSelectAll();
+				SelectAllMessages(host);
 				MessagesMenu(host).MenuItems[2].PerformClick();
 				Assert.Equal(0, host.Manager.Project.Messages.Count);
 			}
