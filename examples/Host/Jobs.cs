@@ -128,7 +128,9 @@ namespace Host
 			}),
 			Row("analyzer", "[project.tsaproj]: the analyzer window, on the project if one is named", a =>
 			{
+				AnalyzerUI.Utilities.Initialize();
 				Application.Run(new AnalyzerHost(a.Length > 0 ? a[0] : null));
+				AnalyzerUI.Utilities.Uninitialize();
 				return 0;
 			}),
 			Row("differ", "<file1> <file2> [<file3>]: compares the files, the third the base of a merge", a =>
