@@ -40,6 +40,16 @@ namespace ModuleUI
         Complex,
         Log
     }
+
+    /// <summary>
+    /// Help topics of the module dialogs' pages, by their help ids.
+    /// </summary>
+    public enum TSHelpTopic
+    {
+        GeneralPropertyOptionsModuleTab = NationalInstruments.TestStand.TSUtils.TSHelpManager.HelpIDs.BLV_DLG_MODULE_TAB_HELP_ID,
+        ModuleTabLabVIEWNXGAdapter = NationalInstruments.TestStand.TSUtils.TSHelpManager.HelpIDs.BLV_MODULE_PANEL_HELP_ID,
+        ModuleTabEarlyAccess = NationalInstruments.TestStand.TSUtils.TSHelpManager.HelpIDs.BLV_DLG_EARLY_ACCESS_HELP_ID
+    }
     #endregion
 
     #region Internal Enumerations
