@@ -84,6 +84,13 @@ namespace Host
 				}
 				return 0;
 			}),
+			Row("property-db", "<connection string>: the database's tables, as the plug-in lists them", a =>
+			{
+				foreach (string name in new NationalInstruments.TestStand.SeqEdit4.SeqEditSupport.PluginSpecificHelper(Engine.GetTestStandPath(
+					NationalInstruments.TestStand.Interop.API.TestStandPaths.kPropertyLoaderPlugin) + "\\PropertyLoader\\NI_Database.dll", a[0], Engine).GetNameList())
+					System.Console.WriteLine(name);
+				return 0;
+			}),
 			Row("adapter-cfg", "<config file> get <name> | set <name> <text> | get-bool <name> | set-bool <name> <true|false> | list <name> | add <name> <text> <max>", a =>
 			{
 				bool read;

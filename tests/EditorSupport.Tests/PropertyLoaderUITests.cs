@@ -107,6 +107,36 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void DatabasePlugInListsThePostgreSqlTables()
+		{
+			// Needs the PostgreSQL that .ci/run starts on localhost; without it there is nothing to list.
+			if (Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			string dir = Path.Combine(Path.GetTempPath(), table);
+			string plugins = Path.Combine(dir, "Components", "PropertyLoader", "PropertyLoader");
+			Directory.CreateDirectory(plugins);
+			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
+				File.Copy(dll, Path.Combine(plugins, Path.GetFileName(dll)));
+			Assert.Equal(0, Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -c 'CREATE TABLE " + table + " (name text)'"));
+			try { Assert.Contains(table, RunHost(dir, "property-db", "Host=localhost;Username=postgres;Password=postgres;Database=postgres")); }
+			finally
+			{
+				Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -c 'DROP TABLE " + table + "'");
+				Directory.Delete(dir, true);
+			}
+		}
+
+		static int Shell(string command)
+		{
+			using (Process process = Process.Start(new ProcessStartInfo("sh", "-c \"" + command + "\"") { UseShellExecute = false }))
+			{
+				process.WaitForExit();
+				return process.ExitCode;
+			}
+		}
+
+		[Fact]
 		public void LookupTextIsEscapedAsAnExpressionStringAndReadBack()
 		{
 			Assert.Equal(new[] { "\"C:\\\\a\\\\\\\"b\\\".csv\"", "C:\\a\\\"b\".csv" }, Run("property-lookup", "escape", "C:\\a\\\"b\".csv"));
