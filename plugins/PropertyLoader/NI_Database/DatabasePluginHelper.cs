@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Npgsql;
 
 namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
@@ -11,32 +8,14 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 	/// </summary>
 	public static class DatabasePluginHelper
 	{
-		private static bool sResolving;
-
 		/// <summary>
 		/// The names of the tables in the connected database's public schema, sorted. The engine argument is the caller's and
 		/// is not needed here.
 		/// </summary>
 		public static List<string> GetTablesInDatabase(string connectionString, object engine)
 		{
-			ResolveBesidePlugIn();
+			PlugInFolder.ResolveBeside(typeof(DatabasePluginHelper));
 			return ListTables(connectionString);
-		}
-
-		/// <summary>
-		/// The editor may load the plug-in by a path written with backslashes, so its dependencies are looked for beside it here.
-		/// </summary>
-		private static void ResolveBesidePlugIn()
-		{
-			if (sResolving)
-				return;
-			sResolving = true;
-			string folder = Path.GetDirectoryName(typeof(DatabasePluginHelper).Assembly.Location.Replace('\\', Path.DirectorySeparatorChar));
-			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-			{
-				string path = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
-				return File.Exists(path) ? Assembly.LoadFrom(path) : null;
-			};
 		}
 
 		private static List<string> ListTables(string connectionString)

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
@@ -18,26 +15,8 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel
 		/// </summary>
 		public static List<string> GetWorksheetsInFile(string path)
 		{
-			ResolveBesidePlugIn();
+			PlugInFolder.ResolveBeside(typeof(ExcelPluginHelper));
 			return WorksheetNames(path);
-		}
-
-		private static bool sResolving;
-
-		/// <summary>
-		/// The editor may load this assembly by a path written with backslashes, so its dependencies are looked for beside it here.
-		/// </summary>
-		internal static void ResolveBesidePlugIn()
-		{
-			if (sResolving)
-				return;
-			sResolving = true;
-			string folder = Path.GetDirectoryName(typeof(ExcelPluginHelper).Assembly.Location.Replace('\\', Path.DirectorySeparatorChar));
-			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-			{
-				string path = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
-				return File.Exists(path) ? Assembly.LoadFrom(path) : null;
-			};
 		}
 
 		private static List<string> WorksheetNames(string path)
