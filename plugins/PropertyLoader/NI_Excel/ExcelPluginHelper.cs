@@ -15,6 +15,12 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel
 		/// </summary>
 		public static List<string> GetWorksheetsInFile(string path)
 		{
+			PlugInFolder.ResolveBeside(typeof(ExcelPluginHelper));
+			return WorksheetNames(path);
+		}
+
+		private static List<string> WorksheetNames(string path)
+		{
 			using (SpreadsheetDocument document = SpreadsheetDocument.Open(path, false))
 			{
 				return document.WorkbookPart.Workbook.Sheets.Elements<Sheet>().Select(sheet => sheet.Name.Value).ToList();

@@ -13,6 +13,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		public static CPropertyLoaderContext CreatePropertyLoaderContext(SequenceContext context, string sourcePath, string aliasPath, object operation,
 			object plugin, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
 		{
+			PlugInFolder.ResolveBeside(typeof(EntryPointsForStepSettingsPane));
 			return new CPropertyLoaderContext(context, sourcePath, aliasPath, operation, sequenceFile, isUsingTool, useAlias);
 		}
 	}
