@@ -1,12 +1,8 @@
 // The IO configuration jobs. io-settings: the plug-in settings dialog (read-only with "read-only"), then each
 // plug-in's saved version; io-step-desc: puts a configuration of the store into a Create Session step of a
-// sequence file (as the step's pane does), saves the file and prints the step's description. They wait for
-// IOConfigurationUI to come into the build (see Host.csproj); their rows are then
-// Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")) and
-// Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)).
+// sequence file (as the step's pane does), saves the file and prints the step's description. Their rows are in Jobs.cs.
 // io-new-step: a configuration put into a Create Session step, then the step initialized as a new one (session
-// variables, name, description, adapter); prints the step's name and its sequence's locals. Row
-// Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])).
+// variables, name, description, adapter); prints the step's name and its sequence's locals. Its row is in Jobs.cs.
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.IOConfigurationFramework;

@@ -27,6 +27,7 @@ namespace Host
 		{
 			Jobs.AddRange(TSUtilsJobs);
 			Jobs.AddRange(UIControlsJobs);
+			Jobs.AddRange(PropertyLoaderJobs);
 		}
 
 		static Engine engine;

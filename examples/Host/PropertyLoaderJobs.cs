@@ -1,5 +1,4 @@
-// The property loader rows that wait for src/…/PropertyLoaderUI to join the build (see src/EditorSupport.csproj); they
-// join the job table with it (through Join in UIControlsJobs.cs).
+// The property loader UI's rows; they join the job table at start (Program.cs).
 using System;
 using System.Collections.Generic;
 using NationalInstruments.TestStand.PropertyLoaderUI;
@@ -8,7 +7,7 @@ namespace Host
 {
 	public static partial class Program
 	{
-		static readonly bool propertyLoaderJobsJoined = Join(new List<Job>
+		static readonly List<Job> PropertyLoaderJobs = new List<Job>
 		{
 			Row("property-lookup-details", "<lookup>: its category, sequence, step and the rest of the lookup", a =>
 			{
@@ -18,6 +17,6 @@ namespace Host
 				Console.WriteLine(category + "\t" + sequence + "\t" + step + "\t" + rest);
 				return category == PropertySelectorCategory.Unknown ? 1 : 0;
 			}),
-		});
+		};
 	}
 }

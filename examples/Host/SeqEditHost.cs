@@ -1,9 +1,7 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
 // tab whose text boxes and check box edit the step's precondition, post-expression and failure option;
 // attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
-// file holder. They wait for SeqEdit/Support to come into the build (see Host.csproj); their rows are
-// then Row("step-settings", "<sequence file> <step>", StepSettings), Row("attributes", "<file> <lookup>",
-// Attributes) and Row("save-as", "<sequence file> <new path>", SaveAs).
+// file holder. Their rows are in Jobs.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// The rows of TSUtils, Shared/TSDotNetLib and TSDotNetControls that wait for MiscUtil to join the
-// build (see src/EditorSupport.csproj); they join the job table with it.
+// The rows of TSUtils, Shared/TSDotNetLib and TSDotNetControls; they join the job table at start (Program.cs).
 using System;
 using System.Collections.Generic;
 using NationalInstruments.TestStand.Interop.API;

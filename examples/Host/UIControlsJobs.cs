@@ -1,6 +1,4 @@
-// The UI controls' rows that wait for MiscUtil (TSUtils), SeqEdit.Support's TSButton, TSTextBox and TSLabel and (the
-// variables view) DragonNet's grid and the IO configuration framework to join the build (see src/EditorSupport.csproj);
-// they join the job table with them.
+// The UI controls' rows; they join the job table at start (Program.cs).
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -7,6 +7,6 @@ namespace NationalInstruments.TestStand.TSUtils
 	{
 		GeneralPropertyOptionsModuleTab = TSHelpManager.HelpIDs.BLV_DLG_MODULE_TAB_HELP_ID,
 		ModuleTabLabVIEWNXGAdapter = TSHelpManager.HelpIDs.BLV_ADVANCED_SETTINGS_DLG_HELP_ID,
-		ModuleTabEarlyAccess = TSHelpManager.HelpIDs.BLV_MODULE_PANEL_HELP_ID
+		ModuleTabEarlyAccess = TSHelpManager.HelpIDs.BLV_DLG_EARLY_ACCESS_HELP_ID
 	}
 }
