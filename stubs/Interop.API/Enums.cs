@@ -307,11 +307,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		OKCancelMB = 3,
 	}
 
-	public enum NativeWindowCommands
-	{
-		SW_HIDE = 0,
-		SW_SHOWNA = 8,
-	}
 
 	[Flags]
 	public enum OptionFlags
@@ -804,14 +799,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		WinActOption_IfActiveReactivateWhenStepCompletes = 2,
 	}
 
-	[Flags]
-	public enum WindowStyles
-	{
-		WS_CHILD = 0x40000000,
-		WS_VISIBLE = 0x10000000,
-		WS_CLIPSIBLINGS = 0x04000000,
-		WS_CLIPCHILDREN = 0x02000000,
-	}
 
 	public enum WorkspaceObjectTypes
 	{

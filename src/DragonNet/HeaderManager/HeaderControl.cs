@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using Win32Interop;
-using NativeWindowCommands = Win32Interop.NativeWindowCommands;
-using WindowStyles = Win32Interop.WindowStyles;
 
 namespace DragonNet.HeaderManager
 {
