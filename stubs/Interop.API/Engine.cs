@@ -469,10 +469,29 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public int AppMainHwnd { get { return 0; } }
 		public string[] FileDialogDirHistoryList { get { return new string[0]; } }
-		public object SmallImageListEx { get { return null; } }
-		public object LargeImageListEx { get { return null; } }
-		public int NumImages { get { return 0; } }
-		public string GetImageName(int imageIndex) { return ""; }
+		// The engine's images, by the names of its icon files (ImageNames.txt); their pictures can't be had,
+		// so the native image lists (stubs/native/comctl32.c) give a blank icon of the list's size for each.
+		static string[] imageNames;
+		static long smallImageList, largeImageList;
+
+		[DllImport("comctl32.dll")]
+		static extern IntPtr ImageList_Create(int cx, int cy, uint flags, int initial, int grow);
+
+		public object SmallImageListEx { get { return smallImageList != 0 ? smallImageList : smallImageList = (long)ImageList_Create(16, 16, 0x21, NumImages, 0); } }
+		public object LargeImageListEx { get { return largeImageList != 0 ? largeImageList : largeImageList = (long)ImageList_Create(32, 32, 0x21, NumImages, 0); } }
+		public int NumImages { get { return ImageNames.Length; } }
+		public string GetImageName(int imageIndex) { return ImageNames[imageIndex]; }
+
+		static string[] ImageNames
+		{
+			get
+			{
+				if (imageNames == null)
+					using (var reader = new StreamReader(typeof(EngineClass).Assembly.GetManifestResourceStream("ImageNames.txt")))
+						imageNames = reader.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+				return imageNames;
+			}
+		}
 
 		public bool DisplayFileDialog(string dlgTitle, string openButtonText, string initialPath, out string[] selectedPaths, out string[] absolutePaths, int options, string defaultExtension, int win32Flags, string fileFilter, object currentSequenceFile, ref object fileFilterIndex, ref object dialogOptions)
 		{

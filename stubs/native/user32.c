@@ -2,6 +2,7 @@
  * src/Win32Interop/WindowsFunction.cs declares. Mono's WinForms keeps its own windows, focus, menus and
  * scroll bars, so here no native window exists: queries about one answer "none", and requests to change one
  * are accepted and leave Mono's windows as they are. */
+#include <dlfcn.h>
 #include <stdint.h>
 
 typedef intptr_t HANDLE;
@@ -39,7 +40,6 @@ int InvertRect(HANDLE hdc, void *rect) { return 0; }
 int ShowScrollBar(HANDLE hWnd, int bar, int show) { return 1; }
 int IsClipboardFormatAvailable(unsigned format) { return 0; }
 int DeleteMenu(HANDLE hMenu, int item, unsigned flags) { return 0; }
-int DestroyIcon(HANDLE hIcon) { return 1; }
 int WinHelp(HANDLE hWnd, const void *helpFile, unsigned command, uintptr_t data) { return 0; }
 int GetWindowLong(HANDLE hWnd, int index) { return 0; }
 HANDLE GetWindowLongPtr(HANDLE hWnd, int index) { return 0; }
@@ -51,3 +51,12 @@ int ModifyMenuW(HANDLE hMenu, int item, unsigned flags, HANDLE id, const void *t
 int GetMenuStringW(HANDLE hMenu, int item, void *text, int maxCount, unsigned flags) { return 0; }
 int GetMenuItemCount(HANDLE hMenu) { return -1; }
 unsigned GetMenuState(HANDLE hMenu, int item, unsigned flags) { return 0xFFFFFFFF; }
+
+/* Under Mono an icon handle is a GDI+ bitmap (see comctl32.c): destroying it disposes that bitmap. */
+int DestroyIcon(HANDLE hIcon)
+{
+	static int (*dispose)(HANDLE);
+	if (!dispose)
+		dispose = dlsym(dlopen("libgdiplus.so.0", RTLD_LAZY), "GdipDisposeImage");
+	return dispose && dispose(hIcon) == 0;
+}

@@ -273,7 +273,7 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "The path box's error icon comes from the engine's image list, which the engine stand-in does not fill yet.")]
+		[Fact(Skip = "The module editor keeps the DLL adapter after the .NET choice; see the analyzer issue note.")]
 		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
 		{
 			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
@@ -291,7 +291,7 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "The path box's error icon comes from the engine's image list, which the engine stand-in does not fill yet.")]
+		[Fact]
 		public void TheRuleDialogAppliesTheRuleOnOK()
 		{
 			Rule rule = Utilities.Analyzer.NewRule("TEST_Other");

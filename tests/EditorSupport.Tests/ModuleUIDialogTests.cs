@@ -48,7 +48,7 @@ namespace EditorSupport.Tests
 			return result;
 		}
 
-		[Fact(Skip = "TSTextBox's constructor needs TSImages' Error.ico (TSImages.ImageToIcon of a missing image)")]
+		[Fact(Skip = "The dialog's edit context needs the step's Locals from the engine stand-in; see the ModuleUI issue note.")]
 		public void DotNetModuleDialogOpensOnAStepCallingARealAssemblyAndKeepsItsModule()
 		{
 			string path = SequenceFile("DotNet Adapter", "<Prop name=\"AssemblyPath\" type=\"String\" value=\"" + typeof(Calculator).Assembly.Location + "\"/>" +
