@@ -163,6 +163,16 @@ namespace Host
 			Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")),
 			Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)),
 			Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])),
+			Row("sweep-loop", "<sequence file> <step>", a => SweepHost.Run(Engine, "sweep-loop", a[0], a[1])),
+			Row("parametric-sweep", "<sequence file> <step>", a => SweepHost.Run(Engine, "parametric-sweep", a[0], a[1])),
+			Row("new-sweep", "<sequence file> <step>", a => SweepHost.Run(Engine, "new-sweep", a[0], a[1])),
+			Row("stream-loop", "<sequence file> <step>", a => SweepHost.Run(Engine, "stream-loop", a[0], a[1])),
+			Row("csv-input", "<sequence file> <step>", a => SweepHost.Run(Engine, "csv-input", a[0], a[1])),
+			Row("csv-output", "<sequence file> <step>", a => SweepHost.Run(Engine, "csv-output", a[0], a[1])),
+			Row("write-record", "<sequence file> <step>", a => SweepHost.Run(Engine, "write-record", a[0], a[1])),
+			Row("configurable-step", "<sequence file> <step>", a => SweepHost.Run(Engine, "configurable-step", a[0], a[1])),
+			Row("path-input", "<sequence file> <step>", a => SweepHost.Run(Engine, "path-input", a[0], a[1])),
+			Row("additional-results", "<sequence file> <step>", a => SweepHost.Run(Engine, "additional-results", a[0], a[1])),
 		};
 	}
 }

@@ -414,7 +414,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		kEntirePropertyObject = 19,
 		tsPropObjElement_All = kEntirePropertyObject,
 		kPropertyObjectElementProperty = 20,
-		PropertyObjectElement_IgnoreIfNotExists = 21,
+		// The value element, as the editor reads a step property every step has (TS.CustomResults).
+		PropertyObjectElement_IgnoreIfNotExists = Value,
 	}
 
 	public enum PropertyObjectFileTypes

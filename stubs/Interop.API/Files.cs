@@ -639,7 +639,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public StepAdditionalResults AdditionalResults { get { return this; } }
-		public AdditionalResults CustomResults { get { return new ResultList(Create("TS.AdditionalResults.CustomResults", PropertyValueTypes.PropValType_Container)); } }
+		public AdditionalResults CustomResults { get { return new ResultList(Create("TS.CustomResults", PropertyValueTypes.PropValType_Container)); } }
 		public AdditionalResults ParameterResults { get { return new ResultList(Create("TS.AdditionalResults.ParameterResults", PropertyValueTypes.PropValType_Container)); } }
 		public AdditionalResults AdditionalResultsHints { get { return new ResultList(Create("TS.AdditionalResults.Hints", PropertyValueTypes.PropValType_Container)); } }
 		public bool DisplayAdditionalResultsDialog(string dlgTitle, int options) { return false; }

@@ -1141,7 +1141,9 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
 		{
-			return Get(lookupString).Definition;
+			// A type definition is the end of the chain: it has no definition above it.
+			PropObj p = Get(lookupString);
+			return p.Target.isTypeDefinition ? null : p.Definition;
 		}
 
 		public PropertyObject GetRootTypeDefinition()

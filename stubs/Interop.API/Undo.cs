@@ -479,13 +479,17 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public int Count { get { return store.Items.Count; } }
-		public AdditionalResult this[int index] { get { return new ResultObj(store.Items[index], parent); } }
+		public AdditionalResult this[int index] { get { return ResultObj.At(store, index, parent); } }
 
 		public AdditionalResult Insert(string name, string valueToLog, string condition, int flags, int index)
 		{
-			PropObj r = new PropObj(PropertyValueTypes.PropValType_Container, "Result" + store.Items.Count);
-			store.Add(r, index);
-			ResultObj result = new ResultObj(r, parent) { Name = name, ValueToLog = valueToLog, Condition = condition, Flags = flags };
+			ResultObj result = ResultObj.New("Result" + store.Items.Count, parent);
+			store.Add(result, index);
+			result.Name = name;
+			result.ValueToLog = valueToLog;
+			result.Condition = condition;
+			result.Flags = flags;
+			result.CheckedState = CheckedStates.CS_True;
 			return result;
 		}
 
@@ -513,36 +517,60 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
-	internal class ResultObj : AdditionalResult
+	// A result is the container that holds it (in TS.CustomResults ...), as the editor casts it to a PropertyObject;
+	// its settings are sub-properties named as its members.
+	internal class ResultObj : PropObj, AdditionalResult
 	{
-		readonly PropObj p;
-		readonly ResultObj parent;
+		readonly ResultObj parentResult;
 
-		internal ResultObj(PropObj p, ResultObj parent)
+		ResultObj(ResultObj parentResult) : base(PropertyValueTypes.PropValType_Container)
 		{
-			this.p = p;
-			this.parent = parent;
+			this.parentResult = parentResult;
 		}
 
-		string S(string n) { return p.Exists(n) ? p.GetValString(n, 0) : ""; }
-
-		public string Name { get { return S("Name"); } set { p.SetValString("Name", 1, value ?? ""); } }
-		public string ValueToLog { get { return S("ValueToLog"); } set { p.SetValString("ValueToLog", 1, value ?? ""); } }
-		public string Condition { get { return S("Condition"); } set { p.SetValString("Condition", 1, value ?? ""); } }
-		public int Flags { get { return p.Exists("Flags") ? (int)p.GetValNumber("Flags", 0) : 0; } set { p.SetValNumber("Flags", 1, value); } }
-		public bool IsAnyType { get { return !p.Exists("Type"); } set { if (value) p.Drop("Type"); } }
-
-		public PropertyObjectType Type
+		// The result at the index of the store; a container read from a file becomes one in its place.
+		internal static ResultObj At(PropObj store, int index, ResultObj parentResult)
 		{
-			get { return p.Exists("Type") ? p.Get("Type").Type : null; }
-			set { p.Drop("Type"); if (value != null) p.NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+			ResultObj r = store.Items[index] as ResultObj;
+			if (r == null)
+			{
+				r = new ResultObj(parentResult) { name = store.Items[index].name };
+				r.CopyFrom(store.Items[index]);
+				store.Items[index] = r;
+				r.parent = store;
+			}
+			return r;
 		}
 
-		public CheckedStates CheckedState { get { return p.Exists("Checked") ? (CheckedStates)(int)p.GetValNumber("Checked", 0) : CheckedStates.CS_True; } set { p.SetValNumber("Checked", 1, (int)value); } }
-		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(p.Exists("Kind") ? (int)p.GetValNumber("Kind", 0) : 0); } }
-		public AdditionalResult ParentAdditionalResult { get { return parent; } }
-		public AdditionalResults Elements { get { return new ResultList(p.Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
-		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(p.Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }
+		internal static ResultObj New(string name, ResultObj parentResult)
+		{
+			return new ResultObj(parentResult) { name = name };
+		}
+
+		protected override PropObj NewOfSameKind()
+		{
+			return new ResultObj(parentResult);
+		}
+
+		string S(string n) { return Exists(n) ? GetValString(n, 0) : ""; }
+
+		public new string Name { get { return S("Name"); } set { SetValString("Name", 1, value ?? ""); } }
+		public string ValueToLog { get { return S("ValueToLog"); } set { SetValString("ValueToLog", 1, value ?? ""); } }
+		public string Condition { get { return S("Condition"); } set { SetValString("Condition", 1, value ?? ""); } }
+		public int Flags { get { return Exists("Flags") ? (int)GetValNumber("Flags", 0) : 0; } set { SetValNumber("Flags", 1, value); } }
+		public bool IsAnyType { get { return !Exists("Type"); } set { if (value) Drop("Type"); } }
+
+		public new PropertyObjectType Type
+		{
+			get { return Exists("Type") ? Get("Type").Type : null; }
+			set { Drop("Type"); if (value != null) NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+		}
+
+		public CheckedStates CheckedState { get { return Exists("CheckedState") ? (CheckedStates)(int)GetValNumber("CheckedState", 0) : CheckedStates.CS_True; } set { SetValNumber("CheckedState", 1, (int)value); } }
+		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(Exists("Kind") ? (int)GetValNumber("Kind", 0) : 0); } }
+		public AdditionalResult ParentAdditionalResult { get { return parentResult; } }
+		public AdditionalResults Elements { get { return new ResultList(Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
+		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }
 		public bool AreElementsIncompatibleWithType { get { return false; } }
 	}
 

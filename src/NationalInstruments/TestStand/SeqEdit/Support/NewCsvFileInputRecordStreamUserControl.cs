@@ -80,41 +80,49 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			this.mTagExprTextBox = new TSExprTextBox();
 			this.SuspendLayout();
 
+			this.mCsvPathLabel.Name = "mCsvPathLabel";
 			this.mCsvPathLabel.Location = new System.Drawing.Point(3, 10);
 			this.mCsvPathLabel.Size = new System.Drawing.Size(91, 13);
 			this.mCsvPathLabel.Text = "CSV_FILE_PATH";
 
 			this.mCsvPathCtrl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.mCsvPathCtrl.CommandDescription = "EDIT_CSV_PATH";
+			this.mCsvPathCtrl.Name = "mCsvPathCtrl";
 			this.mCsvPathCtrl.Location = new System.Drawing.Point(197, 7);
 			this.mCsvPathCtrl.Size = new System.Drawing.Size(563, 45);
 			this.mCsvPathCtrl.UseAbsolutePath = true;
 
 			this.mCsvFilePathExprEdit.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.mCsvFilePathExprEdit.CommandDescription = "EDIT_CSV_PATH_EXPR";
+			this.mCsvFilePathExprEdit.Name = "mCsvFilePathExprEdit";
 			this.mCsvFilePathExprEdit.Location = new System.Drawing.Point(197, 7);
 			this.mCsvFilePathExprEdit.Size = new System.Drawing.Size(563, 19);
 			this.mCsvFilePathExprEdit.Visible = false;
 
 			this.mSpecifyPathByExprCheckBox.CommandDescription = "CHANGE_SPECIFY_PATH_BY_EXPRESSION";
+			this.mSpecifyPathByExprCheckBox.Name = "mSpecifyPathByExprCheckBox";
 			this.mSpecifyPathByExprCheckBox.Location = new System.Drawing.Point(6, 35);
 			this.mSpecifyPathByExprCheckBox.Size = new System.Drawing.Size(160, 17);
 			this.mSpecifyPathByExprCheckBox.Text = "SPECIFY_PATH_BY_EXPR";
 			this.mSpecifyPathByExprCheckBox.CheckedChanged += new EventHandler(this.mSpecifyPathByExprCheckBox_CheckedChanged);
 
+			this.mInputRecordStreamRefLabel.Name = "mInputRecordStreamRefLabel";
 			this.mInputRecordStreamRefLabel.Location = new System.Drawing.Point(3, 65);
 			this.mInputRecordStreamRefLabel.Size = new System.Drawing.Size(180, 13);
 			this.mInputRecordStreamRefLabel.Text = "INPUT_RECORD_STREAM_REF";
 
 			this.mInputRecordStreamExprEdit.CommandDescription = "EDIT_INPUT_RECORD_STREAM";
+			this.mInputRecordStreamExprEdit.Name = "mInputRecordStreamExprEdit";
 			this.mInputRecordStreamExprEdit.Location = new System.Drawing.Point(197, 62);
 			this.mInputRecordStreamExprEdit.Size = new System.Drawing.Size(296, 19);
 
+			this.mTagLabel.Name = "mTagLabel";
 			this.mTagLabel.Location = new System.Drawing.Point(3, 92);
 			this.mTagLabel.Size = new System.Drawing.Size(180, 13);
 			this.mTagLabel.Text = "TAG";
 
 			this.mTagExprTextBox.CommandDescription = "EDIT_TAG";
+			this.mTagExprTextBox.Name = "mTagExprTextBox";
 			this.mTagExprTextBox.Location = new System.Drawing.Point(197, 89);
 			this.mTagExprTextBox.Size = new System.Drawing.Size(296, 19);
 

@@ -23,7 +23,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// </summary>
         internal static ulong MaximumNumberOfParameterValuesToGenerate = DEFAULT_MAXIMUM_NUMBER_OF_VALUES_TO_GENERATE;
 
-        private static TestStandNumberConverter sNumberConverter;
+        // The engine is one per process; its number formats are the ones the parameter values use.
+        private static TestStandNumberConverter sNumberConverter = new TestStandNumberConverter(new Engine());
 
         /// <summary>
         /// Describes one sweep error or warning. ParameterIndex ties it to the bracketed index in

@@ -48,7 +48,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			mTestStandData = initializationData;
 			mTranslator = string.IsNullOrEmpty(mResourceStringCategory) ? translator : new ControlTranslator(mResourceStringCategory, translator);
-			Initialize();
+			// The controls held are set up first: the derived Initialize builds on them (property panels' translators).
 			ForEachControl(delegate(Control control)
 			{
 				ITestStandControl tsControl = control as ITestStandControl;
@@ -56,6 +56,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					tsControl.Initialize(mTranslator, initializationData);
 				return !(control is TSContainer);
 			});
+			Initialize();
 		}
 
 		/// <summary>

@@ -13,13 +13,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         protected UserControlStepSettingsPanel(SeqEditUserControl userControl, string resourceStringCategory)
         {
             mUserControl = userControl;
+            // The panel takes the control's designed size before the control fills it.
+            this.Size = mUserControl.Size;
             mUserControl.Dock = DockStyle.Fill;
             mUserControl.BackColor = System.Drawing.SystemColors.ControlLightLight;
             this.AutoScaleMode = AutoScaleMode.Font;
             this.Controls.Add(mUserControl);
             this.Name = GetType().Name;
             ResourceStringCategory = resourceStringCategory;
-            this.Size = mUserControl.Size;
         }
 
         protected override void Initialize()
