@@ -16,11 +16,29 @@ namespace Host
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
-			StepTypeSettingsPanel panel = new StepTypeSettingsPanel();
+			StepTypeSettingsPanel panel = new StepExpressionsPanel();
 			panel.Controls.Add(new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", Dock = DockStyle.Top, PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() });
 			panel.Controls.Add(new TSExprTextBox { Name = "mPostExpression", Dock = DockStyle.Top, PropertySpecifier = new StepPostExpressionPropertySpecifier() });
 			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
 			return panel;
+		}
+	}
+
+	// Refreshes its bound controls from the step, as the editor's panels do through their user controls.
+	public class StepExpressionsPanel : StepTypeSettingsPanel
+	{
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			ForEachControl(delegate(Control control)
+			{
+				TSExprTextBox expr = control as TSExprTextBox;
+				if (expr != null)
+					expr.Context = SelectedSteps.EditManager.EditContext as PropertyObject;
+				IPropertyBindable bindable = control as IPropertyBindable;
+				if (bindable != null)
+					bindable.RefreshControlValue();
+				return true;
+			});
 		}
 	}
 

@@ -193,6 +193,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		/// <param name="data">data</param>
 		public override bool IsEditable(VariablesViewData data)
 		{
+			if (data.IsInsertionLine)
+				return false;
 			bool isReference = false;
 			bool isAliased = false;
 			string modifierStyle = "";
