@@ -1,5 +1,5 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
-// tab whose text boxes and check box edit the step's precondition, post-expression and failure option;
+// tab of its expressions and an options tab of its standard settings in the styled controls;
 // attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
 // file holder. Their rows are in Jobs.cs.
 using System;
@@ -12,33 +12,96 @@ using NationalInstruments.TestStand.SeqEdit.Support;
 
 namespace Host
 {
+	// A custom step-type tab: the step's expressions in expression boxes.
 	public class StepExpressionsTab : StepTypeEditPanelTabInfo
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
 			StepTypeSettingsPanel panel = new StepExpressionsPanel();
-			panel.Controls.Add(new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", Dock = DockStyle.Top, PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPostExpression", Dock = DockStyle.Top, PropertySpecifier = new StepPostExpressionPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
+			BoundPanel.Stack(panel,
+				new TSLabel { Text = "Precondition" }, new TSExprTextBox { Name = "mPrecondition", PropertySpecifier = new StepPreconditionPropertySpecifier() },
+				new TSLabel { Text = "Pre-expression" }, new TSExprTextBox { Name = "mPreExpression", PropertySpecifier = new StepPreExpressionPropertySpecifier() },
+				new TSLabel { Text = "Post-expression" }, new TSExprTextBox { Name = "mPostExpression", PropertySpecifier = new StepPostExpressionPropertySpecifier() },
+				new TSLabel { Text = "Status expression" }, new TSExprTextBox { Name = "mStatusExpression", PropertySpecifier = new StepStatusExpressionPropertySpecifier() });
 			return panel;
 		}
 	}
 
-	// Refreshes its bound controls from the step, as the editor's panels do through their user controls.
 	public class StepExpressionsPanel : StepTypeSettingsPanel
 	{
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
-			ForEachControl(delegate(Control control)
+			BoundPanel.Refresh(this);
+		}
+	}
+
+	// The standard settings in the styled controls: run mode, post action with its target step,
+	// failure and run-time-error options, mutex, and a report path resolved through the engine.
+	public class StepOptionsPanel : SimpleStepSettingsPanelTab
+	{
+		public StepOptionsPanel() : base("Options", 0)
+		{
+			Size = new System.Drawing.Size(752, 340);
+			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
+			runMode.Initialize(EnumerationInfo.GetRunModes());
+			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
+			passAction.Initialize(EnumerationInfo.GetPostActionValues());
+			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
+			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },
+				new TSExprTextBox { Name = "mMutexName", PropertySpecifier = new StepMutexNameOrRefExprPropertySpecifier() });
+			BoundPanel.Stack(this,
+				new TSLabel { Text = "Run mode" }, runMode,
+				new TSLabel { Text = "On pass" }, passAction, new StepListComboBox { Name = "mPassTarget", PropertySpecifier = new StepPassActionTargetByExprPropertySpecifier() },
+				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
+				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
+				mutex,
+				new TSLabel { Text = "Report file" }, new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") });
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
+			BoundPanel.Refresh(this);
+		}
+	}
+
+	// Lays the host panels' controls out top to bottom and refreshes them from the step, as the
+	// editor's panels do through their user controls.
+	public static class BoundPanel
+	{
+		public static void Stack(Control parent, params Control[] controls)
+		{
+			for (int i = controls.Length - 1; i >= 0; i--)
 			{
-				TSExprTextBox expr = control as TSExprTextBox;
-				if (expr != null)
-					expr.Context = SelectedSteps.EditManager.EditContext as PropertyObject;
-				IPropertyBindable bindable = control as IPropertyBindable;
-				if (bindable != null)
-					bindable.RefreshControlValue();
-				return true;
-			});
+				controls[i].Dock = DockStyle.Top;
+				parent.Controls.Add(controls[i]);
+			}
+		}
+
+		public static void Refresh(StepSettingsPanel panel)
+		{
+			PropertyObject context = panel.SelectedSteps.EditManager.EditContext as PropertyObject;
+			foreach (Control control in All(panel))
+			{
+				if (control is TSExprTextBox)
+					((TSExprTextBox)control).Context = context;
+				if (control is PathControl)
+					((PathControl)control).CurrentSequenceFile = panel.SelectedSteps.EditManager.EditContext.SequenceFile;
+				if (control is IPropertyBindable)
+					((IPropertyBindable)control).RefreshControlValue();
+			}
+		}
+
+		static List<Control> All(Control parent)
+		{
+			List<Control> all = new List<Control>();
+			foreach (Control control in parent.Controls)
+			{
+				all.Add(control);
+				if (!(control is IPropertyBindable))
+					all.AddRange(All(control));
+			}
+			return all;
 		}
 	}
 
@@ -96,10 +159,12 @@ namespace Host
 			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
 				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == a[1])
 					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			EnumerationInfoHelper.Engine = Engine;
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 			object editToken;
 			SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out editToken);
 			int changeCount = 0;
-			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepExpressionsTab().CreatePanel(), SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
+			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepSettingsPanel[] { new StepExpressionsTab().CreatePanel(), new StepOptionsPanel() }, SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
 				changeCount = dialog.EditStep();
 			if (changeCount > 0)
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);

@@ -74,6 +74,43 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void StandardStepSettingsShowAndChangeThroughTheirControls()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				TSComboBox runMode = Find<TSComboBox>(dialog, "mRunMode");
+				Assert.Equal("Skip", runMode.SelectedItemValue);
+				Assert.Equal("Next", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
+				Assert.True(runMode.SetControlValue("Fail"));
+				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
+			}));
+			string text = File.ReadAllText(path);
+			Assert.Contains("name=\"Mode\" type=\"String\" value=\"Fail\"", text);
+			Assert.Contains("name=\"StepFCSeqF\" type=\"Boolean\" value=\"False\"", text);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void StyledControlsEditTheStepAndThePathResolvesBesideTheFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				PathControl report = Find<PathControl>(dialog, "mReportPath");
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
+				Assert.Equal(path, report.AbsolutePath);
+				Assert.Contains(Path.GetFileName(path), report.MRUList.Cast<string>());
+				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
+				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
+			}));
+			string text = File.ReadAllText(path);
+			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
+			File.Delete(path);
+		}
+
+		[Fact]
 		public void AttributesDialogShowsTheStepsAttributes()
 		{
 			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
