@@ -159,6 +159,7 @@ namespace Host
 			Row("python-adapter", "", a => ModuleHost.Configure(Engine, "python-adapter")),
 			Row("step-settings", "<sequence file> <step>", StepSettings),
 			Row("attributes", "<file> <lookup>", Attributes),
+			Row("seqedit-variables", "<sequence file> [execution]", SeqEditVariables),
 			Row("save-as", "<sequence file> <new path>", SaveAs),
 			Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")),
 			Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)),

@@ -1,6 +1,6 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
 // tab of its expressions and an options tab of its standard settings in the styled controls;
-// attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
+// attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
 // file holder. Their rows are in Jobs.cs.
 using System;
 using System.Collections;
@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
 {
@@ -182,6 +183,32 @@ namespace Host
 			if (modified)
 				file.WriteFile(WriteFileFormat.CurrentVersion);
 			return cancelled ? 1 : 0;
+		}
+
+		// The editor's variables view (or, with "execution", its execution variables view) over the context of
+		// the file's MainSequence, joined to the host's application and the file's holder; saves the file when
+		// the view modified it.
+		static int SeqEditVariables(string[] a)
+		{
+			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			HostApplication app = new HostApplication(Engine);
+			SeqFileHolder holder = new SeqFileHolder(new AxSequenceFileViewMgr { SequenceFile = file }, app, app, file);
+			app.FileHolder = holder;
+			object editToken;
+			PropertyObject root = Engine.NewEditContext(file.GetSequenceByName("MainSequence").AsPropertyObject(), null, out editToken).AsPropertyObject();
+			VariablesViewColumn[] columns = { new NameColumn(Engine, "Name", 200, true, 0), new ValueColumn("Value", 150, true, 1), new TypeColumn("Type", 120, true, 2), new CommentColumn("Comment", 150, true, 3) };
+			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
+			view.Name = "mVariablesView";
+			view.Dock = DockStyle.Fill;
+			using (Form form = new Form { Text = "Variables - " + file.Path, Width = 700, Height = 450 })
+			{
+				form.Controls.Add(view);
+				Application.Run(form);
+			}
+			if (!holder.IsModified)
+				return 1;
+			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			return 0;
 		}
 
 		// Saves a sequence file under a new path through its file holder, as the editor's Save As does.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -11,7 +12,7 @@ namespace EditorSupport.Tests
 	public class SeqEditSupportJobsTests
 	{
 		// Runs a host job; once its dialog of type T shows, does the action on the dialog's thread, then
-		// clicks the named button. A failure closes the dialog and is thrown here.
+		// clicks the named button (or, with none, closes the dialog). A failure closes the dialog and is thrown here.
 		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action) where T : Form
 		{
 			Exception failure = null;
@@ -34,7 +35,10 @@ namespace EditorSupport.Tests
 					try
 					{
 						action(dialog);
-						((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+						if (button == null)
+							dialog.Close();
+						else
+							((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
 					}
 					catch (Exception e)
 					{
@@ -110,6 +114,49 @@ namespace EditorSupport.Tests
 			File.Delete(path);
 		}
 
+		// The row of the named variable under the named group of a variables view.
+		static VariablesViewData Row(Form form, string group, string name)
+		{
+			VariablesViewNet view = Find<VariablesViewNet>(form, "mVariablesView");
+			foreach (VariablesViewData parent in Children(view.Root))
+				if (parent.PropertyObject != null && parent.PropertyObject.Name == group)
+					foreach (VariablesViewData row in Children(parent))
+						if (row.PropertyObject != null && row.PropertyObject.Name == name)
+							return row;
+			return null;
+		}
+
+		static System.Collections.Generic.IEnumerable<VariablesViewData> Children(DragonNet.Data data)
+		{
+			for (int i = 0; i < data.GetNumChildren(); i++)
+				yield return (VariablesViewData)data.GetChild(i);
+		}
+
+		[Fact]
+		public void EditorVariablesViewEditsALocalThroughTheFileHolder()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<Form>(new[] { "seqedit-variables", path }, null, form =>
+			{
+				Assert.IsType<SeqEditVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
+				Assert.True(Row(form, "Locals", "x").SetStringValue(new DragonNet.TIWValueArgs(1), "42"));
+			}));
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"42\"", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void ExecutionVariablesViewShowsTheLocalsOfTheContext()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(1, RunWithDialog<Form>(new[] { "seqedit-variables", path, "execution" }, null, form =>
+			{
+				Assert.IsType<SeqEditExecutionVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
+				Assert.Equal(41, Row(form, "Locals", "x").PropertyObject.GetValNumber("", 0));
+			}));
+			File.Delete(path);
+		}
+
 		[Fact]
 		public void AttributesDialogShowsTheStepsAttributes()
 		{
@@ -117,7 +164,7 @@ namespace EditorSupport.Tests
 			Assert.Equal(0, RunWithDialog<AttributesDialog>(new[] { "attributes", path, "Seq.MainSequence.Main[\"Check x\"]" }, "mOKButton", dialog =>
 			{
 				DragonNet.Data attributes = dialog.VariablesViewControl.Root.GetChild(0);
-				Assert.Equal("Owner", ((NationalInstruments.TestStand.TSDotNetUIControls.VariablesViewData)attributes.GetChild(0)).PropertyObject.Name);
+				Assert.Equal("Owner", ((VariablesViewData)attributes.GetChild(0)).PropertyObject.Name);
 			}));
 			File.Delete(path);
 		}
