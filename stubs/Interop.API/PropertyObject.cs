@@ -1210,22 +1210,42 @@ namespace NationalInstruments.TestStand.Interop.API
 			return ExpressionParser.Evaluate(expression, this);
 		}
 
+		// Searches names (element 1), comments (2) and string values (4) under the lookup; a match's path is
+		// relative to this object, with sequences and steps by index. With the expression option (0x800) a hit
+		// is classed in UserData as a rename needs it: a whole lookup in an expression is a direct reference
+		// (1), one in a string literal a string literal (4), one in a comment a comment (8); a hit inside a
+		// longer name is no match.
 		public SearchResults Search(string lookupString, string searchString, int searchOptions, int filterOptions, int elementsToSearch, object limitToAdapters, string[] limitToNamedTypes, object reserved, string[] locationsToExclude)
 		{
 			PropObj root = Get(lookupString);
+			bool expressions = (searchOptions & 0x800) != 0;
 			SearchResultsObj results = new SearchResultsObj();
 			foreach (PropObj p in Walk(root))
 			{
-				string path = p.GetLocation(root);
+				string path = p.IndexedLocation(this);
 				if (locationsToExclude != null && locationsToExclude.Any(x => path.StartsWith(x, StringComparison.OrdinalIgnoreCase)))
 					continue;
-				int at = p.name.IndexOf(searchString, StringComparison.OrdinalIgnoreCase);
-				if (at >= 0 && p != root)
-					results.Add(path, p.name, at, searchString.Length, PropertyObjectElements.Name);
-				if (p.Target.valueType == PropertyValueTypes.PropValType_String && (at = p.Target.text.IndexOf(searchString, StringComparison.OrdinalIgnoreCase)) >= 0)
-					results.Add(path, p.Target.text, at, searchString.Length, PropertyObjectElements.Value);
+				if ((elementsToSearch & 1) != 0 && p != root)
+					results.AddHits(path, p.name, searchString, 1, false);
+				if ((elementsToSearch & 2) != 0)
+					results.AddHits(path, p.Target.comment, searchString, 2, expressions);
+				if ((elementsToSearch & 4) != 0 && p.Target.valueType == PropertyValueTypes.PropValType_String)
+					results.AddHits(path, p.Target.text, searchString, 4, expressions);
 			}
 			return results;
+		}
+
+		// The location relative to top, with the children of sequences' step groups and of the file's
+		// sequence list written as indexes, as the engine's search paths are.
+		internal string IndexedLocation(PropObj top)
+		{
+			string path = "";
+			for (PropObj p = this; p != null && p != top && p.parent != null; p = p.parent)
+			{
+				string part = p is SequenceObj || p is StepObj ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
+				path = part + (path.Length == 0 || path.StartsWith("[") ? "" : ".") + path;
+			}
+			return path;
 		}
 
 		public string GetXML()

@@ -84,7 +84,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public void BeginBatchEdit(PropertyObject[] objectsToEdit)
 		{
 			preChangeCount = file == null ? 0 : file.ChangeCount;
-			foreach (PropertyObject o in objectsToEdit)
+			foreach (PropertyObject o in objectsToEdit ?? new PropertyObject[0])
 			{
 				PropObj p = PropObj.Of(o).Target;
 				edited.Add(p);
@@ -110,7 +110,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				for (int i = 0; i < edited.Count; i++)
-					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])))
+					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])) || edited[i].name != before[i].name)
 						return true;
 				return false;
 			}
@@ -566,11 +566,33 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	internal class SearchResultsObj : SearchResults
 	{
-		readonly List<SearchMatchObj> matches = new List<SearchMatchObj>();
+		internal readonly List<SearchMatchObj> matches = new List<SearchMatchObj>();
 
-		internal void Add(string path, string text, int start, int length, PropertyObjectElements element)
+		internal void AddHits(string path, string text, string searchString, int element, bool expressions)
 		{
-			matches.Add(new SearchMatchObj { path = path, text = text, start = start, length = length, element = element });
+			for (int at = text.IndexOf(searchString, StringComparison.OrdinalIgnoreCase); at >= 0 && searchString.Length > 0; at = text.IndexOf(searchString, at + 1, StringComparison.OrdinalIgnoreCase))
+			{
+				int kind = 0;
+				if (expressions && element == 2)
+					kind = 8;
+				else if (expressions)
+				{
+					int end = at + searchString.Length;
+					bool inLiteral = false;
+					for (int i = 0; i < at; i++)
+						if (text[i] == '\\' && inLiteral)
+							i++;
+						else if (text[i] == '"')
+							inLiteral = !inLiteral;
+					if (inLiteral)
+						kind = 4;
+					else if ((at > 0 && (char.IsLetterOrDigit(text[at - 1]) || text[at - 1] == '_' || text[at - 1] == '.')) || (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_')))
+						continue;
+					else
+						kind = 1;
+				}
+				matches.Add(new SearchMatchObj { owner = this, path = path, text = text, start = at, length = searchString.Length, element = element, kind = kind });
+			}
 		}
 
 		public int NumMatches { get { return matches.Count; } }
@@ -580,26 +602,35 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	internal class SearchMatchObj : SearchMatch
 	{
+		internal SearchResultsObj owner;
 		internal string path, text;
-		internal int start, length;
-		internal PropertyObjectElements element;
+		internal int start, length, element, kind;
 
 		public string MatchedText { get { return text; } }
 		public bool MatchIsValid { get { return true; } }
 		public TypeCategories TypeCategoryOfMatch { get { return TypeCategories.TypeCategory_PropertyObject; } }
-		public int UserData { get { return 0; } }
+		public int UserData { get { return kind; } }
 		public string GetPropertyPath(bool withNames) { return path; }
 
 		public void GetLocation(out int element, out int selStart, out int selLength)
 		{
-			element = (int)this.element;
+			element = this.element;
 			selStart = start;
 			selLength = length;
 		}
 
+		// The other hits in the same text follow the replacement: they see the new text, shifted past it.
 		public void UpdateForReplace(string replacementText)
 		{
-			text = text.Substring(0, start) + replacementText + text.Substring(start + length);
+			string replaced = text.Substring(0, start) + replacementText + text.Substring(start + length);
+			foreach (SearchMatchObj m in owner.matches)
+				if (m != this && m.path == path && m.element == element)
+				{
+					m.text = replaced;
+					if (m.start > start)
+						m.start += replacementText.Length - length;
+				}
+			text = replaced;
 			length = replacementText.Length;
 		}
 	}

@@ -86,6 +86,22 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void RenameUpdatesReferencesButNotLongerNamesOrStringLiterals()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">"
+				+ "<Prop name=\"Main\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\"/><Prop name=\"xy\" type=\"Number\"/></Prop>"
+				+ "<Prop name=\"Main\" type=\"Container\"><Prop name=\"Add\" type=\"Container\" kind=\"Step\" comment=\"sets Locals.x\"><Prop name=\"TS\" type=\"Container\">"
+				+ "<Prop name=\"PostExpr\" type=\"String\" value=\"Locals.x = Locals.x + Locals.xy, &quot;Locals.x&quot;\"/></Prop></Prop></Prop>"
+				+ "</Prop></Prop></Prop></PropertyObjectFile>");
+			Assert.Equal("2", RunWithForm(null, null, "rename", path, "Locals.x", "Locals.count", "0"));
+			string saved = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"count\" type=\"Number\"", saved);
+			Assert.Contains("value=\"Locals.count = Locals.count + Locals.xy, &quot;Locals.x&quot;\"", saved);
+			Assert.Contains("comment=\"sets Locals.x\"", saved);
+		}
+
+		[Fact]
 		public void WaitEndsByItselfOrOnCancel()
 		{
 			Assert.Equal("OK", RunWithForm(null, null, "wait", "0.2"));
