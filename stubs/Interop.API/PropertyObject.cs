@@ -411,6 +411,10 @@ namespace NationalInstruments.TestStand.Interop.API
 				double d;
 				if (double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
 					return d;
+				// Integers may also be written in hexadecimal (0x1F) or binary (0b101), signed or not.
+				System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(((string)value).Trim(), "^([-+]?)0([xXbB])([0-9a-fA-F]+)$");
+				if (m.Success && (m.Groups[2].Value.ToLower() == "x" || m.Groups[3].Value.Trim('0', '1').Length == 0))
+					return (m.Groups[1].Value == "-" ? -1 : 1) * (double)Convert.ToUInt64(m.Groups[3].Value, m.Groups[2].Value.ToLower() == "x" ? 16 : 2);
 				throw Errors.Make(Errors.TypeMismatch, "Unexpected type: '" + value + "' is not a number.");
 			}
 			if (value is bool)
@@ -1004,15 +1008,17 @@ namespace NationalInstruments.TestStand.Interop.API
 			return FormatNumber(p.number, format);
 		}
 
-		// C-style numeric formats: %d, %x, %.Nf, %.Ng, %e; anything else gives the shortest exact form.
+		// C-style numeric formats: %d, %x, %o, %b (binary), %.Nf, %.Ng, %e, with # prefixing 0x, 0 or 0b;
+		// anything else gives the shortest exact form.
 		internal static string FormatNumber(double value, string format)
 		{
-			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(format ?? "", @"%[-+ 0#]*\d*(?:\.(\d+))?([dixXfFgGeE])");
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(format ?? "", @"%([-+ 0#]*)\d*(?:\.(\d+))?([dixXobfFgGeE])");
 			if (!m.Success)
 				return value.ToString("R", CultureInfo.InvariantCulture);
-			string digits = m.Groups[1].Value;
+			string digits = m.Groups[2].Value;
+			bool prefix = m.Groups[1].Value.Contains("#");
 			string result;
-			switch (m.Groups[2].Value)
+			switch (m.Groups[3].Value)
 			{
 				case "d":
 				case "i":
@@ -1020,7 +1026,11 @@ namespace NationalInstruments.TestStand.Interop.API
 					break;
 				case "x":
 				case "X":
-					result = "0x" + ((long)value).ToString(m.Groups[2].Value, CultureInfo.InvariantCulture);
+					result = (prefix ? "0x" : "") + ((long)value).ToString(m.Groups[3].Value, CultureInfo.InvariantCulture);
+					break;
+				case "o":
+				case "b":
+					result = (prefix ? (m.Groups[3].Value == "b" ? "0b" : "0") : "") + Convert.ToString((long)value, m.Groups[3].Value == "b" ? 2 : 8);
 					break;
 				case "f":
 				case "F":

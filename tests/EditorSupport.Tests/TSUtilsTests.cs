@@ -25,6 +25,18 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void NumbersReadHexAndBinaryAndTakeTheRadixFormats()
+		{
+			Assert.Equal("31", Run("number", "0x1F", "%d"));
+			Assert.Equal("-16", Run("number", "-0x10", "%d"));
+			Assert.Equal("0b101", Run("number", "0b101", TestStandNumberConverter.BinaryFormat));
+			Assert.Equal("0xff", Run("number", "255", TestStandNumberConverter.HexadecimalFormat));
+			Assert.Equal("ff", Run("number", "255", "%x"));
+			Assert.Equal("010", Run("number", "8", TestStandNumberConverter.OctalFormat));
+			Assert.Equal(1, Host.Program.Main(new[] { "number", "0b102" }));
+		}
+
+		[Fact]
 		public void ThirtyTwoBitChecksTakeSignedUnsignedAndPrefixedForms()
 		{
 			var converter = new TestStandNumberConverter(Host.Program.Engine);
