@@ -26,11 +26,14 @@ namespace EditorSupport.Tests
 			{
 				var expression = new ExprTextBoxEx();
 				var text = new TextBoxEx { Top = 40 };
+				var combo = new ComboBoxEx { Top = 80 };
 				form.Controls.Add(expression);
 				form.Controls.Add(text);
+				form.Controls.Add(combo);
 				form.CreateControl();
 				SelectAllThenDelete(expression, expression);
 				SelectAllThenDelete(text, text);
+				SelectAllThenDelete(combo, combo);
 			}
 		}
 	}
