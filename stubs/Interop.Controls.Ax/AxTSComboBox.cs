@@ -141,6 +141,22 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				RaiseChanged(1);
 		}
 
+		// Text set in code raises Changed with no flags, as the control does (TSComboBox.SetText guards against it).
+		public override string Text
+		{
+			get { return base.Text; }
+			set
+			{
+				string old = base.Text;
+				base.Text = value;
+				if (!mRaising && !mTyping && old != base.Text)
+				{
+					Changed?.Invoke(this, new _TSComboBoxEvents_ChangedEvent(0));
+					Remember();
+				}
+			}
+		}
+
 		protected override void OnSelectionChangeCommitted(EventArgs e)
 		{
 			base.OnSelectionChangeCommitted(e);

@@ -233,7 +233,7 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "Hangs under Mono: the rule editor waits in a modal loop; see the analyzer issue note.")]
+		[Fact]
 		public void ConfiguringTheRuleOfAMessageGoesToTheRule()
 		{
 			using (AnalyzerHost host = Show(ProjectPath))
@@ -273,11 +273,13 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "The module editor keeps the DLL adapter after the .NET choice; see the analyzer issue note.")]
+		[Fact]
 		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
 		{
+			// The path box takes Windows paths only: the assembly is found relative to the engine's folder.
+			File.Copy(typeof(AnalyzerUITests).Assembly.Location, Path.Combine(dir, "Rules.dll"));
 			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
-			module.Path = typeof(AnalyzerUITests).Assembly.Location;
+			module.Path = "Rules.dll";
 			module.ClassName = typeof(AnalyzerUITests).FullName;
 			module.Function = "CheckPrecondition";
 			using (SpecifyModuleControl control = new SpecifyModuleControl())
