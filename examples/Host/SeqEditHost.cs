@@ -1,5 +1,6 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
-// tab of its expressions and an options tab of its standard settings in the styled controls;
+// tab of its expressions, an options tab of its standard settings in the styled controls and a tab of
+// them in a property panel;
 // attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
 // file holder. Their rows are in Jobs.cs.
 using System;
@@ -63,6 +64,42 @@ namespace Host
 		{
 			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
 			BoundPanel.Refresh(this);
+		}
+	}
+
+	// The step's settings as rows of a property panel, each value edited in the grid through its cell binder.
+	public class StepPropertiesPanel : SimpleStepSettingsPanelTab
+	{
+		readonly PropertyPanelControl grid = new PropertyPanelControl { Name = "mPropertyPanel", Dock = DockStyle.Fill };
+		PropertyListPropertyPanelManager manager;
+
+		public StepPropertiesPanel() : base("Properties", 0)
+		{
+			Size = new System.Drawing.Size(752, 340);
+			Controls.Add(grid);
+		}
+
+		public PropertyListPropertyPanelManager Manager { get { return manager; } }
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			if (manager == null)
+			{
+				manager = new PropertyListPropertyPanelManager(grid);
+				ComboBoxPropertyPanelCellBinder runMode = new ComboBoxPropertyPanelCellBinder(new StepRunModePropertySpecifier(), "Run mode");
+				runMode.ComboBoxProperties.ComboBoxItems = EnumerationInfo.GetRunModes();
+				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"), runMode,
+					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure") };
+				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure" };
+				manager.GetProperties += delegate(object sender, PropertyListPropertyPanelManager.GetPropertiesEventArgs e)
+				{
+					e.PropertyList.Clear();
+					for (int i = 0; i < cells.Length; i++)
+						manager.AddRow(labels[i], cells[i], i);
+				};
+			}
+			grid.Context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			manager.Refresh();
 		}
 	}
 
@@ -165,7 +202,7 @@ namespace Host
 			object editToken;
 			SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out editToken);
 			int changeCount = 0;
-			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepSettingsPanel[] { new StepExpressionsTab().CreatePanel(), new StepOptionsPanel() }, SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
+			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepSettingsPanel[] { new StepExpressionsTab().CreatePanel(), new StepOptionsPanel(), new StepPropertiesPanel() }, SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
 				changeCount = dialog.EditStep();
 			if (changeCount > 0)
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);

@@ -158,6 +158,26 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PropertyPanelEditsTheStepInItsGridCells()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+				PropertyPanelControl grid = Find<PropertyPanelControl>(dialog, "mPropertyPanel");
+				Assert.True(grid.StartEditing(0, 1));
+				TSExprTextBox cell = grid.Controls.OfType<TSExprTextBox>().Single();
+				Assert.Equal("Locals.x > 40", cell.Text);
+				cell.SelectAll();
+				cell.SelectedText = "Locals.x < 50";
+				Assert.True(cell.CommitIfModified());
+				Assert.True(grid.StopEditing());
+			}));
+			Assert.Contains("Locals.x &lt; 50", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
 		public void AttributesDialogShowsTheStepsAttributes()
 		{
 			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");

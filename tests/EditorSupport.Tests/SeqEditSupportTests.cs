@@ -1,5 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSUtils;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -29,6 +34,72 @@ namespace EditorSupport.Tests
 			Assert.Equal(@"D:\Other.dll", cfg.GetString("DefaultModulePath"));
 			Assert.False(cfg.GetBool("ShowRunTimeErrors"));
 			Assert.Equal(new[] { @"C:\Modules\Second.dll", @"C:\Modules\First.dll" }, cfg.GetStringArray("RecentPaths"));
+			File.Delete(path);
+		}
+
+		// The selected steps a command applies to.
+		class Selection : ArrayList, ISelectedObjects
+		{
+			public ISelectedObjects GetCopy()
+			{
+				Selection copy = new Selection();
+				copy.AddRange(this);
+				return copy;
+			}
+		}
+
+		static Step FirstStep(string path)
+		{
+			SequenceFile file = Host.Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			return file.GetSequenceByName("MainSequence").GetStep(0, StepGroups.StepGroup_Main);
+		}
+
+		[Fact]
+		public void PropertyValueChangeCommandSetsUndoesAndRedoesTheValueOnEachSelectedStep()
+		{
+			string path = CopyExample("Steps.seq.xml");
+			Step step = FirstStep(path);
+			Selection selection = new Selection { step };
+			var command = new PropertyValueChangeCommand(selection, new StepRunModePropertySpecifier(), "Pass");
+			selection.Clear();
+			Assert.True(command.Do());
+			Assert.Equal("Pass", step.RunMode);
+			command.Undo();
+			Assert.Equal("Skip", step.RunMode);
+			command.Do();
+			Assert.Equal("Pass", step.RunMode);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AnUndoItemAlreadyOnAStackJoinsAnotherThroughAProxyThatUndoesOnTheFirst()
+		{
+			string path = CopyExample("Steps.seq.xml");
+			Step step = FirstStep(path);
+			Engine engine = Host.Program.Engine;
+			UndoItemCreator creator = engine.NewUndoItemCreator(EditKinds.editKind_Data, step.Sequence.SequenceFile.AsPropertyObjectFile(), "Precondition");
+			creator.BeginEdit(step.AsPropertyObject());
+			step.Precondition = "True";
+			creator.EndEdit();
+			IUndoItem item = creator.CreateAndPostUndoItem(0);
+			UndoStack first = engine.NewUndoStack(), second = engine.NewUndoStack();
+			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(first, item);
+			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(second, item);
+			Assert.Same(item, first.UndoItems[0]);
+			Assert.IsType<ProxyUndoItem>(second.UndoItems[0]);
+			second.UndoItems[0].Undo();
+			Assert.Equal("Locals.x > 40", step.Precondition);
+			Assert.False(item.CanUndo);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void CancellingTheStepSettingsDialogRestoresTheStep()
+		{
+			string path = CopyExample("Steps.seq.xml");
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mCancelButton", dialog =>
+				Assert.True(SeqEditSupportJobsTests.Find<TSComboBox>(dialog, "mRunMode").SetControlValue("Fail"))));
+			Assert.Contains("value=\"Skip\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
 	}
