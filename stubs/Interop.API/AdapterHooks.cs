@@ -7,6 +7,16 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 		static partial void CreateModule(Step step, string adapterKeyName, ref Module module);
 		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter);
+		static partial void ViewElement(PropertyObject element, ref PropertyObject view);
+
+		// An array element under a step's module is the adapter's object for it (a parameter ...), as the engine's are.
+		internal static PropertyObject View(PropObj p)
+		{
+			PropertyObject view = null;
+			if (p != null && p.parent != null && p.parent.valueType == PropertyValueTypes.PropValType_Array)
+				ViewElement(p, ref view);
+			return view ?? p;
+		}
 
 		internal static Module NewModule(Step step, string adapterKeyName)
 		{

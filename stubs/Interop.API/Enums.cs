@@ -409,7 +409,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		ValueExpression = 14,
 		Default = 15,
 		Collection = 16,
-		StepProperties = 17,
+		StepProperties = Value,
 		kBaseOnly = 18,
 		kEntirePropertyObject = 19,
 		tsPropObjElement_All = kEntirePropertyObject,

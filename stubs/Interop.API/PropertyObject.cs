@@ -571,7 +571,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p;
+			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -612,7 +612,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<PropObj> list = Items;
 			if (arrayOffset < 0 || arrayOffset >= list.Count)
 				throw Errors.Make(Errors.UnknownProperty, "Array index out of range: " + arrayOffset + ".");
-			return list[arrayOffset];
+			return AdapterHooks.View(list[arrayOffset]);
 		}
 
 		public void SetPropertyObjectByOffset(int arrayOffset, OptionsValue options, PropertyObject newValue)

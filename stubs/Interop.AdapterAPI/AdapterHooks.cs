@@ -23,6 +23,18 @@ namespace NationalInstruments.TestStand.Interop.API
 				case "HTBasic Adapter": module = new HTBModule(step); break;
 				case "Sequence Adapter": module = new SeqCallModule(step); break;
 			}
+			(module as ModuleBase)?.AddMissingSettings();
+		}
+
+		// An array element under a step's module data is the adapter's object for it (a parameter, a call).
+		static partial void ViewElement(PropertyObject element, ref PropertyObject view)
+		{
+			for (PropertyObject p = element.Parent; p != null; p = p.Parent)
+				if (p is Step)
+				{
+					view = (((Step)p).Module as ModuleBase)?.ViewOf(element);
+					return;
+				}
 		}
 
 		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter)

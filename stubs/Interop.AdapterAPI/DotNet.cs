@@ -88,6 +88,20 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string AssemblyWarnings { get { return G(""); } }
 		public DotNetCalls Calls { get { return List("Calls", p => NetCall.Of(p, this)); } }
 
+		protected override string[] Fields
+		{
+			get { return new[] { "", "ModulePrjPath", "", "ModuleSlnPath", "", "ModuleSrcPath" }; }
+		}
+
+		// A call, or a parameter of a call.
+		internal override PropertyObject ViewOf(PropertyObject element)
+		{
+			PropertyObject view = ((Items)Calls).ViewOf(element);
+			foreach (NetCall call in (Items)Calls)
+				view = view ?? ((Items)call.Parameters).ViewOf(element);
+			return view;
+		}
+
 		public UnmappedArgumentValues UnmappedConstructorArgumentValues { get { return new UnmappedArgumentValuesObj(); } }
 
 		public void ClearUnmappedConstructorArgumentValues()
@@ -136,6 +150,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		NetCall(PropertyObject po, NetModule module) : base(po)
 		{
 			this.module = module;
+			AddMissingFields();
+		}
+
+		protected override string[] Fields
+		{
+			get { return new[] { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" }; }
 		}
 
 		internal static NetCall Of(PropertyObject po, NetModule module)
@@ -149,7 +169,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			{
 				PropertyObject calls = Po.Parent;
 				for (int i = 0; i < calls.GetNumElements(); i++)
-					if (calls.GetPropertyObjectByOffset(i, 0) == Po)
+					if (PropObj.Of(calls.GetPropertyObjectByOffset(i, 0)).Target == PropObj.Of(Po).Target)
 						return i;
 				return -1;
 			}
@@ -164,7 +184,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public DotNetCallFlags MemberFlags { get { return G<DotNetCallFlags>(); } }
 		public string Signature { get { return G(""); } }
 		public bool IsPrototypeIncompatible { get { return G<bool>(); } }
-		public DotNetParameters Parameters { get { return new Items(Po, "Parameters", Node.View<DotNetParam>); } }
+		public DotNetParameters Parameters { get { return new Items(Po, FieldOf("Parameters"), Node.View<DotNetParam>); } }
 		public UnmappedArgumentValues UnmappedArgumentValues { get { return new UnmappedArgumentValuesObj(); } }
 
 		NetCall Previous

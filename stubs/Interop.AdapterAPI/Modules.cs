@@ -7,16 +7,18 @@ using NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.Interop.AdapterAPI
 {
-	internal abstract class ModuleBase : Module
+	// The module is also its data as a property object (an alias of the step's TS.SData), as the engine's module is.
+	internal abstract class ModuleBase : Node, Module, PropertyObject
 	{
 		public Step Step { get; }
-		readonly PropertyObject detached;
+		PropertyObject detached;
 		readonly string adapterKeyName, prefix, what;
 		readonly string[] renames;
 
 		// renames: pairs of member name and path (under TS.SData) where the member's value is kept; other members
 		// are kept at prefix + member name.
 		protected ModuleBase(Step step, PropertyObject detached, string adapterKeyName, string what, string prefix, params string[] renames)
+			: base(detached ?? Store.Container(step.AsPropertyObject(), "TS.SData"))
 		{
 			Step = step;
 			this.adapterKeyName = adapterKeyName;
@@ -26,9 +28,40 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			this.renames = renames;
 		}
 
+		// A step's module data has every setting of its type: the missing ones get their defaults.
+		internal void AddMissingSettings()
+		{
+			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
+				if (p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
+					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
+			AddMissingFields();
+		}
+
 		internal PropertyObject Data
 		{
-			get { return detached ?? Store.Container(Step.AsPropertyObject(), "TS.SData"); }
+			get
+			{
+				PropertyObject data = detached ?? Store.Container(Step.AsPropertyObject(), "TS.SData");
+				alias = Of(data);
+				return data;
+			}
+		}
+
+		// The module's type: a module of the same adapter on an empty container, whose values are the defaults.
+		TypeDefinition PropertyObject.GetTypeDefinition(string lookupString, OptionsValue options)
+		{
+			if (!string.IsNullOrEmpty(lookupString))
+				return Data.GetTypeDefinition(lookupString, options);
+			ModuleBase type = (ModuleBase)MemberwiseClone();
+			type.detached = new PropObj(PropertyValueTypes.PropValType_Container);
+			type.alias = Of(type.detached);
+			return type;
+		}
+
+		// The adapter object (parameter, call ...) that an element of one of the module's lists is, else null.
+		internal virtual PropertyObject ViewOf(PropertyObject element)
+		{
+			return null;
 		}
 
 		string PathOf(string member)
@@ -37,12 +70,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			return i >= 0 && i % 2 == 0 ? renames[i + 1] : prefix + member;
 		}
 
-		protected T G<T>(T fallback = default(T), [CallerMemberName] string member = null)
+		protected new T G<T>(T fallback = default(T), [CallerMemberName] string member = null)
 		{
 			return Store.Get(Data, PathOf(member), fallback);
 		}
 
-		protected void P(object value, [CallerMemberName] string member = null)
+		protected new void P(object value, [CallerMemberName] string member = null)
 		{
 			Store.Put(Data, PathOf(member), value);
 		}
@@ -90,9 +123,10 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			return this;
 		}
 
-		public PropertyObject AsPropertyObject()
+		public new PropertyObject AsPropertyObject()
 		{
-			return Data;
+			alias = Of(Data);
+			return this;
 		}
 
 		public Adapter Adapter
@@ -173,6 +207,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public object HelpPicture { get { return null; } }
 		public object HelpPictureRects { get { return null; } }
 		public LabVIEWParameterElements Parameters { get { return List("Parms", Node.View<LVParam>); } }
+		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "ViCall.AutoDetectLVRT", "", "ViCall.ShowFrnPnl", "", "ViCall.RemoteProjectPath" }; }
+		}
 
 		public string LabVIEWVersionThatWillBeUsedToRunVI { get { throw NotHere(Store.NoLabVIEWServer); } }
 
@@ -245,6 +285,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public LabVIEWNXGNodeOperationModes NodeOperationMode { get { return G<LabVIEWNXGNodeOperationModes>(); } set { P(value); } }
 		public LabVIEWNXGNodeProperties NodeProperties { get { return List("NodeProperties", Node.View<NodeProp>); } }
 		public LabVIEWNXGParameters Parameters { get { return List("Parameters", Node.View<NXGParam>); } }
+		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "GVICall.AutoDetectLVNXGRT", "", "GVICall.ShowFrontPanel", "", "GVICall.GVIPath" }; }
+		}
 
 		public bool GetVIAbsolutePath(out string absolutePath)
 		{
@@ -288,6 +334,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string PythonVirtualEnvironmentPath { get { return G(""); } set { P(value); } }
 		public PythonParameterCategories DefaultParameterCategoryForArray { get { return G<PythonParameterCategories>(); } set { P(value); } }
 		public PythonParameters Parameters { get { return List("Parameters", Node.View<PyParam>); } }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "PythonCall.ModulePath" }; }
+		}
+		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 	}
 
 	// The DLL and C adapters' module: a C function call.
@@ -313,6 +365,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 
 		CVIParameters CVIModule.Parameters { get { return Params; } }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "Call.LibPath", "", "ModulePrjPath", "", "ModuleSrcPath", "", "ModuleWorkspacePath" }; }
+		}
+		internal override PropertyObject ViewOf(PropertyObject element) { return Params.ViewOf(element); }
 		DllParameters DllModule.Parameters { get { return Params; } }
 
 		public string FunctionCall
@@ -388,6 +446,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool UseStepLoadOptions { get { return G<bool>(); } set { P(value); } }
 		public ActiveXParameters Parameters { get { return List("Parameters", Node.View<AxParam>); } }
 
+		protected override string[] Fields
+		{
+			get { return new[] { "", "Call.CoClass", "", "Call.InterfaceType", "", "Call.Interface", "", "Call.Member", "", "Call.VTableIndex", "", "Call.HasMemberInfo", "", "Call.MakeCall",
+				"", "Call.ServerName", "", "Call.TypeLibVersion", "", "Call.TypeLibLocale", "", "Call.CreateFromFilePath" }; }
+		}
+		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
+
 		public void ReloadServer()
 		{
 			throw NotHere();
@@ -403,6 +468,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string SubroutineName { get { return G(""); } set { P(value); } }
 		public bool ShowHTBasicApp { get { return G<bool>(); } set { P(value); } }
 		public HTBasicWorkingDirTypes WorkingDirectory { get { return G<HTBasicWorkingDirTypes>(); } set { P(value); } }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "ModulePath", "", "WorkingDirPath" }; }
+		}
 	}
 
 	internal sealed class SeqCallModule : ModuleBase, SequenceCallModule
@@ -435,6 +505,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string CustomCPUAffinityForNewThread { get { return G(""); } set { P(value); } }
 		public string StoreActiveXReferenceExpr { get { return G(""); } set { P(value); } }
 		public SequenceCallParameters Parameters { get { return List("Parameters", Node.View<SeqParam>); } }
+
+		protected override string[] Fields
+		{
+			get { return new[] { "", "AutoWaitAsync", "", "CreateThreadSuspended", "", "RemoteHost", "", "SeqNameExpr", "", "AsyncThreadExpr", "", "AsyncApartmentThreaded",
+				"", "ExecModelPath", "", "ExecModelPathExpr", "", "RemoteHostExpr", "", "SFPath", "", "SFPathExpr" }; }
+		}
+		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 
 		// Only a sequence of the step's own file can be found without an execution.
 		public override bool LoadPrototype(int options)

@@ -6,10 +6,17 @@ using NationalInstruments.TestStand.Interop.API;
 namespace NationalInstruments.TestStand.Interop.AdapterAPI
 {
 	// What every adapter's parameter has: a name, a value expression or the default value, and (for arrays) elements.
-	internal abstract class ParamNode : Node
+	internal abstract class ParamNode : Node, PropertyObject
 	{
 		protected ParamNode(PropertyObject po) : base(po)
 		{
+			AddMissingFields();
+		}
+
+		// The parameter's type: a parameter of the same adapter on an empty container, whose values are the defaults.
+		TypeDefinition PropertyObject.GetTypeDefinition(string lookupString, OptionsValue options)
+		{
+			return string.IsNullOrEmpty(lookupString) ? (TypeDefinition)View(new PropObj(PropertyValueTypes.PropValType_Container), GetType()) : Po.GetTypeDefinition(lookupString, options);
 		}
 
 		public string ParameterName { get { return G(Po.Name); } set { P(value); } }
@@ -134,6 +141,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		protected override string[] Fields
+		{
+			get { return new[] { "ValueExpr", "ArgVal", "TypeDisplayString", "DisplayType", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StrPass", "Direction", "Direction", "WireRequirement", "WireRequirement", "", "ArgDisplayVal", "", "PartiallySpecified", "", "Caption", "", "Label", "", "NumType", "", "ClusterType", "", "ReferenceType" }; }
+		}
+
 		public LabVIEWParameterCategories Category { get { return G<LabVIEWParameterCategories>(); } }
 		public LabVIEWParameterTypes Type { get { return G<LabVIEWParameterTypes>(); } }
 		public LabVIEWParameterDirections Direction { get { return G<LabVIEWParameterDirections>(); } }
@@ -159,6 +171,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		protected override string[] Fields
+		{
+			get { return new[] { "ValueExpr", "ArgumentValue", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StringPassing", "Type", "Type", "", "ArrayType", "", "DisplayType", "", "ArgumentDisplayValue" }; }
+		}
+
 		public LabVIEWNXGParameterCategories Category { get { return G<LabVIEWNXGParameterCategories>(); } }
 		public LabVIEWNXGParameterTypes Type { get { return G<LabVIEWNXGParameterTypes>(); } }
 		public LabVIEWNXGParameterDirections Direction { get { return G<LabVIEWNXGParameterDirections>(); } }
@@ -179,6 +196,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		protected override string[] Fields
+		{
+			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" }; }
+		}
+
 		public DotNetParameterTypes Type { get { return G<DotNetParameterTypes>(); } }
 		public string DisplayType { get { return TypeDisplayString; } }
 		public int Direction { get { return G<int>(); } }
@@ -196,6 +218,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		CParam(PropertyObject po) : base(po)
 		{
+		}
+
+		protected override string[] Fields
+		{
+			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "Category", "Type", "Type", "NumType", "Pass", "NumPass", "PassArrayElementBy", "ElemPass", "ResultAction", "ResultAct", "StringBufferSizeExpr", "StrSize", "ImaginaryPartValueExpr", "ArgValImag", "ArrayDimensions", "ArrayDimensionsSize", "StructType", "StructType", "Flags", "Flags", "", "ArgDisplayVal", "", "ObjType", "", "StrPass" }; }
 		}
 
 		public CommonCParameter AsCommonCParameter()
@@ -252,6 +279,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		protected override string[] Fields
+		{
+			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "UseDefaultValue", "UseDefault", "TypeDisplayString", "DisplayType", "IsOptional", "IsServerOptional", "Direction", "Direction", "", "ArgDisplayVal" }; }
+		}
+
 		public PropertyValueTypes Type { get { return G<PropertyValueTypes>(); } }
 		public string DisplayType { get { return TypeDisplayString; } }
 		public int Direction { get { return G<int>(); } }
@@ -265,6 +297,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		protected override string[] Fields
+		{
+			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgumentValue", "Category", "Type", "", "ArgumentDisplayValue" }; }
+		}
+
 		public PythonParameterCategories Category { get { return G<PythonParameterCategories>(); } set { P(value); } }
 	}
 
@@ -272,6 +309,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		SeqParam(PropertyObject po) : base(po)
 		{
+		}
+
+		protected override string[] Fields
+		{
+			get { return new[] { "ValueExpr", "Expr", "UseDefaultValue", "UseDef" }; }
 		}
 
 		public string Name { get { return ParameterName; } }

@@ -136,12 +136,43 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		protected T G<T>(T fallback = default(T), [CallerMemberName] string member = null)
 		{
-			return Store.Get(Po, member, fallback);
+			return Store.Get(Po, FieldOf(member), fallback);
 		}
 
 		protected void P(object value, [CallerMemberName] string member = null)
 		{
-			Store.Put(Po, member, value);
+			Store.Put(Po, FieldOf(member), value);
+		}
+
+		// Pairs of member and the engine's field (sub-property) that keeps it, where the names differ; a pair with an
+		// empty member names a field that the editor checks (its flags) and no member reads.
+		protected virtual string[] Fields
+		{
+			get { return new string[0]; }
+		}
+
+		internal string FieldOf(string member)
+		{
+			string[] fields = Fields;
+			for (int i = 0; i < fields.Length; i += 2)
+				if (fields[i] == member)
+					return fields[i + 1];
+			return member;
+		}
+
+		// The engine's object has every field of its type: the missing ones get their defaults.
+		protected void AddMissingFields()
+		{
+			string[] fields = Fields;
+			for (int i = 0; i < fields.Length; i += 2)
+				if (!Po.Exists(fields[i + 1], 0))
+				{
+					Type type = fields[i].Length > 0 ? typeof(double) : typeof(string);
+					for (Type t = GetType(); t != typeof(Node) && fields[i].Length > 0; t = t.BaseType)
+						type = t.GetProperty(fields[i], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)?.PropertyType ?? type;
+					if (type == typeof(string) || type == typeof(bool) || type.IsPrimitive || type.IsEnum)
+						Store.Put(Po, fields[i + 1], type == typeof(string) ? "" : type == typeof(bool) ? (object)false : 0.0);
+				}
 		}
 
 	}
@@ -179,7 +210,14 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 			if (index < 0 || index >= Count)
 				throw new ArgumentOutOfRangeException(nameof(index));
-			return view(Existing.GetPropertyObjectByOffset(index, 0));
+			return view(PropObj.Of(Existing).Target.items[index]);
+		}
+
+		// The element's adapter object, when the element is one of this list's.
+		internal PropertyObject ViewOf(PropertyObject element)
+		{
+			PropertyObject array = Existing;
+			return array != null && PropObj.Of(element).parent?.Target == PropObj.Of(array).Target ? view(element) as PropertyObject : null;
 		}
 
 		public System.Collections.IEnumerator GetEnumerator()
@@ -218,10 +256,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			if (index < 0 || index > array.GetNumElements())
 				index = array.GetNumElements();
 			array.InsertElements(index, 1, 0);
-			PropertyObject element = array.GetPropertyObjectByOffset(index, 0);
+			PropertyObject element = PropObj.Of(array).Target.items[index];
+			object made = view(element);
 			for (int i = 0; i < settings.Length; i += 2)
-				Store.Put(element, (string)settings[i], settings[i + 1]);
-			return view(element);
+				Store.Put(element, made is Node ? ((Node)made).FieldOf((string)settings[i]) : (string)settings[i], settings[i + 1]);
+			return made;
 		}
 	}
 }
