@@ -157,6 +157,7 @@ namespace Host
 			Row("nxg-adapter", "", a => ModuleHost.Configure(Engine, "nxg-adapter")),
 			Row("nxg-adapter-2020r2", "", a => ModuleHost.Configure(Engine, "nxg-adapter-2020r2")),
 			Row("python-adapter", "", a => ModuleHost.Configure(Engine, "python-adapter")),
+			Row("module-binding", "<sequence file> <step> [<setting>=<value> | <method>(<args>) | undo]...: the step's module settings and parameters, after the edits", a => ModuleBindingHost.Run(Engine, a)),
 			Row("step-settings", "<sequence file> <step>", StepSettings),
 			Row("attributes", "<file> <lookup>", Attributes),
 			Row("save-as", "<sequence file> <new path>", SaveAs),
