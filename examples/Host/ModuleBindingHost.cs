@@ -14,15 +14,15 @@ namespace Host
 {
 	public static class ModuleBindingHost
 	{
-		// The step alone as the selection.
-		sealed class Selection : ArrayList, IIndexedSelectedObjects
+		// The selected steps.
+		public sealed class Selection : ArrayList, IIndexedSelectedObjects
 		{
-			public Selection(Step step) { Add(step); }
+			public Selection(params Step[] steps) { AddRange(steps); }
 			public ISelectedObjects GetCopy() { return this; }
 		}
 
 		// An edit manager that keeps the commands it ran, so that the last one can be undone.
-		sealed class UndoingEditManager : IEditManager
+		public sealed class UndoingEditManager : IEditManager
 		{
 			readonly Stack<ICommand> done = new Stack<ICommand>();
 			int edits;

@@ -413,7 +413,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			string t = (typeName ?? "").ToLowerInvariant();
 			int flags = t.Contains("str") || t.Contains("char") ? (int)API.PropertyValueTypeFlags.PropValTypeFlag_String
 				: System.Text.RegularExpressions.Regex.IsMatch(t, @"int|double|float|single|byte|short|long|decimal|num|dbl|sgl") ? (int)API.PropertyValueTypeFlags.PropValTypeFlag_Number : -1;
-			return new EvalTypes { NamedTypes = new string[0], ArrayOfNamedTypes = new string[0], PropertyValueTypeFlags = flags };
+			return new EvalTypes { NamedTypes = new string[0], ArrayOfNamedTypes = new string[0], AllowedRepresentations = new PropertyRepresentations[0], AllowedArrayRepresentations = new PropertyRepresentations[0], PropertyValueTypeFlags = flags };
 		}
 	}
 }

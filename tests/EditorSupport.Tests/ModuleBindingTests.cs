@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.SeqEdit.Support;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -40,6 +42,48 @@ namespace EditorSupport.Tests
 			Assert.Contains("FunctionCall = Sum(Locals.x, Locals.x * 2)\n", r.Item2);
 			Assert.Contains("ModulePath = maths.dll\n", r.Item2);
 			Assert.Contains("value=\"Sum\"", r.Item3);
+		}
+
+		// Two selected DLL steps: a parameter is common while its category matches; a value set is set in both.
+		[Fact]
+		public void ParametersOfSelectedStepsAreCommonWhileTheirCategoriesMatch()
+		{
+			string path = SeqEditSupportTests.CopyExample("Modules.seq.xml");
+			SequenceFile file = Host.Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			Step first = sequence.GetStep(0, StepGroups.StepGroup_Main), second = sequence.GetStep(1, StepGroups.StepGroup_Main);
+			var steps = new StepCollection(new Host.ModuleBindingHost.Selection(first, second), new Host.ModuleBindingHost.UndoingEditManager());
+			DllParametersCollection parameters = ((DllModuleCollection)steps.Modules).Parameters;
+			Assert.Equal(Tuple.Create(2, 3), Tuple.Create(parameters.CountMin, parameters.CountMax));
+			Assert.True(parameters.IsCommonParameter(0));
+			Assert.False(parameters.IsCommonParameter(1));
+			Assert.True(parameters[0].ValueExprAccessor.HasCommonValue);
+			Assert.False(((DllModuleCollection)steps.Modules).FunctionNameAccessor.HasCommonValue);
+			Assert.True(parameters[0].ValueExprAccessor.SetValue("9"));
+			Assert.Equal("9", first.AsPropertyObject().GetValString("TS.SData.Call.Parms[0].ArgVal", 0));
+			Assert.Equal("9", second.AsPropertyObject().GetValString("TS.SData.Call.Parms[0].ArgVal", 0));
+			File.Delete(path);
+		}
+
+		// A module setting is at its default (the module type's value) until it is changed; undo brings it back.
+		[Fact]
+		public void ASettingIsAtItsDefaultUntilChanged()
+		{
+			string path = SeqEditSupportTests.CopyExample("Modules.seq.xml");
+			SequenceFile file = Host.Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			Step step = file.GetSequenceByName("MainSequence").GetStep(4, StepGroups.StepGroup_Main);
+			var editManager = new Host.ModuleBindingHost.UndoingEditManager();
+			var steps = new StepCollection(new Host.ModuleBindingHost.Selection(step), editManager);
+			IPropertyValueAccessor show = ((HTBasicModuleCollection)steps.Modules).ShowHTBasicAppAccessor;
+			Assert.True(show.IsDefaultValue);
+			Assert.True(show.SetValue(true));
+			steps.ClearCachedData();
+			Assert.False(show.IsDefaultValue);
+			editManager.Undo();
+			steps.ClearCachedData();
+			Assert.Equal(false, show.Value);
+			Assert.True(show.IsDefaultValue);
+			File.Delete(path);
 		}
 
 		[Fact]
