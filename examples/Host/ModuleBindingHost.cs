@@ -126,10 +126,9 @@ namespace Host
 			{
 				string text = edit.Substring(open + 1, edit.LastIndexOf(')') - open - 1);
 				object[] args = text.Length == 0 ? new object[0] : Array.ConvertAll(text.Split(','), Argument);
-				var invoker = (ModifyingMethodInvokerBase)node.GetType().GetProperty(target + "Invoker").GetValue(node, null);
-				return invoker.Invoke(args);
+				return ((ModifyingMethodInvokerBase)Member(node, target + "Invoker")).Invoke(args);
 			}
-			var accessor = (IPropertyValueAccessor)node.GetType().GetProperty(target + "Accessor").GetValue(node, null);
+			var accessor = (IPropertyValueAccessor)Member(node, target + "Accessor");
 			object old = accessor.Value;
 			string value = edit.Substring(eq + 1);
 			return accessor.SetValue(old == null || old is string ? value : old is Enum ? Enum.Parse(old.GetType(), value) : Convert.ChangeType(value, old.GetType(), CultureInfo.InvariantCulture));
@@ -148,11 +147,19 @@ namespace Host
 			foreach (string part in path.Split('.'))
 			{
 				int bracket = part.IndexOf('[');
-				node = node.GetType().GetProperty(bracket < 0 ? part : part.Substring(0, bracket)).GetValue(node, null);
+				node = Member(node, bracket < 0 ? part : part.Substring(0, bracket));
 				if (bracket >= 0)
 					node = Item(node, int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2)));
 			}
 			return node;
+		}
+
+		static object Member(object node, string name)
+		{
+			PropertyInfo p = node.GetType().GetProperty(name);
+			if (p == null)
+				throw new ArgumentException("no " + name + " here");
+			return p.GetValue(node, null);
 		}
 
 		static object Item(object list, int index)

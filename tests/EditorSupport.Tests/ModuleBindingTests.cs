@@ -34,12 +34,13 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void DllCallTakesANewFunctionNameAndArgument()
+		public void DllCallTakesANewFunctionNameAndArgumentPassedByReference()
 		{
-			var r = Run("Dll", "FunctionName=Sum", "Parameters[1].ValueExpr=Locals.x * 2");
+			var r = Run("Dll", "FunctionName=Sum", "Parameters[1].ValueExpr=Locals.x * 2", "Parameters[1].Pass=CParamPass_ByReference", "DeleteParameter(0)");
 			Assert.Equal(0, r.Item1);
 			Assert.Contains("DLL Flexible Prototype Adapter\n", r.Item2);
-			Assert.Contains("FunctionCall = Sum(Locals.x, Locals.x * 2)\n", r.Item2);
+			Assert.Contains("FunctionCall = Sum(Locals.x * 2)\n", r.Item2);
+			Assert.Contains("Parameters[0].Pass = CParamPass_ByReference\n", r.Item2);
 			Assert.Contains("ModulePath = maths.dll\n", r.Item2);
 			Assert.Contains("value=\"Sum\"", r.Item3);
 		}
@@ -89,8 +90,9 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void CviCallGetsANewParameterMovedInFront()
 		{
-			var r = Run("CVI", "NewParameter(1)", "Parameters[1].ValueExpr=2", "MoveParameter(1,0)");
+			var r = Run("CVI", "NewParameter(1)", "Parameters[1].ValueExpr=2", "Parameters[1].Type=CParamType_CString", "MoveParameter(1,0)");
 			Assert.Equal(0, r.Item1);
+			Assert.Contains("Parameters[0].Type = CParamType_CString\n", r.Item2);
 			Assert.Contains("FunctionCall = Scale(2, Locals.x)\n", r.Item2);
 			Assert.Contains("Parameters[1].ParameterName = value\n", r.Item2);
 		}
