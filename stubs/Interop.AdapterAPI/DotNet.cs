@@ -88,9 +88,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string AssemblyWarnings { get { return G(""); } }
 		public DotNetCalls Calls { get { return List("Calls", p => NetCall.Of(p, this)); } }
 
+		static readonly string[] fields = { "", "ModulePrjPath", "", "ModuleSlnPath", "", "ModuleSrcPath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "ModulePrjPath", "", "ModuleSlnPath", "", "ModuleSrcPath" }; }
+			get { return fields; }
 		}
 
 		// A call, or a parameter of a call.
@@ -153,9 +155,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			AddMissingFields();
 		}
 
+		static readonly string[] fields = { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" }; }
+			get { return fields; }
 		}
 
 		internal static NetCall Of(PropertyObject po, NetModule module)

@@ -209,9 +209,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public LabVIEWParameterElements Parameters { get { return List("Parms", Node.View<LVParam>); } }
 		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 
+		static readonly string[] fields = { "", "ViCall.AutoDetectLVRT", "", "ViCall.ShowFrnPnl", "", "ViCall.RemoteProjectPath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "ViCall.AutoDetectLVRT", "", "ViCall.ShowFrnPnl", "", "ViCall.RemoteProjectPath" }; }
+			get { return fields; }
 		}
 
 		public string LabVIEWVersionThatWillBeUsedToRunVI { get { throw NotHere(Store.NoLabVIEWServer); } }
@@ -287,9 +289,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public LabVIEWNXGParameters Parameters { get { return List("Parameters", Node.View<NXGParam>); } }
 		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 
+		static readonly string[] fields = { "", "GVICall.AutoDetectLVNXGRT", "", "GVICall.ShowFrontPanel", "", "GVICall.GVIPath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "GVICall.AutoDetectLVNXGRT", "", "GVICall.ShowFrontPanel", "", "GVICall.GVIPath" }; }
+			get { return fields; }
 		}
 
 		public bool GetVIAbsolutePath(out string absolutePath)
@@ -335,10 +339,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public PythonParameterCategories DefaultParameterCategoryForArray { get { return G<PythonParameterCategories>(); } set { P(value); } }
 		public PythonParameters Parameters { get { return List("Parameters", Node.View<PyParam>); } }
 
+		static readonly string[] fields = { "", "PythonCall.ModulePath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "PythonCall.ModulePath" }; }
+			get { return fields; }
 		}
+
 		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 	}
 
@@ -365,13 +372,15 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 
 		CVIParameters CVIModule.Parameters { get { return Params; } }
+		DllParameters DllModule.Parameters { get { return Params; } }
+		internal override PropertyObject ViewOf(PropertyObject element) { return Params.ViewOf(element); }
+
+		static readonly string[] fields = { "", "Call.LibPath", "", "ModulePrjPath", "", "ModuleSrcPath", "", "ModuleWorkspacePath" };
 
 		protected override string[] Fields
 		{
-			get { return new[] { "", "Call.LibPath", "", "ModulePrjPath", "", "ModuleSrcPath", "", "ModuleWorkspacePath" }; }
+			get { return fields; }
 		}
-		internal override PropertyObject ViewOf(PropertyObject element) { return Params.ViewOf(element); }
-		DllParameters DllModule.Parameters { get { return Params; } }
 
 		public string FunctionCall
 		{
@@ -446,11 +455,14 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool UseStepLoadOptions { get { return G<bool>(); } set { P(value); } }
 		public ActiveXParameters Parameters { get { return List("Parameters", Node.View<AxParam>); } }
 
+		static readonly string[] fields = { "", "Call.CoClass", "", "Call.InterfaceType", "", "Call.Interface", "", "Call.Member", "", "Call.VTableIndex", "", "Call.HasMemberInfo", "", "Call.MakeCall",
+			"", "Call.ServerName", "", "Call.TypeLibVersion", "", "Call.TypeLibLocale", "", "Call.CreateFromFilePath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "Call.CoClass", "", "Call.InterfaceType", "", "Call.Interface", "", "Call.Member", "", "Call.VTableIndex", "", "Call.HasMemberInfo", "", "Call.MakeCall",
-				"", "Call.ServerName", "", "Call.TypeLibVersion", "", "Call.TypeLibLocale", "", "Call.CreateFromFilePath" }; }
+			get { return fields; }
 		}
+
 		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 
 		public void ReloadServer()
@@ -469,9 +481,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool ShowHTBasicApp { get { return G<bool>(); } set { P(value); } }
 		public HTBasicWorkingDirTypes WorkingDirectory { get { return G<HTBasicWorkingDirTypes>(); } set { P(value); } }
 
+		static readonly string[] fields = { "", "ModulePath", "", "WorkingDirPath" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "ModulePath", "", "WorkingDirPath" }; }
+			get { return fields; }
 		}
 	}
 
@@ -506,11 +520,14 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public string StoreActiveXReferenceExpr { get { return G(""); } set { P(value); } }
 		public SequenceCallParameters Parameters { get { return List("Parameters", Node.View<SeqParam>); } }
 
+		static readonly string[] fields = { "", "AutoWaitAsync", "", "CreateThreadSuspended", "", "RemoteHost", "", "SeqNameExpr", "", "AsyncThreadExpr", "", "AsyncApartmentThreaded",
+			"", "ExecModelPath", "", "ExecModelPathExpr", "", "RemoteHostExpr", "", "SFPath", "", "SFPathExpr" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "", "AutoWaitAsync", "", "CreateThreadSuspended", "", "RemoteHost", "", "SeqNameExpr", "", "AsyncThreadExpr", "", "AsyncApartmentThreaded",
-				"", "ExecModelPath", "", "ExecModelPathExpr", "", "RemoteHostExpr", "", "SFPath", "", "SFPathExpr" }; }
+			get { return fields; }
 		}
+
 		internal override PropertyObject ViewOf(PropertyObject element) { return ((Items)Parameters).ViewOf(element); }
 
 		// Only a sequence of the step's own file can be found without an execution.

@@ -141,9 +141,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ValueExpr", "ArgVal", "TypeDisplayString", "DisplayType", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StrPass", "Direction", "Direction", "WireRequirement", "WireRequirement", "", "ArgDisplayVal", "", "PartiallySpecified", "", "Caption", "", "Label", "", "NumType", "", "ClusterType", "", "ReferenceType" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ValueExpr", "ArgVal", "TypeDisplayString", "DisplayType", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StrPass", "Direction", "Direction", "WireRequirement", "WireRequirement", "", "ArgDisplayVal", "", "PartiallySpecified", "", "Caption", "", "Label", "", "NumType", "", "ClusterType", "", "ReferenceType" }; }
+			get { return fields; }
 		}
 
 		public LabVIEWParameterCategories Category { get { return G<LabVIEWParameterCategories>(); } }
@@ -171,9 +173,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ValueExpr", "ArgumentValue", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StringPassing", "Type", "Type", "", "ArrayType", "", "DisplayType", "", "ArgumentDisplayValue" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ValueExpr", "ArgumentValue", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StringPassing", "Type", "Type", "", "ArrayType", "", "DisplayType", "", "ArgumentDisplayValue" }; }
+			get { return fields; }
 		}
 
 		public LabVIEWNXGParameterCategories Category { get { return G<LabVIEWNXGParameterCategories>(); } }
@@ -196,9 +200,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" }; }
+			get { return fields; }
 		}
 
 		public DotNetParameterTypes Type { get { return G<DotNetParameterTypes>(); } }
@@ -220,9 +226,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "Category", "Type", "Type", "NumType", "Pass", "NumPass", "PassArrayElementBy", "ElemPass", "ResultAction", "ResultAct", "StringBufferSizeExpr", "StrSize", "ImaginaryPartValueExpr", "ArgValImag", "ArrayDimensions", "ArrayDimensionsSize", "StructType", "StructType", "Flags", "Flags", "", "ArgDisplayVal", "", "ObjType", "", "StrPass" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "Category", "Type", "Type", "NumType", "Pass", "NumPass", "PassArrayElementBy", "ElemPass", "ResultAction", "ResultAct", "StringBufferSizeExpr", "StrSize", "ImaginaryPartValueExpr", "ArgValImag", "ArrayDimensions", "ArrayDimensionsSize", "StructType", "StructType", "Flags", "Flags", "", "ArgDisplayVal", "", "ObjType", "", "StrPass" }; }
+			get { return fields; }
 		}
 
 		public CommonCParameter AsCommonCParameter()
@@ -279,9 +287,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "UseDefaultValue", "UseDefault", "TypeDisplayString", "DisplayType", "IsOptional", "IsServerOptional", "Direction", "Direction", "", "ArgDisplayVal" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgVal", "UseDefaultValue", "UseDefault", "TypeDisplayString", "DisplayType", "IsOptional", "IsServerOptional", "Direction", "Direction", "", "ArgDisplayVal" }; }
+			get { return fields; }
 		}
 
 		public PropertyValueTypes Type { get { return G<PropertyValueTypes>(); } }
@@ -297,9 +307,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgumentValue", "Category", "Type", "", "ArgumentDisplayValue" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ParameterName", "Name", "ValueExpr", "ArgumentValue", "Category", "Type", "", "ArgumentDisplayValue" }; }
+			get { return fields; }
 		}
 
 		public PythonParameterCategories Category { get { return G<PythonParameterCategories>(); } set { P(value); } }
@@ -311,9 +323,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ValueExpr", "Expr", "UseDefaultValue", "UseDef" };
+
 		protected override string[] Fields
 		{
-			get { return new[] { "ValueExpr", "Expr", "UseDefaultValue", "UseDef" }; }
+			get { return fields; }
 		}
 
 		public string Name { get { return ParameterName; } }

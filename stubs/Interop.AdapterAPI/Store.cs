@@ -144,11 +144,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			Store.Put(Po, FieldOf(member), value);
 		}
 
+		static readonly string[] NoFields = new string[0];
+
 		// Pairs of member and the engine's field (sub-property) that keeps it, where the names differ; a pair with an
 		// empty member names a field that the editor checks (its flags) and no member reads.
 		protected virtual string[] Fields
 		{
-			get { return new string[0]; }
+			get { return NoFields; }
 		}
 
 		internal string FieldOf(string member)
