@@ -1,6 +1,8 @@
 // The property loader UI's rows; they join the job table at start (Program.cs).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 
 namespace Host
@@ -17,6 +19,59 @@ namespace Host
 				Console.WriteLine(category + "\t" + sequence + "\t" + step + "\t" + rest);
 				return category == PropertySelectorCategory.Unknown ? 1 : 0;
 			}),
+			Row("property-loader-settings", "<sequence file> <step>: configures the property-loader step's sources (the engine's Bin holds PropertyLoader.dll); saves unless cancelled", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				Step step = FindStep(file, a[1]);
+				InstallIcons();
+				PropertyLoaderSettingsDialog.Display("", Engine, step, false, 0);
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				Console.WriteLine(step.AsPropertyObject().GetPropertyObject("PropertyLoaderSources", 0).GetNumElements());
+				return 0;
+			}),
+			Row("property-loader-advanced", "<sequence file> <step>: the step's advanced source options (target sequence, groups, aliases, missing properties, plug-in options); saves on OK", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				Step step = FindStep(file, a[1]);
+				InstallIcons();
+				object unused;
+				SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out unused);
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
+				using (PropertyLoaderSettingsDialog dialog = new PropertyLoaderSettingsDialog("", context, false, 0))
+				{
+					((System.Windows.Forms.TabControl)dialog.Controls.Find("mTabControl", true)[0]).SelectedIndex = 1;
+					if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+						return 1;
+				}
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				return 0;
+			}),
 		};
+
+		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so
+		// each is a blank 16x16 icon, written where missing.
+		static void InstallIcons()
+		{
+			byte[] icon = new byte[22 + 40 + 16 * 16 * 4 + 16 * 4];
+			new byte[] { 0, 0, 1, 0, 1, 0, 16, 16, 0, 0, 1, 0, 32, 0, 0x68, 4, 0, 0, 22, 0, 0, 0, 40, 0, 0, 0, 16, 0, 0, 0, 32, 0, 0, 0, 1, 0, 32 }.CopyTo(icon, 0);
+			foreach (TestStandPaths folder in new[] { TestStandPaths.TestStandPath_Components, TestStandPaths.tsGlobalPublicDir })
+				foreach (string name in new[] { "box_checked", "box_unchecked", "box_partial", "NoPluginSelected" })
+				{
+					string path = Path.Combine(Engine.GetTestStandPath(folder), "Icons", "PropertyLoader", name + ".ico");
+					Directory.CreateDirectory(Path.GetDirectoryName(path));
+					if (!File.Exists(path))
+						File.WriteAllBytes(path, icon);
+				}
+		}
+
+		// A step of the file's sequences, by name.
+		static Step FindStep(SequenceFile file, string name)
+		{
+			for (int s = 0; s < file.NumSequences; s++)
+				for (int i = 0, count = file.GetSequence(s).GetNumSteps(StepGroups.StepGroup_Main); i < count; i++)
+					if (file.GetSequence(s).GetStep(i, StepGroups.StepGroup_Main).Name == name)
+						return file.GetSequence(s).GetStep(i, StepGroups.StepGroup_Main);
+			throw new ArgumentException("No step " + name);
+		}
 	}
 }

@@ -176,7 +176,7 @@ namespace DragonNet
          {
             // Returns null when no ImageList is set or no index is given. A reference to
             // ImageIndices before this call keeps mIndices from being null.
-            if (mImages != null && mIndices.Count > 0)
+            if (mImages != null && ImageIndices.Count > 0)
             {
                // Get an image from the ImageList setup in the User's UIElement
                img = mImages.Images[mIndices[0]];

@@ -382,7 +382,8 @@ namespace Win32Interop
         /// </summary>
         public static object ImageToOleIcon(Image image)
         {
-            return image == null ? null : OleImageConverter.ToPicture(image);
+            // Mono has no OLE pictures: there the image itself stands for one.
+            return image == null ? null : Type.GetType("Mono.Runtime") != null ? image : OleImageConverter.ToPicture(image);
         }
 
         private sealed class OleImageConverter : AxHost

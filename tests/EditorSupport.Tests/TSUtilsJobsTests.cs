@@ -9,7 +9,7 @@ namespace EditorSupport.Tests
 	public class TSUtilsJobsTests
 	{
 		// Runs a host job and, once a form of the given type shows, lets act press its buttons.
-		static string RunWithForm(string formType, Action<Form> act, params string[] args)
+		internal static string RunWithForm(string formType, Action<Form> act, params string[] args)
 		{
 			var closer = new Thread(() =>
 			{
@@ -35,7 +35,7 @@ namespace EditorSupport.Tests
 			return output.ToString().Trim();
 		}
 
-		static void Press(Form form, string button)
+		internal static void Press(Form form, string button)
 		{
 			((Button)form.Controls.Find(button, true)[0]).PerformClick();
 		}

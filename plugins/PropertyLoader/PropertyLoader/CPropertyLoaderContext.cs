@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.PropertyLoaderUI;
 
 namespace NationalInstruments.TestStand.PropertyLoader
 {
@@ -36,6 +37,12 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		public object Operation { get; private set; }
 		public bool IsUsingTool { get; private set; }
 		public bool UseAlias { get; private set; }
+		public ImportOptions Options { get; set; }
+
+		public Engine Engine
+		{
+			get { return mContext != null ? mContext.Engine : null; }
+		}
 
 		private char Separator
 		{
@@ -50,15 +57,15 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		{
 			HashSet<string> chosen = lookups == null ? null : new HashSet<string>(lookups, StringComparer.OrdinalIgnoreCase);
 			int count = 0;
-			foreach (string[] row in ReadSource().Skip(1))
+			foreach (string[] row in ReadSource())
 			{
-				if (row.Length < 2 || (chosen != null && !chosen.Contains(row[0])))
+				if (chosen != null && !chosen.Contains(row[0]))
 					continue;
-				string lookup;
-				PropertyObject property = Resolve(row[0], out lookup);
-				if (property == null || !property.Exists(lookup, 0))
+				PropertyObject target = Find(row[0]);
+				if (target == null && Options != null && Options.MissingInDestination == PropertyNotPresentInDestinationOperation.Skip)
+					continue;
+				if (target == null)
 					throw new InvalidOperationException("The property " + row[0] + " is not in the sequence file.");
-				PropertyObject target = property.GetPropertyObject(lookup, 0);
 				switch (target.Type.ValueType)
 				{
 					case PropertyValueTypes.PropValType_Number:
@@ -108,9 +115,22 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			get { return string.Equals(Path.GetExtension(SourcePath), ".xlsx", StringComparison.OrdinalIgnoreCase); }
 		}
 
-		private List<string[]> ReadSource()
+		/// <summary>
+		/// The source's rows after the header, those with a lookup and a value.
+		/// </summary>
+		internal IEnumerable<string[]> ReadSource()
 		{
-			return IsWorkbook ? NI_Excel.ExcelPluginHelper.ReadRows(SourcePath) : ReadRows(File.ReadAllText(SourcePath), Separator);
+			return (IsWorkbook ? NI_Excel.ExcelPluginHelper.ReadRows(SourcePath) : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
+		}
+
+		/// <summary>
+		/// The property a location names, or null when the sequence file lacks it.
+		/// </summary>
+		internal PropertyObject Find(string location)
+		{
+			string lookup;
+			PropertyObject property = Resolve(location, out lookup);
+			return property != null && property.Exists(lookup, 0) ? property.GetPropertyObject(lookup, 0) : null;
 		}
 
 		private PropertyObject Resolve(string location, out string lookup)

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.PropertyLoaderUI;
 
 namespace NationalInstruments.TestStand.PropertyLoader
 {
@@ -11,10 +14,107 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		/// The context one import or export works in. The operation is the pane's own enumeration, kept as given.
 		/// </summary>
 		public static CPropertyLoaderContext CreatePropertyLoaderContext(SequenceContext context, string sourcePath, string aliasPath, object operation,
-			object plugin, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
+			object options, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
 		{
 			PlugInFolder.ResolveBeside(typeof(EntryPointsForStepSettingsPane));
-			return new CPropertyLoaderContext(context, sourcePath, aliasPath, operation, sequenceFile, isUsingTool, useAlias);
+			return new CPropertyLoaderContext(context, sourcePath, aliasPath, operation, sequenceFile, isUsingTool, useAlias) { Options = options as ImportOptions };
 		}
+
+		public static PluginModules GetPlugins(SequenceContext context)
+		{
+			return new PluginModules();
+		}
+
+		/// <summary>
+		/// The core is the one plug-in module; it holds every source kind.
+		/// </summary>
+		public static List<PluginModuleInformation> GetPluginsInformation(SequenceContext context, bool includeInvalidPlugins)
+		{
+			PluginModuleInformation module = new PluginModuleInformation { PluginPath = typeof(PluginModules).Assembly.Location, IsPlugin = true, Type = PropertySelectorPluginType.ManagedPlugin };
+			foreach (SourcePlugin plugin in PluginModules.Plugins)
+				module.PluginInformations.Add(plugin.Information);
+			return new List<PluginModuleInformation> { module };
+		}
+
+		/// <summary>
+		/// Every source kind supports the pane's defaults; without a plug-in nothing can be browsed, viewed or exported.
+		/// </summary>
+		public static PropertyLoaderOverrideOption GetPropertyLoaderOverrideOption(CPropertyLoaderContext context, IPropertyLoaderPlugin plugin)
+		{
+			return new PropertyLoaderOverrideOption
+			{
+				SupportedPropertiesLookup = new string[0], SupportedPropertiesType = new string[0], SupportedStepUniqueId = "", SupportedTargetSequence = "", SourceLocation = "",
+				SupportsAlias = plugin != null, SupportsExport = plugin != null, SupportsGroups = plugin != null, SupportsImportAllData = plugin != null, SupportsPropertySelector = plugin != null,
+			};
+		}
+
+		public static ImportOptions GetImportOptions(string stepUniqueIdLookup, bool importAllDataFromSource, bool expandToRelatedExecutions,
+			int propertiesMissingInSourceAction, int propertiesMissingInDestinationAction, string sequenceNames)
+		{
+			return new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)propertiesMissingInDestinationAction };
+		}
+
+		public static SequenceFile GetSequenceFileLoader(SequenceFile sequenceFile, CPropertyLoaderContext context, PropertyObject pluginSpecificOptions)
+		{
+			return sequenceFile;
+		}
+
+		/// <summary>
+		/// Aliases are not kept by any source kind here.
+		/// </summary>
+		public static List<AliasNamesInformation> GetAliasNames(CPropertyLoaderContext context, IPropertyLoaderPlugin plugin)
+		{
+			return new List<AliasNamesInformation>();
+		}
+
+		/// <summary>
+		/// Fills items with each row of the source, split into category, sequence, step and lookup, with the type the
+		/// property has in the sequence file; all rows are in the default group.
+		/// </summary>
+		public static void GetImportPropertyItems(string pluginId, CPropertyLoaderContext context, PropertyObject pluginSpecificOptions, PropertyObject source,
+			List<ImportPropertyItemInSouce> items, List<PropertySourceGroupInSouce> groups)
+		{
+			foreach (string[] row in context.ReadSource())
+			{
+				PropertySelectorCategory category;
+				string sequence, step, lookup;
+				PropertyLoaderMiscUtil.GetDetailsForLookup(row[0], out category, out sequence, out step, out lookup);
+				if (category == PropertySelectorCategory.Unknown)
+					continue;
+				PropertyObject property = context.Find(row[0]);
+				items.Add(new ImportPropertyItemInSouce { GroupId = "", SequenceName = sequence, StepId = step, PropertyLookupOrAlias = lookup, Category = category,
+					TypeName = property == null ? "" : property.GetTypeDisplayString("", 0), LowerDimension = "", UpperDimension = "" });
+			}
+		}
+
+		/// <summary>
+		/// Shows each enabled source's target file beside a copy with the source imported, as differences.
+		/// </summary>
+		public static void ImportPreview(List<ImportPreviewSourceInfo> sources, SequenceContext context)
+		{
+			List<PropertyObjectFile> files = new List<PropertyObjectFile>();
+			List<string> names = new List<string>();
+			foreach (ImportPreviewSourceInfo source in sources)
+			{
+				string copyPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(source.TargetSequenceFile.Path));
+				File.Copy(source.TargetSequenceFile.Path, copyPath);
+				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				ImportOptions options = new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)source.PropertyNotPresentInDestinationAction };
+				new CPropertyLoaderContext(context, source.SourceLocation, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
+				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
+				files.Add(copy.AsPropertyObjectFile());
+				names.Add(source.SourceName);
+			}
+			using (ImportPreviewForm form = new ImportPreviewForm(context.Engine, files, names))
+				form.ShowDialog();
+		}
+	}
+
+	/// <summary>
+	/// The common options of an import.
+	/// </summary>
+	public class ImportOptions
+	{
+		public PropertyNotPresentInDestinationOperation MissingInDestination { get; set; }
 	}
 }

@@ -195,7 +195,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // Checkbox of file should not be shown
             if (givenPropertyObjValType == PropertyValueTypes.kPropertyValueTypeFile ||
                     (givenPropertyObjValType == PropertyValueTypes.kPropertyValueTypeContainer &&
-                     obj.Type.ElementType.ValueType == PropertyValueTypes.kPropertyValueTypeFile))
+                     obj.Type.ElementType != null && obj.Type.ElementType.ValueType == PropertyValueTypes.kPropertyValueTypeFile))
             {
                 return false;
             }

@@ -996,7 +996,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         {
             get
             {
-                if ((mSelectedView == ViewOptions.ActualNames) || (mSelectedView == ViewOptions.Unknown))
+                if ((mSelectedView == ViewOptions.ActualNames) || (mSelectedView == ViewOptions.Unknown) || (mSelectedView == ViewOptions.DisplayNames))
                 {
                     return mRootPropertyTreeCache;
                 }

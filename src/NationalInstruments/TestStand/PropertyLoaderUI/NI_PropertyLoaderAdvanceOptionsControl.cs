@@ -85,6 +85,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         public NI_PropertyLoaderAdvanceOptionsControl()
         {
             InitializeComponent();
+            // The buttons the designer's saved control state held: browse, check, browse for the file, load it.
+            foreach (int kind in new[] { 1, 2, 1000, 1001 })
+                mSpecifySequenceFileExpression.Buttons.Insert(-1, kind);
+            mAliasLocation.Buttons.Insert(-1, 1000);
 
             // Custom icons are only set at run time; at design time the image list is not used.
             if (!ControlExtensions.InDesignMode(this))

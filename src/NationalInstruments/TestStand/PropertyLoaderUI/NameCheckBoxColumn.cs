@@ -311,7 +311,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 // into a fresh ImageList. Index 0 is therefore always the single image that was
                 // just added. If the file is missing, Image.FromFile throws, so nothing draws for
                 // this cell.
-                string imagePath = mEngine.GetTestStandPath(TestStandPaths.TestStandPath_Components) + @"\Icons\";
+                string imagePath = (mEngine.GetTestStandPath(TestStandPaths.TestStandPath_Components) + @"\Icons\").Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 args.ImageList = new ImageList();
 
                 // When PropertyObject is null the row is drawn as UnChecked, because the cache is

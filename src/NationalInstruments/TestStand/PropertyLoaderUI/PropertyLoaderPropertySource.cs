@@ -205,18 +205,18 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // icon is shown instead.
             if (info == null)
             {
-                return Image.FromFile(tspath + @"PropertyLoader\NoPluginSelected.ico");
+                return Image.FromFile((tspath + @"PropertyLoader\NoPluginSelected.ico").Replace('\\', Path.DirectorySeparatorChar));
             }
             else
             {
                 Image img = null;
                 if (File.Exists(tspath + info.IconName))
                 {
-                    img = Image.FromFile(tspath + info.IconName);
+                    img = Image.FromFile((tspath + info.IconName).Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
-                    img = Image.FromFile(tspath + @"PropertyLoader\NoPluginSelected.ico");
+                    img = Image.FromFile((tspath + @"PropertyLoader\NoPluginSelected.ico").Replace('\\', Path.DirectorySeparatorChar));
                 }
                 return img;
             }

@@ -42,13 +42,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		/// <summary>
 		/// Keeps the translator (bound to this container's category, if it names one) and the data,
-		/// then initializes the TestStand controls it holds.
+		/// initializes the TestStand controls it holds, then itself, which may use them.
 		/// </summary>
 		public virtual void Initialize(ITranslator translator, ITestStandControlData initializationData)
 		{
 			mTestStandData = initializationData;
 			mTranslator = string.IsNullOrEmpty(mResourceStringCategory) ? translator : new ControlTranslator(mResourceStringCategory, translator);
-			Initialize();
 			ForEachControl(delegate(Control control)
 			{
 				ITestStandControl tsControl = control as ITestStandControl;
@@ -56,6 +55,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					tsControl.Initialize(mTranslator, initializationData);
 				return !(control is TSContainer);
 			});
+			Initialize();
 		}
 
 		/// <summary>
