@@ -1,6 +1,7 @@
 // The host's job table: one row a job. Each row's few lines create the first commit's own class.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using NationalInstruments.TestStand.TSUtils;
@@ -163,6 +164,9 @@ namespace Host
 			Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")),
 			Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)),
 			Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])),
+			Row("dotnet-types", "<types file> <assembly> <prefix> <type>...: data types mirroring .NET structs and enums", a => DotNetTypesHost.Types(Engine, a[0], a[1], a[2], a.Skip(3).ToArray())),
+			Row("dotnet-import", "<sequence file> <container lookup>: imports a .NET class's properties into the variable", a => DotNetTypesHost.Import(Engine, a[0], a[1])),
+			Row("model-options", "<version> [<file>...]: legacy option and result processing paths, type versions, each file's kind", a => ModelSupportHost.Run(Engine, new System.Version(a[0]), a.Skip(1).ToArray())),
 		};
 	}
 }

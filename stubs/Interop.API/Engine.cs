@@ -256,7 +256,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public PropertyObject GetTypeDefinition(string typeName)
 		{
-			return TypeRegistry.Palette.Find(typeName);
+			return TypeRegistry.Palette.Find(typeName) ?? TypeRegistry.FindLoaded(typeName);
 		}
 
 		public WorkspaceFile CurrentWorkspaceFile { get { return null; } }
@@ -654,7 +654,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	}
 
 	// The engine's colours and font for lists and grids: the system's.
-	public class UIStyleClass
+	public class UIStyleClass : MarshalByRefObject
 	{
 		public int BackgroundColor { get { return System.Drawing.ColorTranslator.ToWin32(System.Drawing.SystemColors.Window); } }
 		public int ForegroundColor { get { return System.Drawing.ColorTranslator.ToWin32(System.Drawing.SystemColors.WindowText); } }

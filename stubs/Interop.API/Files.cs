@@ -319,7 +319,25 @@ namespace NationalInstruments.TestStand.Interop.API
 				root = root.parent;
 			FileObj file = root as FileObj;
 			PropObj def = file != null ? file.types.Find(typeName) : null;
-			return def ?? Palette.Find(typeName);
+			return def ?? Palette.Find(typeName) ?? FindLoaded(typeName);
+		}
+
+		// The type lists of the files in memory, where the engine looks for a type its palette lacks.
+		static readonly List<WeakReference> loaded = new List<WeakReference>();
+
+		internal static void Loaded(TypeList types)
+		{
+			lock (loaded)
+			{
+				loaded.RemoveAll(w => !w.IsAlive);
+				loaded.Add(new WeakReference(types));
+			}
+		}
+
+		internal static PropObj FindLoaded(string typeName)
+		{
+			lock (loaded)
+				return loaded.Select(w => w.Target as TypeList).Select(l => l == null ? null : l.Find(typeName)).LastOrDefault(d => d != null);
 		}
 	}
 
@@ -337,6 +355,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal FileObj(PropertyObjectFileTypes fileType) : base(PropertyValueTypes.PropValType_Container)
 		{
 			this.fileType = fileType;
+			TypeRegistry.Loaded(types);
 			if (fileType != PropertyObjectFileTypes.FileType_SequenceFile)
 				Add(new PropObj(PropertyValueTypes.PropValType_Container, "Data"), -1);
 		}

@@ -240,6 +240,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal PropObj Child(string part)
 		{
 			PropObj t = Target;
+			// "Attributes" in a lookup names the object's attributes, unless it has a property of that name.
+			if (string.Equals(part, "Attributes", StringComparison.OrdinalIgnoreCase) && (t.items == null || !t.items.Any(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase))))
+				return (PropObj)t.Attributes;
 			if (t.items == null)
 				return null;
 			if (part.StartsWith("["))
@@ -653,7 +656,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = Split(lookupString);
 			string last = parts[parts.Count - 1];
 			string owner = lookupString.Substring(0, lookupString.Length - last.Length).TrimEnd('.');
-			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options, PropertyValueTypes.PropValType_Container);
+			// Missing containers on the way are made, as for "NI.ImportInfo" on a bare attributes object.
+			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options | (int)PropertyOptions.PropOption_InsertIfMissing, PropertyValueTypes.PropValType_Container);
 			made.name = last;
 			container.Add(made, -1);
 		}
@@ -1166,6 +1170,14 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj e = Of(enumerators).Copy();
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
+			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.
+			PropObj settings = e.attributes == null ? null : e.attributes.Find("TestStand.Enum");
+			if (settings != null)
+			{
+				PropObj old = ((PropObj)t.Attributes).Find("TestStand.Enum");
+				changed |= old == null || !old.SameAs(settings);
+				t.Attributes.SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
+			}
 			return changed;
 		}
 
@@ -1267,7 +1279,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyValueTypes ValueType { get { return p.valueType; } }
 		public PropertyRepresentations Representation
 		{
-			get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; }
+			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }
 			set { p.representation = value; }
 		}
 		public string TypeName { get { return p.typeName; } }
