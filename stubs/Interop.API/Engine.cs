@@ -328,7 +328,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			step.name = stepTypeName ?? "Step";
 			string id = step.UniqueStepId;
 			if (!string.IsNullOrEmpty(adapterKeyName))
+			{
 				step.ChangeAdapter(adapterKeyName);
+				// The module's data, empty until the module is specified.
+				step.Create("TS.SData", PropertyValueTypes.PropValType_Container);
+			}
 			return step;
 		}
 

@@ -187,7 +187,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			// Clicking a button that is already checked does nothing. Otherwise it is checked
 			// first and then committed.
+			bool wasChecked = this.Checked;
 			base.OnClick(e);
+			// Mono's RadioButton toggles Checked on a click even with AutoCheck off; the state before the click decides.
+			this.Checked = wasChecked;
 			if (!this.Checked)
 			{
 				this.Checked = true;

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.SeqEdit.Support;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>
+	/// The IO session and Run GVI Asynchronously steps' panes, from the host on sequence files the tests write.
+	/// </summary>
+	public class StepPanesTests
+	{
+		static string Write(string step)
+		{
+			string path = Path.Combine(Path.GetTempPath(), "sp" + Guid.NewGuid().ToString("N") + ".seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"/>" +
+				"<Prop name=\"Setup\" type=\"Container\"/><Prop name=\"Cleanup\" type=\"Container\"/><Prop name=\"Main\" type=\"Container\">" + step +
+				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+			return path;
+		}
+
+		[Fact]
+		public void CloseSessionPaneWritesCloseAllWhenItsButtonIsChosen()
+		{
+			string path = Write("<Prop name=\"Close\" type=\"Container\" kind=\"Step\" typeName=\"NI_CloseIOSession\"><Prop name=\"TS\" type=\"Container\"/>" +
+				"<Prop name=\"CloseAll\" type=\"Boolean\" value=\"False\"/><Prop name=\"SessionList\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\">" +
+				"<Prop name=\"SessionLocation\" type=\"String\" value=\"\"/><Prop name=\"IgnoreError\" type=\"Boolean\" value=\"True\"/></Prop></Prototype></Prop></Prop>");
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "close-session", path, "Close" }, "mOKButton", dialog =>
+			{
+				var closeAll = SeqEditSupportJobsTests.Find<RadioButton>(dialog, "mCloseAllRadioButton");
+				Assert.False(closeAll.Checked);
+				closeAll.PerformClick();
+				// Closing all sessions leaves no list to edit.
+				Assert.False(SeqEditSupportJobsTests.Find<Button>(dialog, "mAddIOSessionButton").Enabled);
+			}));
+			Assert.Contains("name=\"CloseAll\" type=\"Boolean\" value=\"True\"", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void SpecifyingTheGVIGoesThroughATemporaryStepThatIsRemovedAfterwards()
+		{
+			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"/>" +
+				"<Prop name=\"GVIModule\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"Demo.lvproject\"/></Prop></Prop>");
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				// The engine stand-in answers the module dialog as cancelled: the step keeps its module, the file is not saved.
+				Assert.Equal(1, Host.StepPanesHost.Run(Host.Program.Engine, "nxg-gvi-specify", path, "Run"));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.Equal("1", output.ToString().Trim());
+			File.Delete(path);
+		}
+	}
+}
