@@ -1,11 +1,13 @@
 /* Stand-in for the Windows profile (INI file) calls of kernel32.dll, which Mono on Linux lacks:
- * GetPrivateProfileString and WritePrivateProfileString as src/Win32Interop/WindowsFunction.cs declares them.
+ * GetPrivateProfileString and WritePrivateProfileString as src/Win32Interop/WindowsFunction.cs declares them,
+ * and the library loading calls the code makes, through dlopen.
  * Files are plain INI text ("[section]", "key=value"); backslashes in the path become slashes. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
 #include <ctype.h>
+#include <dlfcn.h>
 
 typedef struct { char *section, *key, *value; } Entry; /* key NULL: a section line */
 
@@ -144,4 +146,14 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
 		fprintf(f, "[%s]\n%s=%s\n", section, key, value);
 	fclose(f);
 	return 1;
+}
+
+void *LoadLibrary(const char *fileName)
+{
+	return dlopen(fileName, RTLD_NOW);
+}
+
+int FreeLibrary(void *module)
+{
+	return module != 0 && dlclose(module) == 0;
 }
