@@ -68,7 +68,7 @@ namespace DragonNet
         public override System.Windows.Forms.Control CreateElement(ElementId id)
         {
             // Every id in the label to slash range gets a plain TextBox.
-            if (ElementId.kDgnLabel0 <= id && id <= ElementId.kDgnSlash) return (new System.Windows.Forms.TextBox());
+            if ((ElementId.kDgnLabel0 <= id && id <= ElementId.kDgnSlash) || (ElementId.kDgnEditBase <= id && id <= ElementId.kDgnEditLast)) return (new System.Windows.Forms.TextBox());
 
             return base.CreateElement(id);
         }

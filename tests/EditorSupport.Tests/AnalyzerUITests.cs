@@ -25,7 +25,7 @@ namespace EditorSupport.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "Analyzer"));
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
 			File.WriteAllText(Path.Combine(dir, "Analyzer", "BuiltinRules.tsarules"),
-				"<RulesFile><Rule Id=\"TEST_Precondition\" Name=\"Precondition\" Category=\"Test\" Severity=\"Error\" Builtin=\"true\"><Description>Checks preconditions</Description></Rule>" +
+				"<RulesFile><Rule Id=\"TEST_Precondition\" Name=\"Precondition\" Category=\"Test\" Severity=\"Error\" Builtin=\"true\"><Description>Checks preconditions</Description><Setting Name=\"Max\" Type=\"RuleSettingTypeNumber\" Default=\"3\"/></Rule>" +
 				"<RuleModule RuleId=\"TEST_Precondition\" Builtin=\"true\"><Module Type=\"ModuleTypeCodeModule\" Adapter=\"moduleAdapterDotNet\" Path=\"" + typeof(AnalyzerUITests).Assembly.Location +
 				"\" Class=\"EditorSupport.Tests.AnalyzerUITests\" Function=\"CheckPrecondition\"/><Scope ObjectKinds=\"1\" Transitions=\"ATStepBefore\"/></RuleModule></RulesFile>");
 			File.WriteAllText(Path.Combine(dir, "a.seq"),
@@ -46,6 +46,10 @@ namespace EditorSupport.Tests
 		{
 			Utilities.Uninitialize();
 			Directory.Delete(dir, true);
+			Exception failure = shownFailure;
+			shownFailure = null;
+			if (failure != null)
+				throw failure;
 		}
 
 		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
@@ -72,6 +76,27 @@ namespace EditorSupport.Tests
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
 		}
 
+		static Exception shownFailure;
+
+		/// <summary>The path box takes Windows paths only: a copy of this assembly, found relative to the engine's folder.</summary>
+		string RulesAssembly()
+		{
+			File.Copy(typeof(AnalyzerUITests).Assembly.Location, Path.Combine(dir, "Rules.dll"));
+			return "Rules.dll";
+		}
+
+		static void Key(Control control, Keys keys)
+		{
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(keys) });
+		}
+
+		/// <summary>Clicks the button the row shows in a cell, as the grid does on a mouse click.</summary>
+		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int column)
+		{
+			grid.SetFocusCell(row, column);
+			grid.GetRowData(row).InputWindowEvent(new DragonNet.TIWEvent(grid.GetInputWindowFocus(), DragonNet.ElementId.kDgnButtonBase, DragonNet.EventType.ButtonClick, null));
+		}
+
 		/// <summary>Runs the action on the next form of type T that opens (a modal dialog the code under test shows).</summary>
 		static void WhenShown<T>(Action<T> action) where T : Form
 		{
@@ -82,7 +107,15 @@ namespace EditorSupport.Tests
 					if (form is T && form.Visible)
 					{
 						timer.Dispose();
-						action((T)form);
+						try
+						{
+							action((T)form);
+						}
+						catch (Exception e)
+						{
+							shownFailure = e;
+							form.Close();
+						}
 						return;
 					}
 			};
@@ -276,10 +309,8 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
 		{
-			// The path box takes Windows paths only: the assembly is found relative to the engine's folder.
-			File.Copy(typeof(AnalyzerUITests).Assembly.Location, Path.Combine(dir, "Rules.dll"));
 			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
-			module.Path = "Rules.dll";
+			module.Path = RulesAssembly();
 			module.ClassName = typeof(AnalyzerUITests).FullName;
 			module.Function = "CheckPrecondition";
 			using (SpecifyModuleControl control = new SpecifyModuleControl())
@@ -291,6 +322,140 @@ namespace EditorSupport.Tests
 				Assert.Equal(module.ClassName, applied.ClassName);
 				Assert.Contains("CheckPrecondition", applied.Function);
 			}
+		}
+
+		[Fact]
+		public void FilesDirectoriesAndTheWorkspaceToAnalyzeAreEditedInTheFilesGrid()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel grid = Find<DragonNet.WndPropertyPanel>(host.Files, "mFilesDragon");
+				Func<int, int, DragonNet.Data> row = (group, index) => grid.RootObject.GetChild(group).GetChild(index);
+				Assert.Equal(2, grid.RootObject.GetChild(1).GetNumChildren());
+				row(1, 1).SetStringValue(new DragonNet.TIWValueArgs(2), " b.seq ");
+				row(2, 0).SetStringValue(new DragonNet.TIWValueArgs(2), dir);
+				row(2, 0).SetNumericValue(new DragonNet.TIWValueArgs(3), 1);
+				row(0, 0).SetStringValue(new DragonNet.TIWValueArgs(2), "w.tsw");
+				Project project = host.Manager.Project;
+				Assert.Equal(new[] { "a.seq", "b.seq" }, Array.ConvertAll(project.FilesToAnalyze, Path.GetFileName));
+				Assert.Equal(dir, project.DirectoriesToAnalyze[0].Path);
+				Assert.True(project.DirectoriesToAnalyze[0].AnalyzeSubDirectories);
+				Assert.Equal("w.tsw", project.WorkspaceFileToAnalyze);
+				// One workspace at most: its group has no insertion line once it is set.
+				Assert.Equal(1, grid.RootObject.GetChild(0).GetNumChildren());
+				grid.SelectedRows.Clear();
+				grid.SelectedRows.Add(row(1, 1).GetRow());
+				Assert.True(host.Files.CanDelete());
+				host.Files.DoDelete();
+				Assert.Equal(new[] { "a.seq" }, Array.ConvertAll(project.FilesToAnalyze, Path.GetFileName));
+				Assert.True(project.IsModified);
+			}
+		}
+
+		[Fact]
+		public void ARulesSettingIsEditedForTheProjectInItsSettingsDialog()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
+				host.Rules.GotoRule("TEST_Precondition");
+				string shown = null;
+				WhenShown<ProjectRuleSettingsDialog>(dialog =>
+				{
+					DragonNet.Data setting = Find<DragonNet.WndPropertyPanel>(dialog, "mSettingsDragon").RootObject.GetChild(0);
+					shown = setting.GetStringValue(new DragonNet.TIWValueArgs(1)) + "=" + setting.GetStringValue(new DragonNet.TIWValueArgs(2));
+					setting.SetStringValue(new DragonNet.TIWValueArgs(2), "5");
+					Find<Button>(dialog, "mOKButton").PerformClick();
+				});
+				ClickCellButton(rules, rules.SelectedRows.FirstSelectedRow, 1);
+				Assert.Equal("Max=3", shown);
+				RuleSettingValue value = host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").RuleSettingValues.Cast<RuleSettingValue>().Single();
+				Assert.Equal(5.0, value.Value);
+				Assert.True(host.Manager.Project.IsModified);
+			}
+		}
+
+		[Fact]
+		public void AGlobalRuleIsCopiedIntoTheCustomRulesFileWrittenOnOK()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(dialog =>
+				{
+					DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(dialog, "mRulesDragon");
+					rules.RootObject.GetChild(0).Expand();
+					int builtinRule = rules.RootObject.GetChild(0).GetChild(0).GetRow(), customFile = rules.RootObject.GetChild(1).GetRow();
+					rules.SelectedRows.Clear();
+					rules.SelectedRows.Add(builtinRule);
+					Key(rules, Keys.Control | Keys.C);
+					rules.SetFocusCell(customFile, 1);
+					Key(rules, Keys.Control | Keys.V);
+					Find<Button>(dialog, "mOKButton").PerformClick();
+				});
+				host.EditGlobalRules();
+				Assert.Equal(new[] { "TEST_Precondition", "TEST_Precondition_1" }, Utilities.Analyzer.Rules.Cast<Rule>().Select(r => r.Id).OrderBy(id => id));
+				Assert.Contains("TEST_Precondition_1", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
+			}
+		}
+
+		[Fact]
+		public void ARuleIsDefinedWithASettingAndAnEnumerationOfItems()
+		{
+			Rule rule = Utilities.Analyzer.NewRule("TEST_Enum");
+			using (AnalyzerUI.RuleEditor.EditRuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleDialog())
+			{
+				dialog.Initialize(rule, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleDialog>(form =>
+				{
+					Find<TabControl>(form, "mTabControl").SelectedIndex = 1;
+					Find<ComboBox>(form, "mConfigOptionsComboBox").SelectedIndex = 2;
+					Find<Button>(form, "mAddRuleSettingButton").PerformClick();
+					WhenShown<AnalyzerUI.RuleEditor.EditEnumerationsDialog>(enums =>
+					{
+						Find<Button>(enums, "mAddEnumButton").PerformClick();
+						WhenShown<AnalyzerUI.RuleEditor.EditEnumerationItemsDialog>(items =>
+						{
+							Find<Button>(items, "mAddButton").PerformClick();
+							Find<Button>(items, "mAddButton").PerformClick();
+							Find<DragonNet.WndPropertyPanel>(items, "mEnumDragon").RootObject.GetChild(1).SetStringValue(new DragonNet.TIWValueArgs(2), "7");
+							Find<Button>(items, "mOKButton").PerformClick();
+						});
+						Find<Button>(enums, "mEditEnumButton").PerformClick();
+						Find<Button>(enums, "mOKButton").PerformClick();
+					});
+					Find<Button>(form, "mEditEnumsButton").PerformClick();
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Equal(RuleSettingType.RuleSettingTypeNumber, rule.RuleSettingDefinitions.Cast<RuleSettingDefinition>().Single().Type);
+			RuleSettingEnumeration enumeration = rule.Enumerations[0];
+			Assert.Equal(new[] { 0.0, 7.0 }, Enumerable.Range(0, enumeration.Items.Count).Select(i => enumeration.Items[i].Value));
+		}
+
+		[Fact]
+		public void ARuleModulesScopeIsEditedInItsDialog()
+		{
+			RuleModule module = Utilities.Analyzer.RuleModules[0].Clone();
+			module.Module.Path = RulesAssembly();
+			using (AnalyzerUI.RuleEditor.EditRuleModuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleModuleDialog())
+			{
+				dialog.Initialize(module, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleModuleDialog>(form =>
+				{
+					DragonNet.WndPropertyPanel transitions = Find<DragonNet.WndPropertyPanel>(form, "mTransitionsDragon");
+					transitions.SelectedRows.Add(0);
+					Key(transitions, Keys.Delete);
+					DragonNet.Data kinds = Find<DragonNet.WndPropertyPanel>(form, "mObjectKindsDragon").RootObject;
+					kinds.SetNumericValue(new DragonNet.TIWValueArgs(1), 0);
+					kinds.GetChild(2).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Empty(module.Scope.Transitions);
+			Assert.Equal(2, module.Scope.ObjectKinds);
+			Assert.Equal(ModuleAdapter.moduleAdapterDotNet, module.Module.Adapter);
 		}
 
 		[Fact]
