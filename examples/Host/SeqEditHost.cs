@@ -1,6 +1,7 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
-// tab whose text boxes and check box edit the step's precondition, post-expression and failure option;
-// attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
+// tab of its expressions, an options tab of its standard settings in the styled controls and a tab of
+// them in a property panel;
+// attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
 // file holder. Their rows are in Jobs.cs.
 using System;
 using System.Collections;
@@ -9,18 +10,136 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
 {
+	// A custom step-type tab: the step's expressions in expression boxes.
 	public class StepExpressionsTab : StepTypeEditPanelTabInfo
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
-			StepTypeSettingsPanel panel = new StepTypeSettingsPanel();
-			panel.Controls.Add(new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", Dock = DockStyle.Top, PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPostExpression", Dock = DockStyle.Top, PropertySpecifier = new StepPostExpressionPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
+			StepTypeSettingsPanel panel = new StepExpressionsPanel();
+			BoundPanel.Stack(panel,
+				new TSLabel { Text = "Precondition" }, new TSExprTextBox { Name = "mPrecondition", PropertySpecifier = new StepPreconditionPropertySpecifier() },
+				new TSLabel { Text = "Pre-expression" }, new TSExprTextBox { Name = "mPreExpression", PropertySpecifier = new StepPreExpressionPropertySpecifier() },
+				new TSLabel { Text = "Post-expression" }, new TSExprTextBox { Name = "mPostExpression", PropertySpecifier = new StepPostExpressionPropertySpecifier() },
+				new TSLabel { Text = "Status expression" }, new TSExprTextBox { Name = "mStatusExpression", PropertySpecifier = new StepStatusExpressionPropertySpecifier() });
 			return panel;
+		}
+	}
+
+	public class StepExpressionsPanel : StepTypeSettingsPanel
+	{
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			BoundPanel.Refresh(this);
+		}
+	}
+
+	// The standard settings in the styled controls: run mode, post action with its target step,
+	// failure and run-time-error options, mutex, and a report path resolved through the engine.
+	public class StepOptionsPanel : SimpleStepSettingsPanelTab
+	{
+		public StepOptionsPanel() : base("Options", 0)
+		{
+			Size = new System.Drawing.Size(752, 340);
+			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
+			runMode.Initialize(EnumerationInfo.GetRunModes());
+			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
+			passAction.Initialize(EnumerationInfo.GetPostActionValues());
+			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
+			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },
+				new TSExprTextBox { Name = "mMutexName", PropertySpecifier = new StepMutexNameOrRefExprPropertySpecifier() });
+			BoundPanel.Stack(this,
+				new TSLabel { Text = "Run mode" }, runMode,
+				new TSLabel { Text = "On pass" }, passAction, new StepListComboBox { Name = "mPassTarget", PropertySpecifier = new StepPassActionTargetByExprPropertySpecifier() },
+				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
+				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
+				mutex,
+				new TSLabel { Text = "Report file" }, new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") });
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
+			BoundPanel.Refresh(this);
+		}
+	}
+
+	// The step's settings as rows of a property panel, each value edited in the grid through its cell binder.
+	public class StepPropertiesPanel : SimpleStepSettingsPanelTab
+	{
+		readonly PropertyPanelControl grid = new PropertyPanelControl { Name = "mPropertyPanel", Dock = DockStyle.Fill };
+		PropertyListPropertyPanelManager manager;
+
+		public StepPropertiesPanel() : base("Properties", 0)
+		{
+			Size = new System.Drawing.Size(752, 340);
+			Controls.Add(grid);
+		}
+
+		public PropertyListPropertyPanelManager Manager { get { return manager; } }
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			if (manager == null)
+			{
+				manager = new PropertyListPropertyPanelManager(grid);
+				ComboBoxPropertyPanelCellBinder runMode = new ComboBoxPropertyPanelCellBinder(new StepRunModePropertySpecifier(), "Run mode");
+				runMode.ComboBoxProperties.ComboBoxItems = EnumerationInfo.GetRunModes();
+				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"), runMode,
+					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure") };
+				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure" };
+				manager.GetProperties += delegate(object sender, PropertyListPropertyPanelManager.GetPropertiesEventArgs e)
+				{
+					e.PropertyList.Clear();
+					for (int i = 0; i < cells.Length; i++)
+						manager.AddRow(labels[i], cells[i], i);
+				};
+			}
+			grid.Context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			manager.Refresh();
+		}
+	}
+
+	// Lays the host panels' controls out top to bottom and refreshes them from the step, as the
+	// editor's panels do through their user controls.
+	public static class BoundPanel
+	{
+		public static void Stack(Control parent, params Control[] controls)
+		{
+			for (int i = controls.Length - 1; i >= 0; i--)
+			{
+				controls[i].Dock = DockStyle.Top;
+				parent.Controls.Add(controls[i]);
+			}
+		}
+
+		public static void Refresh(StepSettingsPanel panel)
+		{
+			PropertyObject context = panel.SelectedSteps.EditManager.EditContext as PropertyObject;
+			foreach (Control control in All(panel))
+			{
+				if (control is TSExprTextBox)
+					((TSExprTextBox)control).Context = context;
+				if (control is PathControl)
+					((PathControl)control).CurrentSequenceFile = panel.SelectedSteps.EditManager.EditContext.SequenceFile;
+				if (control is IPropertyBindable)
+					((IPropertyBindable)control).RefreshControlValue();
+			}
+		}
+
+		static List<Control> All(Control parent)
+		{
+			List<Control> all = new List<Control>();
+			foreach (Control control in parent.Controls)
+			{
+				all.Add(control);
+				if (!(control is IPropertyBindable))
+					all.AddRange(All(control));
+			}
+			return all;
 		}
 	}
 
@@ -78,10 +197,12 @@ namespace Host
 			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
 				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == a[1])
 					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			EnumerationInfoHelper.Engine = Engine;
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 			object editToken;
 			SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out editToken);
 			int changeCount = 0;
-			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepExpressionsTab().CreatePanel(), SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
+			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepSettingsPanel[] { new StepExpressionsTab().CreatePanel(), new StepOptionsPanel(), new StepPropertiesPanel() }, SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
 				changeCount = dialog.EditStep();
 			if (changeCount > 0)
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
@@ -99,6 +220,32 @@ namespace Host
 			if (modified)
 				file.WriteFile(WriteFileFormat.CurrentVersion);
 			return cancelled ? 1 : 0;
+		}
+
+		// The editor's variables view (or, with "execution", its execution variables view) over the context of
+		// the file's MainSequence, joined to the host's application and the file's holder; saves the file when
+		// the view modified it.
+		static int SeqEditVariables(string[] a)
+		{
+			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			HostApplication app = new HostApplication(Engine);
+			SeqFileHolder holder = new SeqFileHolder(new AxSequenceFileViewMgr { SequenceFile = file }, app, app, file);
+			app.FileHolder = holder;
+			object editToken;
+			PropertyObject root = Engine.NewEditContext(file.GetSequenceByName("MainSequence").AsPropertyObject(), null, out editToken).AsPropertyObject();
+			VariablesViewColumn[] columns = { new NameColumn(Engine, "Name", 200, true, 0), new ValueColumn("Value", 150, true, 1), new TypeColumn("Type", 120, true, 2), new CommentColumn("Comment", 150, true, 3) };
+			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
+			view.Name = "mVariablesView";
+			view.Dock = DockStyle.Fill;
+			using (Form form = new Form { Text = "Variables - " + file.Path, Width = 700, Height = 450 })
+			{
+				form.Controls.Add(view);
+				Application.Run(form);
+			}
+			if (!holder.IsModified)
+				return 1;
+			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			return 0;
 		}
 
 		// Saves a sequence file under a new path through its file holder, as the editor's Save As does.

@@ -240,6 +240,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal PropObj Child(string part)
 		{
 			PropObj t = Target;
+			// "Attributes" in a lookup names the object's attributes, unless it has a property of that name.
+			if (string.Equals(part, "Attributes", StringComparison.OrdinalIgnoreCase) && (t.items == null || !t.items.Any(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase))))
+				return (PropObj)t.Attributes;
 			if (t.items == null)
 				return null;
 			if (part.StartsWith("["))
@@ -411,6 +414,10 @@ namespace NationalInstruments.TestStand.Interop.API
 				double d;
 				if (double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
 					return d;
+				// Integers may also be written in hexadecimal (0x1F) or binary (0b101), signed or not.
+				System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(((string)value).Trim(), "^([-+]?)0([xXbB])([0-9a-fA-F]+)$");
+				if (m.Success && (m.Groups[2].Value.ToLower() == "x" || m.Groups[3].Value.Trim('0', '1').Length == 0))
+					return (m.Groups[1].Value == "-" ? -1 : 1) * (double)Convert.ToUInt64(m.Groups[3].Value, m.Groups[2].Value.ToLower() == "x" ? 16 : 2);
 				throw Errors.Make(Errors.TypeMismatch, "Unexpected type: '" + value + "' is not a number.");
 			}
 			if (value is bool)
@@ -571,7 +578,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p;
+			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -612,7 +619,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<PropObj> list = Items;
 			if (arrayOffset < 0 || arrayOffset >= list.Count)
 				throw Errors.Make(Errors.UnknownProperty, "Array index out of range: " + arrayOffset + ".");
-			return list[arrayOffset];
+			return AdapterHooks.View(list[arrayOffset]);
 		}
 
 		public void SetPropertyObjectByOffset(int arrayOffset, OptionsValue options, PropertyObject newValue)
@@ -653,7 +660,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = Split(lookupString);
 			string last = parts[parts.Count - 1];
 			string owner = lookupString.Substring(0, lookupString.Length - last.Length).TrimEnd('.');
-			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options, PropertyValueTypes.PropValType_Container);
+			// Missing containers on the way are made, as for "NI.ImportInfo" on a bare attributes object.
+			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options | (int)PropertyOptions.PropOption_InsertIfMissing, PropertyValueTypes.PropValType_Container);
 			made.name = last;
 			container.Add(made, -1);
 		}
@@ -1004,15 +1012,17 @@ namespace NationalInstruments.TestStand.Interop.API
 			return FormatNumber(p.number, format);
 		}
 
-		// C-style numeric formats: %d, %x, %.Nf, %.Ng, %e; anything else gives the shortest exact form.
+		// C-style numeric formats: %d, %x, %o, %b (binary), %.Nf, %.Ng, %e, with # prefixing 0x, 0 or 0b;
+		// anything else gives the shortest exact form.
 		internal static string FormatNumber(double value, string format)
 		{
-			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(format ?? "", @"%[-+ 0#]*\d*(?:\.(\d+))?([dixXfFgGeE])");
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(format ?? "", @"%([-+ 0#]*)\d*(?:\.(\d+))?([dixXobfFgGeE])");
 			if (!m.Success)
 				return value.ToString("R", CultureInfo.InvariantCulture);
-			string digits = m.Groups[1].Value;
+			string digits = m.Groups[2].Value;
+			bool prefix = m.Groups[1].Value.Contains("#");
 			string result;
-			switch (m.Groups[2].Value)
+			switch (m.Groups[3].Value)
 			{
 				case "d":
 				case "i":
@@ -1020,7 +1030,11 @@ namespace NationalInstruments.TestStand.Interop.API
 					break;
 				case "x":
 				case "X":
-					result = "0x" + ((long)value).ToString(m.Groups[2].Value, CultureInfo.InvariantCulture);
+					result = (prefix ? "0x" : "") + ((long)value).ToString(m.Groups[3].Value, CultureInfo.InvariantCulture);
+					break;
+				case "o":
+				case "b":
+					result = (prefix ? (m.Groups[3].Value == "b" ? "0b" : "0") : "") + Convert.ToString((long)value, m.Groups[3].Value == "b" ? 2 : 8);
 					break;
 				case "f":
 				case "F":
@@ -1168,6 +1182,14 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj e = Of(enumerators).Copy();
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
+			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.
+			PropObj settings = e.attributes == null ? null : e.attributes.Find("TestStand.Enum");
+			if (settings != null)
+			{
+				PropObj old = ((PropObj)t.Attributes).Find("TestStand.Enum");
+				changed |= old == null || !old.SameAs(settings);
+				t.Attributes.SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
+			}
 			return changed;
 		}
 
@@ -1212,22 +1234,42 @@ namespace NationalInstruments.TestStand.Interop.API
 			return ExpressionParser.Evaluate(expression, this);
 		}
 
+		// Searches names (element 1), comments (2) and string values (4) under the lookup; a match's path is
+		// relative to this object, with sequences and steps by index. With the expression option (0x800) a hit
+		// is classed in UserData as a rename needs it: a whole lookup in an expression is a direct reference
+		// (1), one in a string literal a string literal (4), one in a comment a comment (8); a hit inside a
+		// longer name is no match.
 		public SearchResults Search(string lookupString, string searchString, int searchOptions, int filterOptions, int elementsToSearch, object limitToAdapters, string[] limitToNamedTypes, object reserved, string[] locationsToExclude)
 		{
 			PropObj root = Get(lookupString);
+			bool expressions = (searchOptions & 0x800) != 0;
 			SearchResultsObj results = new SearchResultsObj();
 			foreach (PropObj p in Walk(root))
 			{
-				string path = p.GetLocation(root);
+				string path = p.IndexedLocation(this);
 				if (locationsToExclude != null && locationsToExclude.Any(x => path.StartsWith(x, StringComparison.OrdinalIgnoreCase)))
 					continue;
-				int at = p.name.IndexOf(searchString, StringComparison.OrdinalIgnoreCase);
-				if (at >= 0 && p != root)
-					results.Add(path, p.name, at, searchString.Length, PropertyObjectElements.Name);
-				if (p.Target.valueType == PropertyValueTypes.PropValType_String && (at = p.Target.text.IndexOf(searchString, StringComparison.OrdinalIgnoreCase)) >= 0)
-					results.Add(path, p.Target.text, at, searchString.Length, PropertyObjectElements.Value);
+				if ((elementsToSearch & 1) != 0 && p != root)
+					results.AddHits(path, p.name, searchString, 1, false);
+				if ((elementsToSearch & 2) != 0)
+					results.AddHits(path, p.Target.comment, searchString, 2, expressions);
+				if ((elementsToSearch & 4) != 0 && p.Target.valueType == PropertyValueTypes.PropValType_String)
+					results.AddHits(path, p.Target.text, searchString, 4, expressions);
 			}
 			return results;
+		}
+
+		// The location relative to top, with the children of sequences' step groups and of the file's
+		// sequence list written as indexes, as the engine's search paths are.
+		internal string IndexedLocation(PropObj top)
+		{
+			string path = "";
+			for (PropObj p = this; p != null && p != top && p.parent != null; p = p.parent)
+			{
+				string part = p is SequenceObj || p is StepObj ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
+				path = part + (path.Length == 0 || path.StartsWith("[") ? "" : ".") + path;
+			}
+			return path;
 		}
 
 		public string GetXML()
@@ -1269,7 +1311,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyValueTypes ValueType { get { return p.valueType; } }
 		public PropertyRepresentations Representation
 		{
-			get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; }
+			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }
 			set { p.representation = value; }
 		}
 		public string TypeName { get { return p.typeName; } }

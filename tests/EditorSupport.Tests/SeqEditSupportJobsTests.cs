@@ -1,11 +1,194 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 using Xunit;
 
 namespace EditorSupport.Tests
 {
-	// Waits with the host's SeqEditHost.cs for SeqEdit/Support to join the build.
 	public class SeqEditSupportJobsTests
 	{
+		// Runs a host job; once its dialog of type T shows, does the action on the dialog's thread, then
+		// clicks the named button (or, with none, closes the dialog). A failure closes the dialog and is thrown here.
+		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action) where T : Form
+		{
+			Exception failure = null;
+			var watcher = new Thread(() =>
+			{
+				T dialog = null;
+				for (int i = 0; i < 150 && dialog == null; i++)
+				{
+					Thread.Sleep(200);
+					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				}
+				if (dialog == null)
+				{
+					failure = new TimeoutException(typeof(T).Name + " did not show");
+					return;
+				}
+				Thread.Sleep(300);
+				dialog.Invoke((Action)(() =>
+				{
+					try
+					{
+						action(dialog);
+						if (button == null)
+							dialog.Close();
+						else
+							((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+					}
+					catch (Exception e)
+					{
+						failure = e;
+						dialog.Close();
+					}
+				}));
+			});
+			watcher.IsBackground = true;
+			watcher.Start();
+			int result = Host.Program.Main(args);
+			watcher.Join();
+			if (failure != null)
+				throw new Exception("in the dialog", failure);
+			return result;
+		}
+
+		internal static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
+		}
+
+		[Fact]
+		public void StepSettingsDialogWritesTheEditedPreconditionToTheStep()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				TSExprTextBox precondition = Find<TSExprTextBox>(dialog, "mPrecondition");
+				Assert.Equal("Locals.x > 40", precondition.Text);
+				precondition.SelectAll();
+				precondition.SelectedText = "Locals.x > 7";
+				Assert.True(precondition.CommitIfModified());
+			}));
+			Assert.Contains("Locals.x &gt; 7", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void StandardStepSettingsShowAndChangeThroughTheirControls()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				TSComboBox runMode = Find<TSComboBox>(dialog, "mRunMode");
+				Assert.Equal("Skip", runMode.SelectedItemValue);
+				Assert.Equal("Next", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
+				Assert.True(runMode.SetControlValue("Fail"));
+				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
+			}));
+			string text = File.ReadAllText(path);
+			Assert.Contains("name=\"Mode\" type=\"String\" value=\"Fail\"", text);
+			Assert.Contains("name=\"StepFCSeqF\" type=\"Boolean\" value=\"False\"", text);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void StyledControlsEditTheStepAndThePathResolvesBesideTheFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				PathControl report = Find<PathControl>(dialog, "mReportPath");
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
+				Assert.Equal(path, report.AbsolutePath);
+				Assert.Contains(Path.GetFileName(path), report.MRUList.Cast<string>());
+				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
+				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
+			}));
+			string text = File.ReadAllText(path);
+			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
+			File.Delete(path);
+		}
+
+		// The row of the named variable under the named group of a variables view.
+		static VariablesViewData Row(Form form, string group, string name)
+		{
+			VariablesViewNet view = Find<VariablesViewNet>(form, "mVariablesView");
+			foreach (VariablesViewData parent in Children(view.Root))
+				if (parent.PropertyObject != null && parent.PropertyObject.Name == group)
+					foreach (VariablesViewData row in Children(parent))
+						if (row.PropertyObject != null && row.PropertyObject.Name == name)
+							return row;
+			return null;
+		}
+
+		static System.Collections.Generic.IEnumerable<VariablesViewData> Children(DragonNet.Data data)
+		{
+			for (int i = 0; i < data.GetNumChildren(); i++)
+				yield return (VariablesViewData)data.GetChild(i);
+		}
+
+		[Fact]
+		public void EditorVariablesViewEditsALocalThroughTheFileHolder()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<Form>(new[] { "seqedit-variables", path }, null, form =>
+			{
+				Assert.IsType<SeqEditVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
+				Assert.True(Row(form, "Locals", "x").SetStringValue(new DragonNet.TIWValueArgs(1), "42"));
+			}));
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"42\"", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void ExecutionVariablesViewShowsTheLocalsOfTheContext()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(1, RunWithDialog<Form>(new[] { "seqedit-variables", path, "execution" }, null, form =>
+			{
+				Assert.IsType<SeqEditExecutionVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
+				Assert.Equal(41, Row(form, "Locals", "x").PropertyObject.GetValNumber("", 0));
+			}));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void PropertyPanelEditsTheStepInItsGridCells()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mOKButton", dialog =>
+			{
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+				PropertyPanelControl grid = Find<PropertyPanelControl>(dialog, "mPropertyPanel");
+				Assert.True(grid.StartEditing(0, 1));
+				TSExprTextBox cell = grid.Controls.OfType<TSExprTextBox>().Single();
+				Assert.Equal("Locals.x > 40", cell.Text);
+				cell.SelectAll();
+				cell.SelectedText = "Locals.x < 50";
+				Assert.True(cell.CommitIfModified());
+				Assert.True(grid.StopEditing());
+			}));
+			Assert.Contains("Locals.x &lt; 50", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AttributesDialogShowsTheStepsAttributes()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			Assert.Equal(0, RunWithDialog<AttributesDialog>(new[] { "attributes", path, "Seq.MainSequence.Main[\"Check x\"]" }, "mOKButton", dialog =>
+			{
+				DragonNet.Data attributes = dialog.VariablesViewControl.Root.GetChild(0);
+				Assert.Equal("Owner", ((VariablesViewData)attributes.GetChild(0)).PropertyObject.Name);
+			}));
+			File.Delete(path);
+		}
+
 		[Fact]
 		public void SaveAsWritesTheSequenceFileUnderTheNewPathThroughItsFileHolder()
 		{
