@@ -670,9 +670,10 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropObj Make(PropObj context, PropertyValueTypes valueType, bool asArray, string typeNameParam)
 		{
 			PropObj element;
-			if (!string.IsNullOrEmpty(typeNameParam) && valueType != PropertyValueTypes.PropValType_Container)
+			// A container named by a known type is an instance of it too (the sweep step's new parameters).
+			PropObj def = string.IsNullOrEmpty(typeNameParam) ? null : TypeRegistry.Find(context, typeNameParam);
+			if (!string.IsNullOrEmpty(typeNameParam) && (valueType != PropertyValueTypes.PropValType_Container || def != null))
 			{
-				PropObj def = TypeRegistry.Find(context, typeNameParam);
 				element = def != null ? def.Instance() : new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam };
 			}
 			else

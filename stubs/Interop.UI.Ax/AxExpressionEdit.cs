@@ -211,9 +211,11 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 			return mEngine ?? (mEngine = new Engine());
 		}
 
-		// Evaluates the text in the context.
+		// Evaluates the text in the context; an empty text has no value (null).
 		public PropertyObject Evaluate(int options)
 		{
+			if (Text.Trim().Length == 0)
+				return null;
 			Expression expression = GetEngine().NewExpression();
 			expression.Text = Text;
 			return expression.Evaluate(mContext, (OptionsValue)options);
