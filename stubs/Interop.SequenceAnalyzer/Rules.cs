@@ -17,7 +17,8 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		internal readonly List<T> List = new List<T>();
 		public int Count { get { return List.Count; } }
 		public T this[int index] { get { return List[index]; } }
-		public void Insert(int index, T item) { List.Insert(index, item); }
+		// -1 appends.
+		public void Insert(int index, T item) { List.Insert(index < 0 ? List.Count : index, item); }
 		public void Remove(int index) { List.RemoveAt(index); }
 		public void Clear() { List.Clear(); }
 		public IEnumerator GetEnumerator() { return List.GetEnumerator(); }

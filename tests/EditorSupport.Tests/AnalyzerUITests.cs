@@ -49,7 +49,7 @@ namespace EditorSupport.Tests
 			Exception failure = shownFailure;
 			shownFailure = null;
 			if (failure != null)
-				throw failure;
+				throw new InvalidOperationException("A dialog action failed", failure);
 		}
 
 		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
@@ -98,13 +98,13 @@ namespace EditorSupport.Tests
 		}
 
 		/// <summary>Runs the action on the next form of type T that opens (a modal dialog the code under test shows).</summary>
-		static void WhenShown<T>(Action<T> action) where T : Form
+		static void WhenShown<T>(Action<T> action, string typeName = null) where T : Form
 		{
 			Timer timer = new Timer { Interval = 100 };
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
-					if (form is T && form.Visible)
+					if (form is T && form.Visible && (typeName == null || form.GetType().Name == typeName))
 					{
 						timer.Dispose();
 						try
@@ -120,6 +120,11 @@ namespace EditorSupport.Tests
 					}
 			};
 			timer.Start();
+		}
+
+		static void WhenMessageBoxShown()
+		{
+			WhenShown<Form>(form => form.Close(), "MessageBoxForm");
 		}
 
 		static ContextMenu MessagesMenu(AnalyzerHost host)
@@ -456,6 +461,46 @@ namespace EditorSupport.Tests
 			Assert.Empty(module.Scope.Transitions);
 			Assert.Equal(2, module.Scope.ObjectKinds);
 			Assert.Equal(ModuleAdapter.moduleAdapterDotNet, module.Module.Adapter);
+		}
+
+		[Fact]
+		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesOfferedForExport()
+		{
+			RulesFile imported = Utilities.Analyzer.NewRulesFile();
+			imported.Path = Path.Combine(dir, "import.tsarules");
+			File.WriteAllText(imported.Path, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
+			imported.Read();
+			int exportable = -1;
+			bool exportEnabled = false;
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(rules =>
+				{
+					WhenShown<AnalyzerUI.RuleEditor.ImportFromFileDialog>(import =>
+					{
+						// The engine stand-in's file dialog cancels: the file the user would pick is given as the browse does.
+						typeof(AnalyzerUI.RuleEditor.ImportFromFileDialog).GetMethod("SetRulesFileToImport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(import, new object[] { imported });
+						WhenMessageBoxShown();
+						Find<Button>(import, "mImportButton").PerformClick();
+						Find<Button>(import, "mCloseButton").PerformClick();
+					});
+					Find<Button>(rules, "mImportItemsButton").PerformClick();
+					WhenShown<AnalyzerUI.RuleEditor.ExportToFileDialog>(export =>
+					{
+						DragonNet.Data group = Find<DragonNet.WndPropertyPanel>(export, "mExportListDragon").RootObject.GetChild(0);
+						exportable = group.GetNumChildren();
+						group.GetChild(0).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
+						exportEnabled = Find<Button>(export, "mExportButton").Enabled;
+						Find<Button>(export, "mCloseButton").PerformClick();
+					});
+					Find<Button>(rules, "mExportItemsButton").PerformClick();
+					Find<Button>(rules, "mOKButton").PerformClick();
+				});
+				host.EditGlobalRules();
+			}
+			Assert.Contains("TEST_Imported", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
+			Assert.Equal(1, exportable);
+			Assert.True(exportEnabled);
 		}
 
 		[Fact]
