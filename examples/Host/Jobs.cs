@@ -1,6 +1,7 @@
 // The host's job table: one row a job. Each row's few lines create the first commit's own class.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Shared.TSDotNetLib;
 using NationalInstruments.TestStand.TSUtils;
@@ -157,12 +158,21 @@ namespace Host
 			Row("nxg-adapter", "", a => ModuleHost.Configure(Engine, "nxg-adapter")),
 			Row("nxg-adapter-2020r2", "", a => ModuleHost.Configure(Engine, "nxg-adapter-2020r2")),
 			Row("python-adapter", "", a => ModuleHost.Configure(Engine, "python-adapter")),
+			Row("module-binding", "<sequence file> <step> [<setting>=<value> | <method>(<args>) | undo]...: the step's module settings and parameters, after the edits", a => ModuleBindingHost.Run(Engine, a)),
 			Row("step-settings", "<sequence file> <step>", StepSettings),
 			Row("attributes", "<file> <lookup>", Attributes),
+			Row("seqedit-variables", "<sequence file> [execution]", SeqEditVariables),
 			Row("save-as", "<sequence file> <new path>", SaveAs),
 			Row("io-settings", "[read-only]", a => IOConfigHost.Settings(Engine, a.Length > 0 && a[0] == "read-only")),
 			Row("io-step-desc", "<sequence file> <step> [<configuration>]", a => IOConfigHost.StepDesc(Engine, a[0], a[1], a.Length > 2 ? a[2] : null)),
 			Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])),
+			Row("dotnet-types", "<types file> <assembly> <prefix> <type>...: data types mirroring .NET structs and enums", a => DotNetTypesHost.Types(Engine, a[0], a[1], a[2], a.Skip(3).ToArray())),
+			Row("dotnet-import", "<sequence file> <container lookup>: imports a .NET class's properties into the variable", a => DotNetTypesHost.Import(Engine, a[0], a[1])),
+			Row("create-session", "<sequence file> <step>: the Create Session step's pane", a => StepPanesHost.Run(Engine, "create-session", a[0], a[1])),
+			Row("close-session", "<sequence file> <step>: the Close Session step's pane", a => StepPanesHost.Run(Engine, "close-session", a[0], a[1])),
+			Row("nxg-gvi", "<sequence file> <step>: the Run GVI Asynchronously step's pane", a => StepPanesHost.Run(Engine, "nxg-gvi", a[0], a[1])),
+			Row("nxg-gvi-specify", "<sequence file> <step>: the GVI's module dialog through a temporary step", a => StepPanesHost.Run(Engine, "nxg-gvi-specify", a[0], a[1])),
+			Row("model-options", "<version> [<file>...]: legacy option and result processing paths, type versions, each file's kind", a => ModelSupportHost.Run(Engine, new System.Version(a[0]), a.Skip(1).ToArray())),
 		};
 	}
 }
