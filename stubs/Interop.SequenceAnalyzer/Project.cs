@@ -121,9 +121,13 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		}
 
 		/// <summary>What the analyzer checks by itself unless the module turned it off: every expression property under the object.</summary>
+		// The expressions every step holds under TS.
+		static readonly string[] StepExpressions = { "PreCond", "PreExpr", "PostExpr", "StatusExpr" };
+
 		public void CheckExpressionsBelow(PropertyObject property)
 		{
-			if (property is Expression)
+			PropertyObject parent = property.Parent;
+			if (property is Expression || (parent != null && parent.Name == "TS" && parent.Parent is Step && Array.IndexOf(StepExpressions, property.Name) >= 0))
 				ValidateExpression(property.GetValString("", 0), property, default(APILocations), null, 2);
 			int count = property.GetNumSubProperties("");
 			for (int i = 0; i < count; i++)

@@ -55,6 +55,7 @@ namespace EditorSupport.Tests
 		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
 		public static void CheckPrecondition(AnalysisContext context)
 		{
+			context.Utilities.AutomaticPropertyCheckingEnabled = false;
 			context.Utilities.ValidateExpression(((Step)context.Object).Precondition, context.Object, default(APILocations), null, 2);
 		}
 
@@ -501,6 +502,31 @@ namespace EditorSupport.Tests
 			Assert.Contains("TEST_Imported", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
 			Assert.Equal(1, exportable);
 			Assert.True(exportEnabled);
+		}
+
+		[Fact]
+		public void TheEditorsAutoPropsRuleModuleLeavesAPlainStepToTheAutomaticExpressionCheck()
+		{
+			string example = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome")))
+				example = Path.GetDirectoryName(example);
+			string home = Path.Combine(dir, "home");
+			foreach (string file in Directory.GetFiles(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome"), "*", SearchOption.AllDirectories))
+			{
+				string copy = home + file.Substring(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome").Length);
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			Utilities.Uninitialize();
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			Utilities.Initialize();
+			using (AnalyzerHost host = Show(Path.Combine(home, "Example.tsaproj")))
+			{
+				Analyze(host);
+				AnalysisMessage message = host.Manager.Project.Messages.Cast<AnalysisMessage>().Single();
+				Assert.Equal("EXAMPLE_StepExpressions", message.RuleId);
+				Assert.Contains("Unfinished", message.Locations[0].PropertyPathWithNames);
+			}
 		}
 
 		[Fact]
