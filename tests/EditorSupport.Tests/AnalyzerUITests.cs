@@ -530,6 +530,24 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ARuleDisabledInTheRulesGridFindsNothingAgainAndItsSeverityIsChosenThere()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
+				host.Rules.GotoRule("TEST_Precondition");
+				DragonNet.Data rule = rules.GetRowData(rules.SelectedRows.FirstSelectedRow);
+				rule.SetObjectValue(new DragonNet.TIWValueArgs(2), RuleSeverity.RuleSeverityWarning);
+				Analyze(host);
+				Assert.Equal(RuleSeverity.RuleSeverityWarning, host.Manager.Project.Messages[0].Severity);
+				rule.SetNumericValue(new DragonNet.TIWValueArgs(3), 0);
+				Assert.False(host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").Enabled);
+				Analyze(host);
+				Assert.Equal(MessageStatus.Fixed, host.Manager.Project.Messages[0].Status);
+			}
+		}
+
+		[Fact]
 		public void TheRuleDialogAppliesTheRuleOnOK()
 		{
 			Rule rule = Utilities.Analyzer.NewRule("TEST_Other");
