@@ -38,12 +38,20 @@ namespace Host
 	}
 
 	// The standard settings in the styled controls: run mode, post action with its target step,
-	// failure and run-time-error options, mutex, and a report path resolved through the engine.
+	// failure and run-time-error options, mutex, a report path resolved through the engine (an error
+	// icon blinks beside it when the file is missing), the remote host, and a button that evaluates the
+	// precondition and shows the result in a toast.
 	public class StepOptionsPanel : SimpleStepSettingsPanelTab
 	{
+		readonly PathControl report = new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") };
+		readonly RemoteHostControl remoteHost = new RemoteHostControl { Name = "mRemoteHost", Height = 52 };
+		readonly TSButton check = new TSButton { Name = "mCheckPrecondition", Text = "Check precondition", Dock = DockStyle.Bottom };
+
+		public ToastMessageControl Toast { get; private set; }
+
 		public StepOptionsPanel() : base("Options", 0)
 		{
-			Size = new System.Drawing.Size(752, 340);
+			Size = new System.Drawing.Size(752, 420);
 			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
 			runMode.Initialize(EnumerationInfo.GetRunModes());
 			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
@@ -51,19 +59,47 @@ namespace Host
 			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
 			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },
 				new TSExprTextBox { Name = "mMutexName", PropertySpecifier = new StepMutexNameOrRefExprPropertySpecifier() });
+			// The browse-for-computer button (kind 1000) was in the control's saved designer state, which the plain .resx lacks.
+			remoteHost.RemoteHostExprTextBox.Buttons.Insert(-1, 1000);
+			remoteHost.RemoteHostExprTextBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHost");
+			remoteHost.SpecifyByExprCheckBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHostByExpr");
+			report.UpdateErrorProvider += delegate(ref string error) { if (report.AbsolutePath.Length == 0) error = "Report file not found"; };
+			check.Click += delegate { ShowPrecondition(); };
+			Controls.Add(check);
 			BoundPanel.Stack(this,
 				new TSLabel { Text = "Run mode" }, runMode,
 				new TSLabel { Text = "On pass" }, passAction, new StepListComboBox { Name = "mPassTarget", PropertySpecifier = new StepPassActionTargetByExprPropertySpecifier() },
 				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
 				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
 				mutex,
-				new TSLabel { Text = "Report file" }, new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") });
+				new TSLabel { Text = "Report file" }, report,
+				new TSLabel { Text = "Remote host" }, remoteHost);
+		}
+
+		void ShowPrecondition()
+		{
+			PropertyObject context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			Toast = new ToastMessageControl(check);
+			try
+			{
+				var expression = new NationalInstruments.TestStand.TSUtils.ExpressionWrapper(Engine);
+				expression.Text = context.GetValString("Step.TS.PreCond", 0);
+				Toast.Message = expression.Text + " is " + expression.Expression.Evaluate(context, 0).GetValString("", 0);
+				Toast.MessageType = MessageType.Information;
+			}
+			catch (System.Runtime.InteropServices.COMException e)
+			{
+				Toast.Message = e.Message;
+				Toast.MessageType = MessageType.Error;
+			}
+			Toast.Show(this);
 		}
 
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
 			BoundPanel.Refresh(this);
+			remoteHost.RefreshContents(SelectedSteps.EditManager.EditContext as PropertyObject);
 		}
 	}
 

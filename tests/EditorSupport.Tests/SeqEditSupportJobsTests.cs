@@ -108,6 +108,16 @@ namespace EditorSupport.Tests
 				Assert.Contains(Path.GetFileName(path), report.MRUList.Cast<string>());
 				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
 				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
+				Assert.Equal("bench3", Find<RemoteHostControl>(dialog, "mRemoteHost").RemoteHostExprTextBox.Text);
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+				Assert.True(report.ComboBox.SetControlText(Guid.NewGuid() + ".txt"));
+				Assert.Contains(report.Parent.Controls.OfType<TSBlinkingButton>(), b => b.Visible && b.ToolTipText == "Report file not found");
+				Find<TSButton>(dialog, "mCheckPrecondition").PerformClick();
+				ToastMessageControl toast = Find<Host.StepOptionsPanel>(dialog, "mStepSettingsPanel_1").Toast;
+				string message = toast.Message;
+				toast.Close();
+				Assert.Equal("Locals.x > 40 is True", message);
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
