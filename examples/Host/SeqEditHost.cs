@@ -14,13 +14,16 @@ using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
 {
-	// A custom step-type tab: the step's expressions in expression boxes.
+	// A custom step-type tab: the step's expressions in expression boxes, and a button that opens the
+	// step's looping in a modeless form.
 	public class StepExpressionsTab : StepTypeEditPanelTabInfo
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
-			StepTypeSettingsPanel panel = new StepExpressionsPanel();
-			BoundPanel.Stack(panel,
+			StepExpressionsPanel panel = new StepExpressionsPanel();
+			TSButton looping = new TSButton { Name = "mLooping", Text = "Looping..." };
+			looping.Click += delegate { panel.ShowLooping(); };
+			BoundPanel.Stack(panel, looping,
 				new TSLabel { Text = "Precondition" }, new TSExprTextBox { Name = "mPrecondition", PropertySpecifier = new StepPreconditionPropertySpecifier() },
 				new TSLabel { Text = "Pre-expression" }, new TSExprTextBox { Name = "mPreExpression", PropertySpecifier = new StepPreExpressionPropertySpecifier() },
 				new TSLabel { Text = "Post-expression" }, new TSExprTextBox { Name = "mPostExpression", PropertySpecifier = new StepPostExpressionPropertySpecifier() },
@@ -31,9 +34,51 @@ namespace Host
 
 	public class StepExpressionsPanel : StepTypeSettingsPanel
 	{
+		int loopForm;
+
+		protected override void Initialize()
+		{
+			base.Initialize();
+			loopForm = NewModelessForm("Looping", typeof(StepLoopPanel));
+		}
+
+		public void ShowLooping()
+		{
+			ShowForm(loopForm);
+		}
+
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			BoundPanel.Refresh(this);
+			RefreshModelessForm(loopForm);
+		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
+		}
+	}
+
+	// The step's looping, in the modeless form of the expressions tab.
+	public class StepLoopPanel : StepSettingsPanel
+	{
+		public StepLoopPanel()
+		{
+			Size = new System.Drawing.Size(400, 110);
+			TSComboBox loopType = new TSComboBox { Name = "mLoopType", PropertySpecifier = new StepLoopTypePropertySpecifier() };
+			loopType.Initialize(EnumerationInfo.GetStepLoopTypes());
+			BoundPanel.Stack(this, new TSLabel { Text = "Loop type" }, loopType,
+				new TSLabel { Text = "Loop while" }, new TSExprTextBox { Name = "mLoopWhile", PropertySpecifier = new StepLoopWhileExpressionPropertySpecifier() });
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			BoundPanel.Refresh(this);
+		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
 		}
 	}
 
@@ -164,6 +209,14 @@ namespace Host
 				if (control is IPropertyBindable)
 					((IPropertyBindable)control).RefreshControlValue();
 			}
+		}
+
+		// Registers the panel's bound controls so that the editor's goto-location finds them.
+		public static void Register(StepSettingsPanel panel)
+		{
+			foreach (Control control in All(panel))
+				if (control is IPropertyBindable)
+					panel.RegisterControlForGotoLocation((IPropertyBindable)control);
 		}
 
 		static List<Control> All(Control parent)

@@ -102,5 +102,25 @@ namespace EditorSupport.Tests
 			Assert.Contains("value=\"Skip\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
+
+		[Fact]
+		public void GotoLocationFindsTheBoundControlsOfThePanelAndOfItsModelessForm()
+		{
+			string path = CopyExample("Steps.seq.xml");
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mCancelButton", dialog =>
+			{
+				Host.StepExpressionsPanel panel = SeqEditSupportJobsTests.Find<Host.StepExpressionsPanel>(dialog, "mStepSettingsPanel_0");
+				Assert.Same(SeqEditSupportJobsTests.Find<TSExprTextBox>(panel, "mPrecondition"), panel.FindLocation("TS.PreCond", PropertyObjectElements.PropertyObjectElements_Value).Control);
+				TSExprTextBox loopWhile = (TSExprTextBox)panel.FindLocation("TS.LoopWhile", PropertyObjectElements.PropertyObjectElements_Value).Control;
+				Assert.Null(panel.FindLocation("TS.StatusExpr.Missing", PropertyObjectElements.PropertyObjectElements_Value));
+				SeqEditSupportJobsTests.Find<TSButton>(panel, "mLooping").PerformClick();
+				StepSettingsForm form = (StepSettingsForm)loopWhile.FindForm();
+				Assert.True(form.IsVisibleToUser);
+				Assert.Equal("RunState.LoopIndex < 3", loopWhile.Text);
+				form.Close();
+				Assert.False(form.IsVisibleToUser);
+			}));
+			File.Delete(path);
+		}
 	}
 }
