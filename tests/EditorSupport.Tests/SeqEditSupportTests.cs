@@ -122,5 +122,30 @@ namespace EditorSupport.Tests
 			}));
 			File.Delete(path);
 		}
+
+		[Fact]
+		public void TheFloatingErrorListShowsARowAnErrorSizesToThemAndHidesOnEscape()
+		{
+			TSImages.Initialize(Host.Program.Engine);
+			using (var parent = new ParametricSweepParametersUserControl())
+			using (var list = new NationalInstruments.TestStand.SeqEdit.SeqEditSupport.FloatingErrorList(parent))
+			{
+				var errors = new System.Collections.Generic.List<SweepLoopUtilities.SweepErrorInfo>
+				{
+					new SweepLoopUtilities.SweepErrorInfo("No values", "The parameter has no values.", "", 0, SweepErrorType.kWarning),
+					new SweepLoopUtilities.SweepErrorInfo("Bad start", "The start is not a number.", "StartExpr", 1, SweepErrorType.kError),
+				};
+				list.ClearList();
+				list.UpdateItemsInList(errors, null, "Seq[\"MainSequence\"].Main[\"Sweep\"]");
+				var grid = (System.Windows.Forms.DataGridView)list.Controls.Find("mErrorList", true)[0];
+				Assert.Equal(new object[] { "No values", "Bad start" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[1].Value).ToArray());
+				Assert.Same(errors[1], grid.Rows[1].Tag);
+				list.Show();
+				Assert.Equal(Math.Min(parent.PropertyPanelControl.Height, list.GetHeightForItems()), list.Height);
+				list.GetType().GetMethod("ErrorList_KeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(list, new object[] { grid, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Escape) });
+				Assert.False(list.Visible);
+			}
+		}
 	}
 }
