@@ -160,18 +160,31 @@ namespace Host
 			Controls.Add(grid);
 		}
 
-		public PropertyListPropertyPanelManager Manager { get { return manager; } }
+		static PropertyPanelCell Choice(IPropertySpecifier specifier, string description, System.Collections.IEnumerable items)
+		{
+			ComboBoxPropertyPanelCellBinder cell = new ComboBoxPropertyPanelCellBinder(specifier, description);
+			cell.ComboBoxProperties.ComboBoxItems = items;
+			return cell;
+		}
 
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			if (manager == null)
 			{
 				manager = new PropertyListPropertyPanelManager(grid);
-				ComboBoxPropertyPanelCellBinder runMode = new ComboBoxPropertyPanelCellBinder(new StepRunModePropertySpecifier(), "Run mode");
-				runMode.ComboBoxProperties.ComboBoxItems = EnumerationInfo.GetRunModes();
-				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"), runMode,
-					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure") };
-				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure" };
+				grid.Columns.GetColumnById(0).Width = 220;
+				grid.Columns.GetColumnById(1).Width = 480;
+				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"),
+					Choice(new StepRunModePropertySpecifier(), "Run mode", EnumerationInfo.GetRunModes()),
+					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure"),
+					Choice(new StepResultRecordingOptionPropertySpecifier(), "Result recording", EnumerationInfo.GetResultRecordingOptions()),
+					Choice(new StepModuleLoadOptionPropertySpecifier(), "Load option", EnumerationInfo.GetStepModuleLoadOptions()),
+					Choice(new StepModuleUnloadOptionPropertySpecifier(), "Unload option", EnumerationInfo.GetStepModuleUnloadOptions()),
+					Choice(new StepBatchSyncOptionPropertySpecifier(), "Batch synchronization", EnumerationInfo.GetBatchSynchronizationOptions()),
+					Choice(new StepWindowActivationPropertySpecifier(), "Window activation", EnumerationInfo.GetWindowActivationOptions()),
+					new CheckBoxPropertyPanelCellBinder(new StepSwitchExecEnabledPropertySpecifier(), "Switching enabled") };
+				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure", "Result recording", "Load option", "Unload option",
+					"Batch synchronization", "Window activation", "Switching enabled" };
 				manager.GetProperties += delegate(object sender, PropertyListPropertyPanelManager.GetPropertiesEventArgs e)
 				{
 					e.PropertyList.Clear();

@@ -89,10 +89,17 @@ namespace EditorSupport.Tests
 				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
 				Assert.True(runMode.SetControlValue("Fail"));
 				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+				PropertyPanelControl grid = Find<PropertyPanelControl>(dialog, "mPropertyPanel");
+				Assert.True(grid.StartEditing(4, 1));
+				TSComboBox loadOption = grid.Controls.OfType<TSComboBox>().Single();
+				Assert.True(loadOption.SetControlValue(NationalInstruments.TestStand.Interop.API.ModuleLoadOptions.LoadOption_PreloadWhenOpened));
+				Assert.True(grid.StopEditing());
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("name=\"Mode\" type=\"String\" value=\"Fail\"", text);
 			Assert.Contains("name=\"StepFCSeqF\" type=\"Boolean\" value=\"False\"", text);
+			Assert.Contains("name=\"LoadOpt\" type=\"Number\" value=\"1\"", text);
 			File.Delete(path);
 		}
 
