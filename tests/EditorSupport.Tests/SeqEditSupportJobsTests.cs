@@ -89,10 +89,17 @@ namespace EditorSupport.Tests
 				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
 				Assert.True(runMode.SetControlValue("Fail"));
 				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+				PropertyPanelControl grid = Find<PropertyPanelControl>(dialog, "mPropertyPanel");
+				Assert.True(grid.StartEditing(4, 1));
+				TSComboBox loadOption = grid.Controls.OfType<TSComboBox>().Single();
+				Assert.True(loadOption.SetControlValue(NationalInstruments.TestStand.Interop.API.ModuleLoadOptions.LoadOption_PreloadWhenOpened));
+				Assert.True(grid.StopEditing());
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("name=\"Mode\" type=\"String\" value=\"Fail\"", text);
 			Assert.Contains("name=\"StepFCSeqF\" type=\"Boolean\" value=\"False\"", text);
+			Assert.Contains("name=\"LoadOpt\" type=\"Number\" value=\"1\"", text);
 			File.Delete(path);
 		}
 
@@ -108,6 +115,16 @@ namespace EditorSupport.Tests
 				Assert.Contains(Path.GetFileName(path), report.MRUList.Cast<string>());
 				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
 				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
+				Assert.Equal("bench3", Find<RemoteHostControl>(dialog, "mRemoteHost").RemoteHostExprTextBox.Text);
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+				Assert.True(report.ComboBox.SetControlText(Guid.NewGuid() + ".txt"));
+				Assert.Contains(report.Parent.Controls.OfType<TSBlinkingButton>(), b => b.Visible && b.ToolTipText == "Report file not found");
+				Find<TSButton>(dialog, "mCheckPrecondition").PerformClick();
+				ToastMessageControl toast = Find<Host.StepOptionsPanel>(dialog, "mStepSettingsPanel_1").Toast;
+				string message = toast.Message;
+				toast.Close();
+				Assert.Equal("Locals.x > 40 is True", message);
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);

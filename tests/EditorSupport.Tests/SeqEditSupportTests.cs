@@ -102,5 +102,50 @@ namespace EditorSupport.Tests
 			Assert.Contains("value=\"Skip\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
+
+		[Fact]
+		public void GotoLocationFindsTheBoundControlsOfThePanelAndOfItsModelessForm()
+		{
+			string path = CopyExample("Steps.seq.xml");
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mCancelButton", dialog =>
+			{
+				Host.StepExpressionsPanel panel = SeqEditSupportJobsTests.Find<Host.StepExpressionsPanel>(dialog, "mStepSettingsPanel_0");
+				Assert.Same(SeqEditSupportJobsTests.Find<TSExprTextBox>(panel, "mPrecondition"), panel.FindLocation("TS.PreCond", PropertyObjectElements.PropertyObjectElements_Value).Control);
+				TSExprTextBox loopWhile = (TSExprTextBox)panel.FindLocation("TS.LoopWhile", PropertyObjectElements.PropertyObjectElements_Value).Control;
+				Assert.Null(panel.FindLocation("TS.StatusExpr.Missing", PropertyObjectElements.PropertyObjectElements_Value));
+				SeqEditSupportJobsTests.Find<TSButton>(panel, "mLooping").PerformClick();
+				StepSettingsForm form = (StepSettingsForm)loopWhile.FindForm();
+				Assert.True(form.IsVisibleToUser);
+				Assert.Equal("RunState.LoopIndex < 3", loopWhile.Text);
+				form.Close();
+				Assert.False(form.IsVisibleToUser);
+			}));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void TheFloatingErrorListShowsARowAnErrorSizesToThemAndHidesOnEscape()
+		{
+			TSImages.Initialize(Host.Program.Engine);
+			using (var parent = new ParametricSweepParametersUserControl())
+			using (var list = new NationalInstruments.TestStand.SeqEdit.SeqEditSupport.FloatingErrorList(parent))
+			{
+				var errors = new System.Collections.Generic.List<SweepLoopUtilities.SweepErrorInfo>
+				{
+					new SweepLoopUtilities.SweepErrorInfo("No values", "The parameter has no values.", "", 0, SweepErrorType.kWarning),
+					new SweepLoopUtilities.SweepErrorInfo("Bad start", "The start is not a number.", "StartExpr", 1, SweepErrorType.kError),
+				};
+				list.ClearList();
+				list.UpdateItemsInList(errors, null, "Seq[\"MainSequence\"].Main[\"Sweep\"]");
+				var grid = (System.Windows.Forms.DataGridView)list.Controls.Find("mErrorList", true)[0];
+				Assert.Equal(new object[] { "No values", "Bad start" }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[1].Value).ToArray());
+				Assert.Same(errors[1], grid.Rows[1].Tag);
+				list.Show();
+				Assert.Equal(Math.Min(parent.PropertyPanelControl.Height, list.GetHeightForItems()), list.Height);
+				list.GetType().GetMethod("ErrorList_KeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(list, new object[] { grid, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Escape) });
+				Assert.False(list.Visible);
+			}
+		}
 	}
 }
