@@ -712,8 +712,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				Alias("Step", step);
 			if (sequence != null)
 			{
-				Alias("Locals", sequence.Get("Locals"));
-				Alias("Parameters", sequence.Get("Parameters"));
+				Alias("Locals", (PropObj)sequence.Locals);
+				Alias("Parameters", (PropObj)sequence.Parameters);
 			}
 			if (file is SeqFileObj)
 				Alias("FileGlobals", file.Get("FileGlobalDefaults"));

@@ -1139,7 +1139,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
-		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
+		public virtual TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
 		{
 			return Get(lookupString).Definition;
 		}

@@ -7,7 +7,8 @@ using NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.Interop.AdapterAPI
 {
-	internal abstract class ModuleBase : Module
+	// A module is also the property object of its data (an alias of TS.SData), as the code casts it.
+	internal abstract class ModuleBase : PropObj, Module
 	{
 		public Step Step { get; }
 		readonly PropertyObject detached;
@@ -17,6 +18,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		// renames: pairs of member name and path (under TS.SData) where the member's value is kept; other members
 		// are kept at prefix + member name.
 		protected ModuleBase(Step step, PropertyObject detached, string adapterKeyName, string what, string prefix, params string[] renames)
+			: base(PropertyValueTypes.PropValType_Container)
 		{
 			Step = step;
 			this.adapterKeyName = adapterKeyName;
@@ -24,6 +26,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			this.what = what;
 			this.prefix = prefix;
 			this.renames = renames;
+			alias = Of(Data);
 		}
 
 		internal PropertyObject Data
@@ -92,7 +95,16 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		public PropertyObject AsPropertyObject()
 		{
-			return Data;
+			return this;
+		}
+
+		// The module's type is the module of the step's type where that is a module of this adapter, else the module itself.
+		public override TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
+		{
+			if (detached != null || lookupString.Length > 0)
+				return base.GetTypeDefinition(lookupString, options);
+			Module type = Step.StepType is Step stepType ? stepType.Module : null;
+			return type != null && type.GetType() == GetType() ? (TypeDefinition)type : this;
 		}
 
 		public Adapter Adapter
