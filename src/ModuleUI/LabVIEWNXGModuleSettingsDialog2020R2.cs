@@ -47,7 +47,7 @@ namespace ModuleUI
         private System.Windows.Forms.Button mHelpButton;
         private System.Windows.Forms.Button mCancelButton;
         private System.Windows.Forms.Button mOKButton;
-        private StepLabVIEWNXGModuleSettingsCtrl mLabVIEWNXGModuleSettingsPanel;
+        private StepLabVIEWNXGModuleSettingsCtrl2020R2 mLabVIEWNXGModuleSettingsPanel;
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -80,6 +80,7 @@ namespace ModuleUI
             mCancelButton.Text = MiscUtil.RString(mEngine, "COMMON_DLG", "CANCEL_BTN_LABEL");
 
             mLabVIEWNXGModuleSettingsPanel.SetDialogMode(true);
+            mLabVIEWNXGModuleSettingsPanel.SetDialogControls(mOKButton, mCancelButton);
 
             // Parameter logging is turned off whenever several modules are being merged.
             mLabVIEWNXGModuleSettingsPanel.SupportsParameterLogging = !isMergingMultipleModules;
@@ -250,7 +251,7 @@ namespace ModuleUI
         {
             this.mTabControl = new System.Windows.Forms.TabControl();
             this.mModuleTabPage = new System.Windows.Forms.TabPage();
-            this.mLabVIEWNXGModuleSettingsPanel = new ModuleUI.StepLabVIEWNXGModuleSettingsCtrl();
+            this.mLabVIEWNXGModuleSettingsPanel = new ModuleUI.StepLabVIEWNXGModuleSettingsCtrl2020R2();
             this.mHelpButton = new System.Windows.Forms.Button();
             this.mCancelButton = new System.Windows.Forms.Button();
             this.mOKButton = new System.Windows.Forms.Button();

@@ -92,7 +92,7 @@ namespace ModuleUI
 
 			set
 			{
-				mButtonImages.Images[0] = value;
+				if (value != null) mButtonImages.Images[0] = value;
 			}
 		}
 
@@ -245,8 +245,8 @@ namespace ModuleUI
 			// 
 			this.mExpressVIMenuImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("mExpressVIMenuImages.ImageStream")));
 			this.mExpressVIMenuImages.TransparentColor = System.Drawing.Color.Transparent;
-			this.mExpressVIMenuImages.Images.SetKeyName(0, "ExpressVI.ico");
-			this.mExpressVIMenuImages.Images.SetKeyName(1, "ni_LV_ExpressMenu_refresh.ico");
+			this.mExpressVIMenuImages.Images.Add("ExpressVI.ico", new System.Drawing.Bitmap(16, 16));
+			this.mExpressVIMenuImages.Images.Add("ni_LV_ExpressMenu_refresh.ico", new System.Drawing.Bitmap(16, 16));
 			// 
 			// mExpressVIMenuButton
 			// 
@@ -263,7 +263,7 @@ namespace ModuleUI
 			// 
 			this.mButtonImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("mButtonImages.ImageStream")));
 			this.mButtonImages.TransparentColor = System.Drawing.Color.Transparent;
-			this.mButtonImages.Images.SetKeyName(0, "ni_ExpressVI16.ico");
+			this.mButtonImages.Images.Add("ni_ExpressVI16.ico", new System.Drawing.Bitmap(16, 16));
 			// 
 			// mExpressVIContextMenu
 			// 

@@ -536,7 +536,7 @@ namespace ModuleUI
         /// </summary>
         internal static Bitmap GetTemporaryGVIImage(Engine engine)
         {
-            string gviImageFilePath = Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Components), @"Icons\NI_SequenceEditor\StepSettings\LabVIEWNXG_GVIHelpImage.png");
+            string gviImageFilePath = Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Components), @"Icons\NI_SequenceEditor\StepSettings\LabVIEWNXG_GVIHelpImage.png".Replace('\\', Path.DirectorySeparatorChar));
             using (Image gviImage = Image.FromFile(gviImageFilePath))
             {
                 Bitmap gviBitmapImage = new Bitmap(gviImage.Width, gviImage.Height);

@@ -622,7 +622,7 @@ namespace ModuleUI {
         /// </summary>
         internal static System.Drawing.Bitmap GetTemporaryGVIImage(Engine engine)
         {
-            string imagePath = System.IO.Path.Combine(engine.GetTestStandPath(IconsBasePath), "Icons\\NI_SequenceEditor\\StepSettings\\LabVIEWNXG_GVIHelpImage.png");
+            string imagePath = System.IO.Path.Combine(engine.GetTestStandPath(IconsBasePath), "Icons\\NI_SequenceEditor\\StepSettings\\LabVIEWNXG_GVIHelpImage.png".Replace('\\', System.IO.Path.DirectorySeparatorChar));
             using (System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(imagePath))
             {
                 System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(sourceImage.Width, sourceImage.Height);
