@@ -44,6 +44,8 @@ namespace Host
 		static bool Display(Engine engine, string job, SequenceFile file, Step step, out bool cancelled)
 		{
 			string name;
+			// The step panels that open the pickers and the property node dialog have loaded the engine's images.
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
 			switch (job)
 			{
 				case "dotnet-module": return ModuleUI.DotNetModuleSettingsDialog.Display(engine, step, 0, out cancelled);
