@@ -6,10 +6,17 @@ using NationalInstruments.TestStand.Interop.API;
 namespace NationalInstruments.TestStand.Interop.AdapterAPI
 {
 	// What every adapter's parameter has: a name, a value expression or the default value, and (for arrays) elements.
-	internal abstract class ParamNode : Node
+	internal abstract class ParamNode : Node, PropertyObject
 	{
 		protected ParamNode(PropertyObject po) : base(po)
 		{
+			AddMissingFields();
+		}
+
+		// The parameter's type: a parameter of the same adapter on an empty container, whose values are the defaults.
+		TypeDefinition PropertyObject.GetTypeDefinition(string lookupString, OptionsValue options)
+		{
+			return string.IsNullOrEmpty(lookupString) ? (TypeDefinition)View(new PropObj(PropertyValueTypes.PropValType_Container), GetType()) : Po.GetTypeDefinition(lookupString, options);
 		}
 
 		public string ParameterName { get { return G(Po.Name); } set { P(value); } }
@@ -134,6 +141,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ValueExpr", "ArgVal", "TypeDisplayString", "DisplayType", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StrPass", "Direction", "Direction", "WireRequirement", "WireRequirement", "", "ArgDisplayVal", "", "PartiallySpecified", "", "Caption", "", "Label", "", "NumType", "", "ClusterType", "", "ReferenceType" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
+		}
+
 		public LabVIEWParameterCategories Category { get { return G<LabVIEWParameterCategories>(); } }
 		public LabVIEWParameterTypes Type { get { return G<LabVIEWParameterTypes>(); } }
 		public LabVIEWParameterDirections Direction { get { return G<LabVIEWParameterDirections>(); } }
@@ -159,6 +173,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ValueExpr", "ArgumentValue", "UseDefaultValue", "UseDefaultValues", "PassAsBinaryString", "StringPassing", "Type", "Type", "", "ArrayType", "", "DisplayType", "", "ArgumentDisplayValue" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
+		}
+
 		public LabVIEWNXGParameterCategories Category { get { return G<LabVIEWNXGParameterCategories>(); } }
 		public LabVIEWNXGParameterTypes Type { get { return G<LabVIEWNXGParameterTypes>(); } }
 		public LabVIEWNXGParameterDirections Direction { get { return G<LabVIEWNXGParameterDirections>(); } }
@@ -179,6 +200,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
+		}
+
 		public DotNetParameterTypes Type { get { return G<DotNetParameterTypes>(); } }
 		public string DisplayType { get { return TypeDisplayString; } }
 		public int Direction { get { return G<int>(); } }
@@ -196,6 +224,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		CParam(PropertyObject po) : base(po)
 		{
+		}
+
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "Category", "Type", "Type", "NumType", "Pass", "NumPass", "PassArrayElementBy", "ElemPass", "ResultAction", "ResultAct", "StringBufferSizeExpr", "StrSize", "ImaginaryPartValueExpr", "ArgValImag", "ArrayDimensions", "ArrayDimensionsSize", "StructType", "StructType", "Flags", "Flags", "", "ArgDisplayVal", "", "ObjType", "", "StrPass" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
 		}
 
 		public CommonCParameter AsCommonCParameter()
@@ -252,6 +287,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "UseDefaultValue", "UseDefault", "TypeDisplayString", "DisplayType", "IsOptional", "IsServerOptional", "Direction", "Direction", "", "ArgDisplayVal" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
+		}
+
 		public PropertyValueTypes Type { get { return G<PropertyValueTypes>(); } }
 		public string DisplayType { get { return TypeDisplayString; } }
 		public int Direction { get { return G<int>(); } }
@@ -265,6 +307,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgumentValue", "Category", "Type", "", "ArgumentDisplayValue" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
+		}
+
 		public PythonParameterCategories Category { get { return G<PythonParameterCategories>(); } set { P(value); } }
 	}
 
@@ -272,6 +321,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		SeqParam(PropertyObject po) : base(po)
 		{
+		}
+
+		static readonly string[] fields = { "ValueExpr", "Expr", "UseDefaultValue", "UseDef" };
+
+		protected override string[] Fields
+		{
+			get { return fields; }
 		}
 
 		public string Name { get { return ParameterName; } }
@@ -371,7 +427,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			string t = (typeName ?? "").ToLowerInvariant();
 			int flags = t.Contains("str") || t.Contains("char") ? (int)API.PropertyValueTypeFlags.PropValTypeFlag_String
 				: System.Text.RegularExpressions.Regex.IsMatch(t, @"int|double|float|single|byte|short|long|decimal|num|dbl|sgl") ? (int)API.PropertyValueTypeFlags.PropValTypeFlag_Number : -1;
-			return new EvalTypes { NamedTypes = new string[0], ArrayOfNamedTypes = new string[0], PropertyValueTypeFlags = flags };
+			return new EvalTypes { NamedTypes = new string[0], ArrayOfNamedTypes = new string[0], AllowedRepresentations = new PropertyRepresentations[0], AllowedArrayRepresentations = new PropertyRepresentations[0], PropertyValueTypeFlags = flags };
 		}
 	}
 }

@@ -46,25 +46,36 @@ namespace EditorSupport.Tests
 			return path;
 		}
 
-		// Runs a job; once its dialog shows, lets `act` work on it, then clicks the named button on it.
+		// Runs a job; once its dialog shows, lets `act` work on it, then clicks the named button on it. The watcher
+		// gives up after 60 s and keeps its failures to itself (a failure on another thread would end the runner).
 		static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
+			var before = new System.Collections.Generic.List<Form>();
+			foreach (Form form in Application.OpenForms)
+				before.Add(form);
 			var watcher = new Thread(() =>
 			{
-				Form dialog = null;
-				while (dialog == null)
+				try
 				{
-					Thread.Sleep(200);
-					foreach (Form form in Application.OpenForms)
-						dialog = form;
+					Form dialog = null;
+					for (int i = 0; i < 300 && dialog == null; i++)
+					{
+						Thread.Sleep(200);
+						foreach (Form form in Application.OpenForms)
+							if (!before.Contains(form) && form.IsHandleCreated && form.Visible)
+								dialog = form;
+					}
+					Thread.Sleep(500);
+					dialog.Invoke((Action)(() =>
+					{
+						if (act != null)
+							act(dialog);
+						((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+					}));
 				}
-				Thread.Sleep(500);
-				dialog.Invoke((Action)(() =>
+				catch (Exception)
 				{
-					if (act != null)
-						act(dialog);
-					((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
-				}));
+				}
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
@@ -73,11 +84,11 @@ namespace EditorSupport.Tests
 			return result;
 		}
 
-		// Runs a module job on a step of examples/Host/files/Modules.seq.xml (VI, GVI, Py).
+		// Runs a module job on a step of examples/Host/files/ModuleDialogs.seq.xml (VI, GVI, Py).
 		static int RunAndClick(string job, string step, string button)
 		{
 			EngineHome();
-			string path = SeqEditSupportTests.CopyExample("Modules.seq.xml");
+			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
 			return RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, job, path, step), button);
 		}
 
