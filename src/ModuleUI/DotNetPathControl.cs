@@ -117,6 +117,7 @@ namespace ModuleUI
 
 			// The GAC list must exist before base initialization, because the value converter
 			// below uses mGacAssemblyList to turn the stored value into display text.
+			mDotNetAdapter = mDotNetAdapter ?? initializationData.Engine.GetAdapterByKeyName("DotNet Adapter") as NationalInstruments.TestStand.Interop.AdapterAPI.DotNetAdapter;
 			RenewGacList();			
 								
 			base.Initialize (translator, initializationData);
