@@ -46,6 +46,33 @@ namespace Host
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				return 0;
 			}),
+			Row("property-preview", "<sequence file> <step>: previews the import of the step's enabled sources as differences", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				Step step = FindStep(file, a[1]);
+				object unused;
+				SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out unused);
+				List<ImportPreviewSourceInfo> sources = new List<ImportPreviewSourceInfo>();
+				PropertyObject all = step.AsPropertyObject().GetPropertyObject("PropertyLoaderSources", 0);
+				for (int i = 0; i < all.GetNumElements(); i++)
+					if (all.GetPropertyObjectByOffset(i, 0).GetValBoolean("Enabled", 0))
+						sources.Add(new ImportPreviewSourceInfo(all.GetPropertyObjectByOffset(i, 0), context));
+				PropertyLoaderReflection.LoadAssemblies(Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"), Engine);
+				PropertyLoaderReflection.InvokeFunctionWithoutHandlingException(null, "NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", "ImportPreview", new object[] { sources, context });
+				Console.WriteLine(sources.Count);
+				return 0;
+			}),
+			Row("property-db-config", "<connection string>: picks a database connection among those saved in the engine's LocalCache/ConnectionSource.ini; prints the result and the chosen string", a =>
+			{
+				Directory.CreateDirectory(Engine.GetTestStandPath(TestStandPaths.TestStandLocalCache));
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
+				using (PropertyLoaderDatabaseConfiguration dialog = new PropertyLoaderDatabaseConfiguration(Engine, null, false))
+				{
+					dialog.LaunchDialog(a[0]);
+					Console.WriteLine(dialog.DialogResult + "\t" + dialog.ConnectionString);
+				}
+				return 0;
+			}),
 		};
 
 		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so

@@ -57,6 +57,38 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewShowsTheImportWithoutChangingTheFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\n");
+			string text = File.ReadAllText(path);
+			Assert.Equal("1", RunOnExample("ImportPreviewForm", f => f.Close(), "property-preview", path, "Load Limits"));
+			Assert.Equal(text, File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
+		{
+			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
+			string ini = Path.Combine(home, "LocalCache", "ConnectionSource.ini");
+			Directory.CreateDirectory(Path.GetDirectoryName(ini));
+			// A saved string is kept in quoted lines of at most 80 characters.
+			File.WriteAllText(ini, "[Main DB]\nDataLink Line0001=\"Host=localhost;Username=postgres\"\nDataLink Line0002=\";Database=postgres\"\n");
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			try
+			{
+				Assert.Equal("OK\tHost=localhost;Username=postgres;Database=postgres", TSUtilsJobsTests.RunWithForm("PropertyLoaderDatabaseConfiguration", f =>
+				{
+					TSUtilsJobsTests.Press(f, "mAddButton");
+					((ListBox)f.Controls.Find("mConnectionList", true)[0]).SelectedIndex = 1;
+					TSUtilsJobsTests.Press(f, "mOkButton");
+				}, "property-db-config", "Host=other"));
+			}
+			finally { Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", null); }
+			Assert.Contains("[New Connection1]", File.ReadAllText(ini));
+		}
+
+		[Fact]
 		public void LookupsSplitIntoCategorySequenceStepAndRest()
 		{
 			Assert.Equal("Step\tMain\tS1\tLimits.Low", Run("property-lookup-details", "Sequence[\"Main\"].Step[\"S1\"].Limits.Low"));

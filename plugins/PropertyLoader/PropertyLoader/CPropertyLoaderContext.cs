@@ -25,7 +25,9 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		{
 			mContext = context;
 			mSequenceFile = sequenceFile ?? (context != null ? context.SequenceFile : null);
-			SourcePath = sourcePath;
+			// A relative source is beside the sequence file.
+			SourcePath = mSequenceFile != null && !string.IsNullOrEmpty(mSequenceFile.Path) && !Path.IsPathRooted(sourcePath)
+				? Path.Combine(Path.GetDirectoryName(mSequenceFile.Path), sourcePath) : sourcePath;
 			AliasPath = aliasPath;
 			Operation = operation;
 			IsUsingTool = isUsingTool;
@@ -120,7 +122,14 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		/// </summary>
 		internal IEnumerable<string[]> ReadSource()
 		{
-			return (IsWorkbook ? NI_Excel.ExcelPluginHelper.ReadRows(SourcePath) : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
+			return (IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
+		}
+
+		// Apart and not inlined, so that the Excel plug-in loads only for workbooks.
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private List<string[]> ReadWorkbook()
+		{
+			return NI_Excel.ExcelPluginHelper.ReadRows(SourcePath);
 		}
 
 		/// <summary>

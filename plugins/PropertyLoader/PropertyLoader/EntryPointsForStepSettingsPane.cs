@@ -100,7 +100,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				File.Copy(source.TargetSequenceFile.Path, copyPath);
 				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				ImportOptions options = new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)source.PropertyNotPresentInDestinationAction };
-				new CPropertyLoaderContext(context, source.SourceLocation, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
+				string location = Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.SourceLocation);
+				new CPropertyLoaderContext(context, location, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
 				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
 				files.Add(copy.AsPropertyObjectFile());
 				names.Add(source.SourceName);
