@@ -3,6 +3,7 @@
 // sequence file (as the step's pane does), saves the file and prints the step's description. Their rows are in Jobs.cs.
 // io-new-step: a configuration put into a Create Session step, then the step initialized as a new one (session
 // variables, name, description, adapter); prints the step's name and its sequence's locals. Its row is in Jobs.cs.
+// io-config-info and io-edit-session: the configuration's dialog and a session variable's (below).
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.IOConfigurationFramework;
@@ -45,6 +46,48 @@ namespace Host
 				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
 					return sequence.GetStep(i, StepGroups.StepGroup_Main);
 			return null;
+		}
+
+		// io-config-info: a configuration of the store, its sessions and their attributes, in its dialog.
+		public static int Info(Engine engine, string configuration)
+		{
+			IOConfiguration config;
+			if (!IOConfigurationManager.GetInstance(engine).TryGetIOConfiguration(configuration, out config))
+				return 3;
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
+			using (var dialog = new IOConfigurationInfoDialog())
+			{
+				dialog.Initialize(config, engine);
+				dialog.ShowDialog();
+				dialog.Cleanup();
+			}
+			return 0;
+		}
+
+		// io-edit-session: the session variable at the lookup in the file's data, edited in its dialog on a copy, as the
+		// variables view does; the file is saved when it changed; prints the session's logical name, type, model, location.
+		public static int EditSession(Engine engine, string path, string lookup)
+		{
+			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			PropertyObject session = file.AsPropertyObjectFile().Data.GetPropertyObject(lookup, 0);
+			PropertyObject copy = session.Clone("", 0x28000000);
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
+			bool modified;
+			using (var dialog = new EditSessionInfoDialog())
+			{
+				dialog.Initialize(copy, engine);
+				modified = dialog.DisplayDialog() && dialog.DialogResult == System.Windows.Forms.DialogResult.OK;
+				dialog.Cleanup();
+			}
+			if (modified)
+			{
+				session.Parent.SetPropertyObject(session.Name, 0x400000, copy);
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				session = copy;
+			}
+			foreach (string name in new[] { "LogicalName", "InstrumentType", "ModelName", "Location" })
+				Console.WriteLine(session.GetValString("Attributes.SessionData.SessionInfo." + name, 0));
+			return modified ? 0 : 1;
 		}
 
 		public static int StepDesc(Engine engine, string path, string stepName, string configuration)

@@ -170,6 +170,8 @@ namespace Host
 			Row("close-session", "<sequence file> <step>: the Close Session step's pane", a => StepPanesHost.Run(Engine, "close-session", a[0], a[1])),
 			Row("nxg-gvi", "<sequence file> <step>: the Run GVI Asynchronously step's pane", a => StepPanesHost.Run(Engine, "nxg-gvi", a[0], a[1])),
 			Row("nxg-gvi-specify", "<sequence file> <step>: the GVI's module dialog through a temporary step", a => StepPanesHost.Run(Engine, "nxg-gvi-specify", a[0], a[1])),
+			Row("io-config-info", "<configuration>: its sessions and their attributes", a => IOConfigHost.Info(Engine, a[0])),
+			Row("io-edit-session", "<sequence file> <session variable lookup>: edits the session's information", a => IOConfigHost.EditSession(Engine, a[0], a[1])),
 			Row("model-options", "<version> [<file>...]: legacy option and result processing paths, type versions, each file's kind", a => ModelSupportHost.Run(Engine, new System.Version(a[0]), a.Skip(1).ToArray())),
 		};
 	}

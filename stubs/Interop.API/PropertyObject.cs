@@ -772,7 +772,11 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool IsEqualTo(PropertyObject other, OptionsValue options)
 		{
-			return other != null && SameAs(Of(other));
+			if (other == null || !SameAs(Of(other)))
+				return false;
+			// The attributes count too, as when a session variable's information (kept in its attributes) is edited.
+			PropObj a = Target.attributes, b = Of(other).Target.attributes;
+			return a == null || a.items.Count == 0 ? b == null || b.items.Count == 0 : b != null && a.SameAs(b);
 		}
 
 		public string GetLocation(PropertyObject relativeTo)

@@ -107,5 +107,34 @@ namespace EditorSupport.Tests
 			watcher.Join();
 			Assert.Equal("DMM 2.0", output.ToString().Trim());
 		}
+
+		[Fact]
+		public void InfoDialogListsTheConfigurationsSessions()
+		{
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.IOConfigurationInfoDialog>(new[] { "io-config-info", "Bench" }, "mOKButton", dialog =>
+			{
+				var sessions = SeqEditSupportJobsTests.Find<ListView>(dialog, "mSessionsList");
+				Assert.Equal(new[] { "DMM1" }, sessions.Items.Cast<ListViewItem>().Select(item => item.Text));
+				Assert.True(sessions.Items[0].Selected);
+			}));
+		}
+
+		[Fact]
+		public void EditedSessionLocationIsSavedWithTheVariable()
+		{
+			string path = Path.Combine(dir, "s.seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/><Prop name=\"FileGlobalDefaults\" type=\"Container\">" +
+				"<Prop name=\"DMM1\" type=\"Container\" typeName=\"NI_IOSession\"><Attributes><Prop name=\"SessionData\" type=\"Container\"><Prop name=\"PluginId\" type=\"String\" value=\"dmm\"/>" +
+				"<Prop name=\"SessionInfo\" type=\"Container\"><Prop name=\"LogicalName\" type=\"String\" value=\"DMM1\"/><Prop name=\"InstrumentType\" type=\"String\" value=\"DMM\"/>" +
+				"<Prop name=\"ModelName\" type=\"String\" value=\"4071\"/><Prop name=\"Location\" type=\"String\" value=\"PXI1Slot2\"/><Prop name=\"ChannelList\" type=\"String\" value=\"\"/></Prop>" +
+				"</Prop></Attributes></Prop></Prop></Prop></PropertyObjectFile>");
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.EditSessionInfoDialog>(new[] { "io-edit-session", path, "FileGlobalDefaults.DMM1" }, "mOKButton", dialog =>
+			{
+				DragonNet.Data location = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mSessionInfoControl").RootObject.GetChild(3);
+				// A blank location is refused; the value column is column 1.
+				Assert.True(location.SetStringValue(new DragonNet.TIWValueArgs(1), "PXI1Slot5"));
+			}));
+			Assert.Contains("value=\"PXI1Slot5\"", File.ReadAllText(path));
+		}
 	}
 }
