@@ -7,12 +7,22 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 		static partial void CreateModule(Step step, string adapterKeyName, ref Module module);
 		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter);
+		static partial void CreateProperty(string kind, ref PropObj property);
 
 		internal static Module NewModule(Step step, string adapterKeyName)
 		{
 			Module module = null;
 			CreateModule(step, adapterKeyName, ref module);
 			return module ?? new GenericModule(step, adapterKeyName);
+		}
+
+		// A property of a kind the adapters make (one that is also a module, as a step type's GVIModule), else a plain one.
+		internal static PropObj NewProperty(string kind, PropertyValueTypes type)
+		{
+			PropObj property = null;
+			if (kind.Length > 0)
+				CreateProperty(kind, ref property);
+			return property ?? new PropObj(type);
 		}
 
 		internal static Adapter NewAdapter(Engine engine, string adapterKeyName)

@@ -465,6 +465,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new PropObj(valueType);
 		}
 
+		// The kind a file names a property by when the adapters make it (a module's data); "" for a plain one.
+		internal virtual string Kind { get { return ""; } }
+
 		internal void CopyFrom(PropObj src)
 		{
 			src = src.Target;

@@ -35,6 +35,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				e.Add(new XAttribute("kind", "Step"));
 			else if (p is SequenceObj)
 				e.Add(new XAttribute("kind", "Sequence"));
+			else if (p.Kind.Length > 0)
+				e.Add(new XAttribute("kind", p.Kind));
 			if (p.typeName.Length > 0)
 				e.Add(new XAttribute("typeName", p.typeName));
 			switch (p.valueType)
@@ -75,7 +77,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropertyValueTypes type = KindOf((string)e.Attribute("type"));
 			string kind = (string)e.Attribute("kind") ?? "";
-			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : new PropObj(type);
+			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : AdapterHooks.NewProperty(kind, type);
 			if (p.items != null)
 				p.items.Clear();
 			p.valueType = type;

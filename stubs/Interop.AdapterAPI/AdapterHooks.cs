@@ -25,6 +25,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
+		static partial void CreateProperty(string kind, ref PropObj property)
+		{
+			if (kind == NXGModuleProperty.KindName)
+				property = new NXGModuleProperty();
+		}
+
 		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter)
 		{
 			lock (adapters)

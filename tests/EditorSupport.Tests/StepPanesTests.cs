@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using Xunit;
@@ -57,6 +58,28 @@ namespace EditorSupport.Tests
 				Console.SetOut(stdout);
 			}
 			Assert.Equal("1", output.ToString().Trim());
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void RunGVIPaneShowsTheGVIAndWritesTheNewThreadContextToTheModule()
+		{
+			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"><Prop name=\"SData\" type=\"Container\">" +
+				"<Prop name=\"AsyncThreadExpr\" type=\"String\" value=\"\"/><Prop name=\"AutoWaitAsync\" type=\"Boolean\" value=\"True\"/></Prop></Prop>" +
+				"<Prop name=\"GVIModule\" type=\"Container\" kind=\"NXGModule\"><Attributes><Prop name=\"UseContextOfNewThread\" type=\"Boolean\" value=\"False\"/></Attributes>" +
+				"<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"Demo.lvproject\"/><Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Demo::Run.gvi\"/>" +
+				"<Prop name=\"GLLPath\" type=\"String\" value=\"Demo.gll\"/><Prop name=\"GVIQualifiedName\" type=\"String\" value=\"Demo::Run.gvi\"/></Prop></Prop></Prop>");
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "nxg-gvi", path, "Run" }, "mOKButton", dialog =>
+			{
+				// The box and its container have one name.
+				TextBox path = dialog.Controls.Find("mGVIPathTextBox", true).OfType<TextBox>().Single();
+				// The project's or, when the adapter runs GVIs in their source environment, the library's.
+				Assert.EndsWith("#Demo::Run.gvi", path.Text);
+				var newThread = SeqEditSupportJobsTests.Find<RadioButton>(dialog, "mUseContextOfNewThreadRadioButton");
+				Assert.False(newThread.Checked);
+				newThread.PerformClick();
+			}));
+			Assert.Contains("name=\"UseContextOfNewThread\" type=\"Boolean\" value=\"True\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
 	}

@@ -30,6 +30,9 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
       // both use the Location binder, and InstrumentType uses the AliasName binder.
       switch ((CreateSessionColumnIds)columnID)
       {
+        case CreateSessionColumnIds.Name:
+          virtualColumnID = (int)CreateSessionColumnIds.IOConfigurationName;
+          break;
         case CreateSessionColumnIds.InstrumentType:
           virtualColumnID = (int)CreateSessionColumnIds.AliasName;
           break;
