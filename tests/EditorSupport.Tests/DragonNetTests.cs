@@ -181,5 +181,28 @@ namespace EditorSupport.Tests
 				Assert.Equal(2, model.Children[2].Level);
 			}
 		}
+
+		[Fact]
+		public void ColumnHiddenInHeaderKeepsItsCellsButNotItsHeader()
+		{
+			using (Form form = new Form())
+			{
+				Item model = NewModel();
+				Panel panel = new Panel { Dock = DockStyle.Fill };
+				DragonNet.HeaderManager.Column check = new DragonNet.HeaderManager.Column("", 25, 25, true, 2);
+				check.HiddenInHeader = true;
+				panel.Columns.Add(check);
+				panel.Columns.Add("Name", 180, true, 0);
+				form.Controls.Add(panel);
+				form.Show();
+				panel.RootObject = new ItemData(model);
+
+				int headerHeight = panel.Font.Height + 8;
+				Assert.Equal(25, panel.Columns.GetLeft(1));
+				Assert.Equal(-1, panel.GetColumnIndexFromPoint(6, 2));
+				panel.Click(new Point(6, headerHeight + 2 * panel.RowHeight + panel.RowHeight / 2));
+				Assert.True(model.Children[2].Flag);
+			}
+		}
 	}
 }

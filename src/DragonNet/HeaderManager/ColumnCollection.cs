@@ -130,22 +130,19 @@ namespace DragonNet.HeaderManager
 		
 		public int GetLeft(int columnIndex)
 		{
-			// Starts at minus the scroll offset, so the result is in on-screen coordinates; hidden
-			// columns add no width.
+			// Starts at minus the scroll offset, so the result is in on-screen coordinates; columns
+			// hidden in the header still take their width in the rows.
 			int left = -mDragon.HScrollPosition;
 			for (int i = 0; i < columnIndex; i++)
 			{
-				if (!this[i].HiddenInHeader)
-					left += this[i].Width;
+				left += this[i].Width;
 			}
 			return left;
 		}
 		
 		public int GetRight(int columnIndex)
 		{
-			// Adds the width of the column mapped through its header index, which can differ from
-			// columnIndex.
-			Column column = this[GetHeaderColumn(columnIndex)];
+			Column column = this[columnIndex];
 			return GetLeft(columnIndex) + column.Width;
 		}
 		
@@ -154,8 +151,7 @@ namespace DragonNet.HeaderManager
 			int width = 0;
 			foreach (Column column in this)
 			{
-				if (!column.HiddenInHeader)
-					width += column.Width;
+				width += column.Width;
 			}
 			return width;
 		}
