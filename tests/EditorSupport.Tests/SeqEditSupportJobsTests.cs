@@ -85,7 +85,8 @@ namespace EditorSupport.Tests
 			{
 				TSComboBox runMode = Find<TSComboBox>(dialog, "mRunMode");
 				Assert.Equal("Skip", runMode.SelectedItemValue);
-				Assert.Equal("Next", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.Equal("Goto", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.Equal("Check x", Find<StepListComboBox>(dialog, "mPassTarget").StepComboBox.Text);
 				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
 				Assert.True(runMode.SetControlValue("Fail"));
 				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
