@@ -339,7 +339,7 @@ namespace Host
 			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
 			view.Name = "mVariablesView";
 			view.Dock = DockStyle.Fill;
-			using (Form form = new Form { Text = "Variables - " + file.Path, Width = 700, Height = 450 })
+			using (Form form = new Form { Name = "mSeqEditVariables", Text = "Variables - " + file.Path, Width = 700, Height = 450 })
 			{
 				form.Controls.Add(view);
 				Application.Run(form);

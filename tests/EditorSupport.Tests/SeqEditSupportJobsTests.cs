@@ -13,7 +13,7 @@ namespace EditorSupport.Tests
 	{
 		// Runs a host job; once its dialog of type T shows, does the action on the dialog's thread, then
 		// clicks the named button (or, with none, closes the dialog). A failure closes the dialog and is thrown here.
-		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action) where T : Form
+		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action, string formName = null) where T : Form
 		{
 			Exception failure = null;
 			var watcher = new Thread(() =>
@@ -22,7 +22,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 150 && dialog == null; i++)
 				{
 					Thread.Sleep(200);
-					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (formName == null || f.Name == formName));
 				}
 				if (dialog == null)
 				{
@@ -158,7 +158,7 @@ namespace EditorSupport.Tests
 			{
 				Assert.IsType<SeqEditVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
 				Assert.True(Row(form, "Locals", "x").SetStringValue(new DragonNet.TIWValueArgs(1), "42"));
-			}));
+			}, "mSeqEditVariables"));
 			Assert.Contains("name=\"x\" type=\"Number\" value=\"42\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
@@ -171,7 +171,7 @@ namespace EditorSupport.Tests
 			{
 				Assert.IsType<SeqEditExecutionVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
 				Assert.Equal(41, Row(form, "Locals", "x").PropertyObject.GetValNumber("", 0));
-			}));
+			}, "mSeqEditVariables"));
 			File.Delete(path);
 		}
 
