@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 using NationalInstruments.TestStand.TSDotNetUIControls;
+using NationalInstruments.TestStand.TSUtils;
 
 namespace Host
 {
@@ -12,13 +13,26 @@ namespace Host
 	{
 		static readonly List<Job> UIControlsJobs = new List<Job>
 		{
-			Row("variables", "<file.seq> [readonly]: the variables of its first sequence, editable unless read-only", a =>
+			Row("variables", "<file.seq> [readonly] [<lookup>=<value>]: the variables of its first sequence, editable unless read-only; given a value, sets it and prints what the view asked", a =>
 			{
-				Application.Run(new VariablesViewHost(a[0], a.Length > 1 && a[1] == "readonly"));
-				return 0;
+				bool readOnly = a.Length > 1 && a[1] == "readonly";
+				VariablesViewHost host = new VariablesViewHost(a[0], readOnly);
+				string[] edit = a.Length > (readOnly ? 2 : 1) ? a[a.Length - 1].Split(new[] { '=' }, 2) : null;
+				if (edit == null)
+				{
+					Application.Run(host);
+					return 0;
+				}
+				host.Show();
+				bool set = host.SetValue(edit[0], edit[1]);
+				host.Events.ForEach(Console.WriteLine);
+				Console.WriteLine(host.View.Root.PropertyObject.GetValString(edit[0], 0));
+				host.Close();
+				return set ? 0 : 1;
 			}),
 			Row("enum-value", "<file.seq> <lookup of an enumeration in its first sequence, e.g. Locals.color>: edits it, saves on OK", a =>
 			{
+				TSImages.Initialize(Engine);
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				PropertyObject value = file.GetSequence(0).AsPropertyObject().GetPropertyObject(a[1], 0);
 				using (EditEnumValueDialog dialog = new EditEnumValueDialog(value, Engine))
@@ -28,10 +42,21 @@ namespace Host
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				return 0;
 			}),
+			Row("enumerators", "<file.seq> <lookup of an enumeration in its first sequence>: edits the enumerators of its type, saves on OK, prints them", a =>
+			{
+				VariablesViewHost host = new VariablesViewHost(a[0], false);
+				host.Show();
+				if (host.EditEnumerators(a[1]) != DialogResult.OK)
+					return 1;
+				foreach (PropertyObject enumerator in PropertyObjectUtilities.ToArray(host.Find(a[1]).PropertyObject.Enumerators))
+					Console.WriteLine(enumerator.Name + "=" + enumerator.GetValNumber("", 0));
+				return 0;
+			}),
 			Row("engine-environment", "[<environment file>] [readonly]: configures it, prints its path and whether to restart", a =>
 			{
 				string path = a.Length > 0 ? a[0] : null;
 				bool doRestart;
+				TSImages.Initialize(Engine);
 				ConfigEngineEnvironmentDialog.Display(Engine, a.Length > 1 && a[1] == "readonly", 0, ref path, out doRestart);
 				Console.WriteLine(path);
 				Console.WriteLine(doRestart ? "restart" : "no restart");

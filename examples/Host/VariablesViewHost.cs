@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
@@ -21,6 +22,7 @@ namespace Host
 			Width = 700;
 			Height = 450;
 			Controls.Add(View);
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Program.Engine);
 			File = Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			View.CanEditFile += e => e.AllowEdit = !readOnly;
 			View.EditingFile += e =>
@@ -43,7 +45,47 @@ namespace Host
 			};
 			object editToken;
 			PropertyObject root = Program.Engine.NewEditContext(File.GetSequence(0).AsPropertyObject(), null, out editToken).AsPropertyObject();
-			((IVariablesViewNet)View).Initialize(root, Program.Engine, null, null, null, "Variables");
+			// A file view manager gives the view the application's settings (its saved sort order).
+			NationalInstruments.TestStand.Interop.UI.Ax.AxSequenceFileViewMgr viewMgr = new NationalInstruments.TestStand.Interop.UI.Ax.AxSequenceFileViewMgr
+				{ ApplicationMgr = new NationalInstruments.TestStand.Interop.UI.Ax.AxApplicationMgr(), SequenceFile = File };
+			((IVariablesViewNet)View).Initialize(root, Program.Engine, null, viewMgr, null, "Variables");
+		}
+
+		// The row the lookup names ("Locals.x"), null if the view shows none.
+		public VariablesViewData Find(string lookup)
+		{
+			VariablesViewData data = View.Root;
+			foreach (string name in lookup.Split('.'))
+			{
+				VariablesViewData parent = data;
+				data = null;
+				for (int i = 0; i < parent.GetNumChildren() && data == null; i++)
+					if (((VariablesViewData)parent.GetChild(i)).PropertyObject.Name == name)
+						data = (VariablesViewData)parent.GetChild(i);
+				if (data == null)
+					return null;
+			}
+			return data;
+		}
+
+		// Types the value into the row's value cell, as a user would; false if there is no such row.
+		public bool SetValue(string lookup, string value)
+		{
+			VariablesViewData data = Find(lookup);
+			return data != null && View.GetColumn(1).SetStringValue(data, value, new DragonNet.TIWValueArgs(1));
+		}
+
+		// Edits the enumerators of the row's enumeration type; on OK the file is saved.
+		public DialogResult EditEnumerators(string lookup)
+		{
+			VariablesViewData data = Find(lookup);
+			using (EditEnumeratorsDialog dialog = new EditEnumeratorsDialog(data))
+			{
+				DialogResult result = dialog.ShowDialog(this);
+				if (result == DialogResult.OK)
+					File.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				return result;
+			}
 		}
 
 		protected override void OnFormClosed(FormClosedEventArgs e)

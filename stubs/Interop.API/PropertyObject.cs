@@ -537,8 +537,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				PropObj t = Target;
+				PropObj def = Definition;
+				if (t.enumerators == null && def != null && def != t)
+					return def.Enumerators;
 				if (t.enumerators == null)
-					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Container, "Enumerators");
+					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
 				return t.enumerators;
 			}
 		}
@@ -826,8 +829,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				case PropertyValueTypes.PropValType_String:
 					return p.text;
-				case PropertyValueTypes.PropValType_Number:
 				case PropertyValueTypes.PropValType_Enum:
+					return EnumeratorNames(p) ?? p.number.ToString("R", CultureInfo.InvariantCulture);
+				case PropertyValueTypes.PropValType_Number:
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
@@ -846,7 +850,51 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (KeepsExisting(lookupString, options))
 				return;
-			GetForSet(lookupString, options, PropertyValueTypes.PropValType_String).Value = newValue;
+			PropObj p = GetForSet(lookupString, options, PropertyValueTypes.PropValType_String);
+			double number;
+			if (p.Target.valueType == PropertyValueTypes.PropValType_Enum && EnumeratorValue(p.Target, newValue, out number))
+				p.Value = number;
+			else
+				p.Value = newValue;
+		}
+
+		// An enumeration's value by name: an enumerator is named by its own name; another value by the enumerator
+		// of that value, or for a flags enumeration by the enumerators of its bits joined by '|'; null if none fits.
+		static string EnumeratorNames(PropObj p)
+		{
+			if (p.parent != null && p.parent.name == "Enumerators" && p.parent.parent == null)
+				return p.name;
+			List<PropObj> list = ((PropObj)p.Enumerators).items;
+			PropObj exact = list.Find(e => e.Target.number == p.number);
+			if (exact != null || !IsFlags(p))
+				return exact == null ? null : exact.name;
+			long bits = (long)p.number;
+			List<PropObj> set = list.FindAll(e => e.Target.number != 0 && ((long)e.Target.number & ~bits) == 0);
+			return set.Count == 0 || set.Aggregate(0L, (b, e) => b | (long)e.Target.number) != bits ? null : string.Join("|", set.Select(e => e.name));
+		}
+
+		static bool IsFlags(PropObj p)
+		{
+			PropObj def = p.Definition ?? p;
+			return def.attributes != null && def.attributes.Find("TestStand.Enum.IsFlags") != null && def.attributes.Get("TestStand.Enum.IsFlags").Target.boolean;
+		}
+
+		// The value of "Name" or "A|B" (flags): false if a name is no enumerator's.
+		static bool EnumeratorValue(PropObj p, string names, out double number)
+		{
+			long bits = 0;
+			number = 0;
+			foreach (string name in names.Split('|'))
+			{
+				PropObj e = ((PropObj)p.Enumerators).items.Find(x => x.name == name.Trim());
+				if (e == null)
+					return false;
+				number = e.Target.number;
+				bits |= (long)number;
+			}
+			if (names.Contains("|"))
+				number = bits;
+			return true;
 		}
 
 		public double GetValNumber(string lookupString, OptionsValue options)
@@ -1160,10 +1208,19 @@ namespace NationalInstruments.TestStand.Interop.API
 			return t.enumerators == null || t.enumerators.items.Any(x => x.Target.number == t.number);
 		}
 
+		// Takes the enumerators as the enumerators dialog gives them: elements with EnumeratorName and EnumeratorValue,
+		// attributes (flags, strict) for the type; the type definition changes, and each of its enumerators is an
+		// enumeration value named by the enumerator.
 		public bool UpdateEnumerators(PropertyObject enumerators)
 		{
-			PropObj t = Target;
-			PropObj e = Of(enumerators).Copy();
+			PropObj t = Definition ?? Target;
+			PropObj given = Of(enumerators);
+			PropObj e = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
+			foreach (PropObj item in given.items)
+				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, item.GetValString("EnumeratorName", 0)) { number = item.GetValNumber("EnumeratorValue", 0) }, -1);
+			foreach (string flag in new[] { "TestStand.Enum.IsFlags", "TestStand.Enum.IsStrict" })
+				if (given.attributes != null && given.attributes.Find(flag) != null)
+					t.Attributes.SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
 			return changed;
@@ -1267,7 +1324,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyValueTypes ValueType { get { return p.valueType; } }
 		public PropertyRepresentations Representation
 		{
-			get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; }
+			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }
 			set { p.representation = value; }
 		}
 		public string TypeName { get { return p.typeName; } }

@@ -184,7 +184,7 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
 			using (RegistryKey hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
 			using (RegistryKey key = hklm.OpenSubKey(@"SOFTWARE\National Instruments\TestStand"))
 			{
-				object value = key.GetValue("DisableTestStandEnvironments");
+				object value = key?.GetValue("DisableTestStandEnvironments");
 				if ((value is int) && ((int) value != 0))
 				{
 					mEnvironmentFeatureDisabled = true;
