@@ -1,6 +1,7 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
-// tab whose text boxes and check box edit the step's precondition, post-expression and failure option;
-// attributes: the attributes dialog on an object of a file; save-as: a sequence file saved through its
+// tab of its expressions, an options tab of its standard settings in the styled controls and a tab of
+// them in a property panel;
+// attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
 // file holder. Their rows are in Jobs.cs.
 using System;
 using System.Collections;
@@ -9,18 +10,238 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit.Support;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
 {
+	// A custom step-type tab: the step's expressions in expression boxes, and a button that opens the
+	// step's looping in a modeless form.
 	public class StepExpressionsTab : StepTypeEditPanelTabInfo
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
-			StepTypeSettingsPanel panel = new StepTypeSettingsPanel();
-			panel.Controls.Add(new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", Dock = DockStyle.Top, PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPostExpression", Dock = DockStyle.Top, PropertySpecifier = new StepPostExpressionPropertySpecifier() });
-			panel.Controls.Add(new TSExprTextBox { Name = "mPrecondition", Dock = DockStyle.Top, PropertySpecifier = new StepPreconditionPropertySpecifier() });
+			StepExpressionsPanel panel = new StepExpressionsPanel();
+			TSButton looping = new TSButton { Name = "mLooping", Text = "Looping..." };
+			looping.Click += delegate { panel.ShowLooping(); };
+			BoundPanel.Stack(panel, looping,
+				new TSLabel { Text = "Precondition" }, new TSExprTextBox { Name = "mPrecondition", PropertySpecifier = new StepPreconditionPropertySpecifier() },
+				new TSLabel { Text = "Pre-expression" }, new TSExprTextBox { Name = "mPreExpression", PropertySpecifier = new StepPreExpressionPropertySpecifier() },
+				new TSLabel { Text = "Post-expression" }, new TSExprTextBox { Name = "mPostExpression", PropertySpecifier = new StepPostExpressionPropertySpecifier() },
+				new TSLabel { Text = "Status expression" }, new TSExprTextBox { Name = "mStatusExpression", PropertySpecifier = new StepStatusExpressionPropertySpecifier() });
 			return panel;
+		}
+	}
+
+	public class StepExpressionsPanel : StepTypeSettingsPanel
+	{
+		int loopForm;
+
+		protected override void Initialize()
+		{
+			base.Initialize();
+			loopForm = NewModelessForm("Looping", typeof(StepLoopPanel));
+		}
+
+		public void ShowLooping()
+		{
+			ShowForm(loopForm);
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			BoundPanel.Refresh(this);
+			RefreshModelessForm(loopForm);
+		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
+		}
+	}
+
+	// The step's looping, in the modeless form of the expressions tab.
+	public class StepLoopPanel : StepSettingsPanel
+	{
+		public StepLoopPanel()
+		{
+			Size = new System.Drawing.Size(400, 110);
+			TSComboBox loopType = new TSComboBox { Name = "mLoopType", PropertySpecifier = new StepLoopTypePropertySpecifier() };
+			loopType.Initialize(EnumerationInfo.GetStepLoopTypes());
+			BoundPanel.Stack(this, new TSLabel { Text = "Loop type" }, loopType,
+				new TSLabel { Text = "Loop while" }, new TSExprTextBox { Name = "mLoopWhile", PropertySpecifier = new StepLoopWhileExpressionPropertySpecifier() });
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			BoundPanel.Refresh(this);
+		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
+		}
+	}
+
+	// The standard settings in the styled controls: run mode, post action with its target step,
+	// failure and run-time-error options, mutex, a report path resolved through the engine (an error
+	// icon blinks beside it when the file is missing), the remote host, and a button that evaluates the
+	// precondition and shows the result in a toast.
+	public class StepOptionsPanel : SimpleStepSettingsPanelTab
+	{
+		readonly PathControl report = new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") };
+		readonly RemoteHostControl remoteHost = new RemoteHostControl { Name = "mRemoteHost", Height = 52 };
+		readonly TSButton check = new TSButton { Name = "mCheckPrecondition", Text = "Check precondition", Dock = DockStyle.Bottom };
+
+		public ToastMessageControl Toast { get; private set; }
+
+		public StepOptionsPanel() : base("Options", 0)
+		{
+			Size = new System.Drawing.Size(752, 420);
+			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
+			runMode.Initialize(EnumerationInfo.GetRunModes());
+			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
+			passAction.Initialize(EnumerationInfo.GetPostActionValues());
+			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
+			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },
+				new TSExprTextBox { Name = "mMutexName", PropertySpecifier = new StepMutexNameOrRefExprPropertySpecifier() });
+			// The browse-for-computer button (kind 1000) was in the control's saved designer state, which the plain .resx lacks.
+			remoteHost.RemoteHostExprTextBox.Buttons.Insert(-1, 1000);
+			remoteHost.RemoteHostExprTextBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHost");
+			remoteHost.SpecifyByExprCheckBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHostByExpr");
+			report.UpdateErrorProvider += delegate(ref string error) { if (report.AbsolutePath.Length == 0) error = "Report file not found"; };
+			check.Click += delegate { ShowPrecondition(); };
+			Controls.Add(check);
+			BoundPanel.Stack(this,
+				new TSLabel { Text = "Run mode" }, runMode,
+				new TSLabel { Text = "On pass" }, passAction, new StepListComboBox { Name = "mPassTarget", PropertySpecifier = new StepPassActionTargetByExprPropertySpecifier() },
+				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
+				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
+				mutex,
+				new TSLabel { Text = "Report file" }, report,
+				new TSLabel { Text = "Remote host" }, remoteHost);
+		}
+
+		void ShowPrecondition()
+		{
+			PropertyObject context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			Toast = new ToastMessageControl(check);
+			try
+			{
+				var expression = new NationalInstruments.TestStand.TSUtils.ExpressionWrapper(Engine);
+				expression.Text = context.GetValString("Step.TS.PreCond", 0);
+				Toast.Message = expression.Text + " is " + expression.Expression.Evaluate(context, 0).GetValString("", 0);
+				Toast.MessageType = MessageType.Information;
+			}
+			catch (System.Runtime.InteropServices.COMException e)
+			{
+				Toast.Message = e.Message;
+				Toast.MessageType = MessageType.Error;
+			}
+			Toast.Show(this);
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
+			BoundPanel.Refresh(this);
+			remoteHost.RefreshContents(SelectedSteps.EditManager.EditContext as PropertyObject);
+		}
+	}
+
+	// The step's settings as rows of a property panel, each value edited in the grid through its cell binder.
+	public class StepPropertiesPanel : SimpleStepSettingsPanelTab
+	{
+		readonly PropertyPanelControl grid = new PropertyPanelControl { Name = "mPropertyPanel", Dock = DockStyle.Fill };
+		PropertyListPropertyPanelManager manager;
+
+		public StepPropertiesPanel() : base("Properties", 0)
+		{
+			Size = new System.Drawing.Size(752, 340);
+			Controls.Add(grid);
+		}
+
+		static PropertyPanelCell Choice(IPropertySpecifier specifier, string description, System.Collections.IEnumerable items)
+		{
+			ComboBoxPropertyPanelCellBinder cell = new ComboBoxPropertyPanelCellBinder(specifier, description);
+			cell.ComboBoxProperties.ComboBoxItems = items;
+			return cell;
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			if (manager == null)
+			{
+				manager = new PropertyListPropertyPanelManager(grid);
+				grid.Columns.GetColumnById(0).Width = 220;
+				grid.Columns.GetColumnById(1).Width = 480;
+				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"),
+					Choice(new StepRunModePropertySpecifier(), "Run mode", EnumerationInfo.GetRunModes()),
+					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure"),
+					Choice(new StepResultRecordingOptionPropertySpecifier(), "Result recording", EnumerationInfo.GetResultRecordingOptions()),
+					Choice(new StepModuleLoadOptionPropertySpecifier(), "Load option", EnumerationInfo.GetStepModuleLoadOptions()),
+					Choice(new StepModuleUnloadOptionPropertySpecifier(), "Unload option", EnumerationInfo.GetStepModuleUnloadOptions()),
+					Choice(new StepBatchSyncOptionPropertySpecifier(), "Batch synchronization", EnumerationInfo.GetBatchSynchronizationOptions()),
+					Choice(new StepWindowActivationPropertySpecifier(), "Window activation", EnumerationInfo.GetWindowActivationOptions()),
+					new CheckBoxPropertyPanelCellBinder(new StepSwitchExecEnabledPropertySpecifier(), "Switching enabled") };
+				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure", "Result recording", "Load option", "Unload option",
+					"Batch synchronization", "Window activation", "Switching enabled" };
+				manager.GetProperties += delegate(object sender, PropertyListPropertyPanelManager.GetPropertiesEventArgs e)
+				{
+					e.PropertyList.Clear();
+					for (int i = 0; i < cells.Length; i++)
+						manager.AddRow(labels[i], cells[i], i);
+				};
+			}
+			grid.Context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			manager.Refresh();
+		}
+	}
+
+	// Lays the host panels' controls out top to bottom and refreshes them from the step, as the
+	// editor's panels do through their user controls.
+	public static class BoundPanel
+	{
+		public static void Stack(Control parent, params Control[] controls)
+		{
+			for (int i = controls.Length - 1; i >= 0; i--)
+			{
+				controls[i].Dock = DockStyle.Top;
+				parent.Controls.Add(controls[i]);
+			}
+		}
+
+		public static void Refresh(StepSettingsPanel panel)
+		{
+			PropertyObject context = panel.SelectedSteps.EditManager.EditContext as PropertyObject;
+			foreach (Control control in All(panel))
+			{
+				if (control is TSExprTextBox)
+					((TSExprTextBox)control).Context = context;
+				if (control is PathControl)
+					((PathControl)control).CurrentSequenceFile = panel.SelectedSteps.EditManager.EditContext.SequenceFile;
+				if (control is IPropertyBindable)
+					((IPropertyBindable)control).RefreshControlValue();
+			}
+		}
+
+		// Registers the panel's bound controls so that the editor's goto-location finds them.
+		public static void Register(StepSettingsPanel panel)
+		{
+			foreach (Control control in All(panel))
+				if (control is IPropertyBindable)
+					panel.RegisterControlForGotoLocation((IPropertyBindable)control);
+		}
+
+		static List<Control> All(Control parent)
+		{
+			List<Control> all = new List<Control>();
+			foreach (Control control in parent.Controls)
+			{
+				all.Add(control);
+				if (!(control is IPropertyBindable))
+					all.AddRange(All(control));
+			}
+			return all;
 		}
 	}
 
@@ -78,10 +299,12 @@ namespace Host
 			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
 				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == a[1])
 					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			EnumerationInfoHelper.Engine = Engine;
+			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 			object editToken;
 			SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out editToken);
 			int changeCount = 0;
-			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepExpressionsTab().CreatePanel(), SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
+			using (var dialog = new SimpleStepSettingsPanelDialog(context, false, changeCount, a[1], new StepSettingsPanel[] { new StepExpressionsTab().CreatePanel(), new StepOptionsPanel(), new StepPropertiesPanel() }, SimpleStepSettingsPanelDialog.AllowedSizing.GrowXY, 0))
 				changeCount = dialog.EditStep();
 			if (changeCount > 0)
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
@@ -99,6 +322,32 @@ namespace Host
 			if (modified)
 				file.WriteFile(WriteFileFormat.CurrentVersion);
 			return cancelled ? 1 : 0;
+		}
+
+		// The editor's variables view (or, with "execution", its execution variables view) over the context of
+		// the file's MainSequence, joined to the host's application and the file's holder; saves the file when
+		// the view modified it.
+		static int SeqEditVariables(string[] a)
+		{
+			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			HostApplication app = new HostApplication(Engine);
+			SeqFileHolder holder = new SeqFileHolder(new AxSequenceFileViewMgr { SequenceFile = file }, app, app, file);
+			app.FileHolder = holder;
+			object editToken;
+			PropertyObject root = Engine.NewEditContext(file.GetSequenceByName("MainSequence").AsPropertyObject(), null, out editToken).AsPropertyObject();
+			VariablesViewColumn[] columns = { new NameColumn(Engine, "Name", 200, true, 0), new ValueColumn("Value", 150, true, 1), new TypeColumn("Type", 120, true, 2), new CommentColumn("Comment", 150, true, 3) };
+			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
+			view.Name = "mVariablesView";
+			view.Dock = DockStyle.Fill;
+			using (Form form = new Form { Text = "Variables - " + file.Path, Width = 700, Height = 450 })
+			{
+				form.Controls.Add(view);
+				Application.Run(form);
+			}
+			if (!holder.IsModified)
+				return 1;
+			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			return 0;
 		}
 
 		// Saves a sequence file under a new path through its file holder, as the editor's Save As does.

@@ -84,7 +84,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public void BeginBatchEdit(PropertyObject[] objectsToEdit)
 		{
 			preChangeCount = file == null ? 0 : file.ChangeCount;
-			foreach (PropertyObject o in objectsToEdit)
+			foreach (PropertyObject o in objectsToEdit ?? new PropertyObject[0])
 			{
 				PropObj p = PropObj.Of(o).Target;
 				edited.Add(p);
@@ -110,7 +110,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				for (int i = 0; i < edited.Count; i++)
-					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])))
+					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])) || edited[i].name != before[i].name)
 						return true;
 				return false;
 			}
@@ -479,13 +479,17 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public int Count { get { return store.Items.Count; } }
-		public AdditionalResult this[int index] { get { return new ResultObj(store.Items[index], parent); } }
+		public AdditionalResult this[int index] { get { return ResultObj.At(store, index, parent); } }
 
 		public AdditionalResult Insert(string name, string valueToLog, string condition, int flags, int index)
 		{
-			PropObj r = new PropObj(PropertyValueTypes.PropValType_Container, "Result" + store.Items.Count);
-			store.Add(r, index);
-			ResultObj result = new ResultObj(r, parent) { Name = name, ValueToLog = valueToLog, Condition = condition, Flags = flags };
+			ResultObj result = ResultObj.New("Result" + store.Items.Count, parent);
+			store.Add(result, index);
+			result.Name = name;
+			result.ValueToLog = valueToLog;
+			result.Condition = condition;
+			result.Flags = flags;
+			result.CheckedState = CheckedStates.CS_True;
 			return result;
 		}
 
@@ -513,36 +517,60 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
-	internal class ResultObj : AdditionalResult
+	// A result is the container that holds it (in TS.CustomResults ...), as the editor casts it to a PropertyObject;
+	// its settings are sub-properties named as its members.
+	internal class ResultObj : PropObj, AdditionalResult
 	{
-		readonly PropObj p;
-		readonly ResultObj parent;
+		readonly ResultObj parentResult;
 
-		internal ResultObj(PropObj p, ResultObj parent)
+		ResultObj(ResultObj parentResult) : base(PropertyValueTypes.PropValType_Container)
 		{
-			this.p = p;
-			this.parent = parent;
+			this.parentResult = parentResult;
 		}
 
-		string S(string n) { return p.Exists(n) ? p.GetValString(n, 0) : ""; }
-
-		public string Name { get { return S("Name"); } set { p.SetValString("Name", 1, value ?? ""); } }
-		public string ValueToLog { get { return S("ValueToLog"); } set { p.SetValString("ValueToLog", 1, value ?? ""); } }
-		public string Condition { get { return S("Condition"); } set { p.SetValString("Condition", 1, value ?? ""); } }
-		public int Flags { get { return p.Exists("Flags") ? (int)p.GetValNumber("Flags", 0) : 0; } set { p.SetValNumber("Flags", 1, value); } }
-		public bool IsAnyType { get { return !p.Exists("Type"); } set { if (value) p.Drop("Type"); } }
-
-		public PropertyObjectType Type
+		// The result at the index of the store; a container read from a file becomes one in its place.
+		internal static ResultObj At(PropObj store, int index, ResultObj parentResult)
 		{
-			get { return p.Exists("Type") ? p.Get("Type").Type : null; }
-			set { p.Drop("Type"); if (value != null) p.NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+			ResultObj r = store.Items[index] as ResultObj;
+			if (r == null)
+			{
+				r = new ResultObj(parentResult) { name = store.Items[index].name };
+				r.CopyFrom(store.Items[index]);
+				store.Items[index] = r;
+				r.parent = store;
+			}
+			return r;
 		}
 
-		public CheckedStates CheckedState { get { return p.Exists("Checked") ? (CheckedStates)(int)p.GetValNumber("Checked", 0) : CheckedStates.CS_True; } set { p.SetValNumber("Checked", 1, (int)value); } }
-		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(p.Exists("Kind") ? (int)p.GetValNumber("Kind", 0) : 0); } }
-		public AdditionalResult ParentAdditionalResult { get { return parent; } }
-		public AdditionalResults Elements { get { return new ResultList(p.Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
-		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(p.Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }
+		internal static ResultObj New(string name, ResultObj parentResult)
+		{
+			return new ResultObj(parentResult) { name = name };
+		}
+
+		protected override PropObj NewOfSameKind()
+		{
+			return new ResultObj(parentResult);
+		}
+
+		string S(string n) { return Exists(n) ? GetValString(n, 0) : ""; }
+
+		public new string Name { get { return S("Name"); } set { SetValString("Name", 1, value ?? ""); } }
+		public string ValueToLog { get { return S("ValueToLog"); } set { SetValString("ValueToLog", 1, value ?? ""); } }
+		public string Condition { get { return S("Condition"); } set { SetValString("Condition", 1, value ?? ""); } }
+		public int Flags { get { return Exists("Flags") ? (int)GetValNumber("Flags", 0) : 0; } set { SetValNumber("Flags", 1, value); } }
+		public bool IsAnyType { get { return !Exists("Type"); } set { if (value) Drop("Type"); } }
+
+		public new PropertyObjectType Type
+		{
+			get { return Exists("Type") ? Get("Type").Type : null; }
+			set { Drop("Type"); if (value != null) NewSubProperty("Type", value.ValueType == PropertyValueTypes.PropValType_Array && value.ElementType != null ? value.ElementType.ValueType : value.ValueType, value.ValueType == PropertyValueTypes.PropValType_Array, value.TypeName, 0); }
+		}
+
+		public CheckedStates CheckedState { get { return Exists("CheckedState") ? (CheckedStates)(int)GetValNumber("CheckedState", 0) : CheckedStates.CS_True; } set { SetValNumber("CheckedState", 1, (int)value); } }
+		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(Exists("Kind") ? (int)GetValNumber("Kind", 0) : 0); } }
+		public AdditionalResult ParentAdditionalResult { get { return parentResult; } }
+		public AdditionalResults Elements { get { return new ResultList(Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
+		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }
 		public bool AreElementsIncompatibleWithType { get { return false; } }
 	}
 
@@ -566,11 +594,33 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	internal class SearchResultsObj : SearchResults
 	{
-		readonly List<SearchMatchObj> matches = new List<SearchMatchObj>();
+		internal readonly List<SearchMatchObj> matches = new List<SearchMatchObj>();
 
-		internal void Add(string path, string text, int start, int length, PropertyObjectElements element)
+		internal void AddHits(string path, string text, string searchString, int element, bool expressions)
 		{
-			matches.Add(new SearchMatchObj { path = path, text = text, start = start, length = length, element = element });
+			for (int at = text.IndexOf(searchString, StringComparison.OrdinalIgnoreCase); at >= 0 && searchString.Length > 0; at = text.IndexOf(searchString, at + 1, StringComparison.OrdinalIgnoreCase))
+			{
+				int kind = 0;
+				if (expressions && element == 2)
+					kind = 8;
+				else if (expressions)
+				{
+					int end = at + searchString.Length;
+					bool inLiteral = false;
+					for (int i = 0; i < at; i++)
+						if (text[i] == '\\' && inLiteral)
+							i++;
+						else if (text[i] == '"')
+							inLiteral = !inLiteral;
+					if (inLiteral)
+						kind = 4;
+					else if ((at > 0 && (char.IsLetterOrDigit(text[at - 1]) || text[at - 1] == '_' || text[at - 1] == '.')) || (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_')))
+						continue;
+					else
+						kind = 1;
+				}
+				matches.Add(new SearchMatchObj { owner = this, path = path, text = text, start = at, length = searchString.Length, element = element, kind = kind });
+			}
 		}
 
 		public int NumMatches { get { return matches.Count; } }
@@ -580,26 +630,35 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	internal class SearchMatchObj : SearchMatch
 	{
+		internal SearchResultsObj owner;
 		internal string path, text;
-		internal int start, length;
-		internal PropertyObjectElements element;
+		internal int start, length, element, kind;
 
 		public string MatchedText { get { return text; } }
 		public bool MatchIsValid { get { return true; } }
 		public TypeCategories TypeCategoryOfMatch { get { return TypeCategories.TypeCategory_PropertyObject; } }
-		public int UserData { get { return 0; } }
+		public int UserData { get { return kind; } }
 		public string GetPropertyPath(bool withNames) { return path; }
 
 		public void GetLocation(out int element, out int selStart, out int selLength)
 		{
-			element = (int)this.element;
+			element = this.element;
 			selStart = start;
 			selLength = length;
 		}
 
+		// The other hits in the same text follow the replacement: they see the new text, shifted past it.
 		public void UpdateForReplace(string replacementText)
 		{
-			text = text.Substring(0, start) + replacementText + text.Substring(start + length);
+			string replaced = text.Substring(0, start) + replacementText + text.Substring(start + length);
+			foreach (SearchMatchObj m in owner.matches)
+				if (m != this && m.path == path && m.element == element)
+				{
+					m.text = replaced;
+					if (m.start > start)
+						m.start += replacementText.Length - length;
+				}
+			text = replaced;
 			length = replacementText.Length;
 		}
 	}

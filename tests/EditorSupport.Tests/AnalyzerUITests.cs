@@ -25,7 +25,7 @@ namespace EditorSupport.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "Analyzer"));
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
 			File.WriteAllText(Path.Combine(dir, "Analyzer", "BuiltinRules.tsarules"),
-				"<RulesFile><Rule Id=\"TEST_Precondition\" Name=\"Precondition\" Category=\"Test\" Severity=\"Error\" Builtin=\"true\"><Description>Checks preconditions</Description></Rule>" +
+				"<RulesFile><Rule Id=\"TEST_Precondition\" Name=\"Precondition\" Category=\"Test\" Severity=\"Error\" Builtin=\"true\"><Description>Checks preconditions</Description><Setting Name=\"Max\" Type=\"RuleSettingTypeNumber\" Default=\"3\"/></Rule>" +
 				"<RuleModule RuleId=\"TEST_Precondition\" Builtin=\"true\"><Module Type=\"ModuleTypeCodeModule\" Adapter=\"moduleAdapterDotNet\" Path=\"" + typeof(AnalyzerUITests).Assembly.Location +
 				"\" Class=\"EditorSupport.Tests.AnalyzerUITests\" Function=\"CheckPrecondition\"/><Scope ObjectKinds=\"1\" Transitions=\"ATStepBefore\"/></RuleModule></RulesFile>");
 			File.WriteAllText(Path.Combine(dir, "a.seq"),
@@ -46,11 +46,16 @@ namespace EditorSupport.Tests
 		{
 			Utilities.Uninitialize();
 			Directory.Delete(dir, true);
+			Exception failure = shownFailure;
+			shownFailure = null;
+			if (failure != null)
+				throw new InvalidOperationException("A dialog action failed", failure);
 		}
 
 		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
 		public static void CheckPrecondition(AnalysisContext context)
 		{
+			context.Utilities.AutomaticPropertyCheckingEnabled = false;
 			context.Utilities.ValidateExpression(((Step)context.Object).Precondition, context.Object, default(APILocations), null, 2);
 		}
 
@@ -72,21 +77,55 @@ namespace EditorSupport.Tests
 			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
 		}
 
+		static Exception shownFailure;
+
+		/// <summary>The path box takes Windows paths only: a copy of this assembly, found relative to the engine's folder.</summary>
+		string RulesAssembly()
+		{
+			File.Copy(typeof(AnalyzerUITests).Assembly.Location, Path.Combine(dir, "Rules.dll"));
+			return "Rules.dll";
+		}
+
+		static void Key(Control control, Keys keys)
+		{
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(keys) });
+		}
+
+		/// <summary>Clicks the button the row shows in a cell, as the grid does on a mouse click.</summary>
+		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int column)
+		{
+			grid.SetFocusCell(row, column);
+			grid.GetRowData(row).InputWindowEvent(new DragonNet.TIWEvent(grid.GetInputWindowFocus(), DragonNet.ElementId.kDgnButtonBase, DragonNet.EventType.ButtonClick, null));
+		}
+
 		/// <summary>Runs the action on the next form of type T that opens (a modal dialog the code under test shows).</summary>
-		static void WhenShown<T>(Action<T> action) where T : Form
+		static void WhenShown<T>(Action<T> action, string typeName = null) where T : Form
 		{
 			Timer timer = new Timer { Interval = 100 };
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
-					if (form is T && form.Visible)
+					if (form is T && form.Visible && (typeName == null || form.GetType().Name == typeName))
 					{
 						timer.Dispose();
-						action((T)form);
+						try
+						{
+							action((T)form);
+						}
+						catch (Exception e)
+						{
+							shownFailure = e;
+							form.Close();
+						}
 						return;
 					}
 			};
 			timer.Start();
+		}
+
+		static void WhenMessageBoxShown()
+		{
+			WhenShown<Form>(form => form.Close(), "MessageBoxForm");
 		}
 
 		static ContextMenu MessagesMenu(AnalyzerHost host)
@@ -233,7 +272,7 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "Hangs under Mono: the rule editor waits in a modal loop; see the analyzer issue note.")]
+		[Fact]
 		public void ConfiguringTheRuleOfAMessageGoesToTheRule()
 		{
 			using (AnalyzerHost host = Show(ProjectPath))
@@ -273,11 +312,11 @@ namespace EditorSupport.Tests
 			}
 		}
 
-		[Fact(Skip = "The module editor keeps the DLL adapter after the .NET choice; see the analyzer issue note.")]
+		[Fact]
 		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
 		{
 			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);
-			module.Path = typeof(AnalyzerUITests).Assembly.Location;
+			module.Path = RulesAssembly();
 			module.ClassName = typeof(AnalyzerUITests).FullName;
 			module.Function = "CheckPrecondition";
 			using (SpecifyModuleControl control = new SpecifyModuleControl())
@@ -288,6 +327,223 @@ namespace EditorSupport.Tests
 				Assert.Equal(ModuleAdapter.moduleAdapterDotNet, applied.Adapter);
 				Assert.Equal(module.ClassName, applied.ClassName);
 				Assert.Contains("CheckPrecondition", applied.Function);
+			}
+		}
+
+		[Fact]
+		public void FilesDirectoriesAndTheWorkspaceToAnalyzeAreEditedInTheFilesGrid()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel grid = Find<DragonNet.WndPropertyPanel>(host.Files, "mFilesDragon");
+				Func<int, int, DragonNet.Data> row = (group, index) => grid.RootObject.GetChild(group).GetChild(index);
+				Assert.Equal(2, grid.RootObject.GetChild(1).GetNumChildren());
+				row(1, 1).SetStringValue(new DragonNet.TIWValueArgs(2), " b.seq ");
+				row(2, 0).SetStringValue(new DragonNet.TIWValueArgs(2), dir);
+				row(2, 0).SetNumericValue(new DragonNet.TIWValueArgs(3), 1);
+				row(0, 0).SetStringValue(new DragonNet.TIWValueArgs(2), "w.tsw");
+				Project project = host.Manager.Project;
+				Assert.Equal(new[] { "a.seq", "b.seq" }, Array.ConvertAll(project.FilesToAnalyze, Path.GetFileName));
+				Assert.Equal(dir, project.DirectoriesToAnalyze[0].Path);
+				Assert.True(project.DirectoriesToAnalyze[0].AnalyzeSubDirectories);
+				Assert.Equal("w.tsw", project.WorkspaceFileToAnalyze);
+				// One workspace at most: its group has no insertion line once it is set.
+				Assert.Equal(1, grid.RootObject.GetChild(0).GetNumChildren());
+				grid.SelectedRows.Clear();
+				grid.SelectedRows.Add(row(1, 1).GetRow());
+				Assert.True(host.Files.CanDelete());
+				host.Files.DoDelete();
+				Assert.Equal(new[] { "a.seq" }, Array.ConvertAll(project.FilesToAnalyze, Path.GetFileName));
+				Assert.True(project.IsModified);
+			}
+		}
+
+		[Fact]
+		public void ARulesSettingIsEditedForTheProjectInItsSettingsDialog()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
+				host.Rules.GotoRule("TEST_Precondition");
+				string shown = null;
+				WhenShown<ProjectRuleSettingsDialog>(dialog =>
+				{
+					DragonNet.Data setting = Find<DragonNet.WndPropertyPanel>(dialog, "mSettingsDragon").RootObject.GetChild(0);
+					shown = setting.GetStringValue(new DragonNet.TIWValueArgs(1)) + "=" + setting.GetStringValue(new DragonNet.TIWValueArgs(2));
+					setting.SetStringValue(new DragonNet.TIWValueArgs(2), "5");
+					Find<Button>(dialog, "mOKButton").PerformClick();
+				});
+				ClickCellButton(rules, rules.SelectedRows.FirstSelectedRow, 1);
+				Assert.Equal("Max=3", shown);
+				RuleSettingValue value = host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").RuleSettingValues.Cast<RuleSettingValue>().Single();
+				Assert.Equal(5.0, value.Value);
+				Assert.True(host.Manager.Project.IsModified);
+			}
+		}
+
+		[Fact]
+		public void AGlobalRuleIsCopiedIntoTheCustomRulesFileWrittenOnOK()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(dialog =>
+				{
+					DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(dialog, "mRulesDragon");
+					rules.RootObject.GetChild(0).Expand();
+					int builtinRule = rules.RootObject.GetChild(0).GetChild(0).GetRow(), customFile = rules.RootObject.GetChild(1).GetRow();
+					rules.SelectedRows.Clear();
+					rules.SelectedRows.Add(builtinRule);
+					Key(rules, Keys.Control | Keys.C);
+					rules.SetFocusCell(customFile, 1);
+					Key(rules, Keys.Control | Keys.V);
+					Find<Button>(dialog, "mOKButton").PerformClick();
+				});
+				host.EditGlobalRules();
+				Assert.Equal(new[] { "TEST_Precondition", "TEST_Precondition_1" }, Utilities.Analyzer.Rules.Cast<Rule>().Select(r => r.Id).OrderBy(id => id));
+				Assert.Contains("TEST_Precondition_1", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
+			}
+		}
+
+		[Fact]
+		public void ARuleIsDefinedWithASettingAndAnEnumerationOfItems()
+		{
+			Rule rule = Utilities.Analyzer.NewRule("TEST_Enum");
+			using (AnalyzerUI.RuleEditor.EditRuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleDialog())
+			{
+				dialog.Initialize(rule, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleDialog>(form =>
+				{
+					Find<TabControl>(form, "mTabControl").SelectedIndex = 1;
+					Find<ComboBox>(form, "mConfigOptionsComboBox").SelectedIndex = 2;
+					Find<Button>(form, "mAddRuleSettingButton").PerformClick();
+					WhenShown<AnalyzerUI.RuleEditor.EditEnumerationsDialog>(enums =>
+					{
+						Find<Button>(enums, "mAddEnumButton").PerformClick();
+						WhenShown<AnalyzerUI.RuleEditor.EditEnumerationItemsDialog>(items =>
+						{
+							Find<Button>(items, "mAddButton").PerformClick();
+							Find<Button>(items, "mAddButton").PerformClick();
+							Find<DragonNet.WndPropertyPanel>(items, "mEnumDragon").RootObject.GetChild(1).SetStringValue(new DragonNet.TIWValueArgs(2), "7");
+							Find<Button>(items, "mOKButton").PerformClick();
+						});
+						Find<Button>(enums, "mEditEnumButton").PerformClick();
+						Find<Button>(enums, "mOKButton").PerformClick();
+					});
+					Find<Button>(form, "mEditEnumsButton").PerformClick();
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Equal(RuleSettingType.RuleSettingTypeNumber, rule.RuleSettingDefinitions.Cast<RuleSettingDefinition>().Single().Type);
+			RuleSettingEnumeration enumeration = rule.Enumerations[0];
+			Assert.Equal(new[] { 0.0, 7.0 }, Enumerable.Range(0, enumeration.Items.Count).Select(i => enumeration.Items[i].Value));
+		}
+
+		[Fact]
+		public void ARuleModulesScopeIsEditedInItsDialog()
+		{
+			RuleModule module = Utilities.Analyzer.RuleModules[0].Clone();
+			module.Module.Path = RulesAssembly();
+			using (AnalyzerUI.RuleEditor.EditRuleModuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleModuleDialog())
+			{
+				dialog.Initialize(module, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleModuleDialog>(form =>
+				{
+					DragonNet.WndPropertyPanel transitions = Find<DragonNet.WndPropertyPanel>(form, "mTransitionsDragon");
+					transitions.SelectedRows.Add(0);
+					Key(transitions, Keys.Delete);
+					DragonNet.Data kinds = Find<DragonNet.WndPropertyPanel>(form, "mObjectKindsDragon").RootObject;
+					kinds.SetNumericValue(new DragonNet.TIWValueArgs(1), 0);
+					kinds.GetChild(2).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Empty(module.Scope.Transitions);
+			Assert.Equal(2, module.Scope.ObjectKinds);
+			Assert.Equal(ModuleAdapter.moduleAdapterDotNet, module.Module.Adapter);
+		}
+
+		[Fact]
+		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesOfferedForExport()
+		{
+			RulesFile imported = Utilities.Analyzer.NewRulesFile();
+			imported.Path = Path.Combine(dir, "import.tsarules");
+			File.WriteAllText(imported.Path, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
+			imported.Read();
+			int exportable = -1;
+			bool exportEnabled = false;
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(rules =>
+				{
+					WhenShown<AnalyzerUI.RuleEditor.ImportFromFileDialog>(import =>
+					{
+						// The engine stand-in's file dialog cancels: the file the user would pick is given as the browse does.
+						typeof(AnalyzerUI.RuleEditor.ImportFromFileDialog).GetMethod("SetRulesFileToImport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(import, new object[] { imported });
+						WhenMessageBoxShown();
+						Find<Button>(import, "mImportButton").PerformClick();
+						Find<Button>(import, "mCloseButton").PerformClick();
+					});
+					Find<Button>(rules, "mImportItemsButton").PerformClick();
+					WhenShown<AnalyzerUI.RuleEditor.ExportToFileDialog>(export =>
+					{
+						DragonNet.Data group = Find<DragonNet.WndPropertyPanel>(export, "mExportListDragon").RootObject.GetChild(0);
+						exportable = group.GetNumChildren();
+						group.GetChild(0).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
+						exportEnabled = Find<Button>(export, "mExportButton").Enabled;
+						Find<Button>(export, "mCloseButton").PerformClick();
+					});
+					Find<Button>(rules, "mExportItemsButton").PerformClick();
+					Find<Button>(rules, "mOKButton").PerformClick();
+				});
+				host.EditGlobalRules();
+			}
+			Assert.Contains("TEST_Imported", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
+			Assert.Equal(1, exportable);
+			Assert.True(exportEnabled);
+		}
+
+		[Fact]
+		public void TheEditorsAutoPropsRuleModuleLeavesAPlainStepToTheAutomaticExpressionCheck()
+		{
+			string example = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome")))
+				example = Path.GetDirectoryName(example);
+			string home = Path.Combine(dir, "home");
+			foreach (string file in Directory.GetFiles(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome"), "*", SearchOption.AllDirectories))
+			{
+				string copy = home + file.Substring(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome").Length);
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			Utilities.Uninitialize();
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			Utilities.Initialize();
+			using (AnalyzerHost host = Show(Path.Combine(home, "Example.tsaproj")))
+			{
+				Analyze(host);
+				AnalysisMessage message = host.Manager.Project.Messages.Cast<AnalysisMessage>().Single();
+				Assert.Equal("EXAMPLE_StepExpressions", message.RuleId);
+				Assert.Contains("Unfinished", message.Locations[0].PropertyPathWithNames);
+			}
+		}
+
+		[Fact]
+		public void ARuleDisabledInTheRulesGridFindsNothingAgainAndItsSeverityIsChosenThere()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
+				host.Rules.GotoRule("TEST_Precondition");
+				DragonNet.Data rule = rules.GetRowData(rules.SelectedRows.FirstSelectedRow);
+				rule.SetObjectValue(new DragonNet.TIWValueArgs(2), RuleSeverity.RuleSeverityWarning);
+				Analyze(host);
+				Assert.Equal(RuleSeverity.RuleSeverityWarning, host.Manager.Project.Messages[0].Severity);
+				rule.SetNumericValue(new DragonNet.TIWValueArgs(3), 0);
+				Assert.False(host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").Enabled);
+				Analyze(host);
+				Assert.Equal(MessageStatus.Fixed, host.Manager.Project.Messages[0].Status);
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using Host;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 using Xunit;
@@ -16,6 +17,75 @@ namespace EditorSupport.Tests
 			try { Program.Main(args); }
 			finally { Console.SetOut(stdout); }
 			return output.ToString().TrimEnd('\r', '\n');
+		}
+
+		// A job on a copy of the example file, with an engine home whose Bin holds the core.
+		static string RunOnExample(string formType, Action<Form> act, params string[] args)
+		{
+			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(home, "Bin"));
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PropertyLoader.dll"), Path.Combine(home, "Bin", "PropertyLoader.dll"));
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			try { return TSUtilsJobsTests.RunWithForm(formType, act, args); }
+			finally { Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", null); }
+		}
+
+		[Fact]
+		public void SettingsDialogRemovesTheSelectedSourceAndSavesOnOk()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			Assert.Equal("1", RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				TSUtilsJobsTests.Press(f, "mRemovePropertyLoaderButton");
+				TSUtilsJobsTests.Press(f, "mOKButton");
+			}, "property-loader-settings", path, "Load Limits"));
+			Assert.DoesNotContain("Limits.csv", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void AdvancedOptionsLetTheFirstSourceStopUsingTheCurrentFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				((CheckBox)f.Controls.Find("mCurrentFileCheckBox", true)[0]).Checked = false;
+				TSUtilsJobsTests.Press(f, "mOKButton");
+			}, "property-loader-advanced", path, "Load Limits");
+			string text = File.ReadAllText(path);
+			Assert.Contains("\"UseCurrentFile\" type=\"Boolean\" value=\"False\"", text);
+			Assert.Contains("\"UseCurrentFile\" type=\"Boolean\" value=\"True\"", text);
+		}
+
+		[Fact]
+		public void PreviewShowsTheImportWithoutChangingTheFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\n");
+			string text = File.ReadAllText(path);
+			Assert.Equal("1", RunOnExample("ImportPreviewForm", f => f.Close(), "property-preview", path, "Load Limits"));
+			Assert.Equal(text, File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
+		{
+			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
+			string ini = Path.Combine(home, "LocalCache", "ConnectionSource.ini");
+			Directory.CreateDirectory(Path.GetDirectoryName(ini));
+			// A saved string is kept in quoted lines of at most 80 characters.
+			File.WriteAllText(ini, "[Main DB]\nDataLink Line0001=\"Host=localhost;Username=postgres\"\nDataLink Line0002=\";Database=postgres\"\n");
+			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
+			try
+			{
+				Assert.Equal("OK\tHost=localhost;Username=postgres;Database=postgres", TSUtilsJobsTests.RunWithForm("PropertyLoaderDatabaseConfiguration", f =>
+				{
+					TSUtilsJobsTests.Press(f, "mAddButton");
+					((ListBox)f.Controls.Find("mConnectionList", true)[0]).SelectedIndex = 1;
+					TSUtilsJobsTests.Press(f, "mOkButton");
+				}, "property-db-config", "Host=other"));
+			}
+			finally { Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", null); }
+			Assert.Contains("[New Connection1]", File.ReadAllText(ini));
 		}
 
 		[Fact]
