@@ -73,6 +73,37 @@ namespace Host
 				}
 				return 0;
 			}),
+			Row("property-export", "<sequence file> <target .csv|.txt>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core; prints them", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				InstallIcons();
+				object unused;
+				SequenceContext context = Engine.NewEditContext(file.GetSequence(0).AsPropertyObject(), null, out unused);
+				string core = Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll");
+				PropertyLoaderReflection.LoadAssemblies(core, Engine);
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
+				PropertySelectorUndockedExportControl selector = new PropertySelectorUndockedExportControl { Dock = System.Windows.Forms.DockStyle.Fill };
+				using (System.Windows.Forms.Form form = new System.Windows.Forms.Form { Text = "Export Properties", Width = 900, Height = 600 })
+				{
+					System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Name = "mOkButton", Text = "OK", Dock = System.Windows.Forms.DockStyle.Bottom, DialogResult = System.Windows.Forms.DialogResult.OK };
+					form.Controls.Add(selector);
+					form.Controls.Add(ok);
+					selector.Initialize(Engine, new NationalInstruments.TestStand.SeqEdit.Support.Translator(Engine, "PROPERTY_SELECTOR_UI"));
+					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "",
+						new List<PropertyLoaderGroupDetails>(), null);
+					if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+						return 1;
+				}
+				List<string> lookups = new List<string>();
+				foreach (PropertyLoaderGroupDetails group in selector.PropertySelector.VariablesViewControl.mCache.GroupDetailsCollection.GroupDetails)
+					lookups.AddRange(group.SelectedLookUpStrings);
+				object exporter = System.Reflection.Assembly.LoadFrom(core).GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
+					.Invoke(null, new object[] { null, a[1], "", PropertySelectorOperation.Export, null, file, true, false });
+				exporter.GetType().GetMethod("Export").Invoke(exporter, new object[] { lookups });
+				foreach (string lookup in lookups)
+					Console.WriteLine(lookup);
+				return 0;
+			}),
 		};
 
 		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so

@@ -89,6 +89,30 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ExportSelectorWritesTheChosenPropertiesToTheCsv()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string csv = Path.ChangeExtension(path, ".csv");
+			string output = RunOnExample("Form", f =>
+			{
+				// As a click on the property's check box does.
+				ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+				TSUtilsJobsTests.Press(f, "mOkButton");
+			}, "property-export", path, csv);
+			Assert.Equal("FileGlobals.Limit", output);
+			Assert.Equal("Property,Value\r\nFileGlobals.Limit,1.5\r\n", File.ReadAllText(csv));
+		}
+
+		static PropertySelectorUndockedExportControl FindExportControl(Form form)
+		{
+			foreach (Control control in form.Controls)
+				if (control is PropertySelectorUndockedExportControl)
+					return (PropertySelectorUndockedExportControl)control;
+			return null;
+		}
+
+		[Fact]
 		public void LookupsSplitIntoCategorySequenceStepAndRest()
 		{
 			Assert.Equal("Step\tMain\tS1\tLimits.Low", Run("property-lookup-details", "Sequence[\"Main\"].Step[\"S1\"].Limits.Low"));

@@ -103,7 +103,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			}
 			if (IsWorkbook)
 			{
-				NI_Excel.ExcelPluginHelper.WriteRows(SourcePath, rows);
+				WriteWorkbook(rows);
 				return;
 			}
 			StringBuilder text = new StringBuilder();
@@ -125,11 +125,17 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			return (IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
 		}
 
-		// Apart and not inlined, so that the Excel plug-in loads only for workbooks.
+		// These two apart and not inlined, so that the Excel plug-in loads only for workbooks.
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<string[]> ReadWorkbook()
 		{
 			return NI_Excel.ExcelPluginHelper.ReadRows(SourcePath);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void WriteWorkbook(List<string[]> rows)
+		{
+			NI_Excel.ExcelPluginHelper.WriteRows(SourcePath, rows);
 		}
 
 		/// <summary>

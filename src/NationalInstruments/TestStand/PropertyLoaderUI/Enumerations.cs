@@ -92,7 +92,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         GroupByType,
         None = Unknown,
         Default = DisplayNames,
-        ShowHierarchy = ActualNames,
+        ShowHierarchy = DisplayNames,
         AssociatedNames = AliasNames
     }
 
