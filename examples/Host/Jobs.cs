@@ -168,6 +168,7 @@ namespace Host
 			Row("io-new-step", "<sequence file> <step> <configuration>", a => IOConfigHost.NewStep(Engine, a[0], a[1], a[2])),
 			Row("dotnet-types", "<types file> <assembly> <prefix> <type>...: data types mirroring .NET structs and enums", a => DotNetTypesHost.Types(Engine, a[0], a[1], a[2], a.Skip(3).ToArray())),
 			Row("dotnet-import", "<sequence file> <container lookup>: imports a .NET class's properties into the variable", a => DotNetTypesHost.Import(Engine, a[0], a[1])),
+			Row("create-session", "<sequence file> <step>: the Create Session step's pane", a => StepPanesHost.Run(Engine, "create-session", a[0], a[1])),
 			Row("close-session", "<sequence file> <step>: the Close Session step's pane", a => StepPanesHost.Run(Engine, "close-session", a[0], a[1])),
 			Row("nxg-gvi", "<sequence file> <step>: the Run GVI Asynchronously step's pane", a => StepPanesHost.Run(Engine, "nxg-gvi", a[0], a[1])),
 			Row("nxg-gvi-specify", "<sequence file> <step>: the GVI's module dialog through a temporary step", a => StepPanesHost.Run(Engine, "nxg-gvi-specify", a[0], a[1])),

@@ -1,5 +1,5 @@
 // The step-type panes of the IO session and Run GVI Asynchronously steps, each in a step settings dialog on one step of a
-// sequence file, as a step type's edit tab holds it: close-session, nxg-gvi. The file is saved when the
+// sequence file, as a step type's edit tab holds it: create-session, close-session, nxg-gvi. The file is saved when the
 // dialog changed the step. nxg-gvi-specify: the GVI's module dialog through a temporary step (specifyGVI).
 using System;
 using System.Windows.Forms;
@@ -44,6 +44,9 @@ namespace Host
 		{
 			switch (job)
 			{
+				case "create-session":
+					var create = new CreateSessionStepSettingsPane();
+					return new HostedPanel(create, p => create.Initialize(p, Mode.CreateAndApplyConfiguration, false), r => create.RefreshContents(r));
 				case "close-session":
 					var close = new CloseSessionStepSettingsPane();
 					return new HostedPanel(close, p => close.Initialize(p), r => close.RefreshContents(r));

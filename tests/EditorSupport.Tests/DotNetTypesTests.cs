@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -10,6 +11,15 @@ namespace EditorSupport.Tests
 	{
 		public double Value;
 		public string Label;
+	}
+
+	public class ProbeSettings
+	{
+		public double Limit = 2.5;
+		public string Name = "dmm";
+		public ProbeUnits Units = ProbeUnits.Amps;
+		public bool Enabled { get; set; }
+		public object Tag;
 	}
 
 	/// <summary>
@@ -37,6 +47,19 @@ namespace EditorSupport.Tests
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
 			Assert.Contains("value=\"" + typeof(ProbeReading).FullName + "\"", File.ReadAllText(path));
 			File.Delete(path);
+		}
+
+		[Fact]
+		public void ImportTakesTheChosenNumberStringAndBooleanMembersWithTheirDefaults()
+		{
+			var variable = new NationalInstruments.TestStand.Interop.API.EngineClass().NewPropertyObject(NationalInstruments.TestStand.Interop.API.PropertyValueTypes.PropValType_Container, false, "", 0);
+			var target = new NationalInstruments.TestStand.DotNetAdapterSupport.ImportAutoPropsFromDotNetModuleDialog.ImportTarget(variable);
+			NationalInstruments.TestStand.DotNetAdapterSupport.ImportAutoPropsFromDotNetModuleDialog.ImportMembers(target, typeof(ProbeSettings), new[] { "Limit", "Units", "Enabled", "Tag" });
+			// An enum comes as its name; a member of another type is left out.
+			Assert.Equal(new[] { "Limit", "Units", "Enabled" }, variable.GetSubProperties("", 0).Select(p => p.Name));
+			Assert.Equal(2.5, variable.GetValNumber("Limit", 0));
+			Assert.Equal("Amps", variable.GetValString("Units", 0));
+			Assert.False(variable.GetValBoolean("Enabled", 0));
 		}
 	}
 }

@@ -136,5 +136,28 @@ namespace EditorSupport.Tests
 			}));
 			Assert.Contains("value=\"PXI1Slot5\"", File.ReadAllText(path));
 		}
+
+		[Fact]
+		public void CreateSessionPaneListsTheAppliedConfigurationWithItsSessions()
+		{
+			string path = Path.Combine(dir, "a.seq");
+			TextWriter stdout = Console.Out;
+			Console.SetOut(new StringWriter());
+			try
+			{
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, path, "Create", "Bench"));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			// Nothing is changed: the file is not saved again.
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.SeqEdit.Support.SimpleStepSettingsPanelDialog>(new[] { "create-session", path, "Create" }, "mOKButton", dialog =>
+			{
+				DragonNet.Data configuration = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mIOConfigPropertyPanel").RootObject.GetChild(0);
+				Assert.Equal(1, configuration.GetNumChildren());
+				Assert.Equal("DMM1", configuration.GetChild(0).GetStringValue(new DragonNet.TIWValueArgs(0)));
+			}));
+		}
 	}
 }

@@ -259,6 +259,7 @@ namespace NationalInstruments.TestStand.IOConfigurationFramework
 			var s = SessionInformation;
 			var session = engine.NewPropertyObject(PropertyValueTypes.PropValType_Container, false, "", 0);
 			session.SetValNumber("CheckState", insert, 1);
+			session.SetValString("DisplayName", insert, s.IsCustomPanel ? _mPanelName : s.AliasName);
 			session.SetValString("Description", insert, s.Description);
 			session.SetValString("SessionExpr", insert, "");
 			var data = session.Attributes;
