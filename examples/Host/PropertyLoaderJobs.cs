@@ -46,6 +46,64 @@ namespace Host
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				return 0;
 			}),
+			Row("property-preview", "<sequence file> <step>: previews the import of the step's enabled sources as differences", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				Step step = FindStep(file, a[1]);
+				object unused;
+				SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out unused);
+				List<ImportPreviewSourceInfo> sources = new List<ImportPreviewSourceInfo>();
+				PropertyObject all = step.AsPropertyObject().GetPropertyObject("PropertyLoaderSources", 0);
+				for (int i = 0; i < all.GetNumElements(); i++)
+					if (all.GetPropertyObjectByOffset(i, 0).GetValBoolean("Enabled", 0))
+						sources.Add(new ImportPreviewSourceInfo(all.GetPropertyObjectByOffset(i, 0), context));
+				PropertyLoaderReflection.LoadAssemblies(Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"), Engine);
+				PropertyLoaderReflection.InvokeFunctionWithoutHandlingException(null, "NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", "ImportPreview", new object[] { sources, context });
+				Console.WriteLine(sources.Count);
+				return 0;
+			}),
+			Row("property-db-config", "<connection string>: picks a database connection among those saved in the engine's LocalCache/ConnectionSource.ini; prints the result and the chosen string", a =>
+			{
+				Directory.CreateDirectory(Engine.GetTestStandPath(TestStandPaths.TestStandLocalCache));
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
+				using (PropertyLoaderDatabaseConfiguration dialog = new PropertyLoaderDatabaseConfiguration(Engine, null, false))
+				{
+					dialog.LaunchDialog(a[0]);
+					Console.WriteLine(dialog.DialogResult + "\t" + dialog.ConnectionString);
+				}
+				return 0;
+			}),
+			Row("property-export", "<sequence file> <target .csv|.txt>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core; prints them", a =>
+			{
+				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				InstallIcons();
+				object unused;
+				SequenceContext context = Engine.NewEditContext(file.GetSequence(0).AsPropertyObject(), null, out unused);
+				string core = Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll");
+				PropertyLoaderReflection.LoadAssemblies(core, Engine);
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
+				PropertySelectorUndockedExportControl selector = new PropertySelectorUndockedExportControl { Dock = System.Windows.Forms.DockStyle.Fill };
+				using (System.Windows.Forms.Form form = new System.Windows.Forms.Form { Text = "Export Properties", Width = 900, Height = 600 })
+				{
+					System.Windows.Forms.Button ok = new System.Windows.Forms.Button { Name = "mOkButton", Text = "OK", Dock = System.Windows.Forms.DockStyle.Bottom, DialogResult = System.Windows.Forms.DialogResult.OK };
+					form.Controls.Add(selector);
+					form.Controls.Add(ok);
+					selector.Initialize(Engine, new NationalInstruments.TestStand.SeqEdit.Support.Translator(Engine, "PROPERTY_SELECTOR_UI"));
+					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "",
+						new List<PropertyLoaderGroupDetails>(), null);
+					if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+						return 1;
+				}
+				List<string> lookups = new List<string>();
+				foreach (PropertyLoaderGroupDetails group in selector.PropertySelector.VariablesViewControl.mCache.GroupDetailsCollection.GroupDetails)
+					lookups.AddRange(group.SelectedLookUpStrings);
+				object exporter = System.Reflection.Assembly.LoadFrom(core).GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
+					.Invoke(null, new object[] { null, a[1], "", PropertySelectorOperation.Export, null, file, true, false });
+				exporter.GetType().GetMethod("Export").Invoke(exporter, new object[] { lookups });
+				foreach (string lookup in lookups)
+					Console.WriteLine(lookup);
+				return 0;
+			}),
 		};
 
 		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so

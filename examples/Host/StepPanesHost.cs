@@ -46,7 +46,7 @@ namespace Host
 			{
 				case "create-session":
 					var create = new CreateSessionStepSettingsPane();
-					return new HostedPanel(create, p => create.Initialize(p), r => create.RefreshContents(r));
+					return new HostedPanel(create, p => create.Initialize(p, Mode.CreateAndApplyConfiguration, false), r => create.RefreshContents(r));
 				case "close-session":
 					var close = new CloseSessionStepSettingsPane();
 					return new HostedPanel(close, p => close.Initialize(p), r => close.RefreshContents(r));
