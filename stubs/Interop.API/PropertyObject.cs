@@ -446,9 +446,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		void Renumber()
 		{
 			PropObj t = Target;
+			int n;
+			// An element named by the code (a sweep parameter, a CSV field) keeps its name; the others are their index.
 			if (t.valueType == PropertyValueTypes.PropValType_Array)
 				for (int i = 0; i < t.items.Count; i++)
-					t.items[i].name = "[" + i + "]";
+					if (t.items[i].name.Length == 0 || t.items[i].name.StartsWith("[") && int.TryParse(t.items[i].name.Trim('[', ']'), out n))
+						t.items[i].name = "[" + i + "]";
 		}
 
 		// ---- copying and comparing
@@ -630,7 +633,10 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void SetPropertyObjectByOffset(int arrayOffset, OptionsValue options, PropertyObject newValue)
 		{
-			PropObj value = Of(newValue).Copy();
+			// As SetPropertyObject: an object no other holds goes in itself, so the caller's later changes reach the element.
+			PropObj value = Of(newValue);
+			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
+				value = value.Copy();
 			List<PropObj> list = Items;
 			if (arrayOffset >= list.Count && (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0)
 				SetCount(arrayOffset + 1);

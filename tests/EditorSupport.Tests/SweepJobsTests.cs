@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -28,6 +29,7 @@ namespace EditorSupport.Tests
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
 			Exception failure = null;
+			bool done = false;
 			var seen = new System.Collections.Generic.List<Form>();
 			Func<Func<Form, bool>, Form> next = match =>
 			{
@@ -53,15 +55,22 @@ namespace EditorSupport.Tests
 				catch (Exception e)
 				{
 					failure = e;
-					foreach (Form form in seen)
-						if (!form.IsDisposed)
-							form.BeginInvoke((Action)form.Close);
+					// Every open form is closed (a message box too) until the job returns.
+					for (int i = 0; i < 50 && !done; i++)
+					{
+						foreach (Form form in Application.OpenForms)
+							if (!form.IsDisposed && form.IsHandleCreated)
+								form.BeginInvoke((Action)form.Close);
+						Thread.Sleep(200);
+					}
 				}
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			Assert.Equal(0, Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			int result = Host.SweepHost.Run(Host.Program.Engine, job, path, step);
+			done = true;
 			watcher.Join();
+			Assert.Equal(0, result);
 			if (failure != null)
 				throw failure;
 			string text = File.ReadAllText(path);
@@ -228,9 +237,41 @@ namespace EditorSupport.Tests
 				Click(sweep, "mOKButton");
 			});
 			File.Delete(csv);
-			// The columns become streamed parameters and the step reads its input stream.
-			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Stream\"", text);
+			// The columns become streamed parameters named after them and the step reads its input stream.
+			Assert.Contains("<Prop name=\"Freq\" type=\"Container\" typeName=\"NI_SweepParameter\"", text);
+			Assert.Contains("<Prop name=\"Gain\" type=\"Container\" typeName=\"NI_SweepParameter\"", text);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 			Assert.Matches("<Prop name=\"Input\" type=\"Container\">\\s*<Prop name=\"Enabled\" type=\"Boolean\" value=\"True\"", text);
+		}
+		[Fact]
+		public void ParametricSweepAddsStreamedParametersFromACsvFile()
+		{
+			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			File.WriteAllText(csv, "Freq,Gain\n1,2\n3,4\n");
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				// The add button's menu: "add parameters from a CSV file".
+				sweep.BeginInvoke((Action)(() =>
+				{
+					Control parameters = Find<Control>(sweep, "mNumberOfLoopsCountLabel");
+					while (!(parameters is NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl))
+						parameters = parameters.Parent;
+					object item = parameters.GetType().GetField("mAddParameterFromFileMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(parameters);
+					item.GetType().GetMethod("OnItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { null });
+				}));
+				Form add = next(f => Has(f, "mAddParametersButton"));
+				add.Invoke((Action)(() => Find<Control>(add, "mPathComboBox").Text = csv));
+				Click(add, "mAddParametersButton");
+				Click(next(f => f.Name == "CsvRowSelector"), "mOKButton");
+				Closed(add);
+				Click(sweep, "mOKButton");
+			});
+			File.Delete(csv);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"Freq\" type=\"Container\"", parametric);
+			Assert.Contains("<Prop name=\"Gain\" type=\"Container\"", parametric);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 		}
 	}
 }
