@@ -1,7 +1,7 @@
 // SeqEdit/Support part 2: the loop, record, configurable, path-input and additional-results steps. Each job
 // runs the way the engine reaches it (the edit substep with a change count, or the OnNew substep) on the named
 // step of MainSequence in a sequence file, saves the file when the step changed and prints "modified" or
-// "unchanged". Their rows are in Jobs.cs.
+// "unchanged". Their rows are in Jobs.cs; examples/Host/files/Loops.seq.xml has a step for each.
 using System;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
