@@ -112,7 +112,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	}
 
 	// The engine. Its folders resolve under EDITOR_ENGINE_HOME (default ~/.editor-engine).
-	public class EngineClass : Engine2, StationOptions
+	public partial class EngineClass : Engine2, StationOptions
 	{
 		static readonly PropObj globals = new PropObj(PropertyValueTypes.PropValType_Container, "StationGlobals");
 		static readonly Dictionary<string, SeqFileObj> openFiles = new Dictionary<string, SeqFileObj>(StringComparer.OrdinalIgnoreCase);
@@ -499,14 +499,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool DisplayFileDialog(string dlgTitle, string openButtonText, string initialPath, out string[] selectedPaths, out string[] absolutePaths, int options, string defaultExtension, int win32Flags, string fileFilter, object currentSequenceFile, ref object fileFilterIndex, ref object dialogOptions)
 		{
-			selectedPaths = absolutePaths = new string[0];
-			return false;
+			return ShowFileDialog(dlgTitle, initialPath, out selectedPaths, out absolutePaths, options, defaultExtension, win32Flags, fileFilter, ref fileFilterIndex);
 		}
 
 		public bool DisplayFileDialog(string dlgTitle, string openButtonText, string initialPath, out string[] selectedPaths, out string[] absolutePaths, int options, string defaultExtension, int win32Flags, string fileFilter, object currentSequenceFile, object fileFilterIndex, object dialogOptions)
 		{
-			selectedPaths = absolutePaths = new string[0];
-			return false;
+			return ShowFileDialog(dlgTitle, initialPath, out selectedPaths, out absolutePaths, options, defaultExtension, win32Flags, fileFilter, ref fileFilterIndex);
 		}
 
 		public bool DisplayBrowseExprDialogEx(string dlgTitle, PropertyObject context, string initialExpression, int selStart, int selEnd, string initialFunction, int options, out string selectedExpression, out int selectedStart, out int selectedEnd)

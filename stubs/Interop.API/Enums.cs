@@ -182,7 +182,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	{
 		FDF_FILE_MUST_EXIST = 0x1,
 		FDF_ANY_FILE_INDIRECTORY = 0x2,
-		FDF_SELECT_DIRECTORY = 0x4,
+		FDF_SELECT_DIRECTORY = 0x200,
 		FDF_SHOW_ALL_FILES_AS_DEFAULT = 0x8,
 		FDF_RELATIVE_TO_TESTSTAND = 0x10,
 		FDF_MUST_BE_ABSOLUTE_PATH = 0x20,
@@ -193,7 +193,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	[Flags]
 	public enum FileDialogOptions
 	{
-		OpenStyle_AllowMultiSelect = 0x1,
+		OpenStyle_AllowMultiSelect = 0x8000,
 		OpenStyle_ToolTipOverrides_SuppressCDD = 0x2,
 	}
 

@@ -465,22 +465,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesOfferedForExport()
+		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesExportedToAnother()
 		{
-			RulesFile imported = Utilities.Analyzer.NewRulesFile();
-			imported.Path = Path.Combine(dir, "import.tsarules");
-			File.WriteAllText(imported.Path, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
-			imported.Read();
+			string imported = Path.Combine(dir, "import.tsarules"), exported = Path.Combine(dir, "export.tsarules");
+			File.WriteAllText(imported, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
 			int exportable = -1;
-			bool exportEnabled = false;
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(rules =>
 				{
 					WhenShown<AnalyzerUI.RuleEditor.ImportFromFileDialog>(import =>
 					{
-						// The engine stand-in's file dialog cancels: the file the user would pick is given as the browse does.
-						typeof(AnalyzerUI.RuleEditor.ImportFromFileDialog).GetMethod("SetRulesFileToImport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(import, new object[] { imported });
+						FileDialogs.Answer(imported);
+						Find<Button>(import, "mBrowseButton").PerformClick();
 						WhenMessageBoxShown();
 						Find<Button>(import, "mImportButton").PerformClick();
 						Find<Button>(import, "mCloseButton").PerformClick();
@@ -491,7 +488,9 @@ namespace EditorSupport.Tests
 						DragonNet.Data group = Find<DragonNet.WndPropertyPanel>(export, "mExportListDragon").RootObject.GetChild(0);
 						exportable = group.GetNumChildren();
 						group.GetChild(0).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
-						exportEnabled = Find<Button>(export, "mExportButton").Enabled;
+						FileDialogs.Answer(exported);
+						WhenMessageBoxShown();
+						Find<Button>(export, "mExportButton").PerformClick();
 						Find<Button>(export, "mCloseButton").PerformClick();
 					});
 					Find<Button>(rules, "mExportItemsButton").PerformClick();
@@ -501,7 +500,8 @@ namespace EditorSupport.Tests
 			}
 			Assert.Contains("TEST_Imported", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
 			Assert.Equal(1, exportable);
-			Assert.True(exportEnabled);
+			Assert.Contains("TEST_Imported", File.ReadAllText(exported));
+			Assert.DoesNotContain("TEST_Precondition", File.ReadAllText(exported));
 		}
 
 		[Fact]

@@ -87,10 +87,18 @@ namespace EditorSupport.Tests
 			return rows;
 		}
 
-		// Answers the next dialog of that kind the host opens.
+		// Answers the next dialog of that kind the host opens, once no file dialog (which it may open on load) is over it.
 		static void Answer<T>(DifferHost host, Action<T> answer) where T : Form
 		{
-			host.BeginInvoke((Action)delegate { answer(Application.OpenForms.OfType<T>().Single()); });
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				if (!Application.OpenForms.OfType<T>().Any(f => f.Visible) || Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.GetType().Name == "DialogForm"))
+					return;
+				timer.Dispose();
+				answer(Application.OpenForms.OfType<T>().Single());
+			};
+			timer.Start();
 		}
 
 		// The rows of the differences, every item expanded.
@@ -139,13 +147,14 @@ namespace EditorSupport.Tests
 			string c = Seq("c.seq", 43), d = Seq("d.seq", 44);
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
 			{
+				FileDialogs.Answer(c);
 				Answer<DifferSelectFilesForm>(host, select =>
 				{
-					select.Controls.Find("mDiffFile1Edit", true).Single().Text = c;
+					Assert.Equal(c, select.Controls.Find("mDiffFile1Edit", true).Single().Text);
 					select.Controls.Find("mDiffFile2Edit", true).Single().Text = d;
 					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
-				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, 0));
+				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, (int)DifferSourceFiles.DifferFileOne));
 				Assert.Contains(ShownRows(host), r => r.Contains("43") && r.Contains("44"));
 			}
 		}
