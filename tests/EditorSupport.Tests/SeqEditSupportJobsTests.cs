@@ -30,22 +30,29 @@ namespace EditorSupport.Tests
 					return;
 				}
 				Thread.Sleep(300);
-				dialog.Invoke((Action)(() =>
+				try
 				{
-					try
+					dialog.Invoke((Action)(() =>
 					{
-						action(dialog);
-						if (button == null)
+						try
+						{
+							action(dialog);
+							if (button == null)
+								dialog.Close();
+							else
+								((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+						}
+						catch (Exception e)
+						{
+							failure = e;
 							dialog.Close();
-						else
-							((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
-					}
-					catch (Exception e)
-					{
-						failure = e;
-						dialog.Close();
-					}
-				}));
+						}
+					}));
+				}
+				catch (Exception e)
+				{
+					failure = e;
+				}
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
@@ -192,6 +199,26 @@ namespace EditorSupport.Tests
 				Assert.True(grid.StopEditing());
 			}));
 			Assert.Contains("Locals.x &lt; 50", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void TheSweepDialogsErrorPanelOpensTheFloatingErrorListOfTheStepsErrors()
+		{
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("\"StopExpr\" type=\"String\" value=\"10\"", "\"StopExpr\" type=\"String\" value=\"-5\""));
+			string[] rows = null;
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "parametric-sweep", path, "Parametric" }, "mCancelButton", dialog =>
+			{
+				Control errorPanel = Find<Control>(dialog, "mErrorPanel");
+				Assert.True(errorPanel.Visible);
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(errorPanel, new object[] { EventArgs.Empty });
+				Form list = Application.OpenForms.OfType<NationalInstruments.TestStand.SeqEdit.SeqEditSupport.FloatingErrorList>().Single();
+				rows = Find<DataGridView>(list, "mErrorList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+				list.Hide();
+			}));
+			Assert.NotEmpty(rows);
+			Assert.All(rows, r => Assert.False(string.IsNullOrEmpty(r)));
 			File.Delete(path);
 		}
 
