@@ -104,6 +104,35 @@ namespace EditorSupport.Tests
 			Assert.Equal("Property,Value\r\nFileGlobals.Limit,1.5\r\n", File.ReadAllText(csv));
 		}
 
+		[Fact]
+		public void UndockedSelectorChoosesAPropertyForTheFirstSource()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				// The undocked selector is modal over the dialog: a second watcher checks a property there and presses OK.
+				new System.Threading.Thread(() =>
+				{
+					for (int i = 0; i < 200; i++, System.Threading.Thread.Sleep(50))
+						foreach (Form u in Application.OpenForms)
+							if (u is PropertySelectorUndocked && u.Visible)
+							{
+								u.BeginInvoke(new Action(() =>
+								{
+									ICache cache = ((PropertySelectorUndockedImportControl)u.Controls.Find("mPropertySelectorUndocked", true)[0]).PropertySelector.VariablesViewControl.mCache;
+									cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+									TSUtilsJobsTests.Press(u, "mOkButton");
+								}));
+								return;
+							}
+				}) { IsBackground = true }.Start();
+				TSUtilsJobsTests.Press(f, "mPopOutButton");
+				TSUtilsJobsTests.Press(f, "mOKButton");
+			}, "property-loader-advanced", path, "Load Limits");
+			// The first source's group now selects the property.
+			Assert.Contains("<Prop name=\"[0]\" type=\"String\" value=\"FileGlobals.Limit\" />", File.ReadAllText(path));
+		}
+
 		static PropertySelectorUndockedExportControl FindExportControl(Form form)
 		{
 			foreach (Control control in form.Controls)
