@@ -409,12 +409,13 @@ namespace NationalInstruments.TestStand.Interop.API
 		ValueExpression = 14,
 		Default = 15,
 		Collection = 16,
-		StepProperties = 17,
+		StepProperties = Value,
 		kBaseOnly = 18,
 		kEntirePropertyObject = 19,
 		tsPropObjElement_All = kEntirePropertyObject,
 		kPropertyObjectElementProperty = 20,
-		PropertyObjectElement_IgnoreIfNotExists = 21,
+		// The value element, as the editor reads a step property every step has (TS.CustomResults).
+		PropertyObjectElement_IgnoreIfNotExists = Value,
 	}
 
 	public enum PropertyObjectFileTypes

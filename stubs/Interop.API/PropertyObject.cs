@@ -240,6 +240,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal PropObj Child(string part)
 		{
 			PropObj t = Target;
+			// "Attributes" in a lookup names the object's attributes, unless it has a property of that name.
+			if (string.Equals(part, "Attributes", StringComparison.OrdinalIgnoreCase) && (t.items == null || !t.items.Any(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase))))
+				return (PropObj)t.Attributes;
 			if (t.items == null)
 				return null;
 			if (part.StartsWith("["))
@@ -462,6 +465,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new PropObj(valueType);
 		}
 
+		// The kind a file names a property by when the adapters make it (a module's data); "" for a plain one.
+		internal virtual string Kind { get { return ""; } }
+
 		internal void CopyFrom(PropObj src)
 		{
 			src = src.Target;
@@ -541,8 +547,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				PropObj t = Target;
+				PropObj def = Definition;
+				if (t.enumerators == null && def != null && def != t)
+					return def.Enumerators;
 				if (t.enumerators == null)
-					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Container, "Enumerators");
+					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
 				return t.enumerators;
 			}
 		}
@@ -575,7 +584,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p;
+			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -616,7 +625,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<PropObj> list = Items;
 			if (arrayOffset < 0 || arrayOffset >= list.Count)
 				throw Errors.Make(Errors.UnknownProperty, "Array index out of range: " + arrayOffset + ".");
-			return list[arrayOffset];
+			return AdapterHooks.View(list[arrayOffset]);
 		}
 
 		public void SetPropertyObjectByOffset(int arrayOffset, OptionsValue options, PropertyObject newValue)
@@ -657,7 +666,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			List<string> parts = Split(lookupString);
 			string last = parts[parts.Count - 1];
 			string owner = lookupString.Substring(0, lookupString.Length - last.Length).TrimEnd('.');
-			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options, PropertyValueTypes.PropValType_Container);
+			// Missing containers on the way are made, as for "NI.ImportInfo" on a bare attributes object.
+			PropObj container = owner.Length == 0 ? Target : GetForSet(owner, options | (int)PropertyOptions.PropOption_InsertIfMissing, PropertyValueTypes.PropValType_Container);
 			made.name = last;
 			container.Add(made, -1);
 		}
@@ -768,7 +778,11 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool IsEqualTo(PropertyObject other, OptionsValue options)
 		{
-			return other != null && SameAs(Of(other));
+			if (other == null || !SameAs(Of(other)))
+				return false;
+			// The attributes count too, as when a session variable's information (kept in its attributes) is edited.
+			PropObj a = Target.attributes, b = Of(other).Target.attributes;
+			return a == null || a.items.Count == 0 ? b == null || b.items.Count == 0 : b != null && a.SameAs(b);
 		}
 
 		public string GetLocation(PropertyObject relativeTo)
@@ -830,8 +844,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				case PropertyValueTypes.PropValType_String:
 					return p.text;
-				case PropertyValueTypes.PropValType_Number:
 				case PropertyValueTypes.PropValType_Enum:
+					return EnumeratorNames(p) ?? p.number.ToString("R", CultureInfo.InvariantCulture);
+				case PropertyValueTypes.PropValType_Number:
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
@@ -850,7 +865,51 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (KeepsExisting(lookupString, options))
 				return;
-			GetForSet(lookupString, options, PropertyValueTypes.PropValType_String).Value = newValue;
+			PropObj p = GetForSet(lookupString, options, PropertyValueTypes.PropValType_String);
+			double number;
+			if (p.Target.valueType == PropertyValueTypes.PropValType_Enum && EnumeratorValue(p.Target, newValue, out number))
+				p.Value = number;
+			else
+				p.Value = newValue;
+		}
+
+		// An enumeration's value by name: an enumerator is named by its own name; another value by the enumerator
+		// of that value, or for a flags enumeration by the enumerators of its bits joined by '|'; null if none fits.
+		static string EnumeratorNames(PropObj p)
+		{
+			if (p.parent != null && p.parent.name == "Enumerators" && p.parent.parent == null)
+				return p.name;
+			List<PropObj> list = ((PropObj)p.Enumerators).items;
+			PropObj exact = list.Find(e => e.Target.number == p.number);
+			if (exact != null || !IsFlags(p))
+				return exact == null ? null : exact.name;
+			long bits = (long)p.number;
+			List<PropObj> set = list.FindAll(e => e.Target.number != 0 && ((long)e.Target.number & ~bits) == 0);
+			return set.Count == 0 || set.Aggregate(0L, (b, e) => b | (long)e.Target.number) != bits ? null : string.Join("|", set.Select(e => e.name));
+		}
+
+		static bool IsFlags(PropObj p)
+		{
+			PropObj def = p.Definition ?? p;
+			return def.attributes != null && def.attributes.Find("TestStand.Enum.IsFlags") != null && def.attributes.Get("TestStand.Enum.IsFlags").Target.boolean;
+		}
+
+		// The value of "Name" or "A|B" (flags): false if a name is no enumerator's.
+		static bool EnumeratorValue(PropObj p, string names, out double number)
+		{
+			long bits = 0;
+			number = 0;
+			foreach (string name in names.Split('|'))
+			{
+				PropObj e = ((PropObj)p.Enumerators).items.Find(x => x.name == name.Trim());
+				if (e == null)
+					return false;
+				number = e.Target.number;
+				bits |= (long)number;
+			}
+			if (names.Contains("|"))
+				number = bits;
+			return true;
 		}
 
 		public double GetValNumber(string lookupString, OptionsValue options)
@@ -1151,7 +1210,9 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
 		{
-			return Get(lookupString).Definition;
+			// A type definition is the end of the chain: it has no definition above it.
+			PropObj p = Get(lookupString);
+			return p.Target.isTypeDefinition ? null : p.Definition;
 		}
 
 		public PropertyObject GetRootTypeDefinition()
@@ -1170,12 +1231,29 @@ namespace NationalInstruments.TestStand.Interop.API
 			return t.enumerators == null || t.enumerators.items.Any(x => x.Target.number == t.number);
 		}
 
+		// Takes the enumerators as the enumerators dialog gives them: elements with EnumeratorName and EnumeratorValue,
+		// attributes (flags, strict) for the type; the type definition changes, and each of its enumerators is an
+		// enumeration value named by the enumerator.
 		public bool UpdateEnumerators(PropertyObject enumerators)
 		{
-			PropObj t = Target;
-			PropObj e = Of(enumerators).Copy();
+			PropObj t = Definition ?? Target;
+			PropObj given = Of(enumerators);
+			PropObj e = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
+			foreach (PropObj item in given.items)
+				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, item.GetValString("EnumeratorName", 0)) { number = item.GetValNumber("EnumeratorValue", 0) }, -1);
+			foreach (string flag in new[] { "TestStand.Enum.IsFlags", "TestStand.Enum.IsStrict" })
+				if (given.attributes != null && given.attributes.Find(flag) != null)
+					t.Attributes.SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
+			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.
+			PropObj settings = e.attributes == null ? null : e.attributes.Find("TestStand.Enum");
+			if (settings != null)
+			{
+				PropObj old = ((PropObj)t.Attributes).Find("TestStand.Enum");
+				changed |= old == null || !old.SameAs(settings);
+				t.Attributes.SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
+			}
 			return changed;
 		}
 
@@ -1297,7 +1375,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyValueTypes ValueType { get { return p.valueType; } }
 		public PropertyRepresentations Representation
 		{
-			get { return p.valueType == PropertyValueTypes.PropValType_Number ? p.representation : PropertyRepresentations.None; }
+			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }
 			set { p.representation = value; }
 		}
 		public string TypeName { get { return p.typeName; } }

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	public enum ProbeUnits { Volts, Amps = 4 }
+
+	public struct ProbeReading
+	{
+		public double Value;
+		public string Label;
+	}
+
+	public class ProbeSettings
+	{
+		public double Limit = 2.5;
+		public string Name = "dmm";
+		public ProbeUnits Units = ProbeUnits.Amps;
+		public bool Enabled { get; set; }
+		public object Tag;
+	}
+
+	/// <summary>
+	/// The data types that mirror .NET structs and enums, written into a types file.
+	/// </summary>
+	public class DotNetTypesTests
+	{
+		[Fact]
+		public void StructAndEnumBecomeTypesOfTheFileWithTheirImportInfo()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "dnt" + Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"TypePalette\"><Types/><Prop name=\"\" type=\"Container\"/></PropertyObjectFile>");
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Host.DotNetTypesHost.Types(Host.Program.Engine, path, typeof(ProbeUnits).Assembly.Location, "Dnt_", new[] { typeof(ProbeUnits).FullName, typeof(ProbeReading).FullName }));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " changed", typeof(ProbeReading).FullName + " changed", "Dnt_ProbeReading: Value Label", "Dnt_ProbeUnits: 2 enumerators" },
+				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
+			Assert.Contains("value=\"" + typeof(ProbeReading).FullName + "\"", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void ImportTakesTheChosenNumberStringAndBooleanMembersWithTheirDefaults()
+		{
+			var variable = new NationalInstruments.TestStand.Interop.API.EngineClass().NewPropertyObject(NationalInstruments.TestStand.Interop.API.PropertyValueTypes.PropValType_Container, false, "", 0);
+			var target = new NationalInstruments.TestStand.DotNetAdapterSupport.ImportAutoPropsFromDotNetModuleDialog.ImportTarget(variable);
+			NationalInstruments.TestStand.DotNetAdapterSupport.ImportAutoPropsFromDotNetModuleDialog.ImportMembers(target, typeof(ProbeSettings), new[] { "Limit", "Units", "Enabled", "Tag" });
+			// An enum comes as its name; a member of another type is left out.
+			Assert.Equal(new[] { "Limit", "Units", "Enabled" }, variable.GetSubProperties("", 0).Select(p => p.Name));
+			Assert.Equal(2.5, variable.GetValNumber("Limit", 0));
+			Assert.Equal("Amps", variable.GetValString("Units", 0));
+			Assert.False(variable.GetValBoolean("Enabled", 0));
+		}
+	}
+}
