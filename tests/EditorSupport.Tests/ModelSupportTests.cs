@@ -44,7 +44,7 @@ namespace EditorSupport.Tests
 			}
 			string cfg = Path.Combine(dir, "Cfg");
 			Assert.Equal(new[] { Path.Combine(cfg, "TestStandModelReportOptions.ini"), Path.Combine(cfg, "TestStandDatabaseSchemas.ini"), Path.Combine(cfg, "ResultProcessing.cfg"),
-				"5.1.0.2 3.0.0.7", "DATABASE_OPTIONS", "-17002 ReadLegacyOptions needs the engine's property objects, which native code can't reach here.", "ADDONS_OPTIONS", "NOT_MODEL_OPTIONS_FILE" },
+				"5.1.0.2 3.0.0.7", "-1", "DATABASE_OPTIONS", "-17002 ReadLegacyOptions needs the engine's property objects, which native code can't reach here.", "ADDONS_OPTIONS", "NOT_MODEL_OPTIONS_FILE" },
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
 		}
 
