@@ -34,7 +34,8 @@ namespace Host
 			foreach (PropertyObject field in type.GetSubProperties("", 0))
 				line += " " + field.Name;
 			if (type.Type.ValueType == PropertyValueTypes.PropValType_Enum)
-				line += " " + type.Enumerators.GetNumElements() + " enumerators";
+				for (int i = 0; i < type.Enumerators.GetNumElements(); i++)
+					line += " " + type.Enumerators.GetValStringByOffset(i, 0) + "=" + type.Enumerators.GetPropertyObjectByOffset(i, 0).GetValNumber("", 0);
 			Console.WriteLine(line);
 		}
 

@@ -175,6 +175,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal PropObj enumerators;
 		internal PropObj alias;            // an alias node stands for another node
 		internal bool isTypeDefinition;
+		internal bool isEnumeratorList;    // an enum type's enumerators: each an enum value named by its enumerator
 		internal string typeVersion = "";
 		internal TypeCategories typeCategory = TypeCategories.TypeCategory_PropertyObject;
 
@@ -485,6 +486,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			prototype = src.prototype == null ? null : src.prototype.Copy();
 			attributes = src.attributes == null ? null : src.attributes.Copy();
 			enumerators = src.enumerators == null ? null : src.enumerators.Copy();
+			isEnumeratorList = src.isEnumeratorList;
 			if (src.items == null)
 				items = null;
 			else
@@ -548,7 +550,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				PropObj t = Target;
 				if (t.enumerators == null)
-					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Container, "Enumerators");
+					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators") { isEnumeratorList = true };
 				return t.enumerators;
 			}
 		}
@@ -843,6 +845,9 @@ namespace NationalInstruments.TestStand.Interop.API
 					return p.text;
 				case PropertyValueTypes.PropValType_Number:
 				case PropertyValueTypes.PropValType_Enum:
+					// An enumerator's text is its name.
+					if (p.parent != null && p.parent.isEnumeratorList)
+						return p.name;
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
@@ -1184,7 +1189,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		public bool UpdateEnumerators(PropertyObject enumerators)
 		{
 			PropObj t = Target;
-			PropObj e = Of(enumerators).Copy();
+			// Rows of EnumeratorName and EnumeratorValue become enum values named by their enumerators.
+			PropObj given = Of(enumerators).Target;
+			PropObj e = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators") { isEnumeratorList = true, attributes = given.attributes == null ? null : given.attributes.Copy() };
+			foreach (PropObj row in given.Items)
+				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, row.GetValString("EnumeratorName", 0)) { number = row.Get("EnumeratorValue").Target.number, representation = t.representation }, -1);
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
 			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.

@@ -43,7 +43,7 @@ namespace EditorSupport.Tests
 			{
 				Console.SetOut(stdout);
 			}
-			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " changed", typeof(ProbeReading).FullName + " changed", "Dnt_ProbeReading: Value Label", "Dnt_ProbeUnits: 2 enumerators" },
+			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " changed", typeof(ProbeReading).FullName + " changed", "Dnt_ProbeReading: Value Label", "Dnt_ProbeUnits: Volts=0 Amps=4" },
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
 			Assert.Contains("value=\"" + typeof(ProbeReading).FullName + "\"", File.ReadAllText(path));
 			File.Delete(path);
