@@ -14,13 +14,16 @@ using NationalInstruments.TestStand.TSDotNetUIControls;
 
 namespace Host
 {
-	// A custom step-type tab: the step's expressions in expression boxes.
+	// A custom step-type tab: the step's expressions in expression boxes, and a button that opens the
+	// step's looping in a modeless form.
 	public class StepExpressionsTab : StepTypeEditPanelTabInfo
 	{
 		public override StepSettingsPanel CreatePanel()
 		{
-			StepTypeSettingsPanel panel = new StepExpressionsPanel();
-			BoundPanel.Stack(panel,
+			StepExpressionsPanel panel = new StepExpressionsPanel();
+			TSButton looping = new TSButton { Name = "mLooping", Text = "Looping..." };
+			looping.Click += delegate { panel.ShowLooping(); };
+			BoundPanel.Stack(panel, looping,
 				new TSLabel { Text = "Precondition" }, new TSExprTextBox { Name = "mPrecondition", PropertySpecifier = new StepPreconditionPropertySpecifier() },
 				new TSLabel { Text = "Pre-expression" }, new TSExprTextBox { Name = "mPreExpression", PropertySpecifier = new StepPreExpressionPropertySpecifier() },
 				new TSLabel { Text = "Post-expression" }, new TSExprTextBox { Name = "mPostExpression", PropertySpecifier = new StepPostExpressionPropertySpecifier() },
@@ -31,19 +34,69 @@ namespace Host
 
 	public class StepExpressionsPanel : StepTypeSettingsPanel
 	{
+		int loopForm;
+
+		protected override void Initialize()
+		{
+			base.Initialize();
+			loopForm = NewModelessForm("Looping", typeof(StepLoopPanel));
+		}
+
+		public void ShowLooping()
+		{
+			ShowForm(loopForm);
+		}
+
+		protected override void RefreshContents(RefreshReasons refreshReason)
+		{
+			BoundPanel.Refresh(this);
+			RefreshModelessForm(loopForm);
+		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
+		}
+	}
+
+	// The step's looping, in the modeless form of the expressions tab.
+	public class StepLoopPanel : StepSettingsPanel
+	{
+		public StepLoopPanel()
+		{
+			Size = new System.Drawing.Size(400, 110);
+			TSComboBox loopType = new TSComboBox { Name = "mLoopType", PropertySpecifier = new StepLoopTypePropertySpecifier() };
+			loopType.Initialize(EnumerationInfo.GetStepLoopTypes());
+			BoundPanel.Stack(this, new TSLabel { Text = "Loop type" }, loopType,
+				new TSLabel { Text = "Loop while" }, new TSExprTextBox { Name = "mLoopWhile", PropertySpecifier = new StepLoopWhileExpressionPropertySpecifier() });
+		}
+
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			BoundPanel.Refresh(this);
 		}
+
+		protected override void RegisterForGotoLocation()
+		{
+			BoundPanel.Register(this);
+		}
 	}
 
 	// The standard settings in the styled controls: run mode, post action with its target step,
-	// failure and run-time-error options, mutex, and a report path resolved through the engine.
+	// failure and run-time-error options, mutex, a report path resolved through the engine (an error
+	// icon blinks beside it when the file is missing), the remote host, and a button that evaluates the
+	// precondition and shows the result in a toast.
 	public class StepOptionsPanel : SimpleStepSettingsPanelTab
 	{
+		readonly PathControl report = new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") };
+		readonly RemoteHostControl remoteHost = new RemoteHostControl { Name = "mRemoteHost", Height = 52 };
+		readonly TSButton check = new TSButton { Name = "mCheckPrecondition", Text = "Check precondition", Dock = DockStyle.Bottom };
+
+		public ToastMessageControl Toast { get; private set; }
+
 		public StepOptionsPanel() : base("Options", 0)
 		{
-			Size = new System.Drawing.Size(752, 340);
+			Size = new System.Drawing.Size(752, 420);
 			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
 			runMode.Initialize(EnumerationInfo.GetRunModes());
 			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
@@ -51,19 +104,47 @@ namespace Host
 			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
 			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },
 				new TSExprTextBox { Name = "mMutexName", PropertySpecifier = new StepMutexNameOrRefExprPropertySpecifier() });
+			// The browse-for-computer button (kind 1000) was in the control's saved designer state, which the plain .resx lacks.
+			remoteHost.RemoteHostExprTextBox.Buttons.Insert(-1, 1000);
+			remoteHost.RemoteHostExprTextBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHost");
+			remoteHost.SpecifyByExprCheckBox.PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("RemoteHostByExpr");
+			report.UpdateErrorProvider += delegate(ref string error) { if (report.AbsolutePath.Length == 0) error = "Report file not found"; };
+			check.Click += delegate { ShowPrecondition(); };
+			Controls.Add(check);
 			BoundPanel.Stack(this,
 				new TSLabel { Text = "Run mode" }, runMode,
 				new TSLabel { Text = "On pass" }, passAction, new StepListComboBox { Name = "mPassTarget", PropertySpecifier = new StepPassActionTargetByExprPropertySpecifier() },
 				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
 				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
 				mutex,
-				new TSLabel { Text = "Report file" }, new PathControl { Name = "mReportPath", PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("ReportPath") });
+				new TSLabel { Text = "Report file" }, report,
+				new TSLabel { Text = "Remote host" }, remoteHost);
+		}
+
+		void ShowPrecondition()
+		{
+			PropertyObject context = SelectedSteps.EditManager.EditContext as PropertyObject;
+			Toast = new ToastMessageControl(check);
+			try
+			{
+				var expression = new NationalInstruments.TestStand.TSUtils.ExpressionWrapper(Engine);
+				expression.Text = context.GetValString("Step.TS.PreCond", 0);
+				Toast.Message = expression.Text + " is " + expression.Expression.Evaluate(context, 0).GetValString("", 0);
+				Toast.MessageType = MessageType.Information;
+			}
+			catch (System.Runtime.InteropServices.COMException e)
+			{
+				Toast.Message = e.Message;
+				Toast.MessageType = MessageType.Error;
+			}
+			Toast.Show(this);
 		}
 
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			((StepListComboBox)Controls.Find("mPassTarget", false)[0]).SetContents(SelectedSteps);
 			BoundPanel.Refresh(this);
+			remoteHost.RefreshContents(SelectedSteps.EditManager.EditContext as PropertyObject);
 		}
 	}
 
@@ -79,18 +160,31 @@ namespace Host
 			Controls.Add(grid);
 		}
 
-		public PropertyListPropertyPanelManager Manager { get { return manager; } }
+		static PropertyPanelCell Choice(IPropertySpecifier specifier, string description, System.Collections.IEnumerable items)
+		{
+			ComboBoxPropertyPanelCellBinder cell = new ComboBoxPropertyPanelCellBinder(specifier, description);
+			cell.ComboBoxProperties.ComboBoxItems = items;
+			return cell;
+		}
 
 		protected override void RefreshContents(RefreshReasons refreshReason)
 		{
 			if (manager == null)
 			{
 				manager = new PropertyListPropertyPanelManager(grid);
-				ComboBoxPropertyPanelCellBinder runMode = new ComboBoxPropertyPanelCellBinder(new StepRunModePropertySpecifier(), "Run mode");
-				runMode.ComboBoxProperties.ComboBoxItems = EnumerationInfo.GetRunModes();
-				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"), runMode,
-					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure") };
-				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure" };
+				grid.Columns.GetColumnById(0).Width = 220;
+				grid.Columns.GetColumnById(1).Width = 480;
+				PropertyPanelCell[] cells = { new ExprTextBoxPropertyPanelCellBinder(new StepPreconditionPropertySpecifier(), "Precondition"),
+					Choice(new StepRunModePropertySpecifier(), "Run mode", EnumerationInfo.GetRunModes()),
+					new CheckBoxPropertyPanelCellBinder(new StepStepFailCausesSequenceFailPropertySpecifier(), "Step failure causes sequence failure"),
+					Choice(new StepResultRecordingOptionPropertySpecifier(), "Result recording", EnumerationInfo.GetResultRecordingOptions()),
+					Choice(new StepModuleLoadOptionPropertySpecifier(), "Load option", EnumerationInfo.GetStepModuleLoadOptions()),
+					Choice(new StepModuleUnloadOptionPropertySpecifier(), "Unload option", EnumerationInfo.GetStepModuleUnloadOptions()),
+					Choice(new StepBatchSyncOptionPropertySpecifier(), "Batch synchronization", EnumerationInfo.GetBatchSynchronizationOptions()),
+					Choice(new StepWindowActivationPropertySpecifier(), "Window activation", EnumerationInfo.GetWindowActivationOptions()),
+					new CheckBoxPropertyPanelCellBinder(new StepSwitchExecEnabledPropertySpecifier(), "Switching enabled") };
+				string[] labels = { "Precondition", "Run mode", "Step failure causes sequence failure", "Result recording", "Load option", "Unload option",
+					"Batch synchronization", "Window activation", "Switching enabled" };
 				manager.GetProperties += delegate(object sender, PropertyListPropertyPanelManager.GetPropertiesEventArgs e)
 				{
 					e.PropertyList.Clear();
@@ -128,6 +222,14 @@ namespace Host
 				if (control is IPropertyBindable)
 					((IPropertyBindable)control).RefreshControlValue();
 			}
+		}
+
+		// Registers the panel's bound controls so that the editor's goto-location finds them.
+		public static void Register(StepSettingsPanel panel)
+		{
+			foreach (Control control in All(panel))
+				if (control is IPropertyBindable)
+					panel.RegisterControlForGotoLocation((IPropertyBindable)control);
 		}
 
 		static List<Control> All(Control parent)
@@ -237,7 +339,7 @@ namespace Host
 			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
 			view.Name = "mVariablesView";
 			view.Dock = DockStyle.Fill;
-			using (Form form = new Form { Text = "Variables - " + file.Path, Width = 700, Height = 450 })
+			using (Form form = new Form { Name = "mSeqEditVariables", Text = "Variables - " + file.Path, Width = 700, Height = 450 })
 			{
 				form.Controls.Add(view);
 				Application.Run(form);

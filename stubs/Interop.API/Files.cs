@@ -658,7 +658,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public StepAdditionalResults AdditionalResults { get { return this; } }
-		public AdditionalResults CustomResults { get { return new ResultList(Create("TS.AdditionalResults.CustomResults", PropertyValueTypes.PropValType_Container)); } }
+		public AdditionalResults CustomResults { get { return new ResultList(Create("TS.CustomResults", PropertyValueTypes.PropValType_Container)); } }
 		public AdditionalResults ParameterResults { get { return new ResultList(Create("TS.AdditionalResults.ParameterResults", PropertyValueTypes.PropValType_Container)); } }
 		public AdditionalResults AdditionalResultsHints { get { return new ResultList(Create("TS.AdditionalResults.Hints", PropertyValueTypes.PropValType_Container)); } }
 		public bool DisplayAdditionalResultsDialog(string dlgTitle, int options) { return false; }
@@ -731,8 +731,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				Alias("Step", step);
 			if (sequence != null)
 			{
-				Alias("Locals", sequence.Get("Locals"));
-				Alias("Parameters", sequence.Get("Parameters"));
+				Alias("Locals", (PropObj)sequence.Locals);
+				Alias("Parameters", (PropObj)sequence.Parameters);
 			}
 			if (file is SeqFileObj)
 				Alias("FileGlobals", file.Get("FileGlobalDefaults"));

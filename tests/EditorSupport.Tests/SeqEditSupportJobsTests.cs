@@ -13,7 +13,7 @@ namespace EditorSupport.Tests
 	{
 		// Runs a host job; once its dialog of type T shows, does the action on the dialog's thread, then
 		// clicks the named button (or, with none, closes the dialog). A failure closes the dialog and is thrown here.
-		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action) where T : Form
+		internal static int RunWithDialog<T>(string[] args, string button, Action<T> action, string formName = null) where T : Form
 		{
 			Exception failure = null;
 			var watcher = new Thread(() =>
@@ -22,7 +22,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 150 && dialog == null; i++)
 				{
 					Thread.Sleep(200);
-					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (formName == null || f.Name == formName));
 				}
 				if (dialog == null)
 				{
@@ -85,14 +85,22 @@ namespace EditorSupport.Tests
 			{
 				TSComboBox runMode = Find<TSComboBox>(dialog, "mRunMode");
 				Assert.Equal("Skip", runMode.SelectedItemValue);
-				Assert.Equal("Next", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.Equal("Goto", Find<TSComboBox>(dialog, "mPassAction").SelectedItemValue);
+				Assert.Equal("Check x", Find<StepListComboBox>(dialog, "mPassTarget").StepComboBox.Text);
 				Assert.True(Find<TSCheckBox>(dialog, "mUseMutex").Checked);
 				Assert.True(runMode.SetControlValue("Fail"));
 				Find<TSCheckBox>(dialog, "mFailCausesSequenceFail").Checked = false;
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+				PropertyPanelControl grid = Find<PropertyPanelControl>(dialog, "mPropertyPanel");
+				Assert.True(grid.StartEditing(4, 1));
+				TSComboBox loadOption = grid.Controls.OfType<TSComboBox>().Single();
+				Assert.True(loadOption.SetControlValue(NationalInstruments.TestStand.Interop.API.ModuleLoadOptions.LoadOption_PreloadWhenOpened));
+				Assert.True(grid.StopEditing());
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("name=\"Mode\" type=\"String\" value=\"Fail\"", text);
 			Assert.Contains("name=\"StepFCSeqF\" type=\"Boolean\" value=\"False\"", text);
+			Assert.Contains("name=\"LoadOpt\" type=\"Number\" value=\"1\"", text);
 			File.Delete(path);
 		}
 
@@ -108,6 +116,16 @@ namespace EditorSupport.Tests
 				Assert.Contains(Path.GetFileName(path), report.MRUList.Cast<string>());
 				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
 				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
+				Assert.Equal("bench3", Find<RemoteHostControl>(dialog, "mRemoteHost").RemoteHostExprTextBox.Text);
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+				Assert.True(report.ComboBox.SetControlText(Guid.NewGuid() + ".txt"));
+				Assert.Contains(report.Parent.Controls.OfType<TSBlinkingButton>(), b => b.Visible && b.ToolTipText == "Report file not found");
+				Find<TSButton>(dialog, "mCheckPrecondition").PerformClick();
+				ToastMessageControl toast = Find<Host.StepOptionsPanel>(dialog, "mStepSettingsPanel_1").Toast;
+				string message = toast.Message;
+				toast.Close();
+				Assert.Equal("Locals.x > 40 is True", message);
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
@@ -140,7 +158,7 @@ namespace EditorSupport.Tests
 			{
 				Assert.IsType<SeqEditVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
 				Assert.True(Row(form, "Locals", "x").SetStringValue(new DragonNet.TIWValueArgs(1), "42"));
-			}));
+			}, "mSeqEditVariables"));
 			Assert.Contains("name=\"x\" type=\"Number\" value=\"42\"", File.ReadAllText(path));
 			File.Delete(path);
 		}
@@ -153,7 +171,7 @@ namespace EditorSupport.Tests
 			{
 				Assert.IsType<SeqEditExecutionVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
 				Assert.Equal(41, Row(form, "Locals", "x").PropertyObject.GetValNumber("", 0));
-			}));
+			}, "mSeqEditVariables"));
 			File.Delete(path);
 		}
 
