@@ -79,6 +79,11 @@ namespace EditorSupport.Tests
 
 		static Exception shownFailure;
 
+		static void Menu(AnalyzerHost host, string text)
+		{
+			host.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Text == text).PerformClick();
+		}
+
 		/// <summary>The path box takes Windows paths only: a copy of this assembly, found relative to the engine's folder.</summary>
 		string RulesAssembly()
 		{
@@ -178,11 +183,13 @@ namespace EditorSupport.Tests
 			using (AnalyzerHost host = Show(null))
 			{
 				Assert.NotNull(host.Manager.Project);
-				Assert.True(host.Manager.OpenProject(ProjectPath, false));
+				FileDialogs.Answer(ProjectPath);
+				Menu(host, "&Open...");
 				Assert.Equal(new[] { "a.seq" }, Array.ConvertAll(host.Manager.Project.FilesToAnalyze, Path.GetFileName));
 				string copy = Path.Combine(dir, "copy.tsaproj");
-				host.Manager.Project.Path = copy;
-				Assert.True(host.Manager.SaveProjectNoDialogs());
+				FileDialogs.Answer(copy);
+				Menu(host, "Save &As...");
+				Assert.Equal(copy, host.Manager.Project.Path);
 				Assert.True(File.Exists(copy));
 				host.UpdateStatusBar();
 				Assert.Equal("NOT_STARTED_STATUS", host.Controls.OfType<StatusStrip>().Single().Items[0].Text);
@@ -225,7 +232,8 @@ namespace EditorSupport.Tests
 			{
 				Analyze(host);
 				string report = Path.Combine(dir, "report.xml");
-				host.Manager.GenerateReportUsingPath(report);
+				FileDialogs.Answer(report);
+				Menu(host, "&Report...");
 				Assert.Contains("TEST_Precondition", File.ReadAllText(report));
 			}
 		}

@@ -7,7 +7,7 @@ namespace EditorSupport.Tests
 	/// <summary>Answers the file dialog the engine stand-in shows (under Mono its window is an open Form named DialogForm).</summary>
 	static class FileDialogs
 	{
-		/// <summary>Types the path into the next file dialog and accepts it, or cancels it when the path is null.</summary>
+		/// <summary>Types the path into the next file dialog and accepts it (a folder dialog keeps the folder it starts on), or cancels it when the path is null.</summary>
 		public static void Answer(string path)
 		{
 			Timer timer = new Timer { Interval = 100 };
@@ -17,8 +17,9 @@ namespace EditorSupport.Tests
 				if (dialog == null)
 					return;
 				timer.Dispose();
-				if (path != null)
-					All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+				ComboBox name = All(dialog).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+				if (path != null && name != null)
+					name.Text = path;
 				((Button)(path != null ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
 			};
 			timer.Start();
