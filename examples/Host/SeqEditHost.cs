@@ -96,7 +96,7 @@ namespace Host
 
 		public StepOptionsPanel() : base("Options", 0)
 		{
-			Size = new System.Drawing.Size(752, 420);
+			Size = new System.Drawing.Size(752, 460);
 			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
 			runMode.Initialize(EnumerationInfo.GetRunModes());
 			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
@@ -117,6 +117,7 @@ namespace Host
 				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
 				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
 				mutex,
+				new TSLabel { Text = "Retries" }, new TSTextBox { Name = "mRetries", Numeric = true, PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("Retries") },
 				new TSLabel { Text = "Report file" }, report,
 				new TSLabel { Text = "Remote host" }, remoteHost);
 		}

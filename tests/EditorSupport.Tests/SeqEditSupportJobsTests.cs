@@ -26,7 +26,10 @@ namespace EditorSupport.Tests
 				}
 				if (dialog == null)
 				{
+					// Whatever shows instead (an error box) is closed, so that the job returns.
 					failure = new TimeoutException(typeof(T).Name + " did not show");
+					foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+						try { form.Invoke((Action)form.Close); } catch (Exception) { }
 					return;
 				}
 				Thread.Sleep(300);
@@ -124,6 +127,9 @@ namespace EditorSupport.Tests
 				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
 				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
 				Assert.Equal("bench3", Find<RemoteHostControl>(dialog, "mRemoteHost").RemoteHostExprTextBox.Text);
+				TSTextBox retries = Find<TSTextBox>(dialog, "mRetries");
+				Assert.Equal("3", retries.Text);
+				Assert.True(retries.SetControlValue(5.0));
 				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
 				Assert.True(report.ComboBox.SetControlText(Guid.NewGuid() + ".txt"));
 				Assert.Contains(report.Parent.Controls.OfType<TSBlinkingButton>(), b => b.Visible && b.ToolTipText == "Report file not found");
@@ -136,6 +142,7 @@ namespace EditorSupport.Tests
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
+			Assert.Contains("name=\"Retries\" type=\"Number\" value=\"5\"", text);
 			File.Delete(path);
 		}
 
