@@ -1,8 +1,8 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
 // tab of its expressions, an options tab of its standard settings in the styled controls and a tab of
-// them in a property panel;
-// attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
-// file holder. Their rows are in Jobs.cs.
+// them in a property panel; attributes: the attributes dialog on an object of a file; seqedit-variables:
+// the editor's variables views; save-as: a sequence file saved through its file holder. Their rows are
+// in Jobs.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
