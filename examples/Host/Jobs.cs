@@ -46,17 +46,19 @@ namespace Host
 			}),
 			Row("step-insert", "<file.seq> [<step type or template>]", a =>
 			{
-				StepInsertHost host = new StepInsertHost(a[0]);
-				if (a.Length < 2)
+				using (StepInsertHost host = new StepInsertHost(a[0]))
 				{
-					System.Windows.Forms.Application.Run(host);
-					return 0;
+					if (a.Length < 2)
+					{
+						System.Windows.Forms.Application.Run(host);
+						return 0;
+					}
+					host.Show();
+					bool inserted = host.Pick(a[1]);
+					foreach (object step in host.Steps.Items)
+						System.Console.WriteLine(step);
+					return inserted ? 0 : 1;
 				}
-				host.Show();
-				bool inserted = host.Pick(a[1]);
-				foreach (object step in host.Steps.Items)
-					System.Console.WriteLine(step);
-				return inserted ? 0 : 1;
 			}),
 			Row("property-loader", "sheets <workbook>", a =>
 			{

@@ -13,22 +13,23 @@ namespace Host
 	{
 		static readonly List<Job> UIControlsJobs = new List<Job>
 		{
-			Row("variables", "<file.seq> [readonly] [<lookup>=<value>]: the variables of its first sequence, editable unless read-only; given a value, sets it and prints what the view asked", a =>
+			Row("variables", "<file.seq> [readonly|running] [<lookup>=<value>]: the variables of its first sequence, editable unless read-only, or of a frame of an execution of it; given a value, sets it and prints what the view asked", a =>
 			{
-				bool readOnly = a.Length > 1 && a[1] == "readonly";
-				VariablesViewHost host = new VariablesViewHost(a[0], readOnly);
-				string[] edit = a.Length > (readOnly ? 2 : 1) ? a[a.Length - 1].Split(new[] { '=' }, 2) : null;
-				if (edit == null)
+				string mode = a.Length > 1 && !a[1].Contains("=") ? a[1] : "";
+				string[] edit = a.Length > (mode.Length > 0 ? 2 : 1) ? a[a.Length - 1].Split(new[] { '=' }, 2) : null;
+				using (VariablesViewHost host = new VariablesViewHost(a[0], mode == "readonly", mode == "running"))
 				{
-					Application.Run(host);
-					return 0;
+					if (edit == null)
+					{
+						Application.Run(host);
+						return 0;
+					}
+					host.Show();
+					bool set = host.SetValue(edit[0], edit[1]);
+					host.Events.ForEach(Console.WriteLine);
+					Console.WriteLine(host.View.Root.PropertyObject.GetValString(edit[0], 0));
+					return set ? 0 : 1;
 				}
-				host.Show();
-				bool set = host.SetValue(edit[0], edit[1]);
-				host.Events.ForEach(Console.WriteLine);
-				Console.WriteLine(host.View.Root.PropertyObject.GetValString(edit[0], 0));
-				host.Close();
-				return set ? 0 : 1;
 			}),
 			Row("enum-value", "<file.seq> <lookup of an enumeration in its first sequence, e.g. Locals.color>: edits it, saves on OK", a =>
 			{
@@ -44,13 +45,15 @@ namespace Host
 			}),
 			Row("enumerators", "<file.seq> <lookup of an enumeration in its first sequence>: edits the enumerators of its type, saves on OK, prints them", a =>
 			{
-				VariablesViewHost host = new VariablesViewHost(a[0], false);
-				host.Show();
-				if (host.EditEnumerators(a[1]) != DialogResult.OK)
-					return 1;
-				foreach (PropertyObject enumerator in PropertyObjectUtilities.ToArray(host.Find(a[1]).PropertyObject.Enumerators))
-					Console.WriteLine(enumerator.Name + "=" + enumerator.GetValNumber("", 0));
-				return 0;
+				using (VariablesViewHost host = new VariablesViewHost(a[0], false))
+				{
+					host.Show();
+					if (host.EditEnumerators(a[1]) != DialogResult.OK)
+						return 1;
+					foreach (PropertyObject enumerator in PropertyObjectUtilities.ToArray(host.Find(a[1]).PropertyObject.Enumerators))
+						Console.WriteLine(enumerator.Name + "=" + enumerator.GetValNumber("", 0));
+					return 0;
+				}
 			}),
 			Row("engine-environment", "[<environment file>] [readonly]: configures it, prints its path and whether to restart", a =>
 			{

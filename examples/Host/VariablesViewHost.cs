@@ -1,10 +1,12 @@
-// The variables job: the variables view at edit time over the first sequence of a sequence file (its locals and
-// parameters, the file globals, the station globals). The host answers the view's questions: a file may be edited
-// unless the job is read-only; an edited file is saved; a setting the view keeps goes into the user interface's
-// configuration file.
+// The variables jobs: the variables view over the first sequence of a sequence file (its locals and parameters, the
+// file globals, the station globals), at edit time or, running, over the call-stack frame of an execution of it that
+// the engine makes. The host answers the view's questions: a file may be edited unless the job is read-only; an
+// edited file is saved (a running frame's values are the execution's, so nothing is saved); a setting the view keeps
+// goes into the user interface's configuration file.
 using System.Collections.Generic;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit4.SeqEditSupport;
 using NationalInstruments.TestStand.TSDotNetUIControls;
 
@@ -12,15 +14,16 @@ namespace Host
 {
 	public class VariablesViewHost : Form
 	{
-		public readonly VariablesViewNet View = new VariablesViewNet { Dock = DockStyle.Fill };
+		public readonly VariablesViewNet View;
 		public readonly SequenceFile File;
 		public readonly List<string> Events = new List<string>();
 
-		public VariablesViewHost(string path, bool readOnly)
+		public VariablesViewHost(string path, bool readOnly, bool running = false)
 		{
-			Text = "Variables";
+			Text = running ? "Execution Variables" : "Variables";
 			Width = 700;
 			Height = 450;
+			View = running ? new ExecutionVariablesViewNet { Dock = DockStyle.Fill } : new VariablesViewNet { Dock = DockStyle.Fill };
 			Controls.Add(View);
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Program.Engine);
 			File = Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
@@ -33,6 +36,8 @@ namespace Host
 			View.FileEdited += e =>
 			{
 				Events.Add("FileEdited " + e.EditKind);
+				if (running)
+					return;
 				e.File.IncChangeCount();
 				e.File.WriteFile(WriteFileFormat.CurrentVersion);
 			};
@@ -44,11 +49,14 @@ namespace Host
 				config.WriteFile(WriteFileFormat.CurrentVersion);
 			};
 			object editToken;
-			PropertyObject root = Program.Engine.NewEditContext(File.GetSequence(0).AsPropertyObject(), null, out editToken).AsPropertyObject();
-			// A file view manager gives the view the application's settings (its saved sort order).
-			NationalInstruments.TestStand.Interop.UI.Ax.AxSequenceFileViewMgr viewMgr = new NationalInstruments.TestStand.Interop.UI.Ax.AxSequenceFileViewMgr
-				{ ApplicationMgr = new NationalInstruments.TestStand.Interop.UI.Ax.AxApplicationMgr(), SequenceFile = File };
-			((IVariablesViewNet)View).Initialize(root, Program.Engine, null, viewMgr, null, "Variables");
+			int frameId;
+			PropertyObject root = running
+				? Program.Engine.NewExecution(File, File.GetSequence(0).Name).GetThread(0).GetSequenceContext(0, out frameId).AsPropertyObject()
+				: Program.Engine.NewEditContext(File.GetSequence(0).AsPropertyObject(), null, out editToken).AsPropertyObject();
+			// A file view manager gives the view the application (its executions, its saved sort order).
+			AxApplicationMgr appMgr = new AxApplicationMgr();
+			AxSequenceFileViewMgr viewMgr = new AxSequenceFileViewMgr { ApplicationMgr = appMgr, SequenceFile = File };
+			((IVariablesViewNet)View).Initialize(root, Program.Engine, appMgr.Executions, viewMgr, null, "Variables");
 		}
 
 		// The row the lookup names ("Locals.x"), null if the view shows none.

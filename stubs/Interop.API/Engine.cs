@@ -50,6 +50,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		Sequence NewSequence();
 		Step NewStep(string adapterKeyName, string stepTypeName);
 		SequenceContext NewEditContext(PropertyObject selectedObject, object reserved, out object editToken);
+		Execution NewExecution(SequenceFile sequenceFile, string sequenceName);
 		TypeUsageList NewTypeUsageList(int options);
 		UndoItemCreator NewUndoItemCreator(EditKinds editKind, PropertyObjectFile file, string description);
 		UndoStack NewUndoStack();
@@ -342,7 +343,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new ContextObj(this, PropObj.Of(selectedObject));
 		}
 
-		public TypeUsageList NewTypeUsageList(int options)
+		public Execution NewExecution(SequenceFile sequenceFile, string sequenceName)
+		{
+			return new ExecutionObj(this, (SequenceObj)sequenceFile.GetSequenceByName(sequenceName));
+		}
+
+				public TypeUsageList NewTypeUsageList(int options)
 		{
 			return new TypeList();
 		}

@@ -720,6 +720,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal StepObj step;
 		internal SequenceObj sequence;
 		internal FileObj file;
+		readonly ExecutionObj execution;
 
 		internal ContextObj(EngineClass engine, PropObj edited) : base(PropertyValueTypes.PropValType_Container)
 		{
@@ -746,6 +747,25 @@ namespace NationalInstruments.TestStand.Interop.API
 				Alias("ThisContext", edited);
 		}
 
+		// A call-stack frame of an execution of the sequence: its own copies of the locals, parameters and file
+		// globals, which the execution changes and the file does not; Step is the first main step.
+		internal ContextObj(EngineClass engine, SequenceObj sequence, ExecutionObj execution) : this(engine, sequence)
+		{
+			this.execution = execution;
+			foreach (string name in new[] { "Locals", "Parameters", "FileGlobals" })
+			{
+				PropObj alias = Child(name);
+				if (alias == null)
+					continue;
+				PropObj copy = alias.Target.Copy();
+				copy.name = name;
+				copy.parent = this;
+				items[items.IndexOf(alias)] = copy;
+			}
+			if (sequence.GetNumSteps(StepGroups.StepGroup_Main) > 0)
+				Alias("Step", step = (StepObj)sequence.GetStep(0, StepGroups.StepGroup_Main));
+		}
+
 		void Alias(string name, PropObj target)
 		{
 			Add(new PropObj(PropertyValueTypes.PropValType_Container, name) { alias = target }, -1);
@@ -759,11 +779,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		public SequenceFile SequenceFile { get { return file as SequenceFile; } }
 		public PropertyObjectFile SelectedFile { get { return file; } }
 		public PropertyObjectFile SelectedPropertyObjectFile { get { return file; } }
-		public PropertyObject Locals { get { return sequence == null ? null : sequence.Locals; } }
-		public PropertyObject Parameters { get { return sequence == null ? null : sequence.Parameters; } }
-		public PropertyObject FileGlobals { get { return file is SeqFileObj ? ((SeqFileObj)file).FileGlobalsDefaultValues : null; } }
+		public PropertyObject Locals { get { return Child("Locals") == null ? null : Child("Locals").Target; } }
+		public PropertyObject Parameters { get { return Child("Parameters") == null ? null : Child("Parameters").Target; } }
+		public PropertyObject FileGlobals { get { return Child("FileGlobals") == null ? null : Child("FileGlobals").Target; } }
 		public PropertyObject StationGlobals { get { return engine.Globals; } }
-		public Execution Execution { get { return null; } }
+		public Execution Execution { get { return execution; } }
 
 		// The edit context holds one value per lookup string; "multiple values" arise only when several
 		// objects are edited at once, which a single context never does.

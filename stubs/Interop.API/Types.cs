@@ -79,6 +79,46 @@ namespace NationalInstruments.TestStand.Interop.API
 		int Id { get; }
 		bool IsController { get; }
 		void GetStates(out ExecutionRunStates runState, out ExecutionTerminationStates termState);
+		Thread GetThread(int index);
+	}
+
+	// An execution of a sequence, stopped before its first step: one thread, whose call stack holds the sequence's frame.
+	internal class ExecutionObj : Execution, Thread
+	{
+		static int lastId;
+		readonly int id = ++lastId;
+		readonly ContextObj frame;
+
+		internal ExecutionObj(EngineClass engine, SequenceObj sequence)
+		{
+			frame = new ContextObj(engine, sequence, this);
+		}
+
+		public int Id { get { return id; } }
+		public bool IsController { get { return false; } }
+
+		public void GetStates(out ExecutionRunStates runState, out ExecutionTerminationStates termState)
+		{
+			runState = ExecutionRunStates.ExecRunState_Paused;
+			termState = ExecutionTerminationStates.Normal;
+		}
+
+		public Thread GetThread(int index)
+		{
+			if (index != 0)
+				throw Errors.Make(Errors.UnknownProperty, "The execution has no thread " + index + ".");
+			return this;
+		}
+
+		public int CallStackSize { get { return 1; } }
+
+		public SequenceContext GetSequenceContext(int callStackIndex, out int frameId)
+		{
+			if (callStackIndex != 0)
+				throw Errors.Make(Errors.UnknownProperty, "The call stack has no frame " + callStackIndex + ".");
+			frameId = frame.Id;
+			return frame;
+		}
 	}
 
 	public interface FileInformation
@@ -155,6 +195,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	public interface Thread
 	{
+		int CallStackSize { get; }
+		SequenceContext GetSequenceContext(int callStackIndex, out int frameId);
 	}
 
 	public interface Report

@@ -122,6 +122,13 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ExecutionVariablesViewEditsTheFramesValueAndNotTheFile()
+		{
+			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Run("variables", new[] { SeqPath, "running", "Locals.x=42" }));
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"41\"", File.ReadAllText(SeqPath));
+		}
+
+		[Fact]
 		public void EnumValueDialogSetsTheChosenEnumerator()
 		{
 			Assert.Equal(new[] { "Green" }, Run("enum-value", new[] { SeqPath, "Locals.color" }, form =>

@@ -422,6 +422,7 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
 
 				dlg.ShowDialog();
 				param.SetOutputParams(dlg.EnvironmentPath, dlg.DoRestart);
+				dlg.Dispose();
 			}
 		}
 
