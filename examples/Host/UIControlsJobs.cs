@@ -36,9 +36,15 @@ namespace Host
 				TSImages.Initialize(Engine);
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				PropertyObject value = file.GetSequence(0).AsPropertyObject().GetPropertyObject(a[1], 0);
+				double chosen;
 				using (EditEnumValueDialog dialog = new EditEnumValueDialog(value, Engine))
+				{
 					if (dialog.ShowDialog() != DialogResult.OK)
 						return 1;
+					// The value chosen when OK closed the dialog (Mono's grid clears its selection as it goes).
+					chosen = value.GetValNumber("", 0);
+				}
+				value.SetValNumber("", 0, chosen);
 				Console.WriteLine(value.GetValString("", 0));
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				return 0;

@@ -747,23 +747,24 @@ namespace NationalInstruments.TestStand.Interop.API
 				Alias("ThisContext", edited);
 		}
 
-		// A call-stack frame of an execution of the sequence: its own copies of the locals, parameters and file
-		// globals, which the execution changes and the file does not; Step is the first main step.
-		internal ContextObj(EngineClass engine, SequenceObj sequence, ExecutionObj execution) : this(engine, sequence)
+		// A call-stack frame of an execution of the sequence: it runs a copy of the sequence (its locals and
+		// parameters) and of the file globals, which the execution changes and the file does not; Step is the first
+		// main step.
+		internal ContextObj(EngineClass engine, SequenceObj sequence, ExecutionObj execution) : this(engine, Running(sequence))
 		{
 			this.execution = execution;
-			foreach (string name in new[] { "Locals", "Parameters", "FileGlobals" })
-			{
-				PropObj alias = Child(name);
-				if (alias == null)
-					continue;
-				PropObj copy = alias.Target.Copy();
-				copy.name = name;
-				copy.parent = this;
-				items[items.IndexOf(alias)] = copy;
-			}
-			if (sequence.GetNumSteps(StepGroups.StepGroup_Main) > 0)
-				Alias("Step", step = (StepObj)sequence.GetStep(0, StepGroups.StepGroup_Main));
+			PropObj globals = Child("FileGlobals");
+			if (globals != null)
+				globals.alias = globals.Target.Copy();
+			if (this.sequence.GetNumSteps(StepGroups.StepGroup_Main) > 0)
+				Alias("Step", step = (StepObj)this.sequence.GetStep(0, StepGroups.StepGroup_Main));
+		}
+
+		static PropObj Running(SequenceObj sequence)
+		{
+			PropObj copy = sequence.Copy();
+			copy.parent = sequence.parent;
+			return copy;
 		}
 
 		void Alias(string name, PropObj target)

@@ -12,24 +12,31 @@ using Xunit;
 namespace EditorSupport.Tests
 {
 	/// <summary>
-	/// The UI controls' jobs from the host on a sequence file (a number, an enumeration of type Color: Red 0, Green 1)
-	/// written into a temporary engine folder; a watcher acts in each dialog the job opens.
+	/// The UI controls' jobs from the host on a sequence file (a step type, a number, an enumeration Color: Red 0, Green 1,
+	/// a flags enumeration Bits: A 1, B 2, C 4) and a templates file written into a temporary engine folder; a watcher
+	/// acts in each dialog the job opens.
 	/// </summary>
 	public class UIControlsJobsTests : IDisposable
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "uicj" + Guid.NewGuid().ToString("N"));
-		string SeqPath { get { return Path.Combine(dir, "v.seq"); } }
+		internal readonly string dir = Path.Combine(Path.GetTempPath(), "uicj" + Guid.NewGuid().ToString("N"));
+		internal string SeqPath { get { return Path.Combine(dir, "v.seq"); } }
 
 		public UIControlsJobsTests()
 		{
 			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
 			File.WriteAllText(SeqPath,
-				"<PropertyObjectFile kind=\"SequenceFile\"><Types><Prop name=\"Color\" type=\"Enum\" version=\"1.0.0.0\"><Enumerators>" +
-				"<Prop name=\"Red\" type=\"Enum\" value=\"0\"/><Prop name=\"Green\" type=\"Enum\" value=\"1\"/></Enumerators></Prop></Types>" +
+				"<PropertyObjectFile kind=\"SequenceFile\"><Types><Prop name=\"UicStep\" type=\"Container\" kind=\"Step\"/><Prop name=\"Color\" type=\"Enum\" version=\"1.0.0.0\"><Enumerators>" +
+				"<Prop name=\"Red\" type=\"Enum\" value=\"0\"/><Prop name=\"Green\" type=\"Enum\" value=\"1\"/></Enumerators></Prop>" +
+				"<Prop name=\"Bits\" type=\"Enum\" version=\"1.0.0.0\"><Attributes><Prop name=\"TestStand\" type=\"Container\"><Prop name=\"Enum\" type=\"Container\"><Prop name=\"IsFlags\" type=\"Boolean\" value=\"True\"/></Prop></Prop></Attributes>" +
+				"<Enumerators><Prop name=\"A\" type=\"Enum\" value=\"1\"/><Prop name=\"B\" type=\"Enum\" value=\"2\"/><Prop name=\"C\" type=\"Enum\" value=\"4\"/></Enumerators></Prop></Types>" +
 				"<Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"><Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\">" +
-				"<Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"41\"/><Prop name=\"color\" type=\"Enum\" typeName=\"Color\" value=\"0\"/></Prop>" +
+				"<Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"41\"/><Prop name=\"color\" type=\"Enum\" typeName=\"Color\" value=\"0\"/><Prop name=\"bits\" type=\"Enum\" typeName=\"Bits\" value=\"0\"/></Prop>" +
 				"<Prop name=\"Main\" type=\"Container\"/></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+			File.WriteAllText(Path.Combine(dir, "Cfg", "Templates.xml"),
+				"<PropertyObjectFile kind=\"PropertyObjectFileType_Properties\"><Prop name=\"\" type=\"Container\"><Prop name=\"Data\" type=\"Container\">" +
+				"<Prop name=\"Checks\" type=\"Container\"><Prop name=\"Check x\" type=\"Container\" kind=\"Step\" typeName=\"UicStep\"><Prop name=\"TS\" type=\"Container\">" +
+				"<Prop name=\"PreCond\" type=\"String\" value=\"Locals.x &gt; 40\"/></Prop></Prop></Prop></Prop></Prop></PropertyObjectFile>");
 		}
 
 		public void Dispose()
@@ -40,7 +47,7 @@ namespace EditorSupport.Tests
 
 		// Runs the job and prints what it printed; meanwhile a watcher does each step, in turn, in the next modal window
 		// the job opens, on that window's thread (a failed step closes the window and fails the test).
-		static string[] Run(string job, string[] args, params Action<Form>[] steps)
+		internal static string[] Run(string job, string[] args, params Action<Form>[] steps)
 		{
 			Exception failure = null;
 			HashSet<Form> seen = new HashSet<Form>();
@@ -94,7 +101,7 @@ namespace EditorSupport.Tests
 			return output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
-		static T Find<T>(Form form, string name) where T : Control
+		internal static T Find<T>(Form form, string name) where T : Control
 		{
 			return (T)form.Controls.Find(name, true)[0];
 		}
@@ -176,6 +183,16 @@ namespace EditorSupport.Tests
 				form.BeginInvoke((Action)Find<Button>(form, "mSetEngineEnvironmentButton").PerformClick);
 			}, box => box.Controls.OfType<Button>().First(b => b.DialogResult != DialogResult.Cancel).PerformClick()));
 			Assert.Contains("=" + publicDir + "\n", File.ReadAllText(environment));
+		}
+
+		[Fact]
+		public void StepInsertPaletteInsertsStepTypesAndTemplatesIntoTheSequence()
+		{
+			Assert.Equal(new[] { "UicStep" }, Run("step-insert", new[] { SeqPath, "UicStep" }));
+			Assert.Equal(new[] { "UicStep", "Check x" }, Run("step-insert", new[] { SeqPath, "Check x" }));
+			Assert.Equal(new[] { "UicStep", "Check x" }, Run("step-insert", new[] { SeqPath, "NoSuchType" }));
+			Sequence saved = Program.Engine.GetSequenceFileEx(SeqPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).GetSequence(0);
+			Assert.Equal("Locals.x > 40", saved.GetStep(1, StepGroups.StepGroup_Main).Precondition);
 		}
 
 		[Fact]
