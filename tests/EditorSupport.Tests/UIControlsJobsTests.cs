@@ -46,11 +46,13 @@ namespace EditorSupport.Tests
 		}
 
 		// Runs the job and prints what it printed; meanwhile a watcher does each step, in turn, in the next modal window
-		// the job opens, on that window's thread (a failed step closes the window and fails the test).
+		// the job opens, on that window's thread. A failed step, or a window that doesn't come within 20 s, closes the
+		// job's windows and fails the test.
 		internal static string[] Run(string job, string[] args, params Action<Form>[] steps)
 		{
 			Exception failure = null;
-			HashSet<Form> seen = new HashSet<Form>();
+			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+			HashSet<Form> before = new HashSet<Form>(seen);
 			Thread watcher = new Thread(() =>
 			{
 				foreach (Action<Form> step in steps)
@@ -67,17 +69,24 @@ namespace EditorSupport.Tests
 						{
 						}
 					}
-					if (form == null)
-						return;
-					seen.Add(form);
 					try
 					{
+						if (form == null)
+							throw new TimeoutException("The job opened no window for step " + (Array.IndexOf(steps, step) + 1) + ".");
+						seen.Add(form);
 						form.Invoke(step, form);
 					}
 					catch (Exception e)
 					{
 						failure = e;
-						form.BeginInvoke((Action)form.Close);
+						try
+						{
+							foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => !before.Contains(f)).Reverse().ToList())
+								open.BeginInvoke((Action)open.Close);
+						}
+						catch (Exception)
+						{
+						}
 						return;
 					}
 				}
