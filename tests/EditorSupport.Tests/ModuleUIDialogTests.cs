@@ -46,8 +46,10 @@ namespace EditorSupport.Tests
 			return path;
 		}
 
-		// Runs a job; once its dialog shows, lets `act` work on it, then clicks the named button on it. The watcher
-		// gives up after 60 s and keeps its failures to itself (a failure on another thread would end the runner).
+		// Runs a job on a UI thread of its own; once its dialog shows and the button is enabled (the dialog's background
+		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
+		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
+		// runner).
 		static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
@@ -65,12 +67,20 @@ namespace EditorSupport.Tests
 							if (!before.Contains(form) && form.IsHandleCreated && form.Visible)
 								dialog = form;
 					}
-					Thread.Sleep(500);
+					Control[] found = (Control[])dialog.Invoke((Func<Control[]>)(() => dialog.Controls.Find(button, true)));
+					for (int i = 0; i < 100 && found.Length > 0 && !(bool)dialog.Invoke((Func<bool>)(() => found[0].Enabled)); i++)
+						Thread.Sleep(200);
+					Thread.Sleep(300);
 					dialog.Invoke((Action)(() =>
 					{
+						if (found.Length == 0 || !found[0].Enabled)
+						{
+							dialog.Close();
+							return;
+						}
 						if (act != null)
 							act(dialog);
-						((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+						((Button)found[0]).PerformClick();
 					}));
 				}
 				catch (Exception)
@@ -79,17 +89,52 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			int result = job();
+			int result = 2;
+			Exception failure = null;
+			var ui = new Thread(() =>
+			{
+				try
+				{
+					// Mono posts the work of every WinForms synchronization context (a background worker's completion)
+					// to one control, made by the first UI thread; point it at a control of this thread.
+					var post = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+					if (post != null)
+					{
+						var control = new Control();
+						control.CreateControl();
+						post.SetValue(null, control);
+					}
+					result = job();
+				}
+				catch (Exception e)
+				{
+					failure = e;
+				}
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			ui.Join();
 			watcher.Join();
+			if (failure != null)
+				throw failure;
 			return result;
 		}
 
-		// Runs a module job on a step of examples/Host/files/ModuleDialogs.seq.xml (VI, GVI, Py).
-		static int RunAndClick(string job, string step, string button)
+		// Runs a module job on a step of a copy of examples/Host/files/ModuleDialogs.seq.xml (VI, GVI, Py); gives the copy.
+		static string RunAndClick(string job, string step, string button, int expected, Action<Form> act = null)
 		{
 			EngineHome();
 			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
-			return RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, job, path, step), button);
+			Assert.Equal(expected, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, job, path, step), button, act));
+			return path;
+		}
+
+		// Picks the next item of a combo box on the dialog as the user does.
+		static void Pick(Form dialog, string comboBox)
+		{
+			var box = (ComboBox)dialog.Controls.Find(comboBox, true)[0];
+			box.SelectedIndex = (box.SelectedIndex + 1) % box.Items.Count;
+			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
 		}
 
 		[Fact]
@@ -106,20 +151,21 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void LabVIEWModuleDialogOpensOnAVICall()
 		{
-			Assert.Equal(0, RunAndClick("lv-module", "VI", "mOKButton"));
+			RunAndClick("lv-module", "VI", "mOKButton", 0);
 		}
 
 		[Fact]
 		public void PropertyNodeDialogOpensForLabVIEWAndNXGStepsAndCancels()
 		{
-			Assert.Equal(1, RunAndClick("property-node", "VI", "mCancelButton"));
-			Assert.Equal(1, RunAndClick("nxg-property-node", "GVI", "mCancelButton"));
+			RunAndClick("property-node", "VI", "mCancelButton", 1);
+			RunAndClick("nxg-property-node", "GVI", "mCancelButton", 1);
 		}
 
 		[Fact]
-		public void NXGModuleDialogOpensOnAGVICall()
+		public void NXGModuleDialogAndTheGLLPickerOpenOnAGVICall()
 		{
-			Assert.Equal(0, RunAndClick("nxg-module", "GVI", "mOKButton"));
+			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
+			RunAndClick("nxg-select-gll", "GVI", "mCancelButton", 1);
 		}
 
 		[Fact]
@@ -133,9 +179,10 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void PythonModuleDialogOpensAndTheAdapterDialogSetsTheAdapter()
+		public void PythonModuleDialogChangesTheOperationScopeAndTheAdapterDialogSetsTheAdapter()
 		{
-			Assert.Equal(0, RunAndClick("python-module", "Py", "mOKButton"));
+			string path = RunAndClick("python-module", "Py", "mOKButton", 0, dialog => Pick(dialog, "mOperationScopeComboBox"));
+			Assert.DoesNotContain("<Prop name=\"OperationScope\" type=\"Number\" value=\"0\"/>", File.ReadAllText(path));
 			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.PythonAdapter)Host.Program.Engine.GetAdapterByKeyName("Python Adapter");
 			bool before = adapter.DisplayConsoleForInterpreterSessions;
 			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "python-adapter"), "mOKButton",
