@@ -465,6 +465,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new PropObj(valueType);
 		}
 
+		// The kind a file names a property by when the adapters make it (a module's data); "" for a plain one.
+		internal virtual string Kind { get { return ""; } }
+
 		internal void CopyFrom(PropObj src)
 		{
 			src = src.Target;
@@ -544,8 +547,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				PropObj t = Target;
+				PropObj def = Definition;
+				if (t.enumerators == null && def != null && def != t)
+					return def.Enumerators;
 				if (t.enumerators == null)
-					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Container, "Enumerators");
+					t.enumerators = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
 				return t.enumerators;
 			}
 		}
@@ -670,9 +676,10 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropObj Make(PropObj context, PropertyValueTypes valueType, bool asArray, string typeNameParam)
 		{
 			PropObj element;
-			if (!string.IsNullOrEmpty(typeNameParam) && valueType != PropertyValueTypes.PropValType_Container)
+			// A container named by a known type is an instance of it too (the sweep step's new parameters).
+			PropObj def = string.IsNullOrEmpty(typeNameParam) ? null : TypeRegistry.Find(context, typeNameParam);
+			if (!string.IsNullOrEmpty(typeNameParam) && (valueType != PropertyValueTypes.PropValType_Container || def != null))
 			{
-				PropObj def = TypeRegistry.Find(context, typeNameParam);
 				element = def != null ? def.Instance() : new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam };
 			}
 			else
@@ -772,7 +779,11 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool IsEqualTo(PropertyObject other, OptionsValue options)
 		{
-			return other != null && SameAs(Of(other));
+			if (other == null || !SameAs(Of(other)))
+				return false;
+			// The attributes count too, as when a session variable's information (kept in its attributes) is edited.
+			PropObj a = Target.attributes, b = Of(other).Target.attributes;
+			return a == null || a.items.Count == 0 ? b == null || b.items.Count == 0 : b != null && a.SameAs(b);
 		}
 
 		public string GetLocation(PropertyObject relativeTo)
@@ -834,8 +845,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				case PropertyValueTypes.PropValType_String:
 					return p.text;
-				case PropertyValueTypes.PropValType_Number:
 				case PropertyValueTypes.PropValType_Enum:
+					return EnumeratorNames(p) ?? p.number.ToString("R", CultureInfo.InvariantCulture);
+				case PropertyValueTypes.PropValType_Number:
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
@@ -854,7 +866,51 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (KeepsExisting(lookupString, options))
 				return;
-			GetForSet(lookupString, options, PropertyValueTypes.PropValType_String).Value = newValue;
+			PropObj p = GetForSet(lookupString, options, PropertyValueTypes.PropValType_String);
+			double number;
+			if (p.Target.valueType == PropertyValueTypes.PropValType_Enum && EnumeratorValue(p.Target, newValue, out number))
+				p.Value = number;
+			else
+				p.Value = newValue;
+		}
+
+		// An enumeration's value by name: an enumerator is named by its own name; another value by the enumerator
+		// of that value, or for a flags enumeration by the enumerators of its bits joined by '|'; null if none fits.
+		static string EnumeratorNames(PropObj p)
+		{
+			if (p.parent != null && p.parent.name == "Enumerators" && p.parent.parent == null)
+				return p.name;
+			List<PropObj> list = ((PropObj)p.Enumerators).items;
+			PropObj exact = list.Find(e => e.Target.number == p.number);
+			if (exact != null || !IsFlags(p))
+				return exact == null ? null : exact.name;
+			long bits = (long)p.number;
+			List<PropObj> set = list.FindAll(e => e.Target.number != 0 && ((long)e.Target.number & ~bits) == 0);
+			return set.Count == 0 || set.Aggregate(0L, (b, e) => b | (long)e.Target.number) != bits ? null : string.Join("|", set.Select(e => e.name));
+		}
+
+		static bool IsFlags(PropObj p)
+		{
+			PropObj def = p.Definition ?? p;
+			return def.attributes != null && def.attributes.Find("TestStand.Enum.IsFlags") != null && def.attributes.Get("TestStand.Enum.IsFlags").Target.boolean;
+		}
+
+		// The value of "Name" or "A|B" (flags): false if a name is no enumerator's.
+		static bool EnumeratorValue(PropObj p, string names, out double number)
+		{
+			long bits = 0;
+			number = 0;
+			foreach (string name in names.Split('|'))
+			{
+				PropObj e = ((PropObj)p.Enumerators).items.Find(x => x.name == name.Trim());
+				if (e == null)
+					return false;
+				number = e.Target.number;
+				bits |= (long)number;
+			}
+			if (names.Contains("|"))
+				number = bits;
+			return true;
 		}
 
 		public double GetValNumber(string lookupString, OptionsValue options)
@@ -1155,7 +1211,9 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
 		{
-			return Get(lookupString).Definition;
+			// A type definition is the end of the chain: it has no definition above it.
+			PropObj p = Get(lookupString);
+			return p.Target.isTypeDefinition ? null : p.Definition;
 		}
 
 		public PropertyObject GetRootTypeDefinition()
@@ -1174,10 +1232,19 @@ namespace NationalInstruments.TestStand.Interop.API
 			return t.enumerators == null || t.enumerators.items.Any(x => x.Target.number == t.number);
 		}
 
+		// Takes the enumerators as the enumerators dialog gives them: elements with EnumeratorName and EnumeratorValue,
+		// attributes (flags, strict) for the type; the type definition changes, and each of its enumerators is an
+		// enumeration value named by the enumerator.
 		public bool UpdateEnumerators(PropertyObject enumerators)
 		{
-			PropObj t = Target;
-			PropObj e = Of(enumerators).Copy();
+			PropObj t = Definition ?? Target;
+			PropObj given = Of(enumerators);
+			PropObj e = new PropObj(PropertyValueTypes.PropValType_Array, "Enumerators");
+			foreach (PropObj item in given.items)
+				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, item.GetValString("EnumeratorName", 0)) { number = item.GetValNumber("EnumeratorValue", 0) }, -1);
+			foreach (string flag in new[] { "TestStand.Enum.IsFlags", "TestStand.Enum.IsStrict" })
+				if (given.attributes != null && given.attributes.Find(flag) != null)
+					t.Attributes.SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
 			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.

@@ -1,0 +1,236 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>The loop, record, configurable, path-input and additional-results step jobs, run from the host on Loops.seq.xml.</summary>
+	public class SweepJobsTests
+	{
+		// Runs a step job on a copy of the example file; once the dialog shows, `edit` changes it on its own thread,
+		// then its OK button is clicked. Returns the file's text afterwards.
+		static string Edit(string job, string step, Action<Form> edit)
+		{
+			return Script(job, step, next =>
+			{
+				Form dialog = next(f => Has(f, "mOKButton"));
+				dialog.Invoke((Action)(() => edit(dialog)));
+				Click(dialog, "mOKButton");
+			});
+		}
+
+		// Runs a step job on a copy of the example file while `script` plays the user on another thread: `next` waits
+		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
+		{
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Exception failure = null;
+			var seen = new System.Collections.Generic.List<Form>();
+			Func<Func<Form, bool>, Form> next = match =>
+			{
+				for (int i = 0; i < 100; i++)
+				{
+					Thread.Sleep(200);
+					foreach (Form form in Application.OpenForms)
+						if (!form.IsDisposed && form.Visible && !seen.Contains(form) && match(form))
+						{
+							seen.Add(form);
+							Thread.Sleep(300);
+							return form;
+						}
+				}
+				throw new TimeoutException("no such form");
+			};
+			var watcher = new Thread(() =>
+			{
+				try
+				{
+					script(next);
+				}
+				catch (Exception e)
+				{
+					failure = e;
+					foreach (Form form in seen)
+						if (!form.IsDisposed)
+							form.BeginInvoke((Action)form.Close);
+				}
+			});
+			watcher.IsBackground = true;
+			watcher.Start();
+			Assert.Equal(0, Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			watcher.Join();
+			if (failure != null)
+				throw failure;
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
+		}
+
+		static bool Has(Form form, string name)
+		{
+			return form.Controls.Find(name, true).Length > 0;
+		}
+
+		// Waits until the dialog has closed, so that its owner takes clicks again.
+		static void Closed(Form dialog)
+		{
+			for (int i = 0; i < 100 && !dialog.IsDisposed && dialog.Visible; i++)
+				Thread.Sleep(100);
+			// The code that opened it finishes its part (its edit command) first.
+			Thread.Sleep(500);
+		}
+
+		// Clicks the named button without waiting, as a click may open a modal dialog.
+		static void Click(Form form, string name)
+		{
+			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
+		}
+
+		static T Find<T>(Form dialog, string name) where T : Control
+		{
+			return (T)dialog.Controls.Find(name, true)[0];
+		}
+
+		// Text typed into an expression box (replacing what it holds), committed as when the box loses focus.
+		static void Type(Control box, string text)
+		{
+			((TextBoxBase)box).SelectAll();
+			((TextBoxBase)box).SelectedText = text;
+			((NationalInstruments.TestStand.SeqEdit.Support.ICommittingControl)box).CommitIfModified();
+		}
+
+		[Fact]
+		public void StreamLoopDialogEnablesTheOutputStream()
+		{
+			string text = Edit("stream-loop", "Stream", d => Find<CheckBox>(d, "mEnableOutputCheckBox").Checked = true);
+			Assert.Contains("<Prop name=\"Enabled\" type=\"Boolean\" value=\"True\"", text);
+		}
+
+		[Fact]
+		public void CsvInputDialogTakesThePathByExpression()
+		{
+			string text = Edit("csv-input", "CSV In", d => Find<CheckBox>(d, "mSpecifyPathByExprCheckBox").Checked = true);
+			Assert.Contains("<Prop name=\"SpecifyPathByExpr\" type=\"Boolean\" value=\"True\"", text);
+		}
+
+		[Fact]
+		public void CsvOutputDialogTurnsAutoFlushOff()
+		{
+			string text = Edit("csv-output", "CSV Out", d => Find<CheckBox>(d, "mAutoFlushCheckBox").Checked = false);
+			Assert.Contains("<Prop name=\"AutoFlush\" type=\"Boolean\" value=\"False\"", text);
+		}
+
+		[Fact]
+		public void WriteRecordDialogSetsTheRecordExpression()
+		{
+			string text = Edit("write-record", "Write", d => Type(Find<Control>(d, "mRecordExprEdit"), "Locals.x"));
+			Assert.Contains("<Prop name=\"RecordExpr\" type=\"String\" value=\"Locals.x\"", text);
+		}
+
+		[Fact]
+		public void PathInputPanelMakesThePathADirectory()
+		{
+			string text = Edit("path-input", "Path In", d => Find<CheckBox>(d, "mDirectoryCheckBox").Checked = true);
+			Assert.Contains("<Prop name=\"IsDirectory\" type=\"Boolean\" value=\"True\"", text);
+		}
+		[Fact]
+		public void SweepLoopDialogCountsTheParameterValuesAndPermutes()
+		{
+			string total = null;
+			string text = Edit("sweep-loop", "Sweep", d =>
+			{
+				total = Find<Control>(d, "mTotalIterationsTextBox").Text;
+				Find<CheckBox>(d, "mPermuteCheckBox").Checked = true;
+			});
+			// Start 0, stop 10, step 1.
+			Assert.Equal("11", total);
+			Assert.Contains("<Prop name=\"Permute\" type=\"Boolean\" value=\"True\"", text);
+		}
+
+		[Fact]
+		public void ParametricSweepDialogCountsTheLoopsAndTakesAnOffset()
+		{
+			string loops = null;
+			string text = Edit("parametric-sweep", "Parametric", d =>
+			{
+				loops = Find<Control>(d, "mNumberOfLoopsCountLabel").Text;
+				Type(Find<Control>(d, "mOffsetExprEdit"), "2");
+			});
+			Assert.Contains("11", loops);
+			Assert.Contains("<Prop name=\"OffsetExpr\" type=\"String\" value=\"2\"", text);
+		}
+
+		[Fact]
+		public void NewSweepStepCreatesTheVariableItsParameterNames()
+		{
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Assert.Equal(0, Host.SweepHost.Run(Host.Program.Engine, "new-sweep", path, "Sweep"));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			Assert.Contains("<Prop name=\"Voltage\" type=\"Number\"", text);
+		}
+
+		[Fact]
+		public void AdditionalResultsDialogAddsACustomResult()
+		{
+			string text = Edit("additional-results", "Results", d => Find<Button>(d, "mAddButton").PerformClick());
+			Assert.Matches("<Prop name=\"CustomResults\" type=\"Container\">\\s*<Prop name=\"Result0\"", text);
+		}
+
+		[Fact]
+		public void ConfigurableStepDialogListsTheStepTypesAutoProperties()
+		{
+			int rows = -1;
+			Edit("configurable-step", "Configurable", d => rows = Find<DragonNet.WndPropertyPanel>(d, "mAutoGeneratedUiPropPanelControl").RootObject.GetNumChildren());
+			// Settings is the step type's one NI.AutoPropsPanel container: Voltage and Channel.
+			Assert.Equal(2, rows);
+		}
+		[Fact]
+		public void SweepLoopValuesExportToCsvFromTheGenerateDialog()
+		{
+			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			Script("sweep-loop", "Sweep", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateParameterValuesButton"));
+				Click(sweep, "mGenerateParameterValuesButton");
+				Form generate = next(f => Has(f, "mExportButton"));
+				generate.Invoke((Action)(() => Find<Control>(generate, "mPathComboBox").Text = csv));
+				Click(generate, "mExportButton");
+				// Export complete: the question whether to open the file.
+				Form done = next(f => f.GetType().Name == "MessageBoxForm");
+				done.Invoke((Action)(() => done.DialogResult = DialogResult.No));
+				Click(generate, "mCloseButton");
+				Closed(generate);
+				Click(sweep, "mOKButton");
+			});
+			string[] lines = File.ReadAllLines(csv);
+			File.Delete(csv);
+			Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" }, lines.Skip(lines.Length - 11));
+		}
+		[Fact]
+		public void SweepLoopImportsCsvColumnsAsStreamedParameters()
+		{
+			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			File.WriteAllText(csv, "Freq,Gain\n1,2\n3,4\n");
+			string text = Script("sweep-loop", "Sweep", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateParameterValuesButton"));
+				Click(sweep, "mGenerateParameterValuesButton");
+				Form generate = next(f => Has(f, "mImportButton"));
+				generate.Invoke((Action)(() => Find<Control>(generate, "mPathComboBox").Text = csv));
+				Click(generate, "mImportButton");
+				// The row selector: the first row names the fields.
+				Click(next(f => f.Name == "CsvRowSelector"), "mOKButton");
+				Closed(generate);
+				Click(sweep, "mOKButton");
+			});
+			File.Delete(csv);
+			// The columns become streamed parameters and the step reads its input stream.
+			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Stream\"", text);
+			Assert.Matches("<Prop name=\"Input\" type=\"Container\">\\s*<Prop name=\"Enabled\" type=\"Boolean\" value=\"True\"", text);
+		}
+	}
+}
