@@ -149,9 +149,10 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void LabVIEWModuleDialogOpensOnAVICall()
+		public void LabVIEWModuleDialogOpensOnAVICallAndKeepsIt()
 		{
-			RunAndClick("lv-module", "VI", "mOKButton", 0);
+			string path = RunAndClick("lv-module", "VI", "mOKButton", 0);
+			Assert.Contains("<Prop name=\"VIPath\" type=\"String\" value=\"Add.vi\"/>", File.ReadAllText(path));
 		}
 
 		[Fact]
@@ -176,6 +177,7 @@ namespace EditorSupport.Tests
 				dialog => ((CheckBox)dialog.Controls.Find("mEarlyAcessCheckBox", true)[0]).Checked = false));
 			string cfg = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Cfg", "FileType_AdapterConfigFile.xml"));
 			Assert.Contains("name=\"_GVIAdp_DisableEarlyAccess\" type=\"Boolean\" value=\"False\"", cfg);
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton"));
 		}
 
 		[Fact]
