@@ -60,7 +60,8 @@ namespace EditorSupport.Tests
 		public void PreviewShowsTheImportWithoutChangingTheFile()
 		{
 			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
-			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\n");
+			// The source skips what the file lacks.
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\nFileGlobals.Missing,3\r\n");
 			string text = File.ReadAllText(path);
 			Assert.Equal("1", RunOnExample("ImportPreviewForm", f => f.Close(), "property-preview", path, "Load Limits"));
 			Assert.Equal(text, File.ReadAllText(path));
