@@ -106,20 +106,45 @@ namespace Host
 			}),
 		};
 
-		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so
-		// each is a blank 16x16 icon, written where missing.
+		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so each
+		// is a plain 16x16 icon written where missing: the check boxes a drawn box (ticked, filled or empty), the rest blank.
 		static void InstallIcons()
 		{
-			byte[] icon = new byte[22 + 40 + 16 * 16 * 4 + 16 * 4];
-			new byte[] { 0, 0, 1, 0, 1, 0, 16, 16, 0, 0, 1, 0, 32, 0, 0x68, 4, 0, 0, 22, 0, 0, 0, 40, 0, 0, 0, 16, 0, 0, 0, 32, 0, 0, 0, 1, 0, 32 }.CopyTo(icon, 0);
 			foreach (TestStandPaths folder in new[] { TestStandPaths.TestStandPath_Components, TestStandPaths.tsGlobalPublicDir })
 				foreach (string name in new[] { "box_checked", "box_unchecked", "box_partial", "NoPluginSelected" })
 				{
 					string path = Path.Combine(Engine.GetTestStandPath(folder), "Icons", "PropertyLoader", name + ".ico");
 					Directory.CreateDirectory(Path.GetDirectoryName(path));
 					if (!File.Exists(path))
-						File.WriteAllBytes(path, icon);
+						File.WriteAllBytes(path, PlainIcon(name));
 				}
+		}
+
+		static byte[] PlainIcon(string name)
+		{
+			byte[] icon = new byte[22 + 40 + 16 * 16 * 4 + 16 * 4];
+			new byte[] { 0, 0, 1, 0, 1, 0, 16, 16, 0, 0, 1, 0, 32, 0, 0x68, 4, 0, 0, 22, 0, 0, 0, 40, 0, 0, 0, 16, 0, 0, 0, 32, 0, 0, 0, 1, 0, 32 }.CopyTo(icon, 0);
+			using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(16, 16))
+			{
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(picture))
+					if (name.StartsWith("box_"))
+					{
+						g.FillRectangle(System.Drawing.Brushes.White, 2, 2, 12, 12);
+						g.DrawRectangle(System.Drawing.Pens.Black, 2, 2, 11, 11);
+						if (name == "box_checked")
+							g.DrawLines(new System.Drawing.Pen(System.Drawing.Color.Black, 2), new[] { new System.Drawing.Point(4, 8), new System.Drawing.Point(7, 11), new System.Drawing.Point(12, 4) });
+						else if (name == "box_partial")
+							g.FillRectangle(System.Drawing.Brushes.Black, 5, 5, 6, 6);
+					}
+				// Rows bottom up, blue green red alpha.
+				for (int y = 0; y < 16; y++)
+					for (int x = 0; x < 16; x++)
+					{
+						System.Drawing.Color c = picture.GetPixel(x, 15 - y);
+						new byte[] { c.B, c.G, c.R, c.A }.CopyTo(icon, 62 + (y * 16 + x) * 4);
+					}
+			}
+			return icon;
 		}
 
 		// A step of the file's sequences, by name.
