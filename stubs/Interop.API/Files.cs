@@ -720,6 +720,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal StepObj step;
 		internal SequenceObj sequence;
 		internal FileObj file;
+		readonly ExecutionObj execution;
 
 		internal ContextObj(EngineClass engine, PropObj edited) : base(PropertyValueTypes.PropValType_Container)
 		{
@@ -746,6 +747,26 @@ namespace NationalInstruments.TestStand.Interop.API
 				Alias("ThisContext", edited);
 		}
 
+		// A call-stack frame of an execution of the sequence: it runs a copy of the sequence (its locals and
+		// parameters) and of the file globals, which the execution changes and the file does not; Step is the first
+		// main step.
+		internal ContextObj(EngineClass engine, SequenceObj sequence, ExecutionObj execution) : this(engine, Running(sequence))
+		{
+			this.execution = execution;
+			PropObj globals = Child("FileGlobals");
+			if (globals != null)
+				globals.alias = globals.Target.Copy();
+			if (this.sequence.GetNumSteps(StepGroups.StepGroup_Main) > 0)
+				Alias("Step", step = (StepObj)this.sequence.GetStep(0, StepGroups.StepGroup_Main));
+		}
+
+		static PropObj Running(SequenceObj sequence)
+		{
+			PropObj copy = sequence.Copy();
+			copy.parent = sequence.parent;
+			return copy;
+		}
+
 		void Alias(string name, PropObj target)
 		{
 			Add(new PropObj(PropertyValueTypes.PropValType_Container, name) { alias = target }, -1);
@@ -759,11 +780,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		public SequenceFile SequenceFile { get { return file as SequenceFile; } }
 		public PropertyObjectFile SelectedFile { get { return file; } }
 		public PropertyObjectFile SelectedPropertyObjectFile { get { return file; } }
-		public PropertyObject Locals { get { return sequence == null ? null : sequence.Locals; } }
-		public PropertyObject Parameters { get { return sequence == null ? null : sequence.Parameters; } }
-		public PropertyObject FileGlobals { get { return file is SeqFileObj ? ((SeqFileObj)file).FileGlobalsDefaultValues : null; } }
+		public PropertyObject Locals { get { return Child("Locals") == null ? null : Child("Locals").Target; } }
+		public PropertyObject Parameters { get { return Child("Parameters") == null ? null : Child("Parameters").Target; } }
+		public PropertyObject FileGlobals { get { return Child("FileGlobals") == null ? null : Child("FileGlobals").Target; } }
 		public PropertyObject StationGlobals { get { return engine.Globals; } }
-		public Execution Execution { get { return null; } }
+		public Execution Execution { get { return execution; } }
 
 		// The edit context holds one value per lookup string; "multiple values" arise only when several
 		// objects are edited at once, which a single context never does.

@@ -79,6 +79,11 @@ namespace EditorSupport.Tests
 
 		static Exception shownFailure;
 
+		static void Menu(AnalyzerHost host, string text)
+		{
+			host.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Text == text).PerformClick();
+		}
+
 		/// <summary>The path box takes Windows paths only: a copy of this assembly, found relative to the engine's folder.</summary>
 		string RulesAssembly()
 		{
@@ -178,11 +183,13 @@ namespace EditorSupport.Tests
 			using (AnalyzerHost host = Show(null))
 			{
 				Assert.NotNull(host.Manager.Project);
-				Assert.True(host.Manager.OpenProject(ProjectPath, false));
+				FileDialogs.Answer(ProjectPath);
+				Menu(host, "&Open...");
 				Assert.Equal(new[] { "a.seq" }, Array.ConvertAll(host.Manager.Project.FilesToAnalyze, Path.GetFileName));
 				string copy = Path.Combine(dir, "copy.tsaproj");
-				host.Manager.Project.Path = copy;
-				Assert.True(host.Manager.SaveProjectNoDialogs());
+				FileDialogs.Answer(copy);
+				Menu(host, "Save &As...");
+				Assert.Equal(copy, host.Manager.Project.Path);
 				Assert.True(File.Exists(copy));
 				host.UpdateStatusBar();
 				Assert.Equal("NOT_STARTED_STATUS", host.Controls.OfType<StatusStrip>().Single().Items[0].Text);
@@ -225,7 +232,8 @@ namespace EditorSupport.Tests
 			{
 				Analyze(host);
 				string report = Path.Combine(dir, "report.xml");
-				host.Manager.GenerateReportUsingPath(report);
+				FileDialogs.Answer(report);
+				Menu(host, "&Report...");
 				Assert.Contains("TEST_Precondition", File.ReadAllText(report));
 			}
 		}
@@ -465,22 +473,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesOfferedForExport()
+		public void RulesAreImportedFromARulesFileAndOnlyCustomOnesExportedToAnother()
 		{
-			RulesFile imported = Utilities.Analyzer.NewRulesFile();
-			imported.Path = Path.Combine(dir, "import.tsarules");
-			File.WriteAllText(imported.Path, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
-			imported.Read();
+			string imported = Path.Combine(dir, "import.tsarules"), exported = Path.Combine(dir, "export.tsarules");
+			File.WriteAllText(imported, "<RulesFile><Rule Id=\"TEST_Imported\" Name=\"Imported\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description></Rule></RulesFile>");
 			int exportable = -1;
-			bool exportEnabled = false;
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				WhenShown<AnalyzerUI.RuleEditor.EditSystemRulesDialog>(rules =>
 				{
 					WhenShown<AnalyzerUI.RuleEditor.ImportFromFileDialog>(import =>
 					{
-						// The engine stand-in's file dialog cancels: the file the user would pick is given as the browse does.
-						typeof(AnalyzerUI.RuleEditor.ImportFromFileDialog).GetMethod("SetRulesFileToImport", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(import, new object[] { imported });
+						FileDialogs.Answer(imported);
+						Find<Button>(import, "mBrowseButton").PerformClick();
 						WhenMessageBoxShown();
 						Find<Button>(import, "mImportButton").PerformClick();
 						Find<Button>(import, "mCloseButton").PerformClick();
@@ -491,7 +496,9 @@ namespace EditorSupport.Tests
 						DragonNet.Data group = Find<DragonNet.WndPropertyPanel>(export, "mExportListDragon").RootObject.GetChild(0);
 						exportable = group.GetNumChildren();
 						group.GetChild(0).SetNumericValue(new DragonNet.TIWValueArgs(1), 1);
-						exportEnabled = Find<Button>(export, "mExportButton").Enabled;
+						FileDialogs.Answer(exported);
+						WhenMessageBoxShown();
+						Find<Button>(export, "mExportButton").PerformClick();
 						Find<Button>(export, "mCloseButton").PerformClick();
 					});
 					Find<Button>(rules, "mExportItemsButton").PerformClick();
@@ -501,7 +508,8 @@ namespace EditorSupport.Tests
 			}
 			Assert.Contains("TEST_Imported", File.ReadAllText(Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules")));
 			Assert.Equal(1, exportable);
-			Assert.True(exportEnabled);
+			Assert.Contains("TEST_Imported", File.ReadAllText(exported));
+			Assert.DoesNotContain("TEST_Precondition", File.ReadAllText(exported));
 		}
 
 		[Fact]

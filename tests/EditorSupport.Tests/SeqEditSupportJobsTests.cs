@@ -26,26 +26,36 @@ namespace EditorSupport.Tests
 				}
 				if (dialog == null)
 				{
+					// Whatever shows instead (an error box) is closed, so that the job returns.
 					failure = new TimeoutException(typeof(T).Name + " did not show");
+					foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+						try { form.Invoke((Action)form.Close); } catch (Exception) { }
 					return;
 				}
 				Thread.Sleep(300);
-				dialog.Invoke((Action)(() =>
+				try
 				{
-					try
+					dialog.Invoke((Action)(() =>
 					{
-						action(dialog);
-						if (button == null)
+						try
+						{
+							action(dialog);
+							if (button == null)
+								dialog.Close();
+							else
+								((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+						}
+						catch (Exception e)
+						{
+							failure = e;
 							dialog.Close();
-						else
-							((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
-					}
-					catch (Exception e)
-					{
-						failure = e;
-						dialog.Close();
-					}
-				}));
+						}
+					}));
+				}
+				catch (Exception e)
+				{
+					failure = e;
+				}
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
@@ -117,6 +127,9 @@ namespace EditorSupport.Tests
 				// A click is not tried: Mono's radio button toggles itself on a click even without AutoCheck.
 				Assert.True(Find<TSRadioButton>(dialog, "mIgnoreRTE").Checked);
 				Assert.Equal("bench3", Find<RemoteHostControl>(dialog, "mRemoteHost").RemoteHostExprTextBox.Text);
+				TSTextBox retries = Find<TSTextBox>(dialog, "mRetries");
+				Assert.Equal("3", retries.Text);
+				Assert.True(retries.SetControlValue(5.0));
 				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
 				Assert.True(report.ComboBox.SetControlText(Guid.NewGuid() + ".txt"));
 				Assert.Contains(report.Parent.Controls.OfType<TSBlinkingButton>(), b => b.Visible && b.ToolTipText == "Report file not found");
@@ -129,6 +142,7 @@ namespace EditorSupport.Tests
 			}));
 			string text = File.ReadAllText(path);
 			Assert.Contains("value=\"" + Path.GetFileName(path) + "\"", text);
+			Assert.Contains("name=\"Retries\" type=\"Number\" value=\"5\"", text);
 			File.Delete(path);
 		}
 
@@ -192,6 +206,26 @@ namespace EditorSupport.Tests
 				Assert.True(grid.StopEditing());
 			}));
 			Assert.Contains("Locals.x &lt; 50", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void TheSweepDialogsErrorPanelOpensTheFloatingErrorListOfTheStepsErrors()
+		{
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("\"StopExpr\" type=\"String\" value=\"10\"", "\"StopExpr\" type=\"String\" value=\"-5\""));
+			string[] rows = null;
+			Assert.Equal(0, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "parametric-sweep", path, "Parametric" }, "mCancelButton", dialog =>
+			{
+				Control errorPanel = Find<Control>(dialog, "mErrorPanel");
+				Assert.True(errorPanel.Visible);
+				typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(errorPanel, new object[] { EventArgs.Empty });
+				Form list = Application.OpenForms.OfType<NationalInstruments.TestStand.SeqEdit.SeqEditSupport.FloatingErrorList>().Single();
+				rows = Find<DataGridView>(list, "mErrorList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+				list.Hide();
+			}));
+			Assert.NotEmpty(rows);
+			Assert.All(rows, r => Assert.False(string.IsNullOrEmpty(r)));
 			File.Delete(path);
 		}
 
