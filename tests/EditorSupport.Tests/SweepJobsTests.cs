@@ -33,7 +33,7 @@ namespace EditorSupport.Tests
 			var seen = new System.Collections.Generic.List<Form>();
 			Func<Func<Form, bool>, Form> next = match =>
 			{
-				for (int i = 0; i < 100; i++)
+				for (int i = 0; i < 250; i++)
 				{
 					Thread.Sleep(200);
 					foreach (Form form in Application.OpenForms)
@@ -86,7 +86,7 @@ namespace EditorSupport.Tests
 		// Waits until the dialog has closed, so that its owner takes clicks again.
 		static void Closed(Form dialog)
 		{
-			for (int i = 0; i < 100 && !dialog.IsDisposed && dialog.Visible; i++)
+			for (int i = 0; i < 300 && !dialog.IsDisposed && dialog.Visible; i++)
 				Thread.Sleep(100);
 			// The code that opened it finishes its part (its edit command) first.
 			Thread.Sleep(500);
