@@ -62,6 +62,8 @@ namespace Host
 						ModuleUI.BLVSelectModuleDialog.Display(engine, step.Module as PropertyObject, false, out cancelled, out name);
 					else
 						ModuleUI.BLVSelectModuleFromGLL.Display(engine, step.Module as PropertyObject, out cancelled, out name, out gll);
+					// A picker that failed (it showed the error) gives no name: nothing changes.
+					cancelled |= name == null;
 					if (!cancelled)
 					{
 						module.QualifiedName = name;

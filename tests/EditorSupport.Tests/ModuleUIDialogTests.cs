@@ -93,11 +93,12 @@ namespace EditorSupport.Tests
 			Exception failure = null;
 			var ui = new Thread(() =>
 			{
+				// Mono posts the work of every WinForms synchronization context (a background worker's completion)
+				// to one control, made by the first UI thread; while the job runs, point it at a control of this thread.
+				var post = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+				object first = post == null ? null : post.GetValue(null);
 				try
 				{
-					// Mono posts the work of every WinForms synchronization context (a background worker's completion)
-					// to one control, made by the first UI thread; point it at a control of this thread.
-					var post = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 					if (post != null)
 					{
 						var control = new Control();
@@ -109,6 +110,11 @@ namespace EditorSupport.Tests
 				catch (Exception e)
 				{
 					failure = e;
+				}
+				finally
+				{
+					if (post != null)
+						post.SetValue(null, first);
 				}
 			});
 			ui.SetApartmentState(ApartmentState.STA);
@@ -163,10 +169,12 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void NXGModuleDialogAndTheGLLPickerOpenOnAGVICall()
+		public void NXGModuleDialogAndThePickersOpenOnAGVICall()
 		{
 			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
 			RunAndClick("nxg-select-gll", "GVI", "mCancelButton", 1);
+			// An NXG project can't be opened here: the picker shows the error and the module stays.
+			RunAndClick("nxg-select", "GVI", "mCancelButton", 1);
 		}
 
 		[Fact]
