@@ -1,6 +1,7 @@
 // The IO configuration jobs. io-settings: the plug-in settings dialog (read-only with "read-only"), then each
 // plug-in's saved version; io-step-desc: puts a configuration of the store into a Create Session step of a
-// sequence file (as the step's pane does), saves the file and prints the step's description. Their rows are in Jobs.cs.
+// sequence file (as the step's pane does), saves the file and prints the step's description and icon (its image
+// list key). Their rows are in Jobs.cs.
 // io-new-step: a configuration put into a Create Session step, then the step initialized as a new one (session
 // variables, name, description, adapter); prints the step's name and its sequence's locals. Its row is in Jobs.cs.
 // io-config-info and io-edit-session: the configuration's dialog and a session variable's (below).
@@ -108,6 +109,15 @@ namespace Host
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 			}
 			Console.WriteLine(IOConfigUIHelper.GetIOConfigurationStepDesc(step, engine));
+			// The step's icon: its configuration's plug-in's.
+			PropertyObject applied = step.AsPropertyObject().GetPropertyObject("IOConfigurations", 0);
+			if (applied.GetNumElements() > 0)
+			{
+				string error;
+				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
+				int icon = IOConfigUIHelper.GetIconIndex(engine, IOConfigFrameworkHelper.GetIconPath(engine, applied.GetPropertyObjectByOffset(0, 0).GetValString("PluginId", 0)), out error);
+				Console.WriteLine(NationalInstruments.TestStand.TSUtils.TSImages.ImageList.Images.Keys[icon]);
+			}
 			return 0;
 		}
 	}

@@ -54,7 +54,8 @@ namespace EditorSupport.Tests
 			// The stand-in engine has no resource strings: each line is its symbol; the step's first line names the configuration.
 			string[] lines = output.ToString().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			// The second run, without a configuration, describes what the first put into the step.
-			var description = new[] { "CREATE_SESSION_UPDATED_NAME Bench", "CONFIG_DESC_LINE", "SESSION_DESC_LINE" };
+			// Then the icon: the plug-in names none.
+			var description = new[] { "CREATE_SESSION_UPDATED_NAME Bench", "CONFIG_DESC_LINE", "SESSION_DESC_LINE", "IOConfigurationSteps\\NoIOConfigEditorPlugin.ico" };
 			Assert.Equal(description.Concat(description), lines);
 			Assert.Contains("Bench", File.ReadAllText(Path.Combine(dir, "a.seq")));
 		}
@@ -74,8 +75,8 @@ namespace EditorSupport.Tests
 				Console.SetOut(stdout);
 			}
 			string[] lines = output.ToString().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-			Assert.Equal("CREATE_SESSION_UPDATED_NAME Bench", lines[3]);
-			Assert.Contains(lines.Skip(4), l => l.Contains("DMM1"));
+			Assert.Equal("CREATE_SESSION_UPDATED_NAME Bench", lines[4]);
+			Assert.Contains(lines.Skip(5), l => l.Contains("DMM1"));
 		}
 
 		[Fact]
