@@ -13,44 +13,53 @@ namespace Host
 	{
 		static readonly List<Job> UIControlsJobs = new List<Job>
 		{
-			Row("variables", "<file.seq> [readonly] [<lookup>=<value>]: the variables of its first sequence, editable unless read-only; given a value, sets it and prints what the view asked", a =>
+			Row("variables", "<file.seq> [readonly|running] [<lookup>=<value>]: the variables of its first sequence, editable unless read-only, or of a frame of an execution of it; given a value, sets it and prints what the view asked", a =>
 			{
-				bool readOnly = a.Length > 1 && a[1] == "readonly";
-				VariablesViewHost host = new VariablesViewHost(a[0], readOnly);
-				string[] edit = a.Length > (readOnly ? 2 : 1) ? a[a.Length - 1].Split(new[] { '=' }, 2) : null;
-				if (edit == null)
+				string mode = a.Length > 1 && !a[1].Contains("=") ? a[1] : "";
+				string[] edit = a.Length > (mode.Length > 0 ? 2 : 1) ? a[a.Length - 1].Split(new[] { '=' }, 2) : null;
+				using (VariablesViewHost host = new VariablesViewHost(a[0], mode == "readonly", mode == "running"))
 				{
-					Application.Run(host);
-					return 0;
+					if (edit == null)
+					{
+						Application.Run(host);
+						return 0;
+					}
+					host.Show();
+					bool set = host.SetValue(edit[0], edit[1]);
+					host.Events.ForEach(Console.WriteLine);
+					Console.WriteLine(host.View.Root.PropertyObject.GetValString(edit[0], 0));
+					return set ? 0 : 1;
 				}
-				host.Show();
-				bool set = host.SetValue(edit[0], edit[1]);
-				host.Events.ForEach(Console.WriteLine);
-				Console.WriteLine(host.View.Root.PropertyObject.GetValString(edit[0], 0));
-				host.Close();
-				return set ? 0 : 1;
 			}),
 			Row("enum-value", "<file.seq> <lookup of an enumeration in its first sequence, e.g. Locals.color>: edits it, saves on OK", a =>
 			{
 				TSImages.Initialize(Engine);
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				PropertyObject value = file.GetSequence(0).AsPropertyObject().GetPropertyObject(a[1], 0);
+				double chosen;
 				using (EditEnumValueDialog dialog = new EditEnumValueDialog(value, Engine))
+				{
 					if (dialog.ShowDialog() != DialogResult.OK)
 						return 1;
+					// The value chosen when OK closed the dialog (Mono's grid clears its selection as it goes).
+					chosen = value.GetValNumber("", 0);
+				}
+				value.SetValNumber("", 0, chosen);
 				Console.WriteLine(value.GetValString("", 0));
 				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				return 0;
 			}),
 			Row("enumerators", "<file.seq> <lookup of an enumeration in its first sequence>: edits the enumerators of its type, saves on OK, prints them", a =>
 			{
-				VariablesViewHost host = new VariablesViewHost(a[0], false);
-				host.Show();
-				if (host.EditEnumerators(a[1]) != DialogResult.OK)
-					return 1;
-				foreach (PropertyObject enumerator in PropertyObjectUtilities.ToArray(host.Find(a[1]).PropertyObject.Enumerators))
-					Console.WriteLine(enumerator.Name + "=" + enumerator.GetValNumber("", 0));
-				return 0;
+				using (VariablesViewHost host = new VariablesViewHost(a[0], false))
+				{
+					host.Show();
+					if (host.EditEnumerators(a[1]) != DialogResult.OK)
+						return 1;
+					foreach (PropertyObject enumerator in PropertyObjectUtilities.ToArray(host.Find(a[1]).PropertyObject.Enumerators))
+						Console.WriteLine(enumerator.Name + "=" + enumerator.GetValNumber("", 0));
+					return 0;
+				}
 			}),
 			Row("engine-environment", "[<environment file>] [readonly]: configures it, prints its path and whether to restart", a =>
 			{

@@ -50,6 +50,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		Sequence NewSequence();
 		Step NewStep(string adapterKeyName, string stepTypeName);
 		SequenceContext NewEditContext(PropertyObject selectedObject, object reserved, out object editToken);
+		Execution NewExecution(SequenceFile sequenceFile, string sequenceName);
 		TypeUsageList NewTypeUsageList(int options);
 		UndoItemCreator NewUndoItemCreator(EditKinds editKind, PropertyObjectFile file, string description);
 		UndoStack NewUndoStack();
@@ -112,7 +113,7 @@ namespace NationalInstruments.TestStand.Interop.API
 	}
 
 	// The engine. Its folders resolve under EDITOR_ENGINE_HOME (default ~/.editor-engine).
-	public class EngineClass : Engine2, StationOptions
+	public partial class EngineClass : Engine2, StationOptions
 	{
 		static readonly PropObj globals = new PropObj(PropertyValueTypes.PropValType_Container, "StationGlobals");
 		static readonly Dictionary<string, SeqFileObj> openFiles = new Dictionary<string, SeqFileObj>(StringComparer.OrdinalIgnoreCase);
@@ -342,7 +343,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new ContextObj(this, PropObj.Of(selectedObject));
 		}
 
-		public TypeUsageList NewTypeUsageList(int options)
+		public Execution NewExecution(SequenceFile sequenceFile, string sequenceName)
+		{
+			return new ExecutionObj(this, (SequenceObj)sequenceFile.GetSequenceByName(sequenceName));
+		}
+
+				public TypeUsageList NewTypeUsageList(int options)
 		{
 			return new TypeList();
 		}
@@ -499,14 +505,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool DisplayFileDialog(string dlgTitle, string openButtonText, string initialPath, out string[] selectedPaths, out string[] absolutePaths, int options, string defaultExtension, int win32Flags, string fileFilter, object currentSequenceFile, ref object fileFilterIndex, ref object dialogOptions)
 		{
-			selectedPaths = absolutePaths = new string[0];
-			return false;
+			return ShowFileDialog(dlgTitle, initialPath, out selectedPaths, out absolutePaths, options, defaultExtension, win32Flags, fileFilter, ref fileFilterIndex);
 		}
 
 		public bool DisplayFileDialog(string dlgTitle, string openButtonText, string initialPath, out string[] selectedPaths, out string[] absolutePaths, int options, string defaultExtension, int win32Flags, string fileFilter, object currentSequenceFile, object fileFilterIndex, object dialogOptions)
 		{
-			selectedPaths = absolutePaths = new string[0];
-			return false;
+			return ShowFileDialog(dlgTitle, initialPath, out selectedPaths, out absolutePaths, options, defaultExtension, win32Flags, fileFilter, ref fileFilterIndex);
 		}
 
 		public bool DisplayBrowseExprDialogEx(string dlgTitle, PropertyObject context, string initialExpression, int selStart, int selEnd, string initialFunction, int options, out string selectedExpression, out int selectedStart, out int selectedEnd)
