@@ -1,8 +1,8 @@
 // SeqEdit/Support jobs. step-settings: the engine's edit substep for a step, with a custom step-type
 // tab of its expressions, an options tab of its standard settings in the styled controls and a tab of
-// them in a property panel;
-// attributes: the attributes dialog on an object of a file; seqedit-variables: the editor's variables views; save-as: a sequence file saved through its
-// file holder. Their rows are in Jobs.cs.
+// them in a property panel; attributes: the attributes dialog on an object of a file; seqedit-variables:
+// the editor's variables views; save-as: a sequence file saved through its file holder. Their rows are
+// in Jobs.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,7 +96,7 @@ namespace Host
 
 		public StepOptionsPanel() : base("Options", 0)
 		{
-			Size = new System.Drawing.Size(752, 420);
+			Size = new System.Drawing.Size(752, 460);
 			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
 			runMode.Initialize(EnumerationInfo.GetRunModes());
 			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
@@ -117,6 +117,7 @@ namespace Host
 				new TSCheckBox { Name = "mFailCausesSequenceFail", Text = "Step failure causes sequence failure", PropertySpecifier = new StepStepFailCausesSequenceFailPropertySpecifier() },
 				new TSRadioButton { Name = "mIgnoreRTE", Text = "Ignore run-time errors", PropertySpecifier = new StepIgnoreRTEPropertySpecifier() },
 				mutex,
+				new TSLabel { Text = "Retries" }, new TSTextBox { Name = "mRetries", Numeric = true, PropertySpecifier = PropertyObjectCollectionBase.GetPropertySpecifier("Retries") },
 				new TSLabel { Text = "Report file" }, report,
 				new TSLabel { Text = "Remote host" }, remoteHost);
 		}
