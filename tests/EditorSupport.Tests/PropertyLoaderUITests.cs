@@ -137,6 +137,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ImportItemsAreTheSourcesKnownLookupsWithTheirTypesInTheFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml"), csv = Path.ChangeExtension(path, ".csv");
+			File.WriteAllText(csv, "Property,Value\r\nFileGlobals.Limit,2\r\n\"Sequence[\"\"MainSequence\"\"].Locals.Mode\",x\r\nLocals.Nowhere,1\r\n");
+			var file = Program.Engine.GetSequenceFileEx(path, 0, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			var context = NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane.CreatePropertyLoaderContext(null, csv, "", null, null, file, false, false);
+			var items = new System.Collections.Generic.List<NationalInstruments.TestStand.PropertyLoaderUI.ImportPropertyItemInSouce>();
+			NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane.GetImportPropertyItems("", context, null, null, items, null);
+			Assert.Equal(new[] { "FileGlobals  Limit Number", "Locals MainSequence Mode String" },
+				items.ConvertAll(i => i.Category + " " + i.SequenceName + " " + i.PropertyLookupOrAlias + " " + i.TypeName));
+		}
+
+		[Fact]
 		public void LookupTextIsEscapedAsAnExpressionStringAndReadBack()
 		{
 			Assert.Equal(new[] { "\"C:\\\\a\\\\\\\"b\\\".csv\"", "C:\\a\\\"b\".csv" }, Run("property-lookup", "escape", "C:\\a\\\"b\".csv"));
