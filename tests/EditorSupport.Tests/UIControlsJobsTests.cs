@@ -129,18 +129,24 @@ namespace EditorSupport.Tests
 			grid.EndEdit();
 		}
 
+		static string[] Edits(string[] output)
+		{
+			return output.Where(line => !line.StartsWith("UpdateTSConfigFile")).ToArray();
+		}
+
 		[Fact]
 		public void VariablesViewEditsAVariableWhenTheHostAllowsAndSavesTheFile()
 		{
-			Assert.Equal(new[] { "EditingFile editKind_Data", "FileEdited editKind_Data", "42" }, Run("variables", new[] { SeqPath, "Locals.x=42" }));
+			// A view applies a sort order saved before and hands it back to the host (UpdateTSConfigFile), whatever ran earlier.
+			Assert.Equal(new[] { "EditingFile editKind_Data", "FileEdited editKind_Data", "42" }, Edits(Run("variables", new[] { SeqPath, "Locals.x=42" })));
 			Assert.Contains("value=\"42\"", File.ReadAllText(SeqPath));
-			Assert.Equal(new[] { "EditingFile editKind_Data", "42" }, Run("variables", new[] { SeqPath, "readonly", "Locals.x=7" }));
+			Assert.Equal(new[] { "EditingFile editKind_Data", "42" }, Edits(Run("variables", new[] { SeqPath, "readonly", "Locals.x=7" })));
 		}
 
 		[Fact]
 		public void ExecutionVariablesViewEditsTheFramesValueAndNotTheFile()
 		{
-			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Run("variables", new[] { SeqPath, "running", "Locals.x=42" }));
+			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Edits(Run("variables", new[] { SeqPath, "running", "Locals.x=42" })));
 			Assert.Contains("name=\"x\" type=\"Number\" value=\"41\"", File.ReadAllText(SeqPath));
 		}
 

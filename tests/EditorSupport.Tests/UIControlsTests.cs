@@ -56,6 +56,20 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ANewSortOrderGoesToTheUserInterfaceConfigurationThroughTheHost()
+		{
+			using (VariablesViewHost host = new VariablesViewHost(files.SeqPath, false))
+			{
+				DragonNet.WndPropertyPanel panel = host.View.WndPropertyPanel;
+				// A left click on the first column's header, as the header raises it.
+				panel.GetType().GetMethod("OnHeaderLeftClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(panel, new object[] { panel.Columns[0] });
+				Assert.Contains("UpdateTSConfigFile TSUIConfig.VariablesViewDefaultSortSettings", host.Events);
+			}
+			Assert.Contains("VariablesViewDefaultSortSettings", string.Concat(Directory.GetFiles(Path.Combine(files.dir, "Cfg")).Select(File.ReadAllText)));
+		}
+
+		[Fact]
 		public void PropertyLoaderHelpersListTheWorksheetsThePlugInFinds()
 		{
 			// The property loader's Excel plug-in, reduced to its entry point: one worksheet name a line of the file.
