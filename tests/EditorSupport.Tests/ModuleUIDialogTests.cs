@@ -89,12 +89,25 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
+			try
+			{
+				return OnUiThread(job);
+			}
+			finally
+			{
+				watcher.Join();
+			}
+		}
+
+		// Runs a job on a UI thread of its own. Mono posts the work of every WinForms synchronization context (a
+		// background worker's completion) to one control, made by the first UI thread; while the job runs, it
+		// points at a control of this thread.
+		internal static int OnUiThread(Func<int> job)
+		{
 			int result = 2;
 			Exception failure = null;
 			var ui = new Thread(() =>
 			{
-				// Mono posts the work of every WinForms synchronization context (a background worker's completion)
-				// to one control, made by the first UI thread; while the job runs, point it at a control of this thread.
 				var post = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 				object first = post == null ? null : post.GetValue(null);
 				try
@@ -120,7 +133,6 @@ namespace EditorSupport.Tests
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
 			ui.Join();
-			watcher.Join();
 			if (failure != null)
 				throw failure;
 			return result;
