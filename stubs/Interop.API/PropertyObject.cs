@@ -807,7 +807,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.name);
+				parts.Insert(0, p.parent.IsSequenceList ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -1116,8 +1116,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList ? Target.items.Count : 0;
 		}
+
+		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.
+		internal bool IsSequenceList { get { PropObj t = Target; return t.name == "Seq" && t.items != null && t.items.Count > 0 && t.items.All(x => x is SequenceObj); } }
 
 		public void SetNumElements(int numElements, OptionsValue options)
 		{
@@ -1379,7 +1382,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			this.p = p.Target;
 		}
 
-		public PropertyValueTypes ValueType { get { return p.valueType; } }
+		public PropertyValueTypes ValueType { get { return p.IsSequenceList ? PropertyValueTypes.PropValType_Array : p.valueType; } }
 		public PropertyRepresentations Representation
 		{
 			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }

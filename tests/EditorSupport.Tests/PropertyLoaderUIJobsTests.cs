@@ -99,10 +99,12 @@ namespace EditorSupport.Tests
 				// As a click on the property's check box does.
 				ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
 				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+				// The tree lists the sequences with their locals.
+				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Locals.Gain", 0), PropertySelectorCheckedState.Checked);
 				TSUtilsJobsTests.Press(f, "mOkButton");
 			}, "property-export", path, csv);
-			Assert.Equal("FileGlobals.Limit", output);
-			Assert.Equal("Property,Value\r\nFileGlobals.Limit,1.5\r\n", File.ReadAllText(csv));
+			Assert.Equal("FileGlobals.Limit\nSequence[\"MainSequence\"].Locals.Gain", output.Replace("\r", ""));
+			Assert.Equal("Property,Value\r\nFileGlobals.Limit,1.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.Gain\",1\r\n", File.ReadAllText(csv));
 		}
 
 		[Fact]
