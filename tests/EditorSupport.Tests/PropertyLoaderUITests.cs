@@ -127,6 +127,34 @@ namespace EditorSupport.Tests
 			}
 		}
 
+		[Fact]
+		public void DatabaseTableImportSetsTheSequenceFilesValue()
+		{
+			if (Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+			string table = Path.GetFileName(dir) + " Props", seq = Path.Combine(dir, "a.seq"), sql = Path.Combine(dir, "t.sql");
+			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
+			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
+				File.Copy(dll, Path.Combine(dir, "Bin", Path.GetFileName(dll)));
+			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
+			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/>" +
+				"<Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"Limit\" type=\"Number\" value=\"1\"/></Prop></Prop></PropertyObjectFile>");
+			File.WriteAllText(sql, "CREATE TABLE \"" + table + "\" (property text, value numeric); INSERT INTO \"" + table + "\" VALUES ('FileGlobals.Limit', 4.5);");
+			Assert.Equal(0, Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -f " + sql));
+			try
+			{
+				Assert.Equal(new[] { "1" }, RunHost(dir, "property-import", seq, "Host=localhost;Username=postgres;Password=postgres;Database=postgres", "import-table", table));
+				Assert.Contains("value=\"4.5\"", File.ReadAllText(seq));
+			}
+			finally
+			{
+				File.WriteAllText(sql, "DROP TABLE \"" + table + "\";");
+				Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -f " + sql);
+				Directory.Delete(dir, true);
+			}
+		}
+
 		static int Shell(string command)
 		{
 			using (Process process = Process.Start(new ProcessStartInfo("sh", "-c \"" + command + "\"") { UseShellExecute = false }))

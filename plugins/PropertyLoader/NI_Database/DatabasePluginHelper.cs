@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Npgsql;
 
 namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
@@ -31,6 +33,35 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 						tables.Add(reader.GetString(0));
 			}
 			return tables;
+		}
+
+		/// <summary>
+		/// The table's rows as text, after a header row of its column names, as the core reads a CSV file: each row a
+		/// lookup and its value. A null reads as an empty cell.
+		/// </summary>
+		public static List<string[]> ReadRows(string connectionString, string table)
+		{
+			List<string[]> rows = new List<string[]>();
+			using (NpgsqlConnection connection = new NpgsqlConnection(connectionString))
+			using (NpgsqlCommand command = new NpgsqlCommand("SELECT * FROM \"" + table.Replace("\"", "\"\"") + "\"", connection))
+			{
+				connection.Open();
+				using (NpgsqlDataReader reader = command.ExecuteReader())
+				{
+					string[] header = new string[reader.FieldCount];
+					for (int i = 0; i < header.Length; i++)
+						header[i] = reader.GetName(i);
+					rows.Add(header);
+					while (reader.Read())
+					{
+						string[] row = new string[reader.FieldCount];
+						for (int i = 0; i < row.Length; i++)
+							row[i] = Convert.ToString(reader.IsDBNull(i) ? "" : reader.GetValue(i), CultureInfo.InvariantCulture);
+						rows.Add(row);
+					}
+				}
+			}
+			return rows;
 		}
 	}
 }

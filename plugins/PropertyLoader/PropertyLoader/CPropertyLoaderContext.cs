@@ -12,7 +12,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 {
 	/// <summary>
 	/// Moves property values between a sequence file and a source file. A .xlsx source is read and written by the Excel
-	/// plug-in, a .txt source is tab separated, any other a CSV (RFC 4180 quoting); each row is a lookup and its value,
+	/// plug-in, a .txt source is tab separated, any other a CSV (RFC 4180 quoting); with a property table named, the
+	/// source is a connection string and the database plug-in reads that table. Each row is a lookup and its value,
 	/// after the header row "Property" and "Value".
 	/// </summary>
 	public class CPropertyLoaderContext
@@ -20,11 +21,13 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		private static readonly Regex sLocationPattern = new Regex(@"^(StationGlobals|FileGlobals|Sequence\[""([^""]+)""\]\.(Locals|Parameters|Step\[""([^""]+)""\]))\.(.+)$");
 		private readonly SequenceContext mContext;
 		private readonly SequenceFile mSequenceFile;
+		private readonly string mLocation;
 
 		public CPropertyLoaderContext(SequenceContext context, string sourcePath, string aliasPath, object operation, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
 		{
 			mContext = context;
 			mSequenceFile = sequenceFile ?? (context != null ? context.SequenceFile : null);
+			mLocation = sourcePath;
 			// A relative source is beside the sequence file.
 			SourcePath = mSequenceFile != null && !string.IsNullOrEmpty(mSequenceFile.Path) && !Path.IsPathRooted(sourcePath)
 				? Path.Combine(Path.GetDirectoryName(mSequenceFile.Path), sourcePath) : sourcePath;
@@ -40,6 +43,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		public bool IsUsingTool { get; private set; }
 		public bool UseAlias { get; private set; }
 		public ImportOptions Options { get; set; }
+		public string PropertyTableName { get; set; }
 
 		public Engine Engine
 		{
@@ -122,10 +126,16 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		/// </summary>
 		internal IEnumerable<string[]> ReadSource()
 		{
-			return (IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
+			return (PropertyTableName != null ? ReadTable() : IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
 		}
 
-		// These two apart and not inlined, so that the Excel plug-in loads only for workbooks.
+		// These apart and not inlined, so that each plug-in loads only for its own sources.
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private List<string[]> ReadTable()
+		{
+			return NI_Database.DatabasePluginHelper.ReadRows(mLocation, PropertyTableName);
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<string[]> ReadWorkbook()
 		{
