@@ -708,7 +708,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		public void DeleteSubProperty(string lookupString, OptionsValue options)
 		{
 			PropObj p = Find(lookupString);
-			if (p == null)
+			// With DeleteIfExists a missing property is no error.
+			if (p == null && (options & (int)PropertyOptions.PropOption_DeleteIfExists) == 0)
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
 			Drop(lookupString);
 		}

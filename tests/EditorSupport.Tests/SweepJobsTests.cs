@@ -273,5 +273,106 @@ namespace EditorSupport.Tests
 			Assert.Contains("<Prop name=\"Gain\" type=\"Container\"", parametric);
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 		}
+
+		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
+		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
+		{
+			// A click selects the row and focuses the cell.
+			grid.SelectedRows.SetRowHilite(row, true);
+			grid.SetFocusCell(row, columnId);
+			grid.GetRowData(row).InputWindowEvent(new DragonNet.TIWEvent(grid.GetInputWindowFocus(), DragonNet.ElementId.kDgnButtonBase, DragonNet.EventType.ButtonClick, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+		}
+
+		[Fact]
+		public void ParametricSweepParameterTakesAVariablePickedInTheSelectDialog()
+		{
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				// The select-variable button of the first parameter's value cell.
+				sweep.BeginInvoke((Action)(() => ClickCellButton(Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mSweepParametersPropertyPanelControl"), 0, 5)));
+				Form select = next(f => f is NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepSelectParameterDialog);
+				select.Invoke((Action)(() =>
+				{
+					var tree = Find<TreeView>(select, "mVariablesTree");
+					tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text.StartsWith("x "));
+				}));
+				Click(select, "mOKButton");
+				Closed(select);
+				Click(sweep, "mOKButton");
+			});
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"ValueExpr\" type=\"String\" value=\"Locals.x\"", parametric);
+		}
+
+		[Fact]
+		public void AdditionalResultsParameterFilterIsConfiguredFromTheParametersMenu()
+		{
+			int before = -1, chosen = -1, kept = -2;
+			Script("additional-results", "Params", next =>
+			{
+				Form results = next(f => Has(f, "mAddButton"));
+				// The Parameters row's button opens the check, uncheck and filter menu.
+				results.BeginInvoke((Action)(() => ClickCellButton(Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl"), 0, 0)));
+				Menu menu = null;
+				for (int i = 0; i < 50 && menu == null; i++)
+				{
+					Thread.Sleep(200);
+					results.Invoke((Action)(() => menu = ShownPopupMenu()));
+				}
+				// "Configure filter", clicked as the runtime's menu tracker does on a mouse click.
+				results.BeginInvoke((Action)(() =>
+				{
+					object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+					tracker.GetType().GetMethod("ExecFocusedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, new object[] { menu, menu.MenuItems[3] });
+				}));
+				Form filter = next(f => f is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog);
+				filter.Invoke((Action)(() =>
+				{
+					var list = Find<CheckedListBox>(filter, "mFilterCheckedListBox");
+					before = (int)((NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog)filter).ParameterFilter;
+					list.SetItemChecked(4, !list.GetItemChecked(4));
+					chosen = (int)((NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog)filter).ParameterFilter;
+				}));
+				Click(filter, "mOkBtn");
+				Closed(filter);
+				// The panel applies the filter it got from the dialog from now on.
+				results.Invoke((Action)(() =>
+				{
+					Control panel = Find<Control>(results, "mPropertyPanelControl");
+					while (!(panel is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsUserControl))
+						panel = panel.Parent;
+					kept = (int)panel.GetType().GetField("mParameterFilter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+				}));
+				Click(results, "mOKButton");
+			});
+			// The last box is non-clonable objects (16).
+			Assert.Equal(before ^ 16, chosen);
+			Assert.Equal(chosen, kept);
+		}
+
+		// The context menu shown now: the runtime keeps it on its popup window (found among all windows).
+		static Menu ShownPopupMenu()
+		{
+			var windows = (System.Collections.Hashtable)typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd").GetField("windows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			lock (windows)
+				foreach (object hwnd in windows.Values)
+				{
+					Control window = Control.FromHandle((IntPtr)hwnd.GetType().GetField("handle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hwnd));
+					if (window != null && window.Visible && window.GetType().Name == "PopUpWindow")
+						return (Menu)window.GetType().GetField("menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+				}
+			return null;
+		}
+
+		static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+		{
+			foreach (TreeNode node in nodes)
+			{
+				yield return node;
+				foreach (TreeNode child in Nodes(node.Nodes))
+					yield return child;
+			}
+		}
 	}
 }
