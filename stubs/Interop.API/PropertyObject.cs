@@ -535,9 +535,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
-		public PropertyObject TypeAttributes { get { PropObj def = Definition; return def != null ? def.Attributes : Attributes; } }
+		// A part of a type definition (a field, even one of a named type) keeps its own type attributes; an instance sees its type's.
+		public PropertyObject TypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null ? def.Attributes : Attributes; } }
 		public bool HasAttributes { get { return Target.attributes != null && Target.attributes.items.Count > 0; } }
-		public bool HasTypeAttributes { get { PropObj def = Definition; return def != null && def.HasAttributes; } }
+		public bool HasTypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null && def.HasAttributes; } }
 
 		public PropertyObject ArrayElementPrototype
 		{
@@ -687,6 +688,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			if (!string.IsNullOrEmpty(typeNameParam) && (valueType != PropertyValueTypes.PropValType_Container || def != null))
 			{
 				element = def != null ? def.Instance() : new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam };
+				// A field of a type definition starts without its type's attributes (and its fields'): its own are the field's.
+				if (def != null && context != null && context.IsTypeDefinition)
+					element.DropAttributes();
 			}
 			else
 				element = new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam ?? "" };
@@ -703,6 +707,14 @@ namespace NationalInstruments.TestStand.Interop.API
 			i.isTypeDefinition = false;
 			i.typeName = typeName.Length > 0 ? typeName : name;
 			return i;
+		}
+
+		void DropAttributes()
+		{
+			attributes = null;
+			if (items != null)
+				foreach (PropObj child in items)
+					child.DropAttributes();
 		}
 
 		public void DeleteSubProperty(string lookupString, OptionsValue options)
@@ -787,7 +799,10 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (other == null || !SameAs(Of(other)))
 				return false;
-			// The attributes count too, as when a session variable's information (kept in its attributes) is edited.
+			// The attributes count too, as when a session variable's information (kept in its attributes) is edited;
+			// not when the values alone are compared (0x2000000).
+			if ((options & 0x2000000) != 0)
+				return true;
 			PropObj a = Target.attributes, b = Of(other).Target.attributes;
 			return a == null || a.items.Count == 0 ? b == null || b.items.Count == 0 : b != null && a.SameAs(b);
 		}

@@ -7,10 +7,18 @@ namespace EditorSupport.Tests
 {
 	public enum ProbeUnits { Volts, Amps = 4 }
 
+	public struct ProbeRange
+	{
+		public double Low;
+		public double High;
+	}
+
 	public struct ProbeReading
 	{
 		public double Value;
 		public string Label;
+		public ProbeUnits Units;
+		public ProbeRange Range;
 	}
 
 	public class ProbeSettings
@@ -43,9 +51,14 @@ namespace EditorSupport.Tests
 			{
 				Console.SetOut(stdout);
 			}
-			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " changed", typeof(ProbeReading).FullName + " changed", "Dnt_ProbeReading: Value Label", "Dnt_ProbeUnits: Volts=0 Amps=4" },
+			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " changed", typeof(ProbeReading).FullName + " changed", "Dnt_ProbeReading: Value Label Units Range", "Dnt_ProbeRange: Low High", "Dnt_ProbeUnits: Volts=0 Amps=4" },
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
-			Assert.Contains("value=\"" + typeof(ProbeReading).FullName + "\"", File.ReadAllText(path));
+			// The enum and nested struct fields are instances of their own types; each field has its own panel settings.
+			string text = File.ReadAllText(path);
+			Assert.Contains("value=\"" + typeof(ProbeReading).FullName + "\"", text);
+			Assert.Contains("name=\"Units\" type=\"Enum\" typeName=\"Dnt_ProbeUnits\"", text);
+			Assert.Contains("name=\"Range\" type=\"Container\" typeName=\"Dnt_ProbeRange\"", text);
+			Assert.Equal(8, text.Split(new[] { "name=\"AutoPropsPanelSettings\"" }, StringSplitOptions.None).Length - 1);
 			File.Delete(path);
 		}
 
