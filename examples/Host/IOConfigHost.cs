@@ -32,21 +32,13 @@ namespace Host
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
 			object token;
-			Step step = FindStep(sequence, stepName);
+			Step step = Program.FindStep(sequence, stepName);
 			IOConfigUIHelper.OnNewCreateSessionStep(engine.NewEditContext(step.AsPropertyObject(), null, out token));
 			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 			Console.WriteLine(step.Name);
 			foreach (PropertyObject local in sequence.Locals.GetSubProperties("", 0))
 				Console.WriteLine(local.Name);
 			return 0;
-		}
-
-		static Step FindStep(Sequence sequence, string stepName)
-		{
-			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
-				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
-					return sequence.GetStep(i, StepGroups.StepGroup_Main);
-			return null;
 		}
 
 		// io-config-info: a configuration of the store, its sessions and their attributes, in its dialog.
@@ -95,7 +87,7 @@ namespace Host
 		{
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = FindStep(sequence, stepName);
+			Step step = Program.FindStep(sequence, stepName);
 			if (step == null)
 				return 2;
 			if (configuration != null)

@@ -22,6 +22,15 @@ namespace Host
 			return new Job { Name = name, Usage = usage, Run = run };
 		}
 
+		// The step of that name in the sequence's Main group, or null.
+		internal static Step FindStep(Sequence sequence, string stepName)
+		{
+			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
+				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
+					return sequence.GetStep(i, StepGroups.StepGroup_Main);
+			return null;
+		}
+
 		// The parts' own lists join the table.
 		static Program()
 		{

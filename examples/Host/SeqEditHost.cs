@@ -296,10 +296,7 @@ namespace Host
 		{
 			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = null;
-			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
-				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == a[1])
-					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			Step step = Program.FindStep(sequence, a[1]);
 			EnumerationInfoHelper.Engine = Engine;
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 			object editToken;

@@ -60,10 +60,7 @@ namespace Host
 		{
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = null;
-			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
-				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
-					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			Step step = Program.FindStep(sequence, stepName);
 			if (step == null)
 				return 2;
 			// The editor fills the engine's images in at start.

@@ -14,10 +14,7 @@ namespace Host
 		{
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = null;
-			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main) && step == null; i++)
-				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
-					step = sequence.GetStep(i, StepGroups.StepGroup_Main);
+			Step step = Program.FindStep(sequence, stepName);
 			if (step == null)
 				return 2;
 			object token;
