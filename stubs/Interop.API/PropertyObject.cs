@@ -810,6 +810,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public string GetLocation(PropertyObject relativeTo)
 		{
+			return GetLocation(relativeTo, false);
+		}
+
+		// With names, a step is named in its group (Main.Step1) rather than by its offset (Main[0]).
+		internal string GetLocation(PropertyObject relativeTo, bool withNames)
+		{
 			PropObj top = relativeTo == null ? null : Of(relativeTo).Target;
 			List<string> parts = new List<string>();
 			for (PropObj p = this; p != null && p != top; p = p.parent)
@@ -823,7 +829,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.parent.IsSequenceList ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
+				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -1132,11 +1138,14 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || IsStepGroup ? Target.items.Count : 0;
 		}
 
 		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.
 		internal bool IsSequenceList { get { PropObj t = Target; return t.name == "Seq" && t.items != null && t.items.Count > 0 && t.items.All(x => x is SequenceObj); } }
+
+		// A sequence's step groups hold their steps by name, and answer the array calls as the engine's arrays of steps do.
+		internal bool IsStepGroup { get { PropObj t = Target; return t.parent is SequenceObj && (t.name == "Main" || t.name == "Setup" || t.name == "Cleanup"); } }
 
 		public void SetNumElements(int numElements, OptionsValue options)
 		{
@@ -1398,7 +1407,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			this.p = p.Target;
 		}
 
-		public PropertyValueTypes ValueType { get { return p.IsSequenceList ? PropertyValueTypes.PropValType_Array : p.valueType; } }
+		public PropertyValueTypes ValueType { get { return p.IsSequenceList || p.IsStepGroup ? PropertyValueTypes.PropValType_Array : p.valueType; } }
 		public PropertyRepresentations Representation
 		{
 			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }

@@ -381,7 +381,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj p = PropObj.Of(propObj);
 			FileObj file = SequenceObj.FindUp<FileObj>(p);
 			StepObj step = SequenceObj.FindUp<StepObj>(p);
-			LocationObj l = new LocationObj { Kind = LocationKinds.LocationKind_File, FilePath = file == null ? "" : file.Path, FileDisplayName = file == null ? "" : file.DisplayName, PropertyPath = p.GetLocation(file), PropertyPathWithNames = p.GetLocation(file), Element = element, SelStart = selStart, SelLength = selLength };
+			LocationObj l = new LocationObj { Kind = LocationKinds.LocationKind_File, FilePath = file == null ? "" : file.Path, FileDisplayName = file == null ? "" : file.DisplayName, PropertyPath = p.GetLocation(file), PropertyPathWithNames = p.GetLocation(file, true), Element = element, SelStart = selStart, SelLength = selLength };
 			l.TypeName = p.Target.typeName;
 			if (step != null)
 			{
