@@ -89,7 +89,7 @@ namespace Host
 					form.Controls.Add(selector);
 					form.Controls.Add(ok);
 					selector.Initialize(Engine, new NationalInstruments.TestStand.SeqEdit.Support.Translator(Engine, "PROPERTY_SELECTOR_UI"));
-					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "",
+					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "Step.Name",
 						new List<PropertyLoaderGroupDetails>(), null);
 					if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 						return 1;

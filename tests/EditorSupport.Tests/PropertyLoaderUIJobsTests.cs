@@ -68,6 +68,54 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewImportsARowNamedByAnAliasOfTheSourcesAliasFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\n<Low>,0.5\r\n");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\nLow,Sequence[MainSequence].Step[Check Voltage].Limits.Low\r\n");
+			// The first source's advanced options name the alias file and use it.
+			string text = File.ReadAllText(path);
+			text = ReplaceFirst(ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\""),
+				"\"UseAlias\" type=\"Boolean\" value=\"False\"", "\"UseAlias\" type=\"Boolean\" value=\"True\"");
+			File.WriteAllText(path, text);
+			double low = -1;
+			RunOnExample("ImportPreviewForm", f =>
+			{
+				// The imported copy is the preview's second file.
+				low = ((ImportPreviewControl)f.Controls[0]).GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject
+					.AsPropertyObject().GetValNumber("Seq.MainSequence.Main[\"Check Voltage\"].Limits.Low", 0);
+				f.Close();
+			}, "property-preview", path, "Load Limits");
+			Assert.Equal(0.5, low);
+		}
+
+		static string ReplaceFirst(string text, string what, string by)
+		{
+			int at = text.IndexOf(what, StringComparison.Ordinal);
+			return text.Substring(0, at) + by + text.Substring(at + what.Length);
+		}
+
+		[Fact]
+		public void SelectorTreeLeavesOutTheLoaderStepAndNamesAStepByItsId()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string csv = Path.ChangeExtension(path, ".csv");
+			int steps = -1;
+			string output = RunOnExample("Form", f =>
+			{
+				ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+				// Only the step after the loader step is left in the main group.
+				steps = cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main", 0).GetNumElements();
+				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main[0].Limits.Low", 0), PropertySelectorCheckedState.Checked);
+				TSUtilsJobsTests.Press(f, "mOkButton");
+			}, "property-export", path, csv);
+			Assert.Equal(1, steps);
+			// The job names steps by their names.
+			Assert.Equal("Sequence[\"MainSequence\"].Step[\"Check Voltage\"].Limits.Low", output);
+			Assert.EndsWith(",0\r\n", File.ReadAllText(csv));
+		}
+
+		[Fact]
 		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
 		{
 			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));

@@ -19,6 +19,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 	public class CPropertyLoaderContext
 	{
 		private static readonly Regex sLocationPattern = new Regex(@"^(StationGlobals|FileGlobals|Sequence\[""([^""]+)""\]\.(Locals|Parameters|Step\[""([^""]+)""\]))\.(.+)$");
+		private static readonly Regex sAliasReference = new Regex("<([^>]*)>");
+		private static readonly Regex sUnquotedName = new Regex(@"(^|\.)(Sequence|Step)\[([^""\]]+)\]");
 		private readonly SequenceContext mContext;
 		private readonly SequenceFile mSequenceFile;
 		private readonly string mLocation;
@@ -28,13 +30,17 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			mContext = context;
 			mSequenceFile = sequenceFile ?? (context != null ? context.SequenceFile : null);
 			mLocation = sourcePath;
-			// A relative source is beside the sequence file.
-			SourcePath = mSequenceFile != null && !string.IsNullOrEmpty(mSequenceFile.Path) && !Path.IsPathRooted(sourcePath)
-				? Path.Combine(Path.GetDirectoryName(mSequenceFile.Path), sourcePath) : sourcePath;
-			AliasPath = aliasPath;
+			// A relative source or alias file is beside the sequence file.
+			SourcePath = BesideFile(sourcePath);
+			AliasPath = string.IsNullOrEmpty(aliasPath) ? "" : BesideFile(aliasPath);
 			Operation = operation;
 			IsUsingTool = isUsingTool;
 			UseAlias = useAlias;
+		}
+
+		private string BesideFile(string path)
+		{
+			return mSequenceFile != null && !string.IsNullOrEmpty(mSequenceFile.Path) && !Path.IsPathRooted(path) ? Path.Combine(Path.GetDirectoryName(mSequenceFile.Path), path) : path;
 		}
 
 		public string SourcePath { get; private set; }
@@ -122,11 +128,55 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		}
 
 		/// <summary>
-		/// The source's rows after the header, those with a lookup and a value.
+		/// The source's rows after the header, those with a lookup and a value; a lookup's alias reference is resolved.
 		/// </summary>
 		internal IEnumerable<string[]> ReadSource()
 		{
-			return (PropertyTableName != null ? ReadTable() : IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2);
+			List<AliasNamesInformation> aliases = ReadAliases();
+			return (PropertyTableName != null ? ReadTable() : IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2)
+				.Select(row => new[] { ResolveAlias(row[0], aliases), row[1] });
+		}
+
+		/// <summary>
+		/// The aliases of the alias file (CSV) when the source uses them: after a header row, each row an alias and the lookup
+		/// it stands for, names in brackets quoted or not (Sequence[MainSequence].Step[Check].Limits.Low). A lookup without a
+		/// sequence name (Sequence.Locals.x) or step id (Sequence.Step.Limits.Low) is generic. Each lookup is given as the
+		/// property selector compares it, its sequence and step names unquoted.
+		/// </summary>
+		internal List<AliasNamesInformation> ReadAliases()
+		{
+			List<AliasNamesInformation> aliases = new List<AliasNamesInformation>();
+			if (!UseAlias || AliasPath.Length == 0)
+				return aliases;
+			foreach (string[] row in ReadRows(File.ReadAllText(AliasPath), ',').Skip(1).Where(row => row.Length >= 2))
+			{
+				string lookup = sUnquotedName.Replace(row[1].Trim(), "$1$2[\"$3\"]");
+				PropertySelectorCategory category;
+				string sequence, step, rest;
+				PropertyLoaderMiscUtil.GetDetailsForAliasLookup(lookup, out category, out sequence, out step, out rest);
+				aliases.Add(new AliasNamesInformation { Alias = row[0].Trim(), LookUp = lookup.StartsWith("Sequence[\"") ? lookup.Replace("[\"", "[").Replace("\"]", "]") : lookup,
+					Sequence = sequence, StepId = step, Category = category });
+			}
+			return aliases;
+		}
+
+		/// <summary>
+		/// The lookup with its alias reference (&lt;name&gt;) replaced as the property selector does: a step or sequence
+		/// generic alias fills in the rest where the reference stands (Sequence["Main"].Step["Check"]&lt;Low&gt;), any other
+		/// is the whole lookup, followed by what comes after the reference (&lt;Limits&gt;.Low).
+		/// </summary>
+		private static string ResolveAlias(string lookup, List<AliasNamesInformation> aliases)
+		{
+			Match reference = sAliasReference.Match(lookup);
+			AliasNamesInformation alias = reference.Success ? aliases.FirstOrDefault(a => a.Alias == reference.Groups[1].Value) : null;
+			if (alias == null)
+				return lookup;
+			string target = sUnquotedName.Replace(alias.LookUp, "$1$2[\"$3\"]");
+			if (alias.LookUp.IndexOf("Step.", StringComparison.OrdinalIgnoreCase) >= 0)
+				return lookup.Replace(reference.Value, target.Replace("Sequence.Step", ""));
+			if (alias.LookUp.StartsWith("Sequence.", StringComparison.OrdinalIgnoreCase))
+				return lookup.Replace(reference.Value, target.Replace("Sequence", ""));
+			return target + lookup.Substring(reference.Index + reference.Length);
 		}
 
 		// These apart and not inlined, so that each plug-in loads only for its own sources.

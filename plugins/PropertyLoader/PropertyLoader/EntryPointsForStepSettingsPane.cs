@@ -60,11 +60,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		}
 
 		/// <summary>
-		/// Aliases are not kept by any source kind here.
+		/// The aliases of the context's alias file, for every source kind; none when the source doesn't use them.
 		/// </summary>
 		public static List<AliasNamesInformation> GetAliasNames(CPropertyLoaderContext context, IPropertyLoaderPlugin plugin)
 		{
-			return new List<AliasNamesInformation>();
+			return context.ReadAliases();
 		}
 
 		/// <summary>
@@ -101,7 +101,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				ImportOptions options = new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)source.PropertyNotPresentInDestinationAction };
 				string location = Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.SourceLocation);
-				new CPropertyLoaderContext(context, location, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
+				string aliases = string.IsNullOrEmpty(source.AliasLocation) ? "" : Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.AliasLocation);
+				new CPropertyLoaderContext(context, location, aliases, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
 				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
 				files.Add(copy.AsPropertyObjectFile());
 				names.Add(source.SourceName);
