@@ -73,7 +73,7 @@ namespace Host
 				}
 				return 0;
 			}),
-			Row("property-export", "<sequence file> <target .csv|.txt>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core; prints them", a =>
+			Row("property-export", "<sequence file> <target .csv|.txt>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core (a step named by its name); prints them", a =>
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				InstallIcons();

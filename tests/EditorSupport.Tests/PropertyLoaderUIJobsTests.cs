@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Host;
+using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 using Xunit;
 
@@ -70,14 +71,8 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void PreviewImportsARowNamedByAnAliasOfTheSourcesAliasFile()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = WithAliasFile("Low,Sequence[MainSequence].Step[Check Voltage].Limits.Low");
 			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\n<Low>,0.5\r\n");
-			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\nLow,Sequence[MainSequence].Step[Check Voltage].Limits.Low\r\n");
-			// The first source's advanced options name the alias file and use it.
-			string text = File.ReadAllText(path);
-			text = ReplaceFirst(ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\""),
-				"\"UseAlias\" type=\"Boolean\" value=\"False\"", "\"UseAlias\" type=\"Boolean\" value=\"True\"");
-			File.WriteAllText(path, text);
 			double low = -1;
 			RunOnExample("ImportPreviewForm", f =>
 			{
@@ -87,6 +82,34 @@ namespace EditorSupport.Tests
 				f.Close();
 			}, "property-preview", path, "Load Limits");
 			Assert.Equal(0.5, low);
+		}
+
+		[Fact]
+		public void AliasViewPutsAGenericAliasUnderEachSequenceAndTheOthersAtTheTop()
+		{
+			string path = WithAliasFile("Low,Sequence[MainSequence].Step[Check Voltage].Limits.Low\r\nGain,Sequence.Locals.Gain");
+			PropertyObject aliases = null;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				PropertySelector selector = (PropertySelector)f.Controls.Find("mPropertySelector", true)[0];
+				selector.DisplayAliasView();
+				aliases = selector.VariablesViewControl.mCache.RootPropertyObject.GetPropertyObject("Alias Names", 0);
+				TSUtilsJobsTests.Press(f, "mOKButton");
+			}, "property-loader-advanced", path, "Load Limits");
+			Assert.True(aliases.Exists("Low", 0));
+			Assert.True(aliases.Exists("MainSequence.Alias Names.Gain", 0));
+		}
+
+		// A copy of the example whose first source uses an alias file (rows "alias,lookup") beside it and names steps by name.
+		static string WithAliasFile(string rows)
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\n" + rows + "\r\n");
+			string text = File.ReadAllText(path);
+			text = ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\"");
+			text = ReplaceFirst(text, "\"UseAlias\" type=\"Boolean\" value=\"False\"", "\"UseAlias\" type=\"Boolean\" value=\"True\"");
+			File.WriteAllText(path, ReplaceFirst(text, "\"StepUniqueIdLookup\" type=\"String\" value=\"\"", "\"StepUniqueIdLookup\" type=\"String\" value=\"Step.Name\""));
+			return path;
 		}
 
 		static string ReplaceFirst(string text, string what, string by)
