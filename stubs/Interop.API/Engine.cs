@@ -233,14 +233,25 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
-		// Configuration files live in the config folder, one XML file per file type.
+		// Configuration files live in the config folder, one XML file per file type. The engine holds one object per
+		// file while it lives (callers set values and only raise its change count); it is read again only when the
+		// disk file changed and the held one has no unsaved changes.
+		static readonly Dictionary<string, FileObj> configFiles = new Dictionary<string, FileObj>(StringComparer.OrdinalIgnoreCase);
+
 		public PropertyObjectFile GetEngineConfigFile(PropertyObjectFileTypes fileType)
 		{
-			FileObj file = new FileObj(fileType);
-			file.Path = Path.Combine(GetTestStandPath(TestStandPaths.TestStandPath_Config), fileType + ".xml");
-			if (File.Exists(file.Path))
-				file.ReadFile(TypeConflictHandlerTypes.ConflictHandler_Prompt);
-			return file;
+			string path = Path.GetFullPath(Path.Combine(GetTestStandPath(TestStandPaths.TestStandPath_Config), fileType + ".xml"));
+			lock (configFiles)
+			{
+				FileObj file;
+				if (configFiles.TryGetValue(path, out file) && (file.IsModified || (File.Exists(path) ? file.IsDiskFileModified == 0 : file.writeTime == default(DateTime))))
+					return file;
+				file = new FileObj(fileType);
+				file.Path = path;
+				if (File.Exists(file.Path))
+					file.ReadFile(TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				return configFiles[path] = file;
+			}
 		}
 
 		public PropertyObjectFile[] GetTypePaletteFileList()

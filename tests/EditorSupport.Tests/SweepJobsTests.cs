@@ -98,6 +98,21 @@ namespace EditorSupport.Tests
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
 
+		// Mono closes a dialog before its button's Click handlers run; Windows runs them first. The click is played in
+		// Windows' order: the handlers, then the button's dialog result closes the dialog.
+		static void ClickInWindowsOrder(Form form, string name)
+		{
+			form.BeginInvoke((Action)(() =>
+			{
+				var button = (Button)form.Controls.Find(name, true)[0];
+				DialogResult result = button.DialogResult;
+				button.DialogResult = DialogResult.None;
+				button.PerformClick();
+				button.DialogResult = result;
+				form.DialogResult = result;
+			}));
+		}
+
 		static T Find<T>(Form dialog, string name) where T : Control
 		{
 			return (T)dialog.Controls.Find(name, true)[0];
@@ -312,21 +327,7 @@ namespace EditorSupport.Tests
 			Script("additional-results", "Params", next =>
 			{
 				Form results = next(f => Has(f, "mAddButton"));
-				// The Parameters row's button opens the check, uncheck and filter menu.
-				results.BeginInvoke((Action)(() => ClickCellButton(Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl"), 0, 0)));
-				Menu menu = null;
-				for (int i = 0; i < 50 && menu == null; i++)
-				{
-					Thread.Sleep(200);
-					results.Invoke((Action)(() => menu = ShownPopupMenu()));
-				}
-				// "Configure filter", clicked as the runtime's menu tracker does on a mouse click.
-				results.BeginInvoke((Action)(() =>
-				{
-					object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
-					tracker.GetType().GetMethod("ExecFocusedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, new object[] { menu, menu.MenuItems[3] });
-				}));
-				Form filter = next(f => f is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog);
+				Form filter = OpenFilter(results, next);
 				filter.Invoke((Action)(() =>
 				{
 					var list = Find<CheckedListBox>(filter, "mFilterCheckedListBox");
@@ -349,6 +350,64 @@ namespace EditorSupport.Tests
 			// The last box is non-clonable objects (16).
 			Assert.Equal(before ^ 16, chosen);
 			Assert.Equal(chosen, kept);
+		}
+
+		// Opens the parameter filter dialog from the additional-results dialog: the Parameters row's button opens the
+		// check, uncheck and filter menu.
+		static Form OpenFilter(Form results, Func<Func<Form, bool>, Form> next)
+		{
+			results.BeginInvoke((Action)(() => ClickCellButton(Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl"), 0, 0)));
+			Menu menu = null;
+			for (int i = 0; i < 50 && menu == null; i++)
+			{
+				Thread.Sleep(200);
+				results.Invoke((Action)(() => menu = ShownPopupMenu()));
+			}
+			// "Configure filter", clicked as the runtime's menu tracker does on a mouse click.
+			results.BeginInvoke((Action)(() =>
+			{
+				object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+				tracker.GetType().GetMethod("ExecFocusedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, new object[] { menu, menu.MenuItems[3] });
+			}));
+			return next(f => f is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog);
+		}
+
+		[Fact]
+		public void ParameterFilterChosenOnOkIsTheDefaultWhenTheFilterIsOpenedAgain()
+		{
+			int chosen = -1, reopened = -2;
+			bool checkOnOk = false, reopenedCheckOnOk = true;
+			for (int run = 0; run < 2; run++)
+				Script("additional-results", "Params", next =>
+				{
+					Form results = next(f => Has(f, "mAddButton"));
+					Form filter = OpenFilter(results, next);
+					var dialog = (NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog)filter;
+					filter.Invoke((Action)(() =>
+					{
+						if (chosen < 0)
+						{
+							var list = Find<CheckedListBox>(filter, "mFilterCheckedListBox");
+							list.SetItemChecked(4, !list.GetItemChecked(4));
+							var box = Find<CheckBox>(filter, "mCheckOnOK");
+							box.Checked = checkOnOk = !box.Checked;
+							chosen = (int)dialog.ParameterFilter;
+						}
+						else
+						{
+							reopened = (int)dialog.ParameterFilter;
+							reopenedCheckOnOk = Find<CheckBox>(filter, "mCheckOnOK").Checked;
+						}
+					}));
+					if (run == 0)
+						ClickInWindowsOrder(filter, "mOkBtn");
+					else
+						Click(filter, "mCancelBtn");
+					Closed(filter);
+					Click(results, "mOKButton");
+				});
+			Assert.Equal(chosen, reopened);
+			Assert.Equal(checkOnOk, reopenedCheckOnOk);
 		}
 
 		// The context menu shown now: the runtime keeps it on its popup window (found among all windows).
