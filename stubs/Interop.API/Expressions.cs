@@ -160,6 +160,35 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
+	// A property of the engine's Expression data type (a string named "Expression") is also an expression: its value is the text.
+	internal class ExpressionPropObj : PropObj, Expression
+	{
+		internal ExpressionPropObj() : base(PropertyValueTypes.PropValType_String)
+		{
+			typeName = "Expression";
+		}
+
+		internal static bool IsOne(PropertyValueTypes valueType, string typeName)
+		{
+			return valueType == PropertyValueTypes.PropValType_String && typeName == "Expression";
+		}
+
+		protected override PropObj NewOfSameKind()
+		{
+			return new ExpressionPropObj();
+		}
+
+		Expression Parsed { get { return new ExpressionObj(null) { Text = GetValString("", 0) }; } }
+		string Expression.Text { get { return GetValString("", 0); } set { SetValString("", 0, value ?? ""); } }
+		int Expression.NumTokens { get { return Parsed.NumTokens; } }
+		void Expression.Tokenize(int options, int reserved) { }
+		void Expression.GetToken(int tokenIndex, out TokenCode tokenCode, out int startIndex, out int endIndex, out string tokenText) { Parsed.GetToken(tokenIndex, out tokenCode, out startIndex, out endIndex, out tokenText); }
+		object Expression.GetConstantValue() { return Parsed.GetConstantValue(); }
+		PropertyObject Expression.Evaluate(PropertyObject context, OptionsValue options) { return Parsed.Evaluate(context, options); }
+		bool Expression.Validate(PropertyObject context, bool allowEmpty, int options, out string errorMessage, out int errorStart, out int errorEnd) { return Parsed.Validate(context, allowEmpty, options, out errorMessage, out errorStart, out errorEnd); }
+		TSError Expression.ValidateEvaluationType(EvaluationTypes validTypes, PropertyObject[] additionalConstants, PropertyObject context, int options, out string errorMessage, out int errorStart, out int errorEnd) { return Parsed.ValidateEvaluationType(validTypes, additionalConstants, context, options, out errorMessage, out errorStart, out errorEnd); }
+	}
+
 	// The expression language: literals (numbers, "strings", True, False), lookups (Locals.x, Step.Result.Numeric,
 	// a.b[2]), unary - and !, * / %, + -, comparisons, == !=, && ||, parentheses. + of two strings concatenates.
 	internal static class ExpressionParser

@@ -608,7 +608,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj old = container.Child(last);
 			if (old == null && (options & (int)PropertyOptions.PropOption_InsertIfMissing) == 0)
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
+			// Option 0x200 (the editor's list of a step's AutoProps panels): the entry stands for the object, which stays where it is.
+			if ((options & 0x200) != 0)
+				value = new PropObj(value.Target.valueType) { alias = value };
+			else if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
 				value = value.Copy();
 			if (old != null)
 			{
@@ -694,6 +697,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 			else
 				element = new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam ?? "" };
+			if (ExpressionPropObj.IsOne(element.valueType, element.typeName))
+				element = new ExpressionPropObj();
 			if (!asArray)
 				return element;
 			PropObj array = new PropObj(PropertyValueTypes.PropValType_Array) { prototype = element, typeName = element.typeName };

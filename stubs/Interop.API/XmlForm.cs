@@ -77,7 +77,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropertyValueTypes type = KindOf((string)e.Attribute("type"));
 			string kind = (string)e.Attribute("kind") ?? "";
-			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : AdapterHooks.NewProperty(kind, type);
+			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : ExpressionPropObj.IsOne(type, (string)e.Attribute("typeName")) ? new ExpressionPropObj() : AdapterHooks.NewProperty(kind, type);
 			if (p.items != null)
 				p.items.Clear();
 			p.valueType = type;

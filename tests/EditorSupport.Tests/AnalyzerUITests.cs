@@ -512,8 +512,8 @@ namespace EditorSupport.Tests
 			Assert.DoesNotContain("TEST_Precondition", File.ReadAllText(exported));
 		}
 
-		[Fact]
-		public void TheEditorsAutoPropsRuleModuleLeavesAPlainStepToTheAutomaticExpressionCheck()
+		// A copy of examples/Host/files/AnalyzerHome as the engine folder, its rules loaded.
+		string ExampleHome()
 		{
 			string example = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(example, "examples", "Host", "files", "AnalyzerHome")))
@@ -528,12 +528,30 @@ namespace EditorSupport.Tests
 			Utilities.Uninitialize();
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
 			Utilities.Initialize();
-			using (AnalyzerHost host = Show(Path.Combine(home, "Example.tsaproj")))
+			return home;
+		}
+
+		[Fact]
+		public void TheEditorsAutoPropsRuleModuleLeavesAPlainStepToTheAutomaticExpressionCheck()
+		{
+			using (AnalyzerHost host = Show(Path.Combine(ExampleHome(), "Example.tsaproj")))
 			{
 				Analyze(host);
 				AnalysisMessage message = host.Manager.Project.Messages.Cast<AnalysisMessage>().Single();
 				Assert.Equal("EXAMPLE_StepExpressions", message.RuleId);
 				Assert.Contains("Unfinished", message.Locations[0].PropertyPathWithNames);
+			}
+		}
+
+		[Fact]
+		public void TheAutoPropsRulesFindTheBadPanelExpressionOfAStepAndTheBadDefaultOfAStepType()
+		{
+			using (AnalyzerHost host = Show(Path.Combine(ExampleHome(), "Configurable.tsaproj")))
+			{
+				Analyze(host);
+				string[] found = host.Manager.Project.Messages.Cast<AnalysisMessage>().Select(m => m.RuleId + " " + m.Locations[0].PropertyPathWithNames).OrderBy(f => f).ToArray();
+				// BrokenLimitStep's default command and the Miscomputed step's limit expression; LimitStep and Computed are good.
+				Assert.Equal(new[] { "EXAMPLE_StepExpressions Seq[0].Main.Miscomputed.Settings.Limit", "EXAMPLE_StepTypeExpressions Settings.Command" }, found);
 			}
 		}
 
