@@ -54,7 +54,7 @@ namespace ModuleUI
             {
                 // COM failures are reported to the settings control as LOAD_GVI_FAILED instead of
                 // propagating to the caller.
-                mBLVPathControl.StepLabVIEWNXGModuleSettingsControl.StepErrorHandler.SetError(e, StepLabVIEWNXGModuleSettingsCtrl.ErrorHandler.BLVErrorCategories.LOAD_GVI_FAILED, true);
+                mBLVPathControl.StepLabVIEWNXGModuleSettingsControl.SetLoadGVIError(e);
             }
         }
 

@@ -16,7 +16,7 @@ namespace ModuleUI
     /// </summary>
     public class BLVPathControl : PathControlExtended, TSComboBox.IComboBoxValueConverter
     {
-        private StepLabVIEWNXGModuleSettingsCtrl mStepLabVIEWNXGModuleSettingsControl;
+        private ILabVIEWNXGModuleSettingsCtrl mStepLabVIEWNXGModuleSettingsControl;
 
         /// <summary>
         /// Two MRU arrays live in the adapter configuration under this name. Index [0] is used in
@@ -38,7 +38,7 @@ namespace ModuleUI
 
         #region Properties
 
-        public StepLabVIEWNXGModuleSettingsCtrl StepLabVIEWNXGModuleSettingsControl
+        public ILabVIEWNXGModuleSettingsCtrl StepLabVIEWNXGModuleSettingsControl
         {
             get => mStepLabVIEWNXGModuleSettingsControl;
             set => mStepLabVIEWNXGModuleSettingsControl = value;

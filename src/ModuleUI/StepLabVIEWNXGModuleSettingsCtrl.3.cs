@@ -180,7 +180,7 @@ namespace ModuleUI
             EnableControls(false);
         }
 
-        internal bool IsRTE
+        public bool IsRTE
         {
             get 
             {

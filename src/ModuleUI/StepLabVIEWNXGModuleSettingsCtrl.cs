@@ -18,7 +18,7 @@ namespace ModuleUI
     /// <summary>
     /// This is the user control for module configuration
     /// </summary>
-    public partial class StepLabVIEWNXGModuleSettingsCtrl : StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport
+    public partial class StepLabVIEWNXGModuleSettingsCtrl : StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport, ILabVIEWNXGModuleSettingsCtrl
     {
         bool mBLVInitialized;
         bool mRefreshingContents;
@@ -157,6 +157,10 @@ namespace ModuleUI
         internal ErrorHandler StepErrorHandler
         {
             get { return mErrorHandler; }
+        }
+        void ILabVIEWNXGModuleSettingsCtrl.SetLoadGVIError(Exception e)
+        {
+            StepErrorHandler.SetError(e, ErrorHandler.BLVErrorCategories.LOAD_GVI_FAILED, true);
         }
 
         /// <summary>
@@ -375,7 +379,7 @@ namespace ModuleUI
         /// Returns an empty string when no path is found or when anything fails, so callers must
         /// treat empty as not found.
         /// </summary>
-        internal string FindModulePath(string fileToFind)
+        public string FindModulePath(string fileToFind)
         {
             string path = string.Empty;
             try

@@ -172,9 +172,11 @@ namespace ModuleUI
             //event handlers
             mModuleQualifiedNamePathControl.ExceptionOccurred += new BLVPathControl.ExceptionOccurredDelegate(mModulePathControl_ExceptionOccurred);
             mModuleQualifiedNamePathControl.AssociatedImage = TSImages.ImageList.Images["NI_SequenceEditor\\StepSettings\\LabVIEWNXG_GVI.ico"];
+            mModuleQualifiedNamePathControl.StepLabVIEWNXGModuleSettingsControl = this;
 
             mQualifiedNamePathControl.ExceptionOccurred += new BLVPathControl.ExceptionOccurredDelegate(mModulePathControl_ExceptionOccurred);
             mQualifiedNamePathControl.AssociatedImage = TSImages.ImageList.Images["NI_SequenceEditor\\StepSettings\\LabVIEWNXG_GVI.ico"];
+            mQualifiedNamePathControl.StepLabVIEWNXGModuleSettingsControl = this;
 
             mBLVErrorProvider.Initialize(Translator);
             mBLVErrorProvider.SetIconAlignment(mReloadModuleButton, ErrorIconAlignment.MiddleRight);

@@ -96,7 +96,7 @@ namespace ModuleUI
             EnableControls(false);
         }
 
-        internal bool IsRTE
+        public bool IsRTE
         {
             get
             {

@@ -23,7 +23,7 @@ using EngineTS = NationalInstruments.TestStand.Interop.API;
 
 namespace ModuleUI
 {
-    public partial class StepLabVIEWNXGModuleSettingsCtrl2020R2 : StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport
+    public partial class StepLabVIEWNXGModuleSettingsCtrl2020R2 : StepModuleSettingsCtrlBase, NationalInstruments.TestStand.TSUtils.IHelpSupport, ILabVIEWNXGModuleSettingsCtrl
     {
         #region Members
 
@@ -82,6 +82,10 @@ namespace ModuleUI
         internal ErrorHandler StepErrorHandler
         {
             get { return mErrorHandler; }
+        }
+        void ILabVIEWNXGModuleSettingsCtrl.SetLoadGVIError(Exception e)
+        {
+            StepErrorHandler.SetError(e, ErrorHandler.BLVErrorCategories.LOAD_GVI_FAILED, true);
         }
         #endregion
 
@@ -332,7 +336,7 @@ namespace ModuleUI
         /// adapter only when the module's qualified name exactly equals fileToFind. Any exception
         /// is swallowed and produces an empty string.
         /// </summary>
-        internal string FindModulePath(string fileToFind)
+        public string FindModulePath(string fileToFind)
         {
             string result = string.Empty;
 

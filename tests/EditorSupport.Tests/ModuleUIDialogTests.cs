@@ -190,6 +190,14 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void NXG2020R2ModuleDialogTakesATypedModuleName()
+		{
+			string path = RunAndClick("nxg-module-2020r2", "GVI", "mOKButton", 0, dialog =>
+				((NationalInstruments.TestStand.SeqEdit.Support.PathControl)dialog.Controls.Find("mModuleQualifiedNamePathControl", true)[0]).ComboBox.SetControlText("Sub.gvi"));
+			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Sub.gvi\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
 		public void NXGAdapterDialogSavesTheEarlyAccessSetting()
 		{
 			EngineHome();
@@ -197,7 +205,11 @@ namespace EditorSupport.Tests
 				dialog => ((CheckBox)dialog.Controls.Find("mEarlyAcessCheckBox", true)[0]).Checked = false));
 			string cfg = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Cfg", "FileType_AdapterConfigFile.xml"));
 			Assert.Contains("name=\"_GVIAdp_DisableEarlyAccess\" type=\"Boolean\" value=\"False\"", cfg);
-			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton"));
+			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter)Host.Program.Engine.GetAdapterByKeyName("LabVIEW NXG Adapter");
+			bool autoBuild = adapter.AutoBuildComponentOutput;
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton",
+				dialog => ((CheckBox)dialog.Controls.Find("mAutoBuildCheckBox", true)[0]).Checked = !autoBuild));
+			Assert.Equal(!autoBuild, adapter.AutoBuildComponentOutput);
 		}
 
 		[Fact]
