@@ -68,6 +68,32 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewOfADatabaseSourceImportsTheTableItsOptionsName()
+		{
+			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			// The first source made a database source, its table named where the pane's table box sets it.
+			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
+				.Replace("&quot;Limits.csv&quot;", "&quot;" + PropertyLoaderUITests.Connection + "&quot;")
+				.Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/><Prop name=\"PropertyTableName\" type=\"String\" value=\"" + table + "\"/>"));
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (property text, value numeric); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 7.25);");
+			double limit = 0;
+			try
+			{
+				Assert.Equal("1", RunOnExample("ImportPreviewForm", f =>
+				{
+					limit = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination)
+						.FileObject.Data.GetValNumber("FileGlobalDefaults.Limit", 0);
+					f.Close();
+				}, "property-preview", path, "Load Limits"));
+			}
+			finally { PropertyLoaderUITests.Psql("DROP TABLE " + table + ";"); }
+			Assert.Equal(7.25, limit);
+		}
+
+		[Fact]
 		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
 		{
 			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));

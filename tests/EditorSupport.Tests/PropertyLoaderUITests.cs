@@ -127,35 +127,107 @@ namespace EditorSupport.Tests
 			}
 		}
 
+		internal const string Connection = "Host=localhost;Username=postgres;Password=postgres;Database=postgres";
+
+		// An engine home whose Bin holds the core and the database plug-in, with a.seq holding the file globals given.
+		static string TableHome(string globals)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
+			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
+				File.Copy(dll, Path.Combine(dir, "Bin", Path.GetFileName(dll)));
+			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
+			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/>" +
+				"<Prop name=\"FileGlobalDefaults\" type=\"Container\">" + globals + "</Prop></Prop></PropertyObjectFile>");
+			return dir;
+		}
+
 		[Fact]
 		public void DatabaseTableImportSetsTheSequenceFilesValue()
 		{
 			if (Shell("pg_isready -q -h localhost") != 0)
 				return;
-			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
-			string table = Path.GetFileName(dir) + " Props", seq = Path.Combine(dir, "a.seq"), sql = Path.Combine(dir, "t.sql");
-			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
-			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
-				File.Copy(dll, Path.Combine(dir, "Bin", Path.GetFileName(dll)));
-			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
-			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/>" +
-				"<Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"Limit\" type=\"Number\" value=\"1\"/></Prop></Prop></PropertyObjectFile>");
-			File.WriteAllText(sql, "CREATE TABLE \"" + table + "\" (property text, value numeric); INSERT INTO \"" + table + "\" VALUES ('FileGlobals.Limit', 4.5);");
-			Assert.Equal(0, Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -f " + sql));
+			string dir = TableHome("<Prop name=\"Limit\" type=\"Number\" value=\"1\"/>"), table = Path.GetFileName(dir) + " Props", seq = Path.Combine(dir, "a.seq");
+			Psql("CREATE TABLE \"" + table + "\" (property text, value numeric); INSERT INTO \"" + table + "\" VALUES ('FileGlobals.Limit', 4.5);");
 			try
 			{
-				Assert.Equal(new[] { "1" }, RunHost(dir, "property-import", seq, "Host=localhost;Username=postgres;Password=postgres;Database=postgres", "import-table", table));
+				Assert.Equal(new[] { "1" }, RunHost(dir, "property-import", seq, Connection, "import-table", table));
 				Assert.Contains("value=\"4.5\"", File.ReadAllText(seq));
 			}
 			finally
 			{
-				File.WriteAllText(sql, "DROP TABLE \"" + table + "\";");
-				Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -f " + sql);
+				Psql("DROP TABLE \"" + table + "\";");
 				Directory.Delete(dir, true);
 			}
 		}
 
-		static int Shell(string command)
+		[Fact]
+		public void DatabaseTableExportUpdatesTheLookupsRowAndAddsTheOthers()
+		{
+			if (Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string dir = TableHome("<Prop name=\"Limit\" type=\"Number\" value=\"4.5\"/><Prop name=\"Count\" type=\"Number\" value=\"3\"/>");
+			string table = Path.GetFileName(dir) + " Props";
+			Psql("CREATE TABLE \"" + table + "\" (lookup text, amount numeric, grp text); INSERT INTO \"" + table + "\" VALUES ('FileGlobals.Limit', 1, 'g1');");
+			try
+			{
+				RunHost(dir, "property-import", Path.Combine(dir, "a.seq"), Connection, "export-table", table, "FileGlobals.Limit", "FileGlobals.Count");
+				Assert.Equal(new[] { "FileGlobals.Count|3|", "FileGlobals.Limit|4.5|g1" }, Psql("SELECT * FROM \"" + table + "\" ORDER BY lookup"));
+			}
+			finally
+			{
+				Psql("DROP TABLE \"" + table + "\";");
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void GroupTableGivesTheGroupsAndEachRowsThirdColumnItsGroup()
+		{
+			if (Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string name = "pl" + Guid.NewGuid().ToString("N");
+			Psql("CREATE TABLE \"" + name + " Props\" (property text, value text, grp text); CREATE TABLE \"" + name + " Groups\" (id text, name text, description text);" +
+				"INSERT INTO \"" + name + " Props\" VALUES ('FileGlobals.Limit', '2', 'g1'), ('Sequence[\"MainSequence\"].Locals.Mode', 'x', NULL);" +
+				"INSERT INTO \"" + name + " Groups\" VALUES ('g1', 'Limits', 'The limits');");
+			try
+			{
+				var file = Program.Engine.GetSequenceFileEx(SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml"), 0, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				// The options as the pane keeps them, under Options.PluginSpecific.
+				var options = Program.Engine.NewPropertyObject(NationalInstruments.TestStand.Interop.API.PropertyValueTypes.PropValType_Container, false, "", 0);
+				options.SetValString("PropertyTableName", 1, name + " Props");
+				options.SetValString("GroupTableName", 1, name + " Groups");
+				var context = NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane.CreatePropertyLoaderContext(null, Connection, "", null, null, file, false, false);
+				var items = new System.Collections.Generic.List<NationalInstruments.TestStand.PropertyLoaderUI.ImportPropertyItemInSouce>();
+				var groups = new System.Collections.Generic.List<NationalInstruments.TestStand.PropertyLoaderUI.PropertySourceGroupInSouce>();
+				NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane.GetImportPropertyItems("", context, options, null, items, groups);
+				Assert.Equal(new[] { "g1 Limit", " Mode" }, items.ConvertAll(i => i.GroupId + " " + i.PropertyLookupOrAlias));
+				Assert.Equal(new[] { "g1 Limits The limits", "  " }, groups.ConvertAll(g => g.ID + " " + g.Name + " " + g.Description));
+			}
+			finally { Psql("DROP TABLE \"" + name + " Props\", \"" + name + " Groups\";"); }
+		}
+
+		// Runs the statements on the local PostgreSQL; the rows of the last query, columns joined by |.
+		internal static string[] Psql(string sql)
+		{
+			string path = Path.GetTempFileName();
+			File.WriteAllText(path, sql);
+			var start = new ProcessStartInfo("psql", "-q -A -t -v ON_ERROR_STOP=1 -h localhost -U postgres -f " + path) { UseShellExecute = false, RedirectStandardOutput = true };
+			start.EnvironmentVariables["PGPASSWORD"] = "postgres";
+			try
+			{
+				using (Process psql = Process.Start(start))
+				{
+					string output = psql.StandardOutput.ReadToEnd();
+					psql.WaitForExit();
+					Assert.Equal(0, psql.ExitCode);
+					return output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+				}
+			}
+			finally { File.Delete(path); }
+		}
+
+		internal static int Shell(string command)
 		{
 			using (Process process = Process.Start(new ProcessStartInfo("sh", "-c \"" + command + "\"") { UseShellExecute = false }))
 			{

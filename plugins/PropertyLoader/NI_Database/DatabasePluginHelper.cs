@@ -43,7 +43,7 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 		{
 			List<string[]> rows = new List<string[]>();
 			using (NpgsqlConnection connection = new NpgsqlConnection(connectionString))
-			using (NpgsqlCommand command = new NpgsqlCommand("SELECT * FROM \"" + table.Replace("\"", "\"\"") + "\"", connection))
+			using (NpgsqlCommand command = new NpgsqlCommand("SELECT * FROM " + Quote(table), connection))
 			{
 				connection.Open();
 				using (NpgsqlDataReader reader = command.ExecuteReader())
@@ -62,6 +62,50 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 				}
 			}
 			return rows;
+		}
+
+		/// <summary>
+		/// Writes each row's lookup and value to the table, in one transaction: a row whose first column holds the lookup
+		/// gets the value in its second column (its other columns kept), another lookup is added. A missing table is made
+		/// with text columns property and value. Values go as untyped parameters, so each column reads them as its type.
+		/// </summary>
+		public static void WriteRows(string connectionString, string table, IEnumerable<string[]> rows)
+		{
+			using (NpgsqlConnection connection = new NpgsqlConnection(connectionString))
+			{
+				connection.Open();
+				using (NpgsqlTransaction transaction = connection.BeginTransaction())
+				using (NpgsqlCommand command = new NpgsqlCommand("CREATE TABLE IF NOT EXISTS " + Quote(table) + " (property text, value text)", connection, transaction))
+				{
+					command.ExecuteNonQuery();
+					string lookup, value;
+					command.CommandText = "SELECT * FROM " + Quote(table) + " LIMIT 0";
+					using (NpgsqlDataReader reader = command.ExecuteReader())
+					{
+						lookup = Quote(reader.GetName(0));
+						value = Quote(reader.GetName(1));
+					}
+					command.Parameters.Add(new NpgsqlParameter("lookup", NpgsqlTypes.NpgsqlDbType.Unknown));
+					command.Parameters.Add(new NpgsqlParameter("value", NpgsqlTypes.NpgsqlDbType.Unknown));
+					foreach (string[] row in rows)
+					{
+						command.Parameters["lookup"].Value = row[0];
+						command.Parameters["value"].Value = row[1];
+						command.CommandText = "UPDATE " + Quote(table) + " SET " + value + " = @value WHERE " + lookup + " = @lookup";
+						if (command.ExecuteNonQuery() == 0)
+						{
+							command.CommandText = "INSERT INTO " + Quote(table) + " (" + lookup + ", " + value + ") VALUES (@lookup, @value)";
+							command.ExecuteNonQuery();
+						}
+					}
+					transaction.Commit();
+				}
+			}
+		}
+
+		private static string Quote(string name)
+		{
+			return "\"" + name.Replace("\"", "\"\"") + "\"";
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 	/// <summary>
 	/// Moves property values between a sequence file and a source file. A .xlsx source is read and written by the Excel
 	/// plug-in, a .txt source is tab separated, any other a CSV (RFC 4180 quoting); with a property table named, the
-	/// source is a connection string and the database plug-in reads that table. Each row is a lookup and its value,
+	/// source is a connection string and the database plug-in reads and writes that table. Each row is a lookup and its value,
 	/// after the header row "Property" and "Value".
 	/// </summary>
 	public class CPropertyLoaderContext
@@ -44,6 +44,26 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		public bool UseAlias { get; private set; }
 		public ImportOptions Options { get; set; }
 		public string PropertyTableName { get; set; }
+		public string GroupTableName { get; set; }
+
+		/// <summary>
+		/// A database source's table option (Options.PluginSpecific.PropertyTableName or GroupTableName, as the pane sets
+		/// them), or null for other sources.
+		/// </summary>
+		internal static string TableOption(PropertyObject pluginSpecificOptions, string name)
+		{
+			return pluginSpecificOptions != null && pluginSpecificOptions.Exists(name, 0) ? pluginSpecificOptions.GetValString(name, 0) : null;
+		}
+
+		/// <summary>
+		/// Takes the table names from the source's plug-in options, where the pane keeps them.
+		/// </summary>
+		internal CPropertyLoaderContext UsePluginOptions(PropertyObject pluginSpecificOptions)
+		{
+			PropertyTableName = TableOption(pluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.PropertyTableName) ?? PropertyTableName;
+			GroupTableName = TableOption(pluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.GroupTableName) ?? GroupTableName;
+			return this;
+		}
 
 		public Engine Engine
 		{
@@ -105,6 +125,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				rows.Add(new[] { location, source.Type.ValueType == PropertyValueTypes.PropValType_Number
 					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture) : source.GetValString("", 0) });
 			}
+			if (PropertyTableName != null)
+			{
+				WriteTable(rows.Skip(1));
+				return;
+			}
 			if (IsWorkbook)
 			{
 				WriteWorkbook(rows);
@@ -134,6 +159,21 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		private List<string[]> ReadTable()
 		{
 			return NI_Database.DatabasePluginHelper.ReadRows(mLocation, PropertyTableName);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void WriteTable(IEnumerable<string[]> rows)
+		{
+			NI_Database.DatabasePluginHelper.WriteRows(mLocation, PropertyTableName, rows);
+		}
+
+		/// <summary>
+		/// The group table's rows after its header: each a group's id, name and description.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		internal IEnumerable<string[]> ReadGroups()
+		{
+			return NI_Database.DatabasePluginHelper.ReadRows(mLocation, GroupTableName).Skip(1);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -69,11 +69,16 @@ namespace NationalInstruments.TestStand.PropertyLoader
 
 		/// <summary>
 		/// Fills items with each row of the source, split into category, sequence, step and lookup, with the type the
-		/// property has in the sequence file; all rows are in the default group.
+		/// property has in the sequence file. A database source with a group table fills groups from it, a property
+		/// row's third column naming its group; rows without one are in the default group (id and name empty).
 		/// </summary>
 		public static void GetImportPropertyItems(string pluginId, CPropertyLoaderContext context, PropertyObject pluginSpecificOptions, PropertyObject source,
 			List<ImportPropertyItemInSouce> items, List<PropertySourceGroupInSouce> groups)
 		{
+			context.UsePluginOptions(pluginSpecificOptions);
+			if (!string.IsNullOrEmpty(context.GroupTableName))
+				foreach (string[] row in context.ReadGroups())
+					groups.Add(new PropertySourceGroupInSouce { ID = row[0], Name = row.Length > 1 ? row[1] : "", Description = row.Length > 2 ? row[2] : "" });
 			foreach (string[] row in context.ReadSource())
 			{
 				PropertySelectorCategory category;
@@ -82,9 +87,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				if (category == PropertySelectorCategory.Unknown)
 					continue;
 				PropertyObject property = context.Find(row[0]);
-				items.Add(new ImportPropertyItemInSouce { GroupId = "", SequenceName = sequence, StepId = step, PropertyLookupOrAlias = lookup, Category = category,
+				items.Add(new ImportPropertyItemInSouce { GroupId = row.Length > 2 && !string.IsNullOrEmpty(context.GroupTableName) ? row[2] : "", SequenceName = sequence, StepId = step, PropertyLookupOrAlias = lookup, Category = category,
 					TypeName = property == null ? "" : property.GetTypeDisplayString("", 0), LowerDimension = "", UpperDimension = "" });
 			}
+			if (groups != null && !groups.Exists(group => group.ID == "") && items.Exists(item => item.GroupId == ""))
+				groups.Add(new PropertySourceGroupInSouce { ID = "", Name = "", Description = "" });
 		}
 
 		/// <summary>
@@ -100,8 +107,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				File.Copy(source.TargetSequenceFile.Path, copyPath);
 				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				ImportOptions options = new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)source.PropertyNotPresentInDestinationAction };
-				string location = Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.SourceLocation);
-				new CPropertyLoaderContext(context, location, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }.Import(null);
+				// A file source is beside the target file, a database source's location is its connection string.
+				string location = CPropertyLoaderContext.TableOption(source.PluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.PropertyTableName) != null
+					? source.SourceLocation : Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.SourceLocation);
+				new CPropertyLoaderContext(context, location, source.AliasLocation, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }
+					.UsePluginOptions(source.PluginSpecificOptions).Import(null);
 				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
 				files.Add(copy.AsPropertyObjectFile());
 				names.Add(source.SourceName);
