@@ -190,6 +190,7 @@ namespace Host
 			Row("io-config-info", "<configuration>: its sessions and their attributes", a => IOConfigHost.Info(Engine, a[0])),
 			Row("io-edit-session", "<sequence file> <session variable lookup>: edits the session's information", a => IOConfigHost.EditSession(Engine, a[0], a[1])),
 			Row("model-options", "<version> [<file>...]: legacy option and result processing paths, type versions, each file's kind", a => ModelSupportHost.Run(Engine, new System.Version(a[0]), a.Skip(1).ToArray())),
+			Row("model-configs", "<model file> <legacy report options> <set> <configuration> <legacy file out>: result processing configurations and sets", a => ModelSupportHost.Configurations(Engine, a[0], a[1], a[2], a[3], a[4])),
 		};
 	}
 }

@@ -449,6 +449,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			userCancelled = false;
 			absolutePath = SearchFor(fileToFind, currentSequenceFile as SequenceFile);
+			// Finding its native model support library, the engine gives the library its calls on property objects.
+			if (absolutePath != null && Path.GetFileName(fileToFind) == "ModelSupport2.dll")
+				ModelSupportBridge.Register(this);
 			return absolutePath != null;
 		}
 

@@ -8,6 +8,7 @@ using System.Text;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface PropertyObject
 	{
 		string Name { get; set; }

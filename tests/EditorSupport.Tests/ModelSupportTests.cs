@@ -18,8 +18,13 @@ namespace EditorSupport.Tests
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
 			// The engine finds the native library among its files.
 			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ModelSupportTests).Assembly.Location), "libModelSupport2.so"), Path.Combine(dir, "ModelSupport2.dll"));
-			File.WriteAllText(Path.Combine(dir, "Components", "Models", "TS 5.0.0 Types.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Types>" +
-				"<Prop name=\"ReportOptions\" type=\"Container\" version=\"5.1.0.2\"/><Prop name=\"DatabaseOptions\" type=\"Container\" version=\"3.0.0.7\"/></Types></PropertyObjectFile>");
+			foreach (string version in new[] { "5.0.0", "1.0.0" })
+				File.WriteAllText(Path.Combine(dir, "Components", "Models", "TS " + version + " Types.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Types>" +
+					"<Prop name=\"ReportOptions\" type=\"Container\" version=\"5.1.0.2\"/><Prop name=\"DatabaseOptions\" type=\"Container\" version=\"3.0.0.7\"/></Types><Prop name=\"\" type=\"Container\"/></PropertyObjectFile>");
+			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
+			File.WriteAllText(Path.Combine(dir, "Cfg", "TestStandDatabaseSchemas.ini"), "[Type]\nName = DatabaseOptions\nVersion = 2.0\n\n[Options]\nSchema = \"Generic\"\n");
+			File.WriteAllText(Path.Combine(dir, "Cfg", "TestStandModelReportOptions.ini"), "[Type]\nName = ReportOptions\nVersion = 5.1.0.2\n\n[Options]\n" +
+				"Format = \"ATML \\\"2\\\"\"\nIndent = 4\nIncludeTimes = True\nColors.Background = \"White\"\n");
 		}
 
 		public void Dispose()
@@ -35,8 +40,8 @@ namespace EditorSupport.Tests
 			Console.SetOut(output);
 			try
 			{
-				// The legacy read checks the version, then needs a property object from native code: status -17002.
-				Assert.Equal(1, Host.ModelSupportHost.Run(Host.Program.Engine, new Version(5, 0, 0), new[] { "TestStandDatabaseSchemas.ini", "Addons.cfg", "teststandmodelreportoptions.ini" }));
+				// The legacy read checks the file's type version against the release's: status -17308.
+				Assert.Equal(1, Host.ModelSupportHost.Run(Host.Program.Engine, new Version(5, 0, 0), new[] { Path.Combine(dir, "Cfg", "TestStandDatabaseSchemas.ini"), "Addons.cfg", "teststandmodelreportoptions.ini" }));
 			}
 			finally
 			{
@@ -44,8 +49,30 @@ namespace EditorSupport.Tests
 			}
 			string cfg = Path.Combine(dir, "Cfg");
 			Assert.Equal(new[] { Path.Combine(cfg, "TestStandModelReportOptions.ini"), Path.Combine(cfg, "TestStandDatabaseSchemas.ini"), Path.Combine(cfg, "ResultProcessing.cfg"),
-				"5.1.0.2 3.0.0.7", "-1", "DATABASE_OPTIONS", "-17002 ReadLegacyOptions needs the engine's property objects, which native code can't reach here.", "ADDONS_OPTIONS", "NOT_MODEL_OPTIONS_FILE" },
+				"5.1.0.2 3.0.0.7", "-1", "DATABASE_OPTIONS",
+				"-17308 The options in '" + Path.Combine(cfg, "TestStandDatabaseSchemas.ini") + "' are of version '2.0' of type 'DatabaseOptions'; version '3.0.0.7' is expected.", "ADDONS_OPTIONS", "NOT_MODEL_OPTIONS_FILE" },
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
+		}
+
+		[Fact]
+		public void LegacyReportOptionsBecomeAConfigurationOfASetAndALegacyFileAgain()
+		{
+			string cfg = Path.Combine(dir, "Cfg"), legacy = Path.Combine(cfg, "TestStandModelReportOptions.ini"), copy = Path.Combine(dir, "Copy.ini");
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Host.ModelSupportHost.Configurations(Host.Program.Engine, Path.Combine(dir, "Components", "Models", "TS 1.0.0 Types.seq"), legacy, "Bench", "Reports", copy));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			// The new set went first; the configuration read back by its GUID is the one written.
+			Assert.Equal(new[] { "Reports 1", "New Set", "Bench", "Bench/Reports True" }, output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
+			Assert.Equal(File.ReadAllText(legacy), File.ReadAllText(copy));
+			Assert.Contains("<Prop name=\"SequenceFile\" type=\"String\" value=\"NI_ReportGenerator.seq\" />", File.ReadAllText(Path.Combine(cfg, "ResultProcessing.cfg")));
 		}
 
 		[Fact]
