@@ -588,7 +588,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
+			// A plain alias node (a context's Locals, Step ...) gives the object it names, even for ""; an object that
+			// keeps its data elsewhere (a module) is itself.
+			return AdapterHooks.View(p.alias != null && (!string.IsNullOrEmpty(lookupString) || p.GetType() == typeof(PropObj)) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -1231,7 +1233,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Get(lookupString).Target;
 			typeDisplayName = new PropType(p).DisplayString;
-			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.GetFormattedValue("", 0, "", true, ",");
+			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.valueType == PropertyValueTypes.PropValType_Enum ? p.GetValString("", 0) : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))

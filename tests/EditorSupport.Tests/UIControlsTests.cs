@@ -56,6 +56,35 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void LocalsAreAGroupRowAtEditTimeAndInARunningFrame()
+		{
+			foreach (bool running in new[] { false, true })
+				using (VariablesViewHost host = new VariablesViewHost(files.SeqPath, false, running))
+				{
+					Assert.True(host.Find("Locals").IsGroupName, running ? "running" : "editing");
+					Assert.False(host.Find("Locals.x").IsGroupName);
+				}
+		}
+
+		[Fact]
+		public void AnEnumerationShowsItsEnumeratorsNameInTheValueColumn()
+		{
+			foreach (bool running in new[] { false, true })
+				using (VariablesViewHost host = new VariablesViewHost(files.SeqPath, false, running))
+				{
+					Func<string, double, string> shown = (lookup, value) =>
+					{
+						host.Find(lookup).PropertyObject.SetValNumber("", 0, value);
+						return host.View.GetColumn(1).GetStringValue(host.Find(lookup), new DragonNet.TIWValueArgs(1));
+					};
+					Assert.Equal("Green", shown("Locals.color", 1));
+					// A flags value by its bits' enumerators; a value no enumerator names by its number.
+					Assert.Equal("A|C", shown("Locals.bits", 5));
+					Assert.Equal("7", shown("Locals.color", 7));
+				}
+		}
+
+		[Fact]
 		public void ANewSortOrderGoesToTheUserInterfaceConfigurationThroughTheHost()
 		{
 			using (VariablesViewHost host = new VariablesViewHost(files.SeqPath, false))
