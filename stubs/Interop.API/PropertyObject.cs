@@ -8,6 +8,7 @@ using System.Text;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface PropertyObject
 	{
 		string Name { get; set; }
@@ -588,7 +589,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
+			// A plain alias node (a context's Locals, Step ...) gives the object it names, even for ""; an object that
+			// keeps its data elsewhere (a module) is itself.
+			return AdapterHooks.View(p.alias != null && (!string.IsNullOrEmpty(lookupString) || p.GetType() == typeof(PropObj)) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -608,7 +611,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj old = container.Child(last);
 			if (old == null && (options & (int)PropertyOptions.PropOption_InsertIfMissing) == 0)
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
+			// Option 0x200 (the editor's list of a step's AutoProps panels): the entry stands for the object, which stays where it is.
+			if ((options & 0x200) != 0)
+				value = new PropObj(value.Target.valueType) { alias = value };
+			else if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
 				value = value.Copy();
 			if (old != null)
 			{
@@ -694,6 +700,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 			else
 				element = new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam ?? "" };
+			if (ExpressionPropObj.IsOne(element.valueType, element.typeName))
+				element = new ExpressionPropObj();
 			if (!asArray)
 				return element;
 			PropObj array = new PropObj(PropertyValueTypes.PropValType_Array) { prototype = element, typeName = element.typeName };
@@ -1240,7 +1248,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Get(lookupString).Target;
 			typeDisplayName = new PropType(p).DisplayString;
-			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.GetFormattedValue("", 0, "", true, ",");
+			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.valueType == PropertyValueTypes.PropValType_Enum ? p.GetValString("", 0) : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
