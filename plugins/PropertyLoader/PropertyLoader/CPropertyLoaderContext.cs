@@ -159,7 +159,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		{
 			List<AliasNamesInformation> aliases = ReadAliases();
 			return (PropertyTableName != null ? ReadTable() : IsWorkbook ? ReadWorkbook() : ReadRows(File.ReadAllText(SourcePath), Separator)).Skip(1).Where(row => row.Length >= 2)
-				.Select(row => new[] { ResolveAlias(row[0], aliases), row[1] });
+				.Select(row => row.Take(1).Select(lookup => ResolveAlias(lookup, aliases)).Concat(row.Skip(1)).ToArray());
 		}
 
 		/// <summary>
