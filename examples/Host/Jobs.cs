@@ -186,6 +186,7 @@ namespace Host
 			Row("create-session", "<sequence file> <step>: the Create Session step's pane", a => StepPanesHost.Run(Engine, "create-session", a[0], a[1])),
 			Row("close-session", "<sequence file> <step>: the Close Session step's pane", a => StepPanesHost.Run(Engine, "close-session", a[0], a[1])),
 			Row("nxg-gvi", "<sequence file> <step>: the Run GVI Asynchronously step's pane", a => StepPanesHost.Run(Engine, "nxg-gvi", a[0], a[1])),
+			Row("python-pane", "<sequence file> <step>: the Python step's module pane (its advanced settings open in a modeless form)", a => StepPanesHost.Run(Engine, "python-pane", a[0], a[1])),
 			Row("nxg-gvi-specify", "<sequence file> <step>: the GVI's module dialog through a temporary step", a => StepPanesHost.Run(Engine, "nxg-gvi-specify", a[0], a[1])),
 			Row("io-config-info", "<configuration>: its sessions and their attributes", a => IOConfigHost.Info(Engine, a[0])),
 			Row("io-edit-session", "<sequence file> <session variable lookup>: edits the session's information", a => IOConfigHost.EditSession(Engine, a[0], a[1])),

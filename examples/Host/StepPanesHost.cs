@@ -1,6 +1,7 @@
 // The step-type panes of the IO session and Run GVI Asynchronously steps, each in a step settings dialog on one step of a
-// sequence file, as a step type's edit tab holds it: create-session, close-session, nxg-gvi. The file is saved when the
-// dialog changed the step. nxg-gvi-specify: the GVI's module dialog through a temporary step (specifyGVI).
+// sequence file, as a step type's edit tab holds it: create-session, close-session, nxg-gvi, python-pane (the Python
+// module pane). The file is saved when the dialog changed the step. nxg-gvi-specify: the GVI's module dialog through a
+// temporary step (specifyGVI).
 using System;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
@@ -50,6 +51,9 @@ namespace Host
 				case "close-session":
 					var close = new CloseSessionStepSettingsPane();
 					return new HostedPanel(close, p => close.Initialize(p), r => close.RefreshContents(r));
+				case "python-pane":
+					// The Python step's module pane, as the editor's Module tab holds it: its buttons open the modeless forms.
+					return new ModuleUI.StepPythonModuleSettingsCtrl();
 				default:
 					var gvi = new NI_LVNXG_RunGVIAsynchronouslyControl();
 					return new HostedPanel(gvi, p => gvi.Initialize(p), r => gvi.RefreshContents(r));
@@ -63,8 +67,9 @@ namespace Host
 			Step step = Program.FindStep(sequence, stepName);
 			if (step == null)
 				return 2;
-			// The editor fills the engine's images in at start.
+			// The editor fills the engine's images in at start, and gives the module panes' enumerations their engine.
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
+			EnumerationInfoHelper.Engine = engine;
 			int changeCount = 0;
 			if (job == "nxg-gvi-specify")
 			{

@@ -1,7 +1,7 @@
 /* Stand-in for the Windows window manager (user32.dll), which Mono on Linux lacks: the calls that
  * src/Win32Interop/WindowsFunction.cs declares. Mono's WinForms keeps its own windows, focus, menus and
  * scroll bars, so here no native window exists: queries about one answer "none", and requests to change one
- * are accepted and leave Mono's windows as they are. */
+ * are accepted and leave Mono's windows as they are, but for ShowWindow. */
 #include <dlfcn.h>
 #include <stdint.h>
 
@@ -9,7 +9,13 @@ typedef intptr_t HANDLE;
 
 HANDLE SendMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return 0; }
 int PostMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return 0; }
-int ShowWindow(HANDLE hWnd, int cmdShow) { return 0; }
+
+/* Showing a window is the one request that reaches Mono's windows: through the handler the stand-ins register
+ * (stubs/User32/WindowManager.cs), which finds the managed control of the handle. */
+static int (*showWindow)(HANDLE, int);
+void SetShowWindowHandler(int (*handler)(HANDLE, int)) { showWindow = handler; }
+int ShowWindow(HANDLE hWnd, int cmdShow) { return showWindow ? showWindow(hWnd, cmdShow) : 0; }
+
 int MoveWindow(HANDLE hWnd, int x, int y, int width, int height, int repaint) { return 1; }
 int SetWindowPos(HANDLE hWnd, HANDLE after, int x, int y, int cx, int cy, unsigned flags) { return 1; }
 int IsWindow(HANDLE hWnd) { return 0; }

@@ -17,7 +17,7 @@ namespace EditorSupport.Tests
 
 		// A fresh engine home from examples/Host/files/EngineHome (the adapters' configuration with their MRU lists,
 		// the NXG help picture).
-		static void EngineHome()
+		internal static void EngineHome()
 		{
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "examples", "Host", "files", "EngineHome")))

@@ -41,6 +41,26 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PythonPanesAdvancedSettingsOpenInAModelessFormThatShows()
+		{
+			ModuleUIDialogTests.EngineHome();
+			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
+			StepSettingsForm shown = null;
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "python-pane", path, "Py" }, "mCancelButton", dialog =>
+			{
+				SeqEditSupportJobsTests.Find<Button>(dialog, "mAdvancedSettingsButton").PerformClick();
+				shown = dialog.OwnedForms.OfType<StepSettingsForm>().Single();
+				// The form shows and hides through the native ShowWindow, its own SetVisibleCore passing WinForms by.
+				Assert.True(shown.Visible);
+				Assert.True(shown.IsVisibleToUser);
+				SeqEditSupportJobsTests.Find<Button>(shown, "mCloseButton").PerformClick();
+				Assert.False(shown.Visible);
+			}));
+			Assert.NotNull(shown);
+			File.Delete(path);
+		}
+
+		[Fact]
 		public void SpecifyingTheGVIGoesThroughATemporaryStepThatIsRemovedAfterwards()
 		{
 			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"/>" +

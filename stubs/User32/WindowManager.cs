@@ -1,0 +1,84 @@
+// Stand-in for the Windows window manager's ShowWindow (user32.dll) under Mono: Mono's windows are managed, so the
+// native stand-in (stubs/native/user32.c) hands ShowWindow to the handler registered here when the stand-ins load.
+using System;
+using System.ComponentModel;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace Stubs.User32
+{
+	static class WindowManager
+	{
+		delegate int ShowWindowHandler(IntPtr hWnd, int cmdShow);
+
+		// Native code holds the handler: the field keeps it from the collector.
+		static readonly ShowWindowHandler handler = ShowWindow;
+
+		[DllImport("user32.dll")]
+		static extern void SetShowWindowHandler(ShowWindowHandler handler);
+
+		[ModuleInitializer]
+		internal static void Register()
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				SetShowWindowHandler(handler);
+		}
+
+		// Control.SetVisibleCore called past the control's own override, as the window message reaches WinForms.
+		static readonly Action<Control, bool> setVisibleCore = SetVisibleCore();
+
+		static Action<Control, bool> SetVisibleCore()
+		{
+			DynamicMethod method = new DynamicMethod("SetVisibleCore", null, new[] { typeof(Control), typeof(bool) }, typeof(Control), true);
+			ILGenerator il = method.GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Ldarg_1);
+			il.Emit(OpCodes.Call, typeof(Control).GetMethod("SetVisibleCore", BindingFlags.NonPublic | BindingFlags.Instance));
+			il.Emit(OpCodes.Ret);
+			return (Action<Control, bool>)method.CreateDelegate(typeof(Action<Control, bool>));
+		}
+
+		// As on Windows: the window shows (any command but SW_HIDE, 0) or hides without a call to the control's
+		// SetVisibleCore, and WinForms, told of it, makes the control visible (creating it) or hidden, raising no
+		// Load of a form (Mono's creation of a form would); gives whether the window was visible.
+		static int ShowWindow(IntPtr hWnd, int cmdShow)
+		{
+			try
+			{
+				Control control = Control.FromHandle(hWnd);
+				if (control == null)
+					return 0;
+				bool wasVisible = control.Visible;
+				EventHandlerList events = null;
+				object loadKey = null;
+				Delegate load = null;
+				if (control is Form && !control.Created)
+				{
+					events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+					loadKey = typeof(Form).GetField("LoadEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+					load = events[loadKey];
+					events.RemoveHandler(loadKey, load);
+				}
+				try
+				{
+					setVisibleCore(control, cmdShow != 0);
+				}
+				finally
+				{
+					if (load != null)
+						events.AddHandler(loadKey, load);
+				}
+				return wasVisible ? 1 : 0;
+			}
+			catch (Exception e)
+			{
+				// As a window procedure does: the failure goes to the application, not into native code.
+				Application.OnThreadException(e);
+				return 0;
+			}
+		}
+	}
+}
