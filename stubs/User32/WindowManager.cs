@@ -12,6 +12,7 @@ namespace Stubs.User32
 {
 	static class WindowManager
 	{
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		delegate int ShowWindowHandler(IntPtr hWnd, int cmdShow);
 
 		// Native code holds the handler: the field keeps it from the collector.
