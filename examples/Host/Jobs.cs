@@ -73,18 +73,18 @@ namespace Host
 				System.Console.WriteLine(NationalInstruments.TestStand.PropertyLoaderUI.StringUtility.StripEscapedString(escaped));
 				return 0;
 			}),
-			Row("property-import", "<sequence file> <source .csv|.txt|.xlsx> import [lookup...] | export <lookup>... | <connection string> import-table <table> [lookup...] | export-table <table> <lookup>...: through the engine's Bin/PropertyLoader.dll", a =>
+			Row("property-import", "<sequence file> <source .csv|.txt|.xlsx> import [lookup...] | export <lookup>... | <connection string> import-table <table> [lookup...]: through the engine's Bin/PropertyLoader.dll", a =>
 			{
 				var file = Engine.GetSequenceFileEx(a[0], 0, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				var core = System.Reflection.Assembly.LoadFrom(Path.Combine(Engine.GetTestStandPath(NationalInstruments.TestStand.Interop.API.TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"));
 				object context = core.GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
 					.Invoke(null, new object[] { null, a[1], "", null, null, file, true, false });
-				int first = a[2].EndsWith("-table") ? 4 : 3;
+				int first = a[2] == "import-table" ? 4 : 3;
 				if (first == 4)
 					context.GetType().GetProperty("PropertyTableName").SetValue(context, a[3]);
 				string[] lookups = a.Length > first ? System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(a, first)) : null;
-				object result = context.GetType().GetMethod(a[2].StartsWith("export") ? "Export" : "Import").Invoke(context, new object[] { lookups });
-				if (!a[2].StartsWith("export"))
+				object result = context.GetType().GetMethod(a[2] == "export" ? "Export" : "Import").Invoke(context, new object[] { lookups });
+				if (a[2] != "export")
 				{
 					file.AsPropertyObjectFile().WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
 					System.Console.WriteLine(result);

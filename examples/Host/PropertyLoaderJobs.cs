@@ -73,7 +73,7 @@ namespace Host
 				}
 				return 0;
 			}),
-			Row("property-export", "<sequence file> <target .csv|.txt>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core; prints them", a =>
+			Row("property-export", "<sequence file> <target .csv|.txt> | <connection string> <table>: choose properties of the file (PropertySelectorUndockedExportControl), then export them through the core; prints them", a =>
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				InstallIcons();
@@ -89,7 +89,7 @@ namespace Host
 					form.Controls.Add(selector);
 					form.Controls.Add(ok);
 					selector.Initialize(Engine, new NationalInstruments.TestStand.SeqEdit.Support.Translator(Engine, "PROPERTY_SELECTOR_UI"));
-					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "",
+					selector.InitializePropertySelector(PropertySelectorOperation.Export, file, context, file.GetSequence(0).Name, "", a.Length > 2 ? NI_PropertyLoaderAdvancedConfigurationControl.DatabasePluginId : NI_PropertyLoaderAdvancedConfigurationControl.CSVPluginId, a[1], "", false, "",
 						new List<PropertyLoaderGroupDetails>(), null);
 					if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 						return 1;
@@ -99,6 +99,8 @@ namespace Host
 					lookups.AddRange(group.SelectedLookUpStrings);
 				object exporter = System.Reflection.Assembly.LoadFrom(core).GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
 					.Invoke(null, new object[] { null, a[1], "", PropertySelectorOperation.Export, null, file, true, false });
+				if (a.Length > 2)
+					exporter.GetType().GetProperty("PropertyTableName").SetValue(exporter, a[2]);
 				exporter.GetType().GetMethod("Export").Invoke(exporter, new object[] { lookups });
 				foreach (string lookup in lookups)
 					Console.WriteLine(lookup);

@@ -134,6 +134,28 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ExportSelectorUpdatesTheChosenPropertiesRowsInTheTableAndAddsTheOthers()
+		{
+			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (lookup text, amount numeric, grp text); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 1, 'g1');");
+			try
+			{
+				RunOnExample("Form", f =>
+				{
+					ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Locals.Gain", 0), PropertySelectorCheckedState.Checked);
+					TSUtilsJobsTests.Press(f, "mOkButton");
+				}, "property-export", SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml"), PropertyLoaderUITests.Connection, table);
+				// The limit's row keeps its group; the numeric column reads the values as numbers.
+				Assert.Equal(new[] { "FileGlobals.Limit|1.5|g1", "Sequence[\"MainSequence\"].Locals.Gain|1|" }, PropertyLoaderUITests.Psql("SELECT * FROM " + table + " ORDER BY lookup"));
+			}
+			finally { PropertyLoaderUITests.Psql("DROP TABLE " + table + ";"); }
+		}
+
+		[Fact]
 		public void UndockedSelectorChoosesAPropertyForTheFirstSource()
 		{
 			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");

@@ -162,26 +162,6 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void DatabaseTableExportUpdatesTheLookupsRowAndAddsTheOthers()
-		{
-			if (Shell("pg_isready -q -h localhost") != 0)
-				return;
-			string dir = TableHome("<Prop name=\"Limit\" type=\"Number\" value=\"4.5\"/><Prop name=\"Count\" type=\"Number\" value=\"3\"/>");
-			string table = Path.GetFileName(dir) + " Props";
-			Psql("CREATE TABLE \"" + table + "\" (lookup text, amount numeric, grp text); INSERT INTO \"" + table + "\" VALUES ('FileGlobals.Limit', 1, 'g1');");
-			try
-			{
-				RunHost(dir, "property-import", Path.Combine(dir, "a.seq"), Connection, "export-table", table, "FileGlobals.Limit", "FileGlobals.Count");
-				Assert.Equal(new[] { "FileGlobals.Count|3|", "FileGlobals.Limit|4.5|g1" }, Psql("SELECT * FROM \"" + table + "\" ORDER BY lookup"));
-			}
-			finally
-			{
-				Psql("DROP TABLE \"" + table + "\";");
-				Directory.Delete(dir, true);
-			}
-		}
-
-		[Fact]
 		public void GroupTableGivesTheGroupsAndEachRowsThirdColumnItsGroup()
 		{
 			if (Shell("pg_isready -q -h localhost") != 0)
