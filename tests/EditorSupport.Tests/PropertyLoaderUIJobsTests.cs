@@ -68,17 +68,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void PreviewOfADatabaseSourceImportsTheTableItsOptionsName()
+		public void PreviewOfADatabaseSourceImportsTheFilteredRowsOfTheTableItsOptionsName()
 		{
 			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
 				return;
 			string table = "pl" + Guid.NewGuid().ToString("N");
 			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
-			// The first source made a database source, its table named where the pane's table box sets it.
+			// The first source made a database source, its table named where the pane's table box sets it, with a filter.
 			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
 				.Replace("&quot;Limits.csv&quot;", "&quot;" + PropertyLoaderUITests.Connection + "&quot;")
-				.Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/><Prop name=\"PropertyTableName\" type=\"String\" value=\"" + table + "\"/>"));
-			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (property text, value numeric); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 7.25);");
+				.Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/><Prop name=\"PropertyTableName\" type=\"String\" value=\"" + table + "\"/>" +
+				"<Prop name=\"Filter\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype><Prop name=\"[0]\" type=\"Container\">" +
+				"<Prop name=\"ColumnName\" type=\"String\" value=\"station\"/><Prop name=\"ExpectedValue\" type=\"String\" value=\"A\"/></Prop></Prop>"));
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (property text, value numeric, station text); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 7.25, 'A'), ('FileGlobals.Limit', 9, 'B');");
 			double limit = 0;
 			try
 			{

@@ -37,14 +37,20 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 
 		/// <summary>
 		/// The table's rows as text, after a header row of its column names, as the core reads a CSV file: each row a
-		/// lookup and its value. A null reads as an empty cell.
+		/// lookup and its value. A null reads as an empty cell. Each filter (a column and a value) keeps the rows whose
+		/// column holds that value.
 		/// </summary>
-		public static List<string[]> ReadRows(string connectionString, string table)
+		public static List<string[]> ReadRows(string connectionString, string table, IList<string[]> filters = null)
 		{
 			List<string[]> rows = new List<string[]>();
 			using (NpgsqlConnection connection = new NpgsqlConnection(connectionString))
 			using (NpgsqlCommand command = new NpgsqlCommand("SELECT * FROM " + Quote(table), connection))
 			{
+				for (int i = 0; filters != null && i < filters.Count; i++)
+				{
+					command.CommandText += (i == 0 ? " WHERE " : " AND ") + Quote(filters[i][0]) + " = @filter" + i;
+					command.Parameters.Add(new NpgsqlParameter("filter" + i, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = filters[i][1] });
+				}
 				connection.Open();
 				using (NpgsqlDataReader reader = command.ExecuteReader())
 				{

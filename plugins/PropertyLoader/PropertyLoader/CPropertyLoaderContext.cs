@@ -24,6 +24,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		private readonly SequenceContext mContext;
 		private readonly SequenceFile mSequenceFile;
 		private readonly string mLocation;
+		private readonly List<string[]> mFilters = new List<string[]>();
 
 		public CPropertyLoaderContext(SequenceContext context, string sourcePath, string aliasPath, object operation, SequenceFile sequenceFile, bool isUsingTool, bool useAlias)
 		{
@@ -62,12 +63,23 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		}
 
 		/// <summary>
-		/// Takes the table names from the source's plug-in options, where the pane keeps them.
+		/// Takes the table names and the property table's filters from the source's plug-in options, where the pane keeps them.
 		/// </summary>
 		internal CPropertyLoaderContext UsePluginOptions(PropertyObject pluginSpecificOptions)
 		{
 			PropertyTableName = TableOption(pluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.PropertyTableName) ?? PropertyTableName;
 			GroupTableName = TableOption(pluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.GroupTableName) ?? GroupTableName;
+			if (pluginSpecificOptions != null && pluginSpecificOptions.Exists(PropertyLoaderDatabaseSpecificOptions.Filter, 0))
+			{
+				PropertyObject filters = pluginSpecificOptions.GetPropertyObject(PropertyLoaderDatabaseSpecificOptions.Filter, 0);
+				for (int i = 0; i < filters.GetNumElements(); i++)
+				{
+					// A filter without a column is one the user has not filled in yet.
+					PropertyObject filter = filters.GetPropertyObjectByOffset(i, 0);
+					if (filter.GetValString(PropertyLoaderDatabaseSpecificOptions.ColumnName, 0).Length > 0)
+						mFilters.Add(new[] { filter.GetValString(PropertyLoaderDatabaseSpecificOptions.ColumnName, 0), filter.GetValString(PropertyLoaderDatabaseSpecificOptions.ExpectedValue, 0) });
+				}
+			}
 			return this;
 		}
 
@@ -208,7 +220,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<string[]> ReadTable()
 		{
-			return NI_Database.DatabasePluginHelper.ReadRows(mLocation, PropertyTableName);
+			return NI_Database.DatabasePluginHelper.ReadRows(mLocation, PropertyTableName, mFilters);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

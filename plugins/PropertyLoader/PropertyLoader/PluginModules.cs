@@ -38,6 +38,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			{
 				options.SetValString(PropertyLoaderDatabaseSpecificOptions.GroupTableName, insert, "");
 				options.SetValString(PropertyLoaderDatabaseSpecificOptions.PropertyTableName, insert, "");
+				// The property table's filters: each a column and the value its rows must hold.
+				PropertyObject filters = context.Engine.NewPropertyObject(PropertyValueTypes.PropValType_Container, true, "", 0);
+				filters.ArrayElementPrototype.SetValString(PropertyLoaderDatabaseSpecificOptions.ColumnName, insert, "");
+				filters.ArrayElementPrototype.SetValString(PropertyLoaderDatabaseSpecificOptions.ExpectedValue, insert, "");
+				options.SetPropertyObject(PropertyLoaderDatabaseSpecificOptions.Filter, insert, filters);
 			}
 			else if (Information.Extension == "xlsx")
 				options.SetValString("Worksheet", insert, "");
