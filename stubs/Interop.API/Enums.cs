@@ -536,7 +536,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropValType_Number = 1,
 		Number = PropValType_Number,
 		PropValType_Double = PropValType_Number,
-		PropValType_I32 = PropValType_Number,
 		PropertyValueType_Number = PropValType_Number,
 		kPropValTypeNumber = PropValType_Number,
 		kPropValType_Number = PropValType_Number,
@@ -579,6 +578,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		kPropValType_Enum = PropValType_Enum,
 		kPropValType_Enumeration = PropValType_Enum,
 		tsPropValType_Enum = PropValType_Enum,
+		// The sweep code's spelling for an enumeration's value type.
+		PropValType_I32 = PropValType_Enum,
 		kTSPropValueType_NumericEnum = PropValType_Enum,
 		PropValType_NamedType = 8,
 		PropValType_OpaqueExpression = 9,

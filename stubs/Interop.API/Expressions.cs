@@ -33,8 +33,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		public int PropertyValueTypeFlags { get; set; }
 		public PropertyRepresentations[] AllowedRepresentations { get; set; }
 		public PropertyRepresentations[] AllowedArrayRepresentations { get; set; }
-		public string[] NamedTypes { get; set; }
-		public string[] ArrayOfNamedTypes { get; set; }
+		public string[] NamedTypes { get; set; } = new string[0];
+		public string[] ArrayOfNamedTypes { get; set; } = new string[0];
 
 		// The flag bit of a value, as the callers compute it: String 0x1, Boolean 0x2, Number 0x4, Reference 0x8,
 		// Container 0x10, named type 0x20; arrays of those 0x40 ... 0x800.
@@ -278,7 +278,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				{
 					string two = i + 1 < text.Length ? text.Substring(i, 2) : "";
 					i += two == "==" || two == "!=" || two == "<>" || two == "<=" || two == ">=" || two == "&&" || two == "||" ? 2 : 1;
-					if ("+-*/%<>=!()[].,&|".IndexOf(c) < 0)
+					if ("+-*/%<>=!()[].,&|{}".IndexOf(c) < 0)
 						throw Syntax("Unexpected character '" + c + "'.", start);
 					code = c == '+' ? TokenCode.PlusInt : c == '-' ? TokenCode.MinusInt : (TokenCode)(-1);
 				}
@@ -447,6 +447,21 @@ namespace NationalInstruments.TestStand.Interop.API
 					PropObj inner = Or();
 					Expect(")");
 					return inner;
+				}
+				if (Accept("{"))
+				{
+					// An array literal {a, b, ...}: its elements are of the first one's type.
+					PropObj array = new PropObj(PropertyValueTypes.PropValType_Array);
+					while (!Accept("}"))
+					{
+						if (array.Items.Count > 0)
+							Expect(",");
+						PropObj element = Or().Target.Copy();
+						element.name = "";
+						array.Add(element, -1);
+					}
+					array.prototype = array.Items.Count > 0 ? array.Items[0].Copy() : Num(0);
+					return array;
 				}
 				switch (t.Code)
 				{

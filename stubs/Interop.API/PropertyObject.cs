@@ -887,6 +887,9 @@ namespace NationalInstruments.TestStand.Interop.API
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
+				case PropertyValueTypes.PropValType_Unknown:
+					// The value of an empty expression.
+					return "";
 				default:
 					throw Errors.Make(Errors.TypeMismatch, "Unexpected type: '" + lookupString + "' is not a string.");
 			}

@@ -433,5 +433,78 @@ namespace EditorSupport.Tests
 					yield return child;
 			}
 		}
+
+		// Edits a cell of a property grid on the dialog's thread as the user does: the cell's editor opens, `edit` sets
+		// it, the editor closes (committing). The dialog's refreshes posted by the commit run before this returns.
+		static void EditCell(Form dialog, NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl grid, int row, Action<Control> edit)
+		{
+			dialog.Invoke((Action)(() =>
+			{
+				Assert.True(grid.StartEditing(row, 1));
+				edit(grid.ActiveChildControl);
+				Assert.True(grid.StopEditing());
+			}));
+			Thread.Sleep(300);
+			dialog.Invoke((Action)(() => { }));
+		}
+
+		// The parameter value table's grid view.
+		static DevExpress.XtraGrid.Views.Grid.GridView ValueTable(Form dialog)
+		{
+			Control table = Find<Control>(dialog, "mStrategyValueTable");
+			return (DevExpress.XtraGrid.Views.Grid.GridView)table.GetType().GetField("mGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+		}
+
+		// The values the parameter value table shows.
+		static string[] ShownValues(Form dialog)
+		{
+			string[] values = null;
+			dialog.Invoke((Action)(() =>
+			{
+				var view = ValueTable(dialog);
+				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
+			}));
+			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
+		{
+			string[] log = null, hex = null, custom = null;
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A geometric progression from 1 to 1000 by a factor of 10.
+				EditCell(sweep, grid, 2, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("Logarithmic")));
+				EditCell(sweep, grid, 4, c => Type(c, "1"));
+				EditCell(sweep, grid, 5, c => Type(c, "1000"));
+				EditCell(sweep, grid, 6, c => Type(c, "10"));
+				log = ShownValues(sweep);
+				EditCell(sweep, grid, 3, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("%#x")));
+				hex = ShownValues(sweep);
+				// The table's edit button makes the values the parameter's own (a static array); one is then changed.
+				Click(sweep, "mEditStaticArrayButton");
+				Thread.Sleep(500);
+				sweep.Invoke((Action)(() =>
+				{
+					var view = ValueTable(sweep);
+					view.FocusedRowHandle = 1;
+					view.ShowEditor();
+					view.ActiveEditor.Text = "20";
+					view.UpdateCurrentRow();
+				}));
+				Thread.Sleep(300);
+				custom = ShownValues(sweep);
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal(new[] { "1", "10", "100", "1000" }, log);
+			Assert.Equal(new[] { "0x1", "0xa", "0x64", "0x3e8" }, hex);
+			Assert.Equal(new[] { "0x1", "0x14", "0x64", "0x3e8" }, custom);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"NumericFormat\" type=\"String\" value=\"%#x\"", parametric);
+			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Array\"", parametric);
+			Assert.Contains("<Prop name=\"ArrayExpr\" type=\"String\" value=\"{1,20,100,1000}\"", parametric);
+		}
 	}
 }
