@@ -19,13 +19,29 @@ namespace DragonNet
 	{
 		private const int GlyphSize = 13;
 
+		/// <summary>
+		/// The input window's check box for the element, if it makes one. It is not shown (the
+		/// glyph is drawn); on rows whose controls write the property themselves, toggling sets it.
+		/// </summary>
+		private readonly CheckBox mCheckBox;
+
 		protected DgnTwoState(DgnUIParent p, TIWCreate create, ElementId id) : base(p, create, id)
 		{
+			mCheckBox = p.GetInputWindow().CreateElement(id) as CheckBox;
+			if (mCheckBox != null)
+				mCheckBox.Visible = false;
 		}
 
 		public override Control ActiveControl
 		{
-			get { return null; }
+			get { return mCheckBox; }
+		}
+
+		public override void Dispose()
+		{
+			if (mCheckBox != null)
+				mCheckBox.Dispose();
+			base.Dispose();
 		}
 
 		public static ToggleState GetState(Data data, TIWValueArgs args)
@@ -58,7 +74,10 @@ namespace DragonNet
 			TIWValueArgs args = new TIWValueArgs(window);
 			args.ctlId = mID;
 			ToggleState state = GetState(data, args);
-			data.SetNumericValue(args, state == ToggleState.On ? 0 : 1);
+			if (mCheckBox != null && data.ControlsSetPropertiesDirectly)
+				mCheckBox.Checked = state != ToggleState.On;
+			else
+				data.SetNumericValue(args, state == ToggleState.On ? 0 : 1);
 			Redraw(true);
 		}
 

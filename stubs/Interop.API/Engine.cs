@@ -556,7 +556,14 @@ namespace NationalInstruments.TestStand.Interop.API
 			left = top = width = 0;
 		}
 
-		public void PostUIMessage(Execution execution, Thread thread, UIMessageCodes eventCode, double numericData, string stringData, object activeXData, bool synchronous) { }
+		// The editor's undo stack: an undo item posted with an edit message goes on it, as the editor takes it.
+		readonly UndoStackObj editorUndoStack = new UndoStackObj();
+
+		public void PostUIMessage(Execution execution, Thread thread, UIMessageCodes eventCode, double numericData, string stringData, object activeXData, bool synchronous)
+		{
+			if (activeXData is IUndoItem && (eventCode == UIMessageCodes.UIMsg_StepEditDo || eventCode == UIMessageCodes.UIMsg_EditCommandExecuted))
+				editorUndoStack.Push((IUndoItem)activeXData);
+		}
 		public void DoDotNetGarbageCollection(int options) { GC.Collect(); }
 
 		// The insert menus list the step types and the variable kinds the engine knows.

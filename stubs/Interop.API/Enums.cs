@@ -789,7 +789,6 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	public enum UIMessageCodes
 	{
-		UIMsg_ModalDialog = 30,
 		UIMsg_StepEditDo = 31,
 		UIMsg_EditCommandExecuted = 32,
 	}
