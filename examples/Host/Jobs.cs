@@ -181,6 +181,7 @@ namespace Host
 			Row("configurable-step", "<sequence file> <step>", a => SweepHost.Run(Engine, "configurable-step", a[0], a[1])),
 			Row("path-input", "<sequence file> <step>", a => SweepHost.Run(Engine, "path-input", a[0], a[1])),
 			Row("additional-results", "<sequence file> <step>", a => SweepHost.Run(Engine, "additional-results", a[0], a[1])),
+			Row("sweep-table", "<sequence file> <step>: a Parametric Sweep's parameters pane; its button opens the test vectors", a => SweepHost.Run(Engine, "sweep-table", a[0], a[1])),
 			Row("dotnet-types", "<types file> <assembly> <prefix> <type>...: data types mirroring .NET structs and enums", a => DotNetTypesHost.Types(Engine, a[0], a[1], a[2], a.Skip(3).ToArray())),
 			Row("dotnet-import", "<sequence file> <container lookup>: imports a .NET class's properties into the variable", a => DotNetTypesHost.Import(Engine, a[0], a[1])),
 			Row("create-session", "<sequence file> <step>: the Create Session step's pane", a => StepPanesHost.Run(Engine, "create-session", a[0], a[1])),

@@ -284,7 +284,33 @@ namespace Host
 		public void NotifyTypeAddedOrRemoved(bool added, PropertyObject type, PropertyObjectFile file) { }
 		public Shortcut ResolveShortcut(string commandName) { return Shortcut.None; }
 		public void DropFile(DragEventArgs e) { throw new NotSupportedException(); }
-		public void ShowSweepLoopTestVectorsTable(Step sweepLoopStep, PropertyObject record, ParameterizedInputRecordStream inputStream, ParametricSweepParametersUserControl sweepLoopParametersUserControl, TestVectorsTableLocationsDetail testVectorsTableLocationsDetail) { throw new NotSupportedException(); }
+		// The editor's test-vectors pane as a window over the sweep parameters' panel: the table edits the step
+		// through that panel's edit manager, so enabling or disabling vectors changes the step that panel edits.
+		public void ShowSweepLoopTestVectorsTable(Step sweepLoopStep, PropertyObject record, ParameterizedInputRecordStream inputStream, ParametricSweepParametersUserControl sweepLoopParametersUserControl, TestVectorsTableLocationsDetail testVectorsTableLocationsDetail)
+		{
+			// The editor's settings that the table and its export dialog read, made with their defaults when missing.
+			PropertyObject settings = manager.ConfigFile.Data;
+			int keep = (int)PropertyOptions.PropOption_DoNothingIfExists;
+			if (!settings.Exists("SweepLoopTableShowTestVectors", 0))
+				settings.SetValBoolean("SweepLoopTableShowTestVectors", (int)PropertyOptions.PropOption_InsertIfMissing, true);
+			settings.NewSubProperty("SweepLoopTableExportToCSVDialogDirectoryMRUList", PropertyValueTypes.PropValType_String, true, "", keep);
+			foreach (string name in new[] { "FileName", "DataTag", "FileOpenMode" })
+				settings.NewSubProperty("SweepLoopTableExportToCSVDialog" + name, PropertyValueTypes.PropValType_String, false, "", keep);
+			settings.NewSubProperty("SweepLoopTableExportToCSVDialogDefaultApplicationCheck", PropertyValueTypes.PropValType_Boolean, false, "", keep);
+			var table = new SweepLoopTableControl { Dock = DockStyle.Fill, SweepLoopStep = sweepLoopStep };
+			table.Initialize(this, sweepLoopParametersUserControl.StepSettingsPanel.SelectedSteps.EditManager, sweepLoopParametersUserControl);
+			using (Form form = new Form { Name = "mSweepLoopTestVectorsTable", Text = "Test Vectors - " + sweepLoopStep.Name, Width = 900, Height = 500 })
+			{
+				form.Controls.Add(table);
+				form.Shown += delegate
+				{
+					table.StartGeneratingEditTimeData(record, inputStream, testVectorsTableLocationsDetail == null ? null : testVectorsTableLocationsDetail.SelectedItems);
+					table.UpdateTableState();
+					table.OnFinishingAddingDynamicPane();
+				};
+				form.ShowDialog(sweepLoopParametersUserControl.FindForm());
+			}
+		}
 		public void UpdateForChangedType(PropertyObject type) { }
 		public void UpdateForTypeAddedOrRemoved(bool added, PropertyObject type, PropertyObjectFile file) { }
 	}

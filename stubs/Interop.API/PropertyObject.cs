@@ -165,6 +165,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal string text = "";
 		internal bool boolean;
 		internal object reference;
+		internal bool fieldsAsElements;    // a record made from sweep parameters: its fields answer the array calls
 		internal List<PropObj> items;      // sub-properties of a container, elements of an array
 		internal PropObj prototype;        // element prototype of an array
 		internal string typeName = "";     // named type (or element type name of an array)
@@ -1132,7 +1133,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || Target.fieldsAsElements ? Target.items.Count : 0;
 		}
 
 		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.

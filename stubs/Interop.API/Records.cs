@@ -188,18 +188,26 @@ namespace NationalInstruments.TestStand.Interop.API
 		readonly StreamWriter writer;
 		readonly string path;
 
-		// Options: 1 appends to an existing file; otherwise the file is created anew.
+		// Options (FileOpenModes): 2 appends to an existing file, 1 truncates it, 4 makes a new name beside it;
+		// with none of them an existing file is refused.
 		internal CsvOutput(string path, int options)
 		{
-			this.path = path;
 			string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path));
+			string name = System.IO.Path.Combine(dir, System.IO.Path.GetFileNameWithoutExtension(path)), extension = System.IO.Path.GetExtension(path);
+			for (int n = 1; (options & 4) != 0 && File.Exists(path); n++)
+				path = name + "_" + n + extension;
+			if ((options & 3) == 0 && File.Exists(path))
+				throw Errors.Make(-17206, "The file '" + path + "' already exists.");
+			this.path = path;
 			Directory.CreateDirectory(dir);
-			writer = new StreamWriter(path, (options & 1) != 0);
+			// Each line reaches the file at once: the engine's stream writes what it holds when it is released,
+			// which a stand-in can't see, and callers drop it without closing.
+			writer = new StreamWriter(path, (options & 2) != 0) { AutoFlush = true };
 			AutoFlush = true;
 		}
 
 		public string Path { get { return path; } }
-		public bool AutoFlush { get { return writer.AutoFlush; } set { writer.AutoFlush = value; } }
+		public bool AutoFlush { get; set; }
 
 		public void WriteLine(string line)
 		{
@@ -447,8 +455,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public PropertyObject CreateRecordFromParameters(SequenceContext context, PropertyObject parameters)
 		{
-			PropObj record = new PropObj(PropertyValueTypes.PropValType_Container, "Record");
-			int i = 0;
+			// The sweep table walks the record's fields by offset, one field a parameter, named after it.
+			PropObj record = new PropObj(PropertyValueTypes.PropValType_Container, "Record") { fieldsAsElements = true };
 			foreach (PropObj p in Enabled(parameters))
 			{
 				PropertyObject first = new PropObj(PropertyValueTypes.PropValType_Number);
@@ -456,10 +464,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				if (s.Count > 0)
 					s.GetCurrentValue(ref first);
 				PropObj field = (PropObj)first;
-				string name = S(p, "Specification");
-				field.name = name.Length > 0 ? name : S(p, "Name").Length > 0 ? S(p, "Name") : "Parameter" + i;
+				field.name = p.name;
 				record.Add(field, -1);
-				i++;
 			}
 			return record;
 		}

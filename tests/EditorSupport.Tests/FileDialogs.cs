@@ -25,7 +25,7 @@ namespace EditorSupport.Tests
 			timer.Start();
 		}
 
-		static IEnumerable<Control> All(Control parent)
+		internal static IEnumerable<Control> All(Control parent)
 		{
 			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 		}

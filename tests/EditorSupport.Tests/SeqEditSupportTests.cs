@@ -147,5 +147,22 @@ namespace EditorSupport.Tests
 				Assert.False(list.Visible);
 			}
 		}
+
+		[Fact]
+		public void EnablingTestVectorsIsUndoneToTheStepsEarlierValueEvenWhenItHadNone()
+		{
+			string path = CopyExample("Loops.seq.xml");
+			SequenceFile file = Host.Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			File.Delete(path);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			Step step = Enumerable.Range(0, sequence.GetNumSteps(StepGroups.StepGroup_Main)).Select(i => sequence.GetStep(i, StepGroups.StepGroup_Main)).Single(s => s.Name == "Parametric");
+			var command = new EnableDisableTestVectorCommand(file, "MainSequence", step.UniqueStepId, new byte[] { 1, 0, 1 });
+			Assert.True(command.Do());
+			Assert.Equal(new byte[] { 1, 0, 1 }, step.AsPropertyObject().GetValBinary("EnabledTestVectors", 0));
+			command.Undo();
+			// No array was saved before: the step gets its empty string back.
+			Assert.Equal("", step.AsPropertyObject().GetValString("EnabledTestVectors", 0));
+			Assert.False(command.IncrementsChangeCount);
+		}
 	}
 }

@@ -274,6 +274,50 @@ namespace EditorSupport.Tests
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 		}
 
+		[Fact]
+		public void TestVectorsTableDisablesAVectorAndExportsTheEnabledOnesToCsv()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				int rows = 0;
+				for (int i = 0; i < 50 && rows < 11; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
+				Assert.Equal(11, rows);
+				// The third vector's check box cleared, as a click in its cell does.
+				table.Invoke((Action)(() =>
+				{
+					DataGridView grid = FileDialogs.All(vectors).OfType<DataGridView>().Single();
+					DataGridViewColumn enabled = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == vectors.EnabledRowColumn);
+					vectors.GridView.ClearSelection();
+					vectors.GridView.SelectRow(2);
+					grid[enabled.Index, 2].Value = false;
+				}));
+				Click(table, "mExportToCSVButtonEditView");
+				Form export = next(f => Has(f, "mExportButton"));
+				export.Invoke((Action)(() =>
+				{
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+				}));
+				Click(export, "mExportButton");
+				Closed(export);
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			});
+			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
+			Directory.Delete(dir, true);
+			// One byte a vector, the third 0; the export leaves the disabled vector out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+		}
+
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
 		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
 		{
