@@ -58,7 +58,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		internal bool Allows(PropObj value)
 		{
-			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0;
+			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0
+				|| NamedTypes != null && Array.IndexOf(NamedTypes, value.Target.typeName) >= 0;
 		}
 	}
 
@@ -279,8 +280,16 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		internal static PropObj Evaluate(string text, PropObj context)
 		{
-			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
-			return result.parent != null ? result.Copy() : result;
+			List<Token> tokens = Lex(text ?? "");
+			if (tokens.Count == 0)
+				throw Syntax("The expression is empty.", 0);
+			PropObj result = new Parser(tokens, context, true).ParseAll();
+			if (result.parent == null)
+				return result;
+			// A variable's value keeps its place: callers read the evaluated variable's Parent.
+			PropObj value = result.Copy();
+			value.parent = result.parent;
+			return value;
 		}
 
 		class Parser

@@ -41,6 +41,43 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void CloseSessionPaneAddsTheSessionsPickedInTheSessionDialog()
+		{
+			string path = Write("<Prop name=\"Create\" type=\"Container\" kind=\"Step\" typeName=\"NI_CreateIOSessionAndApplyIOConfig\"><Prop name=\"TS\" type=\"Container\"/></Prop>" +
+				"<Prop name=\"Close\" type=\"Container\" kind=\"Step\" typeName=\"NI_CloseIOSession\"><Prop name=\"TS\" type=\"Container\"/>" +
+				"<Prop name=\"CloseAll\" type=\"Boolean\" value=\"False\"/><Prop name=\"SessionList\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\">" +
+				"<Prop name=\"SessionLocation\" type=\"String\" value=\"\"/><Prop name=\"IgnoreError\" type=\"Boolean\" value=\"True\"/></Prop></Prototype></Prop></Prop>");
+			// A session variable of the file, as the IO configuration's create step makes it.
+			File.WriteAllText(path, File.ReadAllText(path).Replace("<Prop name=\"FileGlobalDefaults\" type=\"Container\"/>",
+				"<Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"DMM1\" type=\"Container\" typeName=\"NI_IOSession\"><Attributes><Prop name=\"SessionData\" type=\"Container\">" +
+				"<Prop name=\"IsCustomPanel\" type=\"Boolean\" value=\"False\"/><Prop name=\"SweepableAttributes\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype></Prop>" +
+				"<Prop name=\"SessionInfo\" type=\"Container\"><Prop name=\"LogicalName\" type=\"String\" value=\"DMM1\"/><Prop name=\"InstrumentType\" type=\"String\" value=\"DMM\"/>" +
+				"<Prop name=\"ModelName\" type=\"String\" value=\"4071\"/><Prop name=\"Location\" type=\"String\" value=\"PXI1Slot2\"/><Prop name=\"ChannelList\" type=\"String\" value=\"\"/></Prop>" +
+				"</Prop></Attributes></Prop></Prop>"));
+			Assert.Equal(0, SweepJobsTests.Play(() => Host.StepPanesHost.Run(Host.Program.Engine, "close-session", path, "Close"), next =>
+			{
+				Form pane = next(f => f is SimpleStepSettingsPanelDialog);
+				SweepJobsTests.Click(pane, "mAddAllIOSessionButton");
+				Form sessions = next(f => f is SweepSessionDialog);
+				sessions.Invoke((Action)(() =>
+				{
+					var tree = SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView");
+					Assert.Equal(new[] { "Steps", "Variables" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+					tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Create").Checked = true;
+					tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
+				}));
+				SweepJobsTests.Click(sessions, "mOKButton");
+				SweepJobsTests.Closed(sessions);
+				SweepJobsTests.Click(pane, "mOKButton");
+			}));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			// The step is kept by its unique id, the variable by its expression.
+			Assert.Matches("name=\"SessionLocation\" type=\"String\" value=\"ID#[^\"]+\"", text);
+			Assert.Contains("name=\"SessionLocation\" type=\"String\" value=\"FileGlobals.DMM1\"", text);
+		}
+
+		[Fact]
 		public void SpecifyingTheGVIGoesThroughATemporaryStepThatIsRemovedAfterwards()
 		{
 			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"/>" +

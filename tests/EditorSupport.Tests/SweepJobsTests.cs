@@ -23,11 +23,20 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user on another thread: `next` waits
-		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
 		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
+		}
+
+		// Runs a host job on a UI thread of its own while `script` plays the user on another thread: `next` waits
+		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		internal static int Play(Func<int> run, Action<Func<Func<Form, bool>, Form>> script)
+		{
 			Exception failure = null;
 			bool done = false;
 			var seen = new System.Collections.Generic.List<Form>();
@@ -67,15 +76,12 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			int result = ModuleUIDialogTests.OnUiThread(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			int result = ModuleUIDialogTests.OnUiThread(run);
 			done = true;
 			watcher.Join();
-			Assert.Equal(0, result);
 			if (failure != null)
 				throw failure;
-			string text = File.ReadAllText(path);
-			File.Delete(path);
-			return text;
+			return result;
 		}
 
 		static bool Has(Form form, string name)
@@ -84,7 +90,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
-		static void Closed(Form dialog)
+		internal static void Closed(Form dialog)
 		{
 			for (int i = 0; i < 300 && !dialog.IsDisposed && dialog.Visible; i++)
 				Thread.Sleep(100);
@@ -93,7 +99,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the named button without waiting, as a click may open a modal dialog.
-		static void Click(Form form, string name)
+		internal static void Click(Form form, string name)
 		{
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
