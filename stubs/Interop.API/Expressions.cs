@@ -149,6 +149,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			int code = ExpressionParser.Check(text, root, out errorMessage, out errorStart, out errorEnd);
 			if (code != 0)
 				return (TSError)code;
+			// Empty is no variable: unless empty is allowed (option 1), a variable is asked for in vain.
+			if (text.Trim().Length == 0 && (options & 1) == 0 && validTypes != null && (validTypes.PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_Variable) != 0)
+			{
+				errorMessage = "The expression is empty.";
+				return (TSError)Errors.SyntaxError;
+			}
 			if (text.Trim().Length == 0 || validTypes == null || root == null)
 				return TSError.TS_Err_NoError;
 			PropObj value = ExpressionParser.Evaluate(text, root);
@@ -280,10 +286,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		internal static PropObj Evaluate(string text, PropObj context)
 		{
-			List<Token> tokens = Lex(text ?? "");
-			if (tokens.Count == 0)
-				throw Syntax("The expression is empty.", 0);
-			PropObj result = new Parser(tokens, context, true).ParseAll();
+			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
 			if (result.parent == null)
 				return result;
 			// A variable's value keeps its place: callers read the evaluated variable's Parent.
