@@ -61,7 +61,10 @@ namespace Host
 						ModuleUI.BLVSelectModuleFromGLL.Display(engine, step.Module as PropertyObject, out cancelled, out name, out gll);
 					// A picker that failed (it showed the error) gives no name: nothing changes.
 					cancelled |= name == null;
-					if (!cancelled)
+					// A pick from a project names the module in it; a pick from a .gll names the GVI in the library.
+					if (!cancelled && job == "nxg-select")
+						module.ModuleQualifiedName = name;
+					else if (!cancelled)
 					{
 						module.QualifiedName = name;
 						module.GLLPath = gll;

@@ -313,7 +313,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool EditProject() { throw NotHere(Store.NoNXGRuntime); }
 		public bool CreatePropertyNodeVI() { throw NotHere(Store.NoNXGRuntime); }
 		public bool DisplaySelectVIDialog(out string qualifiedName, out string gllPath) { throw NotHere(Store.NoNXGRuntime); }
-		public LabVIEWNXGProject GetProjectReference() { throw NotHere(Store.NoNXGRuntime); }
+		public LabVIEWNXGProject GetProjectReference()
+		{
+			string description;
+			if (!IsProjectValid(out description))
+				throw new System.Runtime.InteropServices.COMException(description, Store.NotLoadable);
+			return new NXGProject(Absolute(ProjectPath));
+		}
 		public bool HavePropertiesChanged(out int changedCount, int nodeIndex) { throw NotHere(Store.GviNotLoadable); }
 	}
 

@@ -185,8 +185,31 @@ namespace EditorSupport.Tests
 		{
 			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
 			RunAndClick("nxg-select-gll", "GVI", "mCancelButton", 1);
-			// An NXG project can't be opened here: the picker shows the error and the module stays.
+			// A step without a project: the picker shows the error and the module stays.
 			RunAndClick("nxg-select", "GVI", "mCancelButton", 1);
+		}
+
+		[Fact]
+		public void NXGProjectPickerPutsThePickedModuleInTheStep()
+		{
+			string project = SeqEditSupportTests.CopyExample("Math.lvproject");
+			string path = SequenceFile("LabVIEW NXG Adapter", "<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"" + Path.GetFileName(project) + "\"/></Prop>");
+			// Without a window manager the dialog is never activated (which loads the project): the user refreshes, picks, clicks OK.
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "nxg-select", path, "Call"), "mRefreshButton", dialog => dialog.BeginInvoke((Action)(() =>
+			{
+				var tree = (TreeView)dialog.Controls.Find("mNodeItemsTreeView", true)[0];
+				TreeNode[] sub = tree.Nodes.Find("Sub.gvi", true);
+				if (sub.Length == 0)
+				{
+					dialog.Close();
+					return;
+				}
+				tree.SelectedNode = sub[0];
+				((Button)dialog.Controls.Find("mOKButton", true)[0]).PerformClick();
+			}))));
+			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
+			File.Delete(path);
+			File.Delete(project);
 		}
 
 		[Fact]
