@@ -8,6 +8,7 @@ using System.Text;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface PropertyObject
 	{
 		string Name { get; set; }
@@ -588,7 +589,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
+			// A plain alias node (a context's Locals, Step ...) gives the object it names, even for ""; an object that
+			// keeps its data elsewhere (a module) is itself.
+			return AdapterHooks.View(p.alias != null && (!string.IsNullOrEmpty(lookupString) || p.GetType() == typeof(PropObj)) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -608,7 +611,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj old = container.Child(last);
 			if (old == null && (options & (int)PropertyOptions.PropOption_InsertIfMissing) == 0)
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
+			// Option 0x200 (the editor's list of a step's AutoProps panels): the entry stands for the object, which stays where it is.
+			if ((options & 0x200) != 0)
+				value = new PropObj(value.Target.valueType) { alias = value };
+			else if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
 				value = value.Copy();
 			if (old != null)
 			{
@@ -694,6 +700,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 			else
 				element = new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam ?? "" };
+			if (ExpressionPropObj.IsOne(element.valueType, element.typeName))
+				element = new ExpressionPropObj();
 			if (!asArray)
 				return element;
 			PropObj array = new PropObj(PropertyValueTypes.PropValType_Array) { prototype = element, typeName = element.typeName };
@@ -810,6 +818,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public string GetLocation(PropertyObject relativeTo)
 		{
+			return GetLocation(relativeTo, false);
+		}
+
+		// With names, a step is named in its group (Main.Step1) rather than by its offset (Main[0]).
+		internal string GetLocation(PropertyObject relativeTo, bool withNames)
+		{
 			PropObj top = relativeTo == null ? null : Of(relativeTo).Target;
 			List<string> parts = new List<string>();
 			for (PropObj p = this; p != null && p != top; p = p.parent)
@@ -823,7 +837,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.parent.IsSequenceList ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
+				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -1132,11 +1146,14 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || IsStepGroup ? Target.items.Count : 0;
 		}
 
 		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.
 		internal bool IsSequenceList { get { PropObj t = Target; return t.name == "Seq" && t.items != null && t.items.Count > 0 && t.items.All(x => x is SequenceObj); } }
+
+		// A sequence's step groups hold their steps by name, and answer the array calls as the engine's arrays of steps do.
+		internal bool IsStepGroup { get { PropObj t = Target; return t.parent is SequenceObj && (t.name == "Main" || t.name == "Setup" || t.name == "Cleanup"); } }
 
 		public void SetNumElements(int numElements, OptionsValue options)
 		{
@@ -1231,7 +1248,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Get(lookupString).Target;
 			typeDisplayName = new PropType(p).DisplayString;
-			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.GetFormattedValue("", 0, "", true, ",");
+			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.valueType == PropertyValueTypes.PropValType_Enum ? p.GetValString("", 0) : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
@@ -1398,7 +1415,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			this.p = p.Target;
 		}
 
-		public PropertyValueTypes ValueType { get { return p.IsSequenceList ? PropertyValueTypes.PropValType_Array : p.valueType; } }
+		public PropertyValueTypes ValueType { get { return p.IsSequenceList || p.IsStepGroup ? PropertyValueTypes.PropValType_Array : p.valueType; } }
 		public PropertyRepresentations Representation
 		{
 			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }
