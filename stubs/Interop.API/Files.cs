@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
@@ -311,6 +312,14 @@ namespace NationalInstruments.TestStand.Interop.API
 	internal static class TypeRegistry
 	{
 		internal static readonly TypeList Palette = new TypeList();
+
+		// The palette starts with the engine's own types (EngineTypes.xml).
+		static TypeRegistry()
+		{
+			using (Stream stream = typeof(TypeRegistry).Assembly.GetManifestResourceStream("EngineTypes.xml"))
+				foreach (XElement t in XElement.Load(stream).Element("Types").Elements("Prop"))
+					Palette.InsertType(XmlForm.FromXml(t), -1, TypeCategories.TypeCategory_CustomDataTypes);
+		}
 
 		internal static PropObj Find(PropObj context, string typeName)
 		{

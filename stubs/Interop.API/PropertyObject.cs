@@ -173,6 +173,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal string comment = "";
 		internal string numericFormat = "";
 		internal PropObj attributes;
+		internal PropObj instanceAttributes; // a type definition's own attributes as a property (its attributes are its type's)
 		internal PropObj enumerators;
 		internal PropObj alias;            // an alias node stands for another node
 		internal bool isTypeDefinition;
@@ -488,6 +489,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			typeVersion = src.typeVersion;
 			prototype = src.prototype == null ? null : src.prototype.Copy();
 			attributes = src.attributes == null ? null : src.attributes.Copy();
+			instanceAttributes = src.instanceAttributes == null ? null : src.instanceAttributes.Copy();
 			enumerators = src.enumerators == null ? null : src.enumerators.Copy();
 			if (src.items == null)
 				items = null;
@@ -525,21 +527,33 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string NumericFormat { get { return Target.numericFormat; } set { Target.numericFormat = value ?? ""; } }
 		public PropertyObjectType Type { get { return new PropType(Target); } }
 
+		// A root type definition's Attributes are its own (where an adapter keeps its settings of the type); its
+		// TypeAttributes are the type's.
 		public PropertyObject Attributes
 		{
 			get
 			{
 				PropObj t = Target;
-				if (t.attributes == null)
-					t.attributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
-				return t.attributes;
+				if (!t.isTypeDefinition)
+					return t.OwnAttributes();
+				if (t.instanceAttributes == null)
+					t.instanceAttributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
+				return t.instanceAttributes;
 			}
 		}
 
+		internal PropObj OwnAttributes()
+		{
+			PropObj t = Target;
+			if (t.attributes == null)
+				t.attributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
+			return t.attributes;
+		}
+
 		// A part of a type definition (a field, even one of a named type) keeps its own type attributes; an instance sees its type's.
-		public PropertyObject TypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null ? def.Attributes : Attributes; } }
-		public bool HasAttributes { get { return Target.attributes != null && Target.attributes.items.Count > 0; } }
-		public bool HasTypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null && def.HasAttributes; } }
+		public PropertyObject TypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null ? def.OwnAttributes() : Attributes; } }
+		public bool HasAttributes { get { PropObj a = Target.isTypeDefinition ? Target.instanceAttributes : Target.attributes; return a != null && a.items.Count > 0; } }
+		public bool HasTypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null && def.Target.attributes != null && def.Target.attributes.items.Count > 0; } }
 
 		public PropertyObject ArrayElementPrototype
 		{
@@ -706,6 +720,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj i = Copy();
 			i.isTypeDefinition = false;
+			i.instanceAttributes = null;
 			i.typeName = typeName.Length > 0 ? typeName : name;
 			return i;
 		}
@@ -1270,16 +1285,16 @@ namespace NationalInstruments.TestStand.Interop.API
 				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, item.GetValString("EnumeratorName", 0)) { number = item.GetValNumber("EnumeratorValue", 0) }, -1);
 			foreach (string flag in new[] { "TestStand.Enum.IsFlags", "TestStand.Enum.IsStrict" })
 				if (given.attributes != null && given.attributes.Find(flag) != null)
-					t.Attributes.SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
+					t.OwnAttributes().SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
 			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.
 			PropObj settings = e.attributes == null ? null : e.attributes.Find("TestStand.Enum");
 			if (settings != null)
 			{
-				PropObj old = ((PropObj)t.Attributes).Find("TestStand.Enum");
+				PropObj old = t.OwnAttributes().Find("TestStand.Enum");
 				changed |= old == null || !old.SameAs(settings);
-				t.Attributes.SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
+				t.OwnAttributes().SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
 			}
 			return changed;
 		}

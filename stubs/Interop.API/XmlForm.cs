@@ -66,6 +66,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				e.Add(new XElement("Prototype", ToXml(p.prototype)));
 			if (p.attributes != null && p.attributes.items.Count > 0)
 				e.Add(new XElement("Attributes", p.attributes.items.Select(ToXml)));
+			if (p.instanceAttributes != null && p.instanceAttributes.items.Count > 0)
+				e.Add(new XElement("InstanceAttributes", p.instanceAttributes.items.Select(ToXml)));
 			if (p.enumerators != null && p.enumerators.items.Count > 0)
 				e.Add(new XElement("Enumerators", p.enumerators.items.Select(ToXml)));
 			if (p.items != null)
@@ -101,7 +103,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			XElement attrs = e.Element("Attributes");
 			if (attrs != null)
 				foreach (XElement a in attrs.Elements("Prop"))
-					((PropObj)p.Attributes).Add(FromXml(a), -1);
+					p.OwnAttributes().Add(FromXml(a), -1);
+			attrs = e.Element("InstanceAttributes");
+			if (attrs != null)
+				foreach (XElement a in attrs.Elements("Prop"))
+					(p.instanceAttributes = p.instanceAttributes ?? new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = p }).Add(FromXml(a), -1);
 			XElement enums = e.Element("Enumerators");
 			if (enums != null)
 				foreach (XElement a in enums.Elements("Prop"))

@@ -9,6 +9,7 @@ namespace EditorSupport.Tests
 
 	public struct ProbeRange
 	{
+		[NationalInstruments.TestStand.TSInterfaces.NI_AutoPropsPanelSettings(DisplayName = "Lowest")]
 		public double Low;
 		public double High;
 	}
@@ -59,6 +60,37 @@ namespace EditorSupport.Tests
 			Assert.Contains("name=\"Units\" type=\"Enum\" typeName=\"Dnt_ProbeUnits\"", text);
 			Assert.Contains("name=\"Range\" type=\"Container\" typeName=\"Dnt_ProbeRange\"", text);
 			Assert.Equal(8, text.Split(new[] { "name=\"AutoPropsPanelSettings\"" }, StringSplitOptions.None).Length - 1);
+			// A field's panel settings are the engine's NI_AutoPropsPanelSettings, filled from its .NET attribute as expressions.
+			Assert.Contains("<Prop name=\"DisplayName\" type=\"String\" value=\"&quot;Lowest&quot;\" />", text);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void ReimportingAnUnchangedStructChangesNothingAndAChangedDefaultChangesTheType()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "dnr" + Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"TypePalette\"><Types/><Prop name=\"\" type=\"Container\"/></PropertyObjectFile>");
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				string[] types = { typeof(ProbeUnits).FullName, typeof(ProbeReading).FullName };
+				Host.DotNetTypesHost.Types(Host.Program.Engine, path, typeof(ProbeUnits).Assembly.Location, "Dnr_", types);
+				// The second run reads the saved file back.
+				Host.DotNetTypesHost.Types(Host.Program.Engine, path, typeof(ProbeUnits).Assembly.Location, "Dnr_", types);
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.Equal(new[] { typeof(ProbeUnits).FullName + " unchanged", typeof(ProbeReading).FullName + " unchanged" }, output.ToString().Replace("\r", "").Split('\n').Skip(5).Take(2));
+			bool read;
+			var file = Host.Program.Engine.ReadPropertyObjectFile(path, out read, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt, 0);
+			// A field's default comes from the instance given.
+			Assert.True(NationalInstruments.TestStand.DotNetAdapterSupport.AutoPropsSupport.CreateTypeForDotNetObject(new ProbeRange { Low = 1 }, file, "Dnr_"));
+			Assert.Equal(1, Host.Program.Engine.GetTypeDefinition("Dnr_ProbeRange").GetValNumber("Low", 0));
+			Assert.False(NationalInstruments.TestStand.DotNetAdapterSupport.AutoPropsSupport.CreateTypeForDotNetObject(new ProbeRange { Low = 1 }, file, "Dnr_"));
 			File.Delete(path);
 		}
 
