@@ -68,6 +68,80 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewOfADatabaseSourceImportsTheTableItsOptionsName()
+		{
+			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			// The first source made a database source, its table named where the pane's table box sets it.
+			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
+				.Replace("&quot;Limits.csv&quot;", "&quot;" + PropertyLoaderUITests.Connection + "&quot;")
+				.Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/><Prop name=\"PropertyTableName\" type=\"String\" value=\"" + table + "\"/>"));
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (property text, value numeric); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 7.25);");
+			double limit = 0;
+			try
+			{
+				Assert.Equal("1", RunOnExample("ImportPreviewForm", f =>
+				{
+					limit = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination)
+						.FileObject.Data.GetValNumber("FileGlobalDefaults.Limit", 0);
+					f.Close();
+				}, "property-preview", path, "Load Limits"));
+			}
+			finally { PropertyLoaderUITests.Psql("DROP TABLE " + table + ";"); }
+			Assert.Equal(7.25, limit);
+		}
+
+		[Fact]
+		public void PreviewImportsARowNamedByAnAliasOfTheSourcesAliasFile()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\n<Low>,0.5\r\n");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\nLow,Sequence[MainSequence].Step[Check Voltage].Limits.Low\r\n");
+			// The first source's advanced options name the alias file and use it.
+			string text = File.ReadAllText(path);
+			text = ReplaceFirst(ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\""),
+				"\"UseAlias\" type=\"Boolean\" value=\"False\"", "\"UseAlias\" type=\"Boolean\" value=\"True\"");
+			File.WriteAllText(path, text);
+			double low = -1;
+			RunOnExample("ImportPreviewForm", f =>
+			{
+				// The imported copy is the preview's second file.
+				low = ((ImportPreviewControl)f.Controls[0]).GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject
+					.AsPropertyObject().GetValNumber("Seq.MainSequence.Main[\"Check Voltage\"].Limits.Low", 0);
+				f.Close();
+			}, "property-preview", path, "Load Limits");
+			Assert.Equal(0.5, low);
+		}
+
+		static string ReplaceFirst(string text, string what, string by)
+		{
+			int at = text.IndexOf(what, StringComparison.Ordinal);
+			return text.Substring(0, at) + by + text.Substring(at + what.Length);
+		}
+
+		[Fact]
+		public void SelectorTreeLeavesOutTheLoaderStepAndNamesAStepByItsId()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string csv = Path.ChangeExtension(path, ".csv");
+			int steps = -1;
+			string output = RunOnExample("Form", f =>
+			{
+				ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+				// Only the step after the loader step is left in the main group.
+				steps = cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main", 0).GetNumElements();
+				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main[0].Limits.Low", 0), PropertySelectorCheckedState.Checked);
+				TSUtilsJobsTests.Press(f, "mOkButton");
+			}, "property-export", path, csv);
+			Assert.Equal(1, steps);
+			// The job names steps by their names.
+			Assert.Equal("Sequence[\"MainSequence\"].Step[\"Check Voltage\"].Limits.Low", output);
+			Assert.EndsWith(",0\r\n", File.ReadAllText(csv));
+		}
+
+		[Fact]
 		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
 		{
 			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
