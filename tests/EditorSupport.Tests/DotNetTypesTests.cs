@@ -95,6 +95,86 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ImportDialogInItsOwnDomainImportsAClassOfAModuleIntoTheVariable()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml"), module = Path.ChangeExtension(path, ".dll");
+			var compiled = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = module },
+				"namespace Bench { public enum Coupling { AC, DC } public class Meter { public double Range = 10; public string Mode = \"volts\"; public Coupling Coupling = Coupling.DC; public bool AutoZero { get { return true; } } } }");
+			Assert.Empty(compiled.Errors);
+			Exception failure = null;
+			// The dialog runs in a domain of its own: the watcher finds it by id (the runtime's InvokeInDomainByID) and drives it from there.
+			var invoke = typeof(AppDomain).GetMethod("InvokeInDomainByID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			var drive = typeof(DotNetTypesTests).GetMethod("Drive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			var watcher = new System.Threading.Thread(() =>
+			{
+				try
+				{
+					for (int i = 0; i < 300; i++, System.Threading.Thread.Sleep(200))
+						for (int id = AppDomain.CurrentDomain.Id + 1; id < AppDomain.CurrentDomain.Id + 64; id++)
+							try
+							{
+								if ((bool)invoke.Invoke(null, new object[] { id, drive, null, new object[] { module } }))
+									return;
+							}
+							catch (System.Reflection.TargetInvocationException e) when (e.InnerException is AppDomainUnloadedException)
+							{
+							}
+				}
+				catch (Exception e)
+				{
+					failure = e;
+				}
+			});
+			watcher.Start();
+			var output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Host.DotNetTypesHost.Import(Host.Program.Engine, path, "Seq.MainSequence.Locals"));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+				watcher.Join();
+			}
+			Assert.Null(failure);
+			// The class's number, string, enum and Boolean members join the variable (saved with the file).
+			Assert.Equal("Locals: x Range Mode Coupling AutoZero", output.ToString().Trim());
+			Assert.Contains("name=\"Coupling\" type=\"String\" value=\"DC\"", File.ReadAllText(path));
+			File.Delete(path);
+			File.Delete(module);
+		}
+
+		// In the dialog's domain: picks the module through Browse, then its Meter class, and accepts. A step that doesn't
+		// end in time (a message box of the file dialog) closes the domain's forms, so the job never hangs.
+		static bool Drive(string module)
+		{
+			var dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "ImportAutoPropsFromDotNetModuleDialog");
+			if (dialog == null)
+				return false;
+			Action browse = () =>
+			{
+				FileDialogs.Answer(module);
+				dialog.Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "Browse...").PerformClick();
+			};
+			Action accept = () =>
+			{
+				var classes = dialog.Controls.OfType<System.Windows.Forms.ListBox>().First(l => !(l is System.Windows.Forms.CheckedListBox));
+				classes.SelectedIndex = classes.Items.IndexOf("Bench.Meter");
+				((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+			};
+			foreach (Action step in new[] { browse, accept })
+				if (!dialog.BeginInvoke(step).AsyncWaitHandle.WaitOne(20000))
+				{
+					foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Reverse().ToList())
+						form.BeginInvoke((Action)form.Close);
+					throw new TimeoutException("the import dialog did not answer");
+				}
+			return true;
+		}
+
+		[Fact]
 		public void ImportTakesTheChosenNumberStringAndBooleanMembersWithTheirDefaults()
 		{
 			var variable = new NationalInstruments.TestStand.Interop.API.EngineClass().NewPropertyObject(NationalInstruments.TestStand.Interop.API.PropertyValueTypes.PropValType_Container, false, "", 0);

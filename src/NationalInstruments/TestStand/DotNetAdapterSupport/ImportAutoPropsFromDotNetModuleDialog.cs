@@ -78,7 +78,9 @@ namespace NationalInstruments.TestStand.DotNetAdapterSupport
 			CancelButton = cancel;
 			browse.Click += (s, e) =>
 			{
-				using (var dlg = new OpenFileDialog { Filter = ".NET assemblies (*.dll;*.exe)|*.dll;*.exe" })
+				// Starts in the folder of the path in the box, else the current folder.
+				var folder = mAssemblyPathTextBox.Text.Length > 0 ? System.IO.Path.GetDirectoryName(mAssemblyPathTextBox.Text) : null;
+				using (var dlg = new OpenFileDialog { Filter = ".NET assemblies (*.dll;*.exe)|*.dll;*.exe", InitialDirectory = System.IO.Directory.Exists(folder) ? folder : Environment.CurrentDirectory })
 				{
 					if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
