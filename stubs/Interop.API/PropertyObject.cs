@@ -516,7 +516,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- PropertyObject
 		public virtual string Name
 		{
-			get { return name; }
+			// An array element the code has not named has no name; "[n]" is its location.
+			get { return IsArrayElement() && name == "[" + parent.items.IndexOf(this) + "]" ? "" : name; }
 			set { name = value ?? ""; }
 		}
 
@@ -837,7 +838,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
+				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames || p.IsArrayElement() ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -1373,7 +1374,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			string path = "";
 			for (PropObj p = this; p != null && p != top && p.parent != null; p = p.parent)
 			{
-				string part = p is SequenceObj || p is StepObj ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
+				string part = p is SequenceObj || p is StepObj || p.IsArrayElement() ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
 				path = part + (path.Length == 0 || path.StartsWith("[") ? "" : ".") + path;
 			}
 			return path;

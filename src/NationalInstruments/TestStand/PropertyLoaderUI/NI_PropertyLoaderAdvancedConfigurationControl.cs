@@ -209,9 +209,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             mTreeView.Nodes.Clear();
 
             PropertyObjectArrayAccessor poArrayAccessor = this.SelectedSteps.GetPropertyObjectArrayAccessor("PropertyLoaderSources", null);
-            // The specifier reads each array element's own value, which becomes the root node
+            // The specifier reads each array element's name (the source's name), which becomes the root node
             // text.
-            IPropertySpecifier psRValueSpecifier = PropertyObjectCollectionBase.GetPropertySpecifier(string.Empty, PropertyObjectElements.PropObjElement_Value);
+            IPropertySpecifier psRValueSpecifier = PropertyObjectCollectionBase.GetPropertySpecifier(string.Empty, PropertyObjectElements.PropObjElement_Name);
 
             // Each source gets a root node and then exactly two children in a fixed order. The
             // selection restore, GotoChildControl and SetSourceIndexInSharedData all depend on
