@@ -33,8 +33,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		public int PropertyValueTypeFlags { get; set; }
 		public PropertyRepresentations[] AllowedRepresentations { get; set; }
 		public PropertyRepresentations[] AllowedArrayRepresentations { get; set; }
-		public string[] NamedTypes { get; set; }
-		public string[] ArrayOfNamedTypes { get; set; }
+		public string[] NamedTypes { get; set; } = new string[0];
+		public string[] ArrayOfNamedTypes { get; set; } = new string[0];
 
 		// The flag bit of a value, as the callers compute it: String 0x1, Boolean 0x2, Number 0x4, Reference 0x8,
 		// Container 0x10, named type 0x20; arrays of those 0x40 ... 0x800.
@@ -167,6 +167,35 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
+	// A property of the engine's Expression data type (a string named "Expression") is also an expression: its value is the text.
+	internal class ExpressionPropObj : PropObj, Expression
+	{
+		internal ExpressionPropObj() : base(PropertyValueTypes.PropValType_String)
+		{
+			typeName = "Expression";
+		}
+
+		internal static bool IsOne(PropertyValueTypes valueType, string typeName)
+		{
+			return valueType == PropertyValueTypes.PropValType_String && typeName == "Expression";
+		}
+
+		protected override PropObj NewOfSameKind()
+		{
+			return new ExpressionPropObj();
+		}
+
+		Expression Parsed { get { return new ExpressionObj(null) { Text = GetValString("", 0) }; } }
+		string Expression.Text { get { return GetValString("", 0); } set { SetValString("", 0, value ?? ""); } }
+		int Expression.NumTokens { get { return Parsed.NumTokens; } }
+		void Expression.Tokenize(int options, int reserved) { }
+		void Expression.GetToken(int tokenIndex, out TokenCode tokenCode, out int startIndex, out int endIndex, out string tokenText) { Parsed.GetToken(tokenIndex, out tokenCode, out startIndex, out endIndex, out tokenText); }
+		object Expression.GetConstantValue() { return Parsed.GetConstantValue(); }
+		PropertyObject Expression.Evaluate(PropertyObject context, OptionsValue options) { return Parsed.Evaluate(context, options); }
+		bool Expression.Validate(PropertyObject context, bool allowEmpty, int options, out string errorMessage, out int errorStart, out int errorEnd) { return Parsed.Validate(context, allowEmpty, options, out errorMessage, out errorStart, out errorEnd); }
+		TSError Expression.ValidateEvaluationType(EvaluationTypes validTypes, PropertyObject[] additionalConstants, PropertyObject context, int options, out string errorMessage, out int errorStart, out int errorEnd) { return Parsed.ValidateEvaluationType(validTypes, additionalConstants, context, options, out errorMessage, out errorStart, out errorEnd); }
+	}
+
 	// The expression language: literals (numbers, "strings", True, False), lookups (Locals.x, Step.Result.Numeric,
 	// a.b[2]), unary - and !, * / %, + -, comparisons, == !=, && ||, parentheses. + of two strings concatenates.
 	internal static class ExpressionParser
@@ -256,7 +285,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				{
 					string two = i + 1 < text.Length ? text.Substring(i, 2) : "";
 					i += two == "==" || two == "!=" || two == "<>" || two == "<=" || two == ">=" || two == "&&" || two == "||" ? 2 : 1;
-					if ("+-*/%<>=!()[].,&|".IndexOf(c) < 0)
+					if ("+-*/%<>=!()[].,&|{}".IndexOf(c) < 0)
 						throw Syntax("Unexpected character '" + c + "'.", start);
 					code = c == '+' ? TokenCode.PlusInt : c == '-' ? TokenCode.MinusInt : (TokenCode)(-1);
 				}
@@ -430,6 +459,21 @@ namespace NationalInstruments.TestStand.Interop.API
 					PropObj inner = Or();
 					Expect(")");
 					return inner;
+				}
+				if (Accept("{"))
+				{
+					// An array literal {a, b, ...}: its elements are of the first one's type.
+					PropObj array = new PropObj(PropertyValueTypes.PropValType_Array);
+					while (!Accept("}"))
+					{
+						if (array.Items.Count > 0)
+							Expect(",");
+						PropObj element = Or().Target.Copy();
+						element.name = "";
+						array.Add(element, -1);
+					}
+					array.prototype = array.Items.Count > 0 ? array.Items[0].Copy() : Num(0);
+					return array;
 				}
 				switch (t.Code)
 				{

@@ -8,6 +8,7 @@ using System.Text;
 
 namespace NationalInstruments.TestStand.Interop.API
 {
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface PropertyObject
 	{
 		string Name { get; set; }
@@ -173,6 +174,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal string comment = "";
 		internal string numericFormat = "";
 		internal PropObj attributes;
+		internal PropObj instanceAttributes; // a type definition's own attributes as a property (its attributes are its type's)
 		internal PropObj enumerators;
 		internal PropObj alias;            // an alias node stands for another node
 		internal bool isTypeDefinition;
@@ -488,6 +490,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			typeVersion = src.typeVersion;
 			prototype = src.prototype == null ? null : src.prototype.Copy();
 			attributes = src.attributes == null ? null : src.attributes.Copy();
+			instanceAttributes = src.instanceAttributes == null ? null : src.instanceAttributes.Copy();
 			enumerators = src.enumerators == null ? null : src.enumerators.Copy();
 			if (src.items == null)
 				items = null;
@@ -516,7 +519,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- PropertyObject
 		public virtual string Name
 		{
-			get { return name; }
+			// An array element the code has not named has no name; "[n]" is its location.
+			get { return IsArrayElement() && name == "[" + parent.items.IndexOf(this) + "]" ? "" : name; }
 			set { name = value ?? ""; }
 		}
 
@@ -525,21 +529,33 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string NumericFormat { get { return Target.numericFormat; } set { Target.numericFormat = value ?? ""; } }
 		public PropertyObjectType Type { get { return new PropType(Target); } }
 
+		// A root type definition's Attributes are its own (where an adapter keeps its settings of the type); its
+		// TypeAttributes are the type's.
 		public PropertyObject Attributes
 		{
 			get
 			{
 				PropObj t = Target;
-				if (t.attributes == null)
-					t.attributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
-				return t.attributes;
+				if (!t.isTypeDefinition)
+					return t.OwnAttributes();
+				if (t.instanceAttributes == null)
+					t.instanceAttributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
+				return t.instanceAttributes;
 			}
 		}
 
+		internal PropObj OwnAttributes()
+		{
+			PropObj t = Target;
+			if (t.attributes == null)
+				t.attributes = new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = t };
+			return t.attributes;
+		}
+
 		// A part of a type definition (a field, even one of a named type) keeps its own type attributes; an instance sees its type's.
-		public PropertyObject TypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null ? def.Attributes : Attributes; } }
-		public bool HasAttributes { get { return Target.attributes != null && Target.attributes.items.Count > 0; } }
-		public bool HasTypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null && def.HasAttributes; } }
+		public PropertyObject TypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null ? def.OwnAttributes() : Attributes; } }
+		public bool HasAttributes { get { PropObj a = Target.isTypeDefinition ? Target.instanceAttributes : Target.attributes; return a != null && a.items.Count > 0; } }
+		public bool HasTypeAttributes { get { PropObj def = IsTypeDefinition ? Target : Definition; return def != null && def.Target.attributes != null && def.Target.attributes.items.Count > 0; } }
 
 		public PropertyObject ArrayElementPrototype
 		{
@@ -589,7 +605,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		public PropertyObject GetPropertyObject(string lookupString, OptionsValue options = default(OptionsValue))
 		{
 			PropObj p = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0 ? GetForSet(lookupString, options, PropertyValueTypes.PropValType_Container) : Get(lookupString);
-			return AdapterHooks.View(p.alias != null && !string.IsNullOrEmpty(lookupString) ? p.Target : p);
+			// A plain alias node (a context's Locals, Step ...) gives the object it names, even for ""; an object that
+			// keeps its data elsewhere (a module) is itself.
+			return AdapterHooks.View(p.alias != null && (!string.IsNullOrEmpty(lookupString) || p.GetType() == typeof(PropObj)) ? p.Target : p);
 		}
 
 		public void SetPropertyObject(string lookupString, OptionsValue options, PropertyObject newValue)
@@ -609,7 +627,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj old = container.Child(last);
 			if (old == null && (options & (int)PropertyOptions.PropOption_InsertIfMissing) == 0)
 				throw Errors.Make(Errors.UnknownProperty, "Unknown variable or property name '" + lookupString + "'.");
-			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
+			// Option 0x200 (the editor's list of a step's AutoProps panels): the entry stands for the object, which stays where it is.
+			if ((options & 0x200) != 0)
+				value = new PropObj(value.Target.valueType) { alias = value };
+			else if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
 				value = value.Copy();
 			if (old != null)
 			{
@@ -695,6 +716,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 			else
 				element = new PropObj(valueType == PropertyValueTypes.PropValType_NamedType ? PropertyValueTypes.PropValType_Container : valueType) { typeName = typeNameParam ?? "" };
+			if (ExpressionPropObj.IsOne(element.valueType, element.typeName))
+				element = new ExpressionPropObj();
 			if (!asArray)
 				return element;
 			PropObj array = new PropObj(PropertyValueTypes.PropValType_Array) { prototype = element, typeName = element.typeName };
@@ -706,6 +729,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj i = Copy();
 			i.isTypeDefinition = false;
+			i.instanceAttributes = null;
 			i.typeName = typeName.Length > 0 ? typeName : name;
 			return i;
 		}
@@ -811,6 +835,12 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public string GetLocation(PropertyObject relativeTo)
 		{
+			return GetLocation(relativeTo, false);
+		}
+
+		// With names, a step is named in its group (Main.Step1) rather than by its offset (Main[0]).
+		internal string GetLocation(PropertyObject relativeTo, bool withNames)
+		{
 			PropObj top = relativeTo == null ? null : Of(relativeTo).Target;
 			List<string> parts = new List<string>();
 			for (PropObj p = this; p != null && p != top; p = p.parent)
@@ -824,7 +854,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.parent.IsSequenceList ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
+				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames || p.IsArrayElement() ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -874,6 +904,9 @@ namespace NationalInstruments.TestStand.Interop.API
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
+				case PropertyValueTypes.PropValType_Unknown:
+					// The value of an empty expression.
+					return "";
 				default:
 					throw Errors.Make(Errors.TypeMismatch, "Unexpected type: '" + lookupString + "' is not a string.");
 			}
@@ -1133,11 +1166,14 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || Target.fieldsAsElements ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || IsStepGroup || Target.fieldsAsElements ? Target.items.Count : 0;
 		}
 
 		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.
 		internal bool IsSequenceList { get { PropObj t = Target; return t.name == "Seq" && t.items != null && t.items.Count > 0 && t.items.All(x => x is SequenceObj); } }
+
+		// A sequence's step groups hold their steps by name, and answer the array calls as the engine's arrays of steps do.
+		internal bool IsStepGroup { get { PropObj t = Target; return t.parent is SequenceObj && (t.name == "Main" || t.name == "Setup" || t.name == "Cleanup"); } }
 
 		public void SetNumElements(int numElements, OptionsValue options)
 		{
@@ -1232,7 +1268,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = Get(lookupString).Target;
 			typeDisplayName = new PropType(p).DisplayString;
-			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.GetFormattedValue("", 0, "", true, ",");
+			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.valueType == PropertyValueTypes.PropValType_Enum ? p.GetValString("", 0) : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
 		public TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue))
@@ -1270,16 +1306,16 @@ namespace NationalInstruments.TestStand.Interop.API
 				e.Add(new PropObj(PropertyValueTypes.PropValType_Enum, item.GetValString("EnumeratorName", 0)) { number = item.GetValNumber("EnumeratorValue", 0) }, -1);
 			foreach (string flag in new[] { "TestStand.Enum.IsFlags", "TestStand.Enum.IsStrict" })
 				if (given.attributes != null && given.attributes.Find(flag) != null)
-					t.Attributes.SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
+					t.OwnAttributes().SetValBoolean(flag, (int)PropertyOptions.PropOption_InsertIfMissing, given.attributes.GetValBoolean(flag, 0));
 			bool changed = t.enumerators == null || !t.enumerators.SameAs(e);
 			t.enumerators = e;
 			// The enumerators' own "TestStand.Enum" attributes (IsFlags, IsStrict) become the type's.
 			PropObj settings = e.attributes == null ? null : e.attributes.Find("TestStand.Enum");
 			if (settings != null)
 			{
-				PropObj old = ((PropObj)t.Attributes).Find("TestStand.Enum");
+				PropObj old = t.OwnAttributes().Find("TestStand.Enum");
 				changed |= old == null || !old.SameAs(settings);
-				t.Attributes.SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
+				t.OwnAttributes().SetPropertyObject("TestStand.Enum", (int)PropertyOptions.PropOption_InsertIfMissing, settings);
 			}
 			return changed;
 		}
@@ -1357,7 +1393,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			string path = "";
 			for (PropObj p = this; p != null && p != top && p.parent != null; p = p.parent)
 			{
-				string part = p is SequenceObj || p is StepObj ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
+				string part = p is SequenceObj || p is StepObj || p.IsArrayElement() ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
 				path = part + (path.Length == 0 || path.StartsWith("[") ? "" : ".") + path;
 			}
 			return path;
@@ -1399,7 +1435,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			this.p = p.Target;
 		}
 
-		public PropertyValueTypes ValueType { get { return p.IsSequenceList ? PropertyValueTypes.PropValType_Array : p.valueType; } }
+		public PropertyValueTypes ValueType { get { return p.IsSequenceList || p.IsStepGroup ? PropertyValueTypes.PropValType_Array : p.valueType; } }
 		public PropertyRepresentations Representation
 		{
 			get { return p.valueType == PropertyValueTypes.PropValType_Number || p.valueType == PropertyValueTypes.PropValType_Enum ? p.representation : PropertyRepresentations.None; }

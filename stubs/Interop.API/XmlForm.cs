@@ -66,6 +66,8 @@ namespace NationalInstruments.TestStand.Interop.API
 				e.Add(new XElement("Prototype", ToXml(p.prototype)));
 			if (p.attributes != null && p.attributes.items.Count > 0)
 				e.Add(new XElement("Attributes", p.attributes.items.Select(ToXml)));
+			if (p.instanceAttributes != null && p.instanceAttributes.items.Count > 0)
+				e.Add(new XElement("InstanceAttributes", p.instanceAttributes.items.Select(ToXml)));
 			if (p.enumerators != null && p.enumerators.items.Count > 0)
 				e.Add(new XElement("Enumerators", p.enumerators.items.Select(ToXml)));
 			if (p.items != null)
@@ -77,7 +79,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropertyValueTypes type = KindOf((string)e.Attribute("type"));
 			string kind = (string)e.Attribute("kind") ?? "";
-			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : AdapterHooks.NewProperty(kind, type);
+			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : ExpressionPropObj.IsOne(type, (string)e.Attribute("typeName")) ? new ExpressionPropObj() : AdapterHooks.NewProperty(kind, type);
 			if (p.items != null)
 				p.items.Clear();
 			p.valueType = type;
@@ -101,7 +103,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			XElement attrs = e.Element("Attributes");
 			if (attrs != null)
 				foreach (XElement a in attrs.Elements("Prop"))
-					((PropObj)p.Attributes).Add(FromXml(a), -1);
+					p.OwnAttributes().Add(FromXml(a), -1);
+			attrs = e.Element("InstanceAttributes");
+			if (attrs != null)
+				foreach (XElement a in attrs.Elements("Prop"))
+					(p.instanceAttributes = p.instanceAttributes ?? new PropObj(PropertyValueTypes.PropValType_Container, "Attributes") { parent = p }).Add(FromXml(a), -1);
 			XElement enums = e.Element("Enumerators");
 			if (enums != null)
 				foreach (XElement a in enums.Elements("Prop"))

@@ -17,7 +17,7 @@ namespace EditorSupport.Tests
 
 		// A fresh engine home from examples/Host/files/EngineHome (the adapters' configuration with their MRU lists,
 		// the NXG help picture).
-		static void EngineHome()
+		internal static void EngineHome()
 		{
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "examples", "Host", "files", "EngineHome")))
@@ -185,8 +185,39 @@ namespace EditorSupport.Tests
 		{
 			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
 			RunAndClick("nxg-select-gll", "GVI", "mCancelButton", 1);
-			// An NXG project can't be opened here: the picker shows the error and the module stays.
+			// A step without a project: the picker shows the error and the module stays.
 			RunAndClick("nxg-select", "GVI", "mCancelButton", 1);
+		}
+
+		[Fact]
+		public void NXGProjectPickerPutsThePickedModuleInTheStep()
+		{
+			string project = SeqEditSupportTests.CopyExample("Math.lvproject");
+			string path = SequenceFile("LabVIEW NXG Adapter", "<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"" + Path.GetFileName(project) + "\"/></Prop>");
+			// Without a window manager the dialog is never activated (which loads the project): the user refreshes, picks, clicks OK.
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "nxg-select", path, "Call"), "mRefreshButton", dialog => dialog.BeginInvoke((Action)(() =>
+			{
+				var tree = (TreeView)dialog.Controls.Find("mNodeItemsTreeView", true)[0];
+				TreeNode[] sub = tree.Nodes.Find("Sub.gvi", true);
+				if (sub.Length == 0)
+				{
+					dialog.Close();
+					return;
+				}
+				tree.SelectedNode = sub[0];
+				((Button)dialog.Controls.Find("mOKButton", true)[0]).PerformClick();
+			}))));
+			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
+			File.Delete(path);
+			File.Delete(project);
+		}
+
+		[Fact]
+		public void NXG2020R2ModuleDialogTakesATypedModuleName()
+		{
+			string path = RunAndClick("nxg-module-2020r2", "GVI", "mOKButton", 0, dialog =>
+				((NationalInstruments.TestStand.SeqEdit.Support.PathControl)dialog.Controls.Find("mModuleQualifiedNamePathControl", true)[0]).ComboBox.SetControlText("Sub.gvi"));
+			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Sub.gvi\" />", File.ReadAllText(path));
 		}
 
 		[Fact]
@@ -197,7 +228,11 @@ namespace EditorSupport.Tests
 				dialog => ((CheckBox)dialog.Controls.Find("mEarlyAcessCheckBox", true)[0]).Checked = false));
 			string cfg = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Cfg", "FileType_AdapterConfigFile.xml"));
 			Assert.Contains("name=\"_GVIAdp_DisableEarlyAccess\" type=\"Boolean\" value=\"False\"", cfg);
-			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton"));
+			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNXGAdapter)Host.Program.Engine.GetAdapterByKeyName("LabVIEW NXG Adapter");
+			bool autoBuild = adapter.AutoBuildComponentOutput;
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton",
+				dialog => ((CheckBox)dialog.Controls.Find("mAutoBuildCheckBox", true)[0]).Checked = !autoBuild));
+			Assert.Equal(!autoBuild, adapter.AutoBuildComponentOutput);
 		}
 
 		[Fact]

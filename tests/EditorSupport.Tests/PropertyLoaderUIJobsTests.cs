@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Host;
+using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.PropertyLoaderUI;
 using Xunit;
 
@@ -68,6 +69,104 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewOfADatabaseSourceImportsTheFilteredRowsOfTheTableItsOptionsName()
+		{
+			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			// The first source made a database source, its table named where the pane's table box sets it, with a filter.
+			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
+				.Replace("&quot;Limits.csv&quot;", "&quot;" + PropertyLoaderUITests.Connection + "&quot;")
+				.Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/><Prop name=\"PropertyTableName\" type=\"String\" value=\"" + table + "\"/>" +
+				"<Prop name=\"Filter\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype><Prop name=\"[0]\" type=\"Container\">" +
+				"<Prop name=\"ColumnName\" type=\"String\" value=\"station\"/><Prop name=\"ExpectedValue\" type=\"String\" value=\"A\"/></Prop></Prop>"));
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (property text, value numeric, station text); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 7.25, 'A'), ('FileGlobals.Limit', 9, 'B');");
+			double limit = 0;
+			try
+			{
+				Assert.Equal("1", RunOnExample("ImportPreviewForm", f =>
+				{
+					limit = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination)
+						.FileObject.Data.GetValNumber("FileGlobalDefaults.Limit", 0);
+					f.Close();
+				}, "property-preview", path, "Load Limits"));
+			}
+			finally { PropertyLoaderUITests.Psql("DROP TABLE " + table + ";"); }
+			Assert.Equal(7.25, limit);
+		}
+
+		[Fact]
+		public void PreviewImportsARowNamedByAnAliasOfTheSourcesAliasFile()
+		{
+			string path = WithAliasFile("Low,Sequence[MainSequence].Step[Check Voltage].Limits.Low");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\n<Low>,0.5\r\n");
+			double low = -1;
+			RunOnExample("ImportPreviewForm", f =>
+			{
+				// The imported copy is the preview's second file.
+				low = ((ImportPreviewControl)f.Controls[0]).GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject
+					.AsPropertyObject().GetValNumber("Seq.MainSequence.Main[\"Check Voltage\"].Limits.Low", 0);
+				f.Close();
+			}, "property-preview", path, "Load Limits");
+			Assert.Equal(0.5, low);
+		}
+
+		[Fact]
+		public void AliasViewPutsAGenericAliasUnderEachSequenceAndTheOthersAtTheTop()
+		{
+			string path = WithAliasFile("Low,Sequence[MainSequence].Step[Check Voltage].Limits.Low\r\nGain,Sequence.Locals.Gain");
+			PropertyObject aliases = null;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				PropertySelector selector = (PropertySelector)f.Controls.Find("mPropertySelector", true)[0];
+				selector.DisplayAliasView();
+				aliases = selector.VariablesViewControl.mCache.RootPropertyObject.GetPropertyObject("Alias Names", 0);
+				TSUtilsJobsTests.Press(f, "mOKButton");
+			}, "property-loader-advanced", path, "Load Limits");
+			Assert.True(aliases.Exists("Low", 0));
+			Assert.True(aliases.Exists("MainSequence.Alias Names.Gain", 0));
+		}
+
+		// A copy of the example whose first source uses an alias file (rows "alias,lookup") beside it and names steps by name.
+		static string WithAliasFile(string rows)
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\n" + rows + "\r\n");
+			string text = File.ReadAllText(path);
+			text = ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\"");
+			text = ReplaceFirst(text, "\"UseAlias\" type=\"Boolean\" value=\"False\"", "\"UseAlias\" type=\"Boolean\" value=\"True\"");
+			File.WriteAllText(path, ReplaceFirst(text, "\"StepUniqueIdLookup\" type=\"String\" value=\"\"", "\"StepUniqueIdLookup\" type=\"String\" value=\"Step.Name\""));
+			return path;
+		}
+
+		static string ReplaceFirst(string text, string what, string by)
+		{
+			int at = text.IndexOf(what, StringComparison.Ordinal);
+			return text.Substring(0, at) + by + text.Substring(at + what.Length);
+		}
+
+		[Fact]
+		public void SelectorTreeLeavesOutTheLoaderStepAndNamesAStepByItsId()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string csv = Path.ChangeExtension(path, ".csv");
+			int steps = -1;
+			string output = RunOnExample("Form", f =>
+			{
+				ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+				// Only the step after the loader step is left in the main group.
+				steps = cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main", 0).GetNumElements();
+				cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Main[0].Limits.Low", 0), PropertySelectorCheckedState.Checked);
+				TSUtilsJobsTests.Press(f, "mOkButton");
+			}, "property-export", path, csv);
+			Assert.Equal(1, steps);
+			// The job names steps by their names.
+			Assert.Equal("Sequence[\"MainSequence\"].Step[\"Check Voltage\"].Limits.Low", output);
+			Assert.EndsWith(",0\r\n", File.ReadAllText(csv));
+		}
+
+		[Fact]
 		public void DatabaseConnectionsAreReadFromTheIniFileAndWrittenBack()
 		{
 			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
@@ -105,6 +204,28 @@ namespace EditorSupport.Tests
 			}, "property-export", path, csv);
 			Assert.Equal("FileGlobals.Limit\nSequence[\"MainSequence\"].Locals.Gain", output.Replace("\r", ""));
 			Assert.Equal("Property,Value\r\nFileGlobals.Limit,1.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.Gain\",1\r\n", File.ReadAllText(csv));
+		}
+
+		[Fact]
+		public void ExportSelectorUpdatesTheChosenPropertiesRowsInTheTableAndAddsTheOthers()
+		{
+			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
+				return;
+			string table = "pl" + Guid.NewGuid().ToString("N");
+			PropertyLoaderUITests.Psql("CREATE TABLE " + table + " (lookup text, amount numeric, grp text); INSERT INTO " + table + " VALUES ('FileGlobals.Limit', 1, 'g1');");
+			try
+			{
+				RunOnExample("Form", f =>
+				{
+					ICache cache = FindExportControl(f).PropertySelector.VariablesViewControl.mCache;
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Locals.Gain", 0), PropertySelectorCheckedState.Checked);
+					TSUtilsJobsTests.Press(f, "mOkButton");
+				}, "property-export", SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml"), PropertyLoaderUITests.Connection, table);
+				// The limit's row keeps its group; the numeric column reads the values as numbers.
+				Assert.Equal(new[] { "FileGlobals.Limit|1.5|g1", "Sequence[\"MainSequence\"].Locals.Gain|1|" }, PropertyLoaderUITests.Psql("SELECT * FROM " + table + " ORDER BY lookup"));
+			}
+			finally { PropertyLoaderUITests.Psql("DROP TABLE " + table + ";"); }
 		}
 
 		[Fact]

@@ -104,6 +104,21 @@ namespace EditorSupport.Tests
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
 
+		// Mono closes a dialog before its button's Click handlers run; Windows runs them first. The click is played in
+		// Windows' order: the handlers, then the button's dialog result closes the dialog.
+		static void ClickInWindowsOrder(Form form, string name)
+		{
+			form.BeginInvoke((Action)(() =>
+			{
+				var button = (Button)form.Controls.Find(name, true)[0];
+				DialogResult result = button.DialogResult;
+				button.DialogResult = DialogResult.None;
+				button.PerformClick();
+				button.DialogResult = result;
+				form.DialogResult = result;
+			}));
+		}
+
 		static T Find<T>(Form dialog, string name) where T : Control
 		{
 			return (T)dialog.Controls.Find(name, true)[0];
@@ -362,21 +377,7 @@ namespace EditorSupport.Tests
 			Script("additional-results", "Params", next =>
 			{
 				Form results = next(f => Has(f, "mAddButton"));
-				// The Parameters row's button opens the check, uncheck and filter menu.
-				results.BeginInvoke((Action)(() => ClickCellButton(Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl"), 0, 0)));
-				Menu menu = null;
-				for (int i = 0; i < 50 && menu == null; i++)
-				{
-					Thread.Sleep(200);
-					results.Invoke((Action)(() => menu = ShownPopupMenu()));
-				}
-				// "Configure filter", clicked as the runtime's menu tracker does on a mouse click.
-				results.BeginInvoke((Action)(() =>
-				{
-					object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
-					tracker.GetType().GetMethod("ExecFocusedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, new object[] { menu, menu.MenuItems[3] });
-				}));
-				Form filter = next(f => f is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog);
+				Form filter = OpenFilter(results, next);
 				filter.Invoke((Action)(() =>
 				{
 					var list = Find<CheckedListBox>(filter, "mFilterCheckedListBox");
@@ -401,6 +402,64 @@ namespace EditorSupport.Tests
 			Assert.Equal(chosen, kept);
 		}
 
+		// Opens the parameter filter dialog from the additional-results dialog: the Parameters row's button opens the
+		// check, uncheck and filter menu.
+		static Form OpenFilter(Form results, Func<Func<Form, bool>, Form> next)
+		{
+			results.BeginInvoke((Action)(() => ClickCellButton(Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl"), 0, 0)));
+			Menu menu = null;
+			for (int i = 0; i < 50 && menu == null; i++)
+			{
+				Thread.Sleep(200);
+				results.Invoke((Action)(() => menu = ShownPopupMenu()));
+			}
+			// "Configure filter", clicked as the runtime's menu tracker does on a mouse click.
+			results.BeginInvoke((Action)(() =>
+			{
+				object tracker = typeof(Menu).GetField("tracker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+				tracker.GetType().GetMethod("ExecFocusedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tracker, new object[] { menu, menu.MenuItems[3] });
+			}));
+			return next(f => f is NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog);
+		}
+
+		[Fact]
+		public void ParameterFilterChosenOnOkIsTheDefaultWhenTheFilterIsOpenedAgain()
+		{
+			int chosen = -1, reopened = -2;
+			bool checkOnOk = false, reopenedCheckOnOk = true;
+			for (int run = 0; run < 2; run++)
+				Script("additional-results", "Params", next =>
+				{
+					Form results = next(f => Has(f, "mAddButton"));
+					Form filter = OpenFilter(results, next);
+					var dialog = (NationalInstruments.TestStand.SeqEdit.Support.AdditionalResultsParameterFilterDialog)filter;
+					filter.Invoke((Action)(() =>
+					{
+						if (chosen < 0)
+						{
+							var list = Find<CheckedListBox>(filter, "mFilterCheckedListBox");
+							list.SetItemChecked(4, !list.GetItemChecked(4));
+							var box = Find<CheckBox>(filter, "mCheckOnOK");
+							box.Checked = checkOnOk = !box.Checked;
+							chosen = (int)dialog.ParameterFilter;
+						}
+						else
+						{
+							reopened = (int)dialog.ParameterFilter;
+							reopenedCheckOnOk = Find<CheckBox>(filter, "mCheckOnOK").Checked;
+						}
+					}));
+					if (run == 0)
+						ClickInWindowsOrder(filter, "mOkBtn");
+					else
+						Click(filter, "mCancelBtn");
+					Closed(filter);
+					Click(results, "mOKButton");
+				});
+			Assert.Equal(chosen, reopened);
+			Assert.Equal(checkOnOk, reopenedCheckOnOk);
+		}
+
 		// The context menu shown now: the runtime keeps it on its popup window (found among all windows).
 		static Menu ShownPopupMenu()
 		{
@@ -423,6 +482,79 @@ namespace EditorSupport.Tests
 				foreach (TreeNode child in Nodes(node.Nodes))
 					yield return child;
 			}
+		}
+
+		// Edits a cell of a property grid on the dialog's thread as the user does: the cell's editor opens, `edit` sets
+		// it, the editor closes (committing). The dialog's refreshes posted by the commit run before this returns.
+		static void EditCell(Form dialog, NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl grid, int row, Action<Control> edit)
+		{
+			dialog.Invoke((Action)(() =>
+			{
+				Assert.True(grid.StartEditing(row, 1));
+				edit(grid.ActiveChildControl);
+				Assert.True(grid.StopEditing());
+			}));
+			Thread.Sleep(300);
+			dialog.Invoke((Action)(() => { }));
+		}
+
+		// The parameter value table's grid view.
+		static DevExpress.XtraGrid.Views.Grid.GridView ValueTable(Form dialog)
+		{
+			Control table = Find<Control>(dialog, "mStrategyValueTable");
+			return (DevExpress.XtraGrid.Views.Grid.GridView)table.GetType().GetField("mGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+		}
+
+		// The values the parameter value table shows.
+		static string[] ShownValues(Form dialog)
+		{
+			string[] values = null;
+			dialog.Invoke((Action)(() =>
+			{
+				var view = ValueTable(dialog);
+				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
+			}));
+			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
+		{
+			string[] log = null, hex = null, custom = null;
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A geometric progression from 1 to 1000 by a factor of 10.
+				EditCell(sweep, grid, 2, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("Logarithmic")));
+				EditCell(sweep, grid, 4, c => Type(c, "1"));
+				EditCell(sweep, grid, 5, c => Type(c, "1000"));
+				EditCell(sweep, grid, 6, c => Type(c, "10"));
+				log = ShownValues(sweep);
+				EditCell(sweep, grid, 3, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("%#x")));
+				hex = ShownValues(sweep);
+				// The table's edit button makes the values the parameter's own (a static array); one is then changed.
+				Click(sweep, "mEditStaticArrayButton");
+				Thread.Sleep(500);
+				sweep.Invoke((Action)(() =>
+				{
+					var view = ValueTable(sweep);
+					view.FocusedRowHandle = 1;
+					view.ShowEditor();
+					view.ActiveEditor.Text = "20";
+					view.UpdateCurrentRow();
+				}));
+				Thread.Sleep(300);
+				custom = ShownValues(sweep);
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal(new[] { "1", "10", "100", "1000" }, log);
+			Assert.Equal(new[] { "0x1", "0xa", "0x64", "0x3e8" }, hex);
+			Assert.Equal(new[] { "0x1", "0x14", "0x64", "0x3e8" }, custom);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"NumericFormat\" type=\"String\" value=\"%#x\"", parametric);
+			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Array\"", parametric);
+			Assert.Contains("<Prop name=\"ArrayExpr\" type=\"String\" value=\"{1,20,100,1000}\"", parametric);
 		}
 	}
 }
