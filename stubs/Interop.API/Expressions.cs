@@ -56,9 +56,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			return array ? bit << 6 : bit;
 		}
 
-		internal bool Allows(PropObj value)
+		// Any caller's evaluation types (an adapter's parameter gives its own).
+		internal static bool Allows(EvaluationTypes types, PropObj value)
 		{
-			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0;
+			int flags = types.PropertyValueTypeFlags;
+			return flags == -1 || (flags & FlagOf(value)) != 0 || (flags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0;
 		}
 	}
 
@@ -151,7 +153,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			if (text.Trim().Length == 0 || validTypes == null || root == null)
 				return TSError.TS_Err_NoError;
 			PropObj value = ExpressionParser.Evaluate(text, root);
-			if (((EvaluationTypesObj)validTypes).Allows(value))
+			if (EvaluationTypesObj.Allows(validTypes, value))
 				return TSError.TS_Err_NoError;
 			errorMessage = "Unexpected type: the expression gives " + value.Type.DisplayString + ".";
 			errorStart = 0;

@@ -153,6 +153,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 			this.module = module;
 			AddMissingFields();
+			Store.Results(po, "", "AdditionalResult");
 		}
 
 		static readonly string[] fields = { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" };

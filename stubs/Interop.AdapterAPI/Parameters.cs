@@ -46,7 +46,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 		internal Items ElementList
 		{
-			get { return new Items(Po, "Elements", e => View(e, GetType())); }
+			get { return new Items(Po, this is DotNetParam ? "MultiElement" : "Elements", e => View(e, GetType())); }
 		}
 
 		protected PropertyObject Prototype
@@ -196,8 +196,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 
 	internal sealed class DotNetParam : ParamNode, DotNetParameter
 	{
+		// The editor reads a .NET parameter's elements (of a struct, class or array) at MultiElement, present even when empty.
 		DotNetParam(PropertyObject po) : base(po)
 		{
+			Store.Container(po, "MultiElement", true);
+			Store.Results(po, "AdditionalResults", "Input", "Output");
 		}
 
 		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" };

@@ -51,6 +51,22 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			return po.GetPropertyObject(path, 0);
 		}
 
+		// What the editor reads as the engine's additional results (a parameter's Input and Output results, a .NET call's
+		// AdditionalResult listing the parameter results it logs): containers under path made into result objects.
+		internal static void Results(PropertyObject po, string path, params string[] names)
+		{
+			PropObj owner = PropObj.Of(path.Length > 0 ? Container(po, path) : po).Target;
+			foreach (string name in names)
+			{
+				int i = owner.Items.FindIndex(p => p.name == name);
+				ResultObj result = i < 0 ? ResultObj.New(name, null) : ResultObj.At(owner, i, null);
+				if (i < 0)
+					owner.Add(result, -1);
+				// Stored, as the editor reads its flags.
+				result.CheckedState = result.CheckedState;
+			}
+		}
+
 		internal static string Absolute(string path, string baseDir)
 		{
 			if (string.IsNullOrEmpty(path) || System.IO.Path.IsPathRooted(path) || string.IsNullOrEmpty(baseDir))
@@ -107,16 +123,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			set { Po.Name = value; }
 		}
 
-		// The nearest enclosing adapter object (a parameter's call or parent parameter), else the plain parent.
+		// The parent, as the engine's: a parameter's is its array (whose parent is the call or parent parameter); an
+		// adapter object when it is one.
 		PropertyObject PropertyObject.Parent
 		{
-			get
-			{
-				for (PropertyObject p = Po.Parent; p != null; p = p.Parent)
-					if (views.TryGetValue(p, out Node n))
-						return n;
-				return Po.Parent;
-			}
+			get { return Po.Parent != null && views.TryGetValue(Po.Parent, out Node n) ? n : Po.Parent; }
 		}
 
 		bool PropertyObject.IsArrayElement()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -12,7 +13,8 @@ namespace EditorSupport.Tests
 		// A class for the .NET module call to name.
 		public class Calculator
 		{
-			public static double Add(double a, double b) { return a + b; }
+			public Calculator(double start) { Total = start; }
+			public double Total { get; }
 		}
 
 		// A fresh engine home from examples/Host/files/EngineHome (the adapters' configuration with their MRU lists,
@@ -156,13 +158,34 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void DotNetModuleDialogOpensOnAStepCallingARealAssemblyAndKeepsItsModule()
+		public void DotNetModuleDialogTakesAPickedConstructorAndAParameterValue()
 		{
 			string path = SequenceFile("DotNet Adapter", "<Prop name=\"AssemblyLocation\" type=\"Number\" value=\"0\"/><Prop name=\"AssemblyPath\" type=\"String\" value=\"" + typeof(Calculator).Assembly.Location + "\"/>" +
 				"<Prop name=\"ClassName\" type=\"String\" value=\"" + typeof(Calculator).FullName + "\"/>");
-			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "dotnet-module", path, "Call"), "mOKButton"));
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "dotnet-module", path, "Call"), "mOKButton", dialog =>
+			{
+				// The user clicks the constructor in the invocation's member list.
+				const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				invocation.SelectCall(0, true);
+				invocation.PopulateMemberListBox(true, 0);
+				var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);
+				list.SelectedItem = list.Items.Cast<ModuleUI.DotNetListBoxItem>().FirstOrDefault(item => item.Signature == "Calculator(Double start)");
+				typeof(Control).GetMethod("OnMouseClick", hidden).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+				// Then types the value of start: rows are the call, the object it makes, start.
+				var grid = (NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
+				var cell = grid.StartEditing(2, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value) ? grid.Controls.OfType<NationalInstruments.TestStand.SeqEdit.Support.TSExprTextBox>().FirstOrDefault() : null;
+				if (cell != null)
+				{
+					cell.SelectAll();
+					cell.SelectedText = "2";
+					cell.CommitIfModified();
+					grid.StopEditing();
+				}
+			}));
 			string text = File.ReadAllText(path);
-			Assert.Contains(typeof(Calculator).FullName, text);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Calculator(Double start)\" />", text);
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"start\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"2\" />", text);
 			File.Delete(path);
 		}
 
