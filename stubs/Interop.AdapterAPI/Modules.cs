@@ -32,7 +32,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		internal void AddMissingSettings()
 		{
 			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
-				if (p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
+				if (p.CanWrite && typeof(ModuleBase).IsAssignableFrom(p.DeclaringType) && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
 					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
 			AddMissingFields();
 		}
