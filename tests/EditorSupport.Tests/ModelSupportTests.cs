@@ -18,13 +18,15 @@ namespace EditorSupport.Tests
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
 			// The engine finds the native library among its files.
 			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ModelSupportTests).Assembly.Location), "libModelSupport2.so"), Path.Combine(dir, "ModelSupport2.dll"));
-			foreach (string version in new[] { "5.0.0", "1.0.0" })
-				File.WriteAllText(Path.Combine(dir, "Components", "Models", "TS " + version + " Types.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Types>" +
-					"<Prop name=\"ReportOptions\" type=\"Container\" version=\"5.1.0.2\"/><Prop name=\"DatabaseOptions\" type=\"Container\" version=\"3.0.0.7\"/></Types><Prop name=\"\" type=\"Container\"/></PropertyObjectFile>");
+			// The release's types file and the legacy report options of the host's engine folder; a database options file of an older version.
+			string from = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(from, "examples")))
+				from = Path.GetDirectoryName(from);
+			from = Path.Combine(from, "examples", "Host", "files", "EngineHome");
 			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
+			foreach (string file in new[] { Path.Combine("Components", "Models", "TS 1.0.0 Types.seq"), Path.Combine("Cfg", "TestStandModelReportOptions.ini") })
+				File.Copy(Path.Combine(from, file), Path.Combine(dir, file));
 			File.WriteAllText(Path.Combine(dir, "Cfg", "TestStandDatabaseSchemas.ini"), "[Type]\nName = DatabaseOptions\nVersion = 2.0\n\n[Options]\nSchema = \"Generic\"\n");
-			File.WriteAllText(Path.Combine(dir, "Cfg", "TestStandModelReportOptions.ini"), "[Type]\nName = ReportOptions\nVersion = 5.1.0.2\n\n[Options]\n" +
-				"Format = \"ATML \\\"2\\\"\"\nIndent = 4\nIncludeTimes = True\nColors.Background = \"White\"\n");
 		}
 
 		public void Dispose()
@@ -41,14 +43,14 @@ namespace EditorSupport.Tests
 			try
 			{
 				// The legacy read checks the file's type version against the release's: status -17308.
-				Assert.Equal(1, Host.ModelSupportHost.Run(Host.Program.Engine, new Version(5, 0, 0), new[] { Path.Combine(dir, "Cfg", "TestStandDatabaseSchemas.ini"), "Addons.cfg", "teststandmodelreportoptions.ini" }));
+				Assert.Equal(1, Host.ModelSupportHost.Run(Host.Program.Engine, new Version(1, 0), new[] { Path.Combine(dir, "Cfg", "TestStandDatabaseSchemas.ini"), "Addons.cfg", "teststandmodelreportoptions.ini" }));
 			}
 			finally
 			{
 				Console.SetOut(stdout);
 			}
 			string cfg = Path.Combine(dir, "Cfg");
-			Assert.Equal(new[] { Path.Combine(cfg, "TestStandModelReportOptions.ini"), Path.Combine(cfg, "TestStandDatabaseSchemas.ini"), Path.Combine(cfg, "ResultProcessing.cfg"),
+			Assert.Equal(new[] { Path.Combine(cfg, "TestStandModelReportOptions.ini"), Path.Combine(cfg, "TestStandDatabaseOptions.ini"), Path.Combine(cfg, "ResultProcessing.cfg"),
 				"5.1.0.2 3.0.0.7", "-1", "DATABASE_OPTIONS",
 				"-17308 The options in '" + Path.Combine(cfg, "TestStandDatabaseSchemas.ini") + "' are of version '2.0' of type 'DatabaseOptions'; version '3.0.0.7' is expected.", "ADDONS_OPTIONS", "NOT_MODEL_OPTIONS_FILE" },
 				output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n'));
