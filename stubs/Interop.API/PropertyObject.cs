@@ -166,6 +166,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal string text = "";
 		internal bool boolean;
 		internal object reference;
+		internal bool fieldsAsElements;    // a record made from sweep parameters: its fields answer the array calls
 		internal List<PropObj> items;      // sub-properties of a container, elements of an array
 		internal PropObj prototype;        // element prototype of an array
 		internal string typeName = "";     // named type (or element type name of an array)
@@ -518,7 +519,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- PropertyObject
 		public virtual string Name
 		{
-			get { return name; }
+			// An array element the code has not named has no name; "[n]" is its location.
+			get { return IsArrayElement() && name == "[" + parent.items.IndexOf(this) + "]" ? "" : name; }
 			set { name = value ?? ""; }
 		}
 
@@ -852,7 +854,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 				if (p.parent == null)
 					break;
-				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
+				parts.Insert(0, p.parent.IsSequenceList || p.parent.IsStepGroup && !withNames || p.IsArrayElement() ? "[" + p.parent.Items.IndexOf(p) + "]" : p.name);
 			}
 			StringBuilder sb = new StringBuilder();
 			foreach (string part in parts)
@@ -902,6 +904,9 @@ namespace NationalInstruments.TestStand.Interop.API
 					return p.number.ToString("R", CultureInfo.InvariantCulture);
 				case PropertyValueTypes.PropValType_Boolean:
 					return p.boolean ? "True" : "False";
+				case PropertyValueTypes.PropValType_Unknown:
+					// The value of an empty expression.
+					return "";
 				default:
 					throw Errors.Make(Errors.TypeMismatch, "Unexpected type: '" + lookupString + "' is not a string.");
 			}
@@ -1161,7 +1166,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		// ---- arrays
 		public int GetNumElements()
 		{
-			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || IsStepGroup ? Target.items.Count : 0;
+			return Target.valueType == PropertyValueTypes.PropValType_Array || IsSequenceList || IsStepGroup || Target.fieldsAsElements ? Target.items.Count : 0;
 		}
 
 		// A sequence file's Seq holds its sequences by name, and answers the array calls as the engine's array of sequences does.
@@ -1388,7 +1393,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			string path = "";
 			for (PropObj p = this; p != null && p != top && p.parent != null; p = p.parent)
 			{
-				string part = p is SequenceObj || p is StepObj ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
+				string part = p is SequenceObj || p is StepObj || p.IsArrayElement() ? "[" + p.parent.items.IndexOf(p) + "]" : p.name;
 				path = part + (path.Length == 0 || path.StartsWith("[") ? "" : ".") + path;
 			}
 			return path;
