@@ -44,6 +44,12 @@ namespace Host
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			PropertyObject variable = file.AsPropertyObjectFile().Data.GetPropertyObject(lookup, 0);
 			AutoPropsSupport.DisplayImportDialog(new VariablesViewData(null, variable, null), engine);
+			// Under Mono the X11 driver of the dialog's domain made its handler the display's error handler; with that domain
+			// unloaded the handler is gone, so this domain's goes back in.
+			Type x11 = typeof(System.Windows.Forms.Form).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+			FieldInfo handler = x11 == null ? null : x11.GetField("ErrorHandler", BindingFlags.NonPublic | BindingFlags.Static);
+			if (handler != null && handler.GetValue(null) != null)
+				x11.GetMethod("XSetErrorHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { handler.GetValue(null) });
 			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 			Print(variable);
 			return 0;

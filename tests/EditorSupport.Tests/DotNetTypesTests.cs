@@ -137,12 +137,6 @@ namespace EditorSupport.Tests
 			{
 				Console.SetOut(stdout);
 				watcher.Join();
-				// Mono's X11 driver of the dialog's domain made its own handler the display's error handler; with that domain
-				// unloaded, the handler is gone: this domain's goes back in.
-				var x11 = typeof(System.Windows.Forms.Form).Assembly.GetType("System.Windows.Forms.XplatUIX11");
-				var handler = x11 == null ? null : x11.GetField("ErrorHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-				if (handler != null && handler.GetValue(null) != null)
-					x11.GetMethod("XSetErrorHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new[] { handler.GetValue(null) });
 			}
 			Assert.Null(failure);
 			// The class's number, string, enum and Boolean members join the variable (saved with the file).
