@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Host;
 using NationalInstruments.TestStand.PropertyLoaderUI;
+using NationalInstruments.TestStand.SeqEdit.Support;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -31,15 +33,44 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void SettingsDialogRemovesTheSelectedSourceAndSavesOnOk()
+		public void SettingsDialogAddsASourceOfTheChosenTypeRemovesTheSelectedOneAndSavesOnOk()
 		{
 			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
-			Assert.Equal("1", RunOnExample("PropertyLoaderSettingsDialog", f =>
+			Assert.Equal("2", RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
-				TSUtilsJobsTests.Press(f, "mRemovePropertyLoaderButton");
-				TSUtilsJobsTests.Press(f, "mOKButton");
+				try
+				{
+					// The added source is appended and selected; the user picks its type in its plug-in cell.
+					TSUtilsJobsTests.Press(f, "mAddPropertyLoaderButton");
+					PropertyPanelControl sources = Panel<NI_PropertyLoaderConfigurationControl>(f);
+					if (sources.StartEditing(2, 2))
+					{
+						TSComboBox type = sources.Controls.OfType<TSComboBox>().Single();
+						type.SetControlValue(type.Items.Cast<NationalInstruments.TestStand.Interop.Controls.TSComboBoxItem>().First(i => i.Text == "Database (PostgreSQL)").Value);
+						sources.StopEditing();
+					}
+					sources.SelectSingleRow(0);
+					TSUtilsJobsTests.Press(f, "mRemovePropertyLoaderButton");
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
 			}, "property-loader-settings", path, "Load Limits"));
-			Assert.DoesNotContain("Limits.csv", File.ReadAllText(path));
+			string text = File.ReadAllText(path);
+			Assert.DoesNotContain("Limits.csv", text);
+			string added = text.Substring(text.IndexOf("<Prop name=\"Source 2\" type=\"Container\">", StringComparison.Ordinal));
+			Assert.Contains("\"PluginId\" type=\"String\" value=\"76806EE6-BD0D-41AE-A58B-B3809508C92B\"", added);
+			Assert.Contains("\"PluginType\" type=\"Number\" value=\"1\"", added);
+		}
+
+		// The property panel whose nearest user control is of type T.
+		internal static PropertyPanelControl Panel<T>(Form form) where T : UserControl
+		{
+			return form.Controls.Find("mPropertyPanelControl", true).OfType<PropertyPanelControl>().First(p =>
+			{
+				Control owner = p.Parent;
+				while (!(owner is UserControl))
+					owner = owner.Parent;
+				return owner is T;
+			});
 		}
 
 		[Fact]
@@ -54,6 +85,36 @@ namespace EditorSupport.Tests
 			string text = File.ReadAllText(path);
 			Assert.Contains("\"UseCurrentFile\" type=\"Boolean\" value=\"False\"", text);
 			Assert.Contains("\"UseCurrentFile\" type=\"Boolean\" value=\"True\"", text);
+		}
+
+		[Fact]
+		public void AdvancedOptionsSetTheTargetSequenceAndAnErrorForAPropertyTheFileLacks()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					TSExprTextBox sequence = (TSExprTextBox)f.Controls.Find("mSpecifySequenceExpression", true)[0];
+					sequence.SelectAll();
+					sequence.SelectedText = "\"Calibrate\"";
+					sequence.CommitIfModified();
+					// The missing-property behaviour is a row of the common options on the first tab.
+					((TabControl)f.Controls.Find("mTabControl", true)[0]).SelectedIndex = 0;
+					PropertyPanelControl common = Panel<NI_PropertyLoaderCommonOptionsControl>(f);
+					if (common.StartEditing(4, 1) && common.Controls.OfType<TSComboBox>().Single().SetControlValue((int)PropertyNotPresentInDestinationOperation.Error))
+						common.StopEditing();
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-advanced", path, "Load Limits");
+			string text = File.ReadAllText(path);
+			string first = text.Substring(text.IndexOf("<Prop name=\"Limits CSV\"", StringComparison.Ordinal));
+			Assert.Contains("\"Sequence\" type=\"String\" value=\"&quot;Calibrate&quot;\"", first);
+			Assert.Contains("\"PropertiesMissingInDestinationAction\" type=\"Number\" value=\"0\"", first);
+			// The import then stops at a row whose property the file lacks.
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\nFileGlobals.Missing,3\r\n");
+			Exception error = Record.Exception(() => RunOnExample("ImportPreviewForm", f => f.Close(), "property-preview", path, "Load Limits"));
+			Assert.Contains("FileGlobals.Missing is not in the sequence file", error.ToString());
 		}
 
 		[Fact]
