@@ -33,8 +33,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		public int PropertyValueTypeFlags { get; set; }
 		public PropertyRepresentations[] AllowedRepresentations { get; set; }
 		public PropertyRepresentations[] AllowedArrayRepresentations { get; set; }
-		public string[] NamedTypes { get; set; }
-		public string[] ArrayOfNamedTypes { get; set; }
+		public string[] NamedTypes { get; set; } = new string[0];
+		public string[] ArrayOfNamedTypes { get; set; } = new string[0];
 
 		// The flag bit of a value, as the callers compute it: String 0x1, Boolean 0x2, Number 0x4, Reference 0x8,
 		// Container 0x10, named type 0x20; arrays of those 0x40 ... 0x800.
@@ -58,7 +58,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		internal bool Allows(PropObj value)
 		{
-			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0;
+			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0
+				|| NamedTypes != null && Array.IndexOf(NamedTypes, value.Target.typeName) >= 0;
 		}
 	}
 
@@ -148,6 +149,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			int code = ExpressionParser.Check(text, root, out errorMessage, out errorStart, out errorEnd);
 			if (code != 0)
 				return (TSError)code;
+			// Empty is no variable: unless empty is allowed (option 1), a variable is asked for in vain.
+			if (text.Trim().Length == 0 && (options & 1) == 0 && validTypes != null && (validTypes.PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_Variable) != 0)
+			{
+				errorMessage = "The expression is empty.";
+				return (TSError)Errors.SyntaxError;
+			}
 			if (text.Trim().Length == 0 || validTypes == null || root == null)
 				return TSError.TS_Err_NoError;
 			PropObj value = ExpressionParser.Evaluate(text, root);
@@ -278,7 +285,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				{
 					string two = i + 1 < text.Length ? text.Substring(i, 2) : "";
 					i += two == "==" || two == "!=" || two == "<>" || two == "<=" || two == ">=" || two == "&&" || two == "||" ? 2 : 1;
-					if ("+-*/%<>=!()[].,&|".IndexOf(c) < 0)
+					if ("+-*/%<>=!()[].,&|{}".IndexOf(c) < 0)
 						throw Syntax("Unexpected character '" + c + "'.", start);
 					code = c == '+' ? TokenCode.PlusInt : c == '-' ? TokenCode.MinusInt : (TokenCode)(-1);
 				}
@@ -309,7 +316,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropObj Evaluate(string text, PropObj context)
 		{
 			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
-			return result.parent != null ? result.Copy() : result;
+			if (result.parent == null)
+				return result;
+			// A variable's value keeps its place: callers read the evaluated variable's Parent.
+			PropObj value = result.Copy();
+			value.parent = result.parent;
+			return value;
 		}
 
 		class Parser
@@ -447,6 +459,21 @@ namespace NationalInstruments.TestStand.Interop.API
 					PropObj inner = Or();
 					Expect(")");
 					return inner;
+				}
+				if (Accept("{"))
+				{
+					// An array literal {a, b, ...}: its elements are of the first one's type.
+					PropObj array = new PropObj(PropertyValueTypes.PropValType_Array);
+					while (!Accept("}"))
+					{
+						if (array.Items.Count > 0)
+							Expect(",");
+						PropObj element = Or().Target.Copy();
+						element.name = "";
+						array.Add(element, -1);
+					}
+					array.prototype = array.Items.Count > 0 ? array.Items[0].Copy() : Num(0);
+					return array;
 				}
 				switch (t.Code)
 				{
