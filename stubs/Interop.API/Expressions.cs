@@ -56,9 +56,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			return array ? bit << 6 : bit;
 		}
 
-		internal bool Allows(PropObj value)
+		// Any caller's evaluation types (an adapter's parameter gives its own).
+		internal static bool Allows(EvaluationTypes types, PropObj value)
 		{
-			return PropertyValueTypeFlags == -1 || (PropertyValueTypeFlags & FlagOf(value)) != 0 || (PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0;
+			int flags = types.PropertyValueTypeFlags;
+			return flags == -1 || (flags & FlagOf(value)) != 0 || (flags & EvaluationTypeConstants.TS_EvaluationType_PropertyObject) != 0
+				|| types.NamedTypes != null && Array.IndexOf(types.NamedTypes, value.Target.typeName) >= 0;
 		}
 	}
 
@@ -148,10 +151,16 @@ namespace NationalInstruments.TestStand.Interop.API
 			int code = ExpressionParser.Check(text, root, out errorMessage, out errorStart, out errorEnd);
 			if (code != 0)
 				return (TSError)code;
+			// Empty is no variable: unless empty is allowed (option 1), a variable is asked for in vain.
+			if (text.Trim().Length == 0 && (options & 1) == 0 && validTypes != null && (validTypes.PropertyValueTypeFlags & EvaluationTypeConstants.TS_EvaluationType_Variable) != 0)
+			{
+				errorMessage = "The expression is empty.";
+				return (TSError)Errors.SyntaxError;
+			}
 			if (text.Trim().Length == 0 || validTypes == null || root == null)
 				return TSError.TS_Err_NoError;
 			PropObj value = ExpressionParser.Evaluate(text, root);
-			if (((EvaluationTypesObj)validTypes).Allows(value))
+			if (EvaluationTypesObj.Allows(validTypes, value))
 				return TSError.TS_Err_NoError;
 			errorMessage = "Unexpected type: the expression gives " + value.Type.DisplayString + ".";
 			errorStart = 0;
@@ -309,7 +318,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		internal static PropObj Evaluate(string text, PropObj context)
 		{
 			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
-			return result.parent != null ? result.Copy() : result;
+			if (result.parent == null)
+				return result;
+			// A variable's value keeps its place: callers read the evaluated variable's Parent.
+			PropObj value = result.Copy();
+			value.parent = result.parent;
+			return value;
 		}
 
 		class Parser

@@ -32,7 +32,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		internal void AddMissingSettings()
 		{
 			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
-				if (p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
+				if (p.CanWrite && typeof(ModuleBase).IsAssignableFrom(p.DeclaringType) && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
 					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
 			AddMissingFields();
 		}
@@ -313,7 +313,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool EditProject() { throw NotHere(Store.NoNXGRuntime); }
 		public bool CreatePropertyNodeVI() { throw NotHere(Store.NoNXGRuntime); }
 		public bool DisplaySelectVIDialog(out string qualifiedName, out string gllPath) { throw NotHere(Store.NoNXGRuntime); }
-		public LabVIEWNXGProject GetProjectReference() { throw NotHere(Store.NoNXGRuntime); }
+		public LabVIEWNXGProject GetProjectReference()
+		{
+			string description;
+			if (!IsProjectValid(out description))
+				throw new System.Runtime.InteropServices.COMException(description, Store.NotLoadable);
+			return new NXGProject(Absolute(ProjectPath));
+		}
 		public bool HavePropertiesChanged(out int changedCount, int nodeIndex) { throw NotHere(Store.GviNotLoadable); }
 	}
 

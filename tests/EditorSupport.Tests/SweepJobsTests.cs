@@ -24,11 +24,20 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user on another thread: `next` waits
-		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
 		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
+		}
+
+		// Runs a host job on a UI thread of its own while `script` plays the user on another thread: `next` waits
+		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		internal static int Play(Func<int> run, Action<Func<Func<Form, bool>, Form>> script)
+		{
 			Exception failure = null;
 			bool done = false;
 			var seen = new System.Collections.Generic.List<Form>();
@@ -68,15 +77,12 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			int result = ModuleUIDialogTests.OnUiThread(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			int result = ModuleUIDialogTests.OnUiThread(run);
 			done = true;
 			watcher.Join();
-			Assert.Equal(0, result);
 			if (failure != null)
 				throw failure;
-			string text = File.ReadAllText(path);
-			File.Delete(path);
-			return text;
+			return result;
 		}
 
 		static bool Has(Form form, string name)
@@ -85,7 +91,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
-		static void Closed(Form dialog)
+		internal static void Closed(Form dialog)
 		{
 			for (int i = 0; i < 300 && !dialog.IsDisposed && dialog.Visible; i++)
 				Thread.Sleep(100);
@@ -94,7 +100,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the named button without waiting, as a click may open a modal dialog.
-		static void Click(Form form, string name)
+		internal static void Click(Form form, string name)
 		{
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
@@ -328,6 +334,50 @@ namespace EditorSupport.Tests
 			Assert.Contains("<Prop name=\"Freq\" type=\"Container\"", parametric);
 			Assert.Contains("<Prop name=\"Gain\" type=\"Container\"", parametric);
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
+		}
+
+		[Fact]
+		public void TestVectorsTableDisablesAVectorAndExportsTheEnabledOnesToCsv()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				int rows = 0;
+				for (int i = 0; i < 50 && rows < 11; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
+				Assert.Equal(11, rows);
+				// The third vector's check box cleared, as a click in its cell does.
+				table.Invoke((Action)(() =>
+				{
+					DataGridView grid = FileDialogs.All(vectors).OfType<DataGridView>().Single();
+					DataGridViewColumn enabled = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == vectors.EnabledRowColumn);
+					vectors.GridView.ClearSelection();
+					vectors.GridView.SelectRow(2);
+					grid[enabled.Index, 2].Value = false;
+				}));
+				Click(table, "mExportToCSVButtonEditView");
+				Form export = next(f => Has(f, "mExportButton"));
+				export.Invoke((Action)(() =>
+				{
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+				}));
+				Click(export, "mExportButton");
+				Closed(export);
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			});
+			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
+			Directory.Delete(dir, true);
+			// One byte a vector, the third 0; the export leaves the disabled vector out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
 		}
 
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
