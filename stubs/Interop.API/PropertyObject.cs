@@ -520,7 +520,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			set { name = value ?? ""; }
 		}
 
-		public PropertyObject Parent { get { return parent; } }
+		// An array element under a step's module is the adapter's object for it, as GetPropertyObject gives.
+		public PropertyObject Parent { get { return AdapterHooks.View(parent); } }
 		public string Comment { get { return Target.comment; } set { Target.comment = value ?? ""; } }
 		public string NumericFormat { get { return Target.numericFormat; } set { Target.numericFormat = value ?? ""; } }
 		public PropertyObjectType Type { get { return new PropType(Target); } }

@@ -153,6 +153,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 			this.module = module;
 			AddMissingFields();
+			// The editor counts a call's parameters (and logs them) from its first showing on.
+			Store.Container(po, "Params", true);
 			Store.Results(po, "", "AdditionalResult");
 		}
 

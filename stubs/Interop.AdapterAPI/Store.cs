@@ -123,11 +123,10 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			set { Po.Name = value; }
 		}
 
-		// The parent, as the engine's: a parameter's is its array (whose parent is the call or parent parameter); an
-		// adapter object when it is one.
+		// The parent, as the engine's: a parameter's is its array, whose parent is the call or parent parameter.
 		PropertyObject PropertyObject.Parent
 		{
-			get { return Po.Parent != null && views.TryGetValue(Po.Parent, out Node n) ? n : Po.Parent; }
+			get { return Po.Parent; }
 		}
 
 		bool PropertyObject.IsArrayElement()

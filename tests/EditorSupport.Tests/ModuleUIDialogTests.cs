@@ -157,22 +157,34 @@ namespace EditorSupport.Tests
 			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
 		}
 
+		// Clicks the member in the .NET invocation's member list, as the user does.
+		static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
+		{
+			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);
+			list.SelectedItem = list.Items.Cast<ModuleUI.DotNetListBoxItem>().FirstOrDefault(item => item.Signature == signature);
+			typeof(Control).GetMethod("OnMouseClick", hidden).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+		}
+
 		[Fact]
-		public void DotNetModuleDialogTakesAPickedConstructorAndAParameterValue()
+		public void DotNetModuleDialogBuildsACallChainAndTakesAParameterValue()
 		{
 			string path = SequenceFile("DotNet Adapter", "<Prop name=\"AssemblyLocation\" type=\"Number\" value=\"0\"/><Prop name=\"AssemblyPath\" type=\"String\" value=\"" + typeof(Calculator).Assembly.Location + "\"/>" +
 				"<Prop name=\"ClassName\" type=\"String\" value=\"" + typeof(Calculator).FullName + "\"/>");
 			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "dotnet-module", path, "Call"), "mOKButton", dialog =>
 			{
-				// The user clicks the constructor in the invocation's member list.
-				const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+				// The user picks the constructor, types "." after it and picks the property the object gives.
 				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
 				invocation.SelectCall(0, true);
 				invocation.PopulateMemberListBox(true, 0);
-				var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);
-				list.SelectedItem = list.Items.Cast<ModuleUI.DotNetListBoxItem>().FirstOrDefault(item => item.Signature == "Calculator(Double start)");
-				typeof(Control).GetMethod("OnMouseClick", hidden).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
-				// Then types the value of start: rows are the call, the object it makes, start.
+				PickMember(invocation, "Calculator(Double start)");
+				var text = (ModuleUI.DotNetInvocationRichTextBox)dialog.Controls.Find("mInvocationRichTextBox", true)[0];
+				text.Select(text.CallText.Length, 0);
+				typeof(ModuleUI.DotNetInvocationControl).GetMethod("mInvocationRichTextBox_PreviewKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(invocation, new object[] { text, new PreviewKeyDownEventArgs(Keys.OemPeriod) });
+				text.SelectedText = ".";
+				PickMember(invocation, "Total - Get");
+				// Then the value of start: the rows are the first call, the object it makes, start.
 				var grid = (NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
 				var cell = grid.StartEditing(2, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value) ? grid.Controls.OfType<NationalInstruments.TestStand.SeqEdit.Support.TSExprTextBox>().FirstOrDefault() : null;
 				if (cell != null)
@@ -183,9 +195,10 @@ namespace EditorSupport.Tests
 					grid.StopEditing();
 				}
 			}));
-			string text = File.ReadAllText(path);
-			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Calculator(Double start)\" />", text);
-			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"start\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"2\" />", text);
+			string file = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Calculator(Double start)\" />", file);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Total - Get\" />", file);
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"start\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"2\" />", file);
 			File.Delete(path);
 		}
 
