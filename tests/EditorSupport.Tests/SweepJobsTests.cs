@@ -23,11 +23,20 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user on another thread: `next` waits
-		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
 		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
+		}
+
+		// Runs a host job on a UI thread of its own while `script` plays the user on another thread: `next` waits
+		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		internal static int Play(Func<int> run, Action<Func<Func<Form, bool>, Form>> script)
+		{
 			Exception failure = null;
 			bool done = false;
 			var seen = new System.Collections.Generic.List<Form>();
@@ -67,15 +76,12 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			int result = ModuleUIDialogTests.OnUiThread(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			int result = ModuleUIDialogTests.OnUiThread(run);
 			done = true;
 			watcher.Join();
-			Assert.Equal(0, result);
 			if (failure != null)
 				throw failure;
-			string text = File.ReadAllText(path);
-			File.Delete(path);
-			return text;
+			return result;
 		}
 
 		static bool Has(Form form, string name)
@@ -84,7 +90,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
-		static void Closed(Form dialog)
+		internal static void Closed(Form dialog)
 		{
 			for (int i = 0; i < 300 && !dialog.IsDisposed && dialog.Visible; i++)
 				Thread.Sleep(100);
@@ -93,7 +99,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the named button without waiting, as a click may open a modal dialog.
-		static void Click(Form form, string name)
+		internal static void Click(Form form, string name)
 		{
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
@@ -289,6 +295,50 @@ namespace EditorSupport.Tests
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 		}
 
+		[Fact]
+		public void TestVectorsTableDisablesAVectorAndExportsTheEnabledOnesToCsv()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				int rows = 0;
+				for (int i = 0; i < 50 && rows < 11; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
+				Assert.Equal(11, rows);
+				// The third vector's check box cleared, as a click in its cell does.
+				table.Invoke((Action)(() =>
+				{
+					DataGridView grid = FileDialogs.All(vectors).OfType<DataGridView>().Single();
+					DataGridViewColumn enabled = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == vectors.EnabledRowColumn);
+					vectors.GridView.ClearSelection();
+					vectors.GridView.SelectRow(2);
+					grid[enabled.Index, 2].Value = false;
+				}));
+				Click(table, "mExportToCSVButtonEditView");
+				Form export = next(f => Has(f, "mExportButton"));
+				export.Invoke((Action)(() =>
+				{
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+				}));
+				Click(export, "mExportButton");
+				Closed(export);
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			});
+			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
+			Directory.Delete(dir, true);
+			// One byte a vector, the third 0; the export leaves the disabled vector out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+		}
+
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
 		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
 		{
@@ -432,6 +482,79 @@ namespace EditorSupport.Tests
 				foreach (TreeNode child in Nodes(node.Nodes))
 					yield return child;
 			}
+		}
+
+		// Edits a cell of a property grid on the dialog's thread as the user does: the cell's editor opens, `edit` sets
+		// it, the editor closes (committing). The dialog's refreshes posted by the commit run before this returns.
+		static void EditCell(Form dialog, NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl grid, int row, Action<Control> edit)
+		{
+			dialog.Invoke((Action)(() =>
+			{
+				Assert.True(grid.StartEditing(row, 1));
+				edit(grid.ActiveChildControl);
+				Assert.True(grid.StopEditing());
+			}));
+			Thread.Sleep(300);
+			dialog.Invoke((Action)(() => { }));
+		}
+
+		// The parameter value table's grid view.
+		static DevExpress.XtraGrid.Views.Grid.GridView ValueTable(Form dialog)
+		{
+			Control table = Find<Control>(dialog, "mStrategyValueTable");
+			return (DevExpress.XtraGrid.Views.Grid.GridView)table.GetType().GetField("mGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+		}
+
+		// The values the parameter value table shows.
+		static string[] ShownValues(Form dialog)
+		{
+			string[] values = null;
+			dialog.Invoke((Action)(() =>
+			{
+				var view = ValueTable(dialog);
+				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
+			}));
+			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
+		{
+			string[] log = null, hex = null, custom = null;
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A geometric progression from 1 to 1000 by a factor of 10.
+				EditCell(sweep, grid, 2, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("Logarithmic")));
+				EditCell(sweep, grid, 4, c => Type(c, "1"));
+				EditCell(sweep, grid, 5, c => Type(c, "1000"));
+				EditCell(sweep, grid, 6, c => Type(c, "10"));
+				log = ShownValues(sweep);
+				EditCell(sweep, grid, 3, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("%#x")));
+				hex = ShownValues(sweep);
+				// The table's edit button makes the values the parameter's own (a static array); one is then changed.
+				Click(sweep, "mEditStaticArrayButton");
+				Thread.Sleep(500);
+				sweep.Invoke((Action)(() =>
+				{
+					var view = ValueTable(sweep);
+					view.FocusedRowHandle = 1;
+					view.ShowEditor();
+					view.ActiveEditor.Text = "20";
+					view.UpdateCurrentRow();
+				}));
+				Thread.Sleep(300);
+				custom = ShownValues(sweep);
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal(new[] { "1", "10", "100", "1000" }, log);
+			Assert.Equal(new[] { "0x1", "0xa", "0x64", "0x3e8" }, hex);
+			Assert.Equal(new[] { "0x1", "0x14", "0x64", "0x3e8" }, custom);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"NumericFormat\" type=\"String\" value=\"%#x\"", parametric);
+			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Array\"", parametric);
+			Assert.Contains("<Prop name=\"ArrayExpr\" type=\"String\" value=\"{1,20,100,1000}\"", parametric);
 		}
 	}
 }
