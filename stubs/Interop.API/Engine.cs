@@ -561,7 +561,8 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void PostUIMessage(Execution execution, Thread thread, UIMessageCodes eventCode, double numericData, string stringData, object activeXData, bool synchronous)
 		{
-			if (activeXData is IUndoItem && (eventCode == UIMessageCodes.UIMsg_StepEditDo || eventCode == UIMessageCodes.UIMsg_EditCommandExecuted))
+			// The editor keeps every undo item posted to it, whatever the message code.
+			if (activeXData is IUndoItem)
 				editorUndoStack.Push((IUndoItem)activeXData);
 		}
 		public void DoDotNetGarbageCollection(int options) { GC.Collect(); }

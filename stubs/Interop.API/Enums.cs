@@ -789,6 +789,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 	public enum UIMessageCodes
 	{
+		UIMsg_ModalDialog = 30,
 		UIMsg_StepEditDo = 31,
 		UIMsg_EditCommandExecuted = 32,
 	}

@@ -341,7 +341,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // created.
                 undoStack.AggregateTopUndoItems(undoStack.UndoItems.Count);
 
-                sequenceContext.Engine.PostUIMessage(null, null, UIMessageCodes.UIMsg_StepEditDo,
+                sequenceContext.Engine.PostUIMessage(null, null, UIMessageCodes.UIMsg_ModalDialog,
                                                      0.0, string.Empty, undoStack.UndoItems.Remove(0), true);
             }
         }
