@@ -1453,9 +1453,17 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				if (p.valueType == PropertyValueTypes.PropValType_Array)
 					return "Array of " + (p.prototype == null ? "Number" : new PropType(p.prototype).DisplayString);
+				// A named type shows its kind after the name, e.g. "Path (String)".
 				if (p.typeName.Length > 0)
-					return p.typeName;
-				switch (p.valueType)
+					return p.typeName + " (" + Kind(p.valueType) + ")";
+				return Kind(p.valueType);
+			}
+		}
+
+		static string Kind(PropertyValueTypes valueType)
+		{
+			{
+				switch (valueType)
 				{
 					case PropertyValueTypes.PropValType_Number:
 						return "Number";

@@ -340,7 +340,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
-		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
+		internal static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
 		{
 			// A click selects the row and focuses the cell.
 			grid.SelectedRows.SetRowHilite(row, true);
