@@ -1,5 +1,6 @@
-// Stand-in for the Windows window manager's ShowWindow (user32.dll) under Mono: Mono's windows are managed, so the
-// native stand-in (stubs/native/user32.c) hands ShowWindow to the handler registered here when the stand-ins load.
+// Stand-in for the Windows window manager's ShowWindow and SendMessage (user32.dll) under Mono: Mono's windows are
+// managed, so the native stand-in (stubs/native/user32.c) hands these calls to the handlers registered here when the
+// stand-ins load.
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -21,11 +22,22 @@ namespace Stubs.User32
 		[DllImport("user32.dll")]
 		static extern void SetShowWindowHandler(ShowWindowHandler handler);
 
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+		delegate IntPtr SendMessageHandler(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		static readonly SendMessageHandler sendHandler = SendMessage;
+
+		[DllImport("user32.dll")]
+		static extern void SetSendMessageHandler(SendMessageHandler handler);
+
 		[ModuleInitializer]
 		internal static void Register()
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
 				SetShowWindowHandler(handler);
+				SetSendMessageHandler(sendHandler);
+			}
 		}
 
 		// Control.SetVisibleCore called past the control's own override, as the window message reaches WinForms.
@@ -40,6 +52,28 @@ namespace Stubs.User32
 			il.Emit(OpCodes.Call, typeof(Control).GetMethod("SetVisibleCore", BindingFlags.NonPublic | BindingFlags.Instance));
 			il.Emit(OpCodes.Ret);
 			return (Action<Control, bool>)method.CreateDelegate(typeof(Action<Control, bool>));
+		}
+
+		// TVM_SETITEM (TVITEM: mask, hItem, state, stateMask) setting a tree node's state image: Mono keeps a node's check
+		// in the node, Windows in that image (2 is checked; 0, no box, is unchecked). No AfterCheck, as on Windows.
+		static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+		{
+			try
+			{
+				TreeView tree = msg == 0x113F ? Control.FromHandle(hWnd) as TreeView : null;
+				if (tree == null || (Marshal.ReadInt32(lParam) & 0x8) == 0 || (Marshal.ReadInt32(lParam, IntPtr.Size * 2 + 4) & 0xF000) == 0)
+					return IntPtr.Zero;
+				TreeNode node = TreeNode.FromHandle(tree, Marshal.ReadIntPtr(lParam, IntPtr.Size));
+				if (node == null)
+					return IntPtr.Zero;
+				typeof(TreeNode).GetField("check", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(node, (Marshal.ReadInt32(lParam, IntPtr.Size * 2) & 0xF000) >> 12 == 2);
+				return (IntPtr)1;
+			}
+			catch (Exception e)
+			{
+				Application.OnThreadException(e);
+				return IntPtr.Zero;
+			}
 		}
 
 		// As on Windows: the window shows (any command but SW_HIDE, 0) or hides without a call to the control's

@@ -7,7 +7,10 @@
 
 typedef intptr_t HANDLE;
 
-HANDLE SendMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return 0; }
+/* SendMessage too goes to a handler the stand-ins register, which answers the few messages Mono's controls need. */
+static HANDLE (*sendMessage)(HANDLE, int, HANDLE, HANDLE);
+void SetSendMessageHandler(HANDLE (*handler)(HANDLE, int, HANDLE, HANDLE)) { sendMessage = handler; }
+HANDLE SendMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return sendMessage ? sendMessage(hWnd, msg, wParam, lParam) : 0; }
 int PostMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return 0; }
 
 /* Showing a window is the one request that reaches Mono's windows: through the handler the stand-ins register

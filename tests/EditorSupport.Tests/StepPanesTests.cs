@@ -92,6 +92,8 @@ namespace EditorSupport.Tests
 			}));
 			string text = File.ReadAllText(path);
 			File.Delete(path);
+			// Only the two picked: the Steps group, selected when the tree takes the focus, has no check box to keep a check.
+			Assert.Equal(2, text.Split(new[] { "typeName=\"NI_SessionToClose\"" }, StringSplitOptions.None).Length - 1);
 			// The step is kept by its unique id, the variable by its expression.
 			Assert.Matches("name=\"SessionLocation\" type=\"String\" value=\"ID#[^\"]+\"", text);
 			Assert.Contains("name=\"SessionLocation\" type=\"String\" value=\"FileGlobals.DMM1\"", text);
