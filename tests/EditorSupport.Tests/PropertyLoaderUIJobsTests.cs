@@ -112,7 +112,7 @@ namespace EditorSupport.Tests
 			string first = text.Substring(text.IndexOf("<Prop name=\"Limits CSV\"", StringComparison.Ordinal));
 			Assert.Contains("\"Sequence\" type=\"String\" value=\"&quot;Calibrate&quot;\"", first);
 			Assert.Contains("\"PropertiesMissingInDestinationAction\" type=\"Number\" value=\"0\"", first);
-			// The import then stops at a row whose property the file lacks.
+			// An import of all rows then stops at a row whose property the file lacks.
 			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\nFileGlobals.Missing,3\r\n");
 			Exception error = Record.Exception(() => RunOnExample("ImportPreviewForm", f => f.Close(), "property-preview", path, "Load Limits"));
 			Assert.Contains("FileGlobals.Missing is not in the sequence file", error.ToString());
@@ -171,6 +171,72 @@ namespace EditorSupport.Tests
 				f.Close();
 			}, "property-preview", path, "Load Limits");
 			Assert.Equal(0.5, low);
+		}
+
+		const string AllData = "\"ImportAllDataInSource\" type=\"Boolean\" value=\"";
+
+		// A copy of the example whose first source has the options given (an option's name, its old value and its new one).
+		static string WithOptions(string csv, params string[] options)
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string text = File.ReadAllText(path);
+			for (int i = 0; i < options.Length; i += 3)
+				text = ReplaceFirst(text, "\"" + options[i] + "\" type=\"" + (options[i] == "DecimalPoint" ? "String" : options[i] == "ImportAllDataInSource" ? "Boolean" : "Number") + "\" value=\"" + options[i + 1] + "\"",
+					"\"" + options[i] + "\" type=\"" + (options[i] == "DecimalPoint" ? "String" : options[i] == "ImportAllDataInSource" ? "Boolean" : "Number") + "\" value=\"" + options[i + 2] + "\"");
+			File.WriteAllText(path, text);
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\n" + csv);
+			return path;
+		}
+
+		// The file with a group of the first source selecting the limit and the mode.
+		static string WithGroup(string path)
+		{
+			const string strings = "<Prop name=\"SelectedProperties\" type=\"Array\"><Prototype><Prop name=\"\" type=\"String\"/></Prototype><Prop name=\"[0]\" type=\"String\" value=\"FileGlobals.Limit\"/>"
+				+ "<Prop name=\"[1]\" type=\"String\" value=\"Sequence[&quot;MainSequence&quot;].Locals.Mode\"/></Prop>";
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), "</Prop></Prototype>", "</Prop></Prototype><Prop name=\"[0]\" type=\"Container\">" + strings + "</Prop>"));
+			return path;
+		}
+
+		// The numbers at the lookups in the preview's imported copy.
+		static double[] Previewed(string path, params string[] lookups)
+		{
+			double[] values = null;
+			RunOnExample("ImportPreviewForm", f =>
+			{
+				try
+				{
+					PropertyObject copy = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject.AsPropertyObject();
+					values = lookups.Select(lookup => copy.GetValNumber(lookup, 0)).ToArray();
+				}
+				finally { f.Close(); }
+			}, "property-preview", path, "Load Limits");
+			return values;
+		}
+
+		[Fact]
+		public void PreviewTakesARowWithoutSequenceOrStepInTheTargetSequenceAndLeavesOutOtherSequences()
+		{
+			// All rows, an error for a property the file lacks; the target sequence is MainSequence, which has the gain and the step with a low limit.
+			string path = WithOptions("Sequence.Locals.Gain,5\r\nSequence.Step.Limits.Low,0.25\r\n\"Sequence[\"\"Calibrate\"\"].Locals.Gain\",7\r\n",
+				"PropertiesMissingInDestinationAction", "1", "0");
+			Assert.Equal(new[] { 5, 0.25 }, Previewed(path, "Seq.MainSequence.Locals.Gain", "Seq.MainSequence.Main[\"Check Voltage\"].Limits.Low"));
+		}
+
+		[Fact]
+		public void PreviewImportsOnlyTheGroupsPropertiesAndStopsAtOneTheSourceLacksWhenAskedTo()
+		{
+			// A group selects the limit and the mode; the source has no mode.
+			string csv = "FileGlobals.Limit,2.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.Gain\",9\r\n";
+			Assert.Equal(new[] { 2.5, 1 }, Previewed(WithGroup(WithOptions(csv, "ImportAllDataInSource", "True", "False")), "FileGlobalDefaults.Limit", "Seq.MainSequence.Locals.Gain"));
+			Exception error = Record.Exception(() => Previewed(WithGroup(WithOptions(csv, "ImportAllDataInSource", "True", "False", "PropertiesMissingInSourceAction", "1", "0"))));
+			Assert.Contains("Sequence[\"MainSequence\"].Locals.Mode is not in the source", error.ToString());
+		}
+
+		[Fact]
+		public void PreviewCreatesWhatTheFileLacksReadingNumbersWithTheSourcesDecimalPoint()
+		{
+			string path = WithOptions("FileGlobals.Limit,\"2,5\"\r\nFileGlobals.Offset,\"0,5\"\r\n", "PropertiesMissingInDestinationAction", "1", "2", "DecimalPoint", ".", ",");
+			Assert.Equal(new[] { 2.5, 0.5 }, Previewed(path, "FileGlobalDefaults.Limit", "FileGlobalDefaults.Offset"));
 		}
 
 		[Fact]
@@ -293,6 +359,7 @@ namespace EditorSupport.Tests
 		public void UndockedSelectorChoosesAPropertyForTheFirstSource()
 		{
 			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), AllData + "True\"", AllData + "False\""));
 			RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
 				// The undocked selector is modal over the dialog: a second watcher checks a property there and presses OK.

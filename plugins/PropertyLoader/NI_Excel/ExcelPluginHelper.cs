@@ -28,14 +28,17 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel
 		}
 
 		/// <summary>
-		/// The first worksheet's rows, each cell's text in column order; a skipped column reads as an empty cell.
+		/// The rows of the named worksheet (the first without a name), each cell's text in column order; a skipped column reads as
+		/// an empty cell.
 		/// </summary>
-		public static List<string[]> ReadRows(string path)
+		public static List<string[]> ReadRows(string path, string worksheet = null)
 		{
 			using (SpreadsheetDocument document = SpreadsheetDocument.Open(path, false))
 			{
 				WorkbookPart book = document.WorkbookPart;
-				Sheet first = book.Workbook.Sheets.Elements<Sheet>().First();
+				Sheet first = string.IsNullOrEmpty(worksheet) ? book.Workbook.Sheets.Elements<Sheet>().First() : book.Workbook.Sheets.Elements<Sheet>().FirstOrDefault(sheet => sheet.Name == worksheet);
+				if (first == null)
+					throw new System.ArgumentException("The workbook " + path + " has no worksheet " + worksheet + ".");
 				SharedStringTable shared = book.SharedStringTablePart == null ? null : book.SharedStringTablePart.SharedStringTable;
 				List<string[]> rows = new List<string[]>();
 				foreach (Row row in ((WorksheetPart)book.GetPartById(first.Id)).Worksheet.Descendants<Row>())
@@ -55,9 +58,9 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel
 		}
 
 		/// <summary>
-		/// Writes the rows as inline text cells of one worksheet, replacing the file.
+		/// Writes the rows as inline text cells of one worksheet (named Properties unless named), replacing the file.
 		/// </summary>
-		public static void WriteRows(string path, List<string[]> rows)
+		public static void WriteRows(string path, List<string[]> rows, string worksheet = null)
 		{
 			using (SpreadsheetDocument document = SpreadsheetDocument.Create(path, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
 			{
@@ -67,7 +70,7 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Excel
 				foreach (string[] row in rows)
 					data.AppendChild(new Row(row.Select(text => new Cell { DataType = CellValues.InlineString, InlineString = new InlineString(new Text(text)) })));
 				sheet.Worksheet = new Worksheet(data);
-				book.Workbook = new Workbook(new Sheets(new Sheet { Id = book.GetIdOfPart(sheet), SheetId = 1, Name = "Properties" }));
+				book.Workbook = new Workbook(new Sheets(new Sheet { Id = book.GetIdOfPart(sheet), SheetId = 1, Name = string.IsNullOrEmpty(worksheet) ? "Properties" : worksheet }));
 			}
 		}
 

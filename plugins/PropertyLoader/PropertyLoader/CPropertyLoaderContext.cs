@@ -18,7 +18,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 	/// </summary>
 	public class CPropertyLoaderContext
 	{
-		private static readonly Regex sLocationPattern = new Regex(@"^(StationGlobals|FileGlobals|Sequence\[""([^""]+)""\]\.(Locals|Parameters|Step\[""([^""]+)""\]))\.(.+)$");
+		private static readonly Regex sLocationPattern = new Regex(@"^(StationGlobals|FileGlobals|Sequence(?:\[""([^""]+)""\])?\.(Locals|Parameters|Step(?:\[""([^""]+)""\])?))\.(.+)$");
 		private static readonly Regex sAliasReference = new Regex("<([^>]*)>");
 		private static readonly Regex sUnquotedName = new Regex(@"(^|\.)(Sequence|Step)\[([^""\]]+)\]");
 		private readonly SequenceContext mContext;
@@ -80,6 +80,9 @@ namespace NationalInstruments.TestStand.PropertyLoader
 						mFilters.Add(new[] { filter.GetValString(PropertyLoaderDatabaseSpecificOptions.ColumnName, 0), filter.GetValString(PropertyLoaderDatabaseSpecificOptions.ExpectedValue, 0) });
 				}
 			}
+			if (pluginSpecificOptions != null && pluginSpecificOptions.Exists("DecimalPoint", 0) && pluginSpecificOptions.GetValString("DecimalPoint", 0).Length == 1)
+				DecimalPoint = pluginSpecificOptions.GetValString("DecimalPoint", 0);
+			Worksheet = TableOption(pluginSpecificOptions, "Worksheet");
 			return this;
 		}
 
@@ -95,37 +98,79 @@ namespace NationalInstruments.TestStand.PropertyLoader
 
 		/// <summary>
 		/// Sets each chosen lookup (all rows when lookups is null) to the source's value; returns how many were set. A row
-		/// whose property is missing from the sequence file throws.
+		/// naming a sequence outside the target sequences is left out; what is missing in the sequence file or, of the chosen
+		/// lookups, in the source is an error, skipped or (in the file) created, as the options say.
 		/// </summary>
 		public int Import(IEnumerable<string> lookups)
 		{
+			ImportOptions options = Options ?? new ImportOptions { MissingInSource = PropertyNotPresentInSourceOperation.Skip };
 			HashSet<string> chosen = lookups == null ? null : new HashSet<string>(lookups, StringComparer.OrdinalIgnoreCase);
+			HashSet<string> found = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			int count = 0;
 			foreach (string[] row in ReadSource())
 			{
+				List<Place> places = Places(row[0]);
+				if (places == null)
+					continue;
 				if (chosen != null && !chosen.Contains(row[0]))
-					continue;
-				PropertyObject target = Find(row[0]);
-				if (target == null && Options != null && Options.MissingInDestination == PropertyNotPresentInDestinationOperation.Skip)
-					continue;
-				if (target == null)
-					throw new InvalidOperationException("The property " + row[0] + " is not in the sequence file.");
-				switch (target.Type.ValueType)
 				{
-					case PropertyValueTypes.PropValType_Number:
-						target.SetValNumber("", 0, double.Parse(row[1], CultureInfo.InvariantCulture));
-						break;
-					case PropertyValueTypes.PropValType_Boolean:
-						target.SetValBoolean("", 0, bool.Parse(row[1]));
-						break;
-					default:
-						target.SetValString("", 0, row[1]);
-						break;
+					places.RemoveAll(place => !chosen.Contains(place.Lookup));
+					if (places.Count == 0)
+						continue;
 				}
-				count++;
+				found.Add(row[0]);
+				found.UnionWith(places.Select(place => place.Lookup));
+				List<Place> existing = places.Where(place => place.Container.Exists(place.Rest, 0)).ToList();
+				bool create = existing.Count == 0 && options.MissingInDestination == PropertyNotPresentInDestinationOperation.Create && places.Count > 0;
+				if (existing.Count == 0 && options.MissingInDestination == PropertyNotPresentInDestinationOperation.Skip)
+					continue;
+				if (existing.Count == 0 && !create)
+					throw new InvalidOperationException("The property " + row[0] + " is not in the sequence file.");
+				foreach (Place place in create ? places : existing)
+				{
+					SetValue(place.Container, place.Rest, row[1], create);
+					count++;
+				}
 			}
+			if (chosen != null && options.MissingInSource == PropertyNotPresentInSourceOperation.Error)
+				foreach (string lookup in chosen)
+					if (!found.Contains(lookup))
+						throw new InvalidOperationException("The property " + lookup + " is not in the source.");
 			return count;
 		}
+
+		/// <summary>
+		/// Sets the property to the text, read as the property's type; a created property is a number, a Boolean or a string,
+		/// as the text reads. Numbers use the source's decimal point.
+		/// </summary>
+		private void SetValue(PropertyObject container, string lookup, string text, bool create)
+		{
+			string number = text.Replace(DecimalPoint, ".");
+			double parsed;
+			bool flag;
+			PropertyValueTypes type = !create ? container.GetPropertyObject(lookup, 0).Type.ValueType
+				: double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed) ? PropertyValueTypes.PropValType_Number
+				: bool.TryParse(text, out flag) ? PropertyValueTypes.PropValType_Boolean : PropertyValueTypes.PropValType_String;
+			int option = create ? (int)PropertyOptions.PropOption_InsertIfMissing : 0;
+			switch (type)
+			{
+				case PropertyValueTypes.PropValType_Number:
+					container.SetValNumber(lookup, option, double.Parse(number, CultureInfo.InvariantCulture));
+					break;
+				case PropertyValueTypes.PropValType_Boolean:
+					container.SetValBoolean(lookup, option, bool.Parse(text));
+					break;
+				default:
+					container.SetValString(lookup, option, text);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// The decimal point of the source's numbers (the CSV and text plug-in option), a period unless it is another single character.
+		/// </summary>
+		public string DecimalPoint { get; set; } = ".";
+		public string Worksheet { get; set; }
 
 		/// <summary>
 		/// Writes the lookups and their current values to the source file.
@@ -135,13 +180,11 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			List<string[]> rows = new List<string[]> { new[] { "Property", "Value" } };
 			foreach (string location in lookups)
 			{
-				string lookup;
-				PropertyObject property = Resolve(location, out lookup);
-				if (property == null || !property.Exists(lookup, 0))
+				PropertyObject source = Find(location);
+				if (source == null)
 					throw new InvalidOperationException("The property " + location + " is not in the sequence file.");
-				PropertyObject source = property.GetPropertyObject(lookup, 0);
 				rows.Add(new[] { location, source.Type.ValueType == PropertyValueTypes.PropValType_Number
-					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture) : source.GetValString("", 0) });
+					? source.GetValNumber("", 0).ToString("R", CultureInfo.InvariantCulture).Replace(".", DecimalPoint) : source.GetValString("", 0) });
 			}
 			if (PropertyTableName != null)
 			{
@@ -209,6 +252,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			if (alias == null)
 				return lookup;
 			string target = sUnquotedName.Replace(alias.LookUp, "$1$2[\"$3\"]");
+			if (reference.Index == 0)
+				return target + lookup.Substring(reference.Length);
 			if (alias.LookUp.IndexOf("Step.", StringComparison.OrdinalIgnoreCase) >= 0)
 				return lookup.Replace(reference.Value, target.Replace("Sequence.Step", ""));
 			if (alias.LookUp.StartsWith("Sequence.", StringComparison.OrdinalIgnoreCase))
@@ -241,13 +286,13 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<string[]> ReadWorkbook()
 		{
-			return NI_Excel.ExcelPluginHelper.ReadRows(SourcePath);
+			return NI_Excel.ExcelPluginHelper.ReadRows(SourcePath, Worksheet);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void WriteWorkbook(List<string[]> rows)
 		{
-			NI_Excel.ExcelPluginHelper.WriteRows(SourcePath, rows);
+			NI_Excel.ExcelPluginHelper.WriteRows(SourcePath, rows, Worksheet);
 		}
 
 		/// <summary>
@@ -255,36 +300,86 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		/// </summary>
 		internal PropertyObject Find(string location)
 		{
-			string lookup;
-			PropertyObject property = Resolve(location, out lookup);
-			return property != null && property.Exists(lookup, 0) ? property.GetPropertyObject(lookup, 0) : null;
+			Place place = (Places(location) ?? new List<Place>()).FirstOrDefault(p => p.Container.Exists(p.Rest, 0));
+			return place == null ? null : place.Container.GetPropertyObject(place.Rest, 0);
 		}
 
-		private PropertyObject Resolve(string location, out string lookup)
+		private class Place
 		{
+			public string Lookup, Rest;
+			public PropertyObject Container;
+		}
+
+		/// <summary>
+		/// The places of the target sequences a location names, each its lookup, the container that holds (or would hold) the
+		/// property and the property's lookup there; null when the location names a sequence outside the target sequences. A
+		/// location without a sequence name (Sequence.Locals.x) is in each target sequence, one without a step id
+		/// (Sequence.Step.x) in each of their steps that has the property. A step is named as the step id lookup gives it.
+		/// </summary>
+		private List<Place> Places(string location)
+		{
+			List<Place> places = new List<Place>();
 			Match match = sLocationPattern.Match(location);
-			lookup = match.Groups[5].Value;
+			string rest = match.Groups[5].Value;
 			if (!match.Success)
-				return null;
-			if (match.Groups[1].Value == "StationGlobals")
-				return mContext != null ? mContext.Engine.Globals : null;
-			if (match.Groups[1].Value == "FileGlobals")
-				return mSequenceFile.FileGlobalsDefaultValues;
-			Sequence sequence = mSequenceFile.GetSequenceByName(match.Groups[2].Value);
-			if (sequence == null)
-				return null;
-			if (match.Groups[3].Value == "Locals")
-				return sequence.Locals;
-			if (match.Groups[3].Value == "Parameters")
-				return sequence.Parameters;
-			// A step is named by its name or its unique id, in the main group.
-			for (int i = 0, count = sequence.GetNumSteps(StepGroups.StepGroup_Main); i < count; i++)
+				return places;
+			if (match.Groups[1].Value == "StationGlobals" || match.Groups[1].Value == "FileGlobals")
 			{
-				Step step = sequence.GetStep(i, StepGroups.StepGroup_Main);
-				if (step.Name == match.Groups[4].Value || step.UniqueStepId == match.Groups[4].Value)
-					return step.AsPropertyObject();
+				PropertyObject globals = match.Groups[1].Value == "FileGlobals" ? mSequenceFile.FileGlobalsDefaultValues : mContext != null ? mContext.Engine.Globals : null;
+				if (globals != null)
+					places.Add(new Place { Lookup = location, Container = globals, Rest = rest });
+				return places;
 			}
-			return null;
+			List<string> targets = TargetSequenceNames();
+			if (match.Groups[2].Success && targets != null && !targets.Contains(match.Groups[2].Value))
+				return null;
+			for (int s = 0; s < mSequenceFile.NumSequences; s++)
+			{
+				Sequence sequence = mSequenceFile.GetSequence(s);
+				if (match.Groups[2].Success ? sequence.Name != match.Groups[2].Value : targets != null && !targets.Contains(sequence.Name))
+					continue;
+				string prefix = "Sequence[\"" + sequence.Name + "\"].";
+				if (match.Groups[3].Value == "Locals" || match.Groups[3].Value == "Parameters")
+					places.Add(new Place { Lookup = prefix + match.Groups[3].Value + "." + rest, Container = match.Groups[3].Value == "Locals" ? sequence.Locals : sequence.Parameters, Rest = rest });
+				else
+					foreach (StepGroups group in new[] { StepGroups.StepGroup_Main, StepGroups.StepGroup_Cleanup, StepGroups.StepGroup_Setup })
+						for (int i = 0, count = sequence.GetNumSteps(group); i < count; i++)
+						{
+							PropertyObject step = sequence.GetStep(i, group).AsPropertyObject();
+							string id = StepId(sequence.GetStep(i, group), match.Groups[4].Value);
+							if (match.Groups[4].Success ? id == match.Groups[4].Value : step.Exists(rest, 0))
+								places.Add(new Place { Lookup = prefix + "Step[\"" + id + "\"]." + rest, Container = step, Rest = rest });
+						}
+			}
+			return places;
+		}
+
+		/// <summary>
+		/// The names of the target sequences (the current sequence is the context's), or null for all sequences.
+		/// </summary>
+		private List<string> TargetSequenceNames()
+		{
+			string names = Options == null ? "" : Options.SequenceNames ?? "";
+			if (names.Trim().Length == 0 || names.Split('|').Any(name => NI_PropertyLoaderAdvanceOptionsControl.IsAllSequences(name.Trim())))
+				return null;
+			return names.Split('|').Select(name => NI_PropertyLoaderAdvanceOptionsControl.IsCurrentSequence(name.Trim()) && mContext != null && mContext.Sequence != null ? mContext.Sequence.Name : name.Trim()).ToList();
+		}
+
+		/// <summary>
+		/// The step's id as the step id lookup gives it: its name, its unique id, both, or the expression's value for the step.
+		/// Without a lookup, a step is named by its name or its unique id (the one the location gives).
+		/// </summary>
+		private string StepId(Step step, string given)
+		{
+			string expression = Options == null ? "" : (Options.StepUniqueIdLookup ?? "").Trim();
+			if (expression.Length == 0)
+				return given.Length > 0 && step.Name != given && step.UniqueStepId == given ? given : step.Name;
+			if (expression == "Step.Name")
+				return step.Name;
+			if (expression == "Step.TS.Id")
+				return step.UniqueStepId;
+			object unused;
+			return Engine.NewEditContext(step.AsPropertyObject(), null, out unused).AsPropertyObject().EvaluateEx(expression, 0).GetValString("", 0);
 		}
 
 		private static string Quote(string field, char separator)

@@ -51,7 +51,8 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		public static ImportOptions GetImportOptions(string stepUniqueIdLookup, bool importAllDataFromSource, bool expandToRelatedExecutions,
 			int propertiesMissingInSourceAction, int propertiesMissingInDestinationAction, string sequenceNames)
 		{
-			return new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)propertiesMissingInDestinationAction };
+			return new ImportOptions { StepUniqueIdLookup = stepUniqueIdLookup, ImportAllDataFromSource = importAllDataFromSource, ExpandToRelatedExecutions = expandToRelatedExecutions,
+				MissingInSource = (PropertyNotPresentInSourceOperation)propertiesMissingInSourceAction, MissingInDestination = (PropertyNotPresentInDestinationOperation)propertiesMissingInDestinationAction, SequenceNames = sequenceNames };
 		}
 
 		public static SequenceFile GetSequenceFileLoader(SequenceFile sequenceFile, CPropertyLoaderContext context, PropertyObject pluginSpecificOptions)
@@ -84,6 +85,9 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				PropertySelectorCategory category;
 				string sequence, step, lookup;
 				PropertyLoaderMiscUtil.GetDetailsForLookup(row[0], out category, out sequence, out step, out lookup);
+				// A lookup without a sequence name or step id is generic: the selector finds it in each sequence or step.
+				if (category == PropertySelectorCategory.Unknown)
+					PropertyLoaderMiscUtil.GetDetailsForAliasLookup(row[0], out category, out sequence, out step, out lookup);
 				if (category == PropertySelectorCategory.Unknown)
 					continue;
 				PropertyObject property = context.Find(row[0]);
@@ -106,19 +110,35 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				string copyPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(source.TargetSequenceFile.Path));
 				File.Copy(source.TargetSequenceFile.Path, copyPath);
 				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
-				ImportOptions options = new ImportOptions { MissingInDestination = (PropertyNotPresentInDestinationOperation)source.PropertyNotPresentInDestinationAction };
+				ImportOptions options = GetImportOptions(source.StepUniqueIdLookup, source.ImportAllDataFromSource, source.ImportToRelatedExecutions, (int)source.PropertyNotPresentInSouceAction,
+					(int)source.PropertyNotPresentInDestinationAction, source.TargetSequenceName);
 				// A file source is beside the target file, a database source's location is its connection string.
 				string location = CPropertyLoaderContext.TableOption(source.PluginSpecificOptions, PropertyLoaderDatabaseSpecificOptions.PropertyTableName) != null
 					? source.SourceLocation : Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.SourceLocation);
 				string aliases = string.IsNullOrEmpty(source.AliasLocation) ? "" : Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.AliasLocation);
 				new CPropertyLoaderContext(context, location, aliases, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }
-					.UsePluginOptions(source.PluginSpecificOptions).Import(null);
+					.UsePluginOptions(source.PluginSpecificOptions).Import(options.ImportAllDataFromSource ? null : SelectedLookups(source.GroupPropertyObject));
 				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
 				files.Add(copy.AsPropertyObjectFile());
 				names.Add(source.SourceName);
 			}
 			using (ImportPreviewForm form = new ImportPreviewForm(context.Engine, files, names))
 				form.ShowDialog();
+		}
+
+		/// <summary>
+		/// The properties the source's groups select (each group's SelectedProperties).
+		/// </summary>
+		private static List<string> SelectedLookups(PropertyObject groups)
+		{
+			List<string> lookups = new List<string>();
+			for (int i = 0; groups != null && i < groups.GetNumElements(); i++)
+			{
+				PropertyObject selected = groups.GetPropertyObjectByOffset(i, 0).GetPropertyObject("SelectedProperties", 0);
+				for (int j = 0; j < selected.GetNumElements(); j++)
+					lookups.Add(selected.GetValStringByOffset(j, 0));
+			}
+			return lookups;
 		}
 	}
 
@@ -127,6 +147,14 @@ namespace NationalInstruments.TestStand.PropertyLoader
 	/// </summary>
 	public class ImportOptions
 	{
+		public string StepUniqueIdLookup { get; set; }
+		public bool ImportAllDataFromSource { get; set; }
+		public bool ExpandToRelatedExecutions { get; set; }
+		public PropertyNotPresentInSourceOperation MissingInSource { get; set; }
 		public PropertyNotPresentInDestinationOperation MissingInDestination { get; set; }
+		/// <summary>
+		/// The target sequences: a name, names joined by "|", the current sequence or all sequences (empty too).
+		/// </summary>
+		public string SequenceNames { get; set; }
 	}
 }
