@@ -1,5 +1,6 @@
 // Stand-in for the engine's module adapters API (can't be had here): the adapters; those whose programs (the VI and GVI
 // environments, Python, DLLs) don't run here keep their settings and report "not loadable here".
+using System.Linq;
 using NationalInstruments.TestStand.Interop.API;
 
 namespace NationalInstruments.TestStand.Interop.AdapterAPI
@@ -77,7 +78,16 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		}
 
 		public void Initialize() { throw NoRuntime(); }
-		public string[] GetItemsInGLL(string gllPath) { throw NoRuntime(Store.GviNotLoadable); }
+
+		// A library here is plain text, one item's qualified name a line (namespaces joined by ':'); a compiled one
+		// (binary, with NUL bytes) needs the GVI runtime.
+		public string[] GetItemsInGLL(string gllPath)
+		{
+			string text = System.IO.File.ReadAllText(gllPath);
+			if (text.IndexOf('\0') >= 0)
+				throw NoRuntime(Store.GviNotLoadable);
+			return text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
+		}
 		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypeNames) { throw NoRuntime(); }
 		public void GetClassesForNodeLibrary(string libraryName, out string[] longNames, out string[] dataNames) { throw NoRuntime(); }
 		public void GetPropertiesForNodeClass(string className, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoRuntime(); }

@@ -262,10 +262,23 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool DisplaySelectVIFromProjectDialogEx(LabVIEWProjectPathTypes pathType, LabVIEWModuleOverrideTypes overrideType) { throw NotHere(Store.NoLabVIEWServer); }
 		public void FindClassUrlUsingClassPathEx(LabVIEWModuleOverrideTypes overrideType, out string url) { throw NotHere(Store.NoLabVIEWServer); }
 		public void FindVIUrlUsingVIPathEx(LabVIEWModuleOverrideTypes overrideType, LabVIEWProjectPathTypes pathType, out string url) { throw NotHere(Store.NoLabVIEWServer); }
-		public void GetBinaryBuildSpecifications(out string[] names) { throw NotHere(Store.NoLabVIEWServer); }
+		// Build specifications are read from the binary project, which needs the VI environment; without one there are none.
+		public void GetBinaryBuildSpecifications(out string[] names)
+		{
+			if (OverrideBinaryProjectPath.Length > 0)
+				throw NotHere(Store.NoLabVIEWServer);
+			names = new string[0];
+		}
 		public string[] GetProjectUrlPathsForClasses() { throw NotHere(Store.NoLabVIEWServer); }
 		public void GetProjectUrlPathsForVIs(LabVIEWProjectPathTypes pathType, out string[] paths) { throw NotHere(Store.NoLabVIEWServer); }
-		public bool ValidateOverrideSettings(int onlyNamesNeedUpdating, out string viOrBuildSpec) { throw NotHere(Store.NoLabVIEWServer); }
+
+		// Only the binary module's file can be checked here: when the source may be used instead, a named binary must exist.
+		public bool ValidateOverrideSettings(int onlyNamesNeedUpdating, out string viOrBuildSpec)
+		{
+			string binary = Absolute(CallType == LabVIEWCallTypes.LabVIEWCallType_StaticLVClassMethod ? OverrideBinaryClassPath : OverrideBinaryVIPath);
+			viOrBuildSpec = OverrideModuleOptions == LabVIEWModuleOverrideOptions.LabVIEWModuleOverrideOptions_None || binary.Length == 0 || File.Exists(binary) ? "" : "The binary module '" + binary + "' does not exist.";
+			return viOrBuildSpec.Length == 0;
+		}
 	}
 
 	internal sealed class NXGModule : ModuleBase, LabVIEWNXGModule

@@ -80,7 +80,7 @@ namespace EditorSupport.Tests
 						}
 						if (act != null)
 							act(dialog);
-						((Button)found[0]).PerformClick();
+						(found[0] as Button)?.PerformClick();
 					}));
 				}
 				catch (Exception)
@@ -171,6 +171,91 @@ namespace EditorSupport.Tests
 		{
 			string path = RunAndClick("lv-module", "VI", "mOKButton", 0);
 			Assert.Contains("<Prop name=\"VIPath\" type=\"String\" value=\"Add.vi\"/>", File.ReadAllText(path));
+		}
+
+		// ---- LabVIEW remote computer, NXG .gll pick, Python adapter settings ----
+
+		static T Find<T>(Form dialog, string name) where T : Control
+		{
+			return (T)dialog.Controls.Find(name, true)[0];
+		}
+
+		// Clicks the button once the dialog's background work (started by an edit) has enabled it; closes the dialog if it stays disabled.
+		static void ClickWhenEnabled(Form dialog, string button)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 200 };
+			int ticks = 0;
+			timer.Tick += (s, e) =>
+			{
+				if (dialog.IsDisposed || !dialog.Visible || ++ticks > 100)
+				{
+					timer.Dispose();
+					if (!dialog.IsDisposed && dialog.Visible)
+						dialog.Close();
+				}
+				else if (Find<Button>(dialog, button).Enabled)
+				{
+					timer.Dispose();
+					Find<Button>(dialog, button).PerformClick();
+				}
+			};
+			timer.Start();
+		}
+
+		[Fact]
+		public void LabVIEWModuleDialogSavesTheRemoteComputerSetting()
+		{
+			string path = RunAndClick("lv-module", "VI", "mOKButton", 0, dialog =>
+			{
+				Find<TabControl>(dialog, "mTabControl").SelectedIndex = 1;
+				Find<CheckBox>(dialog, "mRunVIRemoteComputerCheck").Checked = true;
+			});
+			// Turned on, the remote host starts as the local computer.
+			Assert.Contains("<Prop name=\"RemoteHost\" type=\"String\" value=\"localhost\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void NXGModuleDialogTakesAGLLPathAndTheGLLPickerAnItemOfIt()
+		{
+			EngineHome();
+			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Math.gll"), "Math:Add.gvi\nMath:Sub.gvi\n");
+			Func<string, string, Action<Form>, int> run = (job, button, act) => RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, job, path, "GVI"), button, act);
+			Assert.Equal(0, run("nxg-module", "mOKButton", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mGllPathControl").ComboBox.SetControlText("Math.gll");
+				ClickWhenEnabled(dialog, "mOKButton");
+			}));
+			Assert.Contains("<Prop name=\"GLLPath\" type=\"String\" value=\"Math.gll\" />", File.ReadAllText(path));
+			// The picker's OK is enabled once a GVI is selected: the test names the library, selects Sub.gvi and clicks it.
+			Assert.Equal(0, run("nxg-select-gll", "mNodeItemsTreeView", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mGllPathControl").ComboBox.SetControlText("Math.gll");
+				var tree = Find<TreeView>(dialog, "mNodeItemsTreeView");
+				tree.ExpandAll();
+				tree.SelectedNode = tree.Nodes.Find("Sub.gvi", true)[0];
+				Find<Button>(dialog, "mOKButton").PerformClick();
+			}));
+			Assert.Contains("<Prop name=\"GVIQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void PythonAdapterDialogSavesTheVersionTheVirtualEnvironmentAndTheModuleViewer()
+		{
+			EngineHome();
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "python-adapter"), "mOKButton", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.TSComboBox>(dialog, "mPythonVersionComboBox").SetControlText("3.11");
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mVirtualEnvironmentPathControl").ComboBox.SetControlText("venv");
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mModuleViewerAppPathControl").ComboBox.SetControlText("viewer");
+				Find<TextBox>(dialog, "mModuleViewerAppArgsTextBox").Text = "-r %ModulePath%";
+			}));
+			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.PythonAdapter)Host.Program.Engine.GetAdapterByKeyName("Python Adapter");
+			Assert.Equal("3.11", adapter.PythonVersion);
+			Assert.Equal("venv", adapter.PythonVirtualEnvironmentPath);
+			var viewer = new ModuleUI.PythonModuleViewerSettingsFile(Host.Program.Engine);
+			Assert.Equal("viewer", viewer.ModuleViewerAppLocation);
+			Assert.Equal("-r %ModulePath%", viewer.ModuleViewerAppArguments);
 		}
 
 		[Fact]

@@ -31,6 +31,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 
 			InitializeComponent();
+			// The browse button comes with the designer's control state (OcxState), which is not read here.
+			if (mRemoteHostExprTextBox.Buttons.GetItem(ID_BROWSE_FOR_COMPUTER, SpecifyExpressionEditButton.SpecifyExpressionEditButton_ByKind) == null)
+				mRemoteHostExprTextBox.Buttons.Insert(-1, ID_BROWSE_FOR_COMPUTER);
 		}
 		// RemoteHostControl
 
