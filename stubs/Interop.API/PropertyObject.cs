@@ -497,8 +497,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			else
 			{
 				items = new List<PropObj>();
+				int refs = ResultRef.Copied;
 				foreach (PropObj child in src.items.ToList())
-					Add(child.Copy(), -1);
+					Add(ResultRef.CopyOf(child), -1);
+				ResultRef.Relink(src, this, refs);
 			}
 		}
 

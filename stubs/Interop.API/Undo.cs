@@ -510,6 +510,12 @@ namespace NationalInstruments.TestStand.Interop.API
 			store.Items.Clear();
 		}
 
+		// Lists a result kept elsewhere in the tree (a .NET call lists its parameters' results): the same object, not a copy.
+		internal void AddReference(AdditionalResult result)
+		{
+			store.Add(new ResultRef((PropObj)result) { name = "Result" + store.Items.Count }, -1);
+		}
+
 		public IEnumerator GetEnumerator()
 		{
 			for (int i = 0; i < Count; i++)
@@ -517,11 +523,94 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 	}
 
+	// An entry of a result list that stands for a result kept elsewhere in the tree. A copy of a subtree holding both
+	// stands for the copied result; a file keeps the result's place (levels up to the common owner:indices down from it).
+	internal sealed class ResultRef : PropObj
+	{
+		[ThreadStatic] static int copied;
+		[ThreadStatic] static List<ResultRef> pending;
+		string location;
+
+		internal ResultRef(PropObj result) : base(PropertyValueTypes.PropValType_Container)
+		{
+			alias = result;
+		}
+
+		internal static int Copied { get { return copied; } }
+
+		internal static PropObj CopyOf(PropObj child)
+		{
+			if (!(child is ResultRef))
+				return child.Copy();
+			copied++;
+			return new ResultRef(child.alias) { name = child.name };
+		}
+
+		// After src was copied to dst: the entries copied since `before` that stand for a result inside src stand for its copy.
+		internal static void Relink(PropObj src, PropObj dst, int before)
+		{
+			if (copied == before)
+				return;
+			var map = new Dictionary<PropObj, PropObj>();
+			var refs = new List<ResultRef>();
+			Map(src, dst, map, refs);
+			foreach (ResultRef r in refs)
+				if (r.alias != null && map.ContainsKey(r.alias))
+					r.alias = map[r.alias];
+		}
+
+		static void Map(PropObj s, PropObj d, Dictionary<PropObj, PropObj> map, List<ResultRef> refs)
+		{
+			map[s] = d;
+			if (d is ResultRef)
+				refs.Add((ResultRef)d);
+			else if (s.items != null && d.items != null && s.alias == null)
+				for (int i = 0; i < s.items.Count && i < d.items.Count; i++)
+					Map(s.items[i], d.items[i], map, refs);
+		}
+
+		// "levels:[i][j]..." from this entry to its result; null when they are not in one tree.
+		internal string Location()
+		{
+			var above = new List<PropObj>();
+			for (PropObj p = parent; p != null; p = p.parent)
+				above.Add(p);
+			string path = "";
+			PropObj t = alias;
+			for (; t != null && t.parent != null && !above.Contains(t); t = t.parent)
+				path = "[" + t.parent.items.IndexOf(t) + "]" + path;
+			return t == null || !above.Contains(t) ? null : (above.IndexOf(t) + 1) + ":" + path;
+		}
+
+		internal static ResultRef Read(string name, string location)
+		{
+			var r = new ResultRef(null) { name = name ?? "", location = location };
+			(pending = pending ?? new List<ResultRef>()).Add(r);
+			return r;
+		}
+
+		// Entries read whose common owner with their result is read by now stand for the result.
+		internal static void Resolve()
+		{
+			if (pending != null)
+				pending.RemoveAll(r =>
+				{
+					string[] parts = r.location.Split(new[] { ':' }, 2);
+					PropObj owner = r;
+					for (int up = int.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture); up > 0 && owner != null; up--)
+						owner = owner.parent;
+					if (owner != null)
+						r.alias = owner.Find(parts[1]);
+					return owner != null;
+				});
+		}
+	}
+
 	// A result is the container that holds it (in TS.CustomResults ...), as the editor casts it to a PropertyObject;
 	// its settings are sub-properties named as its members.
 	internal class ResultObj : PropObj, AdditionalResult
 	{
-		readonly ResultObj parentResult;
+		ResultObj parentResult;
 
 		ResultObj(ResultObj parentResult) : base(PropertyValueTypes.PropValType_Container)
 		{
@@ -531,7 +620,10 @@ namespace NationalInstruments.TestStand.Interop.API
 		// The result at the index of the store; a container read from a file becomes one in its place.
 		internal static ResultObj At(PropObj store, int index, ResultObj parentResult)
 		{
-			ResultObj r = store.Items[index] as ResultObj;
+			// A list entry that stands for a result elsewhere gives that result; a result read from a file learns its parent.
+			ResultObj r = (store.Items[index] is ResultRef ? store.Items[index].Target : store.Items[index]) as ResultObj;
+			if (r != null && r.parentResult == null && !(store.Items[index] is ResultRef))
+				r.parentResult = parentResult;
 			if (r == null)
 			{
 				r = new ResultObj(parentResult) { name = store.Items[index].name };
@@ -552,6 +644,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new ResultObj(parentResult);
 		}
 
+		internal override string Kind { get { return "Result"; } }
+
 		string S(string n) { return Exists(n) ? GetValString(n, 0) : ""; }
 
 		public new string Name { get { return S("Name"); } set { SetValString("Name", 1, value ?? ""); } }
@@ -567,7 +661,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		}
 
 		public CheckedStates CheckedState { get { return Exists("CheckedState") ? (CheckedStates)(int)GetValNumber("CheckedState", 0) : CheckedStates.CS_True; } set { SetValNumber("CheckedState", 1, (int)value); } }
-		public AdditionalResultKinds Kind { get { return (AdditionalResultKinds)(Exists("Kind") ? (int)GetValNumber("Kind", 0) : 0); } }
+		AdditionalResultKinds AdditionalResult.Kind { get { return (AdditionalResultKinds)(Exists("Kind") ? (int)GetValNumber("Kind", 0) : 0); } }
 		public AdditionalResult ParentAdditionalResult { get { return parentResult; } }
 		public AdditionalResults Elements { get { return new ResultList(Create("Elements", PropertyValueTypes.PropValType_Container), this); } }
 		public AdditionalResults UnmappedAdditionalResults { get { return new ResultList(Create("Unmapped", PropertyValueTypes.PropValType_Container), this); } }

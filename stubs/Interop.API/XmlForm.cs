@@ -8,8 +8,8 @@ using System.Xml.Linq;
 namespace NationalInstruments.TestStand.Interop.API
 {
 	// <PropertyObjectFile kind="SequenceFile|..."> <Types> <Prop .../>* </Types> <Prop name=""> root </Prop> </PropertyObjectFile>
-	// <Prop name="x" type="Number|String|Boolean|Container|Array|Reference|Enum" value="..." typeName="..." kind="Step|Sequence"
-	//       rep="Int64|UInt64" flags="8" comment="..." format="%.3f" version="1.0.0.0"> children, <Prototype><Prop/></Prototype>,
+	// <Prop name="x" type="Number|String|Boolean|Container|Array|Reference|Enum" value="..." typeName="..." kind="Step|Sequence|Result"
+	//       rep="Int64|UInt64" flags="8" comment="..." format="%.3f" version="1.0.0.0" ref="levels up:[i][j] down"> children, <Prototype><Prop/></Prototype>,
 	//       <Attributes> props </Attributes>, <Enumerators> props </Enumerators> </Prop>
 	internal static class XmlForm
 	{
@@ -31,6 +31,12 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropObj p = node.Target;
 			XElement e = new XElement("Prop", new XAttribute("name", node.name), new XAttribute("type", KindName(p.valueType)));
+			string location = (node as ResultRef)?.Location();
+			if (location != null)
+			{
+				e.Add(new XAttribute("ref", location));
+				return e;
+			}
 			if (p is StepObj)
 				e.Add(new XAttribute("kind", "Step"));
 			else if (p is SequenceObj)
@@ -79,7 +85,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			PropertyValueTypes type = KindOf((string)e.Attribute("type"));
 			string kind = (string)e.Attribute("kind") ?? "";
-			PropObj p = kind == "Step" ? new StepObj() : kind == "Sequence" ? new SequenceObj() : ExpressionPropObj.IsOne(type, (string)e.Attribute("typeName")) ? new ExpressionPropObj() : AdapterHooks.NewProperty(kind, type);
+			if (e.Attribute("ref") != null)
+				return ResultRef.Read((string)e.Attribute("name"), (string)e.Attribute("ref"));
+			PropObj p = kind == "Step" ? new StepObj() : kind == "Result" ? ResultObj.New("", null) : kind == "Sequence" ? new SequenceObj() : ExpressionPropObj.IsOne(type, (string)e.Attribute("typeName")) ? new ExpressionPropObj() : AdapterHooks.NewProperty(kind, type);
 			if (p.items != null)
 				p.items.Clear();
 			p.valueType = type;
@@ -114,6 +122,7 @@ namespace NationalInstruments.TestStand.Interop.API
 					((PropObj)p.Enumerators).Add(FromXml(a), -1);
 			foreach (XElement child in e.Elements("Prop"))
 				p.Add(FromXml(child), -1);
+			ResultRef.Resolve();
 			return p;
 		}
 

@@ -156,6 +156,28 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			// The editor counts a call's parameters (and logs them) from its first showing on.
 			Store.Container(po, "Params", true);
 			Store.Results(po, "", "AdditionalResult");
+			if (Logged.Count == 0)
+				ListParameterResults();
+		}
+
+		// The results the call can log: its parameters' own result objects, an input's and an output's.
+		ResultList Logged
+		{
+			get { return (ResultList)((AdditionalResult)Po.GetPropertyObject("AdditionalResult", 0)).Elements; }
+		}
+
+		void ListParameterResults()
+		{
+			ResultList logged = Logged;
+			logged.Clear();
+			foreach (DotNetParam p in (Items)Parameters)
+				foreach (string side in new[] { "Input", "Output" })
+					if ((p.Direction & (side == "Input" ? Reflect.In : Reflect.Out)) != 0)
+					{
+						var result = (AdditionalResult)p.GetPropertyObject("AdditionalResults." + side, 0);
+						result.Name = p.ParameterName;
+						logged.AddReference(result);
+					}
 		}
 
 		static readonly string[] fields = { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" };
@@ -270,6 +292,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 						p.HasDefaultValue ? Convert.ToString(p.DefaultValue) : null, kept);
 			else if (set)
 				Add(parameters, "Value", member is FieldInfo sf ? sf.FieldType : ((PropertyInfo)member).PropertyType, Reflect.In, 0, null, kept);
+			ListParameterResults();
 			return true;
 		}
 

@@ -62,8 +62,8 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 				ResultObj result = i < 0 ? ResultObj.New(name, null) : ResultObj.At(owner, i, null);
 				if (i < 0)
 					owner.Add(result, -1);
-				// Stored, as the editor reads its flags.
-				result.CheckedState = result.CheckedState;
+				// Stored, as the editor reads its flags; a new one is not logged.
+				result.CheckedState = i < 0 ? CheckedStates.CS_False : result.CheckedState;
 			}
 		}
 

@@ -141,7 +141,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Runs a module job on a step of a copy of examples/Host/files/ModuleDialogs.seq.xml (VI, GVI, Py); gives the copy.
-		static string RunAndClick(string job, string step, string button, int expected, Action<Form> act = null)
+		internal static string RunAndClick(string job, string step, string button, int expected, Action<Form> act = null)
 		{
 			EngineHome();
 			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
@@ -158,7 +158,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the member in the .NET invocation's member list, as the user does.
-		static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
+		internal static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
 		{
 			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 			var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);

@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.SeqEdit.Support;
+using Xunit;
+
+namespace EditorSupport.Tests
+{
+	/// <summary>Logging a .NET call's parameter: the Log column of the .NET module dialog.</summary>
+	public class DotNetModuleLogTests
+	{
+		[Fact]
+		public void TickingAParametersLogBoxMakesTheCallLogItsInput()
+		{
+			// The step Net of the host's example calls into System.Uri; the user picks a static method and ticks the log
+			// box of its parameter (the rows: the call, its return value, the parameter).
+			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mOKButton", 0, dialog =>
+			{
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				invocation.SelectCall(0, true);
+				invocation.PopulateMemberListBox(true, 0);
+				ModuleUIDialogTests.PickMember(invocation, "EscapeDataString(String stringToEscape) - String");
+				var grid = (PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
+				var box = grid.StartEditing(2, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Log) ? grid.GetInputWindowFocus().ActiveControl as TSCheckBox : null;
+				if (box != null)
+					box.Checked = true;
+			});
+			// The call lists the parameter's own input result, now logged; the saved file, read again, keeps it so.
+			Engine engine = Host.Program.Engine;
+			engine.ReleaseSequenceFileEx(engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt), 0);
+			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			PropertyObject call = file.GetSequenceByName("MainSequence").AsPropertyObject().GetPropertyObject("Main[\"Net\"]", 0).GetPropertyObject("TS.SData.Calls[0]", 0);
+			var logged = ((AdditionalResult)call.GetPropertyObject("AdditionalResult", 0)).Elements.Cast<AdditionalResult>().ToList();
+			PropertyObject parameter = call.GetPropertyObject("Params[1]", 0);
+			Assert.Contains((AdditionalResult)parameter.GetPropertyObject("AdditionalResults.Input", 0), logged);
+			Assert.Equal(CheckedStates.CS_True, new LogPropertySpecifier().GetValue(parameter));
+			Assert.Equal(CheckedStates.CS_False, new LogPropertySpecifier().GetValue(call.GetPropertyObject("Params[0]", 0)));
+			File.Delete(path);
+		}
+	}
+}
