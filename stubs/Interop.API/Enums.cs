@@ -406,7 +406,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		Parent = 11,
 		Type = 12,
 		NumElements = 13,
-		ValueExpression = 14,
+		// The parametric sweep's parameter grid reads and renames a parameter's name through this spelling.
+		ValueExpression = Name,
 		Default = 15,
 		Collection = 16,
 		StepProperties = Value,

@@ -24,10 +24,13 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
-		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
+		// Runs a step job on a copy of the example file (its text first changed by `prepare`) while `script` plays the
+		// user. Returns the file's text afterwards.
+		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script, Func<string, string> prepare = null)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			if (prepare != null)
+				File.WriteAllText(path, prepare(File.ReadAllText(path)));
 			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
 			string text = File.ReadAllText(path);
 			File.Delete(path);
@@ -194,13 +197,17 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ParametricSweepDialogCountsTheLoopsAndTakesAnOffset()
 		{
-			string loops = null;
+			string loops = null, name = null;
 			string text = Edit("parametric-sweep", "Parametric", d =>
 			{
 				loops = Find<Control>(d, "mNumberOfLoopsCountLabel").Text;
+				// The parameters grid's name cell shows the parameter's name.
+				var args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName) { ValueContext = DragonNet.ValueContext.RenderValue };
+				name = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
 				Type(Find<Control>(d, "mOffsetExprEdit"), "2");
 			});
 			Assert.Contains("11", loops);
+			Assert.Equal("Voltage", name);
 			Assert.Contains("<Prop name=\"OffsetExpr\" type=\"String\" value=\"2\"", text);
 		}
 
@@ -372,12 +379,13 @@ namespace EditorSupport.Tests
 				table.Invoke((Action)table.Close);
 				Closed(table);
 				Click(sweep, "mOKButton");
-			});
+			}, t => // The second vector was disabled in the file beforehand (the Parametric step's flags come last).
+				t.Substring(0, t.LastIndexOf("\"EnabledTestVectors\"")) + t.Substring(t.LastIndexOf("\"EnabledTestVectors\"")).Replace("\"EnabledTestVectors\" type=\"String\" value=\"\"", "\"EnabledTestVectors\" type=\"String\" value=\"AQABAQEBAQEBAQE=\""));
 			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
 			Directory.Delete(dir, true);
-			// One byte a vector, the third 0; the export leaves the disabled vector out.
-			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
-			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+			// One byte a vector, the second and third 0; the export leaves the disabled vectors out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQAAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
 		}
 
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
@@ -556,6 +564,25 @@ namespace EditorSupport.Tests
 				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
 			}));
 			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepParameterIsRenamedInTheParametersGrid()
+		{
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mSweepParametersPropertyPanelControl");
+				sweep.Invoke((Action)(() =>
+				{
+					Assert.True(grid.StartEditing(0, (int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName));
+					Type(grid.ActiveChildControl, "Volts");
+					Assert.True(grid.StopEditing());
+				}));
+				Click(sweep, "mOKButton");
+			});
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"Volts\" type=\"Container\" typeName=\"NI_SweepParameter\"", parametric);
 		}
 
 		[Fact]

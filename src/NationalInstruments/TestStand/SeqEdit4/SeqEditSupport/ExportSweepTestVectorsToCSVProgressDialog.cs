@@ -318,8 +318,8 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
                     // goes through ToString unchanged.
                     bool includeParameterInfoWhileWritingToCSV = totalCaptureValueParameterColumnCount == mStartingColumnIndexForParametersInEditView;
 
-                    //Modify the CSV only if the test vector is enabled.
-                    if (!includeParameterInfoWhileWritingToCSV || !string.Equals(values[0].ToString(), mDisabledTestVector))
+                    //Modify the CSV only if the test vector is enabled (a bool from generation or a byte after edits).
+                    if (!includeParameterInfoWhileWritingToCSV || !string.Equals(Convert.ToByte(values[0]).ToString(), mDisabledTestVector))
                     {
                         StringBuilder formattedData = new StringBuilder();
                         //Skip the ignore and socket columns which was added for our own convenience.
