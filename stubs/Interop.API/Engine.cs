@@ -366,7 +366,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public UndoItemCreator NewUndoItemCreator(EditKinds editKind, PropertyObjectFile file, string description)
 		{
-			return new UndoItemCreatorObj(editKind, file, description);
+			return new UndoItemCreatorObj(editKind, file, description) { engine = this };
 		}
 
 		public UndoStack NewUndoStack()

@@ -63,6 +63,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		readonly List<PropObj> before = new List<PropObj>();
 		readonly List<PropObj> after = new List<PropObj>();
 		int preChangeCount;
+		internal Engine engine;
 
 		internal UndoItemCreatorObj(EditKinds editKind, PropertyObjectFile file, string description)
 		{
@@ -120,7 +121,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (after.Count == 0)
 				EndBatchEdit();
-			return new UndoItemObj(editKind, file, description, edited.ToArray(), before.ToArray(), after.ToArray(), preChangeCount);
+			IUndoItem item = new UndoItemObj(editKind, file, description, edited.ToArray(), before.ToArray(), after.ToArray(), preChangeCount);
+			// Options 0 posts the item to the editor (onto its undo stack); 1 only creates it, for the caller to post or push.
+			if ((options & 1) == 0 && engine != null)
+				engine.PostUIMessage(null, null, UIMessageCodes.UIMsg_EditCommandExecuted, 0, "", item, true);
+			return item;
 		}
 	}
 
@@ -163,14 +168,29 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		void Apply(PropObj[] state)
 		{
+			// The state's name too: undoing a rename gives the old name back.
 			for (int i = 0; i < edited.Length; i++)
 			{
-				string name = edited[i].name;
-				edited[i].CopyFrom(state[i]);
-				edited[i].name = name;
+				Restore(edited[i], state[i]);
+				edited[i].name = state[i].name;
 			}
 			if (file != null)
 				file.IncChangeCount();
+		}
+
+		// Restores a state in place: a child at the same place with the same name stays the same object, so what
+		// others hold of it (a later undo item's objects) stays in the tree.
+		static void Restore(PropObj target, PropObj state)
+		{
+			List<PropObj> kept = target.items == null ? null : target.items.ToList();
+			target.CopyFrom(state);
+			for (int i = 0; kept != null && target.items != null && i < Math.Min(kept.Count, target.items.Count); i++)
+				if (kept[i].name == target.items[i].name && kept[i].GetType() == target.items[i].GetType())
+				{
+					Restore(kept[i], target.items[i]);
+					kept[i].parent = target.items[i].parent;
+					target.items[i] = kept[i];
+				}
 		}
 
 		public string UndoDescription { get { return "Undo " + description; } }

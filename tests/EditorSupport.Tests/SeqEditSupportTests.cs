@@ -81,7 +81,7 @@ namespace EditorSupport.Tests
 			creator.BeginEdit(step.AsPropertyObject());
 			step.Precondition = "True";
 			creator.EndEdit();
-			IUndoItem item = creator.CreateAndPostUndoItem(0);
+			IUndoItem item = creator.CreateAndPostUndoItem(1);
 			UndoStack first = engine.NewUndoStack(), second = engine.NewUndoStack();
 			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(first, item);
 			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(second, item);

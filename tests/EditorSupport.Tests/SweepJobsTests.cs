@@ -240,6 +240,42 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void RenamedParameterRenamesItsVariableAsOneUndoItemWithTheName()
+		{
+			// As the editor does when the name cell loses focus: the new sweep step's variable follows the renamed parameter.
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			API.Engine engine = Host.Program.Engine;
+			Assert.Equal(0, Host.SweepHost.Run(engine, "new-sweep", path, "Parametric"));
+			API.SequenceFile file = engine.GetSequenceFileEx(path, 0, API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			API.Sequence sequence = file.GetSequenceByName("MainSequence");
+			API.Step step = Enumerable.Range(0, sequence.GetNumSteps(API.StepGroups.StepGroup_Main)).Select(i => sequence.GetStep(i, API.StepGroups.StepGroup_Main)).Single(s => s.Name == "Parametric");
+			API.PropertyObject parameter = step.AsPropertyObject().GetPropertyObject("Parameters[0]", 0), locals = sequence.Locals;
+			object token;
+			var helper = new NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.VariableManipulationHelper(engine.NewEditContext(step.AsPropertyObject(), null, out token));
+			// The name edit, posted by the editor's edit manager.
+			API.UndoItemCreator name = engine.NewUndoItemCreator(API.EditKinds.EditKind_ModifyContents, file.AsPropertyObjectFile(), "name");
+			name.BeginEdit(parameter);
+			parameter.Name = "Volts";
+			name.EndEdit();
+			API.UndoStack edits = name.CreateAndPostUndoItem(0).UndoStack;
+			int count = edits.UndoItems.Count;
+			Assert.True(helper.CanRenameVariable(parameter));
+			bool cannotRename;
+			API.IUndoItem rename;
+			Assert.True(helper.RenameVariable(parameter, "Volts", out cannotRename, out rename));
+			helper.AggregatePreviousAndCurrentUndoItems(rename, "EDIT_PARAMETER_NAME", false);
+			Assert.Equal("Locals.Volts", parameter.GetValString("ExpressionSettings.ValueExpr", 0));
+			Assert.True(locals.Exists("Volts", 0));
+			Assert.Equal(count, edits.UndoItems.Count);
+			// One undo gives both their names back.
+			edits.Undo();
+			Assert.Equal("Voltage", parameter.Name);
+			Assert.True(locals.Exists("Voltage", 0));
+			Assert.False(locals.Exists("Volts", 0));
+			File.Delete(path);
+		}
+
+		[Fact]
 		public void AdditionalResultsDialogAddsACustomResult()
 		{
 			string text = Edit("additional-results", "Results", d => Find<Button>(d, "mAddButton").PerformClick());
