@@ -9,6 +9,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		static partial void CreateAdapter(Engine engine, string adapterKeyName, ref Adapter adapter);
 		static partial void CreateProperty(string kind, ref PropObj property);
 		static partial void ViewElement(PropertyObject element, ref PropertyObject view);
+		static partial void SpecifyModule(Step step, string adapterKeyName, int options, ref bool specified);
 
 		// An array element under a step's module is the adapter's object for it (a parameter ...), as the engine's are.
 		internal static PropertyObject View(PropObj p)
@@ -33,6 +34,14 @@ namespace NationalInstruments.TestStand.Interop.API
 			if (kind.Length > 0)
 				CreateProperty(kind, ref property);
 			return property ?? new PropObj(type);
+		}
+
+		// The adapter's module dialog on the step; true when the user changed the module and chose OK.
+		internal static bool Specify(Step step, string adapterKeyName, int options)
+		{
+			bool specified = false;
+			SpecifyModule(step, adapterKeyName, options, ref specified);
+			return specified;
 		}
 
 		internal static Adapter NewAdapter(Engine engine, string adapterKeyName)

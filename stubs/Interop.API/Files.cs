@@ -638,7 +638,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public bool CanCreateCode { get { return false; } }
 		public bool CanEditCode { get { return false; } }
 		public bool CanSpecifyModule { get { return AdapterKeyName.Length > 0; } }
-		public bool SpecifyModule(int options) { return false; }
+		public bool SpecifyModule(int options) { return AdapterHooks.Specify(this, AdapterKeyName, options); }
 		public void EditCode() { }
 		public bool CanChangeAdapter(string adapterKeyName) { return true; }
 

@@ -37,6 +37,18 @@ namespace NationalInstruments.TestStand.Interop.API
 				}
 		}
 
+		// The adapter shows its module dialog from the editor's module UI library (loaded by name, as the engine loads it).
+		static partial void SpecifyModule(Step step, string adapterKeyName, int options, ref bool specified)
+		{
+			if (adapterKeyName != "LabVIEW NXG Adapter")
+				return;
+			System.Type dialog = System.Type.GetType("ModuleUI.LabVIEWNXGModuleSettingsDialog, EditorSupport");
+			if (dialog == null)
+				return;
+			object[] arguments = { new EngineClass(), step, options, false };
+			specified = (bool)dialog.GetMethod("Display").Invoke(null, arguments) && !(bool)arguments[3];
+		}
+
 		static partial void CreateProperty(string kind, ref PropObj property)
 		{
 			if (kind == NXGModuleProperty.KindName)

@@ -28,11 +28,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			this.renames = renames;
 		}
 
-		// A step's module data has every setting of its type: the missing ones get their defaults.
+		// A step's module data has every setting of its type (not the property object's own Name, Comment ...): the missing
+		// ones get their defaults.
 		internal void AddMissingSettings()
 		{
 			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
-				if (p.CanWrite && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
+				if (p.CanWrite && p.GetIndexParameters().Length == 0 && typeof(PropertyObject).GetProperty(p.Name) == null && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
 					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
 			AddMissingFields();
 		}

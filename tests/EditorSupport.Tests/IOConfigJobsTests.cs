@@ -1,39 +1,28 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
 namespace EditorSupport.Tests
 {
 	/// <summary>
-	/// The IO configuration jobs on a store and a sequence file written into a temporary engine folder.
+	/// The IO configuration jobs on copies of the example store (examples/Host/files/EngineHome/Cfg/IOConfigurations.xml)
+	/// and sequence file (examples/Host/files/IOSteps.seq.xml).
 	/// </summary>
 	public class IOConfigJobsTests : IDisposable
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "iocj" + Guid.NewGuid().ToString("N"));
+		readonly string seq;
 
 		public IOConfigJobsTests()
 		{
-			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
-			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
-			File.WriteAllText(Path.Combine(dir, "Cfg", "IOConfigurations.xml"),
-				"<IOConfigurationStore><Plugin id=\"dmm\" name=\"DMM\" versions=\"1.0;2.0\" selectedVersion=\"2.0\"/>" +
-				"<IOConfiguration name=\"Bench\" pluginId=\"dmm\"><Session logicalName=\"DMM1\" instrumentType=\"DMM\" modelName=\"4071\" location=\"PXI1Slot2\"/></IOConfiguration></IOConfigurationStore>");
-			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Types><Prop name=\"NI_IOSession\" type=\"Container\" version=\"1.0.0.0\"><Attributes><Prop name=\"SessionData\" type=\"Container\"/></Attributes></Prop></Types>" +
-				"<Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
-				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"/>" +
-				"<Prop name=\"Setup\" type=\"Container\"/><Prop name=\"Cleanup\" type=\"Container\"/><Prop name=\"Main\" type=\"Container\">" +
-				"<Prop name=\"Create\" type=\"Container\" kind=\"Step\" typeName=\"NI_CreateIOSessionAndApplyIOConfig\"><Prop name=\"TS\" type=\"Container\"/>" +
-				"<Prop name=\"StepDescription\" type=\"String\" value=\"\"/><Prop name=\"Adapter\" type=\"String\" value=\"\"/>" +
-				"<Prop name=\"IOConfigurations\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype></Prop></Prop>" +
-				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+			ModuleUIDialogTests.EngineHome();
+			seq = SeqEditSupportTests.CopyExample("IOSteps.seq.xml");
 		}
 
 		public void Dispose()
 		{
-			Directory.Delete(dir, true);
+			File.Delete(seq);
 		}
 
 		[Fact]
@@ -44,8 +33,8 @@ namespace EditorSupport.Tests
 			Console.SetOut(output);
 			try
 			{
-				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", "Bench"));
-				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", null));
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, seq, "Create", "Bench"));
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, seq, "Create", null));
 			}
 			finally
 			{
@@ -57,7 +46,7 @@ namespace EditorSupport.Tests
 			// Then the icon: the plug-in names none.
 			var description = new[] { "CREATE_SESSION_UPDATED_NAME Bench", "CONFIG_DESC_LINE", "SESSION_DESC_LINE", "IOConfigurationSteps\\NoIOConfigEditorPlugin.ico" };
 			Assert.Equal(description.Concat(description), lines);
-			Assert.Contains("Bench", File.ReadAllText(Path.Combine(dir, "a.seq")));
+			Assert.Contains("Bench", File.ReadAllText(seq));
 		}
 
 		[Fact]
@@ -68,7 +57,7 @@ namespace EditorSupport.Tests
 			Console.SetOut(output);
 			try
 			{
-				Assert.Equal(0, Host.IOConfigHost.NewStep(Host.Program.Engine, Path.Combine(dir, "a.seq"), "Create", "Bench"));
+				Assert.Equal(0, Host.IOConfigHost.NewStep(Host.Program.Engine, seq, "Create", "Bench"));
 			}
 			finally
 			{
@@ -80,39 +69,22 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void SettingsDialogCancelKeepsTheSavedVersion()
+		public void SettingsDialogSavesThePickedVersion()
 		{
-			var watcher = new Thread(() =>
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.IOConfigurationSettingsDialog>(new[] { "io-settings" }, "mOKButton", dialog =>
 			{
-				Form dialog = null;
-				while (dialog == null)
-				{
-					Thread.Sleep(200);
-					foreach (Form form in Application.OpenForms)
-						dialog = form;
-				}
-				dialog.Invoke((Action)(() => dialog.Close()));
-			});
-			watcher.Start();
-			var output = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(output);
-			try
-			{
-				Host.IOConfigHost.Settings(Host.Program.Engine, true);
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			watcher.Join();
-			Assert.Equal("DMM 2.0", output.ToString().Trim());
+				DragonNet.Data plugin = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mPluginsListCtrl").RootObject.GetChild(0);
+				// The version column is column 1.
+				Assert.Equal("2.0", plugin.GetStringValue(new DragonNet.TIWValueArgs(1)));
+				Assert.True(plugin.SetStringValue(new DragonNet.TIWValueArgs(1), "1.0"));
+			}));
+			Assert.Contains("selectedVersion=\"1.0\"", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Cfg", "IOConfigurations.xml")));
 		}
 
 		[Fact]
 		public void InfoDialogListsTheConfigurationsSessions()
 		{
-			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.IOConfigurationInfoDialog>(new[] { "io-config-info", "Bench" }, "mOKButton", dialog =>
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.IOConfigurationInfoDialog>(new[] { "io-config-info" }, "mOKButton", dialog =>
 			{
 				var sessions = SeqEditSupportJobsTests.Find<ListView>(dialog, "mSessionsList");
 				Assert.Equal(new[] { "DMM1" }, sessions.Items.Cast<ListViewItem>().Select(item => item.Text));
@@ -123,42 +95,42 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void EditedSessionLocationIsSavedWithTheVariable()
 		{
-			string path = Path.Combine(dir, "s.seq");
-			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/><Prop name=\"FileGlobalDefaults\" type=\"Container\">" +
-				"<Prop name=\"DMM1\" type=\"Container\" typeName=\"NI_IOSession\"><Attributes><Prop name=\"SessionData\" type=\"Container\"><Prop name=\"PluginId\" type=\"String\" value=\"dmm\"/>" +
-				"<Prop name=\"SessionInfo\" type=\"Container\"><Prop name=\"LogicalName\" type=\"String\" value=\"DMM1\"/><Prop name=\"InstrumentType\" type=\"String\" value=\"DMM\"/>" +
-				"<Prop name=\"ModelName\" type=\"String\" value=\"4071\"/><Prop name=\"Location\" type=\"String\" value=\"PXI1Slot2\"/><Prop name=\"ChannelList\" type=\"String\" value=\"\"/></Prop>" +
-				"</Prop></Attributes></Prop></Prop></Prop></PropertyObjectFile>");
-			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.EditSessionInfoDialog>(new[] { "io-edit-session", path, "FileGlobalDefaults.DMM1" }, "mOKButton", dialog =>
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.IOConfigurationUI.EditSessionInfoDialog>(new[] { "io-edit-session", seq }, "mOKButton", dialog =>
 			{
 				DragonNet.Data location = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mSessionInfoControl").RootObject.GetChild(3);
 				// A blank location is refused; the value column is column 1.
 				Assert.True(location.SetStringValue(new DragonNet.TIWValueArgs(1), "PXI1Slot5"));
 			}));
-			Assert.Contains("value=\"PXI1Slot5\"", File.ReadAllText(path));
+			Assert.Contains("value=\"PXI1Slot5\"", File.ReadAllText(seq));
 		}
 
 		[Fact]
-		public void CreateSessionPaneListsTheAppliedConfigurationWithItsSessions()
+		public void CreateSessionPaneListsTheAppliedConfigurationAndUnchecksASession()
 		{
-			string path = Path.Combine(dir, "a.seq");
 			TextWriter stdout = Console.Out;
 			Console.SetOut(new StringWriter());
 			try
 			{
-				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, path, "Create", "Bench"));
+				Assert.Equal(0, Host.IOConfigHost.StepDesc(Host.Program.Engine, seq, "Create", "Bench"));
 			}
 			finally
 			{
 				Console.SetOut(stdout);
 			}
-			// Nothing is changed: the file is not saved again.
-			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.SeqEdit.Support.SimpleStepSettingsPanelDialog>(new[] { "create-session", path, "Create" }, "mOKButton", dialog =>
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<NationalInstruments.TestStand.SeqEdit.Support.SimpleStepSettingsPanelDialog>(new[] { "create-session", seq }, "mOKButton", dialog =>
 			{
-				DragonNet.Data configuration = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mIOConfigPropertyPanel").RootObject.GetChild(0);
+				var panel = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mIOConfigPropertyPanel");
+				DragonNet.Data configuration = panel.RootObject.GetChild(0);
 				Assert.Equal(1, configuration.GetNumChildren());
 				Assert.Equal("DMM1", configuration.GetChild(0).GetStringValue(new DragonNet.TIWValueArgs(0)));
+				// A click on the session's check box (the image in its name cell) leaves it out of the step.
+				panel.SelectedRows.SetRowHilite(1, true);
+				panel.SetFocusCell(1, 0);
+				panel.GetRowData(1).InputWindowEvent(new DragonNet.TIWEvent(panel.GetInputWindowFocus(), DragonNet.ElementId.kDgnImageBase, DragonNet.EventType.ButtonClick, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
 			}));
+			string text = File.ReadAllText(seq);
+			// The session and, as it was its only one, the configuration are unchecked.
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, "name=\"CheckState\" type=\"Number\" value=\"0\"").Count);
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace EditorSupport.Tests
 
 		// A fresh engine home from examples/Host/files/EngineHome (the adapters' configuration with their MRU lists,
 		// the NXG help picture).
-		static void EngineHome()
+		internal static void EngineHome()
 		{
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "examples", "Host", "files", "EngineHome")))
@@ -50,7 +50,7 @@ namespace EditorSupport.Tests
 		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
 		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
 		// runner).
-		static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
+		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
 			foreach (Form form in Application.OpenForms)

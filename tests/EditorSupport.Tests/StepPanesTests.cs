@@ -8,27 +8,22 @@ using Xunit;
 namespace EditorSupport.Tests
 {
 	/// <summary>
-	/// The IO session and Run GVI Asynchronously steps' panes, from the host on sequence files the tests write.
+	/// The IO session and Run GVI Asynchronously steps' panes, from the host on copies of examples/Host/files/IOSteps.seq.xml.
 	/// </summary>
 	public class StepPanesTests
 	{
-		static string Write(string step)
+		// A copy of the example sequence file (steps Create, Close, Run) and a fresh engine home.
+		static string Example()
 		{
-			string path = Path.Combine(Path.GetTempPath(), "sp" + Guid.NewGuid().ToString("N") + ".seq");
-			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
-				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Parameters\" type=\"Container\"/><Prop name=\"Locals\" type=\"Container\"/>" +
-				"<Prop name=\"Setup\" type=\"Container\"/><Prop name=\"Cleanup\" type=\"Container\"/><Prop name=\"Main\" type=\"Container\">" + step +
-				"</Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
-			return path;
+			ModuleUIDialogTests.EngineHome();
+			return SeqEditSupportTests.CopyExample("IOSteps.seq.xml");
 		}
 
 		[Fact]
 		public void CloseSessionPaneWritesCloseAllWhenItsButtonIsChosen()
 		{
-			string path = Write("<Prop name=\"Close\" type=\"Container\" kind=\"Step\" typeName=\"NI_CloseIOSession\"><Prop name=\"TS\" type=\"Container\"/>" +
-				"<Prop name=\"CloseAll\" type=\"Boolean\" value=\"False\"/><Prop name=\"SessionList\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\">" +
-				"<Prop name=\"SessionLocation\" type=\"String\" value=\"\"/><Prop name=\"IgnoreError\" type=\"Boolean\" value=\"True\"/></Prop></Prototype></Prop></Prop>");
-			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "close-session", path, "Close" }, "mOKButton", dialog =>
+			string path = Example();
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "close-session", path }, "mOKButton", dialog =>
 			{
 				var closeAll = SeqEditSupportJobsTests.Find<RadioButton>(dialog, "mCloseAllRadioButton");
 				Assert.False(closeAll.Checked);
@@ -41,35 +36,36 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void SpecifyingTheGVIGoesThroughATemporaryStepThatIsRemovedAfterwards()
+		public void SpecifyingTheGVIInItsModuleDialogChangesTheStepsModule()
 		{
-			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"/>" +
-				"<Prop name=\"GVIModule\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"Demo.lvproject\"/></Prop></Prop>");
-			var output = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(output);
-			try
+			string path = Example();
+			// OK on the adapter's module dialog (through a temporary step, removed afterwards) copies its module back. Without
+			// the GVI environment the dialog shows the library's path, which the user can change; OK is disabled while the
+			// dialog tries to load the GVI again, and is clicked once it is enabled.
+			Assert.Equal(0, ModuleUIDialogTests.RunAndClick(() => Host.StepPanesHost.Run(Host.Program.Engine, "nxg-gvi-specify", path, "Run"), "mOKButton", dialog =>
 			{
-				// The engine stand-in answers the module dialog as cancelled: the step keeps its module, the file is not saved.
-				Assert.Equal(1, Host.StepPanesHost.Run(Host.Program.Engine, "nxg-gvi-specify", path, "Run"));
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			Assert.Equal("1", output.ToString().Trim());
+				((PathControl)dialog.Controls.Find("mGllPathControl", true)[0]).ComboBox.SetControlText("Other.gll");
+				var ok = (Button)dialog.Controls.Find("mOKButton", true)[0];
+				var timer = new Timer { Interval = 100, Enabled = true };
+				timer.Tick += delegate
+				{
+					if (ok.IsDisposed || ok.Enabled)
+						timer.Dispose();
+					if (!ok.IsDisposed && ok.Enabled)
+						ok.PerformClick();
+				};
+			}));
+			string text = File.ReadAllText(path);
+			Assert.Contains("value=\"Other.gll\"", text.Substring(text.IndexOf("name=\"GVIModule\"")));
+			Assert.DoesNotContain("typeName=\"Action\"", text);
 			File.Delete(path);
 		}
 
 		[Fact]
 		public void RunGVIPaneShowsTheGVIAndWritesTheNewThreadContextToTheModule()
 		{
-			string path = Write("<Prop name=\"Run\" type=\"Container\" kind=\"Step\" typeName=\"NI_LVNXG_RunGVIAsynchronously\"><Prop name=\"TS\" type=\"Container\"><Prop name=\"SData\" type=\"Container\">" +
-				"<Prop name=\"AsyncThreadExpr\" type=\"String\" value=\"\"/><Prop name=\"AutoWaitAsync\" type=\"Boolean\" value=\"True\"/></Prop></Prop>" +
-				"<Prop name=\"GVIModule\" type=\"Container\" kind=\"NXGModule\"><Attributes><Prop name=\"UseContextOfNewThread\" type=\"Boolean\" value=\"False\"/></Attributes>" +
-				"<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"Demo.lvproject\"/><Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Demo::Run.gvi\"/>" +
-				"<Prop name=\"GLLPath\" type=\"String\" value=\"Demo.gll\"/><Prop name=\"GVIQualifiedName\" type=\"String\" value=\"Demo::Run.gvi\"/></Prop></Prop></Prop>");
-			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "nxg-gvi", path, "Run" }, "mOKButton", dialog =>
+			string path = Example();
+			Assert.Equal(0, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "nxg-gvi", path }, "mOKButton", dialog =>
 			{
 				// The box and its container have one name.
 				TextBox path = dialog.Controls.Find("mGVIPathTextBox", true).OfType<TextBox>().Single();
