@@ -73,18 +73,18 @@ namespace Host
 				System.Console.WriteLine(NationalInstruments.TestStand.PropertyLoaderUI.StringUtility.StripEscapedString(escaped));
 				return 0;
 			}),
-			Row("property-import", "<sequence file> <source .csv|.txt|.xlsx> import [lookup...] | export <lookup>... | <connection string> import-table <table> [lookup...] | export-table <table> <lookup>...: through the engine's Bin/PropertyLoader.dll", a =>
+			Row("property-import", "<sequence file> <source .csv|.txt|.xlsx> import [lookup...] | export <lookup>... | <connection string> import-table <table> [lookup...]: through the engine's Bin/PropertyLoader.dll", a =>
 			{
 				var file = Engine.GetSequenceFileEx(a[0], 0, NationalInstruments.TestStand.Interop.API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				var core = System.Reflection.Assembly.LoadFrom(Path.Combine(Engine.GetTestStandPath(NationalInstruments.TestStand.Interop.API.TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"));
 				object context = core.GetType("NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", true).GetMethod("CreatePropertyLoaderContext")
 					.Invoke(null, new object[] { null, a[1], "", null, null, file, true, false });
-				int first = a[2].EndsWith("-table") ? 4 : 3;
+				int first = a[2] == "import-table" ? 4 : 3;
 				if (first == 4)
 					context.GetType().GetProperty("PropertyTableName").SetValue(context, a[3]);
 				string[] lookups = a.Length > first ? System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(a, first)) : null;
-				object result = context.GetType().GetMethod(a[2].StartsWith("export") ? "Export" : "Import").Invoke(context, new object[] { lookups });
-				if (!a[2].StartsWith("export"))
+				object result = context.GetType().GetMethod(a[2] == "export" ? "Export" : "Import").Invoke(context, new object[] { lookups });
+				if (a[2] != "export")
 				{
 					file.AsPropertyObjectFile().WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
 					System.Console.WriteLine(result);
@@ -181,6 +181,7 @@ namespace Host
 			Row("configurable-step", "<sequence file> <step>", a => SweepHost.Run(Engine, "configurable-step", a[0], a[1])),
 			Row("path-input", "<sequence file> <step>", a => SweepHost.Run(Engine, "path-input", a[0], a[1])),
 			Row("additional-results", "<sequence file> <step>", a => SweepHost.Run(Engine, "additional-results", a[0], a[1])),
+			Row("sweep-table", "<sequence file> <step>: a Parametric Sweep's parameters pane; its button opens the test vectors", a => SweepHost.Run(Engine, "sweep-table", a[0], a[1])),
 			Row("dotnet-types", "<types file> <assembly> <prefix> <type>...: data types mirroring .NET structs and enums", a => DotNetTypesHost.Types(Engine, a[0], a[1], a[2], a.Skip(3).ToArray())),
 			Row("dotnet-import", "<sequence file> <container lookup>: imports a .NET class's properties into the variable", a => DotNetTypesHost.Import(Engine, a[0], a[1])),
 			Row("create-session", "<sequence file> [<step>]: the Create Session step's pane (files/IOSteps.seq.xml: Create)", a => StepPanesHost.Run(Engine, "create-session", a[0], a.Length > 1 ? a[1] : "Create")),
@@ -189,6 +190,7 @@ namespace Host
 			Row("nxg-gvi-specify", "<sequence file> [<step>]: the GVI's module dialog through a temporary step (files/IOSteps.seq.xml: Run)", a => StepPanesHost.Run(Engine, "nxg-gvi-specify", a[0], a.Length > 1 ? a[1] : "Run")),
 			Row("io-config-info", "[<configuration>]: its sessions and their attributes (default Bench, of files/EngineHome)", a => IOConfigHost.Info(Engine, a.Length > 0 ? a[0] : "Bench")),
 			Row("io-edit-session", "<sequence file> [<session variable lookup>]: edits the session's information (files/IOSteps.seq.xml: FileGlobalDefaults.DMM1)", a => IOConfigHost.EditSession(Engine, a[0], a.Length > 1 ? a[1] : "FileGlobalDefaults.DMM1")),
+			Row("python-pane", "<sequence file> <step>: the Python step's module pane (its advanced settings open in a modeless form)", a => StepPanesHost.Run(Engine, "python-pane", a[0], a[1])),
 			Row("model-options", "<version> [<file>...]: legacy option and result processing paths, type versions, each file's kind", a => ModelSupportHost.Run(Engine, new System.Version(a[0]), a.Skip(1).ToArray())),
 			Row("model-configs", "<model file> <legacy report options> <set> <configuration> <legacy file out>: result processing configurations and sets", a => ModelSupportHost.Configurations(Engine, a[0], a[1], a[2], a[3], a[4])),
 		};

@@ -28,12 +28,11 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			this.renames = renames;
 		}
 
-		// A step's module data has every setting of its type (not the property object's own Name, Comment ...): the missing
-		// ones get their defaults.
+		// A step's module data has every setting of its type: the missing ones get their defaults.
 		internal void AddMissingSettings()
 		{
 			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
-				if (p.CanWrite && p.GetIndexParameters().Length == 0 && typeof(PropertyObject).GetProperty(p.Name) == null && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
+				if (p.CanWrite && typeof(ModuleBase).IsAssignableFrom(p.DeclaringType) && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
 					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
 			AddMissingFields();
 		}
@@ -314,7 +313,13 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public bool EditProject() { throw NotHere(Store.NoNXGRuntime); }
 		public bool CreatePropertyNodeVI() { throw NotHere(Store.NoNXGRuntime); }
 		public bool DisplaySelectVIDialog(out string qualifiedName, out string gllPath) { throw NotHere(Store.NoNXGRuntime); }
-		public LabVIEWNXGProject GetProjectReference() { throw NotHere(Store.NoNXGRuntime); }
+		public LabVIEWNXGProject GetProjectReference()
+		{
+			string description;
+			if (!IsProjectValid(out description))
+				throw new System.Runtime.InteropServices.COMException(description, Store.NotLoadable);
+			return new NXGProject(Absolute(ProjectPath));
+		}
 		public bool HavePropertiesChanged(out int changedCount, int nodeIndex) { throw NotHere(Store.GviNotLoadable); }
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -12,7 +13,8 @@ namespace EditorSupport.Tests
 		// A class for the .NET module call to name.
 		public class Calculator
 		{
-			public static double Add(double a, double b) { return a + b; }
+			public Calculator(double start) { Total = start; }
+			public double Total { get; }
 		}
 
 		// A fresh engine home from examples/Host/files/EngineHome (the adapters' configuration with their MRU lists,
@@ -155,14 +157,48 @@ namespace EditorSupport.Tests
 			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
 		}
 
+		// Clicks the member in the .NET invocation's member list, as the user does.
+		static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
+		{
+			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);
+			list.SelectedItem = list.Items.Cast<ModuleUI.DotNetListBoxItem>().FirstOrDefault(item => item.Signature == signature);
+			typeof(Control).GetMethod("OnMouseClick", hidden).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+		}
+
 		[Fact]
-		public void DotNetModuleDialogOpensOnAStepCallingARealAssemblyAndKeepsItsModule()
+		public void DotNetModuleDialogBuildsACallChainAndTakesAParameterValue()
 		{
 			string path = SequenceFile("DotNet Adapter", "<Prop name=\"AssemblyLocation\" type=\"Number\" value=\"0\"/><Prop name=\"AssemblyPath\" type=\"String\" value=\"" + typeof(Calculator).Assembly.Location + "\"/>" +
 				"<Prop name=\"ClassName\" type=\"String\" value=\"" + typeof(Calculator).FullName + "\"/>");
-			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "dotnet-module", path, "Call"), "mOKButton"));
-			string text = File.ReadAllText(path);
-			Assert.Contains(typeof(Calculator).FullName, text);
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "dotnet-module", path, "Call"), "mOKButton", dialog =>
+			{
+				// The user picks the constructor, types "." after it and picks the property the object gives.
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				invocation.SelectCall(0, true);
+				invocation.PopulateMemberListBox(true, 0);
+				PickMember(invocation, "Calculator(Double start)");
+				var text = (ModuleUI.DotNetInvocationRichTextBox)dialog.Controls.Find("mInvocationRichTextBox", true)[0];
+				text.Select(text.CallText.Length, 0);
+				typeof(ModuleUI.DotNetInvocationControl).GetMethod("mInvocationRichTextBox_PreviewKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(invocation, new object[] { text, new PreviewKeyDownEventArgs(Keys.OemPeriod) });
+				text.SelectedText = ".";
+				PickMember(invocation, "Total - Get");
+				// Then the value of start: the rows are the first call, the object it makes, start.
+				var grid = (NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
+				var cell = grid.StartEditing(2, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value) ? grid.Controls.OfType<NationalInstruments.TestStand.SeqEdit.Support.TSExprTextBox>().FirstOrDefault() : null;
+				if (cell != null)
+				{
+					cell.SelectAll();
+					cell.SelectedText = "2";
+					cell.CommitIfModified();
+					grid.StopEditing();
+				}
+			}));
+			string file = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Calculator(Double start)\" />", file);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"Total - Get\" />", file);
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"start\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"2\" />", file);
 			File.Delete(path);
 		}
 
@@ -185,8 +221,31 @@ namespace EditorSupport.Tests
 		{
 			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
 			RunAndClick("nxg-select-gll", "GVI", "mCancelButton", 1);
-			// An NXG project can't be opened here: the picker shows the error and the module stays.
+			// A step without a project: the picker shows the error and the module stays.
 			RunAndClick("nxg-select", "GVI", "mCancelButton", 1);
+		}
+
+		[Fact]
+		public void NXGProjectPickerPutsThePickedModuleInTheStep()
+		{
+			string project = SeqEditSupportTests.CopyExample("Math.lvproject");
+			string path = SequenceFile("LabVIEW NXG Adapter", "<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"" + Path.GetFileName(project) + "\"/></Prop>");
+			// Without a window manager the dialog is never activated (which loads the project): the user refreshes, picks, clicks OK.
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "nxg-select", path, "Call"), "mRefreshButton", dialog => dialog.BeginInvoke((Action)(() =>
+			{
+				var tree = (TreeView)dialog.Controls.Find("mNodeItemsTreeView", true)[0];
+				TreeNode[] sub = tree.Nodes.Find("Sub.gvi", true);
+				if (sub.Length == 0)
+				{
+					dialog.Close();
+					return;
+				}
+				tree.SelectedNode = sub[0];
+				((Button)dialog.Controls.Find("mOKButton", true)[0]).PerformClick();
+			}))));
+			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
+			File.Delete(path);
+			File.Delete(project);
 		}
 
 		[Fact]

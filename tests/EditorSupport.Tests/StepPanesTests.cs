@@ -8,7 +8,8 @@ using Xunit;
 namespace EditorSupport.Tests
 {
 	/// <summary>
-	/// The IO session and Run GVI Asynchronously steps' panes, from the host on copies of examples/Host/files/IOSteps.seq.xml.
+	/// The IO session and Run GVI Asynchronously steps' panes, from the host on copies of the example files
+	/// (examples/Host/files/IOSteps.seq.xml, ModuleDialogs.seq.xml).
 	/// </summary>
 	public class StepPanesTests
 	{
@@ -33,6 +34,55 @@ namespace EditorSupport.Tests
 			}));
 			Assert.Contains("name=\"CloseAll\" type=\"Boolean\" value=\"True\"", File.ReadAllText(path));
 			File.Delete(path);
+		}
+
+		[Fact]
+		public void PythonPanesAdvancedSettingsOpenInAModelessFormThatShows()
+		{
+			ModuleUIDialogTests.EngineHome();
+			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
+			StepSettingsForm shown = null;
+			Assert.Equal(1, SeqEditSupportJobsTests.RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "python-pane", path, "Py" }, "mCancelButton", dialog =>
+			{
+				SeqEditSupportJobsTests.Find<Button>(dialog, "mAdvancedSettingsButton").PerformClick();
+				shown = dialog.OwnedForms.OfType<StepSettingsForm>().Single();
+				// The form shows and hides through the native ShowWindow, its own SetVisibleCore passing WinForms by.
+				Assert.True(shown.Visible);
+				Assert.True(shown.IsVisibleToUser);
+				SeqEditSupportJobsTests.Find<Button>(shown, "mCloseButton").PerformClick();
+				Assert.False(shown.Visible);
+			}));
+			Assert.NotNull(shown);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void CloseSessionPaneAddsTheSessionsPickedInTheSessionDialog()
+		{
+			string path = Example();
+			Assert.Equal(0, SweepJobsTests.Play(() => Host.StepPanesHost.Run(Host.Program.Engine, "close-session", path, "Close"), next =>
+			{
+				Form pane = next(f => f is SimpleStepSettingsPanelDialog);
+				SweepJobsTests.Click(pane, "mAddAllIOSessionButton");
+				Form sessions = next(f => f is SweepSessionDialog);
+				sessions.Invoke((Action)(() =>
+				{
+					var tree = SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView");
+					Assert.Equal(new[] { "Steps", "Variables" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+					tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Create").Checked = true;
+					tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
+				}));
+				SweepJobsTests.Click(sessions, "mOKButton");
+				SweepJobsTests.Closed(sessions);
+				SweepJobsTests.Click(pane, "mOKButton");
+			}));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			// Only the two picked: the Steps group, selected when the tree takes the focus, has no check box to keep a check.
+			Assert.Equal(2, text.Split(new[] { "typeName=\"NI_SessionToClose\"" }, StringSplitOptions.None).Length - 1);
+			// The step is kept by its unique id, the variable by its expression.
+			Assert.Matches("name=\"SessionLocation\" type=\"String\" value=\"ID#[^\"]+\"", text);
+			Assert.Contains("name=\"SessionLocation\" type=\"String\" value=\"FileGlobals.DMM1\"", text);
 		}
 
 		[Fact]

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using API = NationalInstruments.TestStand.Interop.API;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -23,11 +24,20 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user on another thread: `next` waits
-		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
 		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
+		}
+
+		// Runs a host job on a UI thread of its own while `script` plays the user on another thread: `next` waits
+		// for the next form (not seen before) that matches. On a failure every open form is closed.
+		internal static int Play(Func<int> run, Action<Func<Func<Form, bool>, Form>> script)
+		{
 			Exception failure = null;
 			bool done = false;
 			var seen = new System.Collections.Generic.List<Form>();
@@ -67,15 +77,12 @@ namespace EditorSupport.Tests
 			});
 			watcher.IsBackground = true;
 			watcher.Start();
-			int result = ModuleUIDialogTests.OnUiThread(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step));
+			int result = ModuleUIDialogTests.OnUiThread(run);
 			done = true;
 			watcher.Join();
-			Assert.Equal(0, result);
 			if (failure != null)
 				throw failure;
-			string text = File.ReadAllText(path);
-			File.Delete(path);
-			return text;
+			return result;
 		}
 
 		static bool Has(Form form, string name)
@@ -84,7 +91,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
-		static void Closed(Form dialog)
+		internal static void Closed(Form dialog)
 		{
 			for (int i = 0; i < 300 && !dialog.IsDisposed && dialog.Visible; i++)
 				Thread.Sleep(100);
@@ -93,7 +100,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the named button without waiting, as a click may open a modal dialog.
-		static void Click(Form form, string name)
+		internal static void Click(Form form, string name)
 		{
 			form.BeginInvoke((Action)(() => ((Button)form.Controls.Find(name, true)[0]).PerformClick()));
 		}
@@ -164,14 +171,24 @@ namespace EditorSupport.Tests
 		public void SweepLoopDialogCountsTheParameterValuesAndPermutes()
 		{
 			string total = null;
+			bool streamBefore = true, streamAfter = false;
 			string text = Edit("sweep-loop", "Sweep", d =>
 			{
 				total = Find<Control>(d, "mTotalIterationsTextBox").Text;
 				Find<CheckBox>(d, "mPermuteCheckBox").Checked = true;
+				// The output tab: the output stream is named once output is enabled.
+				Control stream = Find<Control>(d, "mOutputRecordStreamExprEdit");
+				streamBefore = stream.Enabled;
+				Find<CheckBox>(d, "mEnableOutputCheckBox").Checked = true;
+				streamAfter = stream.Enabled;
+				Type(stream, "Locals.Out");
 			});
 			// Start 0, stop 10, step 1.
 			Assert.Equal("11", total);
 			Assert.Contains("<Prop name=\"Permute\" type=\"Boolean\" value=\"True\"", text);
+			Assert.False(streamBefore);
+			Assert.True(streamAfter);
+			Assert.Matches("<Prop name=\"Output\" type=\"Container\">\\s*<Prop name=\"Enabled\" type=\"Boolean\" value=\"True\" />\\s*<Prop name=\"StreamExpr\" type=\"String\" value=\"Locals.Out\"", text);
 		}
 
 		[Fact]
@@ -188,13 +205,31 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void NewSweepStepCreatesTheVariableItsParameterNames()
+		public void NewSweepStepCreatesTheVariablesItsParametersNameAsOneUndoItem()
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
-			Assert.Equal(0, Host.SweepHost.Run(Host.Program.Engine, "new-sweep", path, "Sweep"));
+			// A second parameter of the sweep step names another new variable.
 			string text = File.ReadAllText(path);
-			File.Delete(path);
+			int start = text.IndexOf("<Prop name=\"\" type=\"Container\" typeName=\"NI_SweepParameter\">", text.IndexOf("<Prop name=\"Sweep\""));
+			int end = text.IndexOf("</Prop>", text.IndexOf("\"Log\"", start)) + "</Prop>".Length;
+			File.WriteAllText(path, text.Insert(end, text.Substring(start, end - start).Replace("Locals.Voltage", "Locals.Current")));
+			API.Engine engine = Host.Program.Engine;
+			// An edit posted before shows the editor's undo stack.
+			API.IUndoItem mark = engine.NewUndoItemCreator(API.EditKinds.editKind_Data, null, "mark").CreateAndPostUndoItem(1);
+			engine.PostUIMessage(null, null, API.UIMessageCodes.UIMsg_StepEditDo, 0, "", mark, true);
+			API.UndoStack edits = mark.UndoStack;
+			int before = edits.UndoItems.Count;
+			Assert.Equal(0, Host.SweepHost.Run(engine, "new-sweep", path, "Sweep"));
+			text = File.ReadAllText(path);
 			Assert.Contains("<Prop name=\"Voltage\" type=\"Number\"", text);
+			Assert.Contains("<Prop name=\"Current\" type=\"Number\"", text);
+			Assert.Equal(before + 1, edits.UndoItems.Count);
+			edits.Undo();
+			API.PropertyObject locals = engine.GetSequenceFileEx(path, 0, API.TypeConflictHandlerTypes.ConflictHandler_Prompt).GetSequenceByName("MainSequence").Locals;
+			Assert.False(locals.Exists("Voltage", 0));
+			Assert.False(locals.Exists("Current", 0));
+			Assert.True(locals.Exists("x", 0));
+			File.Delete(path);
 		}
 
 		[Fact]
@@ -205,12 +240,24 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void ConfigurableStepDialogListsTheStepTypesAutoProperties()
+		public void ConfigurableStepDialogEditsAnAutoPropertyOfTheStep()
 		{
 			int rows = -1;
-			Edit("configurable-step", "Configurable", d => rows = Find<DragonNet.WndPropertyPanel>(d, "mAutoGeneratedUiPropPanelControl").RootObject.GetNumChildren());
+			string text = Edit("configurable-step", "Configurable", d =>
+			{
+				var panel = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(d, "mAutoGeneratedUiPropPanelControl");
+				rows = panel.RootObject.GetNumChildren();
+				// Voltage stops using the type's default (space on its check box), then its value is typed.
+				panel.SetFocusCell(0, (int)NationalInstruments.TestStand.SeqEdit.Support.ConfigurableStepUserControl.ColumnId.Default);
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { new KeyEventArgs(Keys.Space) });
+				Assert.True(panel.StartEditing(0, (int)NationalInstruments.TestStand.SeqEdit.Support.ConfigurableStepUserControl.ColumnId.Value));
+				Type(panel.ActiveChildControl, "7.5");
+				Assert.True(panel.StopEditing());
+			});
 			// Settings is the step type's one NI.AutoPropsPanel container: Voltage and Channel.
 			Assert.Equal(2, rows);
+			string step = text.Substring(text.IndexOf("<Prop name=\"Configurable\""));
+			Assert.Matches("<Prop name=\"Settings\"[^>]*>\\s*<Prop name=\"Voltage\" type=\"Number\" value=\"7.5\"", step);
 		}
 		[Fact]
 		public void SweepLoopValuesExportToCsvFromTheGenerateDialog()
@@ -289,8 +336,52 @@ namespace EditorSupport.Tests
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(parametric, "\"ParameterStrategy\" type=\"String\" value=\"Stream\"").Count);
 		}
 
+		[Fact]
+		public void TestVectorsTableDisablesAVectorAndExportsTheEnabledOnesToCsv()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				int rows = 0;
+				for (int i = 0; i < 50 && rows < 11; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
+				Assert.Equal(11, rows);
+				// The third vector's check box cleared, as a click in its cell does.
+				table.Invoke((Action)(() =>
+				{
+					DataGridView grid = FileDialogs.All(vectors).OfType<DataGridView>().Single();
+					DataGridViewColumn enabled = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == vectors.EnabledRowColumn);
+					vectors.GridView.ClearSelection();
+					vectors.GridView.SelectRow(2);
+					grid[enabled.Index, 2].Value = false;
+				}));
+				Click(table, "mExportToCSVButtonEditView");
+				Form export = next(f => Has(f, "mExportButton"));
+				export.Invoke((Action)(() =>
+				{
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+				}));
+				Click(export, "mExportButton");
+				Closed(export);
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			});
+			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
+			Directory.Delete(dir, true);
+			// One byte a vector, the third 0; the export leaves the disabled vector out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+		}
+
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
-		static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
+		internal static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
 		{
 			// A click selects the row and focuses the cell.
 			grid.SelectedRows.SetRowHilite(row, true);
@@ -432,6 +523,79 @@ namespace EditorSupport.Tests
 				foreach (TreeNode child in Nodes(node.Nodes))
 					yield return child;
 			}
+		}
+
+		// Edits a cell of a property grid on the dialog's thread as the user does: the cell's editor opens, `edit` sets
+		// it, the editor closes (committing). The dialog's refreshes posted by the commit run before this returns.
+		static void EditCell(Form dialog, NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl grid, int row, Action<Control> edit)
+		{
+			dialog.Invoke((Action)(() =>
+			{
+				Assert.True(grid.StartEditing(row, 1));
+				edit(grid.ActiveChildControl);
+				Assert.True(grid.StopEditing());
+			}));
+			Thread.Sleep(300);
+			dialog.Invoke((Action)(() => { }));
+		}
+
+		// The parameter value table's grid view.
+		static DevExpress.XtraGrid.Views.Grid.GridView ValueTable(Form dialog)
+		{
+			Control table = Find<Control>(dialog, "mStrategyValueTable");
+			return (DevExpress.XtraGrid.Views.Grid.GridView)table.GetType().GetField("mGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+		}
+
+		// The values the parameter value table shows.
+		static string[] ShownValues(Form dialog)
+		{
+			string[] values = null;
+			dialog.Invoke((Action)(() =>
+			{
+				var view = ValueTable(dialog);
+				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
+			}));
+			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
+		{
+			string[] log = null, hex = null, custom = null;
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A geometric progression from 1 to 1000 by a factor of 10.
+				EditCell(sweep, grid, 2, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("Logarithmic")));
+				EditCell(sweep, grid, 4, c => Type(c, "1"));
+				EditCell(sweep, grid, 5, c => Type(c, "1000"));
+				EditCell(sweep, grid, 6, c => Type(c, "10"));
+				log = ShownValues(sweep);
+				EditCell(sweep, grid, 3, c => Assert.True(((NationalInstruments.TestStand.SeqEdit.Support.TSComboBox)c).SetControlValue("%#x")));
+				hex = ShownValues(sweep);
+				// The table's edit button makes the values the parameter's own (a static array); one is then changed.
+				Click(sweep, "mEditStaticArrayButton");
+				Thread.Sleep(500);
+				sweep.Invoke((Action)(() =>
+				{
+					var view = ValueTable(sweep);
+					view.FocusedRowHandle = 1;
+					view.ShowEditor();
+					view.ActiveEditor.Text = "20";
+					view.UpdateCurrentRow();
+				}));
+				Thread.Sleep(300);
+				custom = ShownValues(sweep);
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal(new[] { "1", "10", "100", "1000" }, log);
+			Assert.Equal(new[] { "0x1", "0xa", "0x64", "0x3e8" }, hex);
+			Assert.Equal(new[] { "0x1", "0x14", "0x64", "0x3e8" }, custom);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"NumericFormat\" type=\"String\" value=\"%#x\"", parametric);
+			Assert.Contains("<Prop name=\"ParameterStrategy\" type=\"String\" value=\"Array\"", parametric);
+			Assert.Contains("<Prop name=\"ArrayExpr\" type=\"String\" value=\"{1,20,100,1000}\"", parametric);
 		}
 	}
 }
