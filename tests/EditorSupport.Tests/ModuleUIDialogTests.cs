@@ -52,7 +52,7 @@ namespace EditorSupport.Tests
 		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
 		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
 		// runner).
-		static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
+		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
 			foreach (Form form in Application.OpenForms)
