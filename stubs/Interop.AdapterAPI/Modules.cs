@@ -28,12 +28,15 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			this.renames = renames;
 		}
 
-		// A step's module data has every setting of its type: the missing ones get their defaults.
+		// A step's module data has every setting of its type: the missing ones get their defaults, a missing list (the
+		// parameters the editor's grid reads) is empty.
 		internal void AddMissingSettings()
 		{
 			foreach (System.Reflection.PropertyInfo p in GetType().GetProperties())
 				if (p.CanWrite && typeof(ModuleBase).IsAssignableFrom(p.DeclaringType) && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string)) && !Data.Exists(PathOf(p.Name), 0))
 					Store.Put(Data, PathOf(p.Name), p.GetValue(this, null));
+				else if (p.PropertyType.IsInterface && p.PropertyType.IsAssignableFrom(typeof(Items)) && typeof(ModuleBase).IsAssignableFrom(p.DeclaringType))
+					(p.GetValue(this, null) as Items)?.Array();
 			AddMissingFields();
 		}
 

@@ -208,7 +208,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			get { return owner.Exists(path, 0) ? owner.GetPropertyObject(path, 0) : null; }
 		}
 
-		protected PropertyObject Array()
+		protected internal PropertyObject Array()
 		{
 			return Store.Container(owner, path, true);
 		}

@@ -7,8 +7,9 @@ using Xunit;
 
 namespace EditorSupport.Tests
 {
-	/// <summary>Logging a .NET call's parameter: the Log column of the .NET module dialog.</summary>
-	public class DotNetModuleLogTests
+	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's Log column, the 2020R2
+	/// NXG panel on a step whose module names a project only.</summary>
+	public class ModuleUIHostTests
 	{
 		[Fact]
 		public void TickingAParametersLogBoxMakesTheCallLogItsInput()
@@ -37,6 +38,18 @@ namespace EditorSupport.Tests
 			Assert.Equal(CheckedStates.CS_True, new LogPropertySpecifier().GetValue(parameter));
 			Assert.Equal(CheckedStates.CS_False, new LogPropertySpecifier().GetValue(call.GetPropertyObject("Params[0]", 0)));
 			File.Delete(path);
+		}
+
+		[Fact]
+		public void NXG2020R2PanelEndsItsInitializingOnAProjectStep()
+		{
+			// The panel shows "initializing" until its background initialization of the adapter (which fails here: no GVI
+			// runtime) is done; then it reads the module's parameters, which the step's file does not list.
+			ModuleUIDialogTests.RunAndClick("nxg-module-2020r2", "GVIProject", "mOKButton", 0, dialog =>
+			{
+				if (dialog.Controls.Find("mInitializingBLVPanel", true).Length > 0)
+					dialog.Close();
+			});
 		}
 	}
 }
