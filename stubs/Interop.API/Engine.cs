@@ -366,7 +366,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public UndoItemCreator NewUndoItemCreator(EditKinds editKind, PropertyObjectFile file, string description)
 		{
-			return new UndoItemCreatorObj(editKind, file, description);
+			return new UndoItemCreatorObj(editKind, file, description) { engine = this };
 		}
 
 		public UndoStack NewUndoStack()
@@ -556,7 +556,15 @@ namespace NationalInstruments.TestStand.Interop.API
 			left = top = width = 0;
 		}
 
-		public void PostUIMessage(Execution execution, Thread thread, UIMessageCodes eventCode, double numericData, string stringData, object activeXData, bool synchronous) { }
+		// The editor's undo stack: an undo item posted with an edit message goes on it, as the editor takes it.
+		readonly UndoStackObj editorUndoStack = new UndoStackObj();
+
+		public void PostUIMessage(Execution execution, Thread thread, UIMessageCodes eventCode, double numericData, string stringData, object activeXData, bool synchronous)
+		{
+			// The editor keeps every undo item posted to it, whatever the message code.
+			if (activeXData is IUndoItem)
+				editorUndoStack.Push((IUndoItem)activeXData);
+		}
 		public void DoDotNetGarbageCollection(int options) { GC.Collect(); }
 
 		// The insert menus list the step types and the variable kinds the engine knows.

@@ -406,7 +406,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		Parent = 11,
 		Type = 12,
 		NumElements = 13,
-		ValueExpression = 14,
+		// The parametric sweep's parameter grid reads and renames a parameter's name through this spelling.
+		ValueExpression = Name,
 		Default = 15,
 		Collection = 16,
 		StepProperties = Value,
@@ -536,7 +537,6 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropValType_Number = 1,
 		Number = PropValType_Number,
 		PropValType_Double = PropValType_Number,
-		PropValType_I32 = PropValType_Number,
 		PropertyValueType_Number = PropValType_Number,
 		kPropValTypeNumber = PropValType_Number,
 		kPropValType_Number = PropValType_Number,
@@ -579,6 +579,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		kPropValType_Enum = PropValType_Enum,
 		kPropValType_Enumeration = PropValType_Enum,
 		tsPropValType_Enum = PropValType_Enum,
+		// The sweep code's spelling for an enumeration's value type.
+		PropValType_I32 = PropValType_Enum,
 		kTSPropValueType_NumericEnum = PropValType_Enum,
 		PropValType_NamedType = 8,
 		PropValType_OpaqueExpression = 9,

@@ -81,7 +81,7 @@ namespace EditorSupport.Tests
 			creator.BeginEdit(step.AsPropertyObject());
 			step.Precondition = "True";
 			creator.EndEdit();
-			IUndoItem item = creator.CreateAndPostUndoItem(0);
+			IUndoItem item = creator.CreateAndPostUndoItem(1);
 			UndoStack first = engine.NewUndoStack(), second = engine.NewUndoStack();
 			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(first, item);
 			ProxyUndoItem.AddToStackCreatingProxyIfNecessary(second, item);
@@ -146,6 +146,23 @@ namespace EditorSupport.Tests
 					.Invoke(list, new object[] { grid, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Escape) });
 				Assert.False(list.Visible);
 			}
+		}
+
+		[Fact]
+		public void EnablingTestVectorsIsUndoneToTheStepsEarlierValueEvenWhenItHadNone()
+		{
+			string path = CopyExample("Loops.seq.xml");
+			SequenceFile file = Host.Program.Engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			File.Delete(path);
+			Sequence sequence = file.GetSequenceByName("MainSequence");
+			Step step = Enumerable.Range(0, sequence.GetNumSteps(StepGroups.StepGroup_Main)).Select(i => sequence.GetStep(i, StepGroups.StepGroup_Main)).Single(s => s.Name == "Parametric");
+			var command = new EnableDisableTestVectorCommand(file, "MainSequence", step.UniqueStepId, new byte[] { 1, 0, 1 });
+			Assert.True(command.Do());
+			Assert.Equal(new byte[] { 1, 0, 1 }, step.AsPropertyObject().GetValBinary("EnabledTestVectors", 0));
+			command.Undo();
+			// No array was saved before: the step gets its empty string back.
+			Assert.Equal("", step.AsPropertyObject().GetValString("EnabledTestVectors", 0));
+			Assert.False(command.IncrementsChangeCount);
 		}
 	}
 }
