@@ -197,17 +197,21 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ParametricSweepDialogCountsTheLoopsAndTakesAnOffset()
 		{
-			string loops = null, name = null;
+			string loops = null, name = null, type = null;
 			string text = Edit("parametric-sweep", "Parametric", d =>
 			{
 				loops = Find<Control>(d, "mNumberOfLoopsCountLabel").Text;
 				// The parameters grid's name cell shows the parameter's name.
 				var args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName) { ValueContext = DragonNet.ValueContext.RenderValue };
 				name = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
+				// Its type cell shows the parameter's type (as its tip; the cell draws the type's icon).
+				args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kSpecification) { ValueContext = DragonNet.ValueContext.ToolTipValue };
+				type = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
 				Type(Find<Control>(d, "mOffsetExprEdit"), "2");
 			});
 			Assert.Contains("11", loops);
 			Assert.Equal("Voltage", name);
+			Assert.Equal("NUMERIC_FLOATING_POINT_DATA_TYPE", type);
 			Assert.Contains("<Prop name=\"OffsetExpr\" type=\"String\" value=\"2\"", text);
 		}
 
