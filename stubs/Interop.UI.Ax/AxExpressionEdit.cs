@@ -32,6 +32,42 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 			ComboBoxItems = new ExpressionEditComboBoxItems();
 		}
 
+		// Under Mono a text box whose border changes while its handle is made (in OnHandleCreated) stays registered
+		// after Dispose, and its window's late messages reach whatever dialog the thread runs next: a border set then
+		// waits until the handle is made.
+		BorderStyle? mPendingBorder;
+		bool mCreatingHandle;
+
+		internal BorderStyle Border
+		{
+			get { return mPendingBorder ?? BorderStyle; }
+			set
+			{
+				if (mCreatingHandle)
+					mPendingBorder = value;
+				else
+					BorderStyle = value;
+			}
+		}
+
+		protected override void CreateHandle()
+		{
+			mCreatingHandle = true;
+			try
+			{
+				base.CreateHandle();
+			}
+			finally
+			{
+				mCreatingHandle = false;
+			}
+			if (mPendingBorder != null)
+			{
+				BorderStyle = mPendingBorder.Value;
+				mPendingBorder = null;
+			}
+		}
+
 		// The designer's saved ActiveX state; nothing is read from it.
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public AxHost.State OcxState { get; set; }

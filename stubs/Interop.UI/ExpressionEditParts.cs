@@ -105,18 +105,18 @@ namespace NationalInstruments.TestStand.Interop.UI
 
 	public class ExpressionEditBorders
 	{
-		readonly TextBox mOwner;
+		readonly Ax.AxExpressionEdit mOwner;
 		EdgeStyles mEdgeStyle;
 
-		internal ExpressionEditBorders(TextBox owner)
+		internal ExpressionEditBorders(Ax.AxExpressionEdit owner)
 		{
 			mOwner = owner;
 		}
 
 		public bool FrameVisible
 		{
-			get { return mOwner.BorderStyle != BorderStyle.None; }
-			set { mOwner.BorderStyle = !value ? BorderStyle.None : mEdgeStyle == EdgeStyles.EE_HALF_SUNKEN_EDGE_STYLE ? BorderStyle.Fixed3D : BorderStyle.FixedSingle; }
+			get { return mOwner.Border != BorderStyle.None; }
+			set { mOwner.Border = !value ? BorderStyle.None : mEdgeStyle == EdgeStyles.EE_HALF_SUNKEN_EDGE_STYLE ? BorderStyle.Fixed3D : BorderStyle.FixedSingle; }
 		}
 
 		public EdgeStyles FrameEdgeStyle
@@ -134,7 +134,7 @@ namespace NationalInstruments.TestStand.Interop.UI
 
 		public int BorderWidth
 		{
-			get { return mOwner.BorderStyle == BorderStyle.None ? 0 : mOwner.BorderStyle == BorderStyle.Fixed3D ? 2 : 1; }
+			get { return mOwner.Border == BorderStyle.None ? 0 : mOwner.Border == BorderStyle.Fixed3D ? 2 : 1; }
 		}
 	}
 

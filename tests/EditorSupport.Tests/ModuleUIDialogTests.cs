@@ -55,8 +55,7 @@ namespace EditorSupport.Tests
 		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
-			foreach (Form form in Application.OpenForms)
-				before.Add(form);
+			before.AddRange(OpenForms());
 			var watcher = new Thread(() =>
 			{
 				try
@@ -65,7 +64,7 @@ namespace EditorSupport.Tests
 					for (int i = 0; i < 300 && dialog == null; i++)
 					{
 						Thread.Sleep(200);
-						foreach (Form form in Application.OpenForms)
+						foreach (Form form in OpenForms())
 							if (!before.Contains(form) && form.IsHandleCreated && form.Visible)
 								dialog = form;
 					}
@@ -99,6 +98,13 @@ namespace EditorSupport.Tests
 			{
 				watcher.Join();
 			}
+		}
+
+		// The open forms, read safely from a watcher thread: Mono adds and removes forms under a lock on the collection.
+		internal static Form[] OpenForms()
+		{
+			lock (Application.OpenForms)
+				return Application.OpenForms.Cast<Form>().ToArray();
 		}
 
 		// Runs a job on a UI thread of its own. Mono posts the work of every WinForms synchronization context (a

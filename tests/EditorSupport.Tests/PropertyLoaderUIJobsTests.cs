@@ -299,7 +299,7 @@ namespace EditorSupport.Tests
 				new System.Threading.Thread(() =>
 				{
 					for (int i = 0; i < 200; i++, System.Threading.Thread.Sleep(50))
-						foreach (Form u in Application.OpenForms)
+						foreach (Form u in ModuleUIDialogTests.OpenForms())
 							if (u is PropertySelectorUndocked && u.Visible)
 							{
 								u.BeginInvoke(new Action(() =>

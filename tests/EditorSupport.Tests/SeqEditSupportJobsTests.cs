@@ -22,14 +22,14 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 150 && dialog == null; i++)
 				{
 					Thread.Sleep(200);
-					dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (formName == null || f.Name == formName));
+					dialog = ModuleUIDialogTests.OpenForms().OfType<T>().FirstOrDefault(f => f.Visible && (formName == null || f.Name == formName));
 				}
 				if (dialog == null)
 				{
 					// Whatever shows instead (an error box) is closed, so that the job returns.
 					failure = new TimeoutException(typeof(T).Name + " did not show");
-					foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-						try { form.Invoke((Action)form.Close); } catch (Exception) { }
+					foreach (Form form in ModuleUIDialogTests.OpenForms())
+						try { form.BeginInvoke((Action)form.Close); } catch (Exception) { }
 					return;
 				}
 				Thread.Sleep(300);

@@ -49,7 +49,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 250; i++)
 				{
 					Thread.Sleep(200);
-					foreach (Form form in Application.OpenForms)
+					foreach (Form form in ModuleUIDialogTests.OpenForms())
 						if (!form.IsDisposed && form.Visible && !seen.Contains(form) && match(form))
 						{
 							seen.Add(form);
@@ -71,7 +71,7 @@ namespace EditorSupport.Tests
 					// Every open form is closed (a message box too) until the job returns.
 					for (int i = 0; i < 50 && !done; i++)
 					{
-						foreach (Form form in Application.OpenForms)
+						foreach (Form form in ModuleUIDialogTests.OpenForms())
 							if (!form.IsDisposed && form.IsHandleCreated)
 								form.BeginInvoke((Action)form.Close);
 						Thread.Sleep(200);
@@ -88,9 +88,17 @@ namespace EditorSupport.Tests
 			return result;
 		}
 
+		// Read from the script's thread while the form's own thread may still add its controls: a failed read is a miss.
 		static bool Has(Form form, string name)
 		{
-			return form.Controls.Find(name, true).Length > 0;
+			try
+			{
+				return form.Controls.Find(name, true).Length > 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.

@@ -18,7 +18,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 200; i++)
 				{
 					Thread.Sleep(50);
-					foreach (Form form in Application.OpenForms)
+					foreach (Form form in ModuleUIDialogTests.OpenForms())
 						if (form.GetType().Name == formType && form.IsHandleCreated && form.Visible)
 						{
 							form.BeginInvoke(new Action(() => act(form)));
