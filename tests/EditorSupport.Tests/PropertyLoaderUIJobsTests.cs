@@ -22,6 +22,17 @@ namespace EditorSupport.Tests
 			return output.ToString().TrimEnd('\r', '\n');
 		}
 
+		// A copy of the example in a folder of its own: tests write the files it names (Limits.csv, Limits.pla) beside it,
+		// and other runs share the temp folder.
+		static string CopyExample()
+		{
+			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), Path.GetFileName(path));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Move(path, copy);
+			return copy;
+		}
+
 		// A job on a copy of the example file, with an engine home whose Bin holds the core.
 		static string RunOnExample(string formType, Action<Form> act, params string[] args)
 		{
@@ -36,7 +47,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void SettingsDialogAddsASourceOfTheChosenTypeRemovesTheSelectedOneAndSavesOnOk()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			Assert.Equal("2", RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
 				try
@@ -77,7 +88,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void AdvancedOptionsLetTheFirstSourceStopUsingTheCurrentFile()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
 				((CheckBox)f.Controls.Find("mCurrentFileCheckBox", true)[0]).Checked = false;
@@ -91,7 +102,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void AdvancedOptionsSetTheTargetSequenceAndAnErrorForAPropertyTheFileLacks()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
 				try
@@ -121,7 +132,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void PreviewShowsTheImportWithoutChangingTheFile()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			// The source skips what the file lacks.
 			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\nFileGlobals.Missing,3\r\n");
 			string text = File.ReadAllText(path);
@@ -135,7 +146,7 @@ namespace EditorSupport.Tests
 			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)
 				return;
 			string table = "pl" + Guid.NewGuid().ToString("N");
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			// The first source made a database source, its table named where the pane's table box sets it, with a filter.
 			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
 				.Replace("&quot;Limits.csv&quot;", "&quot;" + PropertyLoaderUITests.Connection + "&quot;")
@@ -192,7 +203,7 @@ namespace EditorSupport.Tests
 		// A copy of the example whose first source uses an alias file (rows "alias,lookup") beside it and names steps by name.
 		static string WithAliasFile(string rows)
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.pla"), "Alias,Property\r\n" + rows + "\r\n");
 			string text = File.ReadAllText(path);
 			text = ReplaceFirst(text, "\"AliasLocation\" type=\"String\" value=\"\"", "\"AliasLocation\" type=\"String\" value=\"&quot;Limits.pla&quot;\"");
@@ -210,7 +221,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void SelectorTreeLeavesOutTheLoaderStepAndNamesAStepByItsId()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			string csv = Path.ChangeExtension(path, ".csv");
 			int steps = -1;
 			string output = RunOnExample("Form", f =>
@@ -252,7 +263,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ExportSelectorWritesTheChosenPropertiesToTheCsv()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			string csv = Path.ChangeExtension(path, ".csv");
 			string output = RunOnExample("Form", f =>
 			{
@@ -282,7 +293,7 @@ namespace EditorSupport.Tests
 					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
 					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Locals.Gain", 0), PropertySelectorCheckedState.Checked);
 					TSUtilsJobsTests.Press(f, "mOkButton");
-				}, "property-export", SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml"), PropertyLoaderUITests.Connection, table);
+				}, "property-export", CopyExample(), PropertyLoaderUITests.Connection, table);
 				// The limit's row keeps its group; the numeric column reads the values as numbers.
 				Assert.Equal(new[] { "FileGlobals.Limit|1.5|g1", "Sequence[\"MainSequence\"].Locals.Gain|1|" }, PropertyLoaderUITests.Psql("SELECT * FROM " + table + " ORDER BY lookup"));
 			}
@@ -292,7 +303,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void UndockedSelectorChoosesAPropertyForTheFirstSource()
 		{
-			string path = SeqEditSupportTests.CopyExample("PropertyLoader.seq.xml");
+			string path = CopyExample();
 			RunOnExample("PropertyLoaderSettingsDialog", f =>
 			{
 				// The undocked selector is modal over the dialog: a second watcher checks a property there and presses OK.
