@@ -49,7 +49,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 250; i++)
 				{
 					Thread.Sleep(200);
-					foreach (Form form in Application.OpenForms)
+					foreach (Form form in ModuleUIDialogTests.OpenForms())
 						if (!form.IsDisposed && form.Visible && !seen.Contains(form) && match(form))
 						{
 							seen.Add(form);
@@ -71,7 +71,7 @@ namespace EditorSupport.Tests
 					// Every open form is closed (a message box too) until the job returns.
 					for (int i = 0; i < 50 && !done; i++)
 					{
-						foreach (Form form in Application.OpenForms)
+						foreach (Form form in ModuleUIDialogTests.OpenForms())
 							if (!form.IsDisposed && form.IsHandleCreated)
 								form.BeginInvoke((Action)form.Close);
 						Thread.Sleep(200);
@@ -88,9 +88,17 @@ namespace EditorSupport.Tests
 			return result;
 		}
 
+		// Read from the script's thread while the form's own thread may still add its controls: a failed read is a miss.
 		static bool Has(Form form, string name)
 		{
-			return form.Controls.Find(name, true).Length > 0;
+			try
+			{
+				return form.Controls.Find(name, true).Length > 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
@@ -197,17 +205,21 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ParametricSweepDialogCountsTheLoopsAndTakesAnOffset()
 		{
-			string loops = null, name = null;
+			string loops = null, name = null, type = null;
 			string text = Edit("parametric-sweep", "Parametric", d =>
 			{
 				loops = Find<Control>(d, "mNumberOfLoopsCountLabel").Text;
 				// The parameters grid's name cell shows the parameter's name.
 				var args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName) { ValueContext = DragonNet.ValueContext.RenderValue };
 				name = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
+				// Its type cell shows the parameter's type (as its tip; the cell draws the type's icon).
+				args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kSpecification) { ValueContext = DragonNet.ValueContext.ToolTipValue };
+				type = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
 				Type(Find<Control>(d, "mOffsetExprEdit"), "2");
 			});
 			Assert.Contains("11", loops);
 			Assert.Equal("Voltage", name);
+			Assert.Equal("NUMERIC_FLOATING_POINT_DATA_TYPE", type);
 			Assert.Contains("<Prop name=\"OffsetExpr\" type=\"String\" value=\"2\"", text);
 		}
 
