@@ -76,6 +76,10 @@ namespace Host
 					using (var dialog = new ModuleUI.LVPropertyNodeSettingsDialog(file, step, engine, 0, 0, 0, "", job == "nxg-property-node"))
 					{
 						cancelled = dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK;
+						// As the panels store it on OK: through the step's module collection.
+						if (!cancelled)
+							ModuleUI.PropertyNodeUtility.UpdatePropertyNodeStepSettings(dialog, job == "nxg-property-node",
+								new NationalInstruments.TestStand.SeqEdit.Support.StepCollection(new ModuleBindingHost.Selection(step), new ModuleBindingHost.UndoingEditManager()).Modules as NationalInstruments.TestStand.SeqEdit.Support.ModuleCollection);
 						return !cancelled;
 					}
 				default: throw new ArgumentException("unknown module job: " + job);

@@ -37,9 +37,18 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		public void Initialize() { throw Store.NotHere("The VI runtime", Store.NoVIRuntime); }
 		public void DisplayHelpForNodeProperty(string libraryName, string genericType, string classDataName, string propertyDataName, string propertyUniqueID) { throw NoServer(); }
 		public bool FileExistsInLLB(string path) { throw NoServer(); }
-		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypes, out string[] genericTypeNames) { throw NoServer(); }
-		public void GetClassesForNodeLibrary(string libraryName, string genericType, out string[] longNames, out string[] dataNames) { throw NoServer(); }
-		public void GetPropertiesForNodeClass(string libraryName, string genericType, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
+		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypes, out string[] genericTypeNames)
+		{
+			var libraries = PropertyNodes.Libraries(NoServer);
+			libraryNames = libraries.Select(l => PropertyNodes.A(l, "name")).ToArray();
+			genericTypes = libraries.Select(l => PropertyNodes.A(l, "genericType")).ToArray();
+			genericTypeNames = libraries.Select(l => PropertyNodes.A(l, "typeName")).ToArray();
+		}
+		public void GetClassesForNodeLibrary(string libraryName, string genericType, out string[] longNames, out string[] dataNames) { PropertyNodes.Classes(NoServer, libraryName, genericType, out longNames, out dataNames); }
+		public void GetPropertiesForNodeClass(string libraryName, string genericType, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options)
+		{
+			PropertyNodes.Properties(NoServer, libraryName, genericType, classDataName, out longNames, out shortNames, out dataNames, out uniqueIDs, out helpDescriptions, out options);
+		}
 		public void GetPropertiesForLabVIEWClass(string libraryName, string genericType, string projectPath, string classPath, out string classLongName, out string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoServer(); }
 		public PropertyObject GetExpressVIMenuStructure(bool refresh, int parentWindow) { throw NoServer(); }
 		public string[] GetMemberNames(string projectPath, string classPath) { throw NoServer(); }
@@ -88,9 +97,17 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 				throw NoRuntime(Store.GviNotLoadable);
 			return text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
 		}
-		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypeNames) { throw NoRuntime(); }
-		public void GetClassesForNodeLibrary(string libraryName, out string[] longNames, out string[] dataNames) { throw NoRuntime(); }
-		public void GetPropertiesForNodeClass(string className, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options) { throw NoRuntime(); }
+		public void GetNodeLibraries(out string[] libraryNames, out string[] genericTypeNames)
+		{
+			var libraries = PropertyNodes.Libraries(() => NoRuntime());
+			libraryNames = libraries.Select(l => PropertyNodes.A(l, "name")).ToArray();
+			genericTypeNames = libraries.Select(l => PropertyNodes.A(l, "typeName")).ToArray();
+		}
+		public void GetClassesForNodeLibrary(string libraryName, out string[] longNames, out string[] dataNames) { PropertyNodes.Classes(() => NoRuntime(), libraryName, null, out longNames, out dataNames); }
+		public void GetPropertiesForNodeClass(string className, string classDataName, out string[] longNames, out string[] shortNames, out string[] dataNames, out string[] uniqueIDs, out string[] helpDescriptions, out int[] options)
+		{
+			PropertyNodes.Properties(() => NoRuntime(), className, null, classDataName, out longNames, out shortNames, out dataNames, out uniqueIDs, out helpDescriptions, out options);
+		}
 	}
 
 	internal sealed class PyAdapter : AdapterBase, PythonAdapter

@@ -308,6 +308,20 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStep()
+		{
+			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its first property (Level, read and write: written by default), OK.
+			string path = RunAndClick("property-node", "VI", "mOKButton", 0, dialog =>
+			{
+				Pick(dialog, "mNodeClassControl");
+				Find<Button>(dialog, "mSelectPropertyButton").PerformClick();
+			});
+			string text = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"NodeClassDataName\" type=\"String\" value=\"ScopeTrigger\" />", text);
+			Assert.Contains("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />", text);
+		}
+
+		[Fact]
 		public void NXGModuleDialogAndThePickersOpenOnAGVICall()
 		{
 			RunAndClick("nxg-module", "GVI", "mOKButton", 0);
