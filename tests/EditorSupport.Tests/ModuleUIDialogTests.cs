@@ -52,11 +52,10 @@ namespace EditorSupport.Tests
 		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
 		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
 		// runner).
-		static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
+		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
-			foreach (Form form in Application.OpenForms)
-				before.Add(form);
+			before.AddRange(OpenForms());
 			var watcher = new Thread(() =>
 			{
 				try
@@ -65,7 +64,7 @@ namespace EditorSupport.Tests
 					for (int i = 0; i < 300 && dialog == null; i++)
 					{
 						Thread.Sleep(200);
-						foreach (Form form in Application.OpenForms)
+						foreach (Form form in OpenForms())
 							if (!before.Contains(form) && form.IsHandleCreated && form.Visible)
 								dialog = form;
 					}
@@ -82,7 +81,7 @@ namespace EditorSupport.Tests
 						}
 						if (act != null)
 							act(dialog);
-						((Button)found[0]).PerformClick();
+						(found[0] as Button)?.PerformClick();
 					}));
 				}
 				catch (Exception)
@@ -99,6 +98,13 @@ namespace EditorSupport.Tests
 			{
 				watcher.Join();
 			}
+		}
+
+		// The open forms, read safely from a watcher thread: Mono adds and removes forms under a lock on the collection.
+		internal static Form[] OpenForms()
+		{
+			lock (Application.OpenForms)
+				return Application.OpenForms.Cast<Form>().ToArray();
 		}
 
 		// Runs a job on a UI thread of its own. Mono posts the work of every WinForms synchronization context (a
@@ -141,7 +147,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Runs a module job on a step of a copy of examples/Host/files/ModuleDialogs.seq.xml (VI, GVI, Py); gives the copy.
-		static string RunAndClick(string job, string step, string button, int expected, Action<Form> act = null)
+		internal static string RunAndClick(string job, string step, string button, int expected, Action<Form> act = null)
 		{
 			EngineHome();
 			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
@@ -158,7 +164,7 @@ namespace EditorSupport.Tests
 		}
 
 		// Clicks the member in the .NET invocation's member list, as the user does.
-		static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
+		internal static void PickMember(ModuleUI.DotNetInvocationControl invocation, string signature)
 		{
 			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 			var list = (ListBox)typeof(ModuleUI.DotNetInvocationControl).GetField("mMemberListBox", hidden).GetValue(invocation);
@@ -209,11 +215,110 @@ namespace EditorSupport.Tests
 			Assert.Contains("<Prop name=\"VIPath\" type=\"String\" value=\"Add.vi\"/>", File.ReadAllText(path));
 		}
 
+		// ---- LabVIEW remote computer, NXG .gll pick, Python adapter settings ----
+
+		static T Find<T>(Form dialog, string name) where T : Control
+		{
+			return (T)dialog.Controls.Find(name, true)[0];
+		}
+
+		// Clicks the button once the dialog's background work (started by an edit) has enabled it; closes the dialog if it stays disabled.
+		static void ClickWhenEnabled(Form dialog, string button)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 200 };
+			int ticks = 0;
+			timer.Tick += (s, e) =>
+			{
+				if (dialog.IsDisposed || !dialog.Visible || ++ticks > 100)
+				{
+					timer.Dispose();
+					if (!dialog.IsDisposed && dialog.Visible)
+						dialog.Close();
+				}
+				else if (Find<Button>(dialog, button).Enabled)
+				{
+					timer.Dispose();
+					Find<Button>(dialog, button).PerformClick();
+				}
+			};
+			timer.Start();
+		}
+
+		[Fact]
+		public void LabVIEWModuleDialogSavesTheRemoteComputerSetting()
+		{
+			string path = RunAndClick("lv-module", "VI", "mOKButton", 0, dialog =>
+			{
+				Find<TabControl>(dialog, "mTabControl").SelectedIndex = 1;
+				Find<CheckBox>(dialog, "mRunVIRemoteComputerCheck").Checked = true;
+			});
+			// Turned on, the remote host starts as the local computer.
+			Assert.Contains("<Prop name=\"RemoteHost\" type=\"String\" value=\"localhost\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void NXGModuleDialogTakesAGLLPathAndTheGLLPickerAnItemOfIt()
+		{
+			EngineHome();
+			string path = SeqEditSupportTests.CopyExample("ModuleDialogs.seq.xml");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Math.gll"), "Math:Add.gvi\nMath:Sub.gvi\n");
+			Func<string, string, Action<Form>, int> run = (job, button, act) => RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, job, path, "GVI"), button, act);
+			Assert.Equal(0, run("nxg-module", "mOKButton", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mGllPathControl").ComboBox.SetControlText("Math.gll");
+				ClickWhenEnabled(dialog, "mOKButton");
+			}));
+			Assert.Contains("<Prop name=\"GLLPath\" type=\"String\" value=\"Math.gll\" />", File.ReadAllText(path));
+			// The picker's OK is enabled once a GVI is selected: the test names the library, selects Sub.gvi and clicks it.
+			Assert.Equal(0, run("nxg-select-gll", "mNodeItemsTreeView", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mGllPathControl").ComboBox.SetControlText("Math.gll");
+				var tree = Find<TreeView>(dialog, "mNodeItemsTreeView");
+				tree.ExpandAll();
+				tree.SelectedNode = tree.Nodes.Find("Sub.gvi", true)[0];
+				Find<Button>(dialog, "mOKButton").PerformClick();
+			}));
+			Assert.Contains("<Prop name=\"GVIQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void PythonAdapterDialogSavesTheVersionTheVirtualEnvironmentAndTheModuleViewer()
+		{
+			EngineHome();
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "python-adapter"), "mOKButton", dialog =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.TSComboBox>(dialog, "mPythonVersionComboBox").SetControlText("3.11");
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mVirtualEnvironmentPathControl").ComboBox.SetControlText("venv");
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mModuleViewerAppPathControl").ComboBox.SetControlText("viewer");
+				Find<TextBox>(dialog, "mModuleViewerAppArgsTextBox").Text = "-r %ModulePath%";
+			}));
+			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.PythonAdapter)Host.Program.Engine.GetAdapterByKeyName("Python Adapter");
+			Assert.Equal("3.11", adapter.PythonVersion);
+			Assert.Equal("venv", adapter.PythonVirtualEnvironmentPath);
+			var viewer = new ModuleUI.PythonModuleViewerSettingsFile(Host.Program.Engine);
+			Assert.Equal("viewer", viewer.ModuleViewerAppLocation);
+			Assert.Equal("-r %ModulePath%", viewer.ModuleViewerAppArguments);
+		}
+
 		[Fact]
 		public void PropertyNodeDialogOpensForLabVIEWAndNXGStepsAndCancels()
 		{
 			RunAndClick("property-node", "VI", "mCancelButton", 1);
 			RunAndClick("nxg-property-node", "GVI", "mCancelButton", 1);
+		}
+
+		[Fact]
+		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStep()
+		{
+			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its first property (Level, read and write: written by default), OK.
+			string path = RunAndClick("property-node", "VI", "mOKButton", 0, dialog =>
+			{
+				Pick(dialog, "mNodeClassControl");
+				Find<Button>(dialog, "mSelectPropertyButton").PerformClick();
+			});
+			string text = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"NodeClassDataName\" type=\"String\" value=\"ScopeTrigger\" />", text);
+			Assert.Contains("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />", text);
 		}
 
 		[Fact]

@@ -24,10 +24,13 @@ namespace EditorSupport.Tests
 			});
 		}
 
-		// Runs a step job on a copy of the example file while `script` plays the user. Returns the file's text afterwards.
-		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script)
+		// Runs a step job on a copy of the example file (its text first changed by `prepare`) while `script` plays the
+		// user. Returns the file's text afterwards.
+		static string Script(string job, string step, Action<Func<Func<Form, bool>, Form>> script, Func<string, string> prepare = null)
 		{
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			if (prepare != null)
+				File.WriteAllText(path, prepare(File.ReadAllText(path)));
 			Assert.Equal(0, Play(() => Host.SweepHost.Run(Host.Program.Engine, job, path, step), script));
 			string text = File.ReadAllText(path);
 			File.Delete(path);
@@ -46,7 +49,7 @@ namespace EditorSupport.Tests
 				for (int i = 0; i < 250; i++)
 				{
 					Thread.Sleep(200);
-					foreach (Form form in Application.OpenForms)
+					foreach (Form form in ModuleUIDialogTests.OpenForms())
 						if (!form.IsDisposed && form.Visible && !seen.Contains(form) && match(form))
 						{
 							seen.Add(form);
@@ -68,7 +71,7 @@ namespace EditorSupport.Tests
 					// Every open form is closed (a message box too) until the job returns.
 					for (int i = 0; i < 50 && !done; i++)
 					{
-						foreach (Form form in Application.OpenForms)
+						foreach (Form form in ModuleUIDialogTests.OpenForms())
 							if (!form.IsDisposed && form.IsHandleCreated)
 								form.BeginInvoke((Action)form.Close);
 						Thread.Sleep(200);
@@ -85,9 +88,17 @@ namespace EditorSupport.Tests
 			return result;
 		}
 
+		// Read from the script's thread while the form's own thread may still add its controls: a failed read is a miss.
 		static bool Has(Form form, string name)
 		{
-			return form.Controls.Find(name, true).Length > 0;
+			try
+			{
+				return form.Controls.Find(name, true).Length > 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		// Waits until the dialog has closed, so that its owner takes clicks again.
@@ -194,13 +205,21 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void ParametricSweepDialogCountsTheLoopsAndTakesAnOffset()
 		{
-			string loops = null;
+			string loops = null, name = null, type = null;
 			string text = Edit("parametric-sweep", "Parametric", d =>
 			{
 				loops = Find<Control>(d, "mNumberOfLoopsCountLabel").Text;
+				// The parameters grid's name cell shows the parameter's name.
+				var args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName) { ValueContext = DragonNet.ValueContext.RenderValue };
+				name = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
+				// Its type cell shows the parameter's type (as its tip; the cell draws the type's icon).
+				args = new DragonNet.TIWValueArgs((int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kSpecification) { ValueContext = DragonNet.ValueContext.ToolTipValue };
+				type = Find<DragonNet.WndPropertyPanel>(d, "mSweepParametersPropertyPanelControl").GetRowData(0).GetStringValue(args);
 				Type(Find<Control>(d, "mOffsetExprEdit"), "2");
 			});
 			Assert.Contains("11", loops);
+			Assert.Equal("Voltage", name);
+			Assert.Equal("NUMERIC_FLOATING_POINT_DATA_TYPE", type);
 			Assert.Contains("<Prop name=\"OffsetExpr\" type=\"String\" value=\"2\"", text);
 		}
 
@@ -229,6 +248,42 @@ namespace EditorSupport.Tests
 			Assert.False(locals.Exists("Voltage", 0));
 			Assert.False(locals.Exists("Current", 0));
 			Assert.True(locals.Exists("x", 0));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void RenamedParameterRenamesItsVariableAsOneUndoItemWithTheName()
+		{
+			// As the editor does when the name cell loses focus: the new sweep step's variable follows the renamed parameter.
+			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
+			API.Engine engine = Host.Program.Engine;
+			Assert.Equal(0, Host.SweepHost.Run(engine, "new-sweep", path, "Parametric"));
+			API.SequenceFile file = engine.GetSequenceFileEx(path, 0, API.TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			API.Sequence sequence = file.GetSequenceByName("MainSequence");
+			API.Step step = Enumerable.Range(0, sequence.GetNumSteps(API.StepGroups.StepGroup_Main)).Select(i => sequence.GetStep(i, API.StepGroups.StepGroup_Main)).Single(s => s.Name == "Parametric");
+			API.PropertyObject parameter = step.AsPropertyObject().GetPropertyObject("Parameters[0]", 0), locals = sequence.Locals;
+			object token;
+			var helper = new NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.VariableManipulationHelper(engine.NewEditContext(step.AsPropertyObject(), null, out token));
+			// The name edit, posted by the editor's edit manager.
+			API.UndoItemCreator name = engine.NewUndoItemCreator(API.EditKinds.EditKind_ModifyContents, file.AsPropertyObjectFile(), "name");
+			name.BeginEdit(parameter);
+			parameter.Name = "Volts";
+			name.EndEdit();
+			API.UndoStack edits = name.CreateAndPostUndoItem(0).UndoStack;
+			int count = edits.UndoItems.Count;
+			Assert.True(helper.CanRenameVariable(parameter));
+			bool cannotRename;
+			API.IUndoItem rename;
+			Assert.True(helper.RenameVariable(parameter, "Volts", out cannotRename, out rename));
+			helper.AggregatePreviousAndCurrentUndoItems(rename, "EDIT_PARAMETER_NAME", false);
+			Assert.Equal("Locals.Volts", parameter.GetValString("ExpressionSettings.ValueExpr", 0));
+			Assert.True(locals.Exists("Volts", 0));
+			Assert.Equal(count, edits.UndoItems.Count);
+			// One undo gives both their names back.
+			edits.Undo();
+			Assert.Equal("Voltage", parameter.Name);
+			Assert.True(locals.Exists("Voltage", 0));
+			Assert.False(locals.Exists("Volts", 0));
 			File.Delete(path);
 		}
 
@@ -372,12 +427,13 @@ namespace EditorSupport.Tests
 				table.Invoke((Action)table.Close);
 				Closed(table);
 				Click(sweep, "mOKButton");
-			});
+			}, t => // The second vector was disabled in the file beforehand (the Parametric step's flags come last).
+				t.Substring(0, t.LastIndexOf("\"EnabledTestVectors\"")) + t.Substring(t.LastIndexOf("\"EnabledTestVectors\"")).Replace("\"EnabledTestVectors\" type=\"String\" value=\"\"", "\"EnabledTestVectors\" type=\"String\" value=\"AQABAQEBAQEBAQE=\""));
 			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
 			Directory.Delete(dir, true);
-			// One byte a vector, the third 0; the export leaves the disabled vector out.
-			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
-			Assert.Equal(new[] { "Voltage", "0", "1", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+			// One byte a vector, the second and third 0; the export leaves the disabled vectors out.
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQAAAQEBAQEBAQE=\"", text);
+			Assert.Equal(new[] { "Voltage", "0", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
 		}
 
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
@@ -556,6 +612,25 @@ namespace EditorSupport.Tests
 				values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns[0])).ToArray();
 			}));
 			return values;
+		}
+
+		[Fact]
+		public void ParametricSweepParameterIsRenamedInTheParametersGrid()
+		{
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mSweepParametersPropertyPanelControl");
+				sweep.Invoke((Action)(() =>
+				{
+					Assert.True(grid.StartEditing(0, (int)NationalInstruments.TestStand.SeqEdit.Support.ParametricSweepParametersUserControl.ColumnIds.kName));
+					Type(grid.ActiveChildControl, "Volts");
+					Assert.True(grid.StopEditing());
+				}));
+				Click(sweep, "mOKButton");
+			});
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"Volts\" type=\"Container\" typeName=\"NI_SweepParameter\"", parametric);
 		}
 
 		[Fact]
