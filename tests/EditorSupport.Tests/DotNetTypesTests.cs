@@ -124,6 +124,17 @@ namespace EditorSupport.Tests
 				{
 					failure = e;
 				}
+				// Not driven: the domain's forms are closed, so that the job returns and the test fails rather than hangs.
+				failure = failure ?? new TimeoutException("the import dialog did not show");
+				var close = typeof(DotNetTypesTests).GetMethod("CloseForms", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+				for (int id = AppDomain.CurrentDomain.Id + 1; id < AppDomain.CurrentDomain.Id + 64; id++)
+					try
+					{
+						invoke.Invoke(null, new object[] { id, close, null, null });
+					}
+					catch (Exception)
+					{
+					}
 			});
 			watcher.Start();
 			var output = new StringWriter();
@@ -150,7 +161,7 @@ namespace EditorSupport.Tests
 		// end in time (a message box of the file dialog) closes the domain's forms, so the job never hangs.
 		static bool Drive(string module)
 		{
-			var dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "ImportAutoPropsFromDotNetModuleDialog");
+			var dialog = ModuleUIDialogTests.OpenForms().FirstOrDefault(f => f.Visible && f.GetType().Name == "ImportAutoPropsFromDotNetModuleDialog");
 			if (dialog == null)
 				return false;
 			Action browse = () =>
@@ -167,10 +178,18 @@ namespace EditorSupport.Tests
 			foreach (Action step in new[] { browse, accept })
 				if (!dialog.BeginInvoke(step).AsyncWaitHandle.WaitOne(20000))
 				{
-					foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Reverse().ToList())
-						form.BeginInvoke((Action)form.Close);
+					CloseForms();
 					throw new TimeoutException("the import dialog did not answer");
 				}
+			return true;
+		}
+
+		// In the dialog's domain: closes its forms, the last opened first.
+		static bool CloseForms()
+		{
+			foreach (var form in Enumerable.Reverse(ModuleUIDialogTests.OpenForms()))
+				if (form.IsHandleCreated)
+					form.BeginInvoke((Action)form.Close);
 			return true;
 		}
 
