@@ -72,9 +72,8 @@ namespace Host
 		// `path = value` and saves the file when something changed.
 		public static int Run(Engine engine, string[] a)
 		{
-			SequenceFile file = engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
-			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = Program.FindStep(sequence, a[1]);
+			SequenceFile file;
+			Step step = Program.OpenStep(engine, a[0], a[1], out file);
 			if (step == null)
 				return 2;
 			UndoingEditManager editManager = new UndoingEditManager();

@@ -31,6 +31,13 @@ namespace Host
 			return null;
 		}
 
+		// Opens the sequence file and finds the step of that name in its MainSequence (null when there is none).
+		internal static Step OpenStep(Engine engine, string path, string stepName, out SequenceFile file)
+		{
+			file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+			return FindStep(file.GetSequenceByName("MainSequence"), stepName);
+		}
+
 		// The parts' own lists join the table.
 		static Program()
 		{

@@ -320,9 +320,8 @@ namespace Host
 		// Opens the dialog on the named step of the file's MainSequence; saves the file when the dialog changed the step.
 		static int StepSettings(string[] a)
 		{
-			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
-			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = Program.FindStep(sequence, a[1]);
+			SequenceFile file;
+			Step step = Program.OpenStep(Engine, a[0], a[1], out file);
 			EnumerationInfoHelper.Engine = Engine;
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 			object editToken;

@@ -14,9 +14,8 @@ namespace Host
 	{
 		public static int Run(Engine engine, string job, string path, string stepName)
 		{
-			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
-			Sequence sequence = file.GetSequenceByName("MainSequence");
-			Step step = Program.FindStep(sequence, stepName);
+			SequenceFile file;
+			Step step = Program.OpenStep(engine, path, stepName, out file);
 			if (step == null)
 				return 2;
 			object token;
