@@ -204,7 +204,9 @@ namespace EditorSupport.Tests
 		{
 			const string strings = "<Prop name=\"SelectedProperties\" type=\"Array\"><Prototype><Prop name=\"\" type=\"String\"/></Prototype><Prop name=\"[0]\" type=\"String\" value=\"FileGlobals.Limit\"/>"
 				+ "<Prop name=\"[1]\" type=\"String\" value=\"Sequence[&quot;MainSequence&quot;].Locals.Mode\"/></Prop>";
-			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), "</Prop></Prototype>", "</Prop></Prototype><Prop name=\"[0]\" type=\"Container\">" + strings + "</Prop>"));
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), "</Prop></Prototype>", "</Prop></Prototype><Prop name=\"[0]\" type=\"Container\"><Prop name=\"GroupId\" type=\"String\" value=\"&lt;AllPropertyLoaderGroup&gt;\"/><Prop name=\"GroupName\" type=\"String\"/>"
+				+ "<Prop name=\"GroupDescription\" type=\"String\"/><Prop name=\"Precondition\" type=\"String\" value=\"True\"/>" + strings + strings.Replace("Selected", "All")
+				+ "<Prop name=\"SelectedExpressions\" type=\"Array\"><Prototype><Prop name=\"\" type=\"String\"/></Prototype></Prop></Prop>"));
 			return path;
 		}
 
@@ -394,6 +396,24 @@ namespace EditorSupport.Tests
 			}, "property-loader-advanced", path, "Load Limits");
 			// The first source's group now selects the property.
 			Assert.Contains("<Prop name=\"[0]\" type=\"String\" value=\"FileGlobals.Limit\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void AdvancedOptionsShowTheSavedGroupsPropertyChecked()
+		{
+			string path = WithGroup(CopyExample());
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), AllData + "True\"", AllData + "False\""));
+			PropertySelectorCheckedState state = PropertySelectorCheckedState.UnChecked;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					ICache cache = ((PropertySelector)f.Controls.Find("mPropertySelector", true)[0]).VariablesViewControl.mCache;
+					state = cache.GetCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0));
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-advanced", path, "Load Limits");
+			Assert.Equal(PropertySelectorCheckedState.Checked, state);
 		}
 
 		static PropertySelectorUndockedExportControl FindExportControl(Form form)

@@ -60,8 +60,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         Import,
         Export,
         ValidateImport,
-        PropertyLoader,
         NonCustomPropertySelection,
+        PropertyLoader = Import,
         Save = Export,
         LoadProperties = Import
     }
