@@ -90,7 +90,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		int GetInstanceOverrideFlags(string lookupString, OptionsValue options);
 		PropertyValueTypes GetType(string lookupString, OptionsValue options, out bool isObject, out bool isArray, out string typeName);
 		string GetTypeDisplayString(string lookupString, OptionsValue options);
-		void GetDisplayNames(string lookupString, OptionsValue options, out string typeDisplayName, out string valueDisplayString);
+		void GetDisplayNames(string lookupString, OptionsValue options, out string displayName, out string valueDisplayString);
 		TypeDefinition GetTypeDefinition(string lookupString = "", OptionsValue options = default(OptionsValue));
 		PropertyObject GetRootTypeDefinition();
 		PasswordProtections GetTypeDefinitionProtection();
@@ -1267,10 +1267,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			return new PropType(Get(lookupString).Target).DisplayString;
 		}
 
-		public void GetDisplayNames(string lookupString, OptionsValue options, out string typeDisplayName, out string valueDisplayString)
+		public void GetDisplayNames(string lookupString, OptionsValue options, out string displayName, out string valueDisplayString)
 		{
+			displayName = Get(lookupString).Name;
 			PropObj p = Get(lookupString).Target;
-			typeDisplayName = new PropType(p).DisplayString;
 			valueDisplayString = p.valueType == PropertyValueTypes.PropValType_Container ? "" : p.valueType == PropertyValueTypes.PropValType_Enum ? p.GetValString("", 0) : p.GetFormattedValue("", 0, "", true, ",");
 		}
 
