@@ -77,7 +77,18 @@ namespace Host
 			Application.EnableVisualStyles();
 			string[] rest = new string[args.Length - 1];
 			Array.Copy(args, 1, rest, 0, rest.Length);
-			return job.Run(rest);
+			// A row's error ends it with its own message, one line, and a non-zero exit code.
+			try
+			{
+				return job.Run(rest);
+			}
+			catch (Exception e)
+			{
+				while (e is System.Reflection.TargetInvocationException && e.InnerException != null)
+					e = e.InnerException;
+				Console.Error.WriteLine(args[0] + ": " + string.Join(" ", e.Message.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)));
+				return 1;
+			}
 		}
 	}
 }

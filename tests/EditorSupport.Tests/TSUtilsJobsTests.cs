@@ -48,6 +48,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void AFailingRowPrintsItsErrorOnOneLineAndExitsNonZero()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"/></PropertyObjectFile>");
+			var error = new StringWriter();
+			TextWriter old = Console.Error;
+			Console.SetError(error);
+			try { Assert.Equal(1, Host.Program.Main(new[] { "save-as", path, "" })); }
+			finally { Console.SetError(old); }
+			Assert.Equal(new[] { "save-as: The specified path is not of a legal form (empty)." }, error.ToString().Trim().Split('\n'));
+		}
+
+		[Fact]
 		public void PathJobChecksPathsAndWritesThemAsCsv()
 		{
 			Assert.Equal("invalid PATH_HAS_EMPTY_COMPONENT\tdir//x\nvalid\ta,b\ndir//x,\"a,b\"",
