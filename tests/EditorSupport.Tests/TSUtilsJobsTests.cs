@@ -28,10 +28,15 @@ namespace EditorSupport.Tests
 			});
 			closer.Start();
 			var output = new StringWriter();
-			TextWriter old = Console.Out;
+			var error = new StringWriter();
+			TextWriter old = Console.Out, oldError = Console.Error;
 			Console.SetOut(output);
-			try { Assert.Equal(0, Host.Program.Main(args)); }
-			finally { Console.SetOut(old); closer.Join(); }
+			Console.SetError(error);
+			int exit;
+			try { exit = Host.Program.Main(args); }
+			finally { Console.SetOut(old); Console.SetError(oldError); closer.Join(); }
+			// A failing row's one line of error is the failure's message.
+			Assert.True(exit == 0, error.ToString());
 			return output.ToString().Trim();
 		}
 
