@@ -347,9 +347,9 @@ namespace Host
 			return cancelled ? 1 : 0;
 		}
 
-		// The editor's variables view (or, with "execution", its execution variables view) over the context of
-		// the file's MainSequence, joined to the host's application and the file's holder; saves the file when
-		// the view modified it.
+		// The editor's variables view over the context of the file's MainSequence (or, with "execution", its
+		// execution variables view over the frame of an execution of it), joined to the host's application and the
+		// file's holder; at edit time saves the file when the view modified it.
 		static int SeqEditVariables(string[] a)
 		{
 			SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
@@ -357,9 +357,14 @@ namespace Host
 			SeqFileHolder holder = new SeqFileHolder(new AxSequenceFileViewMgr { SequenceFile = file }, app, app, file);
 			app.FileHolder = holder;
 			object editToken;
-			PropertyObject root = Engine.NewEditContext(file.GetSequenceByName("MainSequence").AsPropertyObject(), null, out editToken).AsPropertyObject();
+			int frameId;
+			bool execution = a.Length > 1 && a[1] == "execution";
+			// An execution's frame holds the execution's values (as the variables row's `running`): the file is left alone.
+			PropertyObject root = execution
+				? Engine.NewExecution(file, "MainSequence").GetThread(0).GetSequenceContext(0, out frameId).AsPropertyObject()
+				: Engine.NewEditContext(file.GetSequenceByName("MainSequence").AsPropertyObject(), null, out editToken).AsPropertyObject();
 			VariablesViewColumn[] columns = { new NameColumn(Engine, "Name", 200, true, 0), new ValueColumn("Value", 150, true, 1), new TypeColumn("Type", 120, true, 2), new CommentColumn("Comment", 150, true, 3) };
-			Control view = a.Length > 1 && a[1] == "execution" ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
+			Control view = execution ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
 			view.Name = "mVariablesView";
 			view.Dock = DockStyle.Fill;
 			using (Form form = new Form { Name = "mSeqEditVariables", Text = "Variables - " + file.Path, Width = 700, Height = 450 })
@@ -367,6 +372,8 @@ namespace Host
 				form.Controls.Add(view);
 				Application.Run(form);
 			}
+			if (execution)
+				return 0;
 			if (!holder.IsModified)
 				return 1;
 			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);

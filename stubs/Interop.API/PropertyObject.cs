@@ -254,8 +254,9 @@ namespace NationalInstruments.TestStand.Interop.API
 				if (inner.StartsWith("\""))
 					return t.items.FirstOrDefault(x => string.Equals(x.name, inner.Trim('"'), StringComparison.OrdinalIgnoreCase));
 				int index;
+				// A name in the brackets unquoted also names an element ("[Voltage]").
 				if (!int.TryParse(inner, NumberStyles.Integer, CultureInfo.InvariantCulture, out index))
-					return null;
+					return inner.Length == 0 ? null : t.items.FirstOrDefault(x => string.Equals(x.name, inner, StringComparison.OrdinalIgnoreCase));
 				return index >= 0 && index < t.items.Count ? t.items[index] : null;
 			}
 			PropObj found = t.items.FirstOrDefault(x => string.Equals(x.name, part, StringComparison.OrdinalIgnoreCase));

@@ -477,15 +477,11 @@ namespace NationalInstruments.TestStand.Interop.API
 			return errors;
 		}
 
+		// The errors of the step as a whole, apart from its parameters' own (GetSweepParameterErrors, which the callers
+		// read besides): this sweep has none, as its parameters advance together to the shortest or permute.
 		public SweepErrors GetSweepStepErrors(PropertyObject step, SequenceContext context)
 		{
-			SweepErrorsObj errors = new SweepErrorsObj();
-			PropObj parameters = PropObj.Of(step).Find("Parameters") ?? PropObj.Of(step).Find("TS.SData.Parameters");
-			int i = 0;
-			if (parameters != null)
-				foreach (PropObj p in Enabled(parameters))
-					Check(p, i++, context, errors);
-			return errors;
+			return new SweepErrorsObj();
 		}
 
 		void Check(PropObj parameter, int index, SequenceContext context, SweepErrorsObj errors)

@@ -178,14 +178,19 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void ExecutionVariablesViewShowsTheLocalsOfTheContext()
+		public void ExecutionVariablesViewEditsTheFrameOfAnExecutionAndLeavesTheFileAlone()
 		{
 			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
-			Assert.Equal(1, RunWithDialog<Form>(new[] { "seqedit-variables", path, "execution" }, null, form =>
+			string before = File.ReadAllText(path);
+			Assert.Equal(0, RunWithDialog<Form>(new[] { "seqedit-variables", path, "execution" }, null, form =>
 			{
 				Assert.IsType<SeqEditExecutionVariablesView>(Find<VariablesViewNet>(form, "mVariablesView"));
-				Assert.Equal(41, Row(form, "Locals", "x").PropertyObject.GetValNumber("", 0));
+				VariablesViewData x = Row(form, "Locals", "x");
+				Assert.Equal(41, x.PropertyObject.GetValNumber("", 0));
+				Assert.True(x.SetStringValue(new DragonNet.TIWValueArgs(1), "42"));
+				Assert.Equal(42, x.PropertyObject.GetValNumber("", 0));
 			}, "mSeqEditVariables"));
+			Assert.Equal(before, File.ReadAllText(path));
 			File.Delete(path);
 		}
 
@@ -224,8 +229,8 @@ namespace EditorSupport.Tests
 				rows = Find<DataGridView>(list, "mErrorList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
 				list.Hide();
 			}));
-			Assert.NotEmpty(rows);
-			Assert.All(rows, r => Assert.False(string.IsNullOrEmpty(r)));
+			// The parameter's one error, once.
+			Assert.Equal("The parameter has no values.", Assert.Single(rows));
 			File.Delete(path);
 		}
 

@@ -229,9 +229,9 @@ namespace EditorSupport.Tests
 			string path = SeqEditSupportTests.CopyExample("Loops.seq.xml");
 			// A second parameter of the sweep step names another new variable.
 			string text = File.ReadAllText(path);
-			int start = text.IndexOf("<Prop name=\"\" type=\"Container\" typeName=\"NI_SweepParameter\">", text.IndexOf("<Prop name=\"Sweep\""));
+			int start = text.IndexOf("<Prop name=\"Voltage\" type=\"Container\" typeName=\"NI_SweepParameter\">", text.IndexOf("<Prop name=\"Sweep\""));
 			int end = text.IndexOf("</Prop>", text.IndexOf("\"Log\"", start)) + "</Prop>".Length;
-			File.WriteAllText(path, text.Insert(end, text.Substring(start, end - start).Replace("Locals.Voltage", "Locals.Current")));
+			File.WriteAllText(path, text.Insert(end, text.Substring(start, end - start).Replace("Voltage", "Current")));
 			API.Engine engine = Host.Program.Engine;
 			// An edit posted before shows the editor's undo stack.
 			API.IUndoItem mark = engine.NewUndoItemCreator(API.EditKinds.editKind_Data, null, "mark").CreateAndPostUndoItem(1);
@@ -337,6 +337,39 @@ namespace EditorSupport.Tests
 			Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" }, lines.Skip(lines.Length - 11));
 		}
 		[Fact]
+		public void SweepLoopValuesExportedToCsvImportBackToTheSameParameters()
+		{
+			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			string text = Script("sweep-loop", "Sweep", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateParameterValuesButton"));
+				// A second parameter, a copy of the first under a name of its own.
+				Click(sweep, "mAddParameterButton");
+				Click(sweep, "mGenerateParameterValuesButton");
+				Form generate = next(f => Has(f, "mExportButton"));
+				generate.Invoke((Action)(() => Find<Control>(generate, "mPathComboBox").Text = csv));
+				Click(generate, "mExportButton");
+				Form done = next(f => f.GetType().Name == "MessageBoxForm");
+				done.Invoke((Action)(() => done.DialogResult = DialogResult.No));
+				Closed(done);
+				Click(generate, "mImportButton");
+				Click(next(f => f.Name == "CsvRowSelector"), "mOKButton");
+				Closed(generate);
+				Click(sweep, "mOKButton");
+			});
+			string header = File.ReadLines(csv).First();
+			File.Delete(csv);
+			Assert.Equal("Voltage,Voltage_1", header);
+			// Each column streams into the parameter it came from.
+			string sweep = text.Substring(text.IndexOf("<Prop name=\"Sweep\""));
+			int first = sweep.IndexOf("<Prop name=\"Voltage\" type=\"Container\""), second = sweep.IndexOf("<Prop name=\"Voltage_1\" type=\"Container\""), end = sweep.IndexOf("\"EnabledTestVectors\"");
+			Assert.True(first > 0 && second > first && end > second);
+			Assert.Contains("\"ParameterStrategy\" type=\"String\" value=\"Stream\"", sweep.Substring(first, second - first));
+			Assert.Contains("\"InputFieldExpr\" type=\"String\" value=\"&quot;Voltage&quot;\"", sweep.Substring(first, second - first));
+			Assert.Contains("\"ParameterStrategy\" type=\"String\" value=\"Stream\"", sweep.Substring(second, end - second));
+			Assert.Contains("\"InputFieldExpr\" type=\"String\" value=\"&quot;Voltage_1&quot;\"", sweep.Substring(second, end - second));
+		}
+		[Fact]
 		public void SweepLoopImportsCsvColumnsAsStreamedParameters()
 		{
 			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
@@ -434,6 +467,23 @@ namespace EditorSupport.Tests
 			// One byte a vector, the second and third 0; the export leaves the disabled vectors out.
 			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQAAAQEBAQEBAQE=\"", text);
 			Assert.Equal(new[] { "Voltage", "0", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+		}
+
+		[Fact]
+		public void RemovingTheOnlyParametricSweepParameterLeavesAnEmptyList()
+		{
+			int rows = -1;
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mRemoveParameterButton"));
+				// Clicked on the dialog's thread, so that what the click throws reaches the test.
+				sweep.Invoke((Action)(() => Find<Button>(sweep, "mRemoveParameterButton").PerformClick()));
+				sweep.Invoke((Action)(() => rows = Find<DragonNet.WndPropertyPanel>(sweep, "mSweepParametersPropertyPanelControl").GetNumberOfLines()));
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal(0, rows);
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Matches("^[^>]*>\\s*<Prop name=\"TS\" type=\"Container\" />\\s*<Prop name=\"Parameters\" type=\"Array\">\\s*<Prototype>\\s*<Prop [^>]*/>\\s*</Prototype>\\s*</Prop>", parametric);
 		}
 
 		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
