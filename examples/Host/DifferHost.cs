@@ -16,24 +16,31 @@ namespace Host
 	{
 		public readonly FileDifferControl Differ = new FileDifferControl();
 		public List<DifferFileHolder> Files = new List<DifferFileHolder>();
+		public string MergedPath;
 		readonly Engine engine;
 
 		public DifferHost(Engine engine, IList<string> paths)
 		{
 			this.engine = engine;
 			Text = MessageBoxCaption;
-			Width = 1000;
-			Height = 700;
 			Differ.Dock = DockStyle.Fill;
 			Controls.Add(Differ);
-			// The differ's settings and layout live in FileDiffer.ini in the engine's config folder.
+			// The differ's settings and layout live in FileDiffer.ini in the engine's config folder; the window opens at the size
+			// and state kept there.
 			Differ.InitializeControl(this, engine, new FileDifferSettingsFile(engine, Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Config), "FileDiffer.ini")));
+			Size = Differ.DifferSettingsFile.AppSize;
+			if (Differ.DifferSettingsFile.AppMaximized)
+				WindowState = FormWindowState.Maximized;
 			Differ.OpenFiles += (s, e) =>
 			{
 				List<string> current = Files.ConvertAll(f => f.FileObject.Path);
 				using (DifferSelectFilesForm select = new DifferSelectFilesForm(engine, Differ.DifferSettingsFile, true, current, e.FileToSelect))
 					if (select.ShowDialog(this) == DialogResult.OK)
-						Diff(select.SelectedFiles);
+					{
+						// The Merge tab gives the base, the two files and the merged file's path.
+						MergedPath = select.SelectedFiles.Count > 3 ? select.SelectedFiles[3] : null;
+						Diff(select.SelectedFiles.GetRange(0, Math.Min(3, select.SelectedFiles.Count)));
+					}
 			};
 			Differ.SaveFiles += (s, e) =>
 			{
@@ -45,9 +52,28 @@ namespace Host
 			};
 			Differ.RediffFiles += (s, e) => Differ.DiffFiles(null);
 			Differ.CloseMergedFile += (s, e) => Text = MessageBoxCaption;
-			Differ.EndDiffing += (s, e) => Text = MessageBoxCaption + " - " + string.Join(", ", Files.ConvertAll(f => f.DisplayName));
+			Differ.EndDiffing += (s, e) =>
+			{
+				// The merged file the differ built is saved to the path chosen for it.
+				if (MergedPath != null && Differ.MergedFileHolder != null)
+				{
+					Differ.MergedFileHolder.FileObject.Path = MergedPath;
+					Differ.MergedFileHolder.IsMergedFileFirstSaved = true;
+				}
+				Text = MessageBoxCaption + " - " + string.Join(", ", Files.ConvertAll(f => f.DisplayName));
+			};
 			Differ.CancelDiffing += (s, e) => Text = MessageBoxCaption + " - cancelled";
 			Diff(paths);
+		}
+
+		// Closing: the differ keeps its layout and the window its size and state, then the differ lets go of its files.
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			Differ.DifferSettingsFile.AppMaximized = WindowState == FormWindowState.Maximized;
+			Differ.DifferSettingsFile.AppSize = WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size;
+			Differ.SaveLayout();
+			Differ.CleanupForExit();
+			base.OnFormClosed(e);
 		}
 
 		// Opens the sequence files and hands them to the differ: two to compare, or a base and two to merge.

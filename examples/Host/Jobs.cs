@@ -148,7 +148,7 @@ namespace Host
 			}),
 			Row("differ", "<file1> <file2> [<file3>]: compares the files, the third the base of a merge", a =>
 			{
-				Application.Run(new DifferHost(Engine, a));
+				Application.Run(new DifferHost(Engine, a.Length == 3 ? new[] { a[2], a[0], a[1] } : a)); // the differ takes the base first
 				return 0;
 			}),
 			Row("dotnet-module", "<sequence file> <step>", a => ModuleHost.Run(Engine, "dotnet-module", a[0], a[1])),

@@ -390,6 +390,11 @@ namespace TSFileDiffer.Interop
 			Props[Merged] = container.GetPropertyObject(copy.Name, 0);
 		}
 
+		bool TakesWholeProperty
+		{
+			get { return mPart == DifferPropertyElements.kType || mPart == DifferPropertyElements.kElementPropertyAttributes || mPart == DifferPropertyElements.kElementArrayDimensions; }
+		}
+
 		void ApplyElement()
 		{
 			PropertyObject merged = mParent.Props[Merged], src = mParent.Props[Slot(mApplied)];
@@ -428,7 +433,15 @@ namespace TSFileDiffer.Interop
 		/// <summary>Applies to the merged file every element and child whose chosen source differs from src, the source the merged copy of this property came from.</summary>
 		internal void ApplyDescendants(int src)
 		{
-			foreach (DiffNode e in mElements.ToArray())
+			// An element that takes the whole property (type, attributes, array dimensions) goes first: the merged copy
+			// then comes from its source, and the other elements and the children are applied against that.
+			foreach (DiffNode e in mElements.FindAll(x => x.TakesWholeProperty))
+				if (Slot(e.mApplied) != src)
+				{
+					e.ApplyElement();
+					src = Slot(e.mApplied);
+				}
+			foreach (DiffNode e in mElements.FindAll(x => !x.TakesWholeProperty))
 				if (Slot(e.mApplied) != src)
 					e.ApplyElement();
 			foreach (DiffNode child in mChildren.ToArray())

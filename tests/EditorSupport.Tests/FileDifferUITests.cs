@@ -43,6 +43,19 @@ namespace EditorSupport.Tests
 			return path;
 		}
 
+		// A file whose MainSequence holds the step Check (its RemoteHost and mode given), and a step after it when one is added.
+		string StepSeq(string name, string remoteHost, string mode, bool addStep = false)
+		{
+			string path = Path.Combine(dir, name);
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Main\" type=\"Container\">" +
+				"<Prop name=\"Check\" type=\"Container\" kind=\"Step\" typeName=\"Action\"><Prop name=\"RemoteHost\" type=\"String\" value=\"" + remoteHost +
+				"\"/><Prop name=\"TS\" type=\"Container\"><Prop name=\"Mode\" type=\"String\" value=\"" + mode + "\"/></Prop></Prop>" +
+				(addStep ? "<Prop name=\"Added\" type=\"Container\" kind=\"Step\" typeName=\"Action\"><Prop name=\"TS\" type=\"Container\"/></Prop>" : "") +
+				"</Prop></Prop></Prop></Prop></PropertyObjectFile>");
+			return path;
+		}
+
 		// The host's window on the files, shown and left to finish diffing.
 		DifferHost Diff(params string[] files)
 		{
@@ -217,12 +230,12 @@ namespace EditorSupport.Tests
 					options.Controls.Find("mCommentsForReportText", true).Single().Text = "Checked by hand";
 					((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
-				host.Differ.GenerateReport();
+				Click(host, "mGenerateReportToolButton");
 			}
-			string text = File.ReadAllText(report);
-			Assert.Contains("41", text);
-			Assert.Contains("42", text);
-			Assert.Contains("Checked by hand", text);
+			System.Xml.Linq.XElement xml = System.Xml.Linq.XElement.Load(report);
+			Assert.Equal("Checked by hand", (string)xml.Attribute("Comment"));
+			Assert.Contains(xml.Elements("Difference"), d => ((string)d.Attribute("Property")).EndsWith("Locals.x [Value]")
+				&& string.Join("|", d.Elements("Value").Select(v => v.Value)) == "41|42");
 		}
 
 		[Fact]
@@ -251,6 +264,113 @@ namespace EditorSupport.Tests
 				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
 				Assert.Equal("Again", merged.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
+		}
+
+		[Fact]
+		public void TheMergedFileKeepsTheBaseOfAConflictWhenFile2AddsAStep()
+		{
+			List<string> rows = null;
+			Job(host => rows = ShownRows(host), StepSeq("a.seq", "benchA", "Skip"), StepSeq("b.seq", "benchB", "Normal", true), StepSeq("base.seq", "bench3", "Skip"));
+			// Item, base, file 1, file 2, merged: both files changed RemoteHost, only file 2 the mode.
+			Assert.Contains(rows, r => r.StartsWith("Value|\"bench3\"|\"benchA\"|\"benchB\"|") && r.EndsWith("|bench3"));
+			Assert.Contains("Value|\"Skip\"|\"Skip\"|\"Normal\"|\"Normal\"", rows);
+		}
+
+		// Runs the host's differ job on the files; once its window shows the diff (its title names the files) acts on it,
+		// then closes it as the user does. What the act throws is thrown here, after the job has ended.
+		static void Job(Action<DifferHost> act, params string[] files)
+		{
+			Exception error = null;
+			TSUtilsJobsTests.RunWithForm("DifferHost", f =>
+			{
+				try
+				{
+					for (int i = 0; i < 200 && !f.Text.Contains(" - "); i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(20);
+					}
+					act((DifferHost)f);
+				}
+				catch (Exception e) { error = e; }
+				finally { f.Close(); }
+			}, new[] { "differ" }.Concat(files).ToArray());
+			if (error != null)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+		}
+
+		static void Click(Control parent, string toolButton)
+		{
+			All(parent).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == toolButton).PerformClick();
+		}
+
+		[Fact]
+		public void TheJobTakesTheThirdFileAsTheBase()
+		{
+			List<string> rows = null;
+			Job(host => rows = ShownRows(host), Seq("a.seq", 42), Seq("b.seq", 41), Seq("base.seq", 41));
+			// Item, base, file 1, file 2, merged: only file 1 changed x, and the merged file took it.
+			Assert.Contains("x|x {41}|x {42}|x {41}|x {42}", rows);
+		}
+
+		[Fact]
+		public void TheMergeTabDiffsTheThreeFilesAndSavesTheMergedFileToItsPath()
+		{
+			string baseFile = Seq("base.seq", 41), a = Seq("a.seq", 42), b = Seq("b.seq", 41, "Again"), merged = Path.Combine(dir, "merged.seq");
+			List<string> rows = null;
+			try
+			{
+				Job(host =>
+				{
+					Answer<DifferSelectFilesForm>(host, select =>
+					{
+						((TabControl)select.Controls.Find("mOperationTabControl", true).Single()).SelectedIndex = 1;
+						select.Controls.Find("mBaseFileEdit", true).Single().Text = baseFile;
+						select.Controls.Find("mMergeFile1Edit", true).Single().Text = a;
+						select.Controls.Find("mMergeFile2Edit", true).Single().Text = b;
+						select.Controls.Find("mMergeFileEdit", true).Single().Text = merged;
+						((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
+					});
+					WaitForDiff(host, () => Click(host, "mOpenFileDlgToolButton"));
+					rows = ShownRows(host);
+					Program.Engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
+					Click(host, "mSaveFileChangesToolButton");
+				}, Seq("c.seq", 43), Seq("d.seq", 44));
+			}
+			finally { Program.Engine.ApplicationIsEditor = false; }
+			Assert.Contains("x|x {41}|x {42}|x {41}|x {42}", rows);
+			PropertyObject saved = Program.Engine.GetSequenceFileEx(merged, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).AsPropertyObjectFile().Data;
+			Assert.Equal(42, saved.GetValNumber("Seq.MainSequence.Locals.x", 0));
+			Assert.Equal("Again", saved.GetValString("Seq.MainSequence.Locals.s", 0));
+		}
+
+		[Fact]
+		public void AWidenedColumnAndTheWindowSizeSurviveARestart()
+		{
+			string a = Seq("a.seq", 41), b = Seq("b.seq", 42);
+			int before = 0, widened = 0, width = 0;
+			System.Drawing.Size size = System.Drawing.Size.Empty;
+			Job(host =>
+			{
+				// The user drags the item column's right edge in the differences' header 60 pixels to the right, and resizes the window.
+				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+				Control header = All(panel).OfType<WndPropertyPanel.HeaderPanel>().Single();
+				int edge = panel.Columns.GetRight(0);
+				before = panel.Columns[0].Width;
+				foreach (var mouse in new[] { Tuple.Create("OnMouseDown", edge), Tuple.Create("OnMouseMove", edge + 60), Tuple.Create("OnMouseUp", edge + 60) })
+					typeof(Control).GetMethod(mouse.Item1, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+						.Invoke(header, new object[] { new MouseEventArgs(MouseButtons.Left, 1, mouse.Item2, 5, 0) });
+				widened = panel.Columns[0].Width;
+				host.Size = new System.Drawing.Size(900, 640);
+			}, a, b);
+			Job(host =>
+			{
+				width = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel.Columns[0].Width;
+				size = host.Size;
+			}, a, b);
+			Assert.Equal(before + 60, widened);
+			Assert.Equal(widened, width);
+			Assert.Equal(new System.Drawing.Size(900, 640), size);
 		}
 	}
 }
