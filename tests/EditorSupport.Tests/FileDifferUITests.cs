@@ -13,8 +13,8 @@ using Xunit;
 namespace EditorSupport.Tests
 {
 	/// <summary>
-	/// The differ job: small sequence files whose MainSequence differs in Locals.x, written into a temporary engine folder
-	/// and diffed by the host's differ window.
+	/// The differ job: small sequence files whose MainSequence differs in Locals.x (or in a step), written into a temporary
+	/// engine folder and diffed by the host's differ window, or by the host's differ job run as the user starts it.
 	/// </summary>
 	public class FileDifferUITests : IDisposable
 	{
@@ -129,6 +129,34 @@ namespace EditorSupport.Tests
 			WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
 			return Enumerable.Range(0, panel.GetNumberOfLines()).Select(panel.GetRowData)
 				.OfType<DifferDifferencesControl.ElementDifferenceData>().First(d => d.GetValue(file) == value);
+		}
+
+		// Runs the host's differ job on the files; once its window shows the diff (its title names the files) acts on it,
+		// then closes it as the user does. What the act throws is thrown here, after the job has ended.
+		static void Job(Action<DifferHost> act, params string[] files)
+		{
+			Exception error = null;
+			TSUtilsJobsTests.RunWithForm("DifferHost", f =>
+			{
+				try
+				{
+					for (int i = 0; i < 200 && !f.Text.Contains(" - "); i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(20);
+					}
+					act((DifferHost)f);
+				}
+				catch (Exception e) { error = e; }
+				finally { f.Close(); }
+			}, new[] { "differ" }.Concat(files).ToArray());
+			if (error != null)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+		}
+
+		static void Click(Control parent, string toolButton)
+		{
+			All(parent).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == toolButton).PerformClick();
 		}
 
 		[Fact]
@@ -267,44 +295,6 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void TheMergedFileKeepsTheBaseOfAConflictWhenFile2AddsAStep()
-		{
-			List<string> rows = null;
-			Job(host => rows = ShownRows(host), StepSeq("a.seq", "benchA", "Skip"), StepSeq("b.seq", "benchB", "Normal", true), StepSeq("base.seq", "bench3", "Skip"));
-			// Item, base, file 1, file 2, merged: both files changed RemoteHost, only file 2 the mode.
-			Assert.Contains(rows, r => r.StartsWith("Value|\"bench3\"|\"benchA\"|\"benchB\"|") && r.EndsWith("|bench3"));
-			Assert.Contains("Value|\"Skip\"|\"Skip\"|\"Normal\"|\"Normal\"", rows);
-		}
-
-		// Runs the host's differ job on the files; once its window shows the diff (its title names the files) acts on it,
-		// then closes it as the user does. What the act throws is thrown here, after the job has ended.
-		static void Job(Action<DifferHost> act, params string[] files)
-		{
-			Exception error = null;
-			TSUtilsJobsTests.RunWithForm("DifferHost", f =>
-			{
-				try
-				{
-					for (int i = 0; i < 200 && !f.Text.Contains(" - "); i++)
-					{
-						Application.DoEvents();
-						System.Threading.Thread.Sleep(20);
-					}
-					act((DifferHost)f);
-				}
-				catch (Exception e) { error = e; }
-				finally { f.Close(); }
-			}, new[] { "differ" }.Concat(files).ToArray());
-			if (error != null)
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
-		}
-
-		static void Click(Control parent, string toolButton)
-		{
-			All(parent).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == toolButton).PerformClick();
-		}
-
-		[Fact]
 		public void TheJobTakesTheThirdFileAsTheBase()
 		{
 			List<string> rows = null;
@@ -371,6 +361,16 @@ namespace EditorSupport.Tests
 			Assert.Equal(before + 60, widened);
 			Assert.Equal(widened, width);
 			Assert.Equal(new System.Drawing.Size(900, 640), size);
+		}
+
+		[Fact]
+		public void TheMergedFileKeepsTheBaseOfAConflictWhenFile2AddsAStep()
+		{
+			List<string> rows = null;
+			Job(host => rows = ShownRows(host), StepSeq("a.seq", "benchA", "Skip"), StepSeq("b.seq", "benchB", "Normal", true), StepSeq("base.seq", "bench3", "Skip"));
+			// Item, base, file 1, file 2, merged: both files changed RemoteHost, only file 2 the mode.
+			Assert.Contains(rows, r => r.StartsWith("Value|\"bench3\"|\"benchA\"|\"benchB\"|") && r.EndsWith("|bench3"));
+			Assert.Contains("Value|\"Skip\"|\"Skip\"|\"Normal\"|\"Normal\"", rows);
 		}
 	}
 }
