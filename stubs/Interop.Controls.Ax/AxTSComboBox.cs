@@ -13,10 +13,14 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 	public class AxTSComboBox : ComboBox, ISupportInitialize
 	{
 		const int WM_CONTEXTMENU = 0x7B;
+		const int WM_KEYDOWN = 0x100;
 		readonly TSComboBoxItems mItems;
 		bool mReadOnly;
 		bool mRaising;
 		bool mTyping;
+		bool mInKeyDown;
+		bool mInKeyEvents;
+		bool mKeyPassedOn;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -115,22 +119,39 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			RefreshItems();
 		}
 
+		// A handler that passes the key on to the wrapper (base.OnKeyDown) gets no second pair of events.
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
+			if (mInKeyEvents)
+			{
+				mKeyPassedOn = true;
+				base.OnKeyDown(e);
+				return;
+			}
 			var args = new _TSComboBoxEvents_KeyDownEvent((int)e.KeyCode, (int)(e.Modifiers) >> 16);
-			KeyDownEvent?.Invoke(this, args);
 			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x100, (int)e.KeyCode);
-			EditWindowMessage?.Invoke(this, msg);
+			mInKeyEvents = true;
+			mKeyPassedOn = false;
+			try
+			{
+				KeyDownEvent?.Invoke(this, args);
+				EditWindowMessage?.Invoke(this, msg);
+			}
+			finally
+			{
+				mInKeyEvents = false;
+			}
 			e.Handled |= msg.cancel;
 			mTyping = !e.Handled;
-			base.OnKeyDown(e);
+			if (!mKeyPassedOn)
+				base.OnKeyDown(e);
 		}
 
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x102, e.KeyChar);
 			EditWindowMessage?.Invoke(this, msg);
-			e.Handled |= msg.cancel || (mReadOnly && !char.IsControl(e.KeyChar));
+			e.Handled |= msg.cancel || (mReadOnly && (e.KeyChar == '\b' || !char.IsControl(e.KeyChar)));
 			base.OnKeyPress(e);
 		}
 
@@ -191,10 +212,18 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				e.Graphics.DrawLine(SystemPens.GrayText, e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Top);
 		}
 
+		// The edit window's focus messages (WM_SETFOCUS, WM_KILLFOCUS) reach the control as EditWindowMessage.
 		protected override void OnGotFocus(EventArgs e)
 		{
 			Remember();
 			base.OnGotFocus(e);
+			EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x7, 0));
+		}
+
+		protected override void OnLostFocus(EventArgs e)
+		{
+			EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x8, 0));
+			base.OnLostFocus(e);
 		}
 
 		// changeFlags: 1 the user typed, 2 the user picked an item. A handler or ReadOnly may revert.
@@ -233,6 +262,26 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		{
 			mLastIndex = SelectedIndex;
 			mLastText = Text;
+		}
+
+		// The control's own window procedure: a key down its wrapper passes on after preprocessing reaches the
+		// box's key handling (KeyDownEvent, EditWindowMessage) and its edit window.
+		protected override void DefWndProc(ref Message m)
+		{
+			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
+			{
+				mInKeyDown = true;
+				try
+				{
+					base.WndProc(ref m);
+				}
+				finally
+				{
+					mInKeyDown = false;
+				}
+				return;
+			}
+			base.DefWndProc(ref m);
 		}
 
 		protected override void WndProc(ref Message m)

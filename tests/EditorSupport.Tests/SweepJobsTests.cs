@@ -144,6 +144,44 @@ namespace EditorSupport.Tests
 			((NationalInstruments.TestStand.SeqEdit.Support.ICommittingControl)box).CommitIfModified();
 		}
 
+		// Keys typed into the focused control as the message loop hands them on: each key down is preprocessed (Tab
+		// moves the focus there), else goes to the control's window, and so does the character it makes ("\b" is
+		// BackSpace, "\t" Tab).
+		internal static void TypeKeys(Control focused, string text)
+		{
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+			foreach (char c in text)
+			{
+				Keys key = c == '\t' ? Keys.Tab : c == '\b' ? Keys.Back : c == '/' ? Keys.OemQuestion : c == '.' ? Keys.OemPeriod : (Keys)char.ToUpperInvariant(c);
+				Message down = Message.Create(focused.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+				if (focused.PreProcessControlMessage(ref down) == PreProcessControlState.MessageProcessed)
+					continue;
+				wndProc.Invoke(focused, new object[] { down });
+				Message typed = Message.Create(focused.Handle, 0x102, (IntPtr)c, IntPtr.Zero);
+				if (focused.PreProcessControlMessage(ref typed) != PreProcessControlState.MessageProcessed)
+					wndProc.Invoke(focused, new object[] { typed });
+			}
+		}
+
+		[Fact]
+		public void CsvInputDialogTakesAnAbsolutePathTypedIntoItsBox()
+		{
+			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+			File.WriteAllText(csv, "a\n");
+			string resolved = null;
+			// The box holds in.csv: the user clicks into it, erases that, types the path and leaves with Tab.
+			string text = Edit("csv-input", "CSV In", d =>
+			{
+				var box = Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(d, "mCsvPathCtrl");
+				box.ComboBox.Focus();
+				TypeKeys(box.ComboBox, "\b\b\b\b\b\b" + csv + "\t");
+				resolved = box.AbsolutePath;
+			});
+			File.Delete(csv);
+			Assert.Equal(csv, resolved);
+			Assert.Contains("<Prop name=\"CsvFilePath\" type=\"String\" value=\"" + csv + "\"", text);
+		}
+
 		[Fact]
 		public void StreamLoopDialogEnablesTheOutputStream()
 		{

@@ -89,6 +89,15 @@ namespace NationalInstruments.TestStand.DotNetAdapterSupport
 					}
 				}
 			};
+			// A path typed into the box loads its assembly when the box is left.
+			mAssemblyPathTextBox.Leave += (s, e) =>
+			{
+				if (mAssemblyPathTextBox.Modified && System.IO.File.Exists(mAssemblyPathTextBox.Text))
+				{
+					mAssemblyPathTextBox.Modified = false;
+					LoadAssembly(mAssemblyPathTextBox.Text);
+				}
+			};
 			mClassesList.SelectedIndexChanged += (s, e) => ShowMembers();
 			ok.Click += (s, e) => Import();
 		}

@@ -464,11 +464,19 @@ namespace NationalInstruments.TestStand.TSUtils
 					}
 				}
 			}
-			// Can't start with a separator
+			// Can't start with a separator, unless the platform roots paths there: then its
+			// components after the root are checked, as after a drive spec.
 			else if (pathStr[0] == System.IO.Path.DirectorySeparatorChar)
 			{
-				isValid = false;
-				errorSZ = "PATH_BEGINS_WITH_SEPARATOR";
+				if (System.IO.Path.VolumeSeparatorChar != System.IO.Path.DirectorySeparatorChar)
+				{
+					isValid = false;
+					errorSZ = "PATH_BEGINS_WITH_SEPARATOR";
+				}
+				else if (pathLength > 1)
+				{
+					chunkStart = 1;
+				}
 			}
 			else
 			{
