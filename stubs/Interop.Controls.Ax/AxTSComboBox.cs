@@ -264,28 +264,37 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			mLastText = Text;
 		}
 
-		// The control's own window procedure: a key down its wrapper passes on after preprocessing reaches the
-		// box's key handling (KeyDownEvent, EditWindowMessage) and its edit window.
+		// The control's own window procedure: a key down, at its window or passed on by its wrapper after preprocessing
+		// (DefWndProc, in place of WndProc), reaches the box's key handling (KeyDownEvent, EditWindowMessage) and its
+		// edit window once.
 		protected override void DefWndProc(ref Message m)
 		{
 			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
+				HandleKeyDown(ref m);
+			else
+				base.DefWndProc(ref m);
+		}
+
+		void HandleKeyDown(ref Message m)
+		{
+			mInKeyDown = true;
+			try
 			{
-				mInKeyDown = true;
-				try
-				{
-					base.WndProc(ref m);
-				}
-				finally
-				{
-					mInKeyDown = false;
-				}
-				return;
+				base.WndProc(ref m);
 			}
-			base.DefWndProc(ref m);
+			finally
+			{
+				mInKeyDown = false;
+			}
 		}
 
 		protected override void WndProc(ref Message m)
 		{
+			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
+			{
+				HandleKeyDown(ref m);
+				return;
+			}
 			if (m.Msg == WM_CONTEXTMENU)
 			{
 				long lp = m.LParam.ToInt64();

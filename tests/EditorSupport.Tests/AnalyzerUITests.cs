@@ -84,7 +84,7 @@ namespace EditorSupport.Tests
 			host.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Text == text).PerformClick();
 		}
 
-		/// <summary>The path box takes Windows paths only: a copy of this assembly, found relative to the engine's folder.</summary>
+		/// <summary>A copy of this assembly in the engine's folder, named relative to it.</summary>
 		string RulesAssembly()
 		{
 			File.Copy(typeof(AnalyzerUITests).Assembly.Location, Path.Combine(dir, "Rules.dll"));
@@ -469,6 +469,33 @@ namespace EditorSupport.Tests
 			}
 			Assert.Empty(module.Scope.Transitions);
 			Assert.Equal(2, module.Scope.ObjectKinds);
+			Assert.Equal(ModuleAdapter.moduleAdapterDotNet, module.Module.Adapter);
+		}
+
+		[Fact]
+		public void ARuleModulesAssemblyPathIsTypedInFull()
+		{
+			RuleModule module = Utilities.Analyzer.RuleModules[0].Clone();
+			module.Module.Path = "";
+			string assembly = Path.Combine(dir, RulesAssembly());
+			string[] classes = null;
+			using (AnalyzerUI.RuleEditor.EditRuleModuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleModuleDialog())
+			{
+				dialog.Initialize(module, false);
+				WhenShown<AnalyzerUI.RuleEditor.EditRuleModuleDialog>(form =>
+				{
+					// Typed and left with Tab, the path resolves: the assembly's classes are there to pick.
+					Control box = Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(form, "mPathControl").ComboBox;
+					box.Focus();
+					SweepJobsTests.TypeKeys(box, assembly + "\t");
+					classes = Find<NationalInstruments.TestStand.SeqEdit.Support.TSComboBox>(form, "mClassNameComboBox").Items
+						.Cast<NationalInstruments.TestStand.Interop.Controls.TSComboBoxItem>().Select(i => i.Text).ToArray();
+					Find<Button>(form, "mOKButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+			}
+			Assert.Contains(typeof(AnalyzerUITests).FullName, classes);
+			Assert.Equal(assembly, module.Module.Path);
 			Assert.Equal(ModuleAdapter.moduleAdapterDotNet, module.Module.Adapter);
 		}
 
