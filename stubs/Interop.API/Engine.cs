@@ -537,7 +537,13 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public bool DisplayPreconditionBuilderDialog(string dlgTitle, ref string expression, Sequence sequence, int options, SequenceContext context) { return false; }
 		public bool DisplayLockUnlockDialog(string dlgTitle, string message, PropertyObject objectToLock, int options, ref object dialogOptions) { return false; }
-		public int DisplayMessageBox(string title, string message, MsgBoxTypes type, int defaultButton, int options) { return 0; }
+		// A message box with the buttons (and icon) the type names; answers the button pressed (1 OK, 2 Cancel).
+		public int DisplayMessageBox(string title, string message, MsgBoxTypes type, int defaultButton, int options)
+		{
+			return (int)System.Windows.Forms.MessageBox.Show(message, title,
+				type == MsgBoxTypes.OKCancelMB ? System.Windows.Forms.MessageBoxButtons.OKCancel : System.Windows.Forms.MessageBoxButtons.OK,
+				type == MsgBoxTypes.MsgBox_Warning || type == MsgBoxTypes.MsgBox_Warning_General ? System.Windows.Forms.MessageBoxIcon.Warning : System.Windows.Forms.MessageBoxIcon.None);
+		}
 		public void DisplayHelpFile(string file, string topic, string a, string b, string c, string d) { }
 		public int DisplayHelpTopic(int helpContextId, string a, string b, string c, string d, string e) { return 0; }
 		public void LaunchExternalViewer(string path) { }

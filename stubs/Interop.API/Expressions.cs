@@ -198,7 +198,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		TSError Expression.ValidateEvaluationType(EvaluationTypes validTypes, PropertyObject[] additionalConstants, PropertyObject context, int options, out string errorMessage, out int errorStart, out int errorEnd) { return Parsed.ValidateEvaluationType(validTypes, additionalConstants, context, options, out errorMessage, out errorStart, out errorEnd); }
 	}
 
-	// The expression language: literals (numbers, "strings", True, False), lookups (Locals.x, Step.Result.Numeric,
+	// The expression language: literals (numbers, "strings", @"verbatim strings", True, False), lookups (Locals.x, Step.Result.Numeric,
 	// a.b[2]), unary - and !, * / %, + -, comparisons, == !=, && ||, parentheses. + of two strings concatenates.
 	internal static class ExpressionParser
 	{
@@ -267,11 +267,13 @@ namespace NationalInstruments.TestStand.Interop.API
 						}
 					}
 				}
-				else if (c == '"')
+				else if (c == '"' || (c == '@' && i + 1 < text.Length && text[i + 1] == '"'))
 				{
-					i++;
+					// A verbatim string @"..." takes its backslashes as they stand.
+					bool verbatim = c == '@';
+					i += verbatim ? 2 : 1;
 					while (i < text.Length && text[i] != '"')
-						i += text[i] == '\\' ? 2 : 1;
+						i += text[i] == '\\' && !verbatim ? 2 : 1;
 					if (i >= text.Length)
 						throw Syntax("Missing closing quote.", start);
 					i++;
@@ -485,7 +487,7 @@ namespace NationalInstruments.TestStand.Interop.API
 						return Num(t.Text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt64(t.Text.Substring(2), 16) : double.Parse(t.Text, NumberStyles.Float, CultureInfo.InvariantCulture));
 					case TokenCode.StringInt:
 						pos++;
-						return Str(Unescape(t.Text.Substring(1, t.Text.Length - 2)));
+						return Str(t.Text.StartsWith("@") ? t.Text.Substring(2, t.Text.Length - 3) : Unescape(t.Text.Substring(1, t.Text.Length - 2)));
 					case TokenCode.IdentifierInt:
 						if (string.Equals(t.Text, "True", StringComparison.OrdinalIgnoreCase) || string.Equals(t.Text, "False", StringComparison.OrdinalIgnoreCase))
 						{
@@ -505,9 +507,9 @@ namespace NationalInstruments.TestStand.Interop.API
 				StringBuilder path = new StringBuilder();
 				while (true)
 				{
+					if (pos >= tokens.Count || tokens[pos].Code != TokenCode.IdentifierInt)
+						throw Syntax("Expected a name.", At);
 					Token t = tokens[pos];
-					if (t.Code != TokenCode.IdentifierInt)
-						throw Syntax("Expected a name.", t.Start);
 					pos++;
 					path.Append(path.Length > 0 ? "." : "").Append(t.Text);
 					node = Step(node, t.Text, path.ToString(), start);

@@ -663,13 +663,18 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj value = Of(newValue);
 			if (value.parent != null && (options & (int)PropertyOptions.PropOption_NotOwning) == 0)
 				value = value.Copy();
+			// Option 1 puts it in as a new element at the offset (past the end, the array first grows up to it).
 			List<PropObj> list = Items;
-			if (arrayOffset >= list.Count && (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0)
-				SetCount(arrayOffset + 1);
-			if (arrayOffset < 0 || arrayOffset >= list.Count)
+			bool insert = (options & (int)PropertyOptions.PropOption_InsertIfMissing) != 0;
+			if (insert && arrayOffset > list.Count)
+				SetCount(arrayOffset);
+			if (arrayOffset < 0 || arrayOffset >= list.Count + (insert ? 1 : 0))
 				throw Errors.Make(Errors.UnknownProperty, "Array index out of range: " + arrayOffset + ".");
 			value.parent = Target;
-			list[arrayOffset] = value;
+			if (insert)
+				list.Insert(arrayOffset, value);
+			else
+				list[arrayOffset] = value;
 			Renumber();
 		}
 

@@ -160,6 +160,38 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void OpenFilesWarnsOfAFileThatDoesNotExist()
+		{
+			string caption = null, buttons = null;
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				Answer<DifferSelectFilesForm>(host, select =>
+				{
+					select.Controls.Find("mDiffFile2Edit", true).Single().Text = Path.Combine(dir, "missing.seq");
+					// The user reads the warning and presses its button.
+					Timer box = new Timer { Interval = 100 };
+					box.Tick += delegate
+					{
+						Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+						if (shown == null)
+							return;
+						box.Dispose();
+						caption = shown.Text;
+						buttons = string.Join(",", All(shown).OfType<Button>().Select(b => b.Text));
+						All(shown).OfType<Button>().First().PerformClick();
+					};
+					box.Start();
+					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
+					box.Dispose();
+					((Button)select.Controls.Find("mCancelButton", true).Single()).PerformClick();
+				});
+				host.Differ.OpenNewFiles(false);
+			}
+			Assert.Equal("FILE_NOT_FOUND_CAPTION", caption);
+			Assert.Equal("OK", buttons);
+		}
+
+		[Fact]
 		public void OptionsLeaveTheValuesOutOfThePropertyNames()
 		{
 			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))

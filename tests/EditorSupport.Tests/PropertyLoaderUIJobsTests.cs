@@ -73,6 +73,50 @@ namespace EditorSupport.Tests
 			Assert.Contains("\"PluginType\" type=\"Number\" value=\"1\"", added);
 		}
 
+		[Fact]
+		public void SettingsDialogTakesABrowsedSourceFileAsItsPath()
+		{
+			string path = CopyExample();
+			string csv = Path.Combine(Path.GetDirectoryName(path), "Limits.csv");
+			File.WriteAllText(csv, "Property,Value\r\n");
+			string shown = null;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					// The first source's browse button (in its path cell) opens the file dialog.
+					PropertyPanelControl sources = Panel<NI_PropertyLoaderConfigurationControl>(f);
+					int column = (int)NI_PropertyLoaderConfigurationControl.ColumnIds.SourcePath;
+					FileDialogs.Answer(csv);
+					SweepJobsTests.ClickCellButton(sources, 0, column, (DragonNet.ElementId)22);
+					shown = sources.GetRowData(0).GetStringValue(new DragonNet.TIWValueArgs(column) { ValueContext = DragonNet.ValueContext.RenderValue });
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-settings", path, "Load Limits");
+			// The path is kept as a verbatim string, which evaluates to the path: not shown as an empty expression.
+			Assert.Equal("@\"" + csv + "\"", shown);
+			Assert.Contains("\"Location\" type=\"String\" value=\"@&quot;" + csv + "&quot;\"", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void SettingsDialogMovesTheSelectedSourceUp()
+		{
+			string path = CopyExample();
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					// The second source (the workbook) selected moves up over the first.
+					Panel<NI_PropertyLoaderConfigurationControl>(f).SelectSingleRow(1);
+					TSUtilsJobsTests.Press(f, "mMoveUpPropertyLoaderButton");
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-settings", path, "Load Limits");
+			string text = File.ReadAllText(path);
+			int workbook = text.IndexOf("<Prop name=\"Limits Workbook\"", StringComparison.Ordinal), csv = text.IndexOf("<Prop name=\"Limits CSV\"", StringComparison.Ordinal);
+			Assert.True(workbook >= 0 && workbook < csv);
+		}
+
 		// The property panel whose nearest user control is of type T.
 		internal static PropertyPanelControl Panel<T>(Form form) where T : UserControl
 		{

@@ -295,6 +295,28 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void AdditionalResultConditionEndingInADotIsShownAsAnError()
+		{
+			System.Drawing.Color incomplete = System.Drawing.Color.Empty;
+			string text = Edit("additional-results", "Results", d =>
+			{
+				Find<Button>(d, "mAddButton").PerformClick();
+				var panel = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(d, "mPropertyPanelControl");
+				// The condition cell (column 4) of the new result, typed into key by key: the box checks each text.
+				Assert.True(panel.StartEditing(0, 4));
+				var box = (TextBoxBase)panel.ActiveChildControl;
+				box.SelectAll();
+				foreach (char c in "Locals.")
+					box.SelectedText = c.ToString();
+				incomplete = box.ForeColor;
+				box.SelectedText = "x";
+				Assert.True(panel.StopEditing());
+			});
+			Assert.Equal(System.Drawing.Color.Red, incomplete);
+			Assert.Contains("<Prop name=\"Condition\" type=\"String\" value=\"Locals.x\"", text);
+		}
+
+		[Fact]
 		public void ConfigurableStepDialogEditsAnAutoPropertyOfTheStep()
 		{
 			int rows = -1;
@@ -436,13 +458,13 @@ namespace EditorSupport.Tests
 			Assert.Equal(new[] { "Voltage", "0", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
 		}
 
-		// Clicks the button a grid row shows in a cell, as the grid does on a mouse click.
-		internal static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId)
+		// Clicks the button a grid row shows in a cell (the first one unless named), as the grid does on a mouse click.
+		internal static void ClickCellButton(DragonNet.WndPropertyPanel grid, int row, int columnId, DragonNet.ElementId button = DragonNet.ElementId.kDgnButtonBase)
 		{
 			// A click selects the row and focuses the cell.
 			grid.SelectedRows.SetRowHilite(row, true);
 			grid.SetFocusCell(row, columnId);
-			grid.GetRowData(row).InputWindowEvent(new DragonNet.TIWEvent(grid.GetInputWindowFocus(), DragonNet.ElementId.kDgnButtonBase, DragonNet.EventType.ButtonClick, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+			grid.GetRowData(row).InputWindowEvent(new DragonNet.TIWEvent(grid.GetInputWindowFocus(), button, DragonNet.EventType.ButtonClick, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
 		}
 
 		[Fact]
