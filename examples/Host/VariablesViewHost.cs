@@ -33,13 +33,22 @@ namespace Host
 				e.AllowEdit = !readOnly;
 				Events.Add("EditingFile " + e.EditKind);
 			};
+			// As the editor does, the host shows an edit in the view (a variable inserted or deleted has its row made
+			// or dropped) and saves the file.
 			View.FileEdited += e =>
 			{
 				Events.Add("FileEdited " + e.EditKind);
+				View.RefreshViews(false);
 				if (running)
 					return;
 				e.File.IncChangeCount();
 				e.File.WriteFile(WriteFileFormat.CurrentVersion);
+			};
+			// The host performs the view's shortcuts: Delete (no modifier) deletes the selected variables.
+			View.COMKeyDown += (keyValue, state) =>
+			{
+				if (keyValue == (int)Keys.Delete && state == 0 && View.CanDelete())
+					View.DoDelete();
 			};
 			View.UpdateTSConfigurationFile += e =>
 			{
@@ -68,7 +77,7 @@ namespace Host
 				VariablesViewData parent = data;
 				data = null;
 				for (int i = 0; i < parent.GetNumChildren() && data == null; i++)
-					if (((VariablesViewData)parent.GetChild(i)).PropertyObject.Name == name)
+					if (((VariablesViewData)parent.GetChild(i)).PropertyObject != null && ((VariablesViewData)parent.GetChild(i)).PropertyObject.Name == name)
 						data = (VariablesViewData)parent.GetChild(i);
 				if (data == null)
 					return null;

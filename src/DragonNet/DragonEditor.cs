@@ -356,7 +356,7 @@ namespace DragonNet
 				// Suppresses the keystroke if edit mode cannot be entered, so a rejected key never
 				// reaches the control.
 				keyArgs.SuppressKeyPress = (mWindow.SetEditMode(EditMode.True) == false);
-				if (mWindow.GetEditMode() == EditMode.False)
+				if (mWindow.GetEditMode() != EditMode.False)
 				{
 					// Re-posts the key to the control so the character that started editing is
 					// typed into it.

@@ -578,12 +578,22 @@ namespace NationalInstruments.TestStand.Interop.API
 			return menu;
 		}
 
+		// The variable menu's entries are the data types of the file and of the engine's palette (hidden ones left out when
+		// the options have PropFlags_Hidden), each a container of the fields its readers look up.
 		public PropertyObject GetInsertVariableMenuStructure(PropertyObjectFile file, int options)
 		{
 			PropObj menu = new PropObj(PropertyValueTypes.PropValType_Container, "Menu");
 			PropObj items = menu.Create("MenuItems", PropertyValueTypes.PropValType_Array);
-			foreach (string kind in new[] { "Number", "String", "Boolean", "Container", "Object Reference" })
-				items.Add(new PropObj(PropertyValueTypes.PropValType_String) { text = kind }, -1);
+			FileObj owner = file as FileObj;
+			IEnumerable<PropObj> types = (owner != null ? owner.types.types : new List<PropObj>()).Concat(TypeRegistry.Palette.types);
+			foreach (string name in types.Where(t => !(t is StepObj) && (options & PropertyFlags.PropFlags_Hidden & t.flags) == 0).Select(t => t.name).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(n => n, StringComparer.OrdinalIgnoreCase))
+			{
+				PropObj entry = new PropObj(PropertyValueTypes.PropValType_Container, name);
+				entry.Create("Name", PropertyValueTypes.PropValType_String).text = name;
+				foreach (string flag in new[] { "IsDimmed", "SeparatorAbove", "IsSubMenu" })
+					entry.Create(flag, PropertyValueTypes.PropValType_Boolean);
+				items.Add(entry, -1);
+			}
 			return menu;
 		}
 	}

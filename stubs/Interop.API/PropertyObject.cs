@@ -358,6 +358,12 @@ namespace NationalInstruments.TestStand.Interop.API
 				PropObj t = Target;
 				if (value is PropObj && t.valueType != PropertyValueTypes.PropValType_Reference)
 				{
+					// An enumeration given an enumerator (or another enumeration) takes its value and keeps its own type.
+					if (t.valueType == PropertyValueTypes.PropValType_Enum && ((PropObj)value).Target.valueType == PropertyValueTypes.PropValType_Enum)
+					{
+						t.number = ((PropObj)value).Target.number;
+						return;
+					}
 					t.CopyFrom((PropObj)value);
 					return;
 				}
@@ -446,7 +452,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			return e;
 		}
 
-		void Renumber()
+		internal void Renumber()
 		{
 			PropObj t = Target;
 			int n;
@@ -1326,7 +1332,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string ValidateNewName(string newName, bool isArrayElement, out bool isValid)
 		{
 			isValid = !string.IsNullOrEmpty(newName) && (isArrayElement || (!char.IsDigit(newName[0]) && newName.All(c => char.IsLetterOrDigit(c) || c == '_')));
-			return isValid ? "" : "'" + newName + "' is not a valid name.";
+			if (!isValid)
+				return "'" + newName + "' is not a valid name.";
+			// A container holds no two properties of one name.
+			isValid = isArrayElement || parent == null || !parent.IsContainer || !parent.Items.Any(x => x != this && string.Equals(x.name, newName, StringComparison.OrdinalIgnoreCase));
+			return isValid ? "" : "'" + newName + "' already exists.";
 		}
 
 		public string ValidateNewSubPropertyName(string newName, bool allowDuplicates, out bool isValid)

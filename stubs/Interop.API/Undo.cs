@@ -62,6 +62,9 @@ namespace NationalInstruments.TestStand.Interop.API
 		readonly List<PropObj> edited = new List<PropObj>();
 		readonly List<PropObj> before = new List<PropObj>();
 		readonly List<PropObj> after = new List<PropObj>();
+		// Where each edited object sits (its container and its index there; none when outside a tree), before and after.
+		readonly List<KeyValuePair<PropObj, int>> placeBefore = new List<KeyValuePair<PropObj, int>>();
+		readonly List<KeyValuePair<PropObj, int>> placeAfter = new List<KeyValuePair<PropObj, int>>();
 		int preChangeCount;
 		internal Engine engine;
 
@@ -90,7 +93,14 @@ namespace NationalInstruments.TestStand.Interop.API
 				PropObj p = PropObj.Of(o).Target;
 				edited.Add(p);
 				before.Add(p.Copy());
+				placeBefore.Add(Place(p));
 			}
+		}
+
+		internal static KeyValuePair<PropObj, int> Place(PropObj p)
+		{
+			int index = p.parent == null || p.parent.items == null ? -1 : p.parent.items.IndexOf(p);
+			return new KeyValuePair<PropObj, int>(index < 0 ? null : p.parent, index);
 		}
 
 		public void EndEdit()
@@ -102,6 +112,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			after.Clear();
 			after.AddRange(edited.Select(p => p.Copy()));
+			placeAfter.Clear();
+			placeAfter.AddRange(edited.Select(Place));
 			if (HaveEditsBeenMade && file != null)
 				file.IncChangeCount();
 		}
@@ -111,7 +123,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			get
 			{
 				for (int i = 0; i < edited.Count; i++)
-					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])) || edited[i].name != before[i].name)
+					if (!edited[i].SameAs(i < after.Count ? after[i] : before[i]) || (i < after.Count && !after[i].SameAs(before[i])) || edited[i].name != before[i].name
+						|| !Place(edited[i]).Equals(placeBefore[i]))
 						return true;
 				return false;
 			}
@@ -121,7 +134,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			if (after.Count == 0)
 				EndBatchEdit();
-			IUndoItem item = new UndoItemObj(editKind, file, description, edited.ToArray(), before.ToArray(), after.ToArray(), preChangeCount);
+			IUndoItem item = new UndoItemObj(editKind, file, description, edited.ToArray(), before.ToArray(), after.ToArray(), preChangeCount) { placeBefore = placeBefore.ToArray(), placeAfter = placeAfter.ToArray() };
 			// Options 0 posts the item to the editor (onto its undo stack); 1 only creates it, for the caller to post or push.
 			if ((options & 1) == 0 && engine != null)
 				engine.PostUIMessage(null, null, UIMessageCodes.UIMsg_EditCommandExecuted, 0, "", item, true);
@@ -136,6 +149,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		readonly string description;
 		readonly PropObj[] edited, before, after;
 		readonly int preChangeCount, postChangeCount;
+		internal KeyValuePair<PropObj, int>[] placeBefore, placeAfter;
 		bool undone;
 
 		internal UndoItemObj(EditKinds editKind, PropertyObjectFile file, string description, PropObj[] edited, PropObj[] before, PropObj[] after, int preChangeCount)
@@ -156,23 +170,38 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public void Undo()
 		{
-			Apply(before);
+			Apply(before, placeBefore);
 			undone = true;
 		}
 
 		public void Redo()
 		{
-			Apply(after);
+			Apply(after, placeAfter);
 			undone = false;
 		}
 
-		void Apply(PropObj[] state)
+		void Apply(PropObj[] state, KeyValuePair<PropObj, int>[] places)
 		{
-			// The state's name too: undoing a rename gives the old name back.
+			// The state's name too: undoing a rename gives the old name back; an object inserted or deleted goes back
+			// out of or into its container.
 			for (int i = 0; i < edited.Length; i++)
 			{
 				Restore(edited[i], state[i]);
 				edited[i].name = state[i].name;
+				KeyValuePair<PropObj, int> now = UndoItemCreatorObj.Place(edited[i]);
+				if (now.Equals(places[i]))
+					continue;
+				if (now.Key != null)
+				{
+					now.Key.items.Remove(edited[i]);
+					now.Key.Renumber();
+				}
+				edited[i].parent = null;
+				if (places[i].Key != null)
+				{
+					places[i].Key.Add(edited[i], places[i].Value);
+					places[i].Key.Renumber();
+				}
 			}
 			if (file != null)
 				file.IncChangeCount();
@@ -332,8 +361,18 @@ namespace NationalInstruments.TestStand.Interop.API
 		public int FileId { get; set; }
 		public string PropertyPath { get; set; }
 		public string PropertyPathWithNames { get; set; }
-		public string AttributesPath { get; set; }
-		public string BaseAttributesPath { get { return AttributesPath; } }
+		string attributesPath = "";
+		// A location in an object's attributes: the lookup from the attributes' root (empty for a location in no attributes).
+		public string AttributesPath { get { return attributesPath; } set { attributesPath = value ?? ""; } }
+		// The lookup of the object whose attributes AttributesPath goes into (the property itself when in none).
+		public string BaseAttributesPath
+		{
+			get
+			{
+				string path = PropertyPath ?? "";
+				return attributesPath.Length > 0 && path.EndsWith(attributesPath, StringComparison.Ordinal) ? path.Substring(0, path.Length - attributesPath.Length).TrimEnd('.') : path;
+			}
+		}
 		public PropertyObjectElements Element { get; set; }
 		public int SelStart { get; set; }
 		public int SelLength { get; set; }

@@ -1,6 +1,6 @@
-// Stand-in for the Windows window manager's ShowWindow and SendMessage (user32.dll) under Mono: Mono's windows are
-// managed, so the native stand-in (stubs/native/user32.c) hands these calls to the handlers registered here when the
-// stand-ins load.
+// Stand-in for the Windows window manager's ShowWindow, SendMessage and PostMessage (user32.dll) under Mono: Mono's
+// windows are managed, so the native stand-in (stubs/native/user32.c) hands these calls to the handlers registered here
+// when the stand-ins load.
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -30,6 +30,14 @@ namespace Stubs.User32
 		[DllImport("user32.dll")]
 		static extern void SetSendMessageHandler(SendMessageHandler handler);
 
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+		delegate int PostMessageHandler(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		static readonly PostMessageHandler postHandler = PostMessage;
+
+		[DllImport("user32.dll")]
+		static extern void SetPostMessageHandler(PostMessageHandler handler);
+
 		[ModuleInitializer]
 		internal static void Register()
 		{
@@ -37,6 +45,27 @@ namespace Stubs.User32
 			{
 				SetShowWindowHandler(handler);
 				SetSendMessageHandler(sendHandler);
+				SetPostMessageHandler(postHandler);
+			}
+		}
+
+		// As on Windows: the message goes into the queue of the window of the handle, here Mono's queue of the managed
+		// control, whose message loop takes it in turn (a key down translated into its character, as a typed key is).
+		static int PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+		{
+			try
+			{
+				if (Control.FromHandle(hWnd) == null)
+					return 0;
+				Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+				Type msgType = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+				MethodInfo post = xplatUI.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
+				return (bool)post.Invoke(null, new object[] { hWnd, Enum.ToObject(msgType, msg), wParam, lParam }) ? 1 : 0;
+			}
+			catch (Exception e)
+			{
+				Application.OnThreadException(e);
+				return 0;
 			}
 		}
 

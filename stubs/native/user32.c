@@ -1,7 +1,7 @@
 /* Stand-in for the Windows window manager (user32.dll), which Mono on Linux lacks: the calls that
  * src/Win32Interop/WindowsFunction.cs declares. Mono's WinForms keeps its own windows, focus, menus and
  * scroll bars, so here no native window exists: queries about one answer "none", and requests to change one
- * are accepted and leave Mono's windows as they are, but for ShowWindow. */
+ * are accepted and leave Mono's windows as they are, but for ShowWindow, SendMessage and PostMessage. */
 #include <dlfcn.h>
 #include <stdint.h>
 
@@ -11,7 +11,11 @@ typedef intptr_t HANDLE;
 static HANDLE (*sendMessage)(HANDLE, int, HANDLE, HANDLE);
 void SetSendMessageHandler(HANDLE (*handler)(HANDLE, int, HANDLE, HANDLE)) { sendMessage = handler; }
 HANDLE SendMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return sendMessage ? sendMessage(hWnd, msg, wParam, lParam) : 0; }
-int PostMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return 0; }
+
+/* A posted message goes to a handler too, which queues it for the managed control of the handle. */
+static int (*postMessage)(HANDLE, int, HANDLE, HANDLE);
+void SetPostMessageHandler(int (*handler)(HANDLE, int, HANDLE, HANDLE)) { postMessage = handler; }
+int PostMessage(HANDLE hWnd, int msg, HANDLE wParam, HANDLE lParam) { return postMessage ? postMessage(hWnd, msg, wParam, lParam) : 0; }
 
 /* Showing a window is the one request that reaches Mono's windows: through the handler the stand-ins register
  * (stubs/User32/WindowManager.cs), which finds the managed control of the handle. */

@@ -558,7 +558,7 @@ namespace EditorSupport.Tests
 		}
 
 		// The context menu shown now: the runtime keeps it on its popup window (found among all windows).
-		static Menu ShownPopupMenu()
+		internal static Menu ShownPopupMenu()
 		{
 			var windows = (System.Collections.Hashtable)typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd").GetField("windows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			lock (windows)

@@ -115,18 +115,55 @@ namespace EditorSupport.Tests
 			return (T)form.Controls.Find(name, true)[0];
 		}
 
-		// Types a name into a row of the enumerators grid as a user would. Mono's grid raises no RowValidated when the
-		// current row changes, so it is raised here for the row left, as a row change does.
+		// Types a name into a row of the enumerators grid as a user does: a click on its name cell (the grid edits a cell
+		// as it is entered), the name typed over the text, committed.
 		static void Type(DataGridView grid, int row, string name)
 		{
-			int left = grid.CurrentCell.RowIndex;
 			grid.CurrentCell = grid[0, row];
-			typeof(DataGridView).GetMethod("OnRowValidated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, left) });
 			grid.BeginEdit(true);
 			grid.EditingControl.Text = name;
-			grid.NotifyCurrentCellDirty(true);
 			grid.EndEdit();
+		}
+
+		// A click of a mouse button in the middle of a cell of the row that shows the lookup's variable, on the panel's own
+		// mouse events; run on the view's thread, where a right click's menu stays open until it is used.
+		static void Click(VariablesViewHost host, string lookup, int column, MouseButtons button)
+		{
+			DragonNet.WndPropertyPanel panel = host.View.WndPropertyPanel;
+			int row = host.Find(lookup).GetRow();
+			int y = Enumerable.Range(0, panel.Height).First(p => panel.GetRowFromPoint(p) == row) + panel.RowHeight / 2;
+			int[] xs = Enumerable.Range(0, panel.Width).Where(p => panel.GetColumnIndexFromPoint(p, y) == column).ToArray();
+			MouseEventArgs e = new MouseEventArgs(button, 1, (xs.First() + xs.Last()) / 2, y, 0);
+			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+				typeof(DragonNet.WndPropertyPanel).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { e });
+		}
+
+		// Keys as the keyboard gives them: each a key-down message queued for the window that has the focus, whose
+		// message loop makes its character; each key is done with (a key re-posted by its handler too) before the next.
+		static void Press(Form form, params Keys[] keys)
+		{
+			Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+			Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static;
+			foreach (Keys key in keys)
+			{
+				IntPtr focus = (IntPtr)xplatUI.GetMethod("GetFocus", flags).Invoke(null, null);
+				xplatUI.GetMethod("PostMessage", flags, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null).Invoke(null, new object[] { focus, Enum.ToObject(msg, 0x100), (IntPtr)key, IntPtr.Zero });
+				for (int i = 0; i < 4; i++)
+					form.Invoke((Action)(() => { }));
+			}
+		}
+
+		// Waits (at most 10 s) until the condition, read on the form's thread, holds.
+		static void Until(Form form, Func<bool> condition)
+		{
+			bool met = false;
+			for (int i = 0; i < 50 && !met; i++)
+			{
+				Thread.Sleep(200);
+				form.Invoke((Action)(() => met = condition()));
+			}
+			Assert.True(met, "The view did not get there in time.");
 		}
 
 		static string[] Edits(string[] output)
@@ -144,6 +181,97 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void VariablesViewInsertsAVariableFromItsContextMenuWhateverTheClipboardHoldsAndDeletesItWithTheDeleteKey()
+		{
+			Func<string> saved = () => File.ReadAllText(SeqPath);
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("variables").Run(new[] { SeqPath }), next =>
+			{
+				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
+				host.Invoke((Action)(() => host.Find("Locals").Expand()));
+				Menu menu = null;
+				// The menu shows with text on the clipboard, and with nothing there (Mono gives no data object then).
+				foreach (bool empty in new[] { false, true })
+				{
+					host.Invoke((Action)(() =>
+					{
+						if (empty)
+							Clipboard.Clear();
+						else
+							Clipboard.SetText("text");
+					}));
+					host.BeginInvoke((Action)(() => Click(host, "Locals.x", 0, MouseButtons.Right)));
+					for (int i = 0; i < 50 && menu == null; i++)
+					{
+						Thread.Sleep(200);
+						host.Invoke((Action)(() => menu = SweepJobsTests.ShownPopupMenu()));
+					}
+					Assert.NotNull(menu);
+					Assert.Equal(new[] { "INSERT_MENU_ITEM", "-", "EDIT_CUT", "EDIT_COPY", "EDIT_PASTE", "EDIT_DELETE" }, menu.MenuItems.Cast<MenuItem>().Take(6).Select(m => m.Text));
+					// Its insert menu offers the file's data types; dismissed it closes, a click on Insert > Num inserts a number.
+					MenuItem insert = menu.MenuItems[0];
+					Assert.Contains("Color", insert.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Type").MenuItems.Cast<MenuItem>().Select(m => m.Text));
+					object tracker = typeof(Menu).GetField("tracker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+					Menu shown = menu;
+					host.Invoke((Action)(() =>
+					{
+						if (empty)
+							tracker.GetType().GetMethod("ExecFocusedItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tracker, new object[] { shown, insert.MenuItems[0] });
+						else
+							tracker.GetType().GetMethod("Deactivate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tracker, null);
+					}));
+					menu = null;
+				}
+				// The new number, saved, waits for its name: a sibling's is refused, with the engine's error shown.
+				Until(host, () => host.Find("Locals.SEQ_LOCAL_DEFAULT_NAME") != null && host.View.WndPropertyPanel.FocusedInputWindowIsEditing);
+				Assert.Contains("name=\"SEQ_LOCAL_DEFAULT_NAME\" type=\"Number\"", saved());
+				Press(host, Keys.X, Keys.Return);
+				Form box = next(f => f.Text == "INVALID_NAME");
+				box.Invoke((Action)(() => box.Controls.OfType<Button>().First().PerformClick()));
+				Until(host, () => !host.View.WndPropertyPanel.FocusedInputWindowIsEditing);
+				Press(host, Keys.F2, Keys.Y, Keys.Return);
+				Until(host, () => host.Find("Locals.y") != null);
+				Assert.Contains("name=\"y\" type=\"Number\"", saved());
+				// Delete deletes the selected variable, and the file is saved.
+				host.Invoke((Action)(() => Click(host, "Locals.y", 0, MouseButtons.Left)));
+				Press(host, Keys.Delete);
+				Until(host, () => host.Find("Locals.y") == null);
+				Assert.DoesNotContain("name=\"y\"", saved());
+				host.Invoke((Action)host.Close);
+			}));
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"41\"", File.ReadAllText(SeqPath));
+		}
+
+		[Fact]
+		public void VariablesViewKeepsEveryCharacterTypedIntoACellAndAnEnumerationsTypeWhenAnEnumeratorIsPicked()
+		{
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("variables").Run(new[] { SeqPath }), next =>
+			{
+				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
+				host.Invoke((Action)(() =>
+				{
+					host.Find("Locals").Expand();
+					Click(host, "Locals.x", 0, MouseButtons.Left);
+				}));
+				// The first key typed into the focused name cell opens its editor and is typed there too.
+				Press(host, Keys.A, Keys.B, Keys.C, Keys.Return);
+				Until(host, () => host.Find("Locals.abc") != null);
+				// Return opens the value cell's list, where Green is picked; Return sets it.
+				host.Invoke((Action)(() => Click(host, "Locals.color", 1, MouseButtons.Left)));
+				Press(host, Keys.Return);
+				host.Invoke((Action)(() =>
+				{
+					ComboBox list = (ComboBox)host.View.WndPropertyPanel.ActiveChildControl;
+					list.SelectedIndex = list.Items.Cast<DragonNet.ValuePair>().ToList().FindIndex(pair => pair.Name == "Green");
+				}));
+				Press(host, Keys.Return);
+				host.Invoke((Action)host.Close);
+			}));
+			string saved = File.ReadAllText(SeqPath);
+			Assert.Contains("name=\"abc\" type=\"Number\" value=\"41\"", saved);
+			Assert.Contains("name=\"color\" type=\"Enum\" typeName=\"Color\" value=\"1\"", saved);
+		}
+
+		[Fact]
 		public void ExecutionVariablesViewEditsTheFramesValueAndNotTheFile()
 		{
 			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Edits(Run("variables", new[] { SeqPath, "running", "Locals.x=42" })));
@@ -151,7 +279,7 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void EnumValueDialogSetsTheChosenEnumerator()
+		public void EnumValueDialogSetsTheChosenEnumeratorAndOpensOnTheValue()
 		{
 			Assert.Equal(new[] { "Green" }, Run("enum-value", new[] { SeqPath, "Locals.color" }, form =>
 			{
@@ -160,13 +288,22 @@ namespace EditorSupport.Tests
 				Find<Button>(form, "okButton").PerformClick();
 			}));
 			Assert.Contains("name=\"color\" type=\"Enum\" typeName=\"Color\" value=\"1\"", File.ReadAllText(SeqPath));
+			// Opened again it shows Green, its row chosen, and OK keeps it.
+			string shown = null;
+			Assert.Equal(new[] { "Green" }, Run("enum-value", new[] { SeqPath, "Locals.color" }, form =>
+			{
+				DataGridView grid = Find<DataGridView>(form, "enumeratorsView");
+				shown = Find<Control>(form, "enumString").Text + " " + string.Join(",", grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
+				Find<Button>(form, "okButton").PerformClick();
+			}));
+			Assert.Equal("Green 1", shown);
 		}
 
 		[Fact]
-		public void EnumeratorsDialogRefusesADuplicateNameAndRenamesAnEnumerator()
+		public void EnumeratorsDialogRefusesADuplicateNameAndSavesRenamedAndAddedEnumerators()
 		{
 			List<string> errors = new List<string>();
-			Assert.Equal(new[] { "Red=0", "Blue=1" }, Run("enumerators", new[] { SeqPath, "Locals.color" }, form =>
+			Assert.Equal(new[] { "Crimson=0", "Blue=1", "Cyan=2" }, Run("enumerators", new[] { SeqPath, "Locals.color" }, form =>
 			{
 				DataGridView grid = Find<DataGridView>(form, "enumeratorsView");
 				Type(grid, 1, "Red");
@@ -176,12 +313,18 @@ namespace EditorSupport.Tests
 				errors.Add(grid.Rows[1].ErrorText);
 				Type(grid, 1, "Blue");
 				errors.Add(grid.Rows[1].ErrorText);
-				Type(grid, 0, "Red");
-				Find<Button>(form, "okButton").PerformClick();
+				Type(grid, 0, "Crimson");
+				// The row for new records takes the next flag's value.
+				Type(grid, 2, "Cyan");
+				// A click on OK takes the focus from the grid first.
+				Button ok = Find<Button>(form, "okButton");
+				ok.Focus();
+				ok.PerformClick();
 			}));
 			// A flags enumeration's enumerators must be names (identifiers); any enumeration's must differ.
 			Assert.Equal(new[] { "DUPLICATE_ENUMERATOR_NAMES_NOT_ALLOWED", "INVALID_NAME", "" }, errors);
-			Assert.Contains("name=\"Blue\"", File.ReadAllText(SeqPath));
+			Assert.Contains("<Prop name=\"Crimson\" type=\"Enum\" value=\"0\" />", File.ReadAllText(SeqPath));
+			Assert.Contains("<Prop name=\"Cyan\" type=\"Enum\" value=\"2\" />", File.ReadAllText(SeqPath));
 		}
 
 		[Fact]

@@ -197,9 +197,6 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			}
 
 
-			// From here on, grid selection changes made by the user update m_obj.
-			m_InUserChangeIgnoreSelectionChange = false;
-
             try
             {
 				// A failure to load the icon is ignored, and the dialog keeps the default form
@@ -209,6 +206,17 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			catch { }
 			// Overrides the IBeam cursor set in InitializeComponent.
 			enumeratorsView.Cursor = Cursors.Arrow;
+		}
+
+		/// <summary>
+		/// Mono's grid selects its first row as its handle is made, so the selection follows the value again once the
+		/// dialog shows; from here on, grid selection changes made by the user update m_obj.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			SetSelectionInDataGridFromEnumarator(enumeratorString.Text.Replace(" | ", "|"));
+			m_InUserChangeIgnoreSelectionChange = false;
+			base.OnShown(e);
 		}
 
 		/// <summary>
@@ -792,6 +800,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			// enumeratorStringContainer
 			// 
 			enumeratorStringContainer.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
+			enumeratorStringContainer.ChildControl = enumeratorString;
 			enumeratorStringContainer.Location = new Point(3, 31);
 			enumeratorStringContainer.Name = "enumStringContainer";
 			enumeratorStringContainer.Size = new Size(439, 20);

@@ -1608,9 +1608,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		#endregion
 
 		// Returns true if the current contents of the clipboard can be inserted at this VariablesViewData.
+		// Mono gives no data object for an empty clipboard.
 		public bool AcceptsCurrentClipboardDataForInsertion()
 		{
-			return AcceptsDataObjectForInsertion(Clipboard.GetDataObject());
+			System.Windows.Forms.IDataObject dataObject = Clipboard.GetDataObject();
+			return dataObject != null && AcceptsDataObjectForInsertion(dataObject);
 		}
 
 		// Returns true if the data object's contents can be inserted at this VariablesViewData.
