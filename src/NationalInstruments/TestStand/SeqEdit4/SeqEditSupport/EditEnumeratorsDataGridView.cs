@@ -58,13 +58,15 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
             return base.ProcessDataGridViewKey(e);            
         }
 
-        // Mono's grid raises none of the virtual-mode row events the dialog keeps its list by; they are raised here as the
-        // Windows grid does: entering the row for new records asks for its item and default values, and a row is
-        // validated once left, for another row or as the grid loses the focus (its edit is pushed by then).
+        // Mono's grid raises none of the virtual-mode row events the dialog keeps its list by; under Mono they are raised
+        // here as the Windows grid does: entering the row for new records asks for its item and default values, and a row
+        // is validated once left, for another row or as the grid loses the focus (its edit is pushed by then).
+        static readonly bool RaisesRowEvents = Type.GetType("Mono.Runtime") != null;
+
         protected override void OnRowEnter(DataGridViewCellEventArgs e)
         {
             base.OnRowEnter(e);
-            if (e.RowIndex == NewRowIndex)
+            if (RaisesRowEvents && e.RowIndex == NewRowIndex)
             {
                 OnNewRowNeeded(new DataGridViewRowEventArgs(Rows[e.RowIndex]));
                 OnDefaultValuesNeeded(new DataGridViewRowEventArgs(Rows[e.RowIndex]));
@@ -74,13 +76,14 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
         protected override void OnRowLeave(DataGridViewCellEventArgs e)
         {
             base.OnRowLeave(e);
-            OnRowValidated(e);
+            if (RaisesRowEvents)
+                OnRowValidated(e);
         }
 
         protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
-            if (CurrentCell != null)
+            if (RaisesRowEvents && CurrentCell != null)
                 OnRowValidated(new DataGridViewCellEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex));
         }
     }
