@@ -17,6 +17,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mReadOnly;
 		bool mRaising;
 		bool mTyping;
+		bool mReopening;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -131,13 +132,31 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x102, e.KeyChar);
 			EditWindowMessage?.Invoke(this, msg);
 			e.Handled |= msg.cancel || (mReadOnly && !char.IsControl(e.KeyChar));
+			// Mono's box hands its edit's key downs to no one, only the characters: a character typed is typing too.
+			mTyping = !e.Handled;
 			base.OnKeyPress(e);
+		}
+
+		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
+		// once its list is open (with no items, in place of opening it): the list opens again on the changed items.
+		protected override void OnDropDown(EventArgs e)
+		{
+			int count = mItems.Count;
+			base.OnDropDown(e);
+			if (mItems.Count != count && !mReopening)
+			{
+				mReopening = true;
+				DroppedDown = false;
+				DroppedDown = true;
+				mReopening = false;
+			}
 		}
 
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
-			if (mTyping && SelectedIndex == mLastIndex)
+			// Typing over a picked item's text leaves no item selected.
+			if (mTyping && (SelectedIndex == mLastIndex || SelectedIndex < 0))
 				RaiseChanged(1);
 		}
 
@@ -191,10 +210,20 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				e.Graphics.DrawLine(SystemPens.GrayText, e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Top);
 		}
 
+		// The edit window (the DropDown style's) tells of getting and losing the focus.
 		protected override void OnGotFocus(EventArgs e)
 		{
 			Remember();
 			base.OnGotFocus(e);
+			if (Style == ComboBoxStyles.DropDown)
+				EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x7, 0));
+		}
+
+		protected override void OnLostFocus(EventArgs e)
+		{
+			if (Style == ComboBoxStyles.DropDown)
+				EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x8, 0));
+			base.OnLostFocus(e);
 		}
 
 		// changeFlags: 1 the user typed, 2 the user picked an item. A handler or ReadOnly may revert.

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using DocumentFormat.OpenXml.Packaging;
+using Xl = DocumentFormat.OpenXml.Spreadsheet;
 using Host;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.PropertyLoaderUI;
@@ -36,9 +39,22 @@ namespace EditorSupport.Tests
 		// A job on a copy of the example file, with an engine home whose Bin holds the core.
 		static string RunOnExample(string formType, Action<Form> act, params string[] args)
 		{
+			return RunOnExample(false, formType, act, args);
+		}
+
+		// The same, with the Excel plug-in beside the core and in the engine's plug-in folder when asked.
+		static string RunOnExample(bool excel, string formType, Action<Form> act, params string[] args)
+		{
 			string home = Path.Combine(Path.GetTempPath(), "plh" + Guid.NewGuid().ToString("N"));
+			string plugins = Path.Combine(home, "Components", "PropertyLoader", "PropertyLoader");
 			Directory.CreateDirectory(Path.Combine(home, "Bin"));
+			Directory.CreateDirectory(plugins);
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PropertyLoader.dll"), Path.Combine(home, "Bin", "PropertyLoader.dll"));
+			foreach (string dll in excel ? new[] { "NI_Excel.dll", "DocumentFormat.OpenXml.dll" } : new string[0])
+			{
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(home, "Bin", dll));
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(plugins, dll));
+			}
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", home);
 			try { return TSUtilsJobsTests.RunWithForm(formType, act, args); }
 			finally { Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", null); }
@@ -414,6 +430,115 @@ namespace EditorSupport.Tests
 				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
 			}, "property-loader-advanced", path, "Load Limits");
 			Assert.Equal(PropertySelectorCheckedState.Checked, state);
+		}
+
+		[Fact]
+		public void AdvancedOptionsSaveTwoPropertiesTickedInTheSelector()
+		{
+			string path = CopyExample();
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), AllData + "True\"", AllData + "False\""));
+			Exception error = null;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					// As clicks on the two properties' check boxes do: each click rewrites the source's group (an error there ends
+					// the host's dialog).
+					ICache cache = ((PropertySelector)f.Controls.Find("mPropertySelector", true)[0]).VariablesViewControl.mCache;
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.FileGlobalDefaults.Limit", 0), PropertySelectorCheckedState.Checked);
+					cache.UpdateCheckedState(cache.RootPropertyObject.GetPropertyObject("Properties.Seq[0].Locals.Gain", 0), PropertySelectorCheckedState.Checked);
+				}
+				catch (Exception e) { error = e; }
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-advanced", path, "Load Limits");
+			Assert.Null(error);
+			string text = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"[0]\" type=\"String\" value=\"FileGlobals.Limit\" />", text);
+			Assert.Contains("<Prop name=\"[1]\" type=\"String\" value=\"Sequence[&quot;MainSequence&quot;].Locals.Gain\" />", text);
+		}
+
+		// A copy of the example whose workbook source is enabled, beside a workbook of the worksheets given (a name, then its
+		// rows "lookup,value").
+		static string WithWorkbook(params string[] sheets)
+		{
+			string path = CopyExample();
+			File.WriteAllText(path, ReplaceFirst(File.ReadAllText(path), "\"Enabled\" type=\"Boolean\" value=\"False\"", "\"Enabled\" type=\"Boolean\" value=\"True\""));
+			using (SpreadsheetDocument document = SpreadsheetDocument.Create(Path.Combine(Path.GetDirectoryName(path), "Limits.xlsx"), DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+			{
+				WorkbookPart book = document.AddWorkbookPart();
+				book.Workbook = new Xl.Workbook(new Xl.Sheets());
+				for (int i = 0; i < sheets.Length; i += 2)
+				{
+					WorksheetPart sheet = book.AddNewPart<WorksheetPart>();
+					sheet.Worksheet = new Xl.Worksheet(new Xl.SheetData(("Property,Value\n" + sheets[i + 1]).Split('\n').Select(row => new Xl.Row(row.Split(',')
+						.Select(cell => new Xl.Cell { DataType = Xl.CellValues.InlineString, InlineString = new Xl.InlineString(new Xl.Text(cell)) })))));
+					book.Workbook.Sheets.AppendChild(new Xl.Sheet { Id = book.GetIdOfPart(sheet), SheetId = (uint)(i / 2 + 1), Name = sheets[i] });
+				}
+			}
+			return path;
+		}
+
+		[Fact]
+		public void AdvancedOptionsListTheWorkbooksSheetsAndSaveTheOneTyped()
+		{
+			string path = WithWorkbook("Limits", "FileGlobals.Limit,3", "Calibration", "FileGlobals.Limit,4");
+			string[] sheets = null;
+			RunOnExample(true, "PropertyLoaderSettingsDialog", f =>
+			{
+				try
+				{
+					// On the workbook source's plug-in options the user types the other name over the worksheet's, each key as
+					// Mono's box hands it on before its edit takes it.
+					TreeView tree = (TreeView)f.Controls.Find("mTreeView", true)[0];
+					tree.SelectedNode = tree.Nodes[1].Nodes[1];
+					TSComboBox worksheet = (TSComboBox)f.Controls.Find("mWorksheetCombobox", true)[0];
+					worksheet.Focus();
+					worksheet.SelectAll();
+					foreach (char key in "Calibration")
+					{
+						typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(worksheet, new object[] { new KeyPressEventArgs(key) });
+						worksheet.SelectedText = key.ToString();
+					}
+					// Then clicks the list's arrow: the list opens on the sheets.
+					typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(worksheet, new object[] { new MouseEventArgs(MouseButtons.Left, 1, worksheet.Width - 5, worksheet.Height / 2, 0) });
+					if (worksheet.DroppedDown)
+						sheets = worksheet.Items.Cast<NationalInstruments.TestStand.Interop.Controls.TSComboBoxItem>().Select(item => item.Text).ToArray();
+					worksheet.DroppedDown = false;
+					f.Controls.Find("mOKButton", true)[0].Focus();
+				}
+				finally { TSUtilsJobsTests.Press(f, "mOKButton"); }
+			}, "property-loader-advanced", path, "Load Limits");
+			Assert.Equal(new[] { "Calibration", "Limits" }, sheets);
+			Assert.Contains("<Prop name=\"Worksheet\" type=\"String\" value=\"Calibration\" />", File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void PreviewOfTwoEnabledSourcesShowsTheFileWithBothImported()
+		{
+			string path = WithWorkbook("Limits", "Sequence[\"MainSequence\"].Locals.Gain,4");
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\n");
+			double[] values = null;
+			// A message box in place of the preview (the differ refusing the files) is closed, so the job returns.
+			new System.Threading.Thread(() =>
+			{
+				for (int i = 0; i < 200; i++, System.Threading.Thread.Sleep(50))
+					foreach (Form box in ModuleUIDialogTests.OpenForms())
+						if (box.GetType().Name == "MessageBoxForm" && box.Visible)
+						{
+							box.BeginInvoke(new Action(box.Close));
+							return;
+						}
+			}) { IsBackground = true }.Start();
+			Assert.Equal("2", RunOnExample(true, "ImportPreviewForm", f =>
+			{
+				try
+				{
+					PropertyObject copy = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject.AsPropertyObject();
+					values = new[] { copy.GetValNumber("FileGlobalDefaults.Limit", 0), copy.GetValNumber("Seq.MainSequence.Locals.Gain", 0) };
+				}
+				finally { f.Close(); }
+			}, "property-preview", path, "Load Limits"));
+			Assert.Equal(new[] { 2.5, 4 }, values);
 		}
 
 		static PropertySelectorUndockedExportControl FindExportControl(Form form)

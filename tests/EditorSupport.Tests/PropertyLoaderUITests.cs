@@ -23,7 +23,7 @@ namespace EditorSupport.Tests
 		static readonly string Bin = Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location);
 
 		// Runs a host job in its own process, so the real plug-ins load apart from the test's own stand-in plug-ins.
-		static string[] RunHost(string home, params string[] args)
+		internal static string[] RunHost(string home, params string[] args)
 		{
 			var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "Host.exe") + "\" " + string.Join(" ", Array.ConvertAll(args, arg => "\"" + arg.Replace("\"", "\\\"") + "\"")))
 				{ UseShellExecute = false, RedirectStandardOutput = true };

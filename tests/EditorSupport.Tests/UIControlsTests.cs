@@ -111,7 +111,8 @@ namespace EditorSupport.Tests
 			Assert.False(results.Errors.HasErrors);
 			string workbook = Path.Combine(files.dir, "book.xlsx");
 			File.WriteAllLines(workbook, new[] { "Limits", "Globals", "Main" });
-			Assert.Equal(new[] { "Globals", "Limits", "Main" }, UIControlsJobsTests.Run("property-loader", new[] { "sheets", workbook }));
+			// In a host of its own, so this stand-in stays out of the tests that load the real plug-in.
+			Assert.Equal(new[] { "Globals", "Limits", "Main" }, PropertyLoaderUITests.RunHost(files.dir, "property-loader", "sheets", workbook));
 		}
 	}
 }

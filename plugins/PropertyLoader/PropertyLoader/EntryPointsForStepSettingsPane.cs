@@ -99,17 +99,25 @@ namespace NationalInstruments.TestStand.PropertyLoader
 		}
 
 		/// <summary>
-		/// Shows each enabled source's target file beside a copy with the source imported, as differences.
+		/// Shows the target file beside a copy with every enabled source imported in turn, as differences (each target file
+		/// beside its own copy).
 		/// </summary>
 		public static void ImportPreview(List<ImportPreviewSourceInfo> sources, SequenceContext context)
 		{
 			List<PropertyObjectFile> files = new List<PropertyObjectFile>();
 			List<string> names = new List<string>();
+			Dictionary<string, SequenceFile> copies = new Dictionary<string, SequenceFile>();
 			foreach (ImportPreviewSourceInfo source in sources)
 			{
-				string copyPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(source.TargetSequenceFile.Path));
-				File.Copy(source.TargetSequenceFile.Path, copyPath);
-				SequenceFile copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				SequenceFile copy;
+				if (!copies.TryGetValue(source.TargetSequenceFile.Path, out copy))
+				{
+					string copyPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + Path.GetExtension(source.TargetSequenceFile.Path));
+					File.Copy(source.TargetSequenceFile.Path, copyPath);
+					copies[source.TargetSequenceFile.Path] = copy = context.Engine.GetSequenceFileEx(copyPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+					files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
+					files.Add(copy.AsPropertyObjectFile());
+				}
 				ImportOptions options = GetImportOptions(source.StepUniqueIdLookup, source.ImportAllDataFromSource, source.ImportToRelatedExecutions, (int)source.PropertyNotPresentInSouceAction,
 					(int)source.PropertyNotPresentInDestinationAction, source.TargetSequenceName);
 				// A file source is beside the target file, a database source's location is its connection string.
@@ -118,8 +126,6 @@ namespace NationalInstruments.TestStand.PropertyLoader
 				string aliases = string.IsNullOrEmpty(source.AliasLocation) ? "" : Path.Combine(Path.GetDirectoryName(source.TargetSequenceFile.Path), source.AliasLocation);
 				new CPropertyLoaderContext(context, location, aliases, PropertySelectorOperation.Import, copy, false, source.UseAlias) { Options = options }
 					.UsePluginOptions(source.PluginSpecificOptions).Import(options.ImportAllDataFromSource ? null : SelectedLookups(source.GroupPropertyObject));
-				files.Add(source.TargetSequenceFile.AsPropertyObjectFile());
-				files.Add(copy.AsPropertyObjectFile());
 				names.Add(source.SourceName);
 			}
 			using (ImportPreviewForm form = new ImportPreviewForm(context.Engine, files, names))
