@@ -21,6 +21,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mInKeyDown;
 		bool mInKeyEvents;
 		bool mKeyPassedOn;
+		bool mReopening;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -152,13 +153,31 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x102, e.KeyChar);
 			EditWindowMessage?.Invoke(this, msg);
 			e.Handled |= msg.cancel || (mReadOnly && (e.KeyChar == '\b' || !char.IsControl(e.KeyChar)));
+			// A character typed is typing too: Mono's box hands on the characters of its edit, not always its key downs.
+			mTyping = !e.Handled;
 			base.OnKeyPress(e);
+		}
+
+		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
+		// once its list is open (with no items, in place of opening it): the list opens again on the changed items.
+		protected override void OnDropDown(EventArgs e)
+		{
+			int count = mItems.Count;
+			base.OnDropDown(e);
+			if (mItems.Count != count && !mReopening)
+			{
+				mReopening = true;
+				DroppedDown = false;
+				DroppedDown = true;
+				mReopening = false;
+			}
 		}
 
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
-			if (mTyping && SelectedIndex == mLastIndex)
+			// Typing over a picked item's text leaves no item selected.
+			if (mTyping && (SelectedIndex == mLastIndex || SelectedIndex < 0))
 				RaiseChanged(1);
 		}
 
@@ -212,17 +231,19 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				e.Graphics.DrawLine(SystemPens.GrayText, e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Top);
 		}
 
-		// The edit window's focus messages (WM_SETFOCUS, WM_KILLFOCUS) reach the control as EditWindowMessage.
+		// The edit window (the DropDown style's) tells of getting and losing the focus (WM_SETFOCUS, WM_KILLFOCUS) as EditWindowMessage.
 		protected override void OnGotFocus(EventArgs e)
 		{
 			Remember();
 			base.OnGotFocus(e);
-			EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x7, 0));
+			if (Style == ComboBoxStyles.DropDown)
+				EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x7, 0));
 		}
 
 		protected override void OnLostFocus(EventArgs e)
 		{
-			EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x8, 0));
+			if (Style == ComboBoxStyles.DropDown)
+				EditWindowMessage?.Invoke(this, new _TSComboBoxEvents_EditWindowMessageEvent(0x8, 0));
 			base.OnLostFocus(e);
 		}
 
