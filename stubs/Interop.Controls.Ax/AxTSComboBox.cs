@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 
@@ -21,6 +22,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mInKeyDown;
 		bool mInKeyEvents;
 		bool mKeyPassedOn;
+		bool mFromWrapper;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -119,7 +121,12 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			RefreshItems();
 		}
 
-		// A handler that passes the key on to the wrapper (base.OnKeyDown) gets no second pair of events.
+		// The box's own list keys (arrows, pages, Home, End; Return and Esc close an open list): Mono's ComboBox handles
+		// them in a handler of its KeyDown event.
+		static readonly MethodInfo listKeyDown = typeof(ComboBox).GetMethod("OnKeyDownCB", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		// A handler that passes the key on to the wrapper (base.OnKeyDown) gets no second pair of events. A key the
+		// wrapper passed on (DefWndProc) raises the wrapper's KeyDown only when a handler passes it on.
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			if (mInKeyEvents)
@@ -143,7 +150,9 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			}
 			e.Handled |= msg.cancel;
 			mTyping = !e.Handled;
-			if (!mKeyPassedOn)
+			if (mFromWrapper && !mKeyPassedOn)
+				listKeyDown?.Invoke(this, new object[] { this, e });
+			else if (!mKeyPassedOn)
 				base.OnKeyDown(e);
 		}
 
@@ -266,18 +275,19 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 
 		// The control's own window procedure: a key down, at its window or passed on by its wrapper after preprocessing
 		// (DefWndProc, in place of WndProc), reaches the box's key handling (KeyDownEvent, EditWindowMessage) and its
-		// edit window once.
+		// edit window once; passed on, it skips the wrapper's own window procedure and so its KeyDown.
 		protected override void DefWndProc(ref Message m)
 		{
 			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
-				HandleKeyDown(ref m);
+				HandleKeyDown(ref m, true);
 			else
 				base.DefWndProc(ref m);
 		}
 
-		void HandleKeyDown(ref Message m)
+		void HandleKeyDown(ref Message m, bool fromWrapper)
 		{
 			mInKeyDown = true;
+			mFromWrapper = fromWrapper;
 			try
 			{
 				base.WndProc(ref m);
@@ -285,6 +295,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			finally
 			{
 				mInKeyDown = false;
+				mFromWrapper = false;
 			}
 		}
 
@@ -292,7 +303,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		{
 			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
 			{
-				HandleKeyDown(ref m);
+				HandleKeyDown(ref m, false);
 				return;
 			}
 			if (m.Msg == WM_CONTEXTMENU)
