@@ -20,10 +20,14 @@ namespace Host
 			selected = new ToolStripStatusLabel(), messages = new ToolStripStatusLabel(), files = new ToolStripStatusLabel();
 		readonly ToolStripProgressBar progress = new ToolStripProgressBar();
 		readonly string projectPath;
+		// The sequence file given after the project, open as the editor holds a file whose messages pane this is.
+		readonly FileHolder openFile;
 
-		public AnalyzerHost(string projectPath)
+		public AnalyzerHost(string projectPath, string sequenceFilePath = null)
 		{
 			this.projectPath = projectPath;
+			if (sequenceFilePath != null)
+				openFile = new FileHolder(Program.Engine.GetSequenceFileEx(System.IO.Path.GetFullPath(sequenceFilePath), 0, TypeConflictHandlerTypes.ConflictHandler_Prompt), new HostApplication(Program.Engine));
 			Text = "Analyzer";
 			Width = 1000;
 			Height = 700;
@@ -39,7 +43,7 @@ namespace Host
 				new ToolStripMenuItem("E&xit", null, delegate { Close(); }) });
 			ToolStripMenuItem analyze = new ToolStripMenuItem("&Analyze");
 			analyze.DropDownItems.AddRange(new ToolStripItem[] {
-				new ToolStripMenuItem("&Start", null, delegate { Manager.StartAnalysis(); }),
+				new ToolStripMenuItem("&Start", null, delegate { Manager.StartAnalysis(openFile == null ? null : openFile.FileObject); }),
 				new ToolStripMenuItem("S&top", null, delegate { Manager.StopAnalysis(); }),
 				new ToolStripMenuItem("A&bort", null, delegate { Manager.AbortAnalysis(); }),
 				new ToolStripMenuItem("&Report...", null, delegate { Manager.GenerateReport(); }),
@@ -67,7 +71,7 @@ namespace Host
 				Options.Initialize();
 				Rules.Initialize();
 				Summary.Initialize();
-				Messages.Initialize(this);
+				Messages.Initialize(this, openFile);
 				Manager.FilesControl = Files;
 				Manager.OptionsControl = Options;
 				Manager.RulesControl = Rules;
@@ -75,7 +79,18 @@ namespace Host
 				Manager.MessagesControl = Messages;
 				Manager.InitializeMruFileList(FileMenu, beforeMru);
 				Manager.StatusUpdated += delegate { UpdateStatusBar(); };
-				Manager.ProjectChanged += delegate { UpdateStatusBar(); };
+				Manager.ProjectChanged += delegate
+				{
+					if (openFile != null && Manager.Project != null)
+						Messages.InitializeMessagesToIgnoreInSequenceFile();
+					UpdateStatusBar();
+				};
+				// The editor reads the file's ignored messages again once the pane changed them in the file.
+				Messages.ModifiedSequenceFiles += delegate
+				{
+					if (openFile != null)
+						Messages.UpdateForSequenceFileChange();
+				};
 				Messages.ConfigureRule += delegate(object sender, ConfigureRuleEventArgs e)
 				{
 					tabs.SelectedIndex = 2;
@@ -124,7 +139,8 @@ namespace Host
 
 		public ITSFileHolder OpenAndPrepareToEditSequenceFile(string sequenceFilePath, string undoItemDescription, out UndoItemCreator undoItemCreator)
 		{
-			FileHolder holder = new FileHolder(Program.Engine.GetSequenceFileEx(sequenceFilePath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt));
+			FileHolder holder = openFile != null && string.Equals(openFile.FilePath, sequenceFilePath, System.StringComparison.OrdinalIgnoreCase) ? openFile
+				: new FileHolder(Program.Engine.GetSequenceFileEx(sequenceFilePath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt), null);
 			PrepareToEditSequenceFile(holder, undoItemDescription, out undoItemCreator);
 			return holder;
 		}
@@ -141,16 +157,16 @@ namespace Host
 			undoItemCreator.EndEdit();
 			sequenceFileHolder.FileObject.WriteFile(WriteFileFormat.CurrentVersion);
 			FileHolder holder = sequenceFileHolder as FileHolder;
-			if (holder != null)
+			if (holder != null && holder != openFile)
 				Program.Engine.ReleaseSequenceFileEx(holder.File, 0);
 		}
 
-		// Holds a sequence file the host opened on the analyzer's behalf.
+		// Holds a sequence file the host opened on the analyzer's behalf (with the application, the file the editor holds open).
 		sealed class FileHolder : FileHolderBase
 		{
 			public readonly SequenceFile File;
 
-			public FileHolder(SequenceFile file) : base(null, null)
+			public FileHolder(SequenceFile file, ITSApplication application) : base(application, null)
 			{
 				File = file;
 			}

@@ -139,10 +139,10 @@ namespace Host
 					default: return 2;
 				}
 			}),
-			Row("analyzer", "[project.tsaproj]: the analyzer window, on the project if one is named", a =>
+			Row("analyzer", "[project.tsaproj [file.seq]]: the analyzer window, on the project if one is named; with a sequence file, its messages as the editor's pane of that file shows them, and Start analyzes that file", a =>
 			{
 				AnalyzerUI.Utilities.Initialize();
-				Application.Run(new AnalyzerHost(a.Length > 0 ? a[0] : null));
+				Application.Run(new AnalyzerHost(a.Length > 0 ? a[0] : null, a.Length > 1 ? a[1] : null));
 				AnalyzerUI.Utilities.Uninitialize();
 				return 0;
 			}),

@@ -167,10 +167,11 @@ namespace DragonNet
         ToolTipValue_Normal = ToolTipValue,
         ToolTipValue_ShowAtCursor = 3,
         /// <summary>
-        /// The value as drawn in the grid: other spellings of RenderValue.
+        /// The value as drawn in the grid's cell: other spellings of RenderValue.
         /// </summary>
         ValueInGrid = RenderValue,
         DrawingValue = RenderValue,
+        DisplayValue_SubItem = RenderValue,
         /// <summary>
         /// Contexts that the grid never sets itself; callers ask for them when they need the bare
         /// item, its source name, or the text of a drop list entry.
@@ -178,7 +179,6 @@ namespace DragonNet
         ItemValue = 4,
         SourceName = 5,
         ListValue = 6,
-        DisplayValue_SubItem = 7,
         DisplayValue_GroupItem = 8
     }
 }

@@ -11,7 +11,27 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 {
 	class AnalysisStatusImpl : AnalysisStatus
 	{
-		public bool IsAnalyzing { get; set; }
+		bool mIsAnalyzing;
+		/// <summary>Set by the analysis thread once it has walked its files; the next read of IsAnalyzing, on the thread of the
+		/// caller that polls the status, ends the analysis there with Finish (null once the analysis has ended or was aborted).</summary>
+		public volatile bool Done;
+		public Action Finish;
+
+		public bool IsAnalyzing
+		{
+			get
+			{
+				if (mIsAnalyzing && Done && Finish != null)
+				{
+					Action finish = Finish;
+					Finish = null;
+					mIsAnalyzing = false;
+					finish();
+				}
+				return mIsAnalyzing;
+			}
+			set { mIsAnalyzing = value; }
+		}
 		public bool AnalysisStopped { get; set; }
 		public DateTime StartTime { get; set; }
 		public string LastStatusMessage { get; set; } = "";
@@ -464,66 +484,91 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		public void StartAnalysis(int options) { Run(null); }
 		public void StartFileAnalysis(PropertyObjectFile file) { Run(file); }
 
-		/// <summary>Analysis runs to its end before the call returns, so a stop or an abort finds nothing running.</summary>
+		/// <summary>A stop ends the analysis once the file being analyzed is done and keeps what it found; an abort waits for that
+		/// file too and drops what the analysis found.</summary>
 		public void StopAnalysis() { mStatus.AnalysisStopped = mStatus.IsAnalyzing; }
-		public void AbortAnalysis() { StopAnalysis(); }
+		public void AbortAnalysis()
+		{
+			AnalysisStatusImpl status = mStatus;
+			if (status.Finish == null)
+				return;
+			status.Finish = null;
+			status.AnalysisStopped = true;
+			mWorker.Join();
+			status.IsAnalyzing = false;
+			status.LastStatusMessage = "Aborted";
+		}
 
+		System.Threading.Thread mWorker;
+
+		/// <summary>Starts the analysis on a thread of its own, as the server does; the caller polls AnalysisStatus. What it found joins
+		/// the project's messages when the caller polls the status after the analysis thread is done: on the caller's thread, where
+		/// the UI reads the messages.</summary>
 		void Run(PropertyObjectFile onlyFile)
 		{
 			mRulesUsed = (RulesColl)Analyzer.Rules;
 			mRuleSet.ConformToRules();
-			mStatus = new AnalysisStatusImpl
+			AnalysisStatusImpl status = mStatus = new AnalysisStatusImpl
 			{
 				IsAnalyzing = true, StartTime = DateTime.Now, UserName = Environment.UserName, ComputerName = Environment.MachineName,
 				LastStatusMessage = "Analyzing",
 			};
 			StepsNotAnalyzed = 0;
 			Analysis analysis = new Analysis(this);
-			Engine engine = Analyzer.Engine;
 			List<string> analyzed = new List<string>();
-			try
+			Exception failure = null;
+			status.Finish = () =>
 			{
-				analysis.RunSystem(() =>
+				Merge(analysis.Found, onlyFile != null ? new[] { onlyFile.Path ?? "" } : status.AnalysisStopped ? analyzed.ToArray() : null);
+				mAnalyzedFiles = onlyFile == null ? analyzed : mAnalyzedFiles.Union(analyzed, StringComparer.OrdinalIgnoreCase).ToList();
+				IsModified = true;
+				status.ElapsedTime = (int)(DateTime.Now - status.StartTime).TotalSeconds;
+				status.LastStatusMessage = failure != null ? failure.Message : status.AnalysisStopped ? "Stopped" : "Completed";
+			};
+			mWorker = new System.Threading.Thread(() =>
+			{
+				try { Analyze(onlyFile, analysis, analyzed); }
+				catch (Exception e) { failure = e; }
+				status.Done = true;
+			}) { IsBackground = true, Name = "Analysis" };
+			mWorker.Start();
+		}
+
+		void Analyze(PropertyObjectFile onlyFile, Analysis analysis, List<string> analyzed)
+		{
+			Engine engine = Analyzer.Engine;
+			analysis.RunSystem(() =>
+			{
+				if (onlyFile != null)
 				{
-					if (onlyFile != null)
+					mStatus.NumberOfFilesToAnalyze = 1;
+					if (onlyFile is SequenceFile)
+						AnalyzeFile((SequenceFile)onlyFile, analysis, analyzed);
+					return;
+				}
+				PropertyObjectFile workspace;
+				List<string> files = CollectFiles(out workspace, analysis);
+				mStatus.NumberOfFilesToAnalyze = files.Count;
+				Action analyzeAll = () =>
+				{
+					foreach (string path in files)
 					{
-						mStatus.NumberOfFilesToAnalyze = 1;
-						if (onlyFile is SequenceFile)
-							AnalyzeFile((SequenceFile)onlyFile, analysis, analyzed);
-						return;
+						if (mStatus.AnalysisStopped)
+							break;
+						SequenceFile file;
+						try { file = engine.GetSequenceFileEx(path, 0, default(TypeConflictHandlerTypes)); }
+						catch (Exception e) { analysis.ReportFile(path, e.Message); continue; }
+						try { AnalyzeFile(file, analysis, analyzed); }
+						finally { engine.ReleaseSequenceFileEx(file, 0); }
 					}
-					PropertyObjectFile workspace;
-					List<string> files = CollectFiles(out workspace, analysis);
-					mStatus.NumberOfFilesToAnalyze = files.Count;
-					Action analyzeAll = () =>
-					{
-						foreach (string path in files)
-						{
-							if (mStatus.AnalysisStopped)
-								break;
-							SequenceFile file;
-							try { file = engine.GetSequenceFileEx(path, 0, default(TypeConflictHandlerTypes)); }
-							catch (Exception e) { analysis.ReportFile(path, e.Message); continue; }
-							try { AnalyzeFile(file, analysis, analyzed); }
-							finally { engine.ReleaseSequenceFileEx(file, 0); }
-						}
-					};
-					if (workspace != null)
-						analysis.Workspace(workspace, analyzeAll);
-					else
-						analyzeAll();
+				};
+				if (workspace != null)
+					analysis.Workspace(workspace, analyzeAll);
+				else
+					analyzeAll();
+				if (!mStatus.AnalysisStopped)
 					analysis.EngineFiles(this);
-				});
-			}
-			finally
-			{
-				mStatus.IsAnalyzing = false;
-				mStatus.ElapsedTime = (int)(DateTime.Now - mStatus.StartTime).TotalSeconds;
-				mStatus.LastStatusMessage = mStatus.AnalysisStopped ? "Stopped" : "Completed";
-			}
-			Merge(analysis.Found, onlyFile == null ? null : onlyFile.Path ?? "");
-			mAnalyzedFiles = onlyFile == null ? analyzed : mAnalyzedFiles.Union(analyzed, StringComparer.OrdinalIgnoreCase).ToList();
-			IsModified = true;
+			});
 		}
 
 		void AnalyzeFile(SequenceFile file, Analysis analysis, List<string> analyzed)
@@ -549,11 +594,11 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		}
 
 		/// <summary>Messages found again stay (a fixed one becomes active again), new ones are added as active, and active messages of
-		/// the analyzed files that were not found again become fixed. With onlyFilePath, only that file's messages are touched.</summary>
-		void Merge(List<AnalysisMessageImpl> found, string onlyFilePath)
+		/// the analyzed files that were not found again become fixed. With onlyFilePaths, only those files' messages are touched.</summary>
+		void Merge(List<AnalysisMessageImpl> found, string[] onlyFilePaths)
 		{
 			List<AnalysisMessageImpl> old = mMessages.List.Cast<AnalysisMessageImpl>()
-				.Where(m => onlyFilePath == null || string.Equals(m.FilePath, onlyFilePath, StringComparison.OrdinalIgnoreCase)).ToList();
+				.Where(m => onlyFilePaths == null || onlyFilePaths.Contains(m.FilePath, StringComparer.OrdinalIgnoreCase)).ToList();
 			foreach (AnalysisMessageImpl m in old)
 				m.IsCurrent = false;
 			foreach (AnalysisMessageImpl message in found)
@@ -605,6 +650,9 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			});
 			file.AsPropertyObject().SetValString(IgnoredMessagesProperty, PropertyOptions.PropOption_InsertIfMissing, new XElement("Messages", ignored.Select(m => m.ToXml())).ToString());
 			file.IncChangeCount();
+			// The file ignores it now: it leaves the project's messages.
+			mMessages.List.Remove(message);
+			IsModified = true;
 		}
 
 		/// <summary>The report: the project's messages as XML.</summary>

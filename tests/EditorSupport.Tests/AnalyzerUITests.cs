@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -44,6 +46,7 @@ namespace EditorSupport.Tests
 
 		public void Dispose()
 		{
+			hold = null;
 			Utilities.Uninitialize();
 			Directory.Delete(dir, true);
 			Exception failure = shownFailure;
@@ -52,16 +55,22 @@ namespace EditorSupport.Tests
 				throw new InvalidOperationException("A dialog action failed", failure);
 		}
 
+		/// <summary>While set, the rule module waits for it (5 s at most, then no more): an analysis in the background stays in its first file.</summary>
+		static System.Threading.ManualResetEventSlim hold;
+
 		/// <summary>The rule module of the test rule: the engine's syntax check of the step's precondition.</summary>
 		public static void CheckPrecondition(AnalysisContext context)
 		{
+			System.Threading.ManualResetEventSlim wait = hold;
+			if (wait != null && !wait.Wait(5000))
+				hold = null;
 			context.Utilities.AutomaticPropertyCheckingEnabled = false;
 			context.Utilities.ValidateExpression(((Step)context.Object).Precondition, context.Object, default(APILocations), null, 2);
 		}
 
-		static AnalyzerHost Show(string projectPath)
+		static AnalyzerHost Show(string projectPath, string sequenceFilePath = null)
 		{
-			AnalyzerHost host = new AnalyzerHost(projectPath);
+			AnalyzerHost host = new AnalyzerHost(projectPath, sequenceFilePath);
 			host.Show();
 			Application.DoEvents();
 			return host;
@@ -226,6 +235,94 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void StopEndsABackgroundAnalysisOfManyFilesAfterItsFileAndAbortDropsOne()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "many"));
+			for (int i = 0; i < 5; i++)
+				File.Copy(Path.Combine(dir, "a.seq"), Path.Combine(dir, "many", i + ".seq"));
+			File.WriteAllText(ProjectPath, "<AnalyzerProject><Directory Path=\"many\" AnalyzeSubDirectories=\"false\"/></AnalyzerProject>");
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				hold = new System.Threading.ManualResetEventSlim();
+				Menu(host, "&Start");
+				Assert.True(host.Manager.Project.AnalysisStatus.IsAnalyzing);
+				Menu(host, "S&top");
+				hold.Set();
+				while (host.Manager.IsAnalyzing)
+					Application.DoEvents();
+				host.UpdateStatusBar();
+				Assert.Equal("STOPPED_STATUS", host.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+				Assert.Equal(new[] { "0.seq" }, Array.ConvertAll(host.Manager.Project.AnalyzedFiles, Path.GetFileName));
+				AnalysisMessage message = host.Manager.Project.Messages.Cast<AnalysisMessage>().Single();
+				// With its fault mended the file's message would be fixed, but the analysis is aborted in that file (let go on while
+				// the abort waits for it).
+				File.WriteAllText(Path.Combine(dir, "many", "0.seq"), File.ReadAllText(Path.Combine(dir, "a.seq")).Replace("Locals.x &gt;", "2 &gt; 1"));
+				hold.Reset();
+				Menu(host, "&Start");
+				using (new System.Threading.Timer(delegate { hold.Set(); }, null, 300, System.Threading.Timeout.Infinite))
+					Menu(host, "A&bort");
+				Assert.False(host.Manager.IsAnalyzing);
+				Assert.False(host.Manager.Project.AnalysisStatus.IsAnalyzing);
+				Application.DoEvents();
+				Assert.Equal(MessageStatus.Active, message.Status);
+				Assert.Equal(1, host.Manager.Project.AnalyzedFiles.Length);
+			}
+		}
+
+		[Fact]
+		public void GivenASequenceFileTheRowShowsThatFilesMessagesAndAnalyzesIt()
+		{
+			string open = Path.Combine(dir, "open.seq");
+			File.Copy(Path.Combine(dir, "a.seq"), open);
+			using (AnalyzerHost host = Show(ProjectPath, open))
+			{
+				Menu(host, "&Start");
+				while (host.Manager.IsAnalyzing)
+					Application.DoEvents();
+				Assert.Equal(new[] { open }, host.Manager.Project.AnalyzedFiles);
+				Assert.Equal(open, host.Manager.Project.Messages.Cast<AnalysisMessage>().Single().Locations[0].FilePath);
+				DragonNet.WndPropertyPanel grid = Find<DragonNet.WndPropertyPanel>(host.Messages, "mMessagesDragon");
+				Assert.Equal(1, grid.GetNumberOfLines());
+				// Ignored in the file, the message shows among those the file ignores.
+				SelectAllMessages(host);
+				WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "known"; Find<Button>(form, "mOKButton").PerformClick(); });
+				MessagesMenu(host).MenuItems[3].PerformClick();
+				Assert.Equal(0, grid.GetNumberOfLines());
+				host.Messages.DisplayMode = DisplayMode.ShowingMessagesIgnoredBySequenceFile;
+				Assert.Equal(1, grid.GetNumberOfLines());
+				Assert.Contains("known", File.ReadAllText(open));
+			}
+		}
+
+		[Fact]
+		public void TheRulesTabShowsTheSeverityOfARuleLeftAtItsDefault()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				TabControl tabs = (TabControl)host.Rules.Parent.Parent;
+				Rectangle tab = tabs.GetTabRect(2);
+				PostedInput.Click(tabs, new Point(tab.Left + tab.Width / 2, tab.Top + tab.Height / 2));
+				Application.DoEvents();
+				Assert.Equal(2, tabs.SelectedIndex);
+				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
+				host.Rules.GotoRule("TEST_Precondition");
+				Assert.Equal(RuleSeverity.RuleSeverityDefault, host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").Severity);
+				// The severity cell of the rule's row, inside its edges and left of its drop-down button.
+				int column = rules.Columns.GetColumnIndexFromId(2), top = rules.Font.Height + 8 + (rules.SelectedRows.FirstSelectedRow - rules.ScrollPosition.Y) * rules.RowHeight;
+				Rectangle text = Rectangle.FromLTRB(rules.Columns.GetLeft(column) + 3, top + 3, rules.Columns.GetRight(column) - SystemInformation.VerticalScrollBarWidth - 3, top + rules.RowHeight - 3);
+				using (Bitmap image = new Bitmap(rules.Width, rules.Height))
+				{
+					rules.DrawToBitmap(image, new Rectangle(Point.Empty, rules.Size));
+					HashSet<Color> colors = new HashSet<Color>();
+					for (int x = text.Left; x < text.Right; x++)
+						for (int y = text.Top; y < text.Bottom; y++)
+							colors.Add(image.GetPixel(x, y));
+					Assert.True(colors.Count > 1, "the cell is blank");
+				}
+			}
+		}
+
+		[Fact]
 		public void ReportListsTheMessages()
 		{
 			using (AnalyzerHost host = Show(ProjectPath))
@@ -314,8 +411,8 @@ namespace EditorSupport.Tests
 				MessagesMenu(host).MenuItems[3].PerformClick();
 				PropertyObjectFile file = Program.Engine.GetSequenceFileEx(Path.Combine(dir, "a.seq"), 0, TypeConflictHandlerTypes.Prompt).AsPropertyObjectFile();
 				Assert.Equal("in file", host.Manager.Project.GetMessagesIgnoredInFile(file)[0].JustificationForIgnore);
-				SelectAllMessages(host);
-				MessagesMenu(host).MenuItems[2].PerformClick();
+				// The file ignores it now: it leaves the active messages at once.
+				Assert.Equal(0, Find<DragonNet.WndPropertyPanel>(host.Messages, "mMessagesDragon").GetNumberOfLines());
 				Assert.Equal(0, host.Manager.Project.Messages.Count);
 			}
 		}
@@ -445,6 +542,43 @@ namespace EditorSupport.Tests
 			Assert.Equal(RuleSettingType.RuleSettingTypeNumber, rule.RuleSettingDefinitions.Cast<RuleSettingDefinition>().Single().Type);
 			RuleSettingEnumeration enumeration = rule.Enumerations[0];
 			Assert.Equal(new[] { 0.0, 7.0 }, Enumerable.Range(0, enumeration.Items.Count).Select(i => enumeration.Items[i].Value));
+		}
+
+		[Fact]
+		public void ARuleSettingsDefaultIsScrolledToAndTypedInItsCell()
+		{
+			Rule rule = Utilities.Analyzer.NewRule("TEST_Default");
+			using (AnalyzerUI.RuleEditor.EditRuleDialog dialog = new AnalyzerUI.RuleEditor.EditRuleDialog())
+			{
+				dialog.Initialize(rule, false);
+				DragonNet.WndPropertyPanel settings = Find<DragonNet.WndPropertyPanel>(dialog, "mRuleSettingsDragon");
+				HScrollBar scroll = settings.Controls.OfType<HScrollBar>().Single();
+				Func<Point> defaultCell = () => new Point(settings.Columns.GetLeft(2) + 10, settings.Font.Height + 8 + settings.RowHeight / 2);
+				DialogResult result = PostedInput.ShowDialog(dialog,
+					() =>
+					{
+						Find<TabControl>(dialog, "mTabControl").SelectedIndex = 1;
+						Find<ComboBox>(dialog, "mConfigOptionsComboBox").SelectedIndex = 2;
+						Button add = Find<Button>(dialog, "mAddRuleSettingButton");
+						PostedInput.Click(add, new Point(add.Width / 2, add.Height / 2));
+					},
+					// A click on the scroll bar's track right of its thumb pages the grid to its last column.
+					() => PostedInput.Click(scroll, new Point(scroll.Width - scroll.Height - 2, scroll.Height / 2)),
+					() =>
+					{
+						Assert.True(settings.Columns.GetRight(2) <= settings.ClientSize.Width && settings.Columns.GetLeft(2) >= 0, "the default column is out of view");
+						PostedInput.Click(settings, defaultCell());
+					},
+					() => PostedInput.Press(settings, Keys.F2),
+					() => PostedInput.Press(settings.ActiveChildControl, Keys.End, Keys.Back, Keys.D5),
+					() => PostedInput.Press(settings.ActiveChildControl, Keys.Return),
+					() => PostedInput.Press(settings, Keys.F2),
+					() => PostedInput.Press(settings.ActiveChildControl, Keys.D7),
+					() => PostedInput.Press(settings.ActiveChildControl, Keys.Escape),
+					() => Find<Button>(dialog, "mOKButton").PerformClick());
+				Assert.Equal(DialogResult.OK, result);
+			}
+			Assert.Equal(5.0, rule.RuleSettingDefinitions.Cast<RuleSettingDefinition>().Single().DefaultValue);
 		}
 
 		[Fact]

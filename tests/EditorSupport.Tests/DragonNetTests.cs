@@ -183,6 +183,44 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void InADialogACellBeingEditedTakesReturnAndEscapeBeforeTheDialogsButtons()
+		{
+			Item model = NewModel();
+			using (Form form = new Form { ClientSize = new Size(400, 200) })
+			{
+				Panel panel = new Panel { Dock = DockStyle.Fill };
+				panel.Columns.Add("Name", 180, true, 0);
+				panel.Columns.Add("Value", 150, true, 1);
+				Button ok = new Button { Dock = DockStyle.Bottom, DialogResult = DialogResult.OK }, cancel = new Button { Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+				form.Controls.AddRange(new Control[] { panel, ok, cancel });
+				form.AcceptButton = ok;
+				form.CancelButton = cancel;
+				form.Load += delegate { panel.RootObject = new ItemData(model); };
+				Point fileGlobalsValue = new Point(200, panel.Font.Height + 8 + 2 * panel.RowHeight + panel.RowHeight / 2);
+				DialogResult result = PostedInput.ShowDialog(form,
+					() => PostedInput.Click(panel, fileGlobalsValue),
+					() => PostedInput.Press(panel, Keys.F2),
+					() => PostedInput.Press(panel.ActiveChildControl, Keys.End, Keys.D4),
+					() => PostedInput.Press(panel.ActiveChildControl, Keys.Return),
+					() =>
+					{
+						Assert.Equal("124", model.Children[2].Value);
+						Assert.False(panel.FocusedInputWindowIsEditing);
+						PostedInput.Press(panel, Keys.F2);
+					},
+					() => PostedInput.Press(panel.ActiveChildControl, Keys.End, Keys.D9),
+					() => PostedInput.Press(panel.ActiveChildControl, Keys.Escape),
+					() =>
+					{
+						Assert.Equal("124", model.Children[2].Value);
+						Assert.False(panel.FocusedInputWindowIsEditing);
+						PostedInput.Click(ok, new Point(5, 5));
+					});
+				Assert.Equal(DialogResult.OK, result);
+			}
+		}
+
+		[Fact]
 		public void ColumnHiddenInHeaderKeepsItsCellsButNotItsHeader()
 		{
 			using (Form form = new Form())
