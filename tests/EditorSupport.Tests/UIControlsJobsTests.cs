@@ -255,9 +255,8 @@ namespace EditorSupport.Tests
 				// The first key typed into the focused name cell opens its editor and is typed there too.
 				Press(host, Keys.A, Keys.B, Keys.C, Keys.Return);
 				Until(host, () => host.Find("Locals.abc") != null);
-				// A click on the value cell opens its list, where Green is picked; the list keeps Return, and the value is set as the view closes.
+				// A click on the value cell opens its editor, where Green is picked; Return sets it.
 				host.Invoke((Action)(() => Click(host, "Locals.color", 1, MouseButtons.Left)));
-				Press(host, Keys.Return);
 				host.Invoke((Action)(() =>
 				{
 					ComboBox list = (ComboBox)host.View.WndPropertyPanel.ActiveChildControl;
