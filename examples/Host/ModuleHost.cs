@@ -23,7 +23,7 @@ namespace Host
 			return cancelled ? 1 : 0;
 		}
 
-		// The adapter settings jobs: the dialog keeps its settings in the engine's adapter configuration.
+		// The adapter settings jobs: the dialog keeps its settings in the engine's adapter configuration file.
 		public static int Configure(Engine engine, string job)
 		{
 			bool cancelled;
@@ -33,6 +33,10 @@ namespace Host
 				ModuleUI.BLVConfigureDialog2020R2.Display(engine, out cancelled);
 			else
 				ModuleUI.PythonAdapterConfig.Display(engine, out cancelled);
+			// As the host saves a sequence file the dialog changed, it saves the adapter configuration file.
+			PropertyObjectFile config = engine.GetEngineConfigFile(PropertyObjectFileTypes.FileType_AdapterConfigFile);
+			if (config.IsModified)
+				config.WriteFile(WriteFileFormat.WriteFile_Xml);
 			Console.WriteLine(cancelled ? "cancelled" : "ok");
 			return cancelled ? 1 : 0;
 		}

@@ -366,11 +366,13 @@ namespace ModuleUI
 
         /// <summary>
         /// Clears the visible tree and refills it from the unfiltered copy using the current
-        /// SearchString. ProcessNodeItems must have run first, since both root nodes are
-        /// dereferenced here.
+        /// SearchString. Before ProcessNodeItems has run (nothing loaded: a .gll path not valid,
+        /// or the dialog not yet activated) there is nothing to filter.
         /// </summary>
         internal void RefreshView(bool needToSelectNode = true)
         {
+            if (RootNode == null)
+                return;
 
             mSelectModuleHelper.OnClearNodes();
 

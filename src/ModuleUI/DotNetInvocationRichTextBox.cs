@@ -231,8 +231,8 @@ namespace ModuleUI
         public bool ShowUnspecifiedValue
         {
             // Detected by comparing the plain text, so a CallText equal to the unspecified text
-            // reads as showing it.
-            get { return Text == mUnspecifiedValueText; }
+            // reads as showing it. Mono's RichTextBox ends the text it reads from RTF with a line break.
+            get { return Text.TrimEnd('\n') == mUnspecifiedValueText; }
             set 
             {
                 if (!value)

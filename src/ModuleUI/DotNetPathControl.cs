@@ -992,7 +992,8 @@ namespace ModuleUI
 		    }
 
 		    private void LostFocusHandler(object sender, EventArgs e) {
-			    if (!mOwner.Focused && !mPopup.Focused && !mPopup.ContainedControlFocused) {
+			    // Asks the window system: under Mono the control taking the focus is not yet Focused here.
+			    if (!mOwner.ContainsFocus && !mPopup.ContainsFocus) {
 				    mPopup.Hide();
 			    }
 		    }

@@ -822,11 +822,11 @@ namespace ModuleUI
                         return;
                     }
                     // mClassLongName and mClassDataName are out params; never overwrite them with empty strings.
-                    mLVAdapter.GetPropertiesForLabVIEWClass(nodeClass.Name, nodeClass.GenericType, mProjectPathControl.AbsolutePath, mClassPathControl.AbsolutePath, out mClassLongName, out mClassDataName, out labels, out names, out descriptions, out displayDocs, out uniqueIDs, out options);
+                    mLVAdapter.GetPropertiesForLabVIEWClass(nodeClass.Name, nodeClass.GenericType, mProjectPathControl.AbsolutePath, mClassPathControl.AbsolutePath, out mClassLongName, out mClassDataName, out labels, out names, out descriptions, out uniqueIDs, out displayDocs, out options);
                 }
                 else
                 {
-                    mLVAdapter.GetPropertiesForNodeClass(nodeClass, out labels, out names, out descriptions, out displayDocs, out uniqueIDs, out options);
+                    mLVAdapter.GetPropertiesForNodeClass(nodeClass, out labels, out names, out descriptions, out uniqueIDs, out displayDocs, out options);
                 }
 
                 if (labels != null)

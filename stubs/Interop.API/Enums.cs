@@ -426,9 +426,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		kFileType_TypePaletteFile = FileType_TypePaletteFile,
 		FileType_StationGlobalsFile = 2,
 		FileType_UsersFile = 3,
-		FileType_AdapterConfigFile = 4,
-		ConfigFileType = FileType_AdapterConfigFile,
-		PropObjFile_Config = FileType_AdapterConfigFile,
+		PathControlsFileType = 4,
 		PropObjFile_SequenceFileWithCallbacks = 5,
 		PropertyObjectFileType_Properties = 6,
 		PropertyObjectFileType_SeqEdUserSettings = 7,
@@ -436,7 +434,11 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropertyObjectFileType_UserInterface = 8,
 		kPropertyObjectFileType_NoSave = 9,
 		kPropertyObjectFileType_Workspace = 10,
-		PathControlsFileType = 11,
+		// The editor's Python adapter settings name the adapter configuration file by its number. Its file is named
+		// by the member Mono's ToString gives (of the three, the one declared in the middle).
+		ConfigFileType = 11,
+		FileType_AdapterConfigFile = ConfigFileType,
+		PropObjFile_Config = ConfigFileType,
 		peotUserDialogs = 12,
 	}
 

@@ -116,10 +116,29 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		{
 		}
 
-		public bool DisplayConsoleForInterpreterSessions { get; set; }
-		public PythonInterpreterSessionScopes InterpreterSessionScope { get; set; }
-		public string PythonVersion { get; set; } = "";
-		public string PythonVirtualEnvironmentPath { get; set; } = "";
+		// The settings are kept in the engine's adapter configuration file (its _AdapterCfg), where the editor keeps the
+		// other adapters' settings; the file is written when its changes are saved.
+		static PropertyObjectFile Config
+		{
+			get { return new EngineClass().GetEngineConfigFile(PropertyObjectFileTypes.FileType_AdapterConfigFile); }
+		}
+
+		static T Setting<T>(T fallback, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			return Store.Get(Config.Data, "_AdapterCfg._PythonAdp_" + name, fallback);
+		}
+
+		static void Keep(object value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			PropertyObjectFile config = Config;
+			Store.Put(config.Data, "_AdapterCfg._PythonAdp_" + name, value);
+			config.IncChangeCount();
+		}
+
+		public bool DisplayConsoleForInterpreterSessions { get { return Setting(false); } set { Keep(value); } }
+		public PythonInterpreterSessionScopes InterpreterSessionScope { get { return Setting(PythonInterpreterSessionScopes.PythonInterpreterSessionScope_Global); } set { Keep(value); } }
+		public string PythonVersion { get { return Setting(""); } set { Keep(value ?? ""); } }
+		public string PythonVirtualEnvironmentPath { get { return Setting(""); } set { Keep(value ?? ""); } }
 
 		// Search paths, modules and versions are Python's to tell, and no interpreter runs here.
 		public string[] GetPythonSearchPaths(string pythonVersion, string virtualEnvironmentPath) { throw Store.NotHere("Python " + pythonVersion); }

@@ -180,7 +180,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 					}
 		}
 
-		static readonly string[] fields = { "Parameters", "Params", "MemberType", "MemberType", "", "ClassName", "", "Static" };
+		static readonly string[] fields = { "Parameters", "Params", "MemberType", "MemberType", "MemberName", "MemberName", "", "ClassName", "", "Static" };
 
 		protected override string[] Fields
 		{

@@ -339,11 +339,12 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		LVNXGServerDev = 0,
 		LVNXGServerRTE = 1,
 	}
+	// The property node dialog converts these by value to and from its own directions (In, Out, Default).
 	public enum LabVIEWNodePropertyDirections
 	{
-		LabVIEWDefaultPropertyDirection = 0,
-		LabVIEWInPropertyDirection = 1,
-		LabVIEWOutPropertyDirection = 2,
+		LabVIEWInPropertyDirection = 0,
+		LabVIEWOutPropertyDirection = 1,
+		LabVIEWDefaultPropertyDirection = 2,
 	}
 	public enum LabVIEWParameterCategories
 	{
@@ -447,19 +448,19 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		PythonInterpreterSessionScope_PerExecution = 2,
 		PythonInterpreterSessionScope_PerThread = 3,
 	}
+	// The step panel reads its operation scope and type combos by position (the orders of EnumerationInfo's lists).
 	public enum PythonOperationScopes
 	{
-		PythonOpScopeClass = 0, PythonOperationScope_Class = 0,
-		PythonOpScopeModule = 1, PythonOperationScope_Module = 1,
+		PythonOpScopeModule = 0, PythonOperationScope_Module = 0,
+		PythonOpScopeClass = 1, PythonOperationScope_Class = 1,
 		PythonOperationScope_ClassInstance = 2, PythonOpScopeInstance = 2,
 	}
 	public enum PythonOperationTypes
 	{
-		PythonOperationType_CreateClassInstance = 0,
-		PythonOpInvokePrototype = 1,
-		PythonOpCallFunction = 2, PythonOperationType_CallMethod = 2,
-		PythonOperationType_GetAttribute = 3, PythonOpGetProperty = 3,
-		PythonOperationType_SetAttribute = 4, PythonOpSetProperty = 4,
+		PythonOperationType_CreateClassInstance = 0, PythonOpInvokePrototype = 0,
+		PythonOpCallFunction = 1, PythonOperationType_CallMethod = 1,
+		PythonOperationType_GetAttribute = 2, PythonOpGetProperty = 2,
+		PythonOperationType_SetAttribute = 3, PythonOpSetProperty = 3,
 	}
 	public enum PythonParameterCategories
 	{

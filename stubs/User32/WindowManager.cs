@@ -1,6 +1,6 @@
-// Stand-in for the Windows window manager's ShowWindow and SendMessage (user32.dll) under Mono: Mono's windows are
-// managed, so the native stand-in (stubs/native/user32.c) hands these calls to the handlers registered here when the
-// stand-ins load.
+// Stand-in for the Windows window manager's ShowWindow, SendMessage and BeginPaint (user32.dll) under Mono: Mono's
+// windows are managed, so the native stand-in (stubs/native/user32.c) hands these calls to the handlers registered here
+// when the stand-ins load.
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -30,6 +30,14 @@ namespace Stubs.User32
 		[DllImport("user32.dll")]
 		static extern void SetSendMessageHandler(SendMessageHandler handler);
 
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+		delegate void BeginPaintHandler(IntPtr hWnd);
+
+		static readonly BeginPaintHandler paintHandler = BeginPaint;
+
+		[DllImport("user32.dll")]
+		static extern void SetBeginPaintHandler(BeginPaintHandler handler);
+
 		[ModuleInitializer]
 		internal static void Register()
 		{
@@ -37,6 +45,24 @@ namespace Stubs.User32
 			{
 				SetShowWindowHandler(handler);
 				SetSendMessageHandler(sendHandler);
+				SetBeginPaintHandler(paintHandler);
+			}
+		}
+
+		// As on Windows, BeginPaint validates the window's update region: Mono's start and end of a paint of the window.
+		static void BeginPaint(IntPtr hWnd)
+		{
+			try
+			{
+				Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+				const BindingFlags internalStatic = BindingFlags.NonPublic | BindingFlags.Static;
+				var message = new object[] { Message.Create(hWnd, 0xF, IntPtr.Zero, IntPtr.Zero), hWnd, true };
+				object paint = xplatUI.GetMethod("PaintEventStart", internalStatic).Invoke(null, message);
+				xplatUI.GetMethod("PaintEventEnd", internalStatic).Invoke(null, new[] { message[0], hWnd, true, paint });
+			}
+			catch (Exception e)
+			{
+				Application.OnThreadException(e);
 			}
 		}
 

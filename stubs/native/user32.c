@@ -43,7 +43,11 @@ int GetSystemMetrics(int index)
 	}
 }
 
-HANDLE BeginPaint(HANDLE hWnd, void *ps) { return 0; }
+/* BeginPaint validates the window's update region, as on Windows: through the handler the stand-ins register, in
+ * Mono's window; else Mono paints the window again and again and paints nothing else. */
+static void (*beginPaint)(HANDLE);
+void SetBeginPaintHandler(void (*handler)(HANDLE)) { beginPaint = handler; }
+HANDLE BeginPaint(HANDLE hWnd, void *ps) { if (beginPaint) beginPaint(hWnd); return 0; }
 int EndPaint(HANDLE hWnd, void *ps) { return 1; }
 int InvertRect(HANDLE hdc, void *rect) { return 0; }
 int ShowScrollBar(HANDLE hWnd, int bar, int show) { return 1; }

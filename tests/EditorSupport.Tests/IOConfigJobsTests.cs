@@ -1,6 +1,9 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -102,6 +105,89 @@ namespace EditorSupport.Tests
 				Assert.True(location.SetStringValue(new DragonNet.TIWValueArgs(1), "PXI1Slot5"));
 			}));
 			Assert.Contains("value=\"PXI1Slot5\"", File.ReadAllText(seq));
+		}
+
+		[DllImport("libX11.so.6")]
+		static extern IntPtr XOpenDisplay(string name);
+		[DllImport("libX11.so.6")]
+		static extern int XFlush(IntPtr display);
+		[DllImport("libX11.so.6")]
+		static extern int XCloseDisplay(IntPtr display);
+		[DllImport("libXtst.so.6")]
+		static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, UIntPtr delay);
+		[DllImport("libXtst.so.6")]
+		static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, UIntPtr delay);
+
+		// A click of the pointer's left button on the middle of a control, as the X server delivers a user's.
+		static void Click(Control control)
+		{
+			Point at = (Point)control.Invoke((Func<Point>)(() => control.PointToScreen(new Point(control.Width / 2, control.Height / 2))));
+			IntPtr display = XOpenDisplay(null);
+			XTestFakeMotionEvent(display, -1, at.X, at.Y, UIntPtr.Zero);
+			XTestFakeButtonEvent(display, 1, true, UIntPtr.Zero);
+			XTestFakeButtonEvent(display, 1, false, UIntPtr.Zero);
+			XFlush(display);
+			XCloseDisplay(display);
+		}
+
+		// The first visible form that `which` accepts, waited for at most 10 s.
+		static Form WaitForForm(Func<Form, bool> which)
+		{
+			for (int i = 0; i < 50; i++, Thread.Sleep(200))
+				foreach (Form form in ModuleUIDialogTests.OpenForms())
+					if (form.Visible && which(form))
+						return form;
+			return null;
+		}
+
+		[Fact]
+		public void AfterTheEmptyNameMessageCancelEndsTheSessionDialog()
+		{
+			// The user erases the session's name and clicks OK: a message says the name can't be empty. The user clicks its OK,
+			// then the dialog's Cancel, which ends the dialog with the session as it was.
+			bool cancelled = false;
+			var watcher = new Thread(() =>
+			{
+				Form dialog = WaitForForm(f => f is NationalInstruments.TestStand.IOConfigurationUI.EditSessionInfoDialog);
+				try
+				{
+					dialog.Invoke((Action)(() =>
+					{
+						var panel = SeqEditSupportJobsTests.Find<DragonNet.WndPropertyPanel>(dialog, "mSessionInfoControl");
+						panel.StartEditing(0, 1);
+						((TextBox)panel.ActiveChildControl).Text = "";
+					}));
+					Click(SeqEditSupportJobsTests.Find<Button>(dialog, "mOKButton"));
+					Form message = WaitForForm(f => f != dialog);
+					Click(message.Controls.OfType<Button>().First());
+					for (int i = 0; i < 50 && message.Visible; i++)
+						Thread.Sleep(100);
+					Thread.Sleep(300);
+					Click(SeqEditSupportJobsTests.Find<Button>(dialog, "mCancelButton"));
+					for (int i = 0; i < 50 && !cancelled; i++, Thread.Sleep(100))
+						cancelled = !ModuleUIDialogTests.OpenForms().Contains(dialog);
+				}
+				catch (Exception)
+				{
+				}
+				// A dialog the clicks did not end is closed, so that the job returns and the test fails.
+				foreach (Form form in ModuleUIDialogTests.OpenForms())
+					try { form.BeginInvoke((Action)form.Close); } catch (Exception) { }
+			});
+			watcher.IsBackground = true;
+			watcher.Start();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(new StringWriter());
+			try
+			{
+				Assert.Equal(1, ModuleUIDialogTests.OnUiThread(() => Host.IOConfigHost.EditSession(Host.Program.Engine, seq, "FileGlobalDefaults.DMM1")));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+				watcher.Join();
+			}
+			Assert.True(cancelled);
 		}
 
 		[Fact]

@@ -51,11 +51,12 @@ namespace EditorSupport.Tests
 		// Runs a job on a UI thread of its own; once its dialog shows and the button is enabled (the dialog's background
 		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
 		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
-		// runner).
+		// runner); a failure of `act` closes the dialog and fails the test once the job has returned.
 		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
 			before.AddRange(OpenForms());
+			Exception failed = null;
 			var watcher = new Thread(() =>
 			{
 				try
@@ -79,8 +80,17 @@ namespace EditorSupport.Tests
 							dialog.Close();
 							return;
 						}
-						if (act != null)
-							act(dialog);
+						try
+						{
+							if (act != null)
+								act(dialog);
+						}
+						catch (Exception e)
+						{
+							failed = e;
+							dialog.Close();
+							return;
+						}
 						(found[0] as Button)?.PerformClick();
 					}));
 				}
@@ -97,6 +107,8 @@ namespace EditorSupport.Tests
 			finally
 			{
 				watcher.Join();
+				if (failed != null)
+					throw new Exception("in the dialog", failed);
 			}
 		}
 
@@ -292,12 +304,16 @@ namespace EditorSupport.Tests
 				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mModuleViewerAppPathControl").ComboBox.SetControlText("viewer");
 				Find<TextBox>(dialog, "mModuleViewerAppArgsTextBox").Text = "-r %ModulePath%";
 			}));
-			var adapter = (NationalInstruments.TestStand.Interop.AdapterAPI.PythonAdapter)Host.Program.Engine.GetAdapterByKeyName("Python Adapter");
-			Assert.Equal("3.11", adapter.PythonVersion);
-			Assert.Equal("venv", adapter.PythonVirtualEnvironmentPath);
-			var viewer = new ModuleUI.PythonModuleViewerSettingsFile(Host.Program.Engine);
-			Assert.Equal("viewer", viewer.ModuleViewerAppLocation);
-			Assert.Equal("-r %ModulePath%", viewer.ModuleViewerAppArguments);
+			// They are kept in the adapter configuration file, and the dialog shows them when it opens again.
+			string cfg = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Cfg", "FileType_AdapterConfigFile.xml"));
+			foreach (string setting in new[] { "PythonVersion\" type=\"String\" value=\"3.11\"", "PythonVirtualEnvironmentPath\" type=\"String\" value=\"venv\"",
+				"PyModuleViewerAppPath\" type=\"String\" value=\"viewer\"", "PyModuleViewerAppArguments\" type=\"String\" value=\"-r %ModulePath%\"" })
+				Assert.Contains("<Prop name=\"_PythonAdp_" + setting + " />", cfg);
+			string shown = null;
+			Assert.Equal(1, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "python-adapter"), "mCancelButton", dialog =>
+				shown = Find<Control>(dialog, "mPythonVersionComboBox").Text + " " + Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mVirtualEnvironmentPathControl").RelativePath + " " +
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(dialog, "mModuleViewerAppPathControl").RelativePath + " " + Find<TextBox>(dialog, "mModuleViewerAppArgsTextBox").Text));
+			Assert.Equal("3.11 venv viewer -r %ModulePath%", shown);
 		}
 
 		[Fact]
@@ -310,15 +326,22 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStep()
 		{
-			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its first property (Level, read and write: written by default), OK.
+			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its
+			// first property (Level, read and write: written by default), whose help shows, reads it (direction Out), OK.
+			string help = null;
 			string path = RunAndClick("property-node", "VI", "mOKButton", 0, dialog =>
 			{
 				Pick(dialog, "mNodeClassControl");
 				Find<Button>(dialog, "mSelectPropertyButton").PerformClick();
+				help = Find<Control>(dialog, "mPropertyDescriptionText").Text;
+				// The direction column (11) takes what its drop list holds.
+				Find<DragonNet.WndPropertyPanel>(dialog, "mSelectedPropertyDisplay").RootObject.GetChild(0).SetObjectValue(new DragonNet.TIWValueArgs(11),
+					NationalInstruments.TestStand.Interop.AdapterAPI.LabVIEWNodePropertyDirections.LabVIEWOutPropertyDirection);
 			});
+			Assert.Equal("Data type: Number. Level in volts that starts a record.", help);
 			string text = File.ReadAllText(path);
 			Assert.Contains("<Prop name=\"NodeClassDataName\" type=\"String\" value=\"ScopeTrigger\" />", text);
-			Assert.Contains("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />", text);
+			Assert.Matches("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />\\s*<Prop name=\"UniqueID\" type=\"String\" value=\"1101\" />\\s*<Prop name=\"Direction\" type=\"Number\" value=\"1\" />", text);
 		}
 
 		[Fact]
@@ -335,19 +358,43 @@ namespace EditorSupport.Tests
 		{
 			string project = SeqEditSupportTests.CopyExample("Math.lvproject");
 			string path = SequenceFile("LabVIEW NXG Adapter", "<Prop name=\"GVICall\" type=\"Container\"><Prop name=\"ProjectPath\" type=\"String\" value=\"" + Path.GetFileName(project) + "\"/></Prop>");
-			// Without a window manager the dialog is never activated (which loads the project): the user refreshes, picks, clicks OK.
-			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "nxg-select", path, "Call"), "mRefreshButton", dialog => dialog.BeginInvoke((Action)(() =>
+			// Without a window manager the dialog is never activated (which loads the project): the user types "S" in the search
+			// box and erases it, refreshes, and once the tree shows (it paints) types "Su", picks what it lists, Sub.gvi, and
+			// clicks OK.
+			bool listed = false;
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "nxg-select", path, "Call"), "mRefreshButton", dialog =>
 			{
-				var tree = (TreeView)dialog.Controls.Find("mNodeItemsTreeView", true)[0];
-				TreeNode[] sub = tree.Nodes.Find("Sub.gvi", true);
-				if (sub.Length == 0)
+				var search = Find<TextBox>(dialog, "mSearchTextBox");
+				Action<string, Keys> type = (text, key) =>
 				{
-					dialog.Close();
-					return;
-				}
-				tree.SelectedNode = sub[0];
-				((Button)dialog.Controls.Find("mOKButton", true)[0]).PerformClick();
-			}))));
+					search.Text = text;
+					typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(search, new object[] { new KeyEventArgs(key) });
+				};
+				type("S", Keys.S);
+				type("", Keys.Back);
+				var tree = Find<TreeView>(dialog, "mNodeItemsTreeView");
+				var painted = new ManualResetEvent(false);
+				tree.Paint += (sender, e) => painted.Set();
+				// A watcher waits (at most 10 s) for the tree to show, then the user goes on on the dialog's thread.
+				new Thread(() =>
+				{
+					painted.WaitOne(10000);
+					dialog.BeginInvoke((Action)(() =>
+					{
+						type("Su", Keys.U);
+						TreeNode[] sub = tree.Nodes.Find("Sub.gvi", true);
+						listed = painted.WaitOne(0) && sub.Length == 1 && tree.Nodes.Find("Add.gvi", true).Length == 0;
+						if (!listed)
+						{
+							dialog.Close();
+							return;
+						}
+						tree.SelectedNode = sub[0];
+						Find<Button>(dialog, "mOKButton").PerformClick();
+					}));
+				}) { IsBackground = true }.Start();
+			}));
+			Assert.True(listed);
 			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Math:Sub.gvi\" />", File.ReadAllText(path));
 			File.Delete(path);
 			File.Delete(project);
@@ -356,8 +403,13 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void NXG2020R2ModuleDialogTakesATypedModuleName()
 		{
+			// The user drops the module path's list down (the engine home's recent modules), then types a name.
 			string path = RunAndClick("nxg-module-2020r2", "GVI", "mOKButton", 0, dialog =>
-				((NationalInstruments.TestStand.SeqEdit.Support.PathControl)dialog.Controls.Find("mModuleQualifiedNamePathControl", true)[0]).ComboBox.SetControlText("Sub.gvi"));
+			{
+				var module = (NationalInstruments.TestStand.SeqEdit.Support.PathControl)dialog.Controls.Find("mModuleQualifiedNamePathControl", true)[0];
+				typeof(ComboBox).GetMethod("OnDropDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(module.ComboBox, new object[] { EventArgs.Empty });
+				module.ComboBox.SetControlText("Sub.gvi");
+			});
 			Assert.Contains("<Prop name=\"ModuleQualifiedName\" type=\"String\" value=\"Sub.gvi\" />", File.ReadAllText(path));
 		}
 
@@ -374,6 +426,28 @@ namespace EditorSupport.Tests
 			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Configure(Host.Program.Engine, "nxg-adapter-2020r2"), "mOKButton",
 				dialog => ((CheckBox)dialog.Controls.Find("mAutoBuildCheckBox", true)[0]).Checked = !autoBuild));
 			Assert.Equal(!autoBuild, adapter.AutoBuildComponentOutput);
+		}
+
+		[Fact]
+		public void PythonModuleDialogShowsACallOfAnInstancesMethodAndSavesThePickedScope()
+		{
+			// The step calls a method of a class instance (type CallMethod, scope ClassInstance: their lists' positions 1 and 2);
+			// the user sees them with the function and instance boxes enabled, then picks the next scope, Module (no class).
+			string path = SequenceFile("Python Adapter", "<Prop name=\"PythonCall\" type=\"Container\"><Prop name=\"OperationScope\" type=\"Number\" value=\"2\"/>" +
+				"<Prop name=\"OperationType\" type=\"Number\" value=\"1\"/></Prop>");
+			string shown = null;
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "python-module", path, "Call"), "mOKButton", dialog =>
+			{
+				shown = Find<ComboBox>(dialog, "mOperationTypeComboBox").SelectedIndex + " " + Find<ComboBox>(dialog, "mOperationScopeComboBox").SelectedIndex + " " +
+					Find<Control>(dialog, "mFunctionAndAttributeNameComboBox").Enabled + " " + Find<Control>(dialog, "mClassInstanceExpressionTextBox").Enabled;
+				Pick(dialog, "mOperationScopeComboBox");
+				shown += " " + Find<Control>(dialog, "mClassNameComboBox").Enabled;
+			}));
+			Assert.Equal("1 2 True True False", shown);
+			string file = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"OperationScope\" type=\"Number\" value=\"0\" />", file);
+			Assert.Contains("<Prop name=\"OperationType\" type=\"Number\" value=\"1\" />", file);
+			File.Delete(path);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.SeqEdit.Support;
@@ -7,8 +8,8 @@ using Xunit;
 
 namespace EditorSupport.Tests
 {
-	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's Log column, the 2020R2
-	/// NXG panel on a step whose module names a project only.</summary>
+	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's member list and Log
+	/// column, the 2020R2 NXG panel on a step whose module names a project only.</summary>
 	public class ModuleUIHostTests
 	{
 		[Fact]
@@ -37,6 +38,30 @@ namespace EditorSupport.Tests
 			Assert.Contains((AdditionalResult)parameter.GetPropertyObject("AdditionalResults.Input", 0), logged);
 			Assert.Equal(CheckedStates.CS_True, new LogPropertySpecifier().GetValue(parameter));
 			Assert.Equal(CheckedStates.CS_False, new LogPropertySpecifier().GetValue(call.GetPropertyObject("Params[0]", 0)));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AClickInTheEmptyInvocationShowsTheMembersAndATypedCallTakesOne()
+		{
+			// On the step Net (System.Uri) the user clicks the empty invocation box, types "E", and picks a member of the list.
+			bool listed = false;
+			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mOKButton", 0, dialog =>
+			{
+				const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				var text = (ModuleUI.DotNetInvocationRichTextBox)dialog.Controls.Find("mInvocationRichTextBox", true)[0];
+				text.Focus();
+				typeof(Control).GetMethod("OnMouseDown", hidden).Invoke(text, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+				listed = invocation.MemberListVisible;
+				typeof(ModuleUI.DotNetInvocationControl).GetMethod("mInvocationRichTextBox_PreviewKeyDown", hidden).Invoke(invocation, new object[] { text, new PreviewKeyDownEventArgs(Keys.E) });
+				text.SelectedText = "E";
+				// The grid shows the new call's row.
+				dialog.Controls.Find("mParametersPropertyPanel", true)[0].Refresh();
+				ModuleUIDialogTests.PickMember(invocation, "EscapeDataString(String stringToEscape) - String");
+			});
+			Assert.True(listed);
+			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"EscapeDataString(String stringToEscape) - String\" />", File.ReadAllText(path));
 			File.Delete(path);
 		}
 

@@ -27,7 +27,7 @@ namespace EditorSupport.Tests
 			string dir = Path.Combine(Path.GetTempPath(), "mui" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "Cfg"));
 			Environment.SetEnvironmentVariable("EDITOR_ENGINE_HOME", dir);
-			File.WriteAllText(Path.Combine(dir, "Cfg", "PathControlsFileType.xml"), "<PropertyObjectFile kind=\"PathControlsFileType\"><Prop name=\"\" type=\"Container\"><Prop name=\"Data\" type=\"Container\"><Prop name=\"_AdapterCfg\" type=\"Container\">" +
+			File.WriteAllText(Path.Combine(dir, "Cfg", "FileType_AdapterConfigFile.xml"), "<PropertyObjectFile kind=\"FileType_AdapterConfigFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Data\" type=\"Container\"><Prop name=\"_AdapterCfg\" type=\"Container\">" +
 				"<Prop name=\"_PythonAdp_PyModuleViewerAppPath\" type=\"String\" value=\"/usr/bin/viewer\"/><Prop name=\"_PythonAdp_PyModuleViewerAppArguments\" type=\"String\" value=\"\"/></Prop></Prop></Prop></PropertyObjectFile>");
 			Assert.Equal(Tuple.Create(0, "/usr/bin/viewer %ModulePath%"), Run("module-helpers", "py-viewer"));
 			Directory.Delete(dir, true);

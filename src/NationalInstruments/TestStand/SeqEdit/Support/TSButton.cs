@@ -173,6 +173,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             }
         }
 
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            // Mono takes the capture for a press after the focus change it makes; when that change showed a message box,
+            // whose loop took the release, the press is over: no capture is kept for a release that won't come.
+            if (Control.MouseButtons == MouseButtons.None)
+                Capture = false;
+            else
+                base.OnMouseDown(e);
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
