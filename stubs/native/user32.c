@@ -1,7 +1,7 @@
 /* Stand-in for the Windows window manager (user32.dll), which Mono on Linux lacks: the calls that
  * src/Win32Interop/WindowsFunction.cs declares. Mono's WinForms keeps its own windows, focus, menus and
  * scroll bars, so here no native window exists: queries about one answer "none", and requests to change one
- * are accepted and leave Mono's windows as they are, but for ShowWindow, SendMessage and PostMessage. */
+ * are accepted and leave Mono's windows as they are, but for ShowWindow, SendMessage, PostMessage and BeginPaint. */
 #include <dlfcn.h>
 #include <stdint.h>
 
@@ -47,7 +47,11 @@ int GetSystemMetrics(int index)
 	}
 }
 
-HANDLE BeginPaint(HANDLE hWnd, void *ps) { return 0; }
+/* BeginPaint validates the window's update region, as on Windows: through the handler the stand-ins register, in
+ * Mono's window; else Mono paints the window again and again and paints nothing else. */
+static void (*beginPaint)(HANDLE);
+void SetBeginPaintHandler(void (*handler)(HANDLE)) { beginPaint = handler; }
+HANDLE BeginPaint(HANDLE hWnd, void *ps) { if (beginPaint) beginPaint(hWnd); return 0; }
 int EndPaint(HANDLE hWnd, void *ps) { return 1; }
 int InvertRect(HANDLE hdc, void *rect) { return 0; }
 int ShowScrollBar(HANDLE hWnd, int bar, int show) { return 1; }
