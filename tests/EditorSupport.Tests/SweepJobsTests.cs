@@ -375,28 +375,6 @@ namespace EditorSupport.Tests
 			Assert.Matches("<Prop name=\"Settings\"[^>]*>\\s*<Prop name=\"Voltage\" type=\"Number\" value=\"7.5\"", step);
 		}
 		[Fact]
-		public void SweepLoopValuesExportToCsvFromTheGenerateDialog()
-		{
-			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
-			Script("sweep-loop", "Sweep", next =>
-			{
-				Form sweep = next(f => Has(f, "mGenerateParameterValuesButton"));
-				Click(sweep, "mGenerateParameterValuesButton");
-				Form generate = next(f => Has(f, "mExportButton"));
-				generate.Invoke((Action)(() => Find<Control>(generate, "mPathComboBox").Text = csv));
-				Click(generate, "mExportButton");
-				// Export complete: the question whether to open the file.
-				Form done = next(f => f.GetType().Name == "MessageBoxForm");
-				done.Invoke((Action)(() => done.DialogResult = DialogResult.No));
-				Click(generate, "mCloseButton");
-				Closed(generate);
-				Click(sweep, "mOKButton");
-			});
-			string[] lines = File.ReadAllLines(csv);
-			File.Delete(csv);
-			Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" }, lines.Skip(lines.Length - 11));
-		}
-		[Fact]
 		public void SweepLoopValuesExportedToCsvImportBackToTheSameParameters()
 		{
 			string csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
@@ -417,9 +395,9 @@ namespace EditorSupport.Tests
 				Closed(generate);
 				Click(sweep, "mOKButton");
 			});
-			string header = File.ReadLines(csv).First();
+			string[] lines = File.ReadAllLines(csv);
 			File.Delete(csv);
-			Assert.Equal("Voltage,Voltage_1", header);
+			Assert.Equal(new[] { "Voltage,Voltage_1" }.Concat(Enumerable.Range(0, 11).Select(i => i + "," + i)), lines);
 			// Each column streams into the parameter it came from.
 			string sweep = text.Substring(text.IndexOf("<Prop name=\"Sweep\""));
 			int first = sweep.IndexOf("<Prop name=\"Voltage\" type=\"Container\""), second = sweep.IndexOf("<Prop name=\"Voltage_1\" type=\"Container\""), end = sweep.IndexOf("\"EnabledTestVectors\"");
