@@ -562,26 +562,37 @@ namespace EditorSupport.Tests
 			string path = WithWorkbook("Limits", "Sequence[\"MainSequence\"].Locals.Gain,4");
 			File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "Limits.csv"), "Property,Value\r\nFileGlobals.Limit,2.5\r\n");
 			double[] values = null;
-			// A message box in place of the preview (the differ refusing the files) is closed, so the job returns.
-			new System.Threading.Thread(() =>
+			// A message box in place of the preview (the differ refusing the files) is closed, so the job returns; the watch
+			// ends with the job, else it closes a later test's message box.
+			bool returned = false;
+			var closer = new System.Threading.Thread(() =>
 			{
-				for (int i = 0; i < 200; i++, System.Threading.Thread.Sleep(50))
+				for (int i = 0; i < 200 && !returned; i++, System.Threading.Thread.Sleep(50))
 					foreach (Form box in ModuleUIDialogTests.OpenForms())
 						if (box.GetType().Name == "MessageBoxForm" && box.Visible)
 						{
 							box.BeginInvoke(new Action(box.Close));
 							return;
 						}
-			}) { IsBackground = true }.Start();
-			Assert.Equal("2", RunOnExample(true, "ImportPreviewForm", f =>
+			}) { IsBackground = true };
+			closer.Start();
+			try
 			{
-				try
+				Assert.Equal("2", RunOnExample(true, "ImportPreviewForm", f =>
 				{
-					PropertyObject copy = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject.AsPropertyObject();
-					values = new[] { copy.GetValNumber("FileGlobalDefaults.Limit", 0), copy.GetValNumber("Seq.MainSequence.Locals.Gain", 0) };
-				}
-				finally { f.Close(); }
-			}, "property-preview", path, "Load Limits"));
+					try
+					{
+						PropertyObject copy = ((NationalInstruments.TestStand.PropertyLoader.ImportPreviewForm)f).Preview.GetFileHolder(TSFileDiffer.Interop.DifferSourceFiles.secondDestination).FileObject.AsPropertyObject();
+						values = new[] { copy.GetValNumber("FileGlobalDefaults.Limit", 0), copy.GetValNumber("Seq.MainSequence.Locals.Gain", 0) };
+					}
+					finally { f.Close(); }
+				}, "property-preview", path, "Load Limits"));
+			}
+			finally
+			{
+				returned = true;
+				closer.Join();
+			}
 			Assert.Equal(new[] { 2.5, 4 }, values);
 		}
 
