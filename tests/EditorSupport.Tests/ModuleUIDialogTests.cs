@@ -49,9 +49,10 @@ namespace EditorSupport.Tests
 		}
 
 		// Runs a job on a UI thread of its own; once its dialog shows and the button is enabled (the dialog's background
-		// work done), lets `act` work on it, then clicks the button. The watcher closes a dialog without that button
-		// or whose button stays disabled, and keeps its failures to itself (a failure on another thread would end the
-		// runner); a failure of `act` closes the dialog and fails the test once the job has returned.
+		// work done), lets `act` work on it, then clicks the button. A button that the dialog disables again before the
+		// click (a refresh starting its background work anew) is waited for again. The watcher closes a dialog without
+		// that button or whose button stays disabled (20 s in all), and keeps its failures to itself (a failure on another
+		// thread would end the runner); a failure of `act` closes the dialog and fails the test once the job has returned.
 		internal static int RunAndClick(Func<int> job, string button, Action<Form> act = null)
 		{
 			var before = new System.Collections.Generic.List<Form>();
@@ -70,29 +71,37 @@ namespace EditorSupport.Tests
 								dialog = form;
 					}
 					Control[] found = (Control[])dialog.Invoke((Func<Control[]>)(() => dialog.Controls.Find(button, true)));
-					for (int i = 0; i < 100 && found.Length > 0 && !(bool)dialog.Invoke((Func<bool>)(() => found[0].Enabled)); i++)
-						Thread.Sleep(200);
-					Thread.Sleep(300);
-					dialog.Invoke((Action)(() =>
+					var waited = System.Diagnostics.Stopwatch.StartNew();
+					bool done = false;
+					while (!done)
 					{
-						if (found.Length == 0 || !found[0].Enabled)
+						while (found.Length > 0 && waited.ElapsedMilliseconds < 20000 && !(bool)dialog.Invoke((Func<bool>)(() => found[0].Enabled)))
+							Thread.Sleep(200);
+						Thread.Sleep(300);
+						dialog.Invoke((Action)(() =>
 						{
-							dialog.Close();
-							return;
-						}
-						try
-						{
-							if (act != null)
-								act(dialog);
-						}
-						catch (Exception e)
-						{
-							failed = e;
-							dialog.Close();
-							return;
-						}
-						(found[0] as Button)?.PerformClick();
-					}));
+							if (found.Length > 0 && !found[0].Enabled && waited.ElapsedMilliseconds < 20000)
+								return;
+							done = true;
+							if (found.Length == 0 || !found[0].Enabled)
+							{
+								dialog.Close();
+								return;
+							}
+							try
+							{
+								if (act != null)
+									act(dialog);
+							}
+							catch (Exception e)
+							{
+								failed = e;
+								dialog.Close();
+								return;
+							}
+							(found[0] as Button)?.PerformClick();
+						}));
+					}
 				}
 				catch (Exception)
 				{
