@@ -42,8 +42,12 @@ namespace Host
 				beforeMru, new ToolStripSeparator(),
 				new ToolStripMenuItem("E&xit", null, delegate { Close(); }) });
 			ToolStripMenuItem analyze = new ToolStripMenuItem("&Analyze");
+			ToolStripMenuItem start = new ToolStripMenuItem("&Start", null, delegate { Manager.StartAnalysis(openFile == null ? null : openFile.FileObject); });
+			// Start follows the manager's state, as the program's own menus do.
+			Manager.BeginAnalysis += delegate { start.Enabled = !Manager.IsAnalyzing; };
+			Manager.EndAnalysis += delegate { start.Enabled = !Manager.IsAnalyzing; };
 			analyze.DropDownItems.AddRange(new ToolStripItem[] {
-				new ToolStripMenuItem("&Start", null, delegate { Manager.StartAnalysis(openFile == null ? null : openFile.FileObject); }),
+				start,
 				new ToolStripMenuItem("S&top", null, delegate { Manager.StopAnalysis(); }),
 				new ToolStripMenuItem("A&bort", null, delegate { Manager.AbortAnalysis(); }),
 				new ToolStripMenuItem("&Report...", null, delegate { Manager.GenerateReport(); }),

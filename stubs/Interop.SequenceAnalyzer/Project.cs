@@ -501,11 +501,13 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 
 		System.Threading.Thread mWorker;
 
-		/// <summary>Starts the analysis on a thread of its own, as the server does; the caller polls AnalysisStatus. What it found joins
+		/// <summary>Starts the analysis on a thread of its own (none while one runs), as the server does; the caller polls AnalysisStatus. What it found joins
 		/// the project's messages when the caller polls the status after the analysis thread is done: on the caller's thread, where
 		/// the UI reads the messages.</summary>
 		void Run(PropertyObjectFile onlyFile)
 		{
+			if (mStatus.IsAnalyzing)
+				return;
 			mRulesUsed = (RulesColl)Analyzer.Rules;
 			mRuleSet.ConformToRules();
 			AnalysisStatusImpl status = mStatus = new AnalysisStatusImpl
@@ -528,7 +530,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			mWorker = new System.Threading.Thread(() =>
 			{
 				try { Analyze(onlyFile, analysis, analyzed); }
-				catch (Exception e) { failure = e; }
+				catch (Exception e) { failure = e; status.AnalysisStopped = true; }
 				status.Done = true;
 			}) { IsBackground = true, Name = "Analysis" };
 			mWorker.Start();
@@ -629,10 +631,23 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 				.Select(e => { AnalysisMessageImpl m = AnalysisMessageImpl.FromXml(Analyzer.Engine, e); m.FilePath = path; return m; }).ToList();
 		}
 
+		static void WriteIgnored(PropertyObjectFile file, IEnumerable<AnalysisMessage> ignored)
+		{
+			file.AsPropertyObject().SetValString(IgnoredMessagesProperty, PropertyOptions.PropOption_InsertIfMissing, new XElement("Messages", ignored.Select(m => ((AnalysisMessageImpl)m).ToXml())).ToString());
+			file.IncChangeCount();
+		}
+
+		/// <summary>The file's own list: a message removed from it is removed from the file.</summary>
+		class IgnoredInFile : MessagesColl, AnalysisMessages
+		{
+			public PropertyObjectFile File;
+			public new void Remove(int index) { base.Remove(index); WriteIgnored(File, List); }
+		}
+
 		/// <summary>The messages a sequence file ignores are kept in the file itself, as XML text in its AnalyzerIgnoredMessages property.</summary>
 		public AnalysisMessages GetMessagesIgnoredInFile(PropertyObjectFile file)
 		{
-			MessagesColl messages = new MessagesColl();
+			IgnoredInFile messages = new IgnoredInFile { File = file };
 			if (file != null)
 				messages.List.AddRange(ReadIgnored(file));
 			return messages;
@@ -648,8 +663,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 				RuleId = source.RuleId, Text = source.Text, Severity = source.Severity, Status = MessageStatus.Ignored, Lookup = source.Lookup,
 				JustificationForIgnore = justification ?? "", FilePath = file.Path ?? "",
 			});
-			file.AsPropertyObject().SetValString(IgnoredMessagesProperty, PropertyOptions.PropOption_InsertIfMissing, new XElement("Messages", ignored.Select(m => m.ToXml())).ToString());
-			file.IncChangeCount();
+			WriteIgnored(file, ignored);
 			// The file ignores it now: it leaves the project's messages.
 			mMessages.List.Remove(message);
 			IsModified = true;

@@ -270,6 +270,54 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void StartIsDisabledWhileAnAnalysisRunsAndTheRunEndsWithAllItsFiles()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "many"));
+			for (int i = 0; i < 3; i++)
+				File.Copy(Path.Combine(dir, "a.seq"), Path.Combine(dir, "many", i + ".seq"));
+			File.WriteAllText(ProjectPath, "<AnalyzerProject><Directory Path=\"many\" AnalyzeSubDirectories=\"false\"/></AnalyzerProject>");
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				ToolStripItem start = host.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Text == "&Start");
+				hold = new System.Threading.ManualResetEventSlim();
+				Menu(host, "&Start");
+				Assert.False(start.Enabled);
+				// Pressed again while the analysis runs, it does nothing.
+				Menu(host, "&Start");
+				hold.Set();
+				while (host.Manager.IsAnalyzing)
+					Application.DoEvents();
+				Assert.True(start.Enabled);
+				Assert.Equal(3, host.Manager.Project.AnalyzedFiles.Length);
+				Assert.Equal(3, host.Manager.Project.Messages.Cast<AnalysisMessage>().Count(m => m.Status == MessageStatus.Active));
+			}
+		}
+
+		[Fact]
+		public void AMessageDeletedFromTheFilesIgnoredListLeavesTheFileAndIsFoundAgain()
+		{
+			string open = Path.Combine(dir, "open.seq");
+			File.WriteAllText(open, File.ReadAllText(Path.Combine(dir, "a.seq")).Replace("</Prop></PropertyObjectFile>", "<Prop name=\"AnalyzerIgnoredMessages\" type=\"String\" value=\"" +
+				"&lt;Messages&gt;&lt;Message RuleId=&quot;TEST_Precondition&quot; Location=&quot;Seq[0].Main[0]&quot; Justification=&quot;known&quot;&gt;Unexpected end of expression.&lt;/Message&gt;&lt;/Messages&gt;\"/></Prop></PropertyObjectFile>"));
+			using (AnalyzerHost host = Show(ProjectPath, open))
+			{
+				host.Messages.DisplayMode = DisplayMode.ShowingMessagesIgnoredBySequenceFile;
+				DragonNet.WndPropertyPanel grid = Find<DragonNet.WndPropertyPanel>(host.Messages, "mMessagesDragon");
+				Assert.Equal(1, grid.GetNumberOfLines());
+				SelectAllMessages(host);
+				PostedInput.Press(grid, Keys.Delete);
+				Application.DoEvents();
+				Assert.Equal(0, grid.GetNumberOfLines());
+				Assert.DoesNotContain("known", File.ReadAllText(open));
+				Menu(host, "&Start");
+				while (host.Manager.IsAnalyzing)
+					Application.DoEvents();
+				Assert.Equal(MessageStatus.Active, host.Manager.Project.Messages.Cast<AnalysisMessage>().Single().Status);
+			}
+		}
+
+		[Fact]
 		public void GivenASequenceFileTheRowShowsThatFilesMessagesAndAnalyzesIt()
 		{
 			string open = Path.Combine(dir, "open.seq");
