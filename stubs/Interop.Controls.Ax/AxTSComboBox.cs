@@ -190,20 +190,39 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				RaiseChanged(1);
 		}
 
-		// Text set in code raises Changed with no flags, as the control does (TSComboBox.SetText guards against it).
+		// Text or SelectedIndex set in code raises Changed with no flags, as the control does (TSComboBox.SetText and
+		// SetSelectedIndex guard against it); a Text that selects an item raises it once, as the selection.
 		public override string Text
 		{
 			get { return base.Text; }
 			set
 			{
 				string old = base.Text;
+				int index = base.SelectedIndex;
 				base.Text = value;
-				if (!mRaising && !mTyping && old != base.Text)
-				{
-					Changed?.Invoke(this, new _TSComboBoxEvents_ChangedEvent(0));
-					Remember();
-				}
+				if (old != base.Text && index == base.SelectedIndex)
+					ChangedInCode();
 			}
+		}
+
+		public override int SelectedIndex
+		{
+			get { return base.SelectedIndex; }
+			set
+			{
+				int old = base.SelectedIndex;
+				base.SelectedIndex = value;
+				if (old != base.SelectedIndex)
+					ChangedInCode();
+			}
+		}
+
+		void ChangedInCode()
+		{
+			if (mRaising || mTyping)
+				return;
+			Changed?.Invoke(this, new _TSComboBoxEvents_ChangedEvent(0));
+			Remember();
 		}
 
 		protected override void OnSelectionChangeCommitted(EventArgs e)
@@ -263,7 +282,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				return;
 			if (SelectedIndex >= 0 && !mItems[SelectedIndex].IsSelectable)
 			{
-				SelectedIndex = mLastIndex;
+				base.SelectedIndex = mLastIndex;
 				return;
 			}
 			mRaising = true;

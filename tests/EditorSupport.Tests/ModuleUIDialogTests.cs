@@ -176,12 +176,14 @@ namespace EditorSupport.Tests
 			return path;
 		}
 
-		// Picks the next item of a combo box on the dialog as the user does.
+		// Picks the next item of a combo box on the dialog as the user does, as Mono's list does on a click: it selects the item
+		// (not through SelectedIndex, a selection in code) and raises SelectionChangeCommitted.
 		static void Pick(Form dialog, string comboBox)
 		{
+			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 			var box = (ComboBox)dialog.Controls.Find(comboBox, true)[0];
-			box.SelectedIndex = (box.SelectedIndex + 1) % box.Items.Count;
-			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+			typeof(ComboBox).GetMethod("SetSelectedIndex", hidden, null, new[] { typeof(int), typeof(bool) }, null).Invoke(box, new object[] { (box.SelectedIndex + 1) % box.Items.Count, false });
+			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", hidden).Invoke(box, new object[] { EventArgs.Empty });
 		}
 
 		// Clicks the member in the .NET invocation's member list, as the user does.
