@@ -335,7 +335,7 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStep()
+		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStepAndShowsThemWhenReopened()
 		{
 			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its
 			// first property (Level, read and write: written by default), whose help shows, reads it (direction Out), OK.
@@ -353,6 +353,9 @@ namespace EditorSupport.Tests
 			string text = File.ReadAllText(path);
 			Assert.Contains("<Prop name=\"NodeClassDataName\" type=\"String\" value=\"ScopeTrigger\" />", text);
 			Assert.Matches("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />\\s*<Prop name=\"UniqueID\" type=\"String\" value=\"1101\" />\\s*<Prop name=\"Direction\" type=\"Number\" value=\"1\" />", text);
+			// Reopened, it shows the class, the property and its direction: OK without a change keeps the step as it was.
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "property-node", path, "VI"), "mOKButton"));
+			Assert.Equal(text, File.ReadAllText(path));
 		}
 
 		[Fact]
