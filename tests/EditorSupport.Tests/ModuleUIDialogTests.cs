@@ -176,12 +176,14 @@ namespace EditorSupport.Tests
 			return path;
 		}
 
-		// Picks the next item of a combo box on the dialog as the user does.
+		// Picks the next item of a combo box on the dialog as the user does, as Mono's list does on a click: it selects the item
+		// (not through SelectedIndex, a selection in code) and raises SelectionChangeCommitted.
 		static void Pick(Form dialog, string comboBox)
 		{
+			const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 			var box = (ComboBox)dialog.Controls.Find(comboBox, true)[0];
-			box.SelectedIndex = (box.SelectedIndex + 1) % box.Items.Count;
-			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+			typeof(ComboBox).GetMethod("SetSelectedIndex", hidden, null, new[] { typeof(int), typeof(bool) }, null).Invoke(box, new object[] { (box.SelectedIndex + 1) % box.Items.Count, false });
+			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", hidden).Invoke(box, new object[] { EventArgs.Empty });
 		}
 
 		// Clicks the member in the .NET invocation's member list, as the user does.
@@ -333,7 +335,7 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStep()
+		public void PropertyNodeDialogPutsThePickedClassAndPropertyInTheStepAndShowsThemWhenReopened()
 		{
 			// The catalog is examples/Host/files/EngineHome/Cfg/PropertyNodes.xml: the user picks the Trigger class, selects its
 			// first property (Level, read and write: written by default), whose help shows, reads it (direction Out), OK.
@@ -351,6 +353,9 @@ namespace EditorSupport.Tests
 			string text = File.ReadAllText(path);
 			Assert.Contains("<Prop name=\"NodeClassDataName\" type=\"String\" value=\"ScopeTrigger\" />", text);
 			Assert.Matches("<Prop name=\"DataName\" type=\"String\" value=\"Level\" />\\s*<Prop name=\"UniqueID\" type=\"String\" value=\"1101\" />\\s*<Prop name=\"Direction\" type=\"Number\" value=\"1\" />", text);
+			// Reopened, it shows the class, the property and its direction: OK without a change keeps the step as it was.
+			Assert.Equal(0, RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "property-node", path, "VI"), "mOKButton"));
+			Assert.Equal(text, File.ReadAllText(path));
 		}
 
 		[Fact]
