@@ -220,8 +220,7 @@ namespace FileDifferUI
         /// </summary>
         private void mOKButton_Click(object sender, EventArgs e)
         {
-            // The OK button's designer DialogResult would close the form, so the result is set
-            // explicitly at the end. DialogResult.None keeps the dialog open when the path is
+            // The result is set at the end: DialogResult.None keeps the dialog open when the path is
             // rejected or the user declines to overwrite.
             DialogResult tempDialogResult = DialogResult.OK;
             string reportPath = mReportPathText.Text;
@@ -493,7 +492,6 @@ namespace FileDifferUI
             mCancelButton.Text = "CANCEL";
             mCancelButton.UseVisualStyleBackColor = true;
             mOKButton.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-            mOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             mOKButton.Location = new System.Drawing.Point(450, 477);
             mOKButton.Name = "mOKButton";
             mOKButton.Size = new System.Drawing.Size(75, 23);

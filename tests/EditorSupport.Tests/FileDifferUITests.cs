@@ -299,6 +299,45 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ReportOptionsStayOpenAfterAPathTheyRefuse()
+		{
+			string report = Path.Combine(dir, "report");
+			string caption = null;
+			using (DifferHost host = Diff(Seq("a.seq", 41), Seq("b.seq", 42)))
+			{
+				Answer<DifferReportOptionsForm>(host, options =>
+				{
+					// The user reads the refusal of a .txt report and presses its button.
+					Timer box = new Timer { Interval = 100 };
+					box.Tick += delegate
+					{
+						Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+						if (shown == null)
+							return;
+						box.Dispose();
+						caption = shown.Text;
+						All(shown).OfType<Button>().First().PerformClick();
+					};
+					box.Start();
+					SaveReport(options, report + ".txt");
+					// On a later tick of the dialog's loop the options are still there for the .xml report.
+					Answer<DifferReportOptionsForm>(host, again => SaveReport(again, report + ".xml"));
+				});
+				Click(host, "mGenerateReportToolButton");
+			}
+			Assert.Equal("DIFFER_APP_CAPTION", caption);
+			Assert.True(File.Exists(report + ".xml"));
+		}
+
+		// Picks the report's path in the file dialog of the options' browse button, then presses Save.
+		static void SaveReport(Form options, string path)
+		{
+			FileDialogs.Answer(path);
+			((Button)options.Controls.Find("mReportPathBrowseBtn", true).Single()).PerformClick();
+			((Button)options.Controls.Find("mOKButton", true).Single()).PerformClick();
+		}
+
+		[Fact]
 		public void LegendCountsTheChangesOfEachFile()
 		{
 			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42), Seq("b.seq", 41)))

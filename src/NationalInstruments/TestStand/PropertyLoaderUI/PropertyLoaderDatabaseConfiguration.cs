@@ -531,9 +531,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             int options = 1155;
             int filterIndex = 4100;
             var currentDirectory = string.Empty;
-            // This button's designer DialogResult is OK, so it is reset here to keep the form open
-            // after the file dialog.
-            DialogResult = DialogResult.None;
             var filterBuilder = new StringBuilder();
 
             //Filter for loading database files
@@ -569,9 +566,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             {
                     this.mConnectionString.Text = expression;
             }
-            // This button also has DialogResult OK in the designer, so it is reset to keep this
-            // form open after browsing.
-            DialogResult = DialogResult.None;
         }
 
         /// <summary>
@@ -732,9 +726,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// </summary>
         private void mBuildButton_Click(object sender, EventArgs e)
         {
-            // Build also has DialogResult OK in the designer, so this is reset to keep the form
-            // open.
-            DialogResult = DialogResult.None;
             string connStringTemp;
             // The builder always starts from an empty string, not from the text currently in the
             // box.
@@ -870,7 +861,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             {
                 TSMessageBox.Show(mEngine, MiscUtil.RString(mEngine, "PROPERTY_LOADER_STEP_TYPE", "DATABASE_STRING_EMPTY"), MiscUtil.RString(mEngine, "PROPERTY_LOADER_STEP_TYPE", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            DialogResult = System.Windows.Forms.DialogResult.None; //Keeps the dialog open, since this button's DialogResult would otherwise close it
 
         }
 
@@ -1040,7 +1030,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // mExpressionEditButton
             // 
             this.mExpressionEditButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.mExpressionEditButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mExpressionEditButton.Location = new System.Drawing.Point(433, 181);
             this.mExpressionEditButton.Name = "mExpressionEditButton";
             this.mExpressionEditButton.Size = new System.Drawing.Size(24, 24);
@@ -1051,7 +1040,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // mLoadButton
             // 
             this.mLoadButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.mLoadButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mLoadButton.Location = new System.Drawing.Point(433, 91);
             this.mLoadButton.Name = "mLoadButton";
             this.mLoadButton.Size = new System.Drawing.Size(24, 24);
@@ -1062,7 +1050,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // mBuildButton
             // 
             this.mBuildButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.mBuildButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mBuildButton.Location = new System.Drawing.Point(433, 151);
             this.mBuildButton.Name = "mBuildButton";
             this.mBuildButton.Size = new System.Drawing.Size(24, 24);
@@ -1113,7 +1100,6 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // mViewButton
             // 
             this.mViewButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.mViewButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mViewButton.Location = new System.Drawing.Point(433, 121);
             this.mViewButton.Name = "mViewButton";
             this.mViewButton.Size = new System.Drawing.Size(24, 24);

@@ -300,13 +300,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
                 // Set only on success, so NewPrototype stays null after a cancel or a failure.
                 mNewPrototype = xNewPrototype;
+                this.DialogResult = DialogResult.OK;
             }
             catch (Exception exception)
             {
                 MessageBox.Show(exception.Message);
-                // The OK button's DialogResult would close the form; None keeps it open after the
-                // error message.
-                this.DialogResult = DialogResult.None;
             }
         }
 
@@ -417,7 +415,6 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // mOKButton
             // 
             this.mOKButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.mOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mOKButton.Enabled = false;
             this.mOKButton.Location = new System.Drawing.Point(436, 403);
             this.mOKButton.Name = "mOKButton";

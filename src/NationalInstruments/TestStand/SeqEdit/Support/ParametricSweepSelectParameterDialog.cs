@@ -766,11 +766,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                         MessageBoxButtons.OKCancel);
                 if (result == DialogResult.Cancel)
                 {
-                    // The OK button has DialogResult set to OK, so resetting it to None here keeps
-                    // the dialog open after the user cancels the warning.
-                    DialogResult = DialogResult.None;
+                    // The dialog stays open after the user cancels the warning.
+                    return;
                 }
             }
+            DialogResult = DialogResult.OK;
         }
 
         private void mHelpButton_Click(object sender, EventArgs e)
@@ -916,7 +916,6 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // mOKButton
             //
             this.mOKButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.mOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mOKButton.Enabled = false;
             this.mOKButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.mOKButton.Location = new System.Drawing.Point(284, 5);
