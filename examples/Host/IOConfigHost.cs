@@ -46,7 +46,7 @@ namespace Host
 		{
 			IOConfiguration config;
 			if (!IOConfigurationManager.GetInstance(engine).TryGetIOConfiguration(configuration, out config))
-				return 3;
+				throw new ArgumentException("No configuration " + configuration);
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
 			using (var dialog = new IOConfigurationInfoDialog())
 			{
@@ -88,13 +88,11 @@ namespace Host
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
 			Step step = Program.FindStep(sequence, stepName);
-			if (step == null)
-				return 2;
 			if (configuration != null)
 			{
 				IOConfiguration config;
 				if (!IOConfigurationManager.GetInstance(engine).TryGetIOConfiguration(configuration, out config))
-					return 3;
+					throw new ArgumentException("No configuration " + configuration);
 				PropertyObject configurations = step.AsPropertyObject().GetPropertyObject("IOConfigurations", 0);
 				configurations.SetNumElements(1, 0);
 				configurations.SetPropertyObjectByOffset(0, 0, config.ToPropertyObject(engine));

@@ -21,7 +21,7 @@ namespace Host
 						case "delete": s.Delete(long.Parse(a[2]), long.Parse(a[3])); return 0;
 						case "replace": s.Replace(long.Parse(a[2]), long.Parse(a[3]), a[4]); return 0;
 						case "move": s.Move(long.Parse(a[2]), long.Parse(a[3]), long.Parse(a[4])); return 0;
-						default: return 2;
+						default: throw new System.ArgumentException("unknown edit: " + a[1]);
 					}
 			}),
 			Row("number", "<text> [numericFormat]: reads a number as the engine does and writes it in the format", a =>
@@ -29,7 +29,7 @@ namespace Host
 				var converter = new TestStandNumberConverter(Engine);
 				double number;
 				if (!converter.StringToNumber(a[0], out number, false))
-					return 1;
+					throw new System.FormatException("not a number: " + a[0]);
 				System.Console.WriteLine(converter.NumberToString(number, a.Length > 1 ? a[1] : "", false));
 				return 0;
 			}),
@@ -57,7 +57,9 @@ namespace Host
 					bool inserted = host.Pick(a[1]);
 					foreach (object step in host.Steps.Items)
 						System.Console.WriteLine(step);
-					return inserted ? 0 : 1;
+					if (!inserted)
+						throw new System.InvalidOperationException("not inserted: the file is read-only");
+					return 0;
 				}
 			}),
 			Row("property-loader", "sheets <workbook>", a =>
@@ -111,7 +113,7 @@ namespace Host
 					case "set": cfg.SetString(a[2], a[3]); break;
 					case "set-bool": cfg.SetBool(a[2], bool.Parse(a[3])); break;
 					case "add": cfg.InsertStringIntoArray(a[2], a[3], true, int.Parse(a[4])); break;
-					default: return 2;
+					default: throw new System.ArgumentException("unknown operation: " + a[1]);
 				}
 				file.WriteFile(NationalInstruments.TestStand.Interop.API.WriteFileFormat.CurrentVersion);
 				return 0;
@@ -136,7 +138,7 @@ namespace Host
 						System.Console.WriteLine((viewer.ModuleViewerAppLocation == "" ? viewer.PythonModuleViewerAppDefaultLocation : viewer.ModuleViewerAppLocation) + " " +
 							(viewer.ModuleViewerAppArguments == "" ? viewer.PythonModuleViewerAppDefaultArguments : viewer.ModuleViewerAppArguments));
 						return 0;
-					default: return 2;
+					default: throw new System.ArgumentException("unknown helper: " + a[0]);
 				}
 			}),
 			Row("analyzer", "[project.tsaproj [file.seq]]: the analyzer window, on the project if one is named; with a sequence file, its messages as the editor's pane of that file shows them, and Start analyzes that file", a =>

@@ -74,12 +74,10 @@ namespace Host
 		{
 			SequenceFile file;
 			Step step = Program.OpenStep(engine, a[0], a[1], out file);
-			if (step == null)
-				return 2;
 			UndoingEditManager editManager = new UndoingEditManager();
 			StepCollection steps = new StepCollection(new Selection(step), editManager);
 			if (steps.Modules == null)
-				return 2;
+				throw new ArgumentException("No module in step " + a[1]);
 			int result = 0;
 			for (int i = 2; i < a.Length; i++)
 			{

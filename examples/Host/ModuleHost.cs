@@ -13,8 +13,6 @@ namespace Host
 		{
 			SequenceFile file;
 			Step step = Program.OpenStep(engine, path, stepName, out file);
-			if (step == null)
-				return 2;
 			bool cancelled;
 			bool modified = Display(engine, job, file, step, out cancelled);
 			if (modified && !cancelled)

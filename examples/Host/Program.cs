@@ -22,16 +22,16 @@ namespace Host
 			return new Job { Name = name, Usage = usage, Run = run };
 		}
 
-		// The step of that name in the sequence's Main group, or null.
+		// The step of that name in the sequence's Main group.
 		internal static Step FindStep(Sequence sequence, string stepName)
 		{
 			for (int i = 0; i < sequence.GetNumSteps(StepGroups.StepGroup_Main); i++)
 				if (sequence.GetStep(i, StepGroups.StepGroup_Main).Name == stepName)
 					return sequence.GetStep(i, StepGroups.StepGroup_Main);
-			return null;
+			throw new ArgumentException("No step " + stepName);
 		}
 
-		// Opens the sequence file and finds the step of that name in its MainSequence (null when there is none).
+		// Opens the sequence file and finds the step of that name in its MainSequence.
 		internal static Step OpenStep(Engine engine, string path, string stepName, out SequenceFile file)
 		{
 			file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
@@ -86,7 +86,9 @@ namespace Host
 			{
 				while (e is System.Reflection.TargetInvocationException && e.InnerException != null)
 					e = e.InnerException;
-				Console.Error.WriteLine(args[0] + ": " + string.Join(" ", e.Message.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)));
+				// The row read past the arguments it was given: its usage tells what it takes.
+				string message = e is IndexOutOfRangeException && e.TargetSite?.Module == typeof(Program).Module ? "missing argument; usage: " + job.Name + " " + job.Usage : e.Message;
+				Console.Error.WriteLine(args[0] + ": " + string.Join(" ", message.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)));
 				return 1;
 			}
 		}

@@ -42,12 +42,12 @@ namespace Host
 				Steps.Items.Add(sequence.GetStep(i, StepGroups.StepGroup_Main).Name);
 		}
 
-		// Picks the named step type or template as a double click would; false if the palette lists no such item.
+		// Picks the named step type or template as a double click would; false if the palette does not insert it.
 		public bool Pick(string name)
 		{
 			TreeNode node = Find(Palette, name);
 			if (node == null)
-				return false;
+				throw new System.ArgumentException("the palette lists no " + name);
 			node.TreeView.SelectedNode = node;
 			return Palette.InsertSelectedItem();
 		}

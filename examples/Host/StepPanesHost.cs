@@ -65,8 +65,6 @@ namespace Host
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
 			Step step = Program.FindStep(sequence, stepName);
-			if (step == null)
-				return 2;
 			// The editor fills the engine's images in at start, and gives the module panes' enumerations their engine.
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
 			EnumerationInfoHelper.Engine = engine;

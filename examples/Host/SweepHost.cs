@@ -16,8 +16,6 @@ namespace Host
 		{
 			SequenceFile file;
 			Step step = Program.OpenStep(engine, path, stepName, out file);
-			if (step == null)
-				return 2;
 			object token;
 			SequenceContext context = engine.NewEditContext(step.AsPropertyObject(), null, out token);
 			int before = file.ChangeCount, changeCount = before;

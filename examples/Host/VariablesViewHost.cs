@@ -72,12 +72,14 @@ namespace Host
 		public VariablesViewData Find(string lookup)
 		{
 			VariablesViewData data = View.Root;
-			foreach (string name in lookup.Split('.'))
+			foreach (string name in lookup.Replace("[", ".[").Split('.'))
 			{
 				VariablesViewData parent = data;
 				data = null;
+				// An array element's row is named by its index ("Locals.arr[1]"), as the view shows it.
 				for (int i = 0; i < parent.GetNumChildren() && data == null; i++)
-					if (((VariablesViewData)parent.GetChild(i)).PropertyObject != null && ((VariablesViewData)parent.GetChild(i)).PropertyObject.Name == name)
+					if (((VariablesViewData)parent.GetChild(i)).PropertyObject != null && (((VariablesViewData)parent.GetChild(i)).IsArrayElement
+						? parent.PropertyObject.GetArrayIndex("", 0, parent.GetChild(i).Index) : ((VariablesViewData)parent.GetChild(i)).PropertyObject.Name) == name)
 						data = (VariablesViewData)parent.GetChild(i);
 				if (data == null)
 					return null;
@@ -85,17 +87,25 @@ namespace Host
 			return data;
 		}
 
-		// Types the value into the row's value cell, as a user would; false if there is no such row.
+		// Types the value into the row's value cell, or picks it in the cell's list (False or True, an enumerator by name), as a
+		// user would; false if there is no such row.
 		public bool SetValue(string lookup, string value)
 		{
 			VariablesViewData data = Find(lookup);
-			return data != null && View.GetColumn(1).SetStringValue(data, value, new DragonNet.TIWValueArgs(1));
+			if (data == null || View.GetColumn(1).GetInputWindow(data) != InputWindowType.DropDownComboBoxInputWindow)
+				return data != null && View.GetColumn(1).SetStringValue(data, value, new DragonNet.TIWValueArgs(1));
+			object item = data.PropertyObject.Type.ValueType == PropertyValueTypes.PropValType_Boolean ? (object)(bool.Parse(value) ? 1 : 0)
+				: System.Array.Find(NationalInstruments.TestStand.TSUtils.PropertyObjectUtilities.ToArray(data.PropertyObject.Enumerators), e => e.Name == value)
+				?? throw new System.ArgumentException("no enumerator " + value + " in " + lookup);
+			return View.GetColumn(1).SetObjectValue(data, item, new DragonNet.TIWValueArgs(1));
 		}
 
 		// Edits the enumerators of the row's enumeration type; on OK the file is saved.
 		public DialogResult EditEnumerators(string lookup)
 		{
 			VariablesViewData data = Find(lookup);
+			if (data == null || data.PropertyObject.Type.ValueType != PropertyValueTypes.PropValType_Enum)
+				throw new System.ArgumentException(lookup + " is not an enumeration");
 			using (EditEnumeratorsDialog dialog = new EditEnumeratorsDialog(data))
 			{
 				DialogResult result = dialog.ShowDialog(this);

@@ -347,7 +347,6 @@ namespace EditorSupport.Tests
 		{
 			Assert.Equal(new[] { "UicStep" }, Run("step-insert", new[] { SeqPath, "UicStep" }));
 			Assert.Equal(new[] { "UicStep", "Check x" }, Run("step-insert", new[] { SeqPath, "Check x" }));
-			Assert.Equal(new[] { "UicStep", "Check x" }, Run("step-insert", new[] { SeqPath, "NoSuchType" }));
 			Sequence saved = Program.Engine.GetSequenceFileEx(SeqPath, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt).GetSequence(0);
 			Assert.Equal("Locals.x > 40", saved.GetStep(1, StepGroups.StepGroup_Main).Precondition);
 		}
