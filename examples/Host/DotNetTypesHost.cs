@@ -1,6 +1,6 @@
 // The .NET data type jobs. dotnet-types: custom data types that mirror .NET structs and enums (with a name prefix)
 // go into a types file, which is saved; prints each type of the file and its fields. dotnet-import: the dialog that
-// imports a .NET class's properties into a container variable of a sequence file; saves the file, prints the fields.
+// imports a .NET class's properties into a container variable of a sequence file; saves the file when it changed, prints the fields.
 using System;
 using System.Reflection;
 using NationalInstruments.TestStand.DotNetAdapterSupport;
@@ -43,6 +43,7 @@ namespace Host
 		{
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			PropertyObject variable = file.AsPropertyObjectFile().Data.GetPropertyObject(lookup, 0);
+			string before = variable.GetXML();
 			AutoPropsSupport.DisplayImportDialog(new VariablesViewData(null, variable, null), engine);
 			// Under Mono the X11 driver of the dialog's domain made its handler the display's error handler; with that domain
 			// unloaded the handler is gone, so this domain's goes back in.
@@ -50,9 +51,12 @@ namespace Host
 			FieldInfo handler = x11 == null ? null : x11.GetField("ErrorHandler", BindingFlags.NonPublic | BindingFlags.Static);
 			if (handler != null && handler.GetValue(null) != null)
 				x11.GetMethod("XSetErrorHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { handler.GetValue(null) });
-			file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+			// Saved when the dialog imported something (Cancel leaves the variable as it was).
+			bool changed = variable.GetXML() != before;
+			if (changed)
+				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 			Print(variable);
-			return 0;
+			return changed ? 0 : 1;
 		}
 	}
 }

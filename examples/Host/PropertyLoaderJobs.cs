@@ -19,13 +19,17 @@ namespace Host
 				Console.WriteLine(category + "\t" + sequence + "\t" + step + "\t" + rest);
 				return category == PropertySelectorCategory.Unknown ? 1 : 0;
 			}),
-			Row("property-loader-settings", "<sequence file> <step>: configures the property-loader step's sources (the engine's Bin holds PropertyLoader.dll); saves unless cancelled", a =>
+			Row("property-loader-settings", "<sequence file> <step>: configures the property-loader step's sources (the engine's Bin holds PropertyLoader.dll); saves when changed", a =>
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				Step step = FindStep(file, a[1]);
 				InstallIcons();
+				// Saved when the dialog changed the step (Cancel puts its sources back). The engine gives a step its Id when
+				// first asked, so the Id is asked for before.
+				string before = step.UniqueStepId + step.AsPropertyObject().GetXML();
 				PropertyLoaderSettingsDialog.Display("", Engine, step, false, 0);
-				file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
+				if (step.UniqueStepId + step.AsPropertyObject().GetXML() != before)
+					file.AsPropertyObjectFile().WriteFile(WriteFileFormat.CurrentVersion);
 				Console.WriteLine(step.AsPropertyObject().GetPropertyObject("PropertyLoaderSources", 0).GetNumElements());
 				return 0;
 			}),
