@@ -52,7 +52,9 @@ namespace Host
 			PropertyObject read = ConfigurationHelper.ReadConfiguration(engine, setName, written.ConfigurationGuid);
 			ConfigurationHelper.WriteConfigurationLegacyFormat(engine, legacyOut, read);
 			PropertyObject sets = NativeMethodsWrap.GetConfigurationSets(engine);
-			NativeMethodsWrap.InsertConfigurationSet(engine, sets, "New Set", 0);
+			// A run before on the same engine folder left the new set there.
+			if (NativeMethodsWrap.GetConfigurationSetIndex(engine, sets, "New Set") < 0)
+				NativeMethodsWrap.InsertConfigurationSet(engine, sets, "New Set", 0);
 			sets = NativeMethodsWrap.GetConfigurationSets(engine);
 			Console.WriteLine(written.ConfigurationName + " " + NativeMethodsWrap.GetConfigurationSetIndex(engine, sets, setName));
 			PropertyObject info = NativeMethodsWrap.GetConfigurationSetsInfo(engine, sets);
