@@ -530,7 +530,13 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			// An array element the code has not named has no name; "[n]" is its location.
 			get { return IsArrayElement() && name == "[" + parent.items.IndexOf(this) + "]" ? "" : name; }
-			set { name = value ?? ""; }
+			set
+			{
+				// As the engine, a container refuses a second property of one name.
+				if (parent != null && parent.IsContainer && parent.Items.Any(x => x != this && string.Equals(x.name, value, StringComparison.OrdinalIgnoreCase)))
+					throw Errors.Make(Errors.TypeMismatch, "'" + value + "' already exists.");
+				name = value ?? "";
+			}
 		}
 
 		// An array element under a step's module is the adapter's object for it, as GetPropertyObject gives.

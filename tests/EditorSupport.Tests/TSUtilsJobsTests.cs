@@ -103,8 +103,8 @@ namespace EditorSupport.Tests
 			Assert.Contains("flags=\"1\"", File.ReadAllText(path));
 		}
 
-		[Fact]
-		public void RenameUpdatesReferencesButNotLongerNamesOrStringLiterals()
+		// A sequence file whose locals x and xy a step's post-expression uses.
+		static string RenameFile()
 		{
 			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
 			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">"
@@ -112,11 +112,32 @@ namespace EditorSupport.Tests
 				+ "<Prop name=\"Main\" type=\"Container\"><Prop name=\"Add\" type=\"Container\" kind=\"Step\" comment=\"sets Locals.x\"><Prop name=\"TS\" type=\"Container\">"
 				+ "<Prop name=\"PostExpr\" type=\"String\" value=\"Locals.x = Locals.x + Locals.xy, &quot;Locals.x&quot;\"/></Prop></Prop></Prop>"
 				+ "</Prop></Prop></Prop></PropertyObjectFile>");
+			return path;
+		}
+
+		[Fact]
+		public void RenameUpdatesReferencesButNotLongerNamesOrStringLiterals()
+		{
+			string path = RenameFile();
 			Assert.Equal("2", RunWithForm(null, null, "rename", path, "Locals.x", "Locals.count", "0"));
 			string saved = File.ReadAllText(path);
 			Assert.Contains("<Prop name=\"count\" type=\"Number\"", saved);
 			Assert.Contains("value=\"Locals.count = Locals.count + Locals.xy, &quot;Locals.x&quot;\"", saved);
 			Assert.Contains("comment=\"sets Locals.x\"", saved);
+		}
+
+		[Fact]
+		public void RenameToASiblingsNameIsRefusedAndTheFileKept()
+		{
+			string path = RenameFile();
+			string before = File.ReadAllText(path);
+			var error = new StringWriter();
+			TextWriter old = Console.Error;
+			Console.SetError(error);
+			try { Assert.Equal(1, Host.Program.Main(new[] { "rename", path, "Locals.x", "Locals.xy", "0" })); }
+			finally { Console.SetError(old); }
+			Assert.Equal("rename: 'xy' already exists.", error.ToString().Trim());
+			Assert.Equal(before, File.ReadAllText(path));
 		}
 
 		[Fact]
