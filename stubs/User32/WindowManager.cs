@@ -111,10 +111,17 @@ namespace Stubs.User32
 
 		// TVM_SETITEM (TVITEM: mask, hItem, state, stateMask) setting a tree node's state image: Mono keeps a node's check
 		// in the node, Windows in that image (2 is checked; 0, no box, is unchecked). No AfterCheck, as on Windows.
+		// A mouse button message goes to the window procedure of the handle's control before this returns, as on Windows.
 		static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
 			try
 			{
+				if (msg >= 0x201 && msg <= 0x209 && Control.FromHandle(hWnd) != null)
+				{
+					Type msgType = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+					MethodInfo send = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("SendMessage", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
+					return (IntPtr)send.Invoke(null, new object[] { hWnd, Enum.ToObject(msgType, msg), wParam, lParam });
+				}
 				TreeView tree = msg == 0x113F ? Control.FromHandle(hWnd) as TreeView : null;
 				if (tree == null || (Marshal.ReadInt32(lParam) & 0x8) == 0 || (Marshal.ReadInt32(lParam, IntPtr.Size * 2 + 4) & 0xF000) == 0)
 					return IntPtr.Zero;

@@ -271,6 +271,24 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void VariablesViewPutsTheCaretWhereAValueCellIsClicked()
+		{
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("variables").Run(new[] { SeqPath }), next =>
+			{
+				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
+				host.Invoke((Action)(() =>
+				{
+					host.Find("Locals").Expand();
+					Click(host, "Locals.x", 1, MouseButtons.Left);
+				}));
+				// The click is past the end of "41": a typed 5 goes after it.
+				Press(host, Keys.D5, Keys.Return);
+				host.Invoke((Action)host.Close);
+			}));
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"415\"", File.ReadAllText(SeqPath));
+		}
+
+		[Fact]
 		public void ExecutionVariablesViewEditsTheFramesValueAndNotTheFile()
 		{
 			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Edits(Run("variables", new[] { SeqPath, "running", "Locals.x=42" })));
