@@ -1275,7 +1275,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj p = Get(lookupString).Target;
 			isArray = p.valueType == PropertyValueTypes.PropValType_Array;
 			PropObj e = isArray && p.prototype != null ? p.prototype : p;
-			isObject = e.valueType == PropertyValueTypes.PropValType_Reference;
+			// Every property is an object but an element of an array of numbers, strings or Booleans, a value in the array.
+			isObject = p.parent == null || p.parent.valueType != PropertyValueTypes.PropValType_Array || p.valueType == PropertyValueTypes.PropValType_Container || p.valueType == PropertyValueTypes.PropValType_Reference;
 			typeName = e.typeName;
 			return isArray && p.prototype == null ? PropertyValueTypes.PropValType_Number : e.valueType;
 		}

@@ -7,6 +7,7 @@ using Thread = System.Threading.Thread;
 using System.Windows.Forms;
 using Host;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.TSDotNetUIControls;
 using Xunit;
 
 namespace EditorSupport.Tests
@@ -129,13 +130,45 @@ namespace EditorSupport.Tests
 		// mouse events; run on the view's thread, where a right click's menu stays open until it is used.
 		static void Click(VariablesViewHost host, string lookup, int column, MouseButtons button)
 		{
-			DragonNet.WndPropertyPanel panel = host.View.WndPropertyPanel;
-			int row = host.Find(lookup).GetRow();
+			Click(host.View, host.Find(lookup), column, button);
+		}
+
+		static void Click(VariablesViewNet view, VariablesViewData data, int column, MouseButtons button)
+		{
+			DragonNet.WndPropertyPanel panel = view.WndPropertyPanel;
+			int row = data.GetRow();
 			int y = Enumerable.Range(0, panel.Height).First(p => panel.GetRowFromPoint(p) == row) + panel.RowHeight / 2;
 			int[] xs = Enumerable.Range(0, panel.Width).Where(p => panel.GetColumnIndexFromPoint(p, y) == column).ToArray();
 			MouseEventArgs e = new MouseEventArgs(button, 1, (xs.First() + xs.Last()) / 2, y, 0);
 			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
 				typeof(DragonNet.WndPropertyPanel).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { e });
+		}
+
+		// Right-clicks the name of the row found (on the view's thread) and, once its context menu shows (within 10 s), clicks the item the texts name as
+		// the runtime's menu tracker does on a mouse click; a missing or disabled item fails, the menu dismissed.
+		static void Choose(Form form, VariablesViewNet view, Func<VariablesViewData> row, params string[] path)
+		{
+			form.BeginInvoke((Action)(() => Click(view, row(), 0, MouseButtons.Right)));
+			Menu menu = null;
+			for (int i = 0; i < 50 && menu == null; i++)
+			{
+				Thread.Sleep(200);
+				form.Invoke((Action)(() => menu = SweepJobsTests.ShownPopupMenu()));
+			}
+			Assert.NotNull(menu);
+			Menu item = menu;
+			foreach (string text in path)
+				item = item?.MenuItems.Cast<MenuItem>().FirstOrDefault(m => m.Text == text);
+			bool usable = item != null && ((MenuItem)item).Enabled;
+			object tracker = typeof(Menu).GetField("tracker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+			form.Invoke((Action)(() => tracker.GetType().GetMethod(usable ? "ExecFocusedItem" : "Deactivate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tracker, usable ? new object[] { menu, item } : null)));
+			// A dismissed menu is gone before the test fails and closes the job's windows.
+			for (int i = 0; i < 50 && !usable && menu != null; i++)
+			{
+				Thread.Sleep(200);
+				form.Invoke((Action)(() => menu = SweepJobsTests.ShownPopupMenu()));
+			}
+			Assert.True(usable, string.Join(" > ", path) + " is not there enabled");
 		}
 
 		// Keys as the keyboard gives them: each a key-down message queued for the window that has the focus, whose
@@ -286,6 +319,28 @@ namespace EditorSupport.Tests
 				host.Invoke((Action)host.Close);
 			}));
 			Assert.Contains("name=\"x\" type=\"Number\" value=\"415\"", File.ReadAllText(SeqPath));
+		}
+
+		[Fact]
+		public void VariablesViewPastesACopiedAndACutVariable()
+		{
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("variables").Run(new[] { SeqPath }), next =>
+			{
+				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
+				host.Invoke((Action)(() => host.Find("Locals").Expand()));
+				Choose(host, host.View, () => host.Find("Locals.x"), "EDIT_COPY");
+				Choose(host, host.View, () => host.Find("Locals.x"), "EDIT_PASTE");
+				Until(host, () => host.Find("Locals.x_2") != null);
+				Choose(host, host.View, () => host.Find("Locals.color"), "EDIT_CUT");
+				Until(host, () => host.Find("Locals.color") == null);
+				Assert.DoesNotContain("name=\"color\"", File.ReadAllText(SeqPath));
+				Choose(host, host.View, () => host.Find("Locals.x"), "EDIT_PASTE");
+				Until(host, () => host.Find("Locals.color") != null);
+				host.Invoke((Action)host.Close);
+			}));
+			string saved = File.ReadAllText(SeqPath);
+			Assert.Contains("name=\"x_2\" type=\"Number\" value=\"41\"", saved);
+			Assert.Contains("name=\"color\" type=\"Enum\" typeName=\"Color\" value=\"0\"", saved);
 		}
 
 		[Fact]
