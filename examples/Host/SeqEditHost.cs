@@ -268,7 +268,9 @@ namespace Host
 		public List<ITSFileHolder> AllFileHolders { get { return new List<ITSFileHolder> { FileHolder }; } }
 		public UndoStack UndoStack { get { return null; } }
 		public void RefreshWorkspaceView(bool refreshSCCStateOnly) { }
-		public void RefreshAllViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { }
+		// The editor refreshes its views after an edit: the job's view, if it has one.
+		public Action RefreshJobView = delegate { };
+		public void RefreshAllViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { RefreshJobView(); }
 		public void RefreshForAddUsedTypes(ITSFileHolder fileHolder) { }
 		public void RefreshViews(object objToExcludeFromRefreshing, RefreshInfoFlags flags) { }
 		public void UpdateCaption() { Console.WriteLine(FileHolder.GetCaption(true)); }
@@ -366,6 +368,7 @@ namespace Host
 			VariablesViewColumn[] columns = { new NameColumn(Engine, "Name", 200, true, 0), new ValueColumn("Value", 150, true, 1), new TypeColumn("Type", 120, true, 2), new CommentColumn("Comment", 150, true, 3) };
 			Control view = execution ? (Control)new SeqEditExecutionVariablesView(columns, app, root, holder) : new SeqEditVariablesView(columns, app, root, holder);
 			view.Name = "mVariablesView";
+			app.RefreshJobView = () => ((VariablesViewNet)view).RefreshViews(false);
 			view.Dock = DockStyle.Fill;
 			using (Form form = new Form { Name = "mSeqEditVariables", Text = "Variables - " + file.Path, Width = 700, Height = 450 })
 			{

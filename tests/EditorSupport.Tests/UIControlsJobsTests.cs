@@ -344,6 +344,26 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void EditorVariablesViewInsertsAVariableIntoItsLocals()
+		{
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("seqedit-variables").Run(new[] { SeqPath }), next =>
+			{
+				Form form = next(f => f.Name == "mSeqEditVariables");
+				VariablesViewNet view = Find<VariablesViewNet>(form, "mVariablesView");
+				// Its first group, Locals.
+				Choose(form, view, () => (VariablesViewData)view.Root.GetChild(0), "INSERT_MENU_ITEM", "Num");
+				// The new number's name waits in its row, refreshed, for the name typed.
+				Until(form, () => view.WndPropertyPanel.FocusedInputWindowIsEditing);
+				Press(form, Keys.N, Keys.Return);
+				Until(form, () => !view.WndPropertyPanel.FocusedInputWindowIsEditing);
+				form.Invoke((Action)form.Close);
+			}));
+			string saved = File.ReadAllText(SeqPath);
+			Assert.Contains("name=\"n\" type=\"Number\"", saved);
+			Assert.Contains("name=\"x\" type=\"Number\" value=\"41\"", saved);
+		}
+
+		[Fact]
 		public void ExecutionVariablesViewEditsTheFramesValueAndNotTheFile()
 		{
 			Assert.Equal(new[] { "EditingFile EditKind_Other", "FileEdited EditKind_Other", "42" }, Edits(Run("variables", new[] { SeqPath, "running", "Locals.x=42" })));

@@ -75,12 +75,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			mApp = app;
 			mFileHolder = fileHolder;
-			Initialize(root, columns, app.Engine, app.ApplicationManager.Executions);
 			this.FileEdited += SeqEditVariablesView_FileEdited;
 			this.CanEditFile += SeqEditVariablesView_CanEditFile;
 			this.EditingFile += SeqEditVariablesView_EditingFile;
 			this.ForceRefresh += SeqEditVariablesView_ForceRefresh;
 			this.ResolveShortcut += SeqEditVariablesView_ResolveShortcut;
+			Initialize(root, columns, app.Engine, app.ApplicationManager.Executions);
 		}
 		#endregion
 		/// <summary>
