@@ -530,7 +530,13 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			// An array element the code has not named has no name; "[n]" is its location.
 			get { return IsArrayElement() && name == "[" + parent.items.IndexOf(this) + "]" ? "" : name; }
-			set { name = value ?? ""; }
+			set
+			{
+				// As the engine, a container refuses a second property of one name.
+				if (parent != null && parent.IsContainer && parent.Items.Any(x => x != this && string.Equals(x.name, value, StringComparison.OrdinalIgnoreCase)))
+					throw Errors.Make(Errors.TypeMismatch, "'" + value + "' already exists.");
+				name = value ?? "";
+			}
 		}
 
 		// An array element under a step's module is the adapter's object for it, as GetPropertyObject gives.
@@ -1269,7 +1275,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			PropObj p = Get(lookupString).Target;
 			isArray = p.valueType == PropertyValueTypes.PropValType_Array;
 			PropObj e = isArray && p.prototype != null ? p.prototype : p;
-			isObject = e.valueType == PropertyValueTypes.PropValType_Reference;
+			// Every property is an object but an element of an array of numbers, strings or Booleans, a value in the array.
+			isObject = p.parent == null || p.parent.valueType != PropertyValueTypes.PropValType_Array || p.valueType == PropertyValueTypes.PropValType_Container || p.valueType == PropertyValueTypes.PropValType_Reference;
 			typeName = e.typeName;
 			return isArray && p.prototype == null ? PropertyValueTypes.PropValType_Number : e.valueType;
 		}
