@@ -44,11 +44,20 @@ namespace Host
 				e.File.IncChangeCount();
 				e.File.WriteFile(WriteFileFormat.CurrentVersion);
 			};
-			// The host performs the view's shortcuts: Delete (no modifier) deletes the selected variables.
+			// The host performs the view's shortcuts: Delete (no modifier) deletes the selected variables; Ctrl+X, Ctrl+C and
+			// Ctrl+V cut, copy and paste them.
 			View.COMKeyDown += (keyValue, state) =>
 			{
-				if (keyValue == (int)Keys.Delete && state == 0 && View.CanDelete())
+				// Mono's KeyValue carries the modifiers too.
+				Keys key = (Keys)keyValue & Keys.KeyCode;
+				if (key == Keys.Delete && state == 0 && View.CanDelete())
 					View.DoDelete();
+				else if (key == Keys.X && state == 2 && View.CanCut())
+					View.DoCut();
+				else if (key == Keys.C && state == 2 && View.CanCopy())
+					View.DoCopy();
+				else if (key == Keys.V && state == 2 && View.CanPaste())
+					View.DoPaste();
 			};
 			View.UpdateTSConfigurationFile += e =>
 			{

@@ -118,6 +118,27 @@ namespace EditorSupport.Tests
 		[DllImport("libXtst.so.6")]
 		static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, UIntPtr delay);
 
+		[DllImport("libX11.so.6")]
+		static extern UIntPtr XStringToKeysym(string name);
+		[DllImport("libX11.so.6")]
+		static extern byte XKeysymToKeycode(IntPtr display, UIntPtr keysym);
+		[DllImport("libXtst.so.6")]
+		static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, UIntPtr delay);
+
+		// Keys held down together (X key names, e.g. Control_L and c) with the pointer on the middle of a control, as the X
+		// server delivers a user's keys to the window that has the focus.
+		internal static void Chord(Control control, params string[] keys)
+		{
+			Point at = (Point)control.Invoke((Func<Point>)(() => control.PointToScreen(new Point(control.Width / 2, control.Height / 2))));
+			IntPtr display = XOpenDisplay(null);
+			XTestFakeMotionEvent(display, -1, at.X, at.Y, UIntPtr.Zero);
+			foreach (bool press in new[] { true, false })
+				foreach (string key in press ? keys : Enumerable.Reverse(keys))
+					XTestFakeKeyEvent(display, XKeysymToKeycode(display, XStringToKeysym(key)), press, UIntPtr.Zero);
+			XFlush(display);
+			XCloseDisplay(display);
+		}
+
 		// A click of the pointer's left button on the middle of a control, as the X server delivers a user's.
 		static void Click(Control control)
 		{

@@ -328,7 +328,10 @@ namespace EditorSupport.Tests
 			{
 				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
 				host.Invoke((Action)(() => host.Find("Locals").Expand()));
-				Choose(host, host.View, () => host.Find("Locals.x"), "EDIT_COPY");
+				// Copied with Ctrl+C, which the host performs, pasted from the menu.
+				host.Invoke((Action)(() => Click(host, "Locals.x", 2, MouseButtons.Left)));
+				IOConfigJobsTests.Chord(host.View, "Control_L", "c");
+				Until(host, host.View.CanPaste);
 				Choose(host, host.View, () => host.Find("Locals.x"), "EDIT_PASTE");
 				Until(host, () => host.Find("Locals.x_2") != null);
 				Choose(host, host.View, () => host.Find("Locals.color"), "EDIT_CUT");
