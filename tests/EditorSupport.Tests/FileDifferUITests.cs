@@ -210,18 +210,11 @@ namespace EditorSupport.Tests
 				{
 					select.Controls.Find("mDiffFile2Edit", true).Single().Text = Path.Combine(dir, "missing.seq");
 					// The user reads the warning and presses its button.
-					Timer box = new Timer { Interval = 100 };
-					box.Tick += delegate
+					Timer box = AnswerMessageBox(shown =>
 					{
-						Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-						if (shown == null)
-							return;
-						box.Dispose();
 						caption = shown.Text;
 						buttons = string.Join(",", All(shown).OfType<Button>().Select(b => b.Text));
-						All(shown).OfType<Button>().First().PerformClick();
-					};
-					box.Start();
+					});
 					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
 					box.Dispose();
 					((Button)select.Controls.Find("mCancelButton", true).Single()).PerformClick();
@@ -308,17 +301,7 @@ namespace EditorSupport.Tests
 				Answer<DifferReportOptionsForm>(host, options =>
 				{
 					// The user reads the refusal of a .txt report and presses its button.
-					Timer box = new Timer { Interval = 100 };
-					box.Tick += delegate
-					{
-						Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-						if (shown == null)
-							return;
-						box.Dispose();
-						caption = shown.Text;
-						All(shown).OfType<Button>().First().PerformClick();
-					};
-					box.Start();
+					AnswerMessageBox(shown => caption = shown.Text);
 					SaveReport(options, report + ".txt");
 					// On a later tick of the dialog's loop the options are still there for the .xml report.
 					Answer<DifferReportOptionsForm>(host, again => SaveReport(again, report + ".xml"));
@@ -327,6 +310,23 @@ namespace EditorSupport.Tests
 			}
 			Assert.Equal("DIFFER_APP_CAPTION", caption);
 			Assert.True(File.Exists(report + ".xml"));
+		}
+
+		// Once a message box shows, the user reads it and presses its first button; the timer that waits for it is returned.
+		static Timer AnswerMessageBox(Action<Form> read)
+		{
+			Timer box = new Timer { Interval = 100 };
+			box.Tick += delegate
+			{
+				Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+				if (shown == null)
+					return;
+				box.Dispose();
+				read(shown);
+				All(shown).OfType<Button>().First().PerformClick();
+			};
+			box.Start();
+			return box;
 		}
 
 		// Picks the report's path in the file dialog of the options' browse button, then presses Save.
