@@ -234,13 +234,19 @@ namespace EditorSupport.Tests
 			}
 		}
 
+		// The project: a folder of that many copies of a.seq.
+		void ProjectOfCopies(int count)
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "many"));
+			for (int i = 0; i < count; i++)
+				File.Copy(Path.Combine(dir, "a.seq"), Path.Combine(dir, "many", i + ".seq"));
+			File.WriteAllText(ProjectPath, "<AnalyzerProject><Directory Path=\"many\" AnalyzeSubDirectories=\"false\"/></AnalyzerProject>");
+		}
+
 		[Fact]
 		public void StopEndsABackgroundAnalysisOfManyFilesAfterItsFileAndAbortDropsOne()
 		{
-			Directory.CreateDirectory(Path.Combine(dir, "many"));
-			for (int i = 0; i < 5; i++)
-				File.Copy(Path.Combine(dir, "a.seq"), Path.Combine(dir, "many", i + ".seq"));
-			File.WriteAllText(ProjectPath, "<AnalyzerProject><Directory Path=\"many\" AnalyzeSubDirectories=\"false\"/></AnalyzerProject>");
+			ProjectOfCopies(5);
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				hold = new System.Threading.ManualResetEventSlim();
@@ -272,10 +278,7 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void StartIsDisabledWhileAnAnalysisRunsAndTheRunEndsWithAllItsFiles()
 		{
-			Directory.CreateDirectory(Path.Combine(dir, "many"));
-			for (int i = 0; i < 3; i++)
-				File.Copy(Path.Combine(dir, "a.seq"), Path.Combine(dir, "many", i + ".seq"));
-			File.WriteAllText(ProjectPath, "<AnalyzerProject><Directory Path=\"many\" AnalyzeSubDirectories=\"false\"/></AnalyzerProject>");
+			ProjectOfCopies(3);
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
 				Analyze(host);
