@@ -13,6 +13,7 @@ namespace Host
 		{
 			SequenceFile file;
 			Step step = Program.OpenStep(engine, path, stepName, out file);
+			Program.CheckAdapter(step, job == "dotnet-module" ? "DotNet Adapter" : job == "python-module" ? "Python Adapter" : job.StartsWith("nxg") ? "LabVIEW NXG Adapter" : "G Flexible VI Adapter");
 			bool cancelled;
 			bool modified = Display(engine, job, file, step, out cancelled);
 			if (modified && !cancelled)

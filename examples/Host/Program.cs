@@ -31,6 +31,13 @@ namespace Host
 			throw new ArgumentException("No step " + stepName);
 		}
 
+		// A module row opens its adapter's dialog only on a step of that adapter, as the editor does.
+		internal static void CheckAdapter(Step step, string adapterKeyName)
+		{
+			if (step.Module.Adapter.KeyName != adapterKeyName)
+				throw new ArgumentException("step " + step.Name + " is not a step of the " + adapterKeyName);
+		}
+
 		// Opens the sequence file and finds the step of that name in its MainSequence.
 		internal static Step OpenStep(Engine engine, string path, string stepName, out SequenceFile file)
 		{

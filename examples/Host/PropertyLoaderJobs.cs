@@ -23,6 +23,7 @@ namespace Host
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				Step step = FindStep(file, a[1]);
+				PropertyLoaderDll();
 				InstallIcons();
 				// Saved when the dialog changed the step (Cancel puts its sources back). The engine gives a step its Id when
 				// first asked, so the Id is asked for before.
@@ -37,6 +38,7 @@ namespace Host
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				Step step = FindStep(file, a[1]);
+				PropertyLoaderDll();
 				InstallIcons();
 				object unused;
 				SequenceContext context = Engine.NewEditContext(step.AsPropertyObject(), null, out unused);
@@ -61,7 +63,7 @@ namespace Host
 				for (int i = 0; i < all.GetNumElements(); i++)
 					if (all.GetPropertyObjectByOffset(i, 0).GetValBoolean("Enabled", 0))
 						sources.Add(new ImportPreviewSourceInfo(all.GetPropertyObjectByOffset(i, 0), context));
-				PropertyLoaderReflection.LoadAssemblies(Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll"), Engine);
+				PropertyLoaderReflection.LoadAssemblies(PropertyLoaderDll(), Engine);
 				PropertyLoaderReflection.InvokeFunctionWithoutHandlingException(null, "NationalInstruments.TestStand.PropertyLoader.EntryPointsForStepSettingsPane", "ImportPreview", new object[] { sources, context });
 				Console.WriteLine(sources.Count);
 				return 0;
@@ -83,7 +85,7 @@ namespace Host
 				InstallIcons();
 				object unused;
 				SequenceContext context = Engine.NewEditContext(file.GetSequence(0).AsPropertyObject(), null, out unused);
-				string core = Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll");
+				string core = PropertyLoaderDll();
 				PropertyLoaderReflection.LoadAssemblies(core, Engine);
 				NationalInstruments.TestStand.TSUtils.TSImages.Initialize(Engine);
 				PropertySelectorUndockedExportControl selector = new PropertySelectorUndockedExportControl { Dock = System.Windows.Forms.DockStyle.Fill };
@@ -111,6 +113,15 @@ namespace Host
 				return 0;
 			}),
 		};
+
+		// The engine's Bin/PropertyLoader.dll, which the property loader UI loads and calls (without it, on a null assembly).
+		static string PropertyLoaderDll()
+		{
+			string path = Path.Combine(Engine.GetTestStandPath(TestStandPaths.TestStandPath_Bin), "PropertyLoader.dll");
+			if (!File.Exists(path))
+				throw new FileNotFoundException("could not load " + path + ": no such file");
+			return path;
+		}
 
 		// The icon files the property loader UI reads from the engine's Icons folders; their pictures can't be had, so each
 		// is a plain 16x16 icon written where missing: the check boxes a drawn box (ticked, filled or empty), the rest blank.

@@ -65,6 +65,8 @@ namespace Host
 			SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 			Sequence sequence = file.GetSequenceByName("MainSequence");
 			Step step = Program.FindStep(sequence, stepName);
+			if (job == "python-pane")
+				Program.CheckAdapter(step, "Python Adapter");
 			// The editor fills the engine's images in at start, and gives the module panes' enumerations their engine.
 			NationalInstruments.TestStand.TSUtils.TSImages.Initialize(engine);
 			EnumerationInfoHelper.Engine = engine;

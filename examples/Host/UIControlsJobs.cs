@@ -36,6 +36,8 @@ namespace Host
 				TSImages.Initialize(Engine);
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
 				PropertyObject value = file.GetSequence(0).AsPropertyObject().GetPropertyObject(a[1], 0);
+				if (value.Type.ValueType != PropertyValueTypes.PropValType_Enum)
+					throw new ArgumentException(a[1] + " is not an enumeration");
 				double chosen;
 				using (EditEnumValueDialog dialog = new EditEnumValueDialog(value, Engine))
 				{
