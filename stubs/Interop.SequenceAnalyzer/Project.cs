@@ -162,6 +162,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		readonly ProjectImpl mProject;
 		readonly List<RuleModuleImpl> mModules = new List<RuleModuleImpl>();
 		public readonly List<AnalysisMessageImpl> Found = new List<AnalysisMessageImpl>();
+		public readonly List<string> Unreadable = new List<string>();
 		public Engine Engine;
 		string mFilePath = "";
 
@@ -188,6 +189,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		public void ReportFile(string path, string error)
 		{
 			mFilePath = path;
+			Unreadable.Add(path);
 			Report("", "The file cannot be read: " + error, null, RuleSeverity.Error);
 		}
 
@@ -485,7 +487,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 		public void StartFileAnalysis(PropertyObjectFile file) { Run(file); }
 
 		/// <summary>A stop ends the analysis once the file being analyzed is done and keeps what it found; an abort waits for that
-		/// file too and drops what the analysis found.</summary>
+		/// file too and drops what the analysis found, the project keeping the summary of the analysis before.</summary>
 		public void StopAnalysis() { mStatus.AnalysisStopped = mStatus.IsAnalyzing; }
 		public void AbortAnalysis()
 		{
@@ -497,9 +499,13 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			mWorker.Join();
 			status.IsAnalyzing = false;
 			status.LastStatusMessage = "Aborted";
+			mStatus = mStatusBefore;
+			StepsNotAnalyzed = mStepsNotAnalyzedBefore;
 		}
 
 		System.Threading.Thread mWorker;
+		AnalysisStatusImpl mStatusBefore;
+		int mStepsNotAnalyzedBefore;
 
 		/// <summary>Starts the analysis on a thread of its own (none while one runs), as the server does; the caller polls AnalysisStatus. What it found joins
 		/// the project's messages when the caller polls the status after the analysis thread is done: on the caller's thread, where
@@ -510,6 +516,8 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 				return;
 			mRulesUsed = (RulesColl)Analyzer.Rules;
 			mRuleSet.ConformToRules();
+			mStatusBefore = mStatus;
+			mStepsNotAnalyzedBefore = StepsNotAnalyzed;
 			AnalysisStatusImpl status = mStatus = new AnalysisStatusImpl
 			{
 				IsAnalyzing = true, StartTime = DateTime.Now, UserName = Environment.UserName, ComputerName = Environment.MachineName,
@@ -521,7 +529,7 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 			Exception failure = null;
 			status.Finish = () =>
 			{
-				Merge(analysis.Found, onlyFile != null ? new[] { onlyFile.Path ?? "" } : status.AnalysisStopped ? analyzed.ToArray() : null);
+				Merge(analysis.Found, onlyFile != null ? new[] { onlyFile.Path ?? "" } : status.AnalysisStopped ? analyzed.Concat(analysis.Unreadable).ToArray() : null);
 				mAnalyzedFiles = onlyFile == null ? analyzed : mAnalyzedFiles.Union(analyzed, StringComparer.OrdinalIgnoreCase).ToList();
 				IsModified = true;
 				status.ElapsedTime = (int)(DateTime.Now - status.StartTime).TotalSeconds;

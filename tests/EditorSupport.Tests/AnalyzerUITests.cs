@@ -276,6 +276,32 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void StoppedRunsKeepOneMessageOfAMissingFileAndAFullRunFixesNone()
+		{
+			ProjectOfCopies(3);
+			File.WriteAllText(ProjectPath, File.ReadAllText(ProjectPath).Replace("<Directory", "<File Path=\"Missing.seq\"/><Directory"));
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					hold = new System.Threading.ManualResetEventSlim();
+					Menu(host, "&Start");
+					// Stopped in its first copy, after the missing file.
+					while (!host.Manager.Project.AnalysisStatus.LastStatusMessage.EndsWith("0.seq"))
+						Application.DoEvents();
+					Menu(host, "S&top");
+					hold.Set();
+					while (host.Manager.IsAnalyzing)
+						Application.DoEvents();
+				}
+				Analyze(host);
+				AnalysisMessage[] messages = host.Manager.Project.Messages.Cast<AnalysisMessage>().ToArray();
+				Assert.Equal(1, messages.Count(m => m.Text.Contains("Missing.seq")));
+				Assert.DoesNotContain(messages, m => m.Status == MessageStatus.Fixed);
+			}
+		}
+
+		[Fact]
 		public void StartIsDisabledWhileAnAnalysisRunsAndTheRunEndsWithAllItsFiles()
 		{
 			ProjectOfCopies(3);
