@@ -115,6 +115,41 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void SettingsDialogSourcesStayIdleOnceOpenAndAClickOnAnEnabledBoxTakes()
+		{
+			string path = CopyExample();
+			int refreshes = -1;
+			RunOnExample("PropertyLoaderSettingsDialog", f =>
+			{
+				PropertyPanelControl sources = Panel<NI_PropertyLoaderConfigurationControl>(f);
+				int step = 0, count = 0;
+				sources.DelayedRefresh += delegate { count++; };
+				Timer timer = new Timer { Interval = 500 };
+				timer.Tick += delegate
+				{
+					if (++step == 1)
+						count = 0;
+					else if (step == 2)
+					{
+						// Half a second with nothing done; then the first source's Enabled box is clicked.
+						refreshes = count;
+						PostedInput.Click(sources, new System.Drawing.Point(8, sources.Font.Height + 8 + sources.RowHeight / 2));
+					}
+					else
+					{
+						timer.Dispose();
+						TSUtilsJobsTests.Press(f, "mOKButton");
+					}
+				};
+				timer.Start();
+			}, "property-loader-settings", path, "Load Limits");
+			// The sources are not refreshed again and again while idle.
+			Assert.Equal(0, refreshes);
+			// The click disabled the first source.
+			Assert.Contains("<Prop name=\"Limits CSV\" type=\"Container\">\n                <Prop name=\"Enabled\" type=\"Boolean\" value=\"False\"", File.ReadAllText(path).Replace("\r", ""));
+		}
+
+		[Fact]
 		public void SettingsDialogMovesTheSelectedSourceUp()
 		{
 			string path = CopyExample();

@@ -663,7 +663,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // Errors and the preview button depend on which sources are enabled, so both are
             // rechecked once the value is committed.
             enableCheckBox.CommittedValue += new EventHandler(EnabledStatusCommitted);
-            enableCheckBox.CheckedChanged += new EventHandler(EnabledStatusChanged);
+            enableCheckBox.CommittedValue += new EventHandler(EnabledStatusChanged);
         }
 
 
