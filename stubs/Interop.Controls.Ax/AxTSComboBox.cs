@@ -15,6 +15,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 	{
 		const int WM_CONTEXTMENU = 0x7B;
 		const int WM_KEYDOWN = 0x100;
+		const int WM_KILLFOCUS = 0x8;
 		readonly TSComboBoxItems mItems;
 		bool mReadOnly;
 		bool mRaising;
@@ -341,6 +342,11 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 
 		protected override void WndProc(ref Message m)
 		{
+			// The box keeps the focus while its list is open, as on Windows. Under X the list is a window of its own: a window
+			// manager that gives the focus by the pointer takes it from the form as the pointer moves onto the list (Mono tells
+			// of it with no window getting the focus, wParam 0), and the loss would close the list before the pick.
+			if (m.Msg == WM_KILLFOCUS && m.WParam == IntPtr.Zero && DroppedDown)
+				return;
 			if (m.Msg == WM_KEYDOWN && !mInKeyDown)
 			{
 				HandleKeyDown(ref m, false);

@@ -633,6 +633,65 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void AnEnumerationDefaultPickedWithTheMouseUnderAPointerFocusWindowManagerIsSaved()
+		{
+			string custom = Path.Combine(dir, "Cfg", "Analyzer", "CustomRules.tsarules");
+			Directory.CreateDirectory(Path.GetDirectoryName(custom));
+			File.WriteAllText(custom, "<RulesFile><Rule Id=\"TEST_Styles\" Name=\"Styles\" Category=\"Test\" Severity=\"Warning\" Builtin=\"false\"><Description>d</Description>" +
+				"<Setting Name=\"Style\" Type=\"RuleSettingTypeNumber\" Enumeration=\"Styles\" Default=\"0\"/><Enumeration Name=\"Styles\"><Item Name=\"Quick\" Value=\"1\"/><Item Name=\"Deep\" Value=\"9\"/></Enumeration></Rule></RulesFile>");
+			Utilities.Uninitialize();
+			Utilities.Initialize();
+			// The hand runs' window manager gives the focus to the window under the pointer; a combo's open list is a window of its own.
+			using (System.Diagnostics.Process twm = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("sh", "-c \"exec twm >/dev/null 2>&1\"") { UseShellExecute = false }))
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				System.Threading.Thread user = new System.Threading.Thread(() =>
+				{
+					// Each click is taken in before the next is aimed.
+					Action<Control, Point?> click = (control, point) => { IOConfigJobsTests.Click(control, point); System.Threading.Thread.Sleep(500); };
+					try
+					{
+						Form rules = IOConfigJobsTests.WaitForForm(f => f is AnalyzerUI.RuleEditor.EditSystemRulesDialog);
+						DragonNet.WndPropertyPanel list = Find<DragonNet.WndPropertyPanel>(rules, "mRulesDragon");
+						// The edit button at the right of the custom rule's ID cell.
+						click(list, new Point(list.Columns.GetRight(0) - 8, list.Font.Height + 8 + list.RowHeight * list.RootObject.GetChild(1).GetChild(0).GetRow() + list.RowHeight / 2));
+						Form rule = IOConfigJobsTests.WaitForForm(f => f is AnalyzerUI.RuleEditor.EditRuleDialog);
+						TabControl tabs = Find<TabControl>(rule, "mTabControl");
+						click(tabs, new Point(tabs.GetTabRect(1).Left + 10, tabs.GetTabRect(1).Top + 5));
+						DragonNet.WndPropertyPanel settings = Find<DragonNet.WndPropertyPanel>(rule, "mRuleSettingsDragon");
+						HScrollBar scroll = settings.Controls.OfType<HScrollBar>().Single();
+						click(scroll, new Point(scroll.Width - scroll.Height - 2, scroll.Height / 2));
+						click(settings, new Point(settings.Columns.GetLeft(2) + 10, settings.Font.Height + 8 + settings.RowHeight / 2));
+						// Deep, the second item of the list open under the cell's box.
+						ComboBox box = (ComboBox)settings.ActiveChildControl;
+						click(box, new Point(box.Width / 2, box.Height + box.ItemHeight * 3 / 2));
+						click(Find<Button>(rule, "mOKButton"), null);
+						click(Find<Button>(rules, "mOKButton"), null);
+					}
+					catch (Exception)
+					{
+					}
+					// Dialogs the clicks did not end (and an error box) are closed, so that the job returns and the test fails.
+					for (Form[] open; (open = ModuleUIDialogTests.OpenForms().Where(f => f != host).ToArray()).Length > 0; System.Threading.Thread.Sleep(500))
+						foreach (Form form in open)
+							form.BeginInvoke((Action)form.Close);
+				});
+				user.Start();
+				try
+				{
+					Menu(host, "&Global Rules...");
+				}
+				finally
+				{
+					if (!twm.HasExited)
+						twm.Kill();
+					user.Join();
+				}
+			}
+			Assert.Contains("Default=\"9\"", File.ReadAllText(custom));
+		}
+
+		[Fact]
 		public void ARuleModulesScopeIsEditedInItsDialog()
 		{
 			RuleModule module = Utilities.Analyzer.RuleModules[0].Clone();

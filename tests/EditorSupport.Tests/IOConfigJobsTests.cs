@@ -139,12 +139,15 @@ namespace EditorSupport.Tests
 			XCloseDisplay(display);
 		}
 
-		// A click of the pointer's left button on the middle of a control, as the X server delivers a user's.
-		static void Click(Control control)
+		// A click of the pointer's left button on a point of a control (by default its middle), as the X server delivers a user's:
+		// the pointer rests there a moment before the press.
+		internal static void Click(Control control, Point? point = null)
 		{
-			Point at = (Point)control.Invoke((Func<Point>)(() => control.PointToScreen(new Point(control.Width / 2, control.Height / 2))));
+			Point at = (Point)control.Invoke((Func<Point>)(() => control.PointToScreen(point ?? new Point(control.Width / 2, control.Height / 2))));
 			IntPtr display = XOpenDisplay(null);
 			XTestFakeMotionEvent(display, -1, at.X, at.Y, UIntPtr.Zero);
+			XFlush(display);
+			Thread.Sleep(200);
 			XTestFakeButtonEvent(display, 1, true, UIntPtr.Zero);
 			XTestFakeButtonEvent(display, 1, false, UIntPtr.Zero);
 			XFlush(display);
@@ -152,7 +155,7 @@ namespace EditorSupport.Tests
 		}
 
 		// The first visible form that `which` accepts, waited for at most 10 s.
-		static Form WaitForForm(Func<Form, bool> which)
+		internal static Form WaitForForm(Func<Form, bool> which)
 		{
 			for (int i = 0; i < 50; i++, Thread.Sleep(200))
 				foreach (Form form in ModuleUIDialogTests.OpenForms())
