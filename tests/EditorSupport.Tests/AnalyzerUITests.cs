@@ -671,6 +671,7 @@ namespace EditorSupport.Tests
 			using (System.Diagnostics.Process twm = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("sh", "-c \"exec twm >/dev/null 2>&1\"") { UseShellExecute = false }))
 			using (AnalyzerHost host = Show(ProjectPath))
 			{
+				Form[] left = ModuleUIDialogTests.OpenForms();
 				System.Threading.Thread user = new System.Threading.Thread(() =>
 				{
 					// Each click is taken in before the next is aimed.
@@ -689,7 +690,9 @@ namespace EditorSupport.Tests
 						click(scroll, new Point(scroll.Width - scroll.Height - 2, scroll.Height / 2));
 						click(settings, new Point(settings.Columns.GetLeft(2) + 10, settings.Font.Height + 8 + settings.RowHeight / 2));
 						// Deep, the second item of the list open under the cell's box.
-						ComboBox box = (ComboBox)settings.ActiveChildControl;
+						ComboBox box = null;
+						for (int i = 0; i < 50 && !((box = settings.ActiveChildControl as ComboBox) != null && box.DroppedDown); i++)
+							System.Threading.Thread.Sleep(100);
 						click(box, new Point(box.Width / 2, box.Height + box.ItemHeight * 3 / 2));
 						click(Find<Button>(rule, "mOKButton"), null);
 						click(Find<Button>(rules, "mOKButton"), null);
@@ -697,10 +700,12 @@ namespace EditorSupport.Tests
 					catch (Exception)
 					{
 					}
-					// Dialogs the clicks did not end (and an error box) are closed, so that the job returns and the test fails.
-					for (Form[] open; (open = ModuleUIDialogTests.OpenForms().Where(f => f != host).ToArray()).Length > 0; System.Threading.Thread.Sleep(500))
+					// Dialogs the clicks did not end (and an error box) are cancelled, so that the job returns and the test fails; forms
+					// that earlier tests left (hidden, their threads gone) close never.
+					Form[] open;
+					for (int round = 0; round < 20 && (open = ModuleUIDialogTests.OpenForms().Except(left).ToArray()).Length > 0; round++, System.Threading.Thread.Sleep(500))
 						foreach (Form form in open)
-							form.BeginInvoke((Action)form.Close);
+							try { form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel)); } catch (InvalidOperationException) { }
 				});
 				user.Start();
 				try
@@ -711,7 +716,9 @@ namespace EditorSupport.Tests
 				{
 					if (!twm.HasExited)
 						twm.Kill();
-					user.Join();
+					// The clicks need this thread's messages handled till the user is done.
+					while (!user.Join(50))
+						Application.DoEvents();
 				}
 			}
 			Assert.Contains("Default=\"9\"", File.ReadAllText(custom));
