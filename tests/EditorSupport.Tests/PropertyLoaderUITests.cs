@@ -107,6 +107,25 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void TextImportTakesALookupWithQuotesInsideAnUnquotedField()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
+			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
+			string seq = Path.Combine(dir, "a.seq"), txt = Path.Combine(dir, "in.txt");
+			File.WriteAllText(seq, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
+				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"Gain\" type=\"Number\" value=\"1\"/></Prop>" +
+				"<Prop name=\"Main\" type=\"Container\"/></Prop></Prop></Prop></PropertyObjectFile>");
+			File.WriteAllText(txt, "Property\tValue\r\nSequence[\"MainSequence\"].Locals.Gain\t4.5\r\n");
+			try
+			{
+				Assert.Equal(new[] { "1" }, RunHost(dir, "property-import", seq, txt, "import"));
+				Assert.Contains("value=\"4.5\"", File.ReadAllText(seq));
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+
+		[Fact]
 		public void DatabasePlugInListsThePostgreSqlTables()
 		{
 			// Needs the PostgreSQL that .ci/run starts on localhost; without it there is nothing to list.

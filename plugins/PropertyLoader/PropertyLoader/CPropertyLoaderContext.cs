@@ -408,7 +408,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 					else
 						quoted = false;
 				}
-				else if (c == '"')
+				else if (c == '"' && field.Length == 0)
 					quoted = true;
 				else if (c == separator)
 				{
