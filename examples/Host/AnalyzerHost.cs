@@ -100,9 +100,7 @@ namespace Host
 					tabs.SelectedIndex = 2;
 					Rules.GotoRule(e.RuleId);
 				};
-				if (this.projectPath != null)
-					Manager.OpenProject(this.projectPath, true);
-				else
+				if (this.projectPath == null || !Manager.OpenProject(this.projectPath, true))
 					Manager.NewProject();
 				Manager.FinalizeInitialization(System.EventArgs.Empty);
 			};
