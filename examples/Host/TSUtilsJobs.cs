@@ -47,6 +47,13 @@ namespace Host
 			Row("rename", "<sequence file> <old name> <new name> [sequence index]: renames a variable and updates every reference", a =>
 			{
 				SequenceFile file = Engine.GetSequenceFileEx(a[0], 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				// The engine's check of the new name, as the variables view makes it on the variable.
+				object token;
+				bool valid;
+				string invalid = Engine.NewEditContext(a.Length > 3 ? file.GetSequence(int.Parse(a[3])).AsPropertyObject() : file.AsPropertyObject(), null, out token).AsPropertyObject()
+					.GetPropertyObject(a[1], 0).ValidateNewName(SmartRenameHelper.GetNameFromQualifiedName(a[2]), false, out valid);
+				if (!valid)
+					throw new ArgumentException(invalid);
 				SmartRename.SmartRenameStatus status;
 				IUndoItem undo;
 				new SmartRename(Engine, file, a.Length > 3 ? int.Parse(a[3]) : -1).FindAndUpdateAllReferences(a[1], a[2], out status, out undo);
