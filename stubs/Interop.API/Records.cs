@@ -441,7 +441,7 @@ namespace NationalInstruments.TestStand.Interop.API
 					PropObj start = Eval(parameter, "StartExpr", context);
 					bool points = S(parameter, "ParameterStrategy") == "StartStopNumPoints";
 					string op = S(parameter, "ParameterStepOperation");
-					int scale = op == "Log" ? 1 : op == "PointsPerDecade" ? 2 : op == "PointsPerOctave" ? 3 : 0;
+					int scale = op == "Logarithmic" ? 1 : op == "PointsPerDecade" ? 2 : op == "PointsPerOctave" ? 3 : 0;
 					return Strategy.Range(start.GetValNumber("", 0), Eval(parameter, "StopExpr", context).GetValNumber("", 0), points ? 0 : Eval(parameter, "StepExpr", context).GetValNumber("", 0), points ? (ulong)Eval(parameter, "SweepPointsExpr", context).GetValNumber("", 0) : 0, scale, start.representation);
 				default:
 					return new Strategy(new[] { Eval(parameter, "ExpressionSettings.ValueExpr", context) });

@@ -508,6 +508,30 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void GeometricParametricSweepCountsAndListsTheGeometricValues()
+		{
+			string loops = null;
+			string[] values = null;
+			Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				sweep.Invoke((Action)(() => loops = Find<Control>(sweep, "mNumberOfLoopsCountLabel").Text));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var view = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable").GridView;
+				for (int i = 0; i < 50 && (values == null || values.Length < 5); i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => values = Enumerable.Range(0, view.DataRowCount).Select(row => view.GetRowCellDisplayText(row, view.Columns.Single(c => c.FieldName == "Voltage"))).ToArray()));
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			}, t => // The Parametric step (the last) sweeps 1 to 16 by a factor of 2.
+				t.Substring(0, t.LastIndexOf("\"StartExpr\"")) + t.Substring(t.LastIndexOf("\"StartExpr\"")).Replace("value=\"0\"/> <Prop name=\"StopExpr\" type=\"String\" value=\"10\"", "value=\"1\"/> <Prop name=\"StopExpr\" type=\"String\" value=\"16\"")
+					.Replace("value=\"1\"/> <Prop name=\"ParameterStepOperation\" type=\"String\" value=\"Linear\"", "value=\"2\"/> <Prop name=\"ParameterStepOperation\" type=\"String\" value=\"Logarithmic\""));
+			Assert.Equal("5", loops);
+			Assert.Equal(new[] { "1", "2", "4", "8", "16" }, values);
+		}
+
+		[Fact]
 		public void RemovingTheOnlyParametricSweepParameterLeavesAnEmptyList()
 		{
 			int rows = -1;
