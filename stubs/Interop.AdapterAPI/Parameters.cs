@@ -203,7 +203,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 			Store.Results(po, "AdditionalResults", "Input", "Output");
 		}
 
-		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "", "IsOptional", "", "ArgDisplayVal" };
+		static readonly string[] fields = { "ParameterName", "Name", "ValueExpr", "ArgVal", "TypeDisplayString", "TypeName", "DisposeObject", "CallDispose", "Type", "Type", "UseDefaultValue", "IsOptional", "", "ArgDisplayVal" };
 
 		protected override string[] Fields
 		{

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace EditorSupport.Tests
 {
-	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's member list and Log
-	/// column, the 2020R2 NXG panel on a step whose module names a project only.</summary>
+	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's member list, Log
+	/// column and an enum parameter's value, the 2020R2 NXG panel on a step whose module names a project only.</summary>
 	public class ModuleUIHostTests
 	{
 		[Fact]
@@ -62,6 +62,31 @@ namespace EditorSupport.Tests
 			});
 			Assert.True(listed);
 			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"EscapeDataString(String stringToEscape) - String\" />", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AnEnumParametersValueCellTakesAValue()
+		{
+			// On the step Net (System.Uri) the user picks the constructor with a UriKind and gives uriKind a value (the rows:
+			// the call, its return value, uriString, uriKind).
+			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mOKButton", 0, dialog =>
+			{
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				invocation.SelectCall(0, true);
+				invocation.PopulateMemberListBox(true, 0);
+				ModuleUIDialogTests.PickMember(invocation, "Uri(String uriString, UriKind uriKind)");
+				var grid = (PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
+				var cell = grid.StartEditing(3, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value) ? grid.Controls.OfType<TSExprTextBox>().FirstOrDefault() : null;
+				if (cell != null)
+				{
+					cell.SelectAll();
+					cell.SelectedText = "\"Absolute\"";
+					cell.CommitIfModified();
+					grid.StopEditing();
+				}
+			});
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"&quot;Absolute&quot;\" />", File.ReadAllText(path));
 			File.Delete(path);
 		}
 
