@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -66,27 +68,33 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
-		public void AnEnumParametersValueCellTakesAValue()
+		public void AnEnumParametersValueCellTakesATypedValue()
 		{
-			// On the step Net (System.Uri) the user picks the constructor with a UriKind and gives uriKind a value (the rows:
-			// the call, its return value, uriString, uriKind).
-			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mOKButton", 0, dialog =>
+			// On the step Net (System.Uri) the user picks the constructor with a UriKind, clicks uriKind's value cell (the rows:
+			// the call, its return value, uriString, uriKind), types 1 (Absolute), Return, and clicks OK.
+			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mParametersPropertyPanel", 0, dialog =>
 			{
 				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
 				invocation.SelectCall(0, true);
 				invocation.PopulateMemberListBox(true, 0);
 				ModuleUIDialogTests.PickMember(invocation, "Uri(String uriString, UriKind uriKind)");
 				var grid = (PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
-				var cell = grid.StartEditing(3, (int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value) ? grid.Controls.OfType<TSExprTextBox>().FirstOrDefault() : null;
-				if (cell != null)
+				Control ok = dialog.Controls.Find("mOKButton", true)[0];
+				int x = grid.Columns.GetLeft(grid.Columns.GetColumnIndexFromId((int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value)) + 10;
+				Action[] steps =
 				{
-					cell.SelectAll();
-					cell.SelectedText = "\"Absolute\"";
-					cell.CommitIfModified();
-					grid.StopEditing();
-				}
+					() => PostedInput.Click(grid, new Point(x, grid.Font.Height + 8 + 3 * grid.RowHeight + grid.RowHeight / 2)),
+					() => PostedInput.Press(grid.ActiveChildControl, Keys.D1),
+					() => PostedInput.Press(grid.ActiveChildControl, Keys.Return),
+					() => PostedInput.Click(ok, new Point(5, 5)),
+					() => { if (dialog.Visible) dialog.Close(); }
+				};
+				int next = 0;
+				var timer = new Timer { Interval = 200 };
+				timer.Tick += delegate { steps[next++](); if (next == steps.Length) timer.Dispose(); };
+				timer.Start();
 			});
-			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"&quot;Absolute&quot;\" />", File.ReadAllText(path));
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"1\" />", File.ReadAllText(path));
 			File.Delete(path);
 		}
 
