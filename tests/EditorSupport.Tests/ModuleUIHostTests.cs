@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,8 +10,8 @@ using Xunit;
 
 namespace EditorSupport.Tests
 {
-	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's member list and Log
-	/// column, the 2020R2 NXG panel on a step whose module names a project only.</summary>
+	/// <summary>Module-call dialogs run from the host on the steps of its example file: the .NET dialog's member list, Log
+	/// column and an enum parameter's value, the 2020R2 NXG panel on a step whose module names a project only.</summary>
 	public class ModuleUIHostTests
 	{
 		[Fact]
@@ -62,6 +64,37 @@ namespace EditorSupport.Tests
 			});
 			Assert.True(listed);
 			Assert.Contains("<Prop name=\"Signature\" type=\"String\" value=\"EscapeDataString(String stringToEscape) - String\" />", File.ReadAllText(path));
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AnEnumParametersValueCellTakesATypedValue()
+		{
+			// On the step Net (System.Uri) the user picks the constructor with a UriKind, clicks uriKind's value cell (the rows:
+			// the call, its return value, uriString, uriKind), types 1 (Absolute), Return, and clicks OK.
+			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mParametersPropertyPanel", 0, dialog =>
+			{
+				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
+				invocation.SelectCall(0, true);
+				invocation.PopulateMemberListBox(true, 0);
+				ModuleUIDialogTests.PickMember(invocation, "Uri(String uriString, UriKind uriKind)");
+				var grid = (PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
+				Control ok = dialog.Controls.Find("mOKButton", true)[0];
+				int x = grid.Columns.GetLeft(grid.Columns.GetColumnIndexFromId((int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value)) + 10;
+				Action[] steps =
+				{
+					() => PostedInput.Click(grid, new Point(x, grid.Font.Height + 8 + 3 * grid.RowHeight + grid.RowHeight / 2)),
+					() => PostedInput.Press(grid.ActiveChildControl, Keys.D1),
+					() => PostedInput.Press(grid.ActiveChildControl, Keys.Return),
+					() => PostedInput.Click(ok, new Point(5, 5)),
+					() => { if (dialog.Visible) dialog.Close(); }
+				};
+				int next = 0;
+				var timer = new Timer { Interval = 200 };
+				timer.Tick += delegate { steps[next++](); if (next == steps.Length) timer.Dispose(); };
+				timer.Start();
+			});
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"1\" />", File.ReadAllText(path));
 			File.Delete(path);
 		}
 
