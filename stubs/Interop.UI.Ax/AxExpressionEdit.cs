@@ -12,6 +12,7 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 	public class AxExpressionEdit : TextBox, ISupportInitialize
 	{
 		const TSError SyntaxError = (TSError)(-17322);
+		const int WM_KILLFOCUS = 0x8;
 		Engine mEngine;
 		EvaluationTypes mValidEvaluationTypes;
 		PropertyObject[] mAdditionalConstants;
@@ -21,7 +22,7 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 		ExpressionEditBorders mBorders;
 		ErrorCheck mErrorCheck;
 		BooleanOrPreference mWordWrap;
-		ContextMenuStrip mDropDown;
+		DropDownList mDropDown;
 		readonly Color mNormalColor;
 
 		public AxExpressionEdit()
@@ -194,7 +195,7 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 		void ShowDropDown()
 		{
 			if (mDropDown == null)
-				mDropDown = new ContextMenuStrip();
+				mDropDown = new DropDownList();
 			mDropDown.Items.Clear();
 			foreach (var item in ComboBoxItems.mItems)
 			{
@@ -202,12 +203,51 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 				mDropDown.Items.Add(item.Value, null, (s, e) =>
 				{
 					InsertComboBoxItem?.Invoke(this, new _ExpressionEditEvents_InsertComboBoxItemEvent());
+					// The pick goes into the edit as the user's text (Change), not through a wrapper's Text, which takes it as set in code.
 					if (!ReadOnly)
-						Text = value;
+						base.Text = value;
 				});
 			}
 			if (mDropDown.Items.Count > 0)
 				mDropDown.Show(this, new Point(0, Height));
+		}
+
+		// The box keeps the focus while its list is open, as on Windows: under X the list is a window of its own, and a window
+		// manager that gives the focus by the pointer takes it from the form as the pointer moves onto the list (wParam 0).
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == WM_KILLFOCUS && m.WParam == IntPtr.Zero && DropDownListHwnd != 0)
+				return;
+			base.WndProc(ref m);
+		}
+
+		// The list takes keys as a combo box's does: a typed letter or digit highlights the next item that starts with it, Tab
+		// takes the highlighted item as Return does (Mono's menu knows only the arrows, Return and Esc; it hands a key it
+		// doesn't know on as a mnemonic).
+		class DropDownList : ContextMenuStrip
+		{
+			protected override bool ProcessMnemonic(char charCode)
+			{
+				int count = Items.Count, current = -1;
+				for (int i = 0; i < count; i++)
+					if (Items[i].Selected)
+						current = i;
+				for (int i = 1; i <= count; i++)
+				{
+					ToolStripItem item = Items[(current + i) % count];
+					if (item.Text.StartsWith(charCode.ToString(), StringComparison.CurrentCultureIgnoreCase))
+					{
+						item.Select();
+						return true;
+					}
+				}
+				return base.ProcessMnemonic(charCode);
+			}
+
+			protected override bool ProcessDialogKey(Keys keyData)
+			{
+				return base.ProcessDialogKey(keyData == Keys.Tab ? Keys.Enter : keyData);
+			}
 		}
 
 		// Style 1 browses: the engine's expression browser opens with the dialog options a

@@ -355,6 +355,31 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void AdditionalResultConditionPickedFromItsListWithTheKeysIsSaved()
+		{
+			string text = Script("additional-results", "Results", next =>
+			{
+				Form results = next(f => Has(f, "mAddButton"));
+				var panel = (DragonNet.WndPropertyPanel)results.Invoke((Func<Control>)(() => Find<DragonNet.WndPropertyPanel>(results, "mPropertyPanelControl")));
+				Action<string[]> keys = names => { foreach (string name in names) { IOConfigJobsTests.Chord(panel, name.Split('+')); Thread.Sleep(300); } };
+				Action<Control, System.Drawing.Point?> click = (control, point) => { IOConfigJobsTests.Click(control, point); Thread.Sleep(1000); };
+				Func<int, System.Drawing.Point?> condition = row => new System.Drawing.Point(panel.Columns.GetLeft(4) + 10, panel.Font.Height + 8 + panel.RowHeight * row + panel.RowHeight / 2);
+				// A first result's condition, typed and left after a pause, goes into the condition list; a second result's
+				// condition cell opens the list with F4, L highlights the item and Return takes it.
+				Button add = Find<Button>(results, "mAddButton");
+				click(add, null);
+				click(panel, condition(0));
+				keys(new[] { "Shift_L+l", "o", "c", "a", "l", "s", "period", "x" });
+				Thread.Sleep(1000);
+				click(add, null);
+				click(panel, condition(1));
+				keys(new[] { "F4", "l", "Return" });
+				click(Find<Button>(results, "mOKButton"), null);
+			});
+			Assert.Matches("<Prop name=\"Result1\"[^>]*>(\\s*<Prop [^>]*/>)*?\\s*<Prop name=\"Condition\" type=\"String\" value=\"Locals.x\"", text);
+		}
+
+		[Fact]
 		public void ConfigurableStepDialogEditsAnAutoPropertyOfTheStep()
 		{
 			int rows = -1;
