@@ -127,6 +127,13 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		// them in a handler of its KeyDown event.
 		static readonly MethodInfo listKeyDown = typeof(ComboBox).GetMethod("OnKeyDownCB", BindingFlags.NonPublic | BindingFlags.Instance);
 
+		// An open list claims Return and Esc, as the control's does: they close it and don't reach the form's buttons.
+		protected override bool IsInputKey(Keys keyData)
+		{
+			Keys key = keyData & Keys.KeyCode;
+			return DroppedDown && (key == Keys.Return || key == Keys.Escape) || base.IsInputKey(keyData);
+		}
+
 		// A handler that passes the key on to the wrapper (base.OnKeyDown) gets no second pair of events. A key the
 		// wrapper passed on (DefWndProc) raises the wrapper's KeyDown only when a handler passes it on.
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -134,7 +141,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			if (mInKeyEvents)
 			{
 				mKeyPassedOn = true;
-				base.OnKeyDown(e);
+				PassOn(e);
 				return;
 			}
 			var args = new _TSComboBoxEvents_KeyDownEvent((int)e.KeyCode, (int)(e.Modifiers) >> 16);
@@ -155,6 +162,16 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			if (mFromWrapper && !mKeyPassedOn)
 				listKeyDown?.Invoke(this, new object[] { this, e });
 			else if (!mKeyPassedOn)
+				PassOn(e);
+		}
+
+		// While the list is open its keys (arrows, pages, Return, Esc) are its own, as the control's are: they move its
+		// highlight or close it, and don't reach the wrapper's KeyDown (a grid would move its row).
+		void PassOn(KeyEventArgs e)
+		{
+			if (DroppedDown && IsInputKey(e.KeyData))
+				listKeyDown?.Invoke(this, new object[] { this, e });
+			else
 				base.OnKeyDown(e);
 		}
 
