@@ -165,7 +165,12 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			e.Handled |= msg.cancel || (mReadOnly && (e.KeyChar == '\b' || !char.IsControl(e.KeyChar)));
 			// A character typed is typing too: Mono's box hands on the characters of its edit, not always its key downs.
 			mTyping = !e.Handled;
+			int index = SelectedIndex;
 			base.OnKeyPress(e);
+			// The list-style box selects the next item the character starts (Changed in code is skipped while typing):
+			// the user picked it.
+			if (SelectedIndex != index)
+				RaiseChanged(2);
 		}
 
 		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
@@ -329,6 +334,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		{
 			mInKeyDown = true;
 			mFromWrapper = fromWrapper;
+			int index = SelectedIndex;
 			try
 			{
 				base.WndProc(ref m);
@@ -338,6 +344,10 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				mInKeyDown = false;
 				mFromWrapper = false;
 			}
+			// The box's list keys (arrows, pages, Home, End) move the selection with no Changed: a key left to the box (no
+			// handler took it) that selected another item is the user's pick.
+			if (mTyping && SelectedIndex != index)
+				RaiseChanged(2);
 		}
 
 		protected override void WndProc(ref Message m)

@@ -722,6 +722,29 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ParametricSweepStepOperationTakesTheItemTypedByItsFirstLetter()
+		{
+			string text = Script("parametric-sweep", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A click on the step operation's value (row 2) edits it; g picks GEOMETRIC_PROGRESSION and Tab leaves the cell.
+				IOConfigJobsTests.Click(grid, (System.Drawing.Point)sweep.Invoke((Func<System.Drawing.Point>)(() =>
+					new System.Drawing.Point(grid.Columns.GetLeft(1) + 10, grid.Font.Height + 8 + grid.RowHeight * 2 + grid.RowHeight / 2))));
+				Control box = null;
+				for (int i = 0; i < 50 && !((box = (Control)sweep.Invoke((Func<Control>)(() => grid.ActiveChildControl))) is NationalInstruments.TestStand.SeqEdit.Support.TSComboBox); i++)
+					Thread.Sleep(100);
+				IOConfigJobsTests.Chord(box, "g");
+				Thread.Sleep(300);
+				IOConfigJobsTests.Chord(grid, "Tab");
+				Thread.Sleep(500);
+				Click(sweep, "mOKButton");
+			});
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"ParameterStepOperation\" type=\"String\" value=\"Logarithmic\"", parametric);
+		}
+
+		[Fact]
 		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
 		{
 			string[] log = null, hex = null, custom = null;
