@@ -25,6 +25,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mKeyPassedOn;
 		bool mReopening;
 		bool mFromWrapper;
+		bool mKeyPicked;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -167,10 +168,9 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			mTyping = !e.Handled;
 			int index = SelectedIndex;
 			base.OnKeyPress(e);
-			// The list-style box selects the next item the character starts (Changed in code is skipped while typing):
-			// the user picked it.
+			// The list-style box selects the next item the character starts (Changed in code is skipped while typing).
 			if (SelectedIndex != index)
-				RaiseChanged(2);
+				KeyPick();
 		}
 
 		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
@@ -186,6 +186,24 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				DroppedDown = true;
 				mReopening = false;
 			}
+		}
+
+		// An item a key selects is the user's pick. While the list is open the keys move its highlight: the pick is the
+		// item highlighted as the list closes (Return, Tab, a click elsewhere).
+		void KeyPick()
+		{
+			if (DroppedDown)
+				mKeyPicked = true;
+			else
+				RaiseChanged(2);
+		}
+
+		protected override void OnDropDownClosed(EventArgs e)
+		{
+			base.OnDropDownClosed(e);
+			if (mKeyPicked && SelectedIndex != mLastIndex)
+				RaiseChanged(2);
+			mKeyPicked = false;
 		}
 
 		protected override void OnTextChanged(EventArgs e)
@@ -344,10 +362,9 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				mInKeyDown = false;
 				mFromWrapper = false;
 			}
-			// The box's list keys (arrows, pages, Home, End) move the selection with no Changed: a key left to the box (no
-			// handler took it) that selected another item is the user's pick.
+			// The box's list keys (arrows, pages, Home, End) move the selection with no Changed: one no handler took picks.
 			if (mTyping && SelectedIndex != index)
-				RaiseChanged(2);
+				KeyPick();
 		}
 
 		protected override void WndProc(ref Message m)
