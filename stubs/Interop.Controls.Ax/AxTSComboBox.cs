@@ -241,9 +241,10 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			}
 		}
 
+		// Not while a key is handled: the box's list keys (Home) select through SelectedIndex too, the user's pick.
 		void ChangedInCode()
 		{
-			if (mRaising || mTyping)
+			if (mRaising || mTyping || mInKeyDown)
 				return;
 			Changed?.Invoke(this, new _TSComboBoxEvents_ChangedEvent(0));
 			Remember();
