@@ -25,6 +25,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		bool mKeyPassedOn;
 		bool mReopening;
 		bool mFromWrapper;
+		bool mKeyPicked;
 		int mLastIndex = -1;
 		string mLastText = "";
 		string mDisplayString;
@@ -182,7 +183,11 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			e.Handled |= msg.cancel || (mReadOnly && (e.KeyChar == '\b' || !char.IsControl(e.KeyChar)));
 			// A character typed is typing too: Mono's box hands on the characters of its edit, not always its key downs.
 			mTyping = !e.Handled;
+			int index = SelectedIndex;
 			base.OnKeyPress(e);
+			// The list-style box selects the next item the character starts (Changed in code is skipped while typing).
+			if (SelectedIndex != index)
+				KeyPick();
 		}
 
 		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
@@ -198,6 +203,24 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				DroppedDown = true;
 				mReopening = false;
 			}
+		}
+
+		// An item a key selects is the user's pick. While the list is open the keys move its highlight: the pick is the
+		// item highlighted as the list closes (Return, Tab, a click elsewhere).
+		void KeyPick()
+		{
+			if (DroppedDown)
+				mKeyPicked = true;
+			else
+				RaiseChanged(2);
+		}
+
+		protected override void OnDropDownClosed(EventArgs e)
+		{
+			base.OnDropDownClosed(e);
+			if (mKeyPicked && SelectedIndex != mLastIndex)
+				RaiseChanged(2);
+			mKeyPicked = false;
 		}
 
 		protected override void OnTextChanged(EventArgs e)
@@ -235,9 +258,10 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 			}
 		}
 
+		// Not while a key is handled: the box's list keys (Home) select through SelectedIndex too, the user's pick.
 		void ChangedInCode()
 		{
-			if (mRaising || mTyping)
+			if (mRaising || mTyping || mInKeyDown)
 				return;
 			Changed?.Invoke(this, new _TSComboBoxEvents_ChangedEvent(0));
 			Remember();
@@ -346,6 +370,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		{
 			mInKeyDown = true;
 			mFromWrapper = fromWrapper;
+			int index = SelectedIndex;
 			try
 			{
 				base.WndProc(ref m);
@@ -355,6 +380,9 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				mInKeyDown = false;
 				mFromWrapper = false;
 			}
+			// The box's list keys (arrows, pages, Home, End) move the selection with no Changed: one no handler took picks.
+			if (mTyping && SelectedIndex != index)
+				KeyPick();
 		}
 
 		protected override void WndProc(ref Message m)
