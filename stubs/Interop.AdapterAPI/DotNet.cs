@@ -305,9 +305,10 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 				"DefaultValue", defaultValue ?? "", "ValueExpr", value ?? "", "UseDefaultValue", value == null && defaultValue != null);
 			if (t.IsEnum)
 			{
+				// Each value's element bears its enumerator's name, which the editor lists and takes as a constant.
 				var values = new Items(param, "EnumValues", p => p);
 				foreach (string n in Enum.GetNames(t))
-					values.Add(-1, "Name", n, "Value", Convert.ToDouble(Enum.Parse(t, n)));
+					((PropertyObject)values.Add(-1, "Name", n, "Value", Convert.ToDouble(Enum.Parse(t, n)))).Name = n;
 			}
 		}
 

@@ -178,6 +178,9 @@ namespace NationalInstruments.TestStand.Interop.UI.Ax
 			base.OnMouseDown(e);
 			int btn = e.Button == MouseButtons.Left ? 1 : e.Button == MouseButtons.Right ? 2 : 16;
 			MouseDownEvent?.Invoke(this, new _ExpressionEditEvents_MouseDownEvent(btn, e.X, e.Y));
+			// The combo-box styles' drop-down button is at the right end, where a grid cell draws its arrow.
+			if (mStyle != ExpressionEditStyles.EditStyle_TextBox && e.Button == MouseButtons.Left && e.X >= Width - SystemInformation.VerticalScrollBarWidth)
+				ShowDropDown();
 		}
 
 		// Alt+Down or F4 opens the drop-down list of the combo-box styles.

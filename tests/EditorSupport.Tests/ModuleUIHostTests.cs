@@ -70,8 +70,35 @@ namespace EditorSupport.Tests
 		[Fact]
 		public void AnEnumParametersValueCellTakesATypedValue()
 		{
-			// On the step Net (System.Uri) the user picks the constructor with a UriKind, clicks uriKind's value cell (the rows:
-			// the call, its return value, uriString, uriKind), types 1 (Absolute), Return, and clicks OK.
+			// The user clicks uriKind's value cell, types 1 (Absolute), Return, and clicks OK.
+			string text = UriKindSet((grid, cell) => new Action[]
+			{
+				() => PostedInput.Click(grid, cell),
+				() => PostedInput.Press(grid.ActiveChildControl, Keys.D1),
+				() => PostedInput.Press(grid.ActiveChildControl, Keys.Return),
+			});
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"1\" />", text);
+		}
+
+		[Fact]
+		public void AnEnumParametersValuePickedFromItsListIsSavedQuoted()
+		{
+			// The user clicks uriKind's value cell, then the arrow at its right end, which opens the list of the enum's names; A
+			// highlights Absolute, Return takes it, and the user clicks OK.
+			string text = UriKindSet((grid, cell) => new Action[]
+			{
+				() => PostedInput.Click(grid, cell),
+				() => PostedInput.Click(grid.ActiveChildControl, new Point(grid.ActiveChildControl.Width - 5, grid.ActiveChildControl.Height / 2)),
+				() => IOConfigJobsTests.Chord(grid, "a"),
+				() => IOConfigJobsTests.Chord(grid, "Return"),
+			});
+			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"&quot;Absolute&quot;\" />", text);
+		}
+
+		// On the step Net (System.Uri) the user picks the constructor with a UriKind, works on uriKind's value cell (the rows: the
+		// call, its return value, uriString, uriKind; a point of the cell given) and clicks OK; gives the saved file.
+		static string UriKindSet(Func<PropertyPanelControl, Point, Action[]> cell)
+		{
 			string path = ModuleUIDialogTests.RunAndClick("dotnet-module", "Net", "mParametersPropertyPanel", 0, dialog =>
 			{
 				var invocation = (ModuleUI.DotNetInvocationControl)dialog.Controls.Find("mDotNetInvocationControl", true)[0];
@@ -80,22 +107,17 @@ namespace EditorSupport.Tests
 				ModuleUIDialogTests.PickMember(invocation, "Uri(String uriString, UriKind uriKind)");
 				var grid = (PropertyPanelControl)dialog.Controls.Find("mParametersPropertyPanel", true)[0];
 				Control ok = dialog.Controls.Find("mOKButton", true)[0];
-				int x = grid.Columns.GetLeft(grid.Columns.GetColumnIndexFromId((int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value)) + 10;
-				Action[] steps =
-				{
-					() => PostedInput.Click(grid, new Point(x, grid.Font.Height + 8 + 3 * grid.RowHeight + grid.RowHeight / 2)),
-					() => PostedInput.Press(grid.ActiveChildControl, Keys.D1),
-					() => PostedInput.Press(grid.ActiveChildControl, Keys.Return),
-					() => PostedInput.Click(ok, new Point(5, 5)),
-					() => { if (dialog.Visible) dialog.Close(); }
-				};
+				int x = grid.Columns.GetLeft(grid.Columns.GetColumnIndexFromId((int)ModuleUI.StepDotNetModuleSettingsCtrl.ColumnId.Value));
+				Action[] steps = cell(grid, new Point(x + 10, grid.Font.Height + 8 + 3 * grid.RowHeight + grid.RowHeight / 2))
+					.Concat(new Action[] { () => PostedInput.Click(ok, new Point(5, 5)), () => { if (dialog.Visible) dialog.Close(); } }).ToArray();
 				int next = 0;
 				var timer = new Timer { Interval = 200 };
 				timer.Tick += delegate { steps[next++](); if (next == steps.Length) timer.Dispose(); };
 				timer.Start();
 			});
-			Assert.Matches("<Prop name=\"Name\" type=\"String\" value=\"uriKind\" />\\s*<Prop name=\"ArgVal\" type=\"String\" value=\"1\" />", File.ReadAllText(path));
+			string text = File.ReadAllText(path);
 			File.Delete(path);
+			return text;
 		}
 
 		[Fact]
