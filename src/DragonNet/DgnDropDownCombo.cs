@@ -101,15 +101,15 @@ namespace DragonNet
 		}
 
 		/// <summary>
-		/// Setting the text selects the pair whose name it is, or none.
+		/// Setting the text selects the item whose text it is, or none: a pair, or an item of the input
+		/// window's own combo (a TSComboBox gets no pairs; its items and value are its own).
 		/// </summary>
 		protected override string DisplayText
 		{
 			get { return mComboBox.SelectedItem is ValuePair ? ((ValuePair)mComboBox.SelectedItem).Name : mComboBox.Text; }
 			set
 			{
-				int index = Array.FindIndex(mValuePairs, pair => pair.Name == value);
-				mComboBox.SelectedIndex = index < mComboBox.Items.Count ? index : -1;
+				mComboBox.SelectedIndex = mComboBox.FindStringExact(value);
 			}
 		}
 
