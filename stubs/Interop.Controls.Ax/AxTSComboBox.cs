@@ -145,6 +145,17 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				PassOn(e);
 				return;
 			}
+			// An open list's Esc closes it taking nothing, as the control's does: the selection the keys moved goes back (Mono's
+			// box leaves it, to be picked as the list closes), and the box's events (a wrapper's Esc undoes its edit) don't get it.
+			if (DroppedDown && e.KeyCode == Keys.Escape)
+			{
+				mTyping = false;
+				base.SelectedIndex = mLastIndex;
+				if (mLastIndex < 0)
+					base.Text = mLastText;
+				listKeyDown?.Invoke(this, new object[] { this, e });
+				return;
+			}
 			var args = new _TSComboBoxEvents_KeyDownEvent((int)e.KeyCode, (int)(e.Modifiers) >> 16);
 			var msg = new _TSComboBoxEvents_EditWindowMessageEvent(0x100, (int)e.KeyCode);
 			mInKeyEvents = true;
@@ -226,9 +237,13 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
-			// Typing over a picked item's text leaves no item selected.
+			// Typing over a picked item's text leaves no item selected. With the list open, Mono's box selects the item the
+			// text starts as the list closes (with no Changed): that is the pick.
 			if (mTyping && (SelectedIndex == mLastIndex || SelectedIndex < 0))
+			{
+				mKeyPicked |= DroppedDown;
 				RaiseChanged(1);
+			}
 		}
 
 		// Text or SelectedIndex set in code raises Changed with no flags, as the control does (TSComboBox.SetText and
