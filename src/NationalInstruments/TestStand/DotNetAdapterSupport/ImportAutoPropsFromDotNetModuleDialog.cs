@@ -124,7 +124,8 @@ namespace NationalInstruments.TestStand.DotNetAdapterSupport
 			{
 				foreach (var member in GetImportableMembers(_mClasses[mClassesList.SelectedIndex]))
 				{
-					mMembersList.Items.Add(member[0], true);
+					// Ticked once added: Mono's Add(item, true) draws the new item before it ticks it, and not again.
+					mMembersList.SetItemChecked(mMembersList.Items.Add(member[0]), true);
 				}
 			}
 		}
