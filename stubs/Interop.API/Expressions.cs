@@ -1,4 +1,4 @@
-// Stand-in for the engine's API (can't be had here): expressions (literals, lookups, arithmetic, comparisons, concatenation).
+// Stand-in for the engine's API (can't be had here): expressions (literals, lookups, arithmetic, comparisons, concatenation, assignments).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -159,7 +159,7 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 			if (text.Trim().Length == 0 || validTypes == null || root == null)
 				return TSError.TS_Err_NoError;
-			PropObj value = ExpressionParser.Evaluate(text, root);
+			PropObj value = ExpressionParser.Evaluate(text, root, false);
 			if (EvaluationTypesObj.Allows(validTypes, value))
 				return TSError.TS_Err_NoError;
 			errorMessage = "Unexpected type: the expression gives " + value.Type.DisplayString + ".";
@@ -199,7 +199,8 @@ namespace NationalInstruments.TestStand.Interop.API
 	}
 
 	// The expression language: literals (numbers, "strings", @"verbatim strings", True, False), lookups (Locals.x, Step.Result.Numeric,
-	// a.b[2]), unary - and !, * / %, + -, comparisons, == !=, && ||, parentheses. + of two strings concatenates.
+	// a.b[2]), unary - and !, * / %, + -, comparisons, == !=, && ||, lookup = value (evaluated, it sets the lookup), expressions
+	// separated by commas (the value is the last), parentheses. + of two strings concatenates.
 	internal static class ExpressionParser
 	{
 		internal class Token
@@ -317,9 +318,9 @@ namespace NationalInstruments.TestStand.Interop.API
 			}
 		}
 
-		internal static PropObj Evaluate(string text, PropObj context)
+		internal static PropObj Evaluate(string text, PropObj context, bool alter = true)
 		{
-			PropObj result = new Parser(Lex(text ?? ""), context, true).ParseAll();
+			PropObj result = new Parser(Lex(text ?? ""), context, true) { alter = alter }.ParseAll();
 			if (result.parent == null)
 				return result;
 			// A variable's value keeps its place: callers read the evaluated variable's Parent.
@@ -333,6 +334,8 @@ namespace NationalInstruments.TestStand.Interop.API
 			readonly List<Token> tokens;
 			readonly PropObj context;
 			readonly bool evaluate;
+			internal bool alter;   // an assignment sets its lookup
+			PropObj lookedUp;      // the last lookup's value: an assignment's left side must be it
 			int pos;
 
 			internal Parser(List<Token> tokens, PropObj context, bool evaluate)
@@ -365,10 +368,29 @@ namespace NationalInstruments.TestStand.Interop.API
 			{
 				if (tokens.Count == 0)
 					return new PropObj(PropertyValueTypes.PropValType_Unknown);
-				PropObj value = Or();
+				PropObj value = Comma();
 				if (pos < tokens.Count)
 					throw Syntax("Unexpected '" + Peek + "'.", At);
 				return value;
+			}
+
+			PropObj Comma()
+			{
+				PropObj value = Assignment();
+				while (Accept(","))
+					value = Assignment();
+				return value;
+			}
+
+			PropObj Assignment()
+			{
+				PropObj left = Or();
+				if (left != lookedUp || !Accept("="))
+					return left;
+				PropObj value = Assignment();
+				if (alter)
+					left.Value = value.Value;
+				return left;
 			}
 
 			PropObj Or()
@@ -460,7 +482,7 @@ namespace NationalInstruments.TestStand.Interop.API
 				Token t = tokens[pos];
 				if (Accept("("))
 				{
-					PropObj inner = Or();
+					PropObj inner = Comma();
 					Expect(")");
 					return inner;
 				}
@@ -523,7 +545,7 @@ namespace NationalInstruments.TestStand.Interop.API
 					if (!Accept("."))
 						break;
 				}
-				return node == null ? new PropObj(PropertyValueTypes.PropValType_Number) : node;
+				return lookedUp = node == null ? new PropObj(PropertyValueTypes.PropValType_Number) : node;
 			}
 
 			PropObj Step(PropObj node, string part, string path, int start)

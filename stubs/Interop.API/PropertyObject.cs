@@ -1384,7 +1384,7 @@ namespace NationalInstruments.TestStand.Interop.API
 
 		public PropertyObject EvaluateEx(string expression, int evaluationOptions)
 		{
-			return ExpressionParser.Evaluate(expression, this);
+			return ExpressionParser.Evaluate(expression, this, (evaluationOptions & (int)EvaluationOptions.EvalOption_DoNotAlterValues) == 0);
 		}
 
 		// Searches names (element 1), comments (2) and string values (4) under the lookup; a match's path is

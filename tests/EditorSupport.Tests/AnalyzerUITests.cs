@@ -848,6 +848,18 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void APostExpressionOfAssignmentsSeparatedByCommasIsNoExpressionError()
+		{
+			string home = ExampleHome(), file = Path.Combine(home, "Example.seq");
+			File.WriteAllText(file, File.ReadAllText(file).Replace("value=\"1 &gt; 0\"/>", "value=\"1 &gt; 0\"/><Prop name=\"PostExpr\" type=\"String\" value=\"Locals.y = 3, Locals.z = Locals.y == 3\"/>"));
+			using (AnalyzerHost host = Show(Path.Combine(home, "Example.tsaproj")))
+			{
+				Analyze(host);
+				Assert.Contains("Unfinished", host.Manager.Project.Messages.Cast<AnalysisMessage>().Single().Locations[0].PropertyPathWithNames);
+			}
+		}
+
+		[Fact]
 		public void TheAutoPropsRulesFindTheBadPanelExpressionOfAStepAndTheBadDefaultOfAStepType()
 		{
 			using (AnalyzerHost host = Show(Path.Combine(ExampleHome(), "Configurable.tsaproj")))
