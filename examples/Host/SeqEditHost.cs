@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
+using NationalInstruments.TestStand.Interop.Controls;
 using NationalInstruments.TestStand.Interop.UI.Ax;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSDotNetUIControls;
@@ -65,7 +66,7 @@ namespace Host
 		public StepLoopPanel()
 		{
 			Size = new System.Drawing.Size(400, 110);
-			TSComboBox loopType = new TSComboBox { Name = "mLoopType", PropertySpecifier = new StepLoopTypePropertySpecifier() };
+			TSComboBox loopType = new TSComboBox { Name = "mLoopType", Style = ComboBoxStyles.DropDownList, PropertySpecifier = new StepLoopTypePropertySpecifier() };
 			loopType.Initialize(EnumerationInfo.GetStepLoopTypes());
 			BoundPanel.Stack(this, new TSLabel { Text = "Loop type" }, loopType,
 				new TSLabel { Text = "Loop while" }, new TSExprTextBox { Name = "mLoopWhile", PropertySpecifier = new StepLoopWhileExpressionPropertySpecifier() });
@@ -97,9 +98,9 @@ namespace Host
 		public StepOptionsPanel() : base("Options", 0)
 		{
 			Size = new System.Drawing.Size(752, 460);
-			TSComboBox runMode = new TSComboBox { Name = "mRunMode", PropertySpecifier = new StepRunModePropertySpecifier() };
+			TSComboBox runMode = new TSComboBox { Name = "mRunMode", Style = ComboBoxStyles.DropDownList, PropertySpecifier = new StepRunModePropertySpecifier() };
 			runMode.Initialize(EnumerationInfo.GetRunModes());
-			TSComboBox passAction = new TSComboBox { Name = "mPassAction", PropertySpecifier = new StepPassActionPropertySpecifier() };
+			TSComboBox passAction = new TSComboBox { Name = "mPassAction", Style = ComboBoxStyles.DropDownList, PropertySpecifier = new StepPassActionPropertySpecifier() };
 			passAction.Initialize(EnumerationInfo.GetPostActionValues());
 			TSGroupBox mutex = new TSGroupBox { Name = "mMutexGroup", Text = "Synchronization", Height = 70 };
 			BoundPanel.Stack(mutex, new TSCheckBox { Name = "mUseMutex", Text = "Use lock", PropertySpecifier = new StepUseMutexPropertySpecifier() },

@@ -281,6 +281,8 @@ namespace AnalyzerUI
         public ProjectMessagesControl()
         {
             InitializeComponent();
+            // The list style was in the designer's saved control state, which the plain .resx lacks.
+            mShowMessagesComboBox.Style = NationalInstruments.TestStand.Interop.Controls.ComboBoxStyles.DropDownList;
         }
 
         #endregion

@@ -53,7 +53,7 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 
 		public ComboBoxStyles Style
 		{
-			get { return DropDownStyle == ComboBoxStyle.DropDownList ? (ComboBoxStyles)1 : ComboBoxStyles.DropDown; }
+			get { return DropDownStyle == ComboBoxStyle.DropDownList ? ComboBoxStyles.DropDownList : ComboBoxStyles.DropDown; }
 			set { DropDownStyle = value == ComboBoxStyles.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
 		}
 
@@ -217,10 +217,10 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 		}
 
 		// An item a key selects is the user's pick. While the list is open the keys move its highlight: the pick is the
-		// item highlighted as the list closes (Return, Tab, a click elsewhere).
+		// item highlighted as the list closes (Return, Tab, a click elsewhere). A read-only box takes none: it goes back at once.
 		void KeyPick()
 		{
-			if (DroppedDown)
+			if (DroppedDown && !mReadOnly)
 				mKeyPicked = true;
 			else
 				RaiseChanged(2);

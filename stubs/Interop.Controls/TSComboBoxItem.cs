@@ -4,7 +4,7 @@ namespace NationalInstruments.TestStand.Interop.Controls
 {
 	public enum ComboBoxStyles
 	{
-		tsCBS_DropDown = 0, DropDown = 0,
+		tsCBS_DropDown = 0, DropDown = 0, DropDownList = 1,
 	}
 
 	public interface ITSComboBoxItem
