@@ -1262,6 +1262,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 			base.OnMouseUp(e);
 		}
 
+		// A check box's click is its new value: the column's editor reports it at once (Mono's cell marks no dirty state).
+		protected override void OnCellContentClick(DataGridViewCellEventArgs e)
+		{
+			base.OnCellContentClick(e);
+			if (IsCurrentCellInEditMode && CurrentCell is DataGridViewCheckBoxCell && CurrentCell.OwningColumn.Tag is GridColumn column)
+				column.RealColumnEdit.OnEditValueChanged(this);
+		}
+
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			return mView.ProcessKey(keyData) || base.ProcessCmdKey(ref msg, keyData);

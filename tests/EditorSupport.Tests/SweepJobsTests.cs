@@ -533,6 +533,37 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void TestVectorUntickedWithAClickIsSavedWhenTheTableIsClosedAtOnce()
+		{
+			string loops = null;
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				DataGridView grid = null;
+				System.Drawing.Rectangle box = default;
+				for (int i = 0; i < 50 && box.IsEmpty; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() =>
+					{
+						grid = FileDialogs.All(vectors).OfType<DataGridView>().Single();
+						if (grid.RowCount == 11)
+							box = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == vectors.EnabledRowColumn).Index, 2, false);
+					}));
+				// The third vector's check box clicked, then the window closed.
+				PostedInput.Click(grid, new System.Drawing.Point(box.X + box.Width / 2, box.Y + box.Height / 2));
+				Thread.Sleep(500);
+				table.Invoke((Action)(() => loops = Find<Control>(table, "mNumberOfLoopsCountLabel").Text));
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			});
+			Assert.Equal("10", loops);
+			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQEAAQEBAQEBAQE=\"", text);
+		}
+
+		[Fact]
 		public void GeometricParametricSweepCountsAndListsTheGeometricValues()
 		{
 			string loops = null;
