@@ -113,8 +113,8 @@ namespace DragonNet
 
 		public override System.Windows.Forms.Control ActiveControl
 		{
-			// Reads m_item directly, so it is only usable when the item was created as enabled.
-			get { return m_item.ActiveControl; }
+			// A disabled item was never created, so there is no control.
+			get { return m_item == null ? null : m_item.ActiveControl; }
 		}
 		
 		/// <summary>

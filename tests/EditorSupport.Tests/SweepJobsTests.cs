@@ -794,6 +794,30 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void DynamicParametricSweepStepTypedThenReturnIsSaved()
+		{
+			string text = Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
+				// A click on the step's value (row 6) edits it; 3 replaces it and Return takes it, moving onto the disabled
+				// sweep-points row.
+				IOConfigJobsTests.Click(grid, (System.Drawing.Point)sweep.Invoke((Func<System.Drawing.Point>)(() =>
+					new System.Drawing.Point(grid.Columns.GetLeft(1) + 10, grid.Font.Height + 8 + grid.RowHeight * 6 + grid.RowHeight / 2))));
+				Thread.Sleep(1000);
+				foreach (string keys in new[] { "Control_L+a", "3", "Return" })
+				{
+					IOConfigJobsTests.Chord(grid, keys.Split('+'));
+					Thread.Sleep(500);
+				}
+				Click(sweep, "mOKButton");
+			}, t => t.Substring(0, t.LastIndexOf("\"StrategyType\"")) + t.Substring(t.LastIndexOf("\"StrategyType\"")).Replace("value=\"Static\"", "value=\"Dynamic\""));
+			string parametric = text.Substring(text.IndexOf("<Prop name=\"Parametric\""));
+			Assert.Contains("<Prop name=\"StepExpr\" type=\"String\" value=\"3\"", parametric);
+			Assert.Contains("<Prop name=\"SweepPointsExpr\" type=\"String\" value=\"4\"", parametric);
+		}
+
+		[Fact]
 		public void ParametricSweepLogValuesTakeTheNumericFormatAndBecomeTheParametersOwnArray()
 		{
 			string[] log = null, hex = null, custom = null;
