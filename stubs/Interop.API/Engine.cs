@@ -207,7 +207,17 @@ namespace NationalInstruments.TestStand.Interop.API
 		public object GetInternalOption(InternalOptions option)
 		{
 			object value;
-			return internalOptions.TryGetValue(option, out value) ? value : null;
+			if (internalOptions.TryGetValue(option, out value))
+				return value;
+			// An option never set has its type's default: the objects none, the menu cache file name empty, the flags off.
+			switch (option)
+			{
+				case InternalOptions.InternalApplicationMgr:
+				case InternalOptions.InternalOption_ForegroundModelessApplicationMgr:
+				case InternalOptions.UserDataObject: return null;
+				case InternalOptions.InternalOptions_UseCachedExecutableTypeMenuFile1000: return "";
+				default: return false;
+			}
 		}
 
 		public void SetInternalOption(InternalOptions option, object value)
