@@ -623,7 +623,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		void WriteFile();
 	}
 
-	// An engine environment file: one line "name=folder" per path the user set.
+	// An engine environment file: one line "name=folder" per path the user set; a path not set reads as empty.
 	public class EngineEnvironmentClass : EngineEnvironment
 	{
 		readonly Dictionary<TestStandPaths, string> paths = new Dictionary<TestStandPaths, string>();
@@ -663,7 +663,7 @@ namespace NationalInstruments.TestStand.Interop.API
 		public string GetTestStandPath(TestStandPaths path, bool useDefault)
 		{
 			string value;
-			return !useDefault && paths.TryGetValue(path, out value) ? value : PathOf(path, EngineClass.Home);
+			return useDefault ? PathOf(path, EngineClass.Home) : paths.TryGetValue(path, out value) ? value : "";
 		}
 
 		public void SetTestStandPath(TestStandPaths path, string value)
@@ -675,7 +675,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		{
 			EnvironmentPath = path;
 			paths.Clear();
-			foreach (string line in File.ReadAllLines(path))
+			// The empty path is the global environment: no path set, each the engine's default.
+			foreach (string line in path.Length == 0 ? new string[0] : File.ReadAllLines(path))
 			{
 				int eq = line.IndexOf('=');
 				TestStandPaths key;

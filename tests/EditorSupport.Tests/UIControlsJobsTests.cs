@@ -439,6 +439,32 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void EngineEnvironmentShowsTheGlobalEnvironmentPicked()
+		{
+			string environment = Path.Combine(dir, "env.cfg");
+			File.WriteAllText(environment, "tsPublicDir=" + Path.Combine(dir, "MyPublic") + "\n");
+			string[] shown = null;
+			// Down in the path list picks its first item, GLOBAL_ENVIRONMENT; what shows is read, then Close. A discard prompt,
+			// if the job asks one, is answered OK.
+			using (System.Windows.Forms.Timer discard = new System.Windows.Forms.Timer { Interval = 200, Enabled = true })
+			{
+				discard.Tick += delegate { Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal)?.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "OK")?.PerformClick(); };
+				Assert.Equal(new[] { "no restart" }, Run("engine-environment", new[] { environment }, form =>
+				{
+					ComboBox paths = Find<ComboBox>(form, "mEnvironmentPathCombo");
+					paths.Focus();
+					PostedInput.Press(paths, Keys.Down);
+					form.BeginInvoke((Action)(() =>
+					{
+						shown = new[] { Find<CheckBox>(form, "mCustomPublicDirCheck").Checked.ToString(), Find<TextBox>(form, "mCustomPublicDirText").Text, "modified " + Find<Button>(form, "mOpenButton").Enabled };
+						Find<Button>(form, "mCloseButton").PerformClick();
+					}));
+				}));
+			}
+			Assert.Equal(new[] { "False", Path.Combine(dir, "GlobalPublic"), "modified False" }, shown);
+		}
+
+		[Fact]
 		public void StepInsertPaletteInsertsStepTypesAndTemplatesIntoTheSequence()
 		{
 			Assert.Equal(new[] { "UicStep" }, Run("step-insert", new[] { SeqPath, "UicStep" }));
