@@ -152,9 +152,10 @@ namespace NationalInstruments.TestStand.Interop.API
 			return EngineEnvironmentClass.PathOf(path, Home);
 		}
 
+		// The engine runs in the global environment, whose path is empty.
 		public string GetEnvironmentPath()
 		{
-			return Home;
+			return "";
 		}
 
 		public bool ExpandPathMacros(ref string path)
