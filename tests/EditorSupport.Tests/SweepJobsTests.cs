@@ -801,6 +801,13 @@ namespace EditorSupport.Tests
 			Assert.Contains("<Prop name=\"Volts\" type=\"Container\" typeName=\"NI_SweepParameter\"", parametric);
 		}
 
+		// Clicks the value of a configuration pane's row, as the pointer does.
+		static void ClickValue(NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl grid, int row)
+		{
+			IOConfigJobsTests.Click(grid, (System.Drawing.Point)grid.Invoke((Func<System.Drawing.Point>)(() =>
+				new System.Drawing.Point(grid.Columns.GetLeft(1) + 10, grid.Font.Height + 8 + grid.RowHeight * row + grid.RowHeight / 2))));
+		}
+
 		[Fact]
 		public void ParametricSweepStepOperationTakesTheItemTypedByItsFirstLetter()
 		{
@@ -809,8 +816,7 @@ namespace EditorSupport.Tests
 				Form sweep = next(f => Has(f, "mNumberOfLoopsCountLabel"));
 				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
 				// A click on the step operation's value (row 2) edits it; g picks GEOMETRIC_PROGRESSION and Tab leaves the cell.
-				IOConfigJobsTests.Click(grid, (System.Drawing.Point)sweep.Invoke((Func<System.Drawing.Point>)(() =>
-					new System.Drawing.Point(grid.Columns.GetLeft(1) + 10, grid.Font.Height + 8 + grid.RowHeight * 2 + grid.RowHeight / 2))));
+				ClickValue(grid, 2);
 				Control box = null;
 				for (int i = 0; i < 50 && !((box = (Control)sweep.Invoke((Func<Control>)(() => grid.ActiveChildControl))) is NationalInstruments.TestStand.SeqEdit.Support.TSComboBox); i++)
 					Thread.Sleep(100);
@@ -833,8 +839,7 @@ namespace EditorSupport.Tests
 				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(sweep, "mParamConfigurationPropPanelControl");
 				// A click on the step's value (row 6) edits it; 3 replaces it and Return takes it, moving onto the disabled
 				// sweep-points row.
-				IOConfigJobsTests.Click(grid, (System.Drawing.Point)sweep.Invoke((Func<System.Drawing.Point>)(() =>
-					new System.Drawing.Point(grid.Columns.GetLeft(1) + 10, grid.Font.Height + 8 + grid.RowHeight * 6 + grid.RowHeight / 2))));
+				ClickValue(grid, 6);
 				Thread.Sleep(1000);
 				foreach (string keys in new[] { "Control_L+a", "3", "Return" })
 				{
