@@ -60,9 +60,11 @@ namespace Host
 					Differ.MergedFileHolder.FileObject.Path = MergedPath;
 					Differ.MergedFileHolder.IsMergedFileFirstSaved = true;
 				}
-				Text = MessageBoxCaption + " - " + string.Join(", ", Files.ConvertAll(f => f.DisplayName));
+				if (Files.Count > 0)
+					Text = MessageBoxCaption + " - " + string.Join(", ", Files.ConvertAll(f => f.DisplayName));
 			};
-			Differ.CancelDiffing += (s, e) => Text = MessageBoxCaption + " - cancelled";
+			// EndDiffing follows a cancel, and the differ has let go of the files it refused or stopped on: so does the window.
+			Differ.CancelDiffing += (s, e) => { Files = new List<DifferFileHolder>(); Text = MessageBoxCaption + " - cancelled"; };
 			Diff(paths);
 		}
 
