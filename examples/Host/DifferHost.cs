@@ -25,6 +25,7 @@ namespace Host
 			Text = MessageBoxCaption;
 			Differ.Dock = DockStyle.Fill;
 			Controls.Add(Differ);
+			KeyPreview = true; // the window sees each key first, to pass it on to the differ (OnKeyDown)
 			// The differ's settings and layout live in FileDiffer.ini in the engine's config folder; the window opens at the size
 			// and state kept there.
 			Differ.InitializeControl(this, engine, new FileDifferSettingsFile(engine, Path.Combine(engine.GetTestStandPath(TestStandPaths.TestStandPath_Config), "FileDiffer.ini")));
@@ -64,6 +65,15 @@ namespace Host
 			};
 			Differ.CancelDiffing += (s, e) => Text = MessageBoxCaption + " - cancelled";
 			Diff(paths);
+		}
+
+		// The differ's shortcuts (Ctrl+O, Ctrl+Shift+N ...) are passed on from whichever of its parts has the focus; when the
+		// differ has the focus itself, it takes the key on its own.
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (!Differ.Focused)
+				Differ.HandleKeyDown(e);
+			base.OnKeyDown(e);
 		}
 
 		// Closing: the differ keeps its layout and the window its size and state, then the differ lets go of its files.

@@ -1338,16 +1338,21 @@ namespace FileDifferUI
 			return data;
 		}
 
-		// Shows the item: opens its parents, then selects and focuses its row.
+		// Shows the item: opens its parents, then selects and focuses its row. An item found below a closed parent is not one
+		// of the grid's rows, so each item on its path is taken again from its parent once that is open.
 		private void SelectItem(ItemDifferData data)
 		{
-			List<DragonNet.Data> parents = new List<DragonNet.Data>();
-			for (DragonNet.Data parent = data.GetParentData(); parent != null; parent = parent.GetParentData())
-				parents.Insert(0, parent);
-			foreach (DragonNet.Data parent in parents)
-				if (!parent.IsExpanded())
-					parent.Expand();
-			int row = data.GetRow();
+			List<int> path = new List<int>();
+			for (DragonNet.Data item = data; item.GetParentData() != null; item = item.GetParentData())
+				path.Insert(0, item.GetIndex());
+			DragonNet.Data shown = mDifferencesPropertyPanel.RootObject;
+			foreach (int index in path)
+			{
+				if (!shown.IsExpanded())
+					shown.Expand();
+				shown = shown.GetChild(index);
+			}
+			int row = shown.GetRow();
 			mDifferencesPropertyPanel.SelectedRows.Clear();
 			mDifferencesPropertyPanel.SelectedRows.Add(row);
 			mDifferencesPropertyPanel.SetFocusCell(row, 100);

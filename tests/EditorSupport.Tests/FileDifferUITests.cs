@@ -435,6 +435,26 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void CtrlShiftNSelectsTheNextDifferenceOnceFromTheSelectedRow()
+		{
+			string selected = null;
+			Job(host =>
+			{
+				// The user clicks the Seq row, then presses Ctrl+Shift+N: the items open down to x, the first difference (a key taken twice
+				// would go on to the value below it).
+				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+				Action pump = () => { for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
+				IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 10, panel.Font.Height + 8 + panel.RowHeight / 2));
+				pump();
+				IOConfigJobsTests.Chord(panel, "Control_L", "Shift_L", "n");
+				pump();
+				for (DragonNet.Data row = panel.GetRowData(panel.FocusCellRow); row != null && row.GetParentData() != null; row = row.GetParentData())
+					selected = ((DifferDifferencesControl.ItemDifferData)row).ItemName + (selected == null ? "" : "/" + selected);
+			}, Seq("a.seq", 41), Seq("b.seq", 42));
+			Assert.Equal("Seq/[0]/Locals/x", selected);
+		}
+
+		[Fact]
 		public void TheMergedFileKeepsTheBaseOfAConflictWhenFile2AddsAStep()
 		{
 			List<string> rows = null;
