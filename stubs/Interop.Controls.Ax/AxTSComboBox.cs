@@ -201,6 +201,14 @@ namespace NationalInstruments.TestStand.Interop.Controls.Ax
 				KeyPick();
 		}
 
+		// A click gives the box the focus, as the control's does: Mono's box is only made its form's active control, which takes
+		// no focus while the form hasn't it (a form shown without activation, or left so by a closed dialog), and its keys went on.
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			Focus();
+			base.OnMouseDown(e);
+		}
+
 		// The control raises DropDown before its list opens, so the items a handler adds show in it; Mono's box raises it
 		// once its list is open (with no items, in place of opening it): the list opens again on the changed items.
 		protected override void OnDropDown(EventArgs e)
