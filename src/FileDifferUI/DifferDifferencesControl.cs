@@ -1338,16 +1338,21 @@ namespace FileDifferUI
 			return data;
 		}
 
-		// Shows the item: opens its parents, then selects and focuses its row.
+		// Shows the item: opens its parents, then selects and focuses its row. An item found under a closed parent has no
+		// row, so it is taken again from each opened parent by its index.
 		private void SelectItem(ItemDifferData data)
 		{
-			List<DragonNet.Data> parents = new List<DragonNet.Data>();
-			for (DragonNet.Data parent = data.GetParentData(); parent != null; parent = parent.GetParentData())
-				parents.Insert(0, parent);
-			foreach (DragonNet.Data parent in parents)
-				if (!parent.IsExpanded())
-					parent.Expand();
-			int row = data.GetRow();
+			List<int> path = new List<int>();
+			for (ItemDifferData item = data; item.GetParentData() != null; item = (ItemDifferData)item.GetParentData())
+				path.Insert(0, item.ChildIndex);
+			DragonNet.Data shown = mDifferencesPropertyPanel.RootObject;
+			foreach (int index in path)
+			{
+				if (!shown.IsExpanded())
+					shown.Expand();
+				shown = shown.GetChild(index);
+			}
+			int row = shown.GetRow();
 			mDifferencesPropertyPanel.SelectedRows.Clear();
 			mDifferencesPropertyPanel.SelectedRows.Add(row);
 			mDifferencesPropertyPanel.SetFocusCell(row, 100);
