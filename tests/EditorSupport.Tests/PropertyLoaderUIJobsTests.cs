@@ -236,6 +236,39 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PreviewStepsThroughTheDifferencesWithItsShortcutKeysOneAKey()
+		{
+			// The gain and the limit differ. The user clicks the first row (Seq), then F8, Ctrl+Shift+N and F7 each step once:
+			// into Seq to the gain, to the gain's value, back to the gain.
+			string path = WithOptions("FileGlobals.Limit,2.5\r\n\"Sequence[\"\"MainSequence\"\"].Locals.Gain\",9\r\n");
+			var focused = new System.Collections.Generic.List<string>();
+			RunOnExample("ImportPreviewForm", f =>
+			{
+				DragonNet.WndPropertyPanel panel = ((FileDifferUI.DifferDifferencesControl)f.Controls.Find("mDifferencesControl", true)[0]).DifferencesPropertyPanel;
+				new System.Threading.Thread(() =>
+				{
+					try
+					{
+						// The window laid out, its first row is clicked.
+						System.Threading.Thread.Sleep(1000);
+						IOConfigJobsTests.Click(panel, (System.Drawing.Point)f.Invoke((Func<System.Drawing.Point>)(() => new System.Drawing.Point(150, panel.Font.Height + 8 + panel.RowHeight / 2))));
+						foreach (string keys in new[] { "F8", "Control_L+Shift_L+n", "F7" })
+						{
+							System.Threading.Thread.Sleep(500);
+							IOConfigJobsTests.Chord(panel, keys.Split('+'));
+							System.Threading.Thread.Sleep(500);
+							focused.Add((string)f.Invoke((Func<string>)(() => (panel.GetRowData(panel.FocusCellRow) as FileDifferUI.DifferDifferencesControl.ItemDifferData)?.ItemName)));
+						}
+					}
+					// A window closed already (by a failure) leaves the list short.
+					catch (InvalidOperationException) { }
+					finally { if (!f.IsDisposed) f.BeginInvoke((Action)f.Close); }
+				}).Start();
+			}, "property-preview", path, "Load Limits");
+			Assert.Equal(new[] { "Gain", "Value", "Gain" }, focused);
+		}
+
+		[Fact]
 		public void PreviewOfADatabaseSourceImportsTheFilteredRowsOfTheTableItsOptionsName()
 		{
 			if (PropertyLoaderUITests.Shell("pg_isready -q -h localhost") != 0)

@@ -24,6 +24,7 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			Text = MessageBoxCaption;
 			Width = 900;
 			Height = 600;
+			KeyPreview = true;
 			Preview.Dock = DockStyle.Fill;
 			Controls.Add(Preview);
 			Preview.InitializeControl(this, engine, null, sourceNames);
@@ -31,6 +32,14 @@ namespace NationalInstruments.TestStand.PropertyLoader
 			foreach (PropertyObjectFile file in files)
 				holders.Add(new DifferFileHolder(this, null, file, false, files.Count == 2));
 			Preview.DiffFiles(holders);
+		}
+
+		// The preview's shortcuts reach it from whichever of its controls has the focus; with the focus its own, it takes them itself.
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (!Preview.Focused)
+				Preview.HandleKeyDown(e);
 		}
 
 		public Engine Engine { get { return engine; } }
