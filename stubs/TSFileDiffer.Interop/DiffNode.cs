@@ -123,6 +123,7 @@ namespace TSFileDiffer.Interop
 						: mChildren.Find(c => c.Props[slot] == null && name != "" && c.mKey == name);
 					if (n == null && !array)
 						n = mChildren.Find(c => c.Props[slot] == null && c.mPosition == at && !names.Contains(c.mKey)
+							&& (c.Props[Base] != null || !mDiffer.ThreeWay)
 							&& c.FirstProperty != null && c.FirstProperty.Type.ValueType == subs[at].Type.ValueType);
 					if (n == null)
 					{

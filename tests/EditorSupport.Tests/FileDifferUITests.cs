@@ -33,13 +33,13 @@ namespace EditorSupport.Tests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		string Seq(string name, int x, string text = "Hello")
+		string Seq(string name, int x, string text = "Hello", string globals = "")
 		{
 			string path = Path.Combine(dir, name);
 			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">" +
 				"<Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"><Prop name=\"x\" type=\"Number\" value=\"" + x +
 				"\"/><Prop name=\"s\" type=\"String\" value=\"" + text +
-				"\"/></Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"/></Prop></PropertyObjectFile>");
+				"\"/></Prop></Prop></Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\">" + globals + "</Prop></Prop></PropertyObjectFile>");
 			return path;
 		}
 
@@ -363,6 +363,24 @@ namespace EditorSupport.Tests
 				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
 				Assert.Equal("Again", merged.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
+		}
+
+		[Fact]
+		public void TwoNewPropertiesAtOnePlaceAreTwoInsertionsInTheReport()
+		{
+			string report = Path.Combine(dir, "report.xml");
+			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 41, "Hello", "<Prop name=\"Count\" type=\"Number\" value=\"1\"/>"),
+				Seq("b.seq", 41, "Hello", "<Prop name=\"Max\" type=\"Number\" value=\"5\"/>")))
+			{
+				Answer<DifferReportOptionsForm>(host, options => SaveReport(options, report));
+				Click(host, "mGenerateReportToolButton");
+			}
+			// Base, file 1, file 2, merged: each file's new property is its own insertion, and the merged file took both.
+			List<string> rows = System.Xml.Linq.XElement.Load(report).Elements("Difference").Select(d => (string)d.Attribute("Property") + ": "
+				+ string.Join("|", d.Elements("Value").Select(v => (string)v.Attribute("Type") + " " + v.Value))).ToList();
+			Assert.Equal(2, rows.Count);
+			Assert.Contains("FileGlobalDefaults.Count: unchanged |inserted 1|unchanged |inserted 1", rows);
+			Assert.Contains("FileGlobalDefaults.Max: unchanged |unchanged |inserted 5|inserted 5", rows);
 		}
 
 		[Fact]
