@@ -1262,6 +1262,7 @@ namespace FileDifferUI
         #region Protected Methods
 
         // Overriden OnKeyDown function which allows the control to respond to CTRL keydown combinations.
+        // A key taken as a shortcut goes no further (SuppressKeyPress also marks it handled): not to the focused grid.
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // Differences and conflicts are computed once, before the key is matched, so each
@@ -1279,18 +1280,22 @@ namespace FileDifferUI
                     {
                         if (e.KeyCode == Keys.P)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindPreviousDifference(true);
                         }
                         else if (e.KeyCode == Keys.N)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindNextDifference(true);
                         }
                         else if (e.KeyCode == Keys.O)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindNextDifference(false);
                         }
                         else if (e.KeyCode == Keys.B)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindPreviousDifference(false);
                         }
                     }
@@ -1298,10 +1303,12 @@ namespace FileDifferUI
                     {
                         if (e.KeyCode == Keys.C)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindNextConflict();
                         }
                         else if (e.KeyCode == Keys.R)
                         {
+                            e.SuppressKeyPress = true;
                             mDifferencesControl.FindPreviuosConflict();
                         }
                     }
@@ -1312,6 +1319,7 @@ namespace FileDifferUI
                     {
                         // Ctrl+Shift+D rediffs even when there are no differences, because it is
                         // outside the differencesExist check.
+                        e.SuppressKeyPress = true;
                         ReDiffFiles(true);
                     }
                 }
@@ -1323,22 +1331,26 @@ namespace FileDifferUI
                 {
                     // Ctrl+O opens files; Ctrl+Shift+O is the step-over next-difference shortcut
                     // handled above.
+                    e.SuppressKeyPress = true;
                     OpenNewFiles(false);
                 }
                 else if (e.KeyCode == Keys.S)
                 {
+                    e.SuppressKeyPress = true;
                     SaveModifiedFiles();
                 }
                 else if (e.KeyCode == Keys.R)
                 {
                     // This calls GenerateReport with its default empty path, so the options dialog
                     // is shown.
+                    e.SuppressKeyPress = true;
                     GenerateReport();
                 }
 
                 // Open the options dialog.
                 else if (e.KeyCode == Keys.P)
                 {
+                    e.SuppressKeyPress = true;
                     DisplayOptionsDialog();
                 }
             }
@@ -1350,10 +1362,12 @@ namespace FileDifferUI
                 {
                     // Plain F8/F7 step into children; the modifier branches above are tested
                     // first.
+                    e.SuppressKeyPress = true;
                     mDifferencesControl.FindNextDifference(true);
                 }
                 else if (e.KeyCode == Keys.F7)
                 {
+                    e.SuppressKeyPress = true;
                     mDifferencesControl.FindPreviousDifference(true);
                 }
             }

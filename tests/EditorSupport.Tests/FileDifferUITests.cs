@@ -455,6 +455,37 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void CtrlOOpensFilesWithoutTypingItsLetterIntoTheSelectedCell()
+		{
+			string typed = null;
+			Job(host =>
+			{
+				// The user steps to x (Ctrl+Shift+N from the Seq row), clicks file 1's cell of s below it, then of x (a click on the row
+				// selected would start editing), presses Ctrl+O and clicks Cancel in the dialog: the cell isn't editing an "o". Escape
+				// then ends an edit, which closing the window would commit.
+				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+				Action pump = () => { for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
+				IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 10, panel.Font.Height + 8 + panel.RowHeight / 2));
+				pump();
+				IOConfigJobsTests.Chord(panel, "Control_L", "Shift_L", "n");
+				pump();
+				int x = panel.FocusCellRow;
+				foreach (int row in new[] { x + 1, x })
+				{
+					IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) + 30, panel.Font.Height + 8 + row * panel.RowHeight + panel.RowHeight / 2));
+					pump();
+				}
+				Answer<DifferSelectFilesForm>(host, select => IOConfigJobsTests.Click(select.Controls.Find("mCancelButton", true).Single()));
+				IOConfigJobsTests.Chord(panel, "Control_L", "o");
+				pump();
+				typed = panel.FocusedInputWindowIsEditing ? panel.ActiveChildControl.Text : "";
+				IOConfigJobsTests.Chord(panel, "Escape");
+				pump();
+			}, Seq("a.seq", 41), Seq("b.seq", 42));
+			Assert.Equal("", typed);
+		}
+
+		[Fact]
 		public void TheMergedFileKeepsTheBaseOfAConflictWhenFile2AddsAStep()
 		{
 			List<string> rows = null;
