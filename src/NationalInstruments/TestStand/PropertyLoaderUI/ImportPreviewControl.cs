@@ -728,7 +728,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 		}
 
 		/// <summary>
-		/// Handles the user's keystrokes.
+		/// Handles the user's keystrokes; a key taken as a shortcut goes no further (SuppressKeyPress also marks it handled).
 		/// </summary>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
@@ -745,18 +745,22 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 					{
 						if (e.KeyCode == Keys.P)
 						{
+							e.SuppressKeyPress = true;
 							this.mDifferencesControl.FindPreviousDifference(true);
 						}
 						else if (e.KeyCode == Keys.N)
 						{
+							e.SuppressKeyPress = true;
 							this.mDifferencesControl.FindNextDifference(true);
 						}
 						else if (e.KeyCode == Keys.O)
 						{
+							e.SuppressKeyPress = true;
 							mDifferencesControl.FindNextDifference(false);
 						}
 						else if (e.KeyCode == Keys.B)
 						{
+							e.SuppressKeyPress = true;
 							this.mDifferencesControl.FindPreviousDifference(false);
 						}
 					}
@@ -766,6 +770,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 			{
 				if (e.KeyCode == Keys.P)
 				{
+					e.SuppressKeyPress = true;
 					DisplayOptionsDialog();
 				}
 			}
@@ -775,10 +780,12 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 				{
 					if (e.KeyCode == Keys.F8)
 					{
+						e.SuppressKeyPress = true;
 						this.mDifferencesControl.FindNextDifference(true);
 					}
 					else if (e.KeyCode == Keys.F7)
 					{
+						e.SuppressKeyPress = true;
 						this.mDifferencesControl.FindPreviousDifference(true);
 					}
 				}
