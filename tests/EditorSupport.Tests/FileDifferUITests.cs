@@ -452,6 +452,22 @@ namespace EditorSupport.Tests
 			Assert.Equal(new System.Drawing.Size(900, 640), size);
 		}
 
+		// The user clicks the Seq row, then presses Ctrl+Shift+N.
+		static WndPropertyPanel StepToTheFirstDifference(DifferHost host)
+		{
+			WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+			IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 10, panel.Font.Height + 8 + panel.RowHeight / 2));
+			Pump();
+			IOConfigJobsTests.Chord(panel, "Control_L", "Shift_L", "n");
+			Pump();
+			return panel;
+		}
+
+		static void Pump()
+		{
+			for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+		}
+
 		[Fact]
 		public void CtrlShiftNSelectsTheNextDifferenceOnceFromTheSelectedRow()
 		{
@@ -460,12 +476,7 @@ namespace EditorSupport.Tests
 			{
 				// The user clicks the Seq row, then presses Ctrl+Shift+N: the items open down to x, the first difference (a key taken twice
 				// would go on to the value below it).
-				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
-				Action pump = () => { for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
-				IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 10, panel.Font.Height + 8 + panel.RowHeight / 2));
-				pump();
-				IOConfigJobsTests.Chord(panel, "Control_L", "Shift_L", "n");
-				pump();
+				WndPropertyPanel panel = StepToTheFirstDifference(host);
 				for (DragonNet.Data row = panel.GetRowData(panel.FocusCellRow); row != null && row.GetParentData() != null; row = row.GetParentData())
 					selected = ((DifferDifferencesControl.ItemDifferData)row).ItemName + (selected == null ? "" : "/" + selected);
 			}, Seq("a.seq", 41), Seq("b.seq", 42));
@@ -481,24 +492,19 @@ namespace EditorSupport.Tests
 				// The user steps to x (Ctrl+Shift+N from the Seq row), clicks file 1's cell of s below it, then of x (a click on the row
 				// selected would start editing), presses Ctrl+O and clicks Cancel in the dialog: the cell isn't editing an "o". Escape
 				// then ends an edit, which closing the window would commit.
-				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
-				Action pump = () => { for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
-				IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 10, panel.Font.Height + 8 + panel.RowHeight / 2));
-				pump();
-				IOConfigJobsTests.Chord(panel, "Control_L", "Shift_L", "n");
-				pump();
+				WndPropertyPanel panel = StepToTheFirstDifference(host);
 				int x = panel.FocusCellRow;
 				foreach (int row in new[] { x + 1, x })
 				{
 					IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) + 30, panel.Font.Height + 8 + row * panel.RowHeight + panel.RowHeight / 2));
-					pump();
+					Pump();
 				}
 				Answer<DifferSelectFilesForm>(host, select => IOConfigJobsTests.Click(select.Controls.Find("mCancelButton", true).Single()));
 				IOConfigJobsTests.Chord(panel, "Control_L", "o");
-				pump();
+				Pump();
 				typed = panel.FocusedInputWindowIsEditing ? panel.ActiveChildControl.Text : "";
 				IOConfigJobsTests.Chord(panel, "Escape");
-				pump();
+				Pump();
 			}, Seq("a.seq", 41), Seq("b.seq", 42));
 			Assert.Equal("", typed);
 		}
