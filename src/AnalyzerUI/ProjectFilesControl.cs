@@ -252,7 +252,10 @@ namespace AnalyzerUI
 				{
 					items.Add(rowData.PathListItem);
 				}
+				int countBeforeInsert = groupEditor.Count;
 				groupEditor.InsertItems(insertionIndex, items);
+				if (groupEditor.Count != countBeforeInsert + items.Count)
+					return;
 
 				// Delete the original items. This must be done in reverse order so we index correctly in case we move items
 				// around in the same group.
@@ -268,7 +271,7 @@ namespace AnalyzerUI
 						// same group has been pushed down by the whole inserted block. For
 						// example, with 2 rows dragged and an insertion index of 1, a source at
 						// index 3 is now at index 5.
-						if (removeIndex > insertionIndex)
+						if (removeIndex >= insertionIndex)
 							removeIndex += ddData.DraggedRows.Count; // Shift by the size of the insertion.
 						else // Same group, but dropping on above it, so the index shifted down.
 							--focusRow;
