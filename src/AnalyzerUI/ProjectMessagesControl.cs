@@ -1696,22 +1696,33 @@ namespace AnalyzerUI
         private void mIgnoreMessageInSequenceFileMenuItem_Click(object sender, EventArgs e)
         {
             string justificationToIgnore = PromptForJustificationToIgnore();
+            if (justificationToIgnore == null)
+            {
+                return;
+            }
             IgnoreSelectedMessagesInSequenceFiles(justificationToIgnore);
         }
 
         private void mIgnoreMessageMenuItem_Click(object sender, System.EventArgs e)
         {
             String justificationToIgnore = PromptForJustificationToIgnore();
+            if (justificationToIgnore == null)
+            {
+                return;
+            }
             ChangeMessagesStatus(MessageStatus.MessageStatus_Ignored, justificationToIgnore);
         }
 
         private string PromptForJustificationToIgnore()
         {
-            // A multi-selection prompt is shown when more than one row is selected. The
-            // justification is returned whether or not the dialog was confirmed.
+            // A multi-selection prompt is shown when more than one row is selected. Null is
+            // returned if the dialog was cancelled.
             using (EditJustificationToIgnoreForm editForm = new EditJustificationToIgnoreForm(mMessagesDragon.SelectedRows.Count > 1))
             {
-                editForm.ShowDialog();
+                if (editForm.ShowDialog() == DialogResult.Cancel)
+                {
+                    return null;
+                }
                 return editForm.JustificationToIgnore;
             }
         }
