@@ -1692,9 +1692,8 @@ namespace AnalyzerUI.RuleEditor
 				}
 			});
 			// Records each rule whose ID differs from its starting ID, as old ID to new ID. Rules
-			// created during this session have no starting ID and are skipped. Because Add throws
-			// on a duplicate key, a second Apply that finds the same rename still pending would
-			// throw.
+			// created during this session have no starting ID and are skipped. A second Apply that
+			// finds the same rename still pending overwrites the entry for that starting ID.
 			foreach (Rule rule in Utilities.Analyzer.Rules)
 			{
 				if (mOriginalRuleIds.ContainsKey(rule))
@@ -1704,7 +1703,7 @@ namespace AnalyzerUI.RuleEditor
 					{
 						// The map is keyed by the rule object, not its ID, so a rule renamed
 						// several times is reported once, as starting ID to final ID.
-						mRenamedRuleIds.Add(text, rule.Id);
+						mRenamedRuleIds[text] = rule.Id;
 					}
 				}
 			}
