@@ -111,12 +111,14 @@ namespace DragonNet.HeaderManager
 					
 					// Move the real columns to their new position
 					int toColumnIndex = HeaderIndexToColumnIndex(toHeaderIndex);
+					Column previousColumn = null;
 					foreach (Column column in realColumns)
 					{
 						// Remove and Insert call RemoveItem and InsertItem, so header items and
 						// indices are kept in sync.
 						Remove(column);
-						Insert(toColumnIndex, column);
+						Insert(previousColumn == null ? toColumnIndex : previousColumn.Index + 1, column);
+						previousColumn = column;
 					}
 				}
 			}
