@@ -112,7 +112,7 @@ namespace DragonNet
         {
             get
             {
-                return m_text.ActiveControl;
+                return (m_text == null) ? null : m_text.ActiveControl;
             }
         }
 //===============================================
