@@ -98,8 +98,8 @@ namespace DragonNet
         {
             get
             {
-                // Throws when the text element was not created because the property disabled it.
-                return m_txt.ActiveControl;
+                // Returns null when the text element was not created because the property disabled it.
+                return (m_txt == null) ? null : m_txt.ActiveControl;
             }
         }
 
