@@ -40,7 +40,7 @@ namespace DragonNet
             // the caller's rectangle.
             TIWCreate ow = new TIWCreate(create);
 
-            if (create.pProp.GetEnabled(new TIWEnabledAttributes(create, m_TId.btn)))
+            if (create.pProp.GetEnabled(new TIWEnabledAttributes(create, m_TId.lbl)))
             {
                 // The label gets the cell rectangle less the button area that GetLabelRect
                 // removes.
