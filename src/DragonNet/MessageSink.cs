@@ -64,8 +64,7 @@ namespace DragonNet
       }
 
       /// <summary>
-      /// Dispatcher with counts. The description is passed on to each typed handler listed here,
-      /// except MouseChange.
+      /// Dispatcher with counts. The description is passed on to each typed handler listed here.
       /// </summary>
       public virtual void Message(ref TIWMsg msg, TIWElementArgs description)
       {
@@ -79,7 +78,7 @@ namespace DragonNet
                ElementInformation(ref eia, description);
                break;
             case MsgType.MouseChange:
-               MouseChange((msg as MouseChangeArgs), TIWElementArgs.Default);
+               MouseChange((msg as MouseChangeArgs), description);
                break;
             case MsgType.TitleTip:
                TitleTip(msg as TIWTitleTip, description);
