@@ -273,9 +273,9 @@ namespace DragonNet
 					int imageIdx = (args.MouseLocation.X - rightImagesRect.Left) / imageWidth;
 					if ( imageIdx < elements.mRightImageCount )
 					{
-						// The id here comes from the buttons base, not the images base, even
-						// though the index is an image index.
-						args.ctlId = m_TId.buttons + imageIdx + elements.mLeftImageCount;
+						// The id comes from the images base; right image ids continue after the
+						// left ones.
+						args.ctlId = m_TId.images + imageIdx + elements.mLeftImageCount;
 						return;
 					}
 				}
@@ -303,7 +303,7 @@ namespace DragonNet
 			ValidateButtonCount( ref elements, thisWindow );
 
 			// A button
-			if ( args.ControlID >= m_TId.buttons && args.ControlID <= m_TId.buttons + elements.mRightButtonCount )
+			if ( args.ControlID >= m_TId.buttons && args.ControlID < m_TId.buttons + elements.mRightButtonCount )
 			{
 				DgnButton.MouseChange( args, thisWindow == null ? null : thisWindow.m_buttons[args.ControlID - m_TId.buttons] );
 			}
