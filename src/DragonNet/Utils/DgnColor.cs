@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace DragonNet.Utils
@@ -30,15 +31,15 @@ namespace DragonNet.Utils
         #region color conversion related functions
 
         /// <summary>
-        /// Keeps hue and saturation and scales lightness by the fraction; 0.5 halves it, and values
-        /// above 1 can push it past 240.
+        /// Keeps hue and saturation and scales lightness by the fraction; 0.5 halves it, and the
+        /// result is capped at 240.
         /// </summary>
         public static Color ChangeBrightness(Color c, double newFractionalIntensity)
         {
             Color temp;
             // GetHue returns degrees 0 to 360, so two thirds maps it onto 0 to 240; brightness and
             // saturation are 0 to 1 and scale by 240.
-            temp = ConvertHBSToColor((int)(c.GetHue() * 2f / 3f), (int)(c.GetBrightness() * 240f * newFractionalIntensity), (int)(c.GetSaturation() * 240f));
+            temp = ConvertHBSToColor((int)(c.GetHue() * 2f / 3f), Math.Min((int)(c.GetBrightness() * 240f * newFractionalIntensity), MaxHLSColorValue), (int)(c.GetSaturation() * 240f));
             return temp;
         }
 
