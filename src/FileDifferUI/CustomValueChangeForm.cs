@@ -288,10 +288,11 @@ namespace FileDifferUI
 
                 case DifferPropertyElements.DifferPropertyElementArrayElement:
                     // Handle the special (common) case of a string element.
-                    if (mProperty.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String)
+                    if (mProperty.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
+                        && mElementDiff.ArrayElementIndex < mProperty.GetNumElements())
                     {
-                        // The element index comes from the difference data. Unlike the display
-                        // path, there is no bound check against the array length here.
+                        // The element index comes from the difference data. As in the display
+                        // path, it is checked against the array length here.
                         mProperty.SetValStringByOffset(mElementDiff.ArrayElementIndex, 0, newValue);
 
                         // Get string value in order to display proper escaped string.
