@@ -559,10 +559,10 @@ namespace FileDifferUI
                         }
                         else
                         {
-                            if (mDifference.Parent.GetPropertyObject(sourceFile) != null)
+                            if (mDifference.Parent.GetPropertyObject(sourceFile) == null)
                             {
                                 // If the parent does not show this sourceFile, there is no need to call.
-                                value = false;
+                                value = true;
                             }
                         }
                     }
