@@ -333,6 +333,7 @@ namespace FileDifferUI
                             // property sits in.
                             PropertyDifferenceData ancestorData = parentData.GetChild(movedPropertyIndices[0] + elementSkipAmount) as PropertyDifferenceData;
                             movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)moveToFile);
+                            showPopup = false;
                         }
 
                         // Show a popup if the current property has multiple matching locations it moved too.  If there
