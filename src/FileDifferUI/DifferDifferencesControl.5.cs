@@ -98,7 +98,7 @@ namespace FileDifferUI
 				PropertyObject propertyObjectOnMerge = GetPropertyObject(DifferSourceFiles.DiffSourceFileMerge);
 
 				// A locked merge property blocks applying any value to it.
-				return 	!IsLocked(propertyObjectOnMerge) && PropertyHasThisElement(sourceFile) && CanCopyValueToOtherProperty(propertyObjectOnMerge, propertyObject);
+				return 	!IsLocked(propertyObjectOnMerge) && PropertyHasThisElement(sourceFile) && CanCopyValueToOtherProperty(propertyObject, propertyObjectOnMerge);
 			}
 			
 			private bool ValueIsDifferentFromMergedFile(DifferSourceFiles sourceFile)
