@@ -58,9 +58,10 @@ namespace FileDifferUI
 						else
 						{
 							// For other difference types an index up to the element count is
-							// accepted. A null merged object is not guarded on this path, unlike
-							// the added case above.
-							if (data.ArrayElementIndex > mergedPropertyObject.GetNumElements())
+							// accepted. A null merged object skips this check, as in the added
+							// case above.
+							if (mergedPropertyObject != null
+								&& data.ArrayElementIndex > mergedPropertyObject.GetNumElements())
 							{
 								return false;
 							}
