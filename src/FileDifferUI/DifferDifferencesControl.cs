@@ -1105,7 +1105,7 @@ namespace FileDifferUI
 
 				// Layout is suspended so swapping all links causes a single relayout.
 				mBreadCrumbFlowLayoutPanel.SuspendLayout();
-				mBreadCrumbFlowLayoutPanel.Controls.Clear();
+				ClearBreadCrumbControls();
 
 				if (breadCrumbControls.Count > 0)
 					mBreadCrumbFlowLayoutPanel.Controls.AddRange(breadCrumbControls.ToArray());
@@ -1114,8 +1114,32 @@ namespace FileDifferUI
 			}
 			else
 			{
-				mBreadCrumbFlowLayoutPanel.Controls.Clear();
+				ClearBreadCrumbControls();
 			}
+		}
+
+		/// <summary>
+		/// Removes the trail controls and disposes them once the current message is handled, as
+		/// a link may still be inside its own click handler.
+		/// </summary>
+		private void ClearBreadCrumbControls()
+		{
+			Control[] oldControls = new Control[mBreadCrumbFlowLayoutPanel.Controls.Count];
+			mBreadCrumbFlowLayoutPanel.Controls.CopyTo(oldControls, 0);
+			mBreadCrumbFlowLayoutPanel.Controls.Clear();
+			if (oldControls.Length == 0)
+				return;
+
+			MethodInvoker disposeOld = delegate
+			{
+				foreach (Control oldControl in oldControls)
+					oldControl.Dispose();
+			};
+
+			if (IsHandleCreated)
+				BeginInvoke(disposeOld);
+			else
+				disposeOld();
 		}
 
 		private void mDifferencesPropertyPanel_SelectedRowChanged(object sender, SelectionChangedEventArgs e)
