@@ -198,6 +198,9 @@ namespace FileDifferUI
         /// </summary>
         private bool PathIsValid(string path)
         {
+            if (path.IndexOfAny(System.IO.Path.GetInvalidPathChars()) >= 0)
+                return false;
+
             // The folder must already exist; this dialog never creates it.
             if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(path)))
                 return false;
