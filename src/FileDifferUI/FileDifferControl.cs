@@ -1339,7 +1339,7 @@ namespace FileDifferUI
                     e.SuppressKeyPress = true;
                     SaveModifiedFiles();
                 }
-                else if (e.KeyCode == Keys.R)
+                else if (e.KeyCode == Keys.R && mFileDiffer != null)
                 {
                     // This calls GenerateReport with its default empty path, so the options dialog
                     // is shown.
