@@ -342,9 +342,9 @@ namespace ModuleUI
             // GetMRUContainerIndex matches on this key.
             groupPO.SetValString(this.IsEditor ? ProjectPathKey : GLLPathKey, (int)PropertyOptions.PropOption_InsertIfMissing, mruIdentifier);
 
-            // This is an empty numeric array that receives the file list. AddToMRUList may
+            // This is an empty string array that receives the file list. AddToMRUList may
             // overwrite it with saved XML.
-            groupPO.NewSubProperty(MRUKey, PropertyValueTypes.PropValType_Number, true, "", 5);
+            groupPO.NewSubProperty(MRUKey, PropertyValueTypes.PropValType_String, true, "", 5);
 
             return groupPO;
         }
