@@ -789,12 +789,12 @@ namespace ModuleUI
     {
         public string Translate(string text)
         {
-            return MiscUtil.RString(mEngine, text, mResourceStringCategory);
+            return MiscUtil.RString(mEngine, mResourceStringCategory, text);
         }
 
         public string Translate(string text, string resourceStringCategory)
         {
-            // Passes the category and text in the opposite order to the single-argument overload.
+            // Passes the category and text in the same order as the single-argument overload.
             return MiscUtil.RString(mEngine, resourceStringCategory, text);
         }
 
