@@ -719,6 +719,7 @@ namespace ModuleUI
             this.mGVINameTextBoxContainer.Name = "mGVINameTextBoxContainer";
             this.mGVINameTextBoxContainer.Size = new Size(226, 20);
             this.mGVINameTextBoxContainer.TabIndex = 17;
+            this.mGVINameTextBoxContainer.ChildControl = this.mGVINameTextBox;
             // 
             // mGVINameLabel
             // 
