@@ -25,6 +25,7 @@ namespace ModuleUI
         private const string TranslationCategory = "LVNXG_SELECT_MODULE_DIALOG";
         private readonly LabVIEWNXGModule mLabVIEWNXGModule;
         private LVNXGDialogSettings mDialogSettings;
+        private bool mGllPathSet;
         private const string HelpSplitterDistanceLookUpString = "_GVIAdp_SelectModuleFromGLL_HelpSplitterDistance";
         private const string DialogHeightLookUpString = "_GVIAdp_SelectModuleFromGLL_Size_Height";
         private const string DialogWidthLookUpString = "_GVIAdp_SelectModuleFromGLL_Size_Width";
@@ -483,9 +484,13 @@ namespace ModuleUI
         private void BLVSelectModuleFromGLL_Activated(object sender, EventArgs e)
         {
             // Activated fires each time the dialog regains focus, not only when it first shows.
-            // Every activation resets the path to the module's stored GLL path and reloads the
-            // tree.
-            mGllPathControl.RelativePath = mLabVIEWNXGModule.GLLPath;
+            // Only the first activation sets the path to the module's stored GLL path; every
+            // activation reloads the tree from the path shown.
+            if (!mGllPathSet)
+            {
+                mGllPathControl.RelativePath = mLabVIEWNXGModule.GLLPath;
+                mGllPathSet = true;
+            }
             RefreshGLL();
         }
         private void mOKButton_Click(object sender, EventArgs e)
