@@ -1116,10 +1116,17 @@ namespace ModuleUI
                 if (callIndex >= 0)
                     fromType = 1;
 
-                // GetMemberNames can throw a COMException here. Unlike GenerateMemberList, it is
-                // not caught in this method.
-                mParent.DotNetAdapter.GetMemberNames(nextAssemblyInfo.AssemblyLocation, nextAssemblyInfo.AssemblyName, nextClassName, fromType, out typeList, out assemblyNameList);
-                hasValue = typeList.Length > 0;
+                // GetMemberNames can throw a COMException here. As in GenerateMemberList, it is
+                // caught, and the type then counts as having no members.
+                try
+                {
+                    mParent.DotNetAdapter.GetMemberNames(nextAssemblyInfo.AssemblyLocation, nextAssemblyInfo.AssemblyName, nextClassName, fromType, out typeList, out assemblyNameList);
+                    hasValue = typeList.Length > 0;
+                }
+                catch (COMException)
+                {
+                    hasValue = false;
+                }
             }
 
             return hasValue;
