@@ -141,9 +141,9 @@ namespace ModuleUI
                     Select(selectionStart, selectionLength);
                     mSettingText = wasSettingCallText;
 
-                    // Raised without a null check, so a handler must be attached before this
-                    // setter changes state.
-                    ShowSuffixChanged(this, new EventArgs());
+                    // Raised only when a handler is attached.
+                    if (ShowSuffixChanged != null)
+                        ShowSuffixChanged(this, new EventArgs());
                 }
                 else if (!value && ShowSuffix)
                 {
@@ -157,7 +157,8 @@ namespace ModuleUI
                     Select(selectionStart, selectionLength);
                     mSettingText = wasSettingCallText;
 
-                    ShowSuffixChanged(this, new EventArgs());
+                    if (ShowSuffixChanged != null)
+                        ShowSuffixChanged(this, new EventArgs());
                 }
             }
         }
@@ -309,10 +310,11 @@ namespace ModuleUI
             //If we have a suffix, handle clicking on the suffix to move focus.
             int charIndex = GetCharIndexFromPosition(e.Location);
             // The first suffix character and the last character of the text do not count as a
-            // suffix click. SuffixClicked is raised without a null check.
+            // suffix click. SuffixClicked is raised only when a handler is attached.
             if (ShowSuffix && charIndex > mCallText.Length && charIndex < TextLength - 1)
             {
-                SuffixClicked(this, e);
+                if (SuffixClicked != null)
+                    SuffixClicked(this, e);
             }
         }
 
