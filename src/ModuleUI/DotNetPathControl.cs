@@ -451,6 +451,10 @@ namespace ModuleUI
 		
 		protected override void OnDrawItem(DrawItemEventArgs e) {
 		    e.DrawBackground();
+		    if (e.Index < 0) {
+			    e.DrawFocusRectangle();
+			    return;
+		    }
 		    using (Brush textBrush = new SolidBrush(e.ForeColor)) {
 			    var text = this.Items[e.Index].ToString();
 			    // Bold is drawn only on the selected row, and only when its text really starts
