@@ -467,8 +467,14 @@ namespace ModuleUI
             // must be told apart below.
             object ModCallTypeValue = Modules.CallTypeAccessor.Value;
 
-            // Controls are changed only for the VI and static class-method call types. Other call
+            // Controls are disabled when the selected steps have different call types. Otherwise
+            // they are changed only for the VI and static class-method call types. Other call
             // types leave the panel as it is, without resizing.
+            if (ModCallTypeValue == null)
+            {
+                EnableOrDisableAllControls(false);
+            }
+
             if (callType == LabVIEWCallTypes.LabVIEWCallType_VI ||
                 callType == LabVIEWCallTypes.LabVIEWCallType_StaticLVClassMethod)
             {
