@@ -40,16 +40,15 @@ namespace ModuleUI
         /// <returns>true or false.</returns>
         public static bool IsArray(LabVIEWNXGParameterCategories category)
         {
-            // Variant counts as an array here, so variant parameters follow the array-bounds and
-            // element-enabling rules.
+            // Variant does not count as an array here, so variant parameters do not follow the
+            // array-bounds and element-enabling rules.
             return (category == LabVIEWNXGParameterCategories.kCategoryNumericArray1d ||
                      category == LabVIEWNXGParameterCategories.kCategoryNumericArray2d ||
                      category == LabVIEWNXGParameterCategories.kCategoryComplexNumericArray1d ||
                      category == LabVIEWNXGParameterCategories.kCategoryBooleanArray1d ||
                      category == LabVIEWNXGParameterCategories.kCategoryPathArray1d ||
                      category == LabVIEWNXGParameterCategories.kCategoryWaveformArray1d ||
-                     category == LabVIEWNXGParameterCategories.kCategoryArray ||
-                     category == LabVIEWNXGParameterCategories.kCategoryVariant);
+                     category == LabVIEWNXGParameterCategories.kCategoryArray);
         }
 
         /// <summary>
