@@ -121,11 +121,11 @@ namespace ModuleUI
             labviewModule.ImportVI(string.Empty, ImportVITypes.ImportNoVI, 0);
           }
 
-          // For binaries only the override path is written; the override namespace is left
-          // unchanged.
+          // For binaries the override path and override namespace are written.
           if (mOverrideType == LabVIEWModuleOverrideTypes.VirtualInstrumentBinaries)
           {
             labviewModule.OverrideBinaryVIPath = value.VIPath;
+            labviewModule.OverrideBinaryNamespace = value.VINamespace;
           }
           else
           {
