@@ -29,6 +29,7 @@ namespace ModuleUI
                 // Key is lower-cased so version and path differing only in case share one cache
                 // entry.
                 var cacheKey = new Tuple<string, string>( pythonVersion.ToLower(), pythonVirtualEnvironmentPath.ToLower() );
+                lock ( mPythonSearchDirectories )
                 { 
                     if ( mPythonSearchDirectories.ContainsKey( cacheKey ) )
                     {
