@@ -51,13 +51,13 @@ namespace ModuleUI
 
         internal static void ValidatePythonVirtualEnvironmentPath( Engine engine, string pythonVersion, string pythonVirtualEnvironmentPath )
         {
-            // An empty path is never validated or cached; the lookup runs first, so a null path
-            // throws on ToUpperInvariant.
-            if ( !mPythonVirtualEnvironmentPathCache.Contains( pythonVirtualEnvironmentPath.ToUpperInvariant() ) && !string.IsNullOrEmpty( pythonVirtualEnvironmentPath ) )
+            // An empty or null path is never validated or cached. The cache key holds the version
+            // too, so a path is validated again for another version.
+            if ( !mPythonVirtualEnvironmentPathCache.Contains( ( pythonVersion + "|" + pythonVirtualEnvironmentPath ).ToUpperInvariant() ) && !string.IsNullOrEmpty( pythonVirtualEnvironmentPath ) )
             {
                 PythonAdapter pythonAdapter = engine.GetAdapterByKeyName( "Python Adapter" ) as PythonAdapter;
                 pythonAdapter.ValidatePythonVersionAndVirtualEnvironmentPath( pythonVersion, pythonVirtualEnvironmentPath );
-                AddPythonVirtualEnvironmentPathToCache( pythonVirtualEnvironmentPath.ToUpperInvariant() );
+                AddPythonVirtualEnvironmentPathToCache( ( pythonVersion + "|" + pythonVirtualEnvironmentPath ).ToUpperInvariant() );
             }
         }
 
