@@ -426,7 +426,7 @@ namespace ModuleUI
             {
                 // Both bounds are needed. The step's call list and the panel's rows can briefly
                 // disagree in length while a refresh is pending.
-                if (SelectedCallIndex < SelectedModules.Calls.Count
+                if (SelectedCallIndex >= 0 && SelectedCallIndex < SelectedModules.Calls.Count
                     && SelectedCallIndex < mParametersPropertyPanel.RootObject.GetNumChildren())
                 {
                     // select parameter specified by SelectedParameterIndex in Param_Panel.xml
@@ -1541,7 +1541,7 @@ namespace ModuleUI
                     createCodeValid = false;
                     editCodeValid = false;
                 }
-                else if (mDotNetInvocationControl.SelectedCallIndex < SelectedModules.Calls.Count)
+                else if (mDotNetInvocationControl.SelectedCallIndex >= 0 && mDotNetInvocationControl.SelectedCallIndex < SelectedModules.Calls.Count)
                 {
                     // At this point, we have exactly 1 step selected and code editing is available.
                     // If the selected call is not valid (usually it's incompatible), the edit button is disabled.
