@@ -58,6 +58,12 @@ namespace ModuleUI
 						if ((bool)parameterAccessor.ExprClusterTypeMismatchInvoker.Invoke(new object[] { mParentControl.SelectedSteps.EditManager.EditContext }))
 							numButtons += 1;
 					}
+					else if (categoryType == LabVIEWParameterCategories.LabVIEWParameterCategory_LabVIEWCluster)
+					{
+						// A scalar LabVIEW cluster, which is not inside an array, gets the
+						// create-custom-data-type button.
+						numButtons += 1;
+					}
 					else if (LVParameterUtils.IsArray(categoryType))
 					{
 						// For a 1D array, the add button shows only while the array has no
