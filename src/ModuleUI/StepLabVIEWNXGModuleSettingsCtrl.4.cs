@@ -746,7 +746,7 @@ namespace ModuleUI
             if (projectPath != module.ProjectPath)
                 modulesModified = true;
 
-            if (!modulesModified && location != module.NodeClassName)
+            if (!modulesModified && className != module.NodeClassName)
                 modulesModified = true;
 
             if (!modulesModified && typeName != module.NodeTypeName)
