@@ -328,8 +328,8 @@ namespace ModuleUI
         internal void CancelBLVInitializer()
         {
             // IsBusy prevents cancelling a worker that has already finished; mBLVInitializer is
-            // created only in 64-bit processes, so this call expects that case.
-            if (mBLVInitializer.IsBusy)
+            // created only in 64-bit processes, so in 32-bit ones it is null and nothing is cancelled.
+            if (mBLVInitializer != null && mBLVInitializer.IsBusy)
             {
                 mBLVInitializer.CancelAsync();
             }

@@ -327,9 +327,9 @@ namespace ModuleUI
         internal void CancelBLVInitializer()
         {
             // Guards CancelAsync, which has nothing to stop once the worker has finished;
-            // mBLVInitializer is only created on 64-bit hosts, so on 32-bit this call would meet a
-            // null field.
-            if (mBLVInitializer.IsBusy)
+            // mBLVInitializer is only created on 64-bit hosts, so on 32-bit the field is null and
+            // there is nothing to cancel.
+            if (mBLVInitializer != null && mBLVInitializer.IsBusy)
             {
                 mBLVInitializer.CancelAsync();
             }
