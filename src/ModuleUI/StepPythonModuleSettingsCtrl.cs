@@ -816,9 +816,7 @@ namespace ModuleUI
                 new EnumerationItem("PythonParameterCategories.PythonParamCategory_Dispatch",
                     PythonParameterCategories.PythonParamCategory_Dispatch),
                 new EnumerationItem("PythonParameterCategories.PythonParamCategory_Enum",
-                    PythonParameterCategories.PythonParamCategory_Enum),
-                new EnumerationItem("PythonParameterCategories.PythonParamCategory_NumPyArray",
-                    PythonParameterCategories.PythonParamCategory_NumPyArray)
+                    PythonParameterCategories.PythonParamCategory_Enum)
             };
 
             IEnumerable<EnumerationItem> translated =
