@@ -349,9 +349,9 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             bool isParameterLastRow = (selectedIndices.LastSelectedRow == ParametersCollection.Count - 1);
             bool isMultipleStepSelection = StepSettingsPanel.SelectedSteps.Count > 1;
 
-            // Add All checks only the radio state, not read-only mode or multi-step selection.
+            // Add All checks the radio state and read-only mode, not multi-step selection.
             // AddSelectedParameters reads only SelectedSteps[0].
-            mAddAllIOSessionButton.Enabled = mCloseSelectedRadioButton.Checked;
+            mAddAllIOSessionButton.Enabled = (!isReadOnly) && mCloseSelectedRadioButton.Checked;
             // Structural edits are blocked for multi-step selections because the method specifiers
             // act on one step's array. They are also blocked in read-only mode and when Close All
             // is checked.
@@ -1167,18 +1167,14 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             {
                 // Each delete shifts the later elements down by one, so every index is reduced by
                 // the number of deletes done before it. This is correct only if the indices come
-                // in ascending order across all map entries. GetAddedSessionMap adds keys in array
-                // order, and each key's list is ascending.
+                // in ascending order, so the indices of all map entries are sorted together first.
                 int index = 0;
                 // Deletes run after the inserts. New rows are only appended past the old count, so
                 // the recorded indices still point at the same old elements.
-                foreach (var entry in mAddedSessions)
+                foreach (var sess in mAddedSessions.Values.SelectMany(v => v).OrderBy(v => v))
                 {
-                    foreach(var sess in entry.Value)
-                    {
-                        arrayObject.DeleteElements(sess - index, 1, 0);
-                        index++;
-                    }
+                    arrayObject.DeleteElements(sess - index, 1, 0);
+                    index++;
                 }
             }
         }
