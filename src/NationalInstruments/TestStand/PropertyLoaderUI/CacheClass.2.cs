@@ -258,7 +258,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
             // Export always ends with at least one group. If none was given, a "Group 1" with a
             // new Guid id is created and checked.
-            if (mOperation == PropertySelectorOperation.Export && (mGroupDetailsCollection.GroupDetails == null ||
+            if (mOperation == PropertySelectorOperation.Export && (mGroupDetailsCollection == null || mGroupDetailsCollection.GroupDetails == null ||
                 mGroupDetailsCollection.GroupDetails.Count == 0))
             {
                 //Create a group explicitly if there are no groups.
@@ -687,9 +687,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                                     var propertyLookups = GetPropertyObjectLookUpString(unifiedLookup);
                                     foreach (var pLookup in propertyLookups)
                                     {
-                                        // Existence is checked on the step object, not on the
-                                        // root, so pLookup is taken relative to that step.
-                                        if (tempStepObject.AsPropertyObject().Exists(pLookup, PropertyOptions.PropOption_NoOptions))
+                                        // Existence is checked on the root, because pLookup is
+                                        // built from the step's location relative to the root.
+                                        if (mRootPropertyObject.Exists(pLookup, PropertyOptions.PropOption_NoOptions))
                                         {
                                             if (!lookUps.Contains(unifiedLookup))
                                             {
