@@ -755,7 +755,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 							propertyObjectDetailsToBeUpdated.CompleteCheckedState = PropertySelectorCheckedState.UnChecked;
 
 							UpdateCheckedToParent(propertyObjectDetailsToBeUpdated.Parent, mRootPropertyTreeCache, mRootPropertyObject, false, mEngine.ShowHiddenProperties);
-							UpdateCheckedToChild(propertyObjectDetailsToBeUpdated.Parent, mRootPropertyTreeCache, mRootPropertyObject, PropertySelectorCheckedState.UnChecked, false, isSearch: true);
+							UpdateCheckedToChild(propertyObjectDetailsToBeUpdated, mRootPropertyTreeCache, mRootPropertyObject, PropertySelectorCheckedState.UnChecked, false, isSearch: true);
 						}
 					}
 
