@@ -247,7 +247,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     // children. Otherwise the node has no ticks of its own, so only the parent
                     // chain is recomputed. GetParentNewChecekedState then counts this node as
                     // Checked through EntireHierarchySelected.
-                    UpdateCheckedState(propertyObject, PropertySelectorCheckedState.Checked);
+                    UpdateCheckedStateInternal(propertyObject, PropertySelectorCheckedState.Checked, updateGroups, true);
                 }
                 else
                 {
