@@ -628,7 +628,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
 									string stepId = string.Empty;
 
-									stepId = GetIdForStep(stepSelected as Step);
+									stepId = GetIdForStep(stepSelected as Step) ?? string.Empty;
 
 									List<string> locationListInRootPropertyObject;
 									if (!steps.TryGetValue(stepId, out locationListInRootPropertyObject))

@@ -700,7 +700,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // If a plugin specific filter has been applied then show all the properties with filter satisfied.
             if(mPluginFilterPresent)
             {
-                return (propertyObjectDetails.IsPluginSpecificFilterPresent);
+                return (propertyObjectDetails != null && propertyObjectDetails.IsPluginSpecificFilterPresent);
             }
 
             bool showNode = true;
@@ -874,14 +874,13 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                             else
                             {
                                 StepGroups stepGroup;
-                                // "Main" is tested before "Setup", so any remainder mentioning
-                                // Main anywhere, including inside a step property name, resolves
-                                // to the Main group.
-                                if (remainingLookup.Contains("Main", StringComparison.InvariantCultureIgnoreCase))
+                                // The step group is taken from the leading group name of the
+                                // remainder, so names inside step property paths do not affect it.
+                                if (remainingLookup.StartsWith("Main[", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     stepGroup = StepGroups.StepGroup_Main;
                                 }
-                                else if (remainingLookup.Contains("Setup", StringComparison.InvariantCultureIgnoreCase))
+                                else if (remainingLookup.StartsWith("Setup[", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     stepGroup = StepGroups.StepGroup_Setup;
                                 }
@@ -1090,7 +1089,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
                             // Steps without a mapping give an empty id, so they match an empty
                             // uniqueId.
-                            if(GetIdForStep(element as Step).Equals(uniqueId))
+                            if((GetIdForStep(element as Step) ?? string.Empty).Equals(uniqueId))
                             {
                                 if(mUniqueIdToStepDictionary.ContainsKey(tuple))
                                 {
