@@ -34,12 +34,11 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 string lookUpAfterSequence = tempAddOn.Replace("Sequence[\"" + indexString + "\"].", "");
                 if (tempAddOn.Contains("Step["))
                 {
-                    // The step index is taken from the text after the sequence part, but the
-                    // length uses the first "]" in that remaining text minus the five characters
-                    // of "Step[". This only yields the right index when "Step[" starts that
-                    // remaining text. For "Main.Step[2].Name" nothing is rewritten, because the
-                    // extracted text does not match what sits between the brackets.
-                    string lookUpAfterStep = lookUpAfterSequence.Substring(lookUpAfterSequence.IndexOf("Step[", StringComparison.InvariantCultureIgnoreCase) + 5, lookUpAfterSequence.IndexOf("]") - 5        );
+                    // The step index is taken from the text after the sequence part, running
+                    // from just after "Step[" up to the first "]" that follows it. For
+                    // "Main.Step[2].Name" the extracted index is "2".
+                    int stepIndexStart = lookUpAfterSequence.IndexOf("Step[", StringComparison.InvariantCultureIgnoreCase) + 5;
+                    string lookUpAfterStep = lookUpAfterSequence.Substring(stepIndexStart, lookUpAfterSequence.IndexOf("]", stepIndexStart) - stepIndexStart);
                     tempAddOn = tempAddOn.Replace("Step[" + lookUpAfterStep + "]", "Step[\"" + lookUpAfterStep + "\"]");
                 }
 
