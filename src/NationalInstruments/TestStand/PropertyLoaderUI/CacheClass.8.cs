@@ -195,10 +195,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     }
                     catch (Exception exception)
                     {
-                        // Only the inner exception's message is shown, not the outer one. Previous
+                        // The inner exception's message is shown when there is one, otherwise the outer one. Previous
                         // selection, groups and caches are left untouched when the import fails,
                         // because the clearing and rebuilding below never ran.
-                        TSMessageBox.Show(mEngine, exception.InnerException.Message, MiscUtil.RString(mSequenceContext.Engine, "IMPORT_EXPORT_TOOL", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        TSMessageBox.Show(mEngine, (exception.InnerException ?? exception).Message, MiscUtil.RString(mSequenceContext.Engine, "IMPORT_EXPORT_TOOL", "ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                     finally
                     {
