@@ -435,7 +435,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     }
                     // Only a file loaded by this cache is released. The sequence file in the
                     // execution context is owned elsewhere and must stay loaded.
-                    if (!mIsCurrentSequenceFile)
+                    if (!mIsCurrentSequenceFile && (mSequenceFile != null))
                     {
                         mEngine.ReleaseSequenceFileEx(mSequenceFile, 0);
                     }
