@@ -149,6 +149,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         public void WriteConnectionString(string connectionName, string connectionString)
         {
             int index = 1;
+            // Any lines already stored for this connection are removed first, so a shorter
+            // string leaves no old lines behind.
+            WindowsFunction.WritePrivateProfileString(connectionName, null, null, IniFilePath);
             // A non-empty string is written as numbered 80-character chunks, each wrapped in
             // quotes so that leading or trailing spaces survive the INI round trip.
             if (!string.IsNullOrEmpty(connectionString))
@@ -157,8 +160,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 {
                     string formattedStr = "\"" + chunk + "\"";
                     string keyName = keyValue + index.ToString("D4");
-                    // Only keys up to the new chunk count are written; if the section already held
-                    // more lines, the extra ones stay in the file.
+                    // Only keys up to the new chunk count are written; the section was emptied
+                    // above, so no extra lines remain.
                     index++;
                     WindowsFunction.WritePrivateProfileString(connectionName, keyName, formattedStr, IniFilePath);
                 }
