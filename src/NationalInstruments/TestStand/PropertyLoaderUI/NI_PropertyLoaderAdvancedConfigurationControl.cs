@@ -173,6 +173,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             FillTreeView();
             mTreeView.AfterSelect += mTreeView_AfterSelect;
 
+            // With no sources nothing is selected; FillTreeView has already hidden the panels.
+            if (mTreeView.SelectedNode == null)
+                return;
+
             ///There is no need to redraw the tree again if we are coming here from pressing the Checkbox
             if ((mTreeView.SelectedNode as CustomTreeNode).Type != NodeType.PluginSpecificOption)
             {
@@ -457,7 +461,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 
             }
             if (this.mPropertyLoaderOptionsUserControl != null)
-                this.mPropertyLoaderOptionsUserControl.Enabled = breakFlag;
+                this.mPropertyLoaderOptionsUserControl.Enabled = breakFlag && !this.SelectedSteps.EditManager.ReadOnly;
             if (this.PluginSpecificOptions != null)
                 this.PluginSpecificOptions.Enabled = breakFlag;
 
