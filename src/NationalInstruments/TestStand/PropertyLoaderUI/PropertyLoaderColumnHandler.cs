@@ -522,8 +522,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             }
 
             string locationLookUp = string.Empty;
-            // The lookup key depends on the active view. In AliasNames view it stays empty;
-            // otherwise it is built from the property's location relative to RootPropertyObject.
+            // The lookup key depends on the active view. It is built from the property's location
+            // relative to RootPropertyObject.
             // ActualNames and the default view use the property-loader lookup string, and any
             // other view uses the generic alias lookup.
             if (mVariablesView.mCache.SelectedView != ViewOptions.AliasNames)
@@ -536,6 +536,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 {
                     locationLookUp = mVariablesView.mCache.CreateGenericAliasLookUp(data.PropertyObject.GetLocation(mVariablesView.mCache.RootPropertyObject));
                 }
+            }
+            else
+            {
+                locationLookUp = mVariablesView.mCache.CreateGenericAliasLookUp(data.PropertyObject.GetLocation(mVariablesView.mCache.RootPropertyObject));
             }
 
             // A name counts as taken only when some entry already holds it under a different key.
@@ -562,8 +566,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 return true;
             }
 
-            // The alias is stored under locationLookUp, so in AliasNames view it is written under
-            // an empty key.
+            // The alias is stored under locationLookUp.
             if (data.PropertyObject != null && str != null)
             {
                 mVariablesView.mCache.SetAliasName(locationLookUp, str);
