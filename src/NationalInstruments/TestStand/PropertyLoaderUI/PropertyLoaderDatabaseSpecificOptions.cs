@@ -74,10 +74,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         #region Custom Codegen, Constructors, And Overridden Methods
 
         /// <summary>
-        /// This index is static, so it is shared by every instance of this panel. The last
-        /// FetchTableName call decides which source any in-flight fetch reads.
+        /// This index belongs to this panel instance. FetchTableName sets it before the
+        /// fetch starts, so a fetch reads only this panel's source.
         /// </summary>
-        private static int CurrentlySelectedSourceIndex;
+        private int CurrentlySelectedSourceIndex;
 
         string mPreviousConnectionString = "";
 
@@ -270,7 +270,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         {
             // Get connection string and store it in lookupstring
             string lookupString = string.Empty;
-            // The key is built from the static CurrentlySelectedSourceIndex, which FetchTableName
+            // The key is built from this panel's CurrentlySelectedSourceIndex, which FetchTableName
             // sets on the UI thread before the worker starts. The worker never reads the parent
             // panel's selection directly. If TryGetValue finds nothing, lookupString stays empty.
             mParentPanel.SelectedSteps.GetPropertyAccessor(PropertyLoaderDatabaseSpecificOptions.SourceLookUpString + "." + "[" + CurrentlySelectedSourceIndex.ToString() + "]." + SourceLocation).TryGetValue<string>(out lookupString);
