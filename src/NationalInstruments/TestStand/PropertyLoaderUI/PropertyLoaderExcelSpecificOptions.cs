@@ -81,8 +81,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             }
 
             string resolvedPath = string.Empty;
-            // Worksheet names are read only once per control; after a successful read, later
-            // drop-downs do nothing, even if the source file changes.
+            // Worksheet names are read again on every drop-down so that a change of source file
+            // is picked up.
+            mWorksheetNames = null;
             if (mWorksheetNames == null)
             {
                 List<ComboBoxItem> mWorkSheetList = new List<ComboBoxItem>();
