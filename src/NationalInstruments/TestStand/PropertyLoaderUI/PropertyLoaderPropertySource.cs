@@ -342,7 +342,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 {
                     // Plugins that browse their own source take priority over the built-in
                     // database dialog and file dialog.
-                    if (GetOverrideOptions(propertySource).SupportsBrowseSource)
+                    PropertyLoaderOverrideOption overrideOptions = GetOverrideOptions(propertySource);
+                    if (overrideOptions != null && overrideOptions.SupportsBrowseSource)
                     {
                         object propertyLoaderContext = NI_PropertyLoaderConfigurationControl.GetPropertyLoaderContext(propertySource, mParentPanel.StepSettingsPanel.SelectedSteps.EditManager.EditContext);
                         object plugin = mParentPanel.GetPropertyLoaderPluginById(propertySource);
