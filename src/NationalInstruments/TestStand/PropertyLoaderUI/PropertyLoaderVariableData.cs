@@ -59,9 +59,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 return false;
             }
 
-            // A level-three row is assumed to have a PropertyLoaderVariableData parent with a
+            // A PropertyLoaderVariableData parent of a level-three row is assumed to have a
             // non-null property object.
-            if (MiscUtil.StringEqualsIgnoreCase((GetParentData() as PropertyLoaderVariableData).PropertyObject.Name, "Expressions") && GetLevel() == PropertyLoaderVariablesView.Level_Three)
+            PropertyLoaderVariableData parentData = GetParentData() as PropertyLoaderVariableData;
+            if (GetLevel() == PropertyLoaderVariablesView.Level_Three && parentData != null && MiscUtil.StringEqualsIgnoreCase(parentData.PropertyObject.Name, "Expressions"))
             {
                 return true;
             }
