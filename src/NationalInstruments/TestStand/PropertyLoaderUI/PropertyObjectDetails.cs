@@ -41,6 +41,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             {
                 mEntireHierarchySelected = value;
                 UpdateEntireHierarchySelectedToChildren(value);
+                ChildHasEntireHierarchySelected = false;
                 UpdateEntireHierarchySelectedToParent(value);
             }
         }
@@ -99,9 +100,9 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 // Shares the same Children list and Parent as the source rather than copying them,
                 // so propagation through the copy changes the source's tree.
                 Children = element.Children;
-                // Must come after Parent and Children are set, because the setter propagates
-                // through them.
-                EntireHierarchySelected = element.EntireHierarchySelected;
+                // Copies the field directly so that nothing is propagated through the shared
+                // Parent and Children.
+                mEntireHierarchySelected = element.EntireHierarchySelected;
                 ParentHasEntireHierarchySelected = element.ParentHasEntireHierarchySelected;
                 ChildHasEntireHierarchySelected = element.ChildHasEntireHierarchySelected;
             }
