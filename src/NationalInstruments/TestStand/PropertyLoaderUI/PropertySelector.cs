@@ -1414,6 +1414,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         else
                         {
                             mFile = null;
+                            BuildVariablesViewControl(null, this.mVariablesViewControl.mCache, false);
                         }
 
                         // Need to make sure the errors related to duplicate steps appear again in case the previous step was part of a
