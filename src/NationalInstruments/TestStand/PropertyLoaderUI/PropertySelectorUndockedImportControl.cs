@@ -434,12 +434,16 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         /// <summary>
         /// Derives the header box from the row image keys. It starts from item 0, and any
         /// disagreement or partial row gives Mixed. For example, Checked, Checked, UnChecked gives
-        /// Mixed. Item 0 is read with no count check, so this needs at least one row.
+        /// Mixed. An empty list keeps the default of CheckedNormal.
         /// </summary>
         private CheckBoxState GetHeaderCheckBoxState()
         {
             int count = mGroupListView.Items.Count;
             CheckBoxState checkBoxState = CheckBoxState.CheckedNormal;
+            if (count == 0)
+            {
+                return checkBoxState;
+            }
 
             // If item 0 carries a key other than these three, the default of CheckedNormal stands.
             if (mGroupListView.Items[0].ImageKey.Equals(Partial))
