@@ -17,9 +17,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		public virtual object GetValue(object paramObject)
 		{
-			// A direct cast is used instead of GetActiveXParameter, so a paramObject of another
-			// type throws InvalidCastException here instead of producing a null.
-			return ((NationalInstruments.TestStand.Interop.AdapterAPI.ActiveXParameter)paramObject).GetEnumValues();
+			// The parameter is resolved from paramObject through GetActiveXParameter.
+			return GetActiveXParameter(paramObject).GetEnumValues();
 		}
 
 		public virtual object GetDefaultValue(object paramObject)
