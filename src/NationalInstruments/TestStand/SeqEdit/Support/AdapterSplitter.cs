@@ -74,17 +74,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 									{ Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, sShadow, Nothing,Nothing } };
             int bitmapYLocation = 0;
 
-            // A height below 11 writes past the bitmap. height1 is always positive when height is
-            // positive, so the check does not limit the rows.
+            // A height below 11 clips the picture. Rows are written only while they lie inside
+            // the bitmap.
             for (int i = 0, height1 = height; i < BufferSize; i++, bitmapYLocation++)
                 for (int j = 0; j < SplitterWidth; j++)
-                    if (height1 > 0)
+                    if (bitmapYLocation < height1)
                         bMap.SetPixel(j, bitmapYLocation, Nothing);
 
             // For rest of the picture we have to account for the height of the pane
             for (int i = 0, height1 = height; i < ArrowHeight; i++, bitmapYLocation++)
                 for (int j = 0; j < SplitterWidth; j++)
-                    if (height1 > 0)
+                    if (bitmapYLocation < height1)
                         bMap.SetPixel(j, bitmapYLocation, boxPicture[i, j]);
 
             AddDotsToBitmap(ref bMap, bitmapYLocation, Nothing, height);
@@ -108,13 +108,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
             for (int i = 0, height1 = height; i < BufferSize; i++, bitmapYLocation++)
                 for (int j = 0; j < SplitterWidth; j++)
-                    if (height1 > 0)
+                    if (bitmapYLocation < height1)
                         bMap.SetPixel(j, bitmapYLocation, Nothing);
 
             // For rest of the picture we have to account for the height of the pane.
             for (int i = 0, height1 = height; i < ArrowHeight; i++, bitmapYLocation++)
                 for (int j = 0; j < SplitterWidth; j++)
-                    if (height1 > 0)
+                    if (bitmapYLocation < height1)
                         bMap.SetPixel(j, bitmapYLocation, boxPicture[i, j]);
 
             AddDotsToBitmap(ref bMap, bitmapYLocation, Nothing, height);
