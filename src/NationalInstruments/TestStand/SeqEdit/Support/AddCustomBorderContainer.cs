@@ -27,7 +27,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		public virtual Control ChildControl
 		{
 			get { return mControl; }
-			// Setting null on a container that already has a child dereferences null. The new
+			// Setting null detaches the current child and attaches nothing. The new
 			// child's BackColor is then copied to the container, which pushes it back to the child
 			// through the BackColor override.
 			set
@@ -42,6 +42,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					}
 
 					mControl = value;
+					if (mControl == null)
+						return;
 
                     mControl.BackColorChanged += OnControlBackColorChanged;
                     mControl.EnabledChanged += OnControlEnabledChanged;
