@@ -238,7 +238,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 return;
 
             IEditSupport editSupport = mResultCollectionStepSettingsPanel.AdditionalResultsUserControl;
-            if (e.KeyCode == Keys.Delete && editSupport.CanDelete())
+            if (e.KeyCode == Keys.Delete && e.Modifiers != Keys.Shift && editSupport.CanDelete())
                 editSupport.DoDelete();
 
             // The exact Modifiers comparison means Ctrl+Shift+C is not treated as copy.
