@@ -1847,7 +1847,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
                 public IPropertyObjectAccessor GetPropertyObjectAccessor(string propertyLookupString)
                 {
-                    return GetPropertyObjectAccessor(propertyLookupString);
+                    return SelectedSteps.GetPropertyObjectAccessor(propertyLookupString);
                 }
             }
 
