@@ -100,11 +100,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             if (VariablesViewControl.Root == this)
             {
-                // Matches only by identifier; GetChild(1) is evaluated when the first test fails,
-                // so the root needs its second child present then.
+                // Matches only by identifier; GetChild(1) is evaluated when the first test fails
+                // and the root has a second child.
                 if (identifier == GetChild(0).Identifier)
                     return GetChild(0) as VariablesViewData;
-                else if (identifier == GetChild(1).Identifier)
+                else if (GetNumChildren() > 1 && identifier == GetChild(1).Identifier)
                     return GetChild(1) as VariablesViewData;
                 else
                     return null;
