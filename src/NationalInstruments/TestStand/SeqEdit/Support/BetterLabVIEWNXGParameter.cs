@@ -391,9 +391,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // Dig into the elements.
             if ((category == LabVIEWNXGParameterCategories.LabVIEWNXG_structure) || (category == LabVIEWNXGParameterCategories.LabVIEWNXG_array))
             {
-                // This assignment replaces the result of the deletion above rather than combining
-                // with it, so the method reports only what the child pass deleted.
-                bDeletedArrayElements = DeleteUnusedChildArrayElements(parameter);
+                // The child pass result is combined with the deletion above, so the method reports
+                // any deletion from either step.
+                bDeletedArrayElements = DeleteUnusedChildArrayElements(parameter) || bDeletedArrayElements;
             }
 
             return bDeletedArrayElements;
@@ -596,14 +596,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         private LabVIEWNXGParameter GetParameter(PropertyObject element)
         {
             // Walks up through every LabVIEWNXGParameter ancestor; the recursion ends at the first
-            // ancestor that is not one, and the wrapped parameter itself is what is returned.
+            // ancestor that is not one, and the last parameter reached is what is returned.
             if (element.Parent is LabVIEWNXGParameter)
             {
                 return GetParameter(element.Parent);
             }
             else
             {
-                return mParameter;
+                return element as LabVIEWNXGParameter;
             }
         }
 
