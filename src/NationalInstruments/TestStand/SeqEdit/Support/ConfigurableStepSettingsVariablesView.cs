@@ -153,12 +153,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     PropertyObject autoProps =  AutoPropsUtilities.GetAutoPropsPanelSettings(propertyObject,
                         owningStep, out settingsPanel);
 
-                    // With no auto-props settings the array is hidden. With settings, it is shown
+                    // With no auto-props settings the array is hidden. With settings, it is hidden
                     // only when "UseExpression" is true.
                     if (autoProps != null)
                     {
                         shouldHideProperty =
-                            !autoProps.GetValBoolean
+                            autoProps.GetValBoolean
                                 ("UseExpression", 0);
                     }
                     else
