@@ -56,7 +56,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 			// The control is passed only if it implements IUndoControl; otherwise null goes to the
 			// edit manager.
-			return EditManager.BeginEdit( mControl as IUndoControl );
+			IEditManager editManager = EditManager;
+			return editManager == null || editManager.BeginEdit( mControl as IUndoControl );
 		}
 		#endregion
 
@@ -69,7 +70,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			if( IsBoundToProperty )
 			{
-				EditManager.EndEdit();
+				IEditManager editManager = EditManager;
+				if( editManager != null )
+				{
+					editManager.EndEdit();
+				}
 			}
 		}
 		#endregion
@@ -236,7 +241,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 						return false;
 					}
 
-					return EditManager.IsConfirmingIsEditable;
+					IEditManager editManager = EditManager;
+					return editManager != null && editManager.IsConfirmingIsEditable;
 				}
 
 				return true;
