@@ -73,8 +73,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             else
             {
                 mPruneExtraFields = false;
-                // With no prototype, the result starts as an empty container and nothing is
-                // pruned.
+                // With no prototype, the result starts as an empty array of containers, so each
+                // column becomes a named element whatever its name, and nothing is pruned.
                 mExistingPrototype = Engine.NewPropertyObject(PropertyValueTypes.PropValType_Container, true, null, 0);
             }
 
@@ -134,8 +134,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 StringComparison stringComparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
 
                 string line;
-                // One line is always read ahead, so mEof tells whether a line is in hand before
-                // the loop adds it.
+                // Each line is read before the loop adds it, so mEof tells whether a line is in
+                // hand before the loop adds it.
                 mEof = (mCsvInStream.ReadLine(out line) != 0);
 
                 for (int i = 1; !mEof && (i <= maxAdditionalRows); i++)
@@ -153,7 +153,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                         maxAdditionalRows = Math.Max(maxAdditionalRows, i + skip + 1);
                     }
 
-                    mEof = (mCsvInStream.ReadLine(out line) != 0);
+                    if (i < maxAdditionalRows)
+                    {
+                        mEof = (mCsvInStream.ReadLine(out line) != 0);
+                    }
                 }
 
                 if (mEof)
