@@ -209,15 +209,15 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         protected override bool InternalSave(bool saveAs)
         {
+            // The old path, display name and watch expressions are captured before
+            // base.InternalSave runs.
+            string oldFilePathName = FileObject.Path;
+            string oldDisplayName = FileObject.DisplayName;
+            bool hadPathName = (oldFilePathName != String.Empty);
+            WatchExpressions watchExpressions = FileObject is SequenceFile ? Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions) : null;
             bool savedSuccessfully = base.InternalSave(saveAs);
-            // The old path, display name and watch expressions are captured here, but they are
-            // read after base.InternalSave has already run.
             if (savedSuccessfully && FileObject is SequenceFile)
             {
-                string oldFilePathName = FileObject.Path;
-                string oldDisplayName = FileObject.DisplayName;
-                bool hadPathName = (oldFilePathName != String.Empty);
-                WatchExpressions watchExpressions = Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions);
                 if (saveAs)
                 {
                     if (FileObject.Path != null && FileObject.Path.Length > 0)
