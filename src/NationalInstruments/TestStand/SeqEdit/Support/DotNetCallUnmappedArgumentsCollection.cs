@@ -28,8 +28,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 				foreach (Interop.API.Step step in this.mStepCollection)
 				{
 					DotNetModule module = step.Module as DotNetModule;
-                    // Steps without a call at this index are skipped here, but Clear below indexes
-                    // without the check.
+                    // Steps without a call at this index are skipped here and in Clear below.
                     if(mCallIndex >= 0 && mCallIndex < module.Calls.Count)
                     {
 					    DotNetCall call = module.Calls[mCallIndex];
@@ -52,6 +51,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			foreach (Interop.API.Step step in base.mStepCollection)
 			{
 				DotNetModule module = step.Module as DotNetModule;
+				if (mCallIndex < 0 || mCallIndex >= module.Calls.Count) continue;
 				DotNetCall call = module.Calls[mCallIndex];
 				base.UnmappedArgumentsValuesList.ClearUnmappedArgumentValues(call);
 			}
