@@ -82,7 +82,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             string remainingLookupString;
             int callIndex = ParseLocation(lookupString, out remainingLookupString);
             // Only a non-negative index from the lookup is used, and only while calls are shown.
-            if (callIndex >= 0 && GetNumChildren() > 0)
+            if (callIndex >= 0 && callIndex < GetNumChildren())
             {
                 DotNetCallRowData child = GetChild(callIndex) as DotNetCallRowData;
                 if (child != null)
