@@ -121,12 +121,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		}
 
 		/// <summary>
-		/// Undo goes through GetValue, so while use-default is set the captured state is the
-		/// default expression and restoring writes it as an override.
+		/// Undo captures the expression stored in the instance attribute, not the displayed
+		/// default, so restoring writes back the stored expression.
 		/// </summary>
 		public object GetStateForUndo(object root)
 		{
-			return GetValue(root);
+			PropertyObject property = ((PropertyObject)root).GetPropertyObject(Path, 0);
+			return AutoPropsUtilities.GetExpressionFromInstanceAttribute(property);
 		}
 
 		public void RestoreStateForUndo(object root, object stateObject)
