@@ -1332,7 +1332,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // The result depends on both Direction and WireRequirement. Output and in/out
                 // parameters always return false.
                 bool bIsWireOptional = this._parameter.WireRequirement == LabVIEWParameterWireRequirements.LabVIEWIsWireOptional;
-                return bInput && (! bIsWireOptional );
+                return bInput && bIsWireOptional;
             }
         }
 
