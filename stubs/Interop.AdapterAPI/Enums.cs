@@ -378,6 +378,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 		LabVIEWParameterCategories_I16Array = 27,
 		LabVIEWParameterCategories_I32Array = 28,
 		LabVIEWParameterCategories_I8Array = 29,
+		LabVIEWParameterCategories_I64Array = 53,
 		LabVIEWParameterCategory_InputOutput = 30,
 		LabVIEWParameterCategory_InputOutputConnector = 31,
 		LabVIEWParameterCategory_InputOutputNonCompliant = 32,

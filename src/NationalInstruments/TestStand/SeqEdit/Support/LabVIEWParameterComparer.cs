@@ -18,6 +18,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					(category == LabVIEWParameterCategories.LabVIEWParameterCategories_I32Array) ||
 					(category == LabVIEWParameterCategories.LabVIEWParameterCategories_SGLArray) ||
 					(category == LabVIEWParameterCategories.LabVIEWParameterCategories_DBLArray) ||
+					(category == LabVIEWParameterCategories.LabVIEWParameterCategories_I64Array) ||
 					(category == LabVIEWParameterCategories.LabVIEWParameterCategories_U64Array));
 		}
 
