@@ -33,7 +33,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public override void ClearUnmappedArguments()
         {
-            // Throws when no collection is set, for example after ClearContents.
+            // Does nothing when no collection is set, for example after ClearContents.
+            if (ParameterRootData.UnmappedArgumentsCollection == null)
+                return;
             ParameterRootData.UnmappedArgumentsCollection.Clear();
             // The refresh is queued so undo controls finish their edit first.
             DelayRefresh();
