@@ -74,7 +74,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public object GetStateForUndo(object sweepParameter)
         {
-            return GetValue(sweepParameter);
+            PropertyObject paramObj = sweepParameter as PropertyObject;
+            return new object[]
+            {
+                paramObj.GetValString("Specification", 0),
+                paramObj.GetValString("SessionSettings.SessionVariable", 0),
+                paramObj.GetValString("SessionSettings.Attribute", 0),
+                paramObj.GetValNumber("SessionSettings.AttributeIndex", 0),
+                paramObj.GetValString("SessionSettings.Channel", 0),
+                paramObj.GetValString("ParameterStrategy", 0)
+            };
         }
 
         public bool IsEditable(object sweepParameter)
@@ -84,7 +93,17 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public void RestoreStateForUndo(object sweepParameter, object stateObject)
         {
-            SetValue(sweepParameter, stateObject);
+            PropertyObject paramObj = sweepParameter as PropertyObject;
+            object[] state = (object[])stateObject;
+            paramObj.SetValString("Specification", 0, (string)state[0]);
+            paramObj.SetValString("SessionSettings.SessionVariable", 0, (string)state[1]);
+            paramObj.SetValString("SessionSettings.Attribute", 0, (string)state[2]);
+            paramObj.SetValNumber("SessionSettings.AttributeIndex", 0, (double)state[3]);
+            paramObj.SetValString("SessionSettings.Channel", 0, (string)state[4]);
+            paramObj.SetValString("ParameterStrategy", 0, (string)state[5]);
+
+            this.mParentPanel.SweepParameterConfigurationControl.InvalidatedAndRefreshStepSettings(true);
+            this.mParentPanel.SweepParameterConfigurationControl.RefreshAppearance();
         }
 
         /// <summary>
