@@ -479,7 +479,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
                 if (!string.IsNullOrEmpty(convertedValue))
                 {
-                    if (!Double.IsInfinity(Convert.ToDouble(newValue)))
+                    if (!(double.TryParse(Convert.ToString(newValue), out double doubleValue) && Double.IsInfinity(doubleValue)))
                     {
                         normalizedExpress = SweepLoopUtilities.GetParsedValueOrDefault(engine, convertedValue, dataType, typeName, this.mEnumValues);
                     }
@@ -530,6 +530,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             // Undo goes through SetValue, so the restored value is parsed again and the step or
             // count is recomputed just as after an edit.
+            if (string.IsNullOrEmpty(stateObject as string))
+            {
+                (sweepParameter as PropertyObject).SetValString(LookupString, 0, string.Empty);
+            }
             SetValue(sweepParameter, stateObject);
         }
 
