@@ -1155,8 +1155,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                                 errorMessage = mTranslator.Translate("ERROR_DOUBLE_QUOTE_IN_CELL");
                                 errorMessage = errorMessage.Replace("%1", newValues[row - 1]); 
                             }
+                            // The inner loop has already moved row past the joined lines, so it
+                            // steps back one for the loop increment to land on the next line.
                             if(string.IsNullOrEmpty(errorMessage))
+                            {
+                                row--;
                                 continue;
+                            }
                             break;
                         }
                         rowHandle++;
@@ -1308,9 +1313,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // comma has been seen, the last field is added even when it is empty.
                 if (values.Count != 0 || !string.IsNullOrEmpty(lastField))
                 {
-                    // In multi-line mode the flag is cleared when the line produced a value. From
-                    // then on it stays set only while a quote is still open.
-                    if (cellStartsWithQuotes && !isSingleLine)
+                    // In multi-line mode the flag is cleared when the line produced a value and no
+                    // quote is still open. It stays set only while a quote is still open.
+                    if (cellStartsWithQuotes && !isSingleLine && !inQuote)
                         cellStartsWithQuotes = false;
                     values.Add(lastField);
                 }
