@@ -515,10 +515,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             mDataTypeItems.Add(stringType);
             mDataTypeItems.Add(boolType);
             mDataTypeItems.Add(enumType);
-            // Path and the three numeric subtypes are built but not added here. The numeric
+            // The three numeric subtypes are built but not added here. The numeric
             // subtypes are reachable only through the Number item's dropdown, where floating point
             // starts checked.
             mDataTypeItems.Add(sessionType);
+            mDataTypeItems.Add(pathType);
         }
 
         private void mSweepParametersPropertyPanelControl_DoubleClick(object sender, EventArgs e)
