@@ -91,7 +91,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     mVariableToDelete = variableToDelete;
                     // Deletes now if the window isn't editing. Otherwise window_EditModeChanged
                     // performs the deletion once editing ends.
-                    if (mInputWindow.GetEditMode() == EditMode.False)
+                    if (mInputWindow == null || mInputWindow.GetEditMode() == EditMode.False)
                     {
                         DeleteVariable();
                     }
