@@ -852,8 +852,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
                 valueExpression = valueExpression.Trim();
                 valueExpression = valueExpression.ToLower();
-                // The expression must contain a '.'; the text before the first '.' selects the
+                // An expression without a '.' yields null; the text before the first '.' selects the
                 // container. For example, "FileGlobals.X" gives "fileglobals".
+                if (valueExpression.IndexOf(".") < 0)
+                {
+                    return null;
+                }
                 String varContainer = valueExpression.Substring(0, valueExpression.IndexOf("."));
 
                 switch (varContainer)
