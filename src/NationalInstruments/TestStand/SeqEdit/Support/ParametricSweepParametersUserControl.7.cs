@@ -446,9 +446,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
             internal bool ChangeVariableType(PropertyObject parameter, string newSpec, out bool isFileGlobalsChanged)
             {
-                // If the expression does not evaluate, variable stays null and the private
-                // overload below is reached with it.
+                // If the expression does not evaluate, variable stays null and no type change is
+                // made.
                 GetExpressionObjectFromText(GetValueExpression(parameter), out var variable);
+                if (variable == null)
+                {
+                    isFileGlobalsChanged = false;
+                    return false;
+                }
                 isFileGlobalsChanged = IsFileGlobal(variable);
                 // New spec is split into type, representation and type name the same way as at
                 // creation.
