@@ -248,7 +248,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// <summary>
         /// The watcher raises events on the UI thread through SynchronizingObject. Events are
         /// ignored unless someone listens, the owning panel is shown and applicable, and the
-        /// changed file matches mAbsolutePath regardless of case.
+        /// changed file matches the watched file of mAbsolutePath (the .lvlibp file for a path
+        /// inside one) regardless of case.
         /// </summary>
         private void OnFileWriteTimeChanged(object source, FileSystemEventArgs e)
         {
@@ -259,7 +260,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 if (parentPanel != null &&
                     parentPanel.IsApplicableToSelectedSteps &&
                     parentPanel.IsVisibleToUser && 
-                    string.Equals(e.FullPath, mAbsolutePath, StringComparison.OrdinalIgnoreCase))
+                    string.Equals(e.FullPath, IsLVLIBPPath(mAbsolutePath) ? GetLVLIBPPath(mAbsolutePath) : mAbsolutePath, StringComparison.OrdinalIgnoreCase))
                 {
                     FireUnderlyingFileUpdated();
                 }
@@ -1054,6 +1055,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     {
                         AddToMRUList(CurrentStringForMruList.TrimEnd('\\'));
                     }
+                    mCanUpdateMruList = false;
 
                     // AbsolutePathChanged fires only on a real change, judged by
                     // TSPath.PathCompare rather than plain string equality.
