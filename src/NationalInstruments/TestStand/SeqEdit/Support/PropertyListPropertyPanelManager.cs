@@ -216,6 +216,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
             OnGetProperties(getPropertiesEventArgs);
 
+            mPropertyList = getPropertiesEventArgs.PropertyList;
+
             // Iterates the list held by the event arguments, which handlers may have replaced.
             foreach (PropertyListRowInfo rowInfo in getPropertiesEventArgs.PropertyList)
             {
