@@ -13,11 +13,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
     {
         /// <summary>
         /// Static and shared by all instances. Keys are newly built descriptors, so reuse depends
-        /// on the descriptor's equality, and the first valueType and ignoreCase stored for a key
-        /// win.
+        /// on the descriptor's equality. Holds only specifiers with no valueType that are case
+        /// sensitive.
         /// </summary>
         private static Dictionary<PropertyObjectPartDescriptor, GenericLookupStringPropertySpecifier>
             sPartDescriptorPropertySpecifierTable = new Dictionary<PropertyObjectPartDescriptor, GenericLookupStringPropertySpecifier>();
+        private static Dictionary<KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>, GenericLookupStringPropertySpecifier>
+            sOptionPropertySpecifierTable = new Dictionary<KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>, GenericLookupStringPropertySpecifier>();
         private Hashtable mArrayAccessorTable;
 
         /// <summary>Initializes a new instance of the PropertyObjectCollectionBase class.</summary>
@@ -95,8 +97,19 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             PropertyObjectPartDescriptor partDescriptor = new PropertyObjectPartDescriptor(propertyObjectLookupString, propertyObjectPart);
             GenericLookupStringPropertySpecifier propertySpecifier;
 
-            // A later call with the same lookup string and part but a different valueType or
-            // ignoreCase gets the specifier cached first.
+            // Specifiers with a valueType or ignoreCase are cached separately, keyed by those options too.
+            if (valueType != null || ignoreCase)
+            {
+                KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>> optionKey =
+                    new KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>(partDescriptor, new KeyValuePair<Type, bool>(valueType, ignoreCase));
+                if (!sOptionPropertySpecifierTable.TryGetValue(optionKey, out propertySpecifier))
+                {
+                    propertySpecifier = new GenericLookupStringPropertySpecifier(partDescriptor, valueType, ignoreCase);
+                    sOptionPropertySpecifierTable.Add(optionKey, propertySpecifier);
+                }
+                return propertySpecifier;
+            }
+
             if (!sPartDescriptorPropertySpecifierTable.TryGetValue(partDescriptor, out propertySpecifier))
             {
                 // Create a GenericLookupStringPropertySpecifier from the lookup string,
