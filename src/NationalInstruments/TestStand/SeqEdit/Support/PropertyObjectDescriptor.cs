@@ -198,7 +198,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			if (thisPropertyObjectType == null) thisPropertyObjectType = typeof(PropertyObject);
 			// Late-bound call under the invariant culture, so argument conversion does not depend
 			// on the user's locale. A wrong name or wrong arguments fail only at run time.
-			return thisPropertyObjectType.InvokeMember(methodName, System.Reflection.BindingFlags.Default, null, thisPropertyObject, args, System.Globalization.CultureInfo.InvariantCulture);
+			return thisPropertyObjectType.InvokeMember(methodName, System.Reflection.BindingFlags.InvokeMethod, null, thisPropertyObject, args, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
