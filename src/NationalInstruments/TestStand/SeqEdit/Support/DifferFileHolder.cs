@@ -230,14 +230,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                             // Update path name on document interface.
                             if (Document != null)
                                 Document.OnPathChangedBySaveAs(oldFilePathName);
-                            // Clear out watch expressions of the new file and
-                            // left the one from the loaded file in place.
-                            Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions).Clear();
                             // When the file had a previous path, the expressions are cloned so the
                             // originals stay attached to the old file. An unnamed file moves its
                             // own expressions to the new path.
                             if (hadPathName)
                                 watchExpressions = watchExpressions.Clone(true);
+                            // Clear out watch expressions of the new file and
+                            // left the one from the loaded file in place.
+                            Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions).Clear();
                             // Client sequence file and scope must get redirected to new file.
                             foreach (WatchExpression we in watchExpressions)
                             {

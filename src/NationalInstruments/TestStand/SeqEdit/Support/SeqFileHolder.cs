@@ -333,9 +333,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 				{
 					if (Document != null)
 						Document.OnPathChangedBySaveAs(oldPath);
-					Engine.GetWatchExpressions(FileObject as SequenceFile, null, 0).Clear();
 					if (fOldFileExists)
 						watchExpressions = watchExpressions.Clone(true);
+					Engine.GetWatchExpressions(FileObject as SequenceFile, null, 0).Clear();
 					//For any watchpoints that were local to the document keep the watch expression local
 					//  but point it to the new document.
 					//For any watchpoints that were local to FileObject.Path keep the watch expression local
@@ -618,7 +618,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			try
 			{
-				return Engine.IsCurrentSequenceFileVersion(pathName) != 0;	
+				return Engine.IsCurrentSequenceFileVersion(pathName) == 0;	
 			}
 			catch { }
 
