@@ -535,6 +535,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 			if (e.Cancelled)
 			{
+				if (mCurrentBackgroundWorker == worker)
+					mCurrentBackgroundWorker = null;
 				mCurrentBackgroundWorkerCompleteDelegate = null;
 			}
 			else
