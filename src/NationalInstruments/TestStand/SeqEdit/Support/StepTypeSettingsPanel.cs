@@ -152,9 +152,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             get
             {
-                // Context is null before CreatePanel, so this throws then; IconName calls it
-                // without a guard.
-                return Context.GetPropertyObject("Step", 0);
+                // Context is null before CreatePanel, so this returns null then.
+                PropertyObject context = Context;
+                return context != null ? context.GetPropertyObject("Step", 0) : null;
             }
         }
     }
