@@ -113,13 +113,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					mOutputRecordStream.WriteRecord(mRecord, "");
 
 					// Report progress as a percentage of the total task.
-					var currentPercentage = (int)((currentRowNumber) / (double)mRowsToExport * 100);
+					var currentPercentage = Math.Min(100, (int)((currentRowNumber) / (double)mRowsToExport * 100));
 
 					// Call report progress only when the progress is not same as the earlier one, to avoid too many calls made to progressChanged event
 					if (percentComplete != currentPercentage)
 					{
-						// ReportProgress throws if the value is outside 0 to 100. This can happen
-						// when more rows are read than rowsToExport.
+						// ReportProgress throws if the value is outside 0 to 100. The value is capped
+						// at 100 because more rows can be read than rowsToExport.
 						worker.ReportProgress(currentPercentage);
 						percentComplete = currentPercentage;
 					}
@@ -135,8 +135,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		private void mWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// The dialog's result tells the caller whether the export finished or was cancelled.
-			// An exception in DoWork also ends with OK, because only Cancelled is checked.
-			DialogResult = e.Cancelled ? DialogResult.Cancel : DialogResult.OK;
+			// An exception in DoWork ends with Abort.
+			DialogResult = e.Error != null ? DialogResult.Abort : (e.Cancelled ? DialogResult.Cancel : DialogResult.OK);
 			this.Close();
 		}
 
