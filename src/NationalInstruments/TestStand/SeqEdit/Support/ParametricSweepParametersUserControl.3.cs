@@ -785,7 +785,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			// The top two entries are popped and pushed back in the same order, so the stack is
 			// left unchanged. This method always returns null.
-			if (childControls.Count > 1)
+			if (childControls.Count > 2)
 			{
 				object top = childControls.Pop();
 				object secondTop = childControls.Pop();

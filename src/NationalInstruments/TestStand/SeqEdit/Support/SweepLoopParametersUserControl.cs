@@ -1023,7 +1023,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			// locationSpec will be on the stack, and we should see if
 			// we recognize the next component: the mSweepParamUserControl.
-			if (childControls.Count > 1)
+			if (childControls.Count > 2)
 			{
 				object locationSpec = childControls.Pop();
 				object childControl = childControls.Pop();
