@@ -36,6 +36,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private bool mIsDataStale = false;
 
+        private Font mGetValueFont;
+
+        private Font mGetValueBaseFont;
+
         protected const int DefaultColumnWidth = 75;
 
         /// <summary>
@@ -101,6 +105,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             GridView.CustomColumnSort += OnGridViewCustomColumnSort;
             GridView.RowCellDefaultAlignment += OnGridViewRowCellDefaultAlignment;
             GridView.RowCellStyle += OnGridViewRowCellStyle;
+
+            Disposed += (sender, e) => mGetValueFont?.Dispose();
         }
 
         internal SweepLoopTableControl MainTableControl { get; private set; }
@@ -362,9 +368,15 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 if (currentParameterInfo.IsGetValue)
                 {
-                    // A new Font is created for every styled cell of a get-value column, each time
-                    // the grid repaints.
-                    e.Appearance.Font = new Font(Font, FontStyle.Italic);
+                    // The italic Font for get-value columns is created once and reused until the
+                    // control's font changes.
+                    if (mGetValueFont == null || mGetValueBaseFont != Font)
+                    {
+                        mGetValueFont?.Dispose();
+                        mGetValueBaseFont = Font;
+                        mGetValueFont = new Font(Font, FontStyle.Italic);
+                    }
+                    e.Appearance.Font = mGetValueFont;
                     e.Appearance.ForeColor = UITheme.GetValueForegroundColor;
                 }
             }
