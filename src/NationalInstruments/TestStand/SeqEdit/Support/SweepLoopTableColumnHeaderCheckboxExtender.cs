@@ -163,6 +163,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             GridColumnInfoArgs columnArgs = ((GridViewInfo)mGridView.GetViewInfo()).ColumnsInfo[ColumnWithCheckBox];
             try
             {
+                if (columnArgs == null)
+                    return Rectangle.Empty;
                 return GetCheckBoxRectangle(columnArgs, GraphicsInfo.Default.Graphics);
             }
             finally
