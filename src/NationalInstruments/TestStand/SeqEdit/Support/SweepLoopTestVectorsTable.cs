@@ -816,13 +816,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             var measurement = mRecord.GetNumElements();
             var dataArray = new object[measurement + NumberOfLoopVariables];
             
-            // When IncludeEnabledColumn is false, EnabledColumnIndex is presumably 0, the same
-            // slot as the offset column is not, so this write lands in column 0 and is kept. The
-            // stored value is a bool here but a byte after user edits, which is why readers always
-            // go through Convert.ToBoolean.
-            dataArray[EnabledColumnIndex] = enabled;
-            dataArray[RowOffsetColumnIndex] = offset;
-            dataArray[IterationColumnIndex] = iteration;
+            // When IncludeEnabledColumn is false, no enabled slot exists and the offset and
+            // iteration slots move down by one. The stored value is a bool here but a byte after
+            // user edits, which is why readers always go through Convert.ToBoolean.
+            var loopVariableShift = IncludeEnabledColumn ? 0 : 1;
+            if (IncludeEnabledColumn)
+            {
+                dataArray[EnabledColumnIndex] = enabled;
+            }
+            dataArray[RowOffsetColumnIndex - loopVariableShift] = offset;
+            dataArray[IterationColumnIndex - loopVariableShift] = iteration;
 
             // Every generated row counts as visible, because filtering is reapplied later by
             // RecalculateAndUpdateNumberOfLoops.
@@ -948,12 +951,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // DataRowCount and the visible row handles cover only rows that pass the filter, so
             // the header reflects the filtered rows. When no rows pass, both counts are zero and
             // the header shows Checked.
+            if (EnabledCheckboxColumnHeaderExtender == null)
+            {
+                return;
+            }
             int rowCount = GridView.DataRowCount;
             var countSelectedRows = 0;
             for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
             {
                 var dataSourceRowIndex = GridView.GetDataSourceRowIndex(rowIndex);
-                countSelectedRows += Convert.ToBoolean(mDataValues[dataSourceRowIndex].Values[EnabledColumnIndex]) ? 1 : 0;
+                countSelectedRows += Convert.ToBoolean(GetRowInformation(dataSourceRowIndex).Values[EnabledColumnIndex]) ? 1 : 0;
             }
 
             if (countSelectedRows == rowCount)
@@ -1006,11 +1013,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // Offsets are recomputed only from the first selected row downward, because rows above
             // it keep their offsets. This indexes selectedRows[0], so at least one row must be
             // selected.
-            UpdateOffsetColumnValues(selectedRows[0]);
             if (isFilter)
             {
                 RecalculateAndUpdateNumberOfLoops();
             }
+            UpdateOffsetColumnValues(selectedRows[0]);
             UpdateNumberOfLoopsLabelsAndTooltip();
             RefreshColumnHeaders();
         }
@@ -1091,13 +1098,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             mHiddenEnabledLoops = 0;
             mHiddenDisabledLoops = 0;
             mVisibleDisabledLoops = 0;
-            // Convert.ToInt32 throws OverflowException above int.MaxValue. Every index below that
-            // count must exist in mDataValues, which fails if generation stopped early.
-            var totalLoops = Convert.ToInt32(mTestVectorsToGenerate);
+            // Only the rows actually stored so far are counted, read under the data lock.
+            var totalLoops = GetRowCount();
 
             for (var i = 0; i < totalLoops; i++)
             {
-                var enabled = Convert.ToBoolean(mDataValues[i].Values[EnabledColumnIndex]);
+                var enabled = !IncludeEnabledColumn || Convert.ToBoolean(GetRowInformation(i).Values[EnabledColumnIndex]);
                 // GetRowHandle returns int.MinValue, the grid's invalid handle, for a data row
                 // excluded by the current filter, so such rows count as hidden.
                 if (GridView.GetRowHandle(i) != Int32.MinValue)
