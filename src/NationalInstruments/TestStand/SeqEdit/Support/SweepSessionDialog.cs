@@ -184,6 +184,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             FilterData(mSearchTextBox.Text);
             PopulateTree(SweepConstants.Session_Root, null);
             mSweepConfigurationTreeView.ExpandAll();
+            UpdateOkButtonState();
         }
 
         #endregion
@@ -288,12 +289,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         }
 
         /// <summary>
-        /// Selecting a node toggles its check, so clicking a row is the same as clicking its
-        /// checkbox. In single mode this also flips the hidden Checked state.
+        /// Selecting a node that can be selected toggles its check, so clicking a row is the same as
+        /// clicking its checkbox. In single mode this also flips the hidden Checked state.
         /// </summary>
         private void mSweepConfigurationTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            e.Node.Checked = !e.Node.Checked;
+            SweepNodeItem nodeData = e.Node.Tag as SweepNodeItem;
+            if (nodeData == null || nodeData.CanSelect)
+            {
+                e.Node.Checked = !e.Node.Checked;
+            }
             UpdateOkButtonState();
         }
 
