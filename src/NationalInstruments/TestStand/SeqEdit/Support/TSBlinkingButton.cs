@@ -651,9 +651,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             if (!ReadOnly)
             {
                 StopTimer();
-                // Raising Press with no subscribers throws a NullReferenceException, so callers
-                // are expected to subscribe to Press.
-                Press(this, e);
+                // Press is raised only when it has subscribers.
+                System.EventHandler handler = Press;
+                if (handler != null)
+                {
+                    handler(this, e);
+                }
             }
         }
 
@@ -715,7 +718,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     // Stopping the timer here makes a keyboard press behave like the mouse Click
                     // handler.
                     StopTimer();
-                    Press(this, new System.EventArgs());
+                    System.EventHandler handler = Press;
+                    if (handler != null)
+                    {
+                        handler(this, new System.EventArgs());
+                    }
                 }
             }
         }
