@@ -83,9 +83,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 String tipText = mToolTipText;
                 if ((tipText == null) || (tipText.Length == 0))
                 {
-                    // The CommandDescription fallback applies only to buttons with no text, where
-                    // the description is the only label a user can see.
-                    if ((this.Text.Length == 0) && mUseCommandDescriptionForTooltipIfBlank)
+                    // The CommandDescription fallback applies whenever no tooltip text is set.
+                    if (mUseCommandDescriptionForTooltipIfBlank)
                     {
                         tipText = CommandDescription;
                     }
