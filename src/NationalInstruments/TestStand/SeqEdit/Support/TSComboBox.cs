@@ -766,7 +766,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					mImageList = value;
 					// Normally ActiveX controls can only be assigned int, IntPtr and bool types 
 					// mImageList does not fit in any of these types so we use the MiscUtil conversion 
-					base.ImageListHandle = NationalInstruments.TestStand.TSUtils.MiscUtil.IntPtr2VariantObj(mImageList.Handle);
+					base.ImageListHandle = NationalInstruments.TestStand.TSUtils.MiscUtil.IntPtr2VariantObj(mImageList != null ? mImageList.Handle : IntPtr.Zero);
 				}
 			}
 		}
