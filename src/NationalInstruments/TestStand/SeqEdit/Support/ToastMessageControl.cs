@@ -133,7 +133,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			// MouseLeave also fires when the pointer moves onto a child control, so the timer
 			// restarts only when it has really left the panel.
 			var point = mTableLayoutPanel.PointToClient(Cursor.Position);
-			if (!mTableLayoutPanel.Bounds.Contains(point))
+			if (!mTableLayoutPanel.Bounds.Contains(point) && mTimeToWaitBeforeAutomaticallyClosing > 0)
 			{
 				mCloseFormTimer.Start();
 			}
