@@ -83,9 +83,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             if (filteredList.Count(it => it.ID == item.ParentID) == 0)
             {
                 // The lookup runs before the root check. Find returns null if no item has that ID,
-                // and the next recursion would then throw on parentItem.
+                // and the walk then stops there.
                 var parentItem = actualList.Find(it => it.ID == item.ParentID);
-                if (item.ParentID == "[ROOT]")
+                if (item.ParentID == "[ROOT]" || parentItem == null)
                 {
                     return;
                 }
