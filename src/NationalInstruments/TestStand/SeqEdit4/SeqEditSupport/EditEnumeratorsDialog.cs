@@ -471,6 +471,7 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
                     }
                     // Copy Invalid Name or Value state.
                     m_itemInEdit.NameIsDuplicate = m_items[e.RowIndex].NameIsDuplicate;
+                    m_itemInEdit.NameIsInvalid = m_items[e.RowIndex].NameIsInvalid;
                     m_itemInEdit.InvalidValueSet = m_items[e.RowIndex].InvalidValueSet;
                     if (m_itemInEdit.InvalidValueSet)
                         m_itemInEdit.InvalidValue = m_items[e.RowIndex].InvalidValue;
