@@ -235,6 +235,12 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
 
                 foreach (string socketName in socketNames)
                 {
+                    if (worker.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        break;
+                    }
+
                     string newFilePath = GetSocketSpecificFileName(socketName, directoryPath, fileExtension);
                     WriteToCSV(worker, e, mDataValues[socketName], newFilePath, loopCount, totalCount);
                     // Each file's rows are added after that file is written, so the next file's
@@ -322,6 +328,7 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
                     if (!includeParameterInfoWhileWritingToCSV || !string.Equals(Convert.ToByte(values[0]).ToString(), mDisabledTestVector))
                     {
                         StringBuilder formattedData = new StringBuilder();
+                        bool isFirstWrittenColumn = true;
                         //Skip the ignore and socket columns which was added for our own convenience.
                         for (int i = totalCaptureValueParameterColumnCount; i < totalColumnCount; i++)
                         {
@@ -342,13 +349,13 @@ namespace NationalInstruments.TestStand.SeqEdit4.SeqEditSupport
                                     td = SweepLoopUtilities.GetFormattedValue(td.ToString(), paramInfo.DataType, paramInfo.NumericFormat);
                                 }
 
-                                // The separator is added for every column after the first
-                                // extra-column offset, including columns after a skipped capture
-                                // column.
-                                if (i != totalCaptureValueParameterColumnCount)
+                                // The separator is added before every written column except the
+                                // first one written.
+                                if (!isFirstWrittenColumn)
                                 {
                                     formattedData.Append(",");
                                 }
+                                isFirstWrittenColumn = false;
 
                                 // The delimiter and text qualifier passed here must agree with the
                                 // comma appended above.
