@@ -206,6 +206,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 tokenText.Equals(PARAMETERS_IDENTIFIER, System.StringComparison.OrdinalIgnoreCase))
             {
                 mScope = ScopeOfUpdateOperation.CurrentSequence;
+                mIsFileGlobal = false;
                 return;
             }
             else if (tokenText.Equals(FILEGLOBALS_IDENTIFIER, System.StringComparison.OrdinalIgnoreCase))
