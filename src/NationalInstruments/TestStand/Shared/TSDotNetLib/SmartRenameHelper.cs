@@ -81,14 +81,17 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                     else //Match IS in FileGlobals
                     {
                         // A match that is neither in a sequence nor under FileGlobalDefaults
-                        // leaves poToStore at its value from the last pass, which is null on the
-                        // first match; that value is still added below.
+                        // has no undo object and is skipped.
                         if (locationOfMatch.IndexOf(FILEGLOBALS_LOOKUP_STRING, 0, locationOfMatch.Length, System.StringComparison.OrdinalIgnoreCase) >= 0)
                         {
                             poToStore = sequenceFile.GetPropertyObject(locationOfMatch, 0);
                             // The parent container is stored, so every file global hit maps to the
                             // same undo object.
                             poToStore = poToStore.Parent;
+                        }
+                        else
+                        {
+                            continue;
                         }
                     }
 
@@ -496,8 +499,8 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             {
                 try
                 {
-                    // The error checks record a message but do not stop the write; SetValString
-                    // may still run and raise a COMException that replaces the message.
+                    // The error checks record a message and skip the write; otherwise SetValString
+                    // may raise a COMException that replaces the message.
                     if ((numPropMatched & MATCH_TEXT_VALUE_KINDS) != 0)
                     {
                         if (isShared && match.TypeCategoryOfMatch == OBJECT_TYPE_CATEGORY)
@@ -518,7 +521,8 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                             // decimal points in its own format.
                             newText = engine.DelocalizeExpression(newText, DELOCALIZE_OPTION);//Format the Expression appropriately for ts to properly interpret it.
                         }
-                        propObj.SetValString("", SET_VALUE_OPTIONS, newText);
+                        if (!errorOccurred)
+                            propObj.SetValString("", SET_VALUE_OPTIONS, newText);
                     }
                     else if (numPropMatched == MATCH_TEXT_STEP_COMMENT)
                     {
@@ -536,12 +540,14 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                                 "REPLACE_FAILED_COMMENT_NOT_EDITABLE", System.Type.Missing, out errorCode);
                         }
 
-                        propObj.Comment = newText;
+                        if (!errorOccurred)
+                            propObj.Comment = newText;
                     }
 
                     // The hit's stored text is updated only after the write succeeds, so a failed
                     // write leaves the hit unchanged.
-                    match.UpdateForReplace(replacementString);
+                    if (!errorOccurred)
+                        match.UpdateForReplace(replacementString);
                 }
                 catch (System.Runtime.InteropServices.COMException e)
                 {
@@ -567,8 +573,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                     "REPLACE_FAILED_BECAUSE_EDITED_ERR", System.Type.Missing, out errorCode);
             }
 
-            // Success is judged by errorOccurred, so a recorded error makes the call return false
-            // even when the write went through.
+            // Success is judged by errorOccurred, so a recorded error makes the call return false.
             return !errorOccurred;
         }
 
