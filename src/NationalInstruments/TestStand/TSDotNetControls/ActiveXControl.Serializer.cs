@@ -49,12 +49,12 @@ namespace NationalInstruments.TestStand.TSDotNetControls
 							{
 								//take the property name
 								string propertyName = targetExpression.PropertyName;
-                                // GetProperty returns null for an unknown name, and the following
-                                // attribute check would then throw.
+                                // GetProperty returns null for an unknown name, and such
+                                // statements are then skipped.
                                 System.Reflection.PropertyInfo controlProperty = obj.GetType().GetProperty(propertyName);
 
 								//check if the property should be set
-								if(controlProperty.GetCustomAttributes(typeof(ActiveXControlPropertyAttribute), false).Length > 0)
+								if(controlProperty != null && controlProperty.GetCustomAttributes(typeof(ActiveXControlPropertyAttribute), false).Length > 0)
 								{
 									//check if the right part of the statement is a primitive (string, int, ...)
                                     System.CodeDom.CodePrimitiveExpression valueExpression = assignStatement.Right as System.CodeDom.CodePrimitiveExpression;
