@@ -682,11 +682,20 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 					enumeratorsView.Columns[NameColumnIndex].HeaderCell.SortGlyphDirection = SortOrder.None;
 				}
 
-				// Restore the current selected row using activeEnumeratorName
-				enumeratorsView.CurrentCell = enumeratorsView[0, Array.FindIndex(m_enumerators, x => x.GetValString("", ExactTypeValueOptions) == activeEnumeratorName)];
+				bool oldIgnore = m_InUserChangeIgnoreSelectionChange;
+				try
+				{
+					m_InUserChangeIgnoreSelectionChange = true;
+					// Restore the current selected row using activeEnumeratorName
+					enumeratorsView.CurrentCell = enumeratorsView[0, Array.FindIndex(m_enumerators, x => x.GetValString("", ExactTypeValueOptions) == activeEnumeratorName)];
 
-				// Restore the selection state
-				SetSelectionInDataGridFromEnumarator(enumString);
+					// Restore the selection state
+					SetSelectionInDataGridFromEnumarator(enumString);
+				}
+				finally
+				{
+					m_InUserChangeIgnoreSelectionChange = oldIgnore;
+				}
 
 				// Without a refresh, the virtual rows keep showing values cached from before the
 				// reorder.
