@@ -2311,7 +2311,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
 					undoItemCreator.BeginEdit(deletedObjectDuplicate);
 
-					if (IsGroupName | isArray)
+					if (isArray)
 						containerDataDuplicate.DeleteElements(arrOffset, 1, DeleteElementOptions);
 					else
 						containerDataDuplicate.DeleteNthSubProperty("", arrOffset, DeleteElementOptions);
