@@ -279,7 +279,7 @@ namespace NationalInstruments.TestStand.TSUtils
         {
             undoItem = null;
             List<string> seqNames = GetAllSeqNames(seqFile);
-            IEnumerable<PropertyObject> allCategories = GetAllVariableCategoriesPropObj(context.Engine, seqFile, seqNames, false);
+            IEnumerable<PropertyObject> allCategories = GetAllVariableCategoriesPropObj(context.Engine, seqFile, seqNames, true);
             var undoStack = (UndoStack)context.Engine.NewUndoStack();
 
             foreach (var category in allCategories)
