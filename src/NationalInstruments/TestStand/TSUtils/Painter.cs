@@ -21,13 +21,17 @@ namespace NationalInstruments.TestStand.TSUtils
             // BeginPaint validates the update region and fills mPS; EndPaint in Dispose must be
             // called with the same structure.
             WindowsFunction.BeginPaint(new HandleRef(mControl, mControl.Handle), ref mPS);
-            // This Graphics is never disposed by Dispose; the caller owns its lifetime if it needs
-            // releasing.
+            // This Graphics is disposed by Dispose, before painting ends.
             mGraphics = Graphics.FromHwnd(mControl.Handle);
         }
 
         public void Dispose()
         {
+            if (mGraphics != null)
+            {
+                mGraphics.Dispose();
+                mGraphics = null;
+            }
             WindowsFunction.EndPaint(new HandleRef(mControl, mControl.Handle), ref mPS);
         }
 

@@ -197,6 +197,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     WindowsFunction.BeginPaint(hWnd, ref ps);
                     Graphics graphics = System.Drawing.Graphics.FromHwnd(this.Handle);
                     Draw(graphics);
+                    graphics.Dispose();
                     WindowsFunction.EndPaint(hWnd, ref ps);
                     break;
                  // The background is never erased, so together with the transparent style the
