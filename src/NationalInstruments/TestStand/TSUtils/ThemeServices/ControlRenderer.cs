@@ -103,13 +103,13 @@ namespace NationalInstruments.TestStand.TSUtils.ThemeServices
                     // size.
                     Rectangle deflated = Rectangle.Inflate(bounds, -size.Width, -size.Height);
                      
+                    Region restoreClip = graphics.Clip;
                     // This exculdes the interior rectangle from the clipping area so we cannot draw there.
                     graphics.ExcludeClip(deflated);
                     
                     RenderThemedElement(graphics, bounds);
 
-                    Region restoreClip = graphics.Clip;
-                    restoreClip.Complement(deflated);
+                    graphics.Clip = restoreClip;
                 }
                 else if (options != RenderOptions.ThemedOnly) // otherwise use the standard 3d borders
                 {
