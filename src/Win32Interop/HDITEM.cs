@@ -51,7 +51,7 @@ namespace Win32Interop
 		/// Size, in bytes, of the buffer pointed to by the pszItem member. 
 		/// </summary>
 		[SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "cchTextMax")]
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.SysInt)]
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.I4)]
 		public int cchTextMax;
 
 		/// <summary>
