@@ -49,7 +49,6 @@ namespace Win32Interop
 		/// Size, in bytes, of the buffer pointed to by the pszItem member. 
 		/// </summary>
 		[SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "cchTextMax")]
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.SysInt)]
 		public int cchTextMax;
 
 		/// <summary>
