@@ -27,21 +27,21 @@ namespace Win32Interop
 	}
 
 	/// <summary>
-	/// Each message is an offset from HDM_FIRST; for example, HDM_SETITEMW is 0x1200 + 11, which is
-	/// 0x120B.
+	/// Each message is an offset from HDM_FIRST; for example, HDM_SETITEMW is 0x1200 + 12, which is
+	/// 0x120C.
 	/// </summary>
 	[SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags")]
 	[SuppressMessage("Microsoft.Design", "CA1008:EnumsShouldHaveZeroValue")]
 	public enum HeaderMessages : int
 	{
 		HDM_FIRST = 0x1200,
-		HDM_SETITEMW = HDM_FIRST + (11),
+		HDM_SETITEMW = HDM_FIRST + (12),
 		HDM_SETIMAGELIST = (HDM_FIRST + 8),
 		HDM_INSERTITEM = (HDM_FIRST + 10),
 		HDM_DELETEITEM = (HDM_FIRST + 2),
         [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "long", Justification = "Value doesn't have a namespace like representation.")]
 		HDM_LAYOUT = (HDM_FIRST + 5),
-		HDM_GETITEMW = (HDM_FIRST + 3),
+		HDM_GETITEMW = (HDM_FIRST + 11),
 		HDM_HITTEST = (HDM_FIRST + 6),
 		HDM_GETITEMRECT = (HDM_FIRST + 7)
 	}
