@@ -495,6 +495,26 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void ClosingTheJustificationDialogIgnoresNoMessage()
+		{
+			using (AnalyzerHost host = Show(ProjectPath))
+			{
+				Analyze(host);
+				AnalysisMessage message = host.Manager.Project.Messages[0];
+				string file = File.ReadAllText(Path.Combine(dir, "a.seq"));
+				foreach (int item in new[] { 4, 3 })
+				{
+					SelectAllMessages(host);
+					WhenShown<EditJustificationToIgnoreForm>(form => { Find<TextBox>(form, "mJustificationTextBox").Text = "known"; form.Close(); });
+					MessagesMenu(host).MenuItems[item].PerformClick();
+				}
+				Assert.Equal(MessageStatus.Active, message.Status);
+				Assert.Equal(1, Find<DragonNet.WndPropertyPanel>(host.Messages, "mMessagesDragon").GetNumberOfLines());
+				Assert.Equal(file, File.ReadAllText(Path.Combine(dir, "a.seq")));
+			}
+		}
+
+		[Fact]
 		public void ADotNetRuleModuleIsSpecifiedByItsAssemblyClassAndMethod()
 		{
 			AnalyzerModule module = Utilities.Analyzer.NewAnalyzerModule(ModuleType.ModuleTypeCodeModule);

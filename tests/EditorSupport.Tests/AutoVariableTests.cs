@@ -24,5 +24,30 @@ namespace EditorSupport.Tests
 			undo.Undo();
 			Assert.True(locals.Exists("Session", 0));
 		}
+
+		[Fact]
+		public void DeletingAFilesCreatedVariablesKeepsTheStationGlobalsOtherFilesShare()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"> <Prop name=\"\" type=\"Container\"> <Prop name=\"Seq\" type=\"Container\"> <Prop name=\"MainSequence\" type=\"Container\" kind=\"Sequence\"> <Prop name=\"Parameters\" type=\"Container\"/> <Prop name=\"Locals\" type=\"Container\"/> <Prop name=\"Main\" type=\"Container\"/> </Prop> </Prop> <Prop name=\"FileGlobalDefaults\" type=\"Container\"/> </Prop> </PropertyObjectFile>");
+			Engine engine = Host.Program.Engine;
+			// An auto-created station global, as another file's session step left it.
+			engine.Globals.SetValString("SharedDMM", PropertyOptions.PropOption_InsertIfMissing, "DMM");
+			engine.Globals.GetPropertyObject("SharedDMM", 0).Attributes.SetValBoolean("NI.IsAutoCreated", PropertyOptions.PropOption_InsertIfMissing, true);
+			try
+			{
+				SequenceFile file = engine.GetSequenceFileEx(path, 0, TypeConflictHandlerTypes.ConflictHandler_Prompt);
+				object token;
+				SequenceContext context = engine.NewEditContext(file.AsPropertyObject(), null, out token);
+				IUndoItem undo;
+				AutoVariableCreator.DeleteAllCreatedVariables(context, file, out undo);
+				Assert.True(engine.Globals.Exists("SharedDMM", 0));
+			}
+			finally
+			{
+				if (engine.Globals.Exists("SharedDMM", 0))
+					engine.Globals.DeleteSubProperty("SharedDMM", 0);
+			}
+		}
 	}
 }
