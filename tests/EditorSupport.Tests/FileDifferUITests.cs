@@ -312,6 +312,32 @@ namespace EditorSupport.Tests
 			Assert.True(File.Exists(report + ".xml"));
 		}
 
+		[Fact]
+		public void CtrlRBeforeAnyDiffAsksForNoReport()
+		{
+			bool asked = false;
+			using (DifferHost host = new DifferHost(engine, new string[0]))
+			using (Timer options = new Timer { Interval = 100 })
+			{
+				// The window opens on no files; the user presses Ctrl+R, and would save the report if its options showed.
+				host.Show();
+				Pump();
+				options.Tick += delegate
+				{
+					Form shown = Application.OpenForms.OfType<DifferReportOptionsForm>().FirstOrDefault(f => f.Visible);
+					if (shown == null)
+						return;
+					options.Stop();
+					asked = true;
+					SaveReport(shown, Path.Combine(dir, "report.xml"));
+				};
+				options.Start();
+				IOConfigJobsTests.Chord(host, "Control_L", "r");
+				Pump();
+			}
+			Assert.False(asked);
+		}
+
 		// Once a message box shows, the user reads it and presses its first button; the timer that waits for it is returned.
 		static Timer AnswerMessageBox(Action<Form> read)
 		{
@@ -481,6 +507,23 @@ namespace EditorSupport.Tests
 					selected = ((DifferDifferencesControl.ItemDifferData)row).ItemName + (selected == null ? "" : "/" + selected);
 			}, Seq("a.seq", 41), Seq("b.seq", 42));
 			Assert.Equal("Seq/[0]/Locals/x", selected);
+		}
+
+		[Fact]
+		public void TheButtonOfAPropertyMovedPastTwoOthersGoesToTheFirstOfThem()
+		{
+			// C comes last in file 1's FileGlobalDefaults and first in file 2's, so it moved past A and B.
+			using (DifferHost host = Diff(Seq("a.seq", 41, "Hello", "<Prop name=\"A\" type=\"Number\"/><Prop name=\"B\" type=\"Number\"/><Prop name=\"C\" type=\"Number\"/>"),
+				Seq("b.seq", 41, "Hello", "<Prop name=\"C\" type=\"Number\"/><Prop name=\"A\" type=\"Number\"/><Prop name=\"B\" type=\"Number\"/>")))
+			{
+				// The user opens the items and clicks the button in C's item cell.
+				WndPropertyPanel panel = Find<DifferDifferencesControl>(host).DifferencesPropertyPanel;
+				int c = ShownRows(host).FindIndex(r => r.StartsWith("C|"));
+				Pump();
+				IOConfigJobsTests.Click(panel, new System.Drawing.Point(panel.Columns.GetRight(0) - 8, panel.Font.Height + 8 + c * panel.RowHeight + panel.RowHeight / 2));
+				Pump();
+				Assert.Equal("A", ((DifferDifferencesControl.ItemDifferData)panel.GetRowData(panel.FocusCellRow)).ItemName);
+			}
 		}
 
 		[Fact]
