@@ -465,6 +465,39 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void PythonModuleDialogOffersNoNumPyArrayTypeForAParameter()
+		{
+			// The step's function returns a dynamic value and takes a number x (the rows: the return value, x). The user clicks
+			// x's type cell, then the arrow at its right end: the list holds the types a parameter may take, a NumPy array not
+			// among them (a parameter can't be changed to one).
+			string result = "<Prop name=\"AdditionalResults\" type=\"Container\"><Prop name=\"Input\" type=\"Container\" kind=\"Result\"><Prop name=\"CheckedState\" type=\"Number\" value=\"0\"/></Prop>" +
+				"<Prop name=\"Output\" type=\"Container\" kind=\"Result\"><Prop name=\"CheckedState\" type=\"Number\" value=\"0\"/></Prop></Prop>";
+			string path = SequenceFile("Python Adapter", "<Prop name=\"PythonCall\" type=\"Container\"><Prop name=\"Parameters\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype>" +
+				"<Prop name=\"[0]\" type=\"Container\"><Prop name=\"Name\" type=\"String\" value=\"Return Value\"/><Prop name=\"Category\" type=\"Number\" value=\"3\"/>" + result + "</Prop>" +
+				"<Prop name=\"[1]\" type=\"Container\"><Prop name=\"Name\" type=\"String\" value=\"x\"/><Prop name=\"Category\" type=\"Number\" value=\"7\"/>" + result + "</Prop></Prop></Prop>");
+			string[] listed = null;
+			RunAndClick(() => Host.ModuleHost.Run(Host.Program.Engine, "python-module", path, "Call"), "mParametersPropertyPanel", dialog =>
+			{
+				var grid = Find<NationalInstruments.TestStand.SeqEdit.Support.PropertyPanelControl>(dialog, "mParametersPropertyPanel");
+				int x = grid.Columns.GetLeft(grid.Columns.GetColumnIndexFromId((int)ModuleUI.StepPythonModuleSettingsCtrl.ColumnID.Type));
+				var steps = new Action[]
+				{
+					() => PostedInput.Click(grid, new System.Drawing.Point(x + 10, grid.Font.Height + 8 + grid.RowHeight + grid.RowHeight / 2)),
+					() => PostedInput.Click(grid.ActiveChildControl, new System.Drawing.Point(grid.ActiveChildControl.Width - 5, grid.ActiveChildControl.Height / 2)),
+					() => listed = ((ComboBox)grid.ActiveChildControl).Items.Cast<object>().Select(item => item.ToString()).ToArray(),
+					() => dialog.Close(),
+				};
+				int next = 0;
+				var timer = new System.Windows.Forms.Timer { Interval = 200 };
+				timer.Tick += delegate { steps[next++](); if (next == steps.Length) timer.Dispose(); };
+				timer.Start();
+			});
+			File.Delete(path);
+			Assert.Contains("PythonParameterCategories.PythonParamCategory_Numeric", listed);
+			Assert.DoesNotContain("PythonParameterCategories.PythonParamCategory_NumPyArray", listed);
+		}
+
+		[Fact]
 		public void PythonModuleDialogChangesTheOperationScopeAndTheAdapterDialogSetsTheAdapter()
 		{
 			string path = RunAndClick("python-module", "Py", "mOKButton", 0, dialog => Pick(dialog, "mOperationScopeComboBox"));
