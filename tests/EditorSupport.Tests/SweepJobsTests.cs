@@ -533,6 +533,46 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void TestVectorsExportLeavesOutAFirstCaptureValueParameterAndItsColumn()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Script("sweep-table", "Parametric", next =>
+			{
+				Form sweep = next(f => Has(f, "mGenerateTestVectorsButton"));
+				Click(sweep, "mGenerateTestVectorsButton");
+				Form table = next(f => f.Name == "mSweepLoopTestVectorsTable");
+				var vectors = Find<NationalInstruments.TestStand.SeqEdit.Support.SweepLoopTestVectorsTable>(table, "mSweepLoopTestVectorsTable");
+				int rows = 0;
+				for (int i = 0; i < 50 && rows < 1; i++, Thread.Sleep(200))
+					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
+				Click(table, "mExportToCSVButtonEditView");
+				Form export = next(f => Has(f, "mExportButton"));
+				export.Invoke((Action)(() =>
+				{
+					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+				}));
+				Click(export, "mExportButton");
+				Closed(export);
+				table.Invoke((Action)table.Close);
+				Closed(table);
+				Click(sweep, "mOKButton");
+			}, t => // A first parameter that captures the existing value of Locals.x, ahead of Voltage: one vector.
+			{
+				int start = t.LastIndexOf("<Prop name=\"Voltage\" type=\"Container\" typeName=\"NI_SweepParameter\">");
+				int end = t.IndexOf("</Prop>", t.IndexOf("name=\"Log\"", start)) + "</Prop>".Length;
+				string voltage = t.Substring(start, end - start);
+				return t.Insert(start, voltage.Replace("name=\"Voltage\"", "name=\"Reading\"").Replace("value=\"StartStopStep\"", "value=\"UseExistingValue\"")
+					.Replace("value=\"Locals.Voltage\"", "value=\"Locals.x\"") + "\n");
+			});
+			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
+			Directory.Delete(dir, true);
+			// The capture value's column is left out of the header and of every row alike.
+			Assert.Equal(new[] { "Voltage", "0" }, lines);
+		}
+
+		[Fact]
 		public void TestVectorUntickedWithAClickIsSavedWhenTheTableIsClosedAtOnce()
 		{
 			string loops = null;
