@@ -86,6 +86,36 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void CloseSessionPaneDropsEveryListedSessionNotPickedAgainWhenOneIsListedTwice()
+		{
+			string path = Example();
+			// The list holds Old1, Old2 and Old1 again, sessions that the picker no longer offers.
+			string session = "<Prop name=\"\" type=\"Container\" typeName=\"NI_SessionToClose\"><Prop name=\"SessionLocation\" type=\"String\" value=\"FileGlobals.{0}\"/><Prop name=\"IgnoreError\" type=\"Boolean\" value=\"True\"/></Prop>";
+			string list = string.Concat(new[] { "Old1", "Old2", "Old1" }.Select(name => string.Format(session, name)));
+			File.WriteAllText(path, File.ReadAllText(path).Replace("</Prototype></Prop>\n          </Prop>\n          <Prop name=\"Run\"", "</Prototype>" + list + "</Prop>\n          </Prop>\n          <Prop name=\"Run\""));
+			Assert.Equal(3, File.ReadAllText(path).Split(new[] { "typeName=\"NI_SessionToClose\"" }, StringSplitOptions.None).Length - 1);
+			Assert.Equal(0, SweepJobsTests.Play(() => Host.StepPanesHost.Run(Host.Program.Engine, "close-session", path, "Close"), next =>
+			{
+				Form pane = next(f => f is SimpleStepSettingsPanelDialog);
+				SweepJobsTests.Click(pane, "mAddAllIOSessionButton");
+				Form sessions = next(f => f is SweepSessionDialog);
+				sessions.Invoke((Action)(() =>
+				{
+					var tree = SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView");
+					tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
+				}));
+				SweepJobsTests.Click(sessions, "mOKButton");
+				SweepJobsTests.Closed(sessions);
+				SweepJobsTests.Click(pane, "mOKButton");
+			}));
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			// Only the picked session stays: both copies of Old1 and Old2 are gone.
+			Assert.Equal(1, text.Split(new[] { "typeName=\"NI_SessionToClose\"" }, StringSplitOptions.None).Length - 1);
+			Assert.Contains("name=\"SessionLocation\" type=\"String\" value=\"FileGlobals.DMM1\"", text);
+		}
+
+		[Fact]
 		public void SpecifyingTheGVIInItsModuleDialogChangesTheStepsModule()
 		{
 			string path = Example();
