@@ -146,6 +146,27 @@ namespace EditorSupport.Tests
 			File.Delete(path);
 		}
 
+		[Fact]
+		public void APathTypedAfterACommittedOneStaysOutOfTheRecentListUntilItIsCommitted()
+		{
+			string path = SeqEditSupportTests.CopyExample("Steps.seq.xml");
+			string other = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+			File.WriteAllText(other, "");
+			Assert.Equal(1, RunWithDialog<SimpleStepSettingsPanelDialog>(new[] { "step-settings", path, "Check x" }, "mCancelButton", dialog =>
+			{
+				PathControl report = Find<PathControl>(dialog, "mReportPath");
+				dialog.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+				Assert.True(report.ComboBox.SetControlText(Path.GetFileName(path)));
+				// The user erases the name and types another file's, but leaves the box neither with Tab nor Enter.
+				report.ComboBox.Focus();
+				SweepJobsTests.TypeKeys(report.ComboBox, new string('\b', 45) + Path.GetFileName(other));
+				Assert.Equal(other, report.AbsolutePath);
+				Assert.DoesNotContain(Path.GetFileName(other), report.MRUList.Cast<string>());
+			}));
+			File.Delete(path);
+			File.Delete(other);
+		}
+
 		// The row of the named variable under the named group of a variables view.
 		static VariablesViewData Row(Form form, string group, string name)
 		{
