@@ -146,5 +146,20 @@ namespace EditorSupport.Tests
 			Assert.Equal("OK", RunWithForm(null, null, "wait", "0.2"));
 			Assert.Equal("Cancel", RunWithForm("CancellableWaitForSomethingDialog", f => Press(f, "mCancelButton"), "wait", "30"));
 		}
+
+		[Fact]
+		public void RenameFailsAndLeavesAReferenceThatIsNotEditable()
+		{
+			string path = RenameFile();
+			File.WriteAllText(path, File.ReadAllText(path).Replace("<Prop name=\"PostExpr\" type=\"String\"", "<Prop name=\"PostExpr\" type=\"String\" flags=\"1\""));
+			var output = new StringWriter();
+			TextWriter old = Console.Out;
+			Console.SetOut(output);
+			try { Assert.Equal(1, Host.Program.Main(new[] { "rename", path, "Locals.x", "Locals.count", "0" })); }
+			finally { Console.SetOut(old); }
+			// No reference is counted as updated.
+			Assert.StartsWith("0\t", output.ToString());
+			Assert.Contains("value=\"Locals.x = Locals.x + Locals.xy, &quot;Locals.x&quot;\"", File.ReadAllText(path));
+		}
 	}
 }

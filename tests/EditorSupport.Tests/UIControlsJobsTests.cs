@@ -423,6 +423,27 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void EnumeratorsDialogKeepsAnInvalidNamesErrorWhenOnlyItsValueIsEdited()
+		{
+			string error = null;
+			Run("enumerators", new[] { SeqPath, "Locals.color" }, form =>
+			{
+				DataGridView grid = Find<DataGridView>(form, "enumeratorsView");
+				Find<CheckBox>(form, "isFlagsCheckBox").Checked = true;
+				Type(grid, 1, "2bad");
+				// The row is left, then only its value is typed over.
+				grid.CurrentCell = grid[0, 0];
+				grid.CurrentCell = grid[1, 1];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = "2";
+				grid.EndEdit();
+				error = grid.Rows[1].ErrorText;
+				Find<Button>(form, "cancelButton").PerformClick();
+			});
+			Assert.Equal("INVALID_NAME", error);
+		}
+
+		[Fact]
 		public void EngineEnvironmentIsSavedAndARestartAsked()
 		{
 			string environment = Path.Combine(dir, "env.cfg");

@@ -47,6 +47,28 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void AFlagsEnumerationKeepsItsEnumeratorsWhenTheListIsSorted()
+		{
+			Assert.Equal(new[] { "A|C" }, UIControlsJobsTests.Run("enum-value", new[] { files.SeqPath, "Locals.bits" }, form =>
+			{
+				DataGridView grid = UIControlsJobsTests.Find<DataGridView>(form, "enumeratorsView");
+				grid.ClearSelection();
+				grid.Rows[0].Selected = true;
+				grid.Rows[2].Selected = true;
+				// Two clicks on the value column's header sort the list by value, then the other way round.
+				System.Drawing.Rectangle header = grid.GetCellDisplayRectangle(1, -1, false);
+				foreach (SortOrder order in new[] { SortOrder.Ascending, SortOrder.Descending })
+				{
+					PostedInput.Click(grid, new System.Drawing.Point(header.X + header.Width / 2, header.Y + header.Height / 2));
+					Application.DoEvents();
+					Assert.Equal(order, grid.Columns[1].HeaderCell.SortGlyphDirection);
+				}
+				UIControlsJobsTests.Find<Button>(form, "okButton").PerformClick();
+			}));
+			Assert.Contains("name=\"bits\" type=\"Enum\" typeName=\"Bits\" value=\"5\"", File.ReadAllText(files.SeqPath));
+		}
+
+		[Fact]
 		public void InARunningFrameAVariableIsEditableOnlyIfTheHostLetsItsFileBeEdited()
 		{
 			using (VariablesViewHost host = new VariablesViewHost(files.SeqPath, false, true))
