@@ -628,7 +628,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
 									string stepId = string.Empty;
 
-									stepId = GetIdForStep(stepSelected as Step);
+									stepId = GetIdForStep(stepSelected as Step) ?? string.Empty;
 
 									List<string> locationListInRootPropertyObject;
 									if (!steps.TryGetValue(stepId, out locationListInRootPropertyObject))
@@ -755,7 +755,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 							propertyObjectDetailsToBeUpdated.CompleteCheckedState = PropertySelectorCheckedState.UnChecked;
 
 							UpdateCheckedToParent(propertyObjectDetailsToBeUpdated.Parent, mRootPropertyTreeCache, mRootPropertyObject, false, mEngine.ShowHiddenProperties);
-							UpdateCheckedToChild(propertyObjectDetailsToBeUpdated.Parent, mRootPropertyTreeCache, mRootPropertyObject, PropertySelectorCheckedState.UnChecked, false, isSearch: true);
+							UpdateCheckedToChild(propertyObjectDetailsToBeUpdated, mRootPropertyTreeCache, mRootPropertyObject, PropertySelectorCheckedState.UnChecked, false, isSearch: true);
 						}
 					}
 

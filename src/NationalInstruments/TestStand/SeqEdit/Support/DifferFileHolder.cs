@@ -209,15 +209,15 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         protected override bool InternalSave(bool saveAs)
         {
+            // The old path, display name and watch expressions are captured before
+            // base.InternalSave runs.
+            string oldFilePathName = FileObject.Path;
+            string oldDisplayName = FileObject.DisplayName;
+            bool hadPathName = (oldFilePathName != String.Empty);
+            WatchExpressions watchExpressions = FileObject is SequenceFile ? Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions) : null;
             bool savedSuccessfully = base.InternalSave(saveAs);
-            // The old path, display name and watch expressions are captured here, but they are
-            // read after base.InternalSave has already run.
             if (savedSuccessfully && FileObject is SequenceFile)
             {
-                string oldFilePathName = FileObject.Path;
-                string oldDisplayName = FileObject.DisplayName;
-                bool hadPathName = (oldFilePathName != String.Empty);
-                WatchExpressions watchExpressions = Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions);
                 if (saveAs)
                 {
                     if (FileObject.Path != null && FileObject.Path.Length > 0)
@@ -230,14 +230,14 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                             // Update path name on document interface.
                             if (Document != null)
                                 Document.OnPathChangedBySaveAs(oldFilePathName);
-                            // Clear out watch expressions of the new file and
-                            // left the one from the loaded file in place.
-                            Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions).Clear();
                             // When the file had a previous path, the expressions are cloned so the
                             // originals stay attached to the old file. An unnamed file moves its
                             // own expressions to the new path.
                             if (hadPathName)
                                 watchExpressions = watchExpressions.Clone(true);
+                            // Clear out watch expressions of the new file and
+                            // left the one from the loaded file in place.
+                            Engine.GetWatchExpressions(FileObject as SequenceFile, null, (int)PropertyOptions.PropOption_NoOptions).Clear();
                             // Client sequence file and scope must get redirected to new file.
                             foreach (WatchExpression we in watchExpressions)
                             {
