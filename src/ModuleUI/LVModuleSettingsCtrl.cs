@@ -523,7 +523,7 @@ namespace ModuleUI
 			VIInClassInPackedLibrary                    = 1L << 45, // The VI in class lives in a packed library
 			VIInClassInPackedLibraryWithoutProject      = 1L << 46, // The VI in class lives in a packed library with no project
 			ExecutionsRunning						= 1L << 8, // Executions are running
-			// The names StepLVModuleSettingsCtrl.4.cs uses for the flags above
+			// The names StepLVModuleSettingsCtrl.TooltipsAndButtons.cs uses for the flags above
 			NotLVEditor = LVServerNotAnEditor, MultipleProjectPathsSelected = MultipleProjectPathSelected,
 			MultipleClassPathsSelected = MultipleClassPathSelected, MultipleVIPathsSelected = MultipleVIPathSelected,
 			ClassNotSupportedInLVVersion = LVVersion_ClassNotSupported, PropertyNodeNotSupportedInLVVersion = LVVersion_PropertyNodeNotSupported,

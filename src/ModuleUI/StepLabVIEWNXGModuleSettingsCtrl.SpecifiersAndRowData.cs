@@ -896,7 +896,7 @@ namespace ModuleUI
             LabVIEWNXGNotInstalled = 0x800000000,
             GLLMismatch = 0x1000000000,
             BLVNotRTE = 0x2000000000,
-            // The names StepLabVIEWNXGModuleSettingsCtrl.4.cs uses for the flags above
+            // The names StepLabVIEWNXGModuleSettingsCtrl.ButtonHandlers.cs uses for the flags above
             None = StatusClear, BLVRTENotAvailable = BLVRTENotFound, LVNXGNotInstalled = LabVIEWNXGNotInstalled,
             CommunicationProblem = BLVNotResponding, NotLVNXGRTE = BLVNotRTE, NotLVNXGEditor = BLVServerNotAnEditor,
             IsMultiple = MultipleStepsSelected, ProjectPathIsMultiple = MultipleProjectPathSelected, GLLPathIsMultiple = MultipleGLLPathSelected,

@@ -57,7 +57,7 @@ namespace ModuleUI
 
             NoGVIHelpDocumentation = 1 << 25,
             LabVIEWNXGNotInstalled = 1 << 26,
-            // The names StepLabVIEWNXGModuleSettingsCtrl2020R2.4.cs uses for the flags above
+            // The names StepLabVIEWNXGModuleSettingsCtrl2020R2.ButtonHandlers.cs uses for the flags above
             RTENotAvailable = BLVRTENotFound, LabVIEWNXGNotResponding = BLVNotResponding, NotLabVIEWNXGRTE = BLVNotRTE,
             NotLabVIEWNXGEditor = BLVServerNotAnEditor, MultipleProjectPathsSelected = MultipleProjectPathSelected,
             MultipleGllPathsSelected = MultipleGLLPathSelected, MultipleVIPathsSelected = MultipleGVIQualifiedNameSelected,
