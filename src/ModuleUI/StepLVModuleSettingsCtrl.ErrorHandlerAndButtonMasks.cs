@@ -17,7 +17,6 @@ using NationalInstruments.TestStand.Interop.UI;
 using NationalInstruments.TestStand.Interop.UI.Support;
 using NationalInstruments.TestStand.SeqEdit.Support;
 using NationalInstruments.TestStand.TSUtils;
-using TSErrorProviderSarix = NationalInstruments.TestStand.SeqEdit.Support.TSErrorProvider;
 using TestStandErrorProviderInteropAPI = NationalInstruments.TestStand.Interop.API.ErrorProvider;
 
 namespace ModuleUI
