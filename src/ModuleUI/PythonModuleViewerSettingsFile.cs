@@ -10,9 +10,9 @@ namespace ModuleUI
         public PythonModuleViewerSettingsFile(Engine engine)
         {
             mEngine = engine;
-            // 11 is cast to PropertyObjectFileTypes to pick the engine config file that holds the
+            // The adapter config file is the engine config file that holds the
             // adapter settings.
-            mAdapterConfig = new AdapterCfg(mEngine.GetEngineConfigFile((PropertyObjectFileTypes)11));
+            mAdapterConfig = new AdapterCfg(mEngine.GetEngineConfigFile(PropertyObjectFileTypes.FileType_AdapterConfigFile));
         }
         /// <summary>
         /// Fallback viewer and arguments; they are not written to the config file here.

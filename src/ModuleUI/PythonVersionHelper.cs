@@ -36,7 +36,7 @@ namespace ModuleUI
         public PythonVersionHelper( Engine engine )
         {
             mEngine = engine;
-            mAdapterCfg = new AdapterCfg( mEngine.GetEngineConfigFile( (PropertyObjectFileTypes)11 ) );
+            mAdapterCfg = new AdapterCfg( mEngine.GetEngineConfigFile( PropertyObjectFileTypes.FileType_AdapterConfigFile ) );
         }
 
         internal void AddToMRUList( string value )

@@ -234,8 +234,8 @@ namespace ModuleUI
                 mDockUndockLVHelpWinButton.Image = TSImages.ImageList.Images["NI_SequenceEditor\\StepSettings\\ni_dock.ico"];
                 mDockUndockLVHelpWinButton.ToolTipText = this.Translator.Translate("DOCK");
             }
-            // The help pane is hidden when undocked and also for call type 2 even while docked.
-            mLVParameterHelpSplitContainer.Panel2Collapsed = !mHelpControlDocked || ModuleCallType == (LabVIEWCallTypes)2;
+            // The help pane is hidden when undocked and also for the Method call type even while docked.
+            mLVParameterHelpSplitContainer.Panel2Collapsed = !mHelpControlDocked || ModuleCallType == LabVIEWCallTypes.LabVIEWCallType_Method;
         }
 
         protected override void Dispose(bool disposing) // Made Protected for integration with cs management.
