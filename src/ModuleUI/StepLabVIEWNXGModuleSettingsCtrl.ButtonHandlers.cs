@@ -432,14 +432,14 @@ namespace ModuleUI
                 (categoryType == LabVIEWNXGParameterCategories.LabVIEWNXGParameterCategory_OutputParameter) ||
                 (categoryType == LabVIEWNXGParameterCategories.LabVIEWNXGParameterCategory_PassByReference_InputParameter))
             {
-                object[] description1 = new object[1];
-                object valid = parameterAccessor.GetNonModifyingMethodInvoker(IsParameterMappingValidMethodSpecifier).Invoke(description1);
+                object[] arguments = new object[1];
+                object valid = parameterAccessor.GetNonModifyingMethodInvoker(IsParameterMappingValidMethodSpecifier).Invoke(arguments);
                 // A null result from the invoker counts as valid, and description is only filled
                 // when the mapping is reported as invalid.
                 paramMapValid = valid != null ? (bool)valid : true;
                 if (!paramMapValid)
                 {
-                    description = description1[0] as string;
+                    description = arguments[0] as string;
                 }
             }
             return paramMapValid;
@@ -655,9 +655,9 @@ namespace ModuleUI
             // either way.
             if ((bool) SelectedSteps.CanCreateCodeAccessor.Value)
             {
-                object[] objArray = { showNoToAllDialog };
-                module.CreateGVIInvoker.Invoke(mCreateGVIButton, objArray);
-                showNoToAllDialog = (bool) objArray[0];
+                object[] arguments = { showNoToAllDialog };
+                module.CreateGVIInvoker.Invoke(mCreateGVIButton, arguments);
+                showNoToAllDialog = (bool) arguments[0];
             }
             RefreshContents();
         }

@@ -765,33 +765,33 @@ namespace ModuleUI
                 }
 
                 DragonNet.Data parentData = this.GetParentData();
-                if (parentData != null && parentData is LabVIEWNXGParameterRowData parentData1)
+                if (parentData != null && parentData is LabVIEWNXGParameterRowData parentRowData)
                 {
-                    string text = parentData1.ValueExprAccessor.Value as string;
+                    string text = parentRowData.ValueExprAccessor.Value as string;
 
-                    if (parentData1.IsArray)
+                    if (parentRowData.IsArray)
                     {
-                        LabVIEWNXGParameterRowData part1 = null;
-                        LabVIEWNXGParameterRowData part2 = null;
+                        LabVIEWNXGParameterRowData realPartRowData = null;
+                        LabVIEWNXGParameterRowData imaginaryPartRowData = null;
 
                         // For an element of a complex array, the array's real-part expression
                         // decides whether it has been set, or else the imaginary part.
-                        if (parentData1.IsComplexArray)
+                        if (parentRowData.IsComplexArray)
                         {
-                            part1 = parentData1.GetChild(0) as LabVIEWNXGParameterRowData;
-                            part2 = parentData1.GetChild(1) as LabVIEWNXGParameterRowData;
+                            realPartRowData = parentRowData.GetChild(0) as LabVIEWNXGParameterRowData;
+                            imaginaryPartRowData = parentRowData.GetChild(1) as LabVIEWNXGParameterRowData;
 
-                            if (this != part1 && this != part2)
+                            if (this != realPartRowData && this != imaginaryPartRowData)
                             {
-                                text = part1.ValueExprAccessor.Value as string;
+                                text = realPartRowData.ValueExprAccessor.Value as string;
 
                                 if (text == string.Empty)
-                                    text = part2.ValueExprAccessor.Value as string;
+                                    text = imaginaryPartRowData.ValueExprAccessor.Value as string;
                             }
                         }
 
                         // if contents is a default value, don't allow editing at all for the array
-                        if ((text != string.Empty) && !(LabVIEWNXGParameterUtils.GetUseDefaultValue(parentData1.ParameterAccessor)))
+                        if ((text != string.Empty) && !(LabVIEWNXGParameterUtils.GetUseDefaultValue(parentRowData.ParameterAccessor)))
                             return false;
                     }
 
@@ -804,13 +804,13 @@ namespace ModuleUI
 
                         default:
                             // if the cluster parameter has been initialized, don't allow to edit it.
-                            if (parentData1.IsCluster && !string.IsNullOrEmpty(text))
+                            if (parentRowData.IsCluster && !string.IsNullOrEmpty(text))
                                 return false;
                             break;
                     }
 
                     // disable editing if parent is disabled
-                    if (!parentData1.GetEnabled(columnId))
+                    if (!parentRowData.GetEnabled(columnId))
                         return false;
                 }
                 else if (this.IsWaveformArray &&
