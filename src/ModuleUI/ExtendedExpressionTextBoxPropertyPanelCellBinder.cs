@@ -53,33 +53,33 @@ internal abstract class ExtendedExpressionTextBoxPropertyPanelCellBinder : ExprT
     private void BrowseForFile(PropertyPanelCellButton button, IPropertySource propertySource,
         InputWindow inputWindow)
     {
-        string[] selectedFiles, filterNames;
+        string[] selectedFiles, absolutePaths;
 
-        // The current value, without surrounding quotes, seeds the dialog's file spec.
-        var filterSpec = GetParameterValue(propertySource);
-        filterSpec = filterSpec.TrimStart('"');
-        filterSpec = filterSpec.TrimEnd('"');
+        // The current value, without surrounding quotes, seeds the dialog's initial path.
+        var initialPath = GetParameterValue(propertySource);
+        initialPath = initialPath.TrimStart('"');
+        initialPath = initialPath.TrimEnd('"');
         // The dialog mode depends on whether the current value is rooted; the numbers are passed
         // to the engine as they stand.
-        var fileFilter = InternalPath.IsPathRooted(filterSpec) ? 2 : 4;
+        var options = InternalPath.IsPathRooted(initialPath) ? 2 : 4;
 
-        var optionFlags = 4100;
+        var win32Flags = 4100;
 
-        object refArgument1 = Type.Missing;
-        object refArgument2 = Type.Missing;
+        object fileFilterIndex = Type.Missing;
+        object dialogOptions = Type.Missing;
 
         // Nothing changes when the dialog is cancelled, and no edit is begun.
         if (Panel.TestStandData.Engine.DisplayFileDialog(Panel.Translator.Translate("OPEN", "STEP_MODULE_LVNXG_SETTINGS"),
-                string.Empty, filterSpec, out selectedFiles, out filterNames, fileFilter, string.Empty, optionFlags,
-                string.Empty, Type.Missing, ref refArgument1, ref refArgument2))
+                string.Empty, initialPath, out selectedFiles, out absolutePaths, options, string.Empty, win32Flags,
+                string.Empty, Type.Missing, ref fileFilterIndex, ref dialogOptions))
         {
             button.CommandDescription = Panel.Translator.Translate("CHANGE_VALUE", "STEP_MODULE_LVNXG_SETTINGS");
             // Only the first selected file is used, and it is stored quoted so the value stays a
             // string expression.
             if (GetEditManager().BeginEdit(button))
             {
-                var newFilterSpec = $"\"{selectedFiles[0]}\"";
-                SetParameterValue(propertySource, newFilterSpec);
+                var quotedPath = $"\"{selectedFiles[0]}\"";
+                SetParameterValue(propertySource, quotedPath);
 
                 // Refreshes the open text box so it shows the new value without waiting for
                 // another update.
