@@ -962,10 +962,10 @@ namespace ModuleUI
 
                 // Validate parameters to see whether they are acceptable, do last so that they aren't made valid
                 // if the call is invalid.  Exclude the return value of methods.
-                bool hasReturnValue2;
+                bool currentCallHasReturnValue;
                 DotNetModuleMemberTypes memberType;
                 if (i < mParent.SelectedModules.Calls.Count
-                    && mParent.SelectedModules.Calls[i].HasReturnValueAccessor.TryGetValue(out hasReturnValue2)
+                    && mParent.SelectedModules.Calls[i].HasReturnValueAccessor.TryGetValue(out currentCallHasReturnValue)
                     && mParent.SelectedModules.Calls[i].MemberTypeAccessor.TryGetValue(out memberType))
                 {
                     DotNetCallAccessor call = mParent.SelectedModules.Calls[i];
@@ -974,7 +974,7 @@ namespace ModuleUI
                     // value itself and has no text. Text parameter k then corresponds to step
                     // parameter k + 1. For example, in "F(a, b)" with a return value, "a" is
                     // checked against step parameter 1.
-                    bool includeReturnValue = hasReturnValue2 || memberType == DotNetModuleMemberTypes.Field;
+                    bool includeReturnValue = currentCallHasReturnValue || memberType == DotNetModuleMemberTypes.Field;
                     for (int paramIndex = 0; paramIndex < call.Parameters.Count; ++paramIndex)
                     {
                         if (!includeReturnValue || paramIndex != 0)

@@ -439,18 +439,18 @@ namespace ModuleUI
 				// with the real part and %2 with the imaginary part.
 				if (!parameter.IsArray)
 				{
-					LabVIEWParameterElement param1 = parameter.ComplexRealPartElement;
-					LabVIEWParameterElement param2 = parameter.ComplexImaginaryPartElement;
+					LabVIEWParameterElement realPart = parameter.ComplexRealPartElement;
+					LabVIEWParameterElement imaginaryPart = parameter.ComplexImaginaryPartElement;
 					string ret = this.displayValueTranslated;
 					if (!parameter.UseDefaultValue)
 					{
-						ret = ret.Replace("%1", param1.ValueExpr);
-						ret = ret.Replace("%2", param2.ValueExpr);
+						ret = ret.Replace("%1", realPart.ValueExpr);
+						ret = ret.Replace("%2", imaginaryPart.ValueExpr);
 					}
 					else
 					{
-						ret = ret.Replace("%1", param1.DefaultValue);
-						ret = ret.Replace("%2", param2.DefaultValue);
+						ret = ret.Replace("%1", realPart.DefaultValue);
+						ret = ret.Replace("%2", imaginaryPart.DefaultValue);
 					}
 					return ret;
 				}
