@@ -439,18 +439,18 @@ namespace ModuleUI
 				// with the real part and %2 with the imaginary part.
 				if (!parameter.IsArray)
 				{
-					LabVIEWParameterElement param1 = parameter.ComplexRealPartElement;
-					LabVIEWParameterElement param2 = parameter.ComplexImaginaryPartElement;
+					LabVIEWParameterElement realPart = parameter.ComplexRealPartElement;
+					LabVIEWParameterElement imaginaryPart = parameter.ComplexImaginaryPartElement;
 					string ret = this.displayValueTranslated;
 					if (!parameter.UseDefaultValue)
 					{
-						ret = ret.Replace("%1", param1.ValueExpr);
-						ret = ret.Replace("%2", param2.ValueExpr);
+						ret = ret.Replace("%1", realPart.ValueExpr);
+						ret = ret.Replace("%2", imaginaryPart.ValueExpr);
 					}
 					else
 					{
-						ret = ret.Replace("%1", param1.DefaultValue);
-						ret = ret.Replace("%2", param2.DefaultValue);
+						ret = ret.Replace("%1", realPart.DefaultValue);
+						ret = ret.Replace("%2", imaginaryPart.DefaultValue);
 					}
 					return ret;
 				}
@@ -523,7 +523,7 @@ namespace ModuleUI
 			VIInClassInPackedLibrary                    = 1L << 45, // The VI in class lives in a packed library
 			VIInClassInPackedLibraryWithoutProject      = 1L << 46, // The VI in class lives in a packed library with no project
 			ExecutionsRunning						= 1L << 8, // Executions are running
-			// The names StepLVModuleSettingsCtrl.4.cs uses for the flags above
+			// The names StepLVModuleSettingsCtrl.TooltipsAndButtons.cs uses for the flags above
 			NotLVEditor = LVServerNotAnEditor, MultipleProjectPathsSelected = MultipleProjectPathSelected,
 			MultipleClassPathsSelected = MultipleClassPathSelected, MultipleVIPathsSelected = MultipleVIPathSelected,
 			ClassNotSupportedInLVVersion = LVVersion_ClassNotSupported, PropertyNodeNotSupportedInLVVersion = LVVersion_PropertyNodeNotSupported,
