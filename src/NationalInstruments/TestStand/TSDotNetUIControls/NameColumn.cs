@@ -128,11 +128,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 				// Check if the variable is an IO Session. This must be checked because
 				// IO Session-type variables have visible custom attributes, and we 
 				// always want the button to launch the Edit Session Info dialog box.
-				bool isReferencedObject;
-				MiscUtil.GetPropertyObjectType(data.PropertyObject, out isReferencedObject);
+				bool isArray;
+				MiscUtil.GetPropertyObjectType(data.PropertyObject, out isArray);
 				// The array-bounds button is the only button when no visible attributes exist, and
 				// the first of two buttons otherwise; with attributes it sits at kDgnButton1.
-				bool isEditArrayBoundsButton = isReferencedObject && (!data.HasVisibleAttributesForButton() || (iwEvent.ControlID == ElementId.kDgnButton1));
+				bool isEditArrayBoundsButton = isArray && (!data.HasVisibleAttributesForButton() || (iwEvent.ControlID == ElementId.kDgnButton1));
 				// An IO session always launches the Edit Session Info dialog from the first
 				// button, even though such variables also have visible custom attributes.
 				bool isEditIOSessionButton = MiscUtil.VariableIsIOSession(data.PropertyObject, false) && (iwEvent.ControlID == ElementId.kDgnButtonBase);
@@ -334,10 +334,10 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		/// </summary>
 		public override void GetImages( VariablesViewData data, TIWImageArgs args )
 		{
-			bool isReferencedObject;
-			bool isCluster;
+			bool isObject;
+			bool isArray;
 			string type_qualifier;
-			PropertyValueTypes value_type = data.PropertyObject.GetType("", 0, out isReferencedObject /* not used */, out isCluster, out type_qualifier);
+			PropertyValueTypes value_type = data.PropertyObject.GetType("", 0, out isObject /* not used */, out isArray, out type_qualifier);
 			PropertyRepresentations representation = data.PropertyObject.GetPropertyObject("", 0).Type.Representation;
 
 			int imageIndex2 = -1;
@@ -350,9 +350,9 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			{
 				bool hasVisibleAttributesForButton = data.HasVisibleAttributesForButton();
 
-				// isCluster here comes from GetType and, together with the button rule, selects
+				// isArray here comes from GetType and, together with the button rule, selects
 				// the resize-array icon for the first button.
-				if (isCluster && (!hasVisibleAttributesForButton || (args.ControlID == ElementId.kDgnButton1)))
+				if (isArray && (!hasVisibleAttributesForButton || (args.ControlID == ElementId.kDgnButton1)))
 				{
 					args.ImageIndices.Insert(0, mResizeArrayIconIndex);
 				}
@@ -498,7 +498,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 								}
 								else imageIndex2 = mSequenceIconIndex;
 							}
-							else if (isCluster)
+							else if (isArray)
 								imageIndex2 = mArrayIconIndex;
 							else if (type_qualifier == "User")
 							{
@@ -590,10 +590,10 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			}
 			else if (data.IsArrayElement)
 			{
-				bool isReferencedObject;
-				bool isCluster;
-				MiscUtil.GetPropertyObjectType(data.PropertyObject, out isReferencedObject, out isCluster);
-				if (isCluster)
+				bool isArray;
+				bool isObject;
+				MiscUtil.GetPropertyObjectType(data.PropertyObject, out isArray, out isObject);
+				if (isObject)
 				{
 					// SourceName returns the bare element name; other contexts prefix the array
 					// index, giving for example "[0] Name".
