@@ -1858,8 +1858,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             public override int GetNumChildren()
             {
                 int numChildren = ParameterResults.Count;
-                // When the number of parameter results falls outside the allowed range, one extra
-                // row is added for the incompatibility notice.
+                // Count is the number of leading parameter results that all selected steps share;
+                // CountMin and CountMax are the smallest and largest count among the selected steps.
+                // When a selected step has more results than that shared count, one extra row is
+                // added for the incompatibility notice.
                 return ParameterResults.CountMin > numChildren || ParameterResults.CountMax > numChildren ? numChildren + 1 : numChildren;
             }
 
