@@ -33,14 +33,14 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			base.GetTextAttributes(data, textAttr);
 			if (data.PropertyObject != null)
 			{
-				bool isReference = false;
-				bool isAliased = false;
-				string modifierStyle = "";
-				data.PropertyObject.GetType("", 0, out isReference, out isAliased, out modifierStyle);
+				bool isObject = false;
+				bool isArray = false;
+				string typeName = "";
+				data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
 
 				// Expressions are checked every time the cell is drawn, and invalid ones are shown
 				// in the error colour.
-				if (modifierStyle == "Expression")
+				if (typeName == "Expression")
 				{
 					string errorString;
 					int errorCharacterOffset, errorLineNumber;
@@ -60,11 +60,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			{
 				case InputWindowType.DropDownComboBoxInputWindow:
 				{
-                    bool isReference;
-                    bool isAliased;
-                    String modifierStyle;
+                    bool isObject;
+                    bool isArray;
+                    String typeName;
 
-                    var objType = data.PropertyObject.GetType("", 0, out isReference, out isAliased, out modifierStyle);
+                    var objType = data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
 					if (objType != PropertyValueTypes.PropertyValueType_Enum)
 					{
 						// For non-enumeration drop-downs, GetObjectValue returns an int: 0, 1 or
@@ -112,16 +112,16 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		/// <param name="iwEvent">iwEvent</param>
 		public override void InputWindowEvent(VariablesViewData data, DragonNet.TIWEvent iwEvent)
 		{
-			bool isReference = false;
-			bool isAliased = false;
-			string modifierStyle = "";
+			bool isArray = false;
+			bool isObject = false;
+			string typeName = "";
 			// Only left clicks on a button are handled. For ButtonClick events, EventData is taken
 			// to be MouseEventArgs.
 			if (iwEvent.Event != DragonNet.EventType.ButtonClick ||
 				(iwEvent.EventData as MouseEventArgs).Button != MouseButtons.Left)
 				return;
 
-			if (MiscUtil.GetPropertyObjectType(data.PropertyObject, out isReference, out isAliased, out modifierStyle) == PropertyValueTypes.PropertyValueType_Reference)
+			if (MiscUtil.GetPropertyObjectType(data.PropertyObject, out isArray, out isObject, out typeName) == PropertyValueTypes.PropertyValueType_Reference)
 			{
 				// Releasing a reference that already refers to nothing does nothing and skips the
 				// refresh.
@@ -133,7 +133,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 				return;
 			}
 
-			else if (modifierStyle == "Expression")
+			else if (typeName == "Expression")
 			{
 				var expressinEdit = (NationalInstruments.TestStand.Interop.UI.Ax.AxExpressionEdit)iwEvent.InputWindow.ActiveControl;
 				// The base button forwards to the hidden browse button and Button1 to the hidden
@@ -179,13 +179,13 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 					
 			if(args.ControlID == DragonNet.ElementId.kDgnButtonBase)
 			{
-				bool isReference;
-				bool isAliased;
-				string modifierStyle;
-				data.PropertyObject.GetType("", 0, out isAliased, out isReference, out modifierStyle);
-				// The base button is enabled only for editable, non-reference rows while the
+				bool isArray;
+				bool isObject;
+				string typeName;
+				data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
+				// The base button is enabled only for editable, non-array rows while the
 				// property panel is enabled and not read-only.
-				return data.IsEditable && !isReference && (data.VariablesViewControl.WndPropertyPanel.Enabled && !data.VariablesViewControl.WndPropertyPanel.ReadOnly);
+				return data.IsEditable && !isArray && (data.VariablesViewControl.WndPropertyPanel.Enabled && !data.VariablesViewControl.WndPropertyPanel.ReadOnly);
 			}
 			return base.IsEnabled (data, args);
 		}
@@ -195,12 +195,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		{
 			if (data.IsInsertionLine)
 				return false;
-			bool isReference = false;
-			bool isAliased = false;
-			string modifierStyle = "";
-			PropertyValueTypes type = data.PropertyObject.GetType("", 0, out isAliased, out isReference, out modifierStyle);
-			// Reference values are never edited in place. They can only be released.
-			bool editable = data.IsEditable && !isReference && !(type == PropertyValueTypes.PropertyValueType_Reference);
+			bool isArray = false;
+			bool isObject = false;
+			string typeName = "";
+			PropertyValueTypes type = data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
+			// Arrays and reference values are never edited in place. References can only be released.
+			bool editable = data.IsEditable && !isArray && !(type == PropertyValueTypes.PropertyValueType_Reference);
 			return editable;
 		}
 		/// <summary>Retrieves the type of the input window.</summary>
@@ -213,13 +213,13 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			else
 			{
 				PropertyValueTypes type;
-				bool isReference = false;
-				bool isAliased = false;
-				string modifierStyle = "";
-				type = data.PropertyObject.GetType("", 0, out isAliased, out isReference, out modifierStyle);
-				if (!isReference)
+				bool isArray = false;
+				bool isObject = false;
+				string typeName = "";
+				type = data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
+				if (!isArray)
 				{
-					if (modifierStyle == "Expression")
+					if (typeName == "Expression")
 						return InputWindowType.ExpressionEditInputWindow;
 					switch (type)
 					{
@@ -272,13 +272,13 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 				args.ValueContext = DragonNet.ValueContext.ToolTipValue_ShowAtCursor;
 				return TSUtils.MiscUtil.RString(data.VariablesViewControl.Engine, "VARIABLES_VIEW_CONTROL","EVALUATE_EXPRESSION");
 			}
-			bool isReference = false;
-			bool isAliased = false;
-			string modifierStyle = "";
+			bool isObject = false;
+			bool isArray = false;
+			string typeName = "";
 			if (args.ValueContext == DragonNet.ValueContext.ToolTipValue && data.PropertyObject != null)
 			{
-				data.PropertyObject.GetType("", 0, out isReference, out isAliased, out modifierStyle);
-				if (modifierStyle == "Expression")
+				data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
+				if (typeName == "Expression")
 				{
 					string errorString;
 					int errorCharacterOffset, errorLineNumber;
@@ -335,12 +335,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                 }
             }
             
-            bool isReference = false;
-            bool isAliased = false;
-            string modifierStyle = "";
-            var type = MiscUtil.GetPropertyObjectType(propertyObject, out isReference, out isAliased, out modifierStyle);
-            // References show no text. The cell shows a release button instead.
-            if (isReference)
+            bool isArray = false;
+            bool isObject = false;
+            string typeName = "";
+            var type = MiscUtil.GetPropertyObjectType(propertyObject, out isArray, out isObject, out typeName);
+            // Arrays show no text.
+            if (isArray)
             {
                 return "";
             }
@@ -349,18 +349,18 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                                                                 "", true, "");
             // Display text puts quotes around plain strings. Edit text leaves them out, so the
             // quotes are never written back into the value.
-            if(type == PropertyValueTypes.PropertyValueType_String && modifierStyle != "Expression" && valueContext != DragonNet.ValueContext.EditValue)
+            if(type == PropertyValueTypes.PropertyValueType_String && typeName != "Expression" && valueContext != DragonNet.ValueContext.EditValue)
             {
                 return "\"" + value + "\"";
             }
-            else if(type == PropertyValueTypes.PropertyValueType_Enum && modifierStyle != "Expression")
+            else if(type == PropertyValueTypes.PropertyValueType_Enum && typeName != "Expression")
             {
                 String eName, sName;
                 propertyObject.GetDisplayNames("", 0, out eName, out sName);
                 return (sName);
             }
             // Any "..." text for a non-string, non-expression value shows as an empty cell.
-            if(value == "..." && type != PropertyValueTypes.PropertyValueType_String && modifierStyle != "Expression")
+            if(value == "..." && type != PropertyValueTypes.PropertyValueType_String && typeName != "Expression")
                 return "";
             else
                 return value;
@@ -407,10 +407,10 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 					return(2);
 			}
 
-			bool isReference = false;
-			bool isAliased = false;
-			string modifierStyle = "";
-			PropertyValueTypes type = data.PropertyObject.GetType("", 0, out isReference, out isAliased, out modifierStyle);
+			bool isObject = false;
+			bool isArray = false;
+			string typeName = "";
+			PropertyValueTypes type = data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName);
 			if(type == PropertyValueTypes.PropertyValueType_Boolean)
 			{
 				return(data.PropertyObject.GetValBoolean("", 0) ? 1 : 0);
@@ -578,10 +578,10 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 						step = step.Parent;
 				}
 
-				bool isReference;
-				bool isAliased;
-				String modifierStyle;
-				if (data.PropertyObject.GetType("", 0, out isReference, out isAliased, out modifierStyle) != PropertyValueTypes.PropertyValueType_Enum)
+				bool isObject;
+				bool isArray;
+				String typeName;
+				if (data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName) != PropertyValueTypes.PropertyValueType_Enum)
 				{
 					int index = (int)itemData;
 					if(step != null)
@@ -662,11 +662,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 		protected DragonNet.InputWindow CreateDropDownInputWindow(int objectValue, VariablesViewData data, DragonNet.TIWCreate createStruct)
 		{
 			DragonNet.TIWDropListArgs dropListArgs;
-			bool isReference;
-			bool isAliased;
-			string modifierStyle;
+			bool isArray;
+			bool isObject;
+			string typeName;
 
-			if (data.PropertyObject.GetType("", 0, out isAliased, out isReference, out modifierStyle) != PropertyValueTypes.PropertyValueType_Enum)
+			if (data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName) != PropertyValueTypes.PropertyValueType_Enum)
 			{
 				// Value 2 is what GetObjectValue returns when the selected steps hold different
 				// values. Only then does the list get a third "multiple values" entry, so the

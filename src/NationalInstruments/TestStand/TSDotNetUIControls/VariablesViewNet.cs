@@ -2876,8 +2876,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
                     bool sameFilesRep = true;
                     bool allRowsAreNumericOrString = true;
+                    bool isArray = false;
                     bool isObject = false;
-                    bool isConfig = false;
 
                     PropertyObjectFile referenceFile = dataToOperateOn.File;
                     foreach (int selectedRow in SelectedRows)
@@ -2886,13 +2886,13 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                                 WndPropertyPanel.GetRowData(selectedRow) as VariablesViewData;
                         // This is reset for every row, because rows without an object leave the
                         // out values untouched.
-                        isConfig = false;
+                        isObject = false;
                         if (selVariablesViewData.PropertyObject != null)
                         {
-                            MiscUtil.GetPropertyObjectType(selVariablesViewData.PropertyObject, out isObject, out isConfig);
+                            MiscUtil.GetPropertyObjectType(selVariablesViewData.PropertyObject, out isArray, out isObject);
                         }
 
-                        if (!isConfig)
+                        if (!isObject)
                             allRowsAreNumericOrString = false;
                         if (selVariablesViewData.File != referenceFile)
                             sameFilesRep = false;
@@ -3007,15 +3007,15 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                     PropertyValueTypes arrayType = PropertyValueTypes.Container;
                     if (firstSelectedData != null && !firstSelectedData.IsInsertionLine)
                     {
-                        PropertyValueTypes rowType = MiscUtil.GetPropertyObjectType(firstSelectedData.PropertyObject, out isObject, out isConfig);                        
-                        if (isObject)
+                        PropertyValueTypes rowType = MiscUtil.GetPropertyObjectType(firstSelectedData.PropertyObject, out isArray, out isObject);                        
+                        if (isArray)
                         {
                             MiscUtil.GetArrayObjectInfo(firstSelectedData.PropertyObject, string.Empty, out arrayType);                            
                         }
                         // The numeric format applies to number-like values and to arrays whose
                         // element type has one.
-                        if ((HasNumericFormat(rowType) && isConfig)
-                            || (isObject && HasNumericFormat(arrayType)))
+                        if ((HasNumericFormat(rowType) && isObject)
+                            || (isArray && HasNumericFormat(arrayType)))
                         {
                             item = new MenuItem(
                                 MiscUtil.RString(Engine, "VARIABLES_VIEW_CONTROL", "NUMERIC_FORMAT"),
@@ -3481,8 +3481,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             //Is all rows config type object.
             bool allRowsIsConfig = true;
 
+            bool isArray = false;
             bool isObject = false;
-            bool isConfig = false;
 
             PropertyObjectFile referenceFile = null;
             foreach (int selectedRow in SelectedRows)
@@ -3491,7 +3491,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                         WndPropertyPanel.GetRowData(selectedRow) as VariablesViewData;
                 if (selVariablesViewData.PropertyObject != null)
                 {
-                    MiscUtil.GetPropertyObjectType(selVariablesViewData.PropertyObject, out isObject, out isConfig);
+                    MiscUtil.GetPropertyObjectType(selVariablesViewData.PropertyObject, out isArray, out isObject);
                 }
                 if (referenceFile == null)
                     referenceFile = selVariablesViewData.File;
@@ -3499,7 +3499,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                     allRowsEditPropFlags = false;
 
                 //Added this check for CAR 40356 - Allow numeric and string variable to modify flag.
-                if (!isConfig)
+                if (!isObject)
                     allRowsIsConfig = false;
                 if (selVariablesViewData.File != referenceFile)
                     sameFilesFlag = false;
@@ -5807,22 +5807,22 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         protected virtual string GetPropertyObjectPathExpression(VariablesViewData data)
         {
             string expression = "";
+            bool isArray = false;
             bool isObject = false;
-            bool isConfig = false;
             VariablesViewData currentData = data;
             // The path is built from the leaf up to the root. Array elements become bracket parts,
-            // and named elements of configuration type are quoted and escaped. Other parts are
+            // and named elements that are objects are quoted and escaped. Other parts are
             // joined with "." or with "->" after a reference.
             for (; currentData != Root; currentData = currentData.GetParentData() as VariablesViewData)
             {
-                MiscUtil.GetPropertyObjectType(currentData.PropertyObject, out isObject, out isConfig);
+                MiscUtil.GetPropertyObjectType(currentData.PropertyObject, out isArray, out isObject);
                 bool hasNoParent = currentData.PropertyObject.Parent == null;
                 string component = string.Empty;
                 if (!currentData.IsArrayElement)
                 {
                     component = currentData.PropertyObject.Name;
                 }
-                else if (isConfig && currentData.PropertyObject.Name != "")
+                else if (isObject && currentData.PropertyObject.Name != "")
                 {
                     component = "[\"" + currentData.PropertyObject.Name.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"]";
                 }
