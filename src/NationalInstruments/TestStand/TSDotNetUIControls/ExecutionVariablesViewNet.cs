@@ -309,12 +309,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             PropertyObject[] props = { data.PropertyObject };
             if (data.VariablesViewControl.OnEditingFile(new EditingFileEventArgs(data, EditKinds.EditKind_Other, props)))
             {
-                bool isRTTypeRefEntry;
-                bool isRTTypeRefElementType;
-                string rtRefTypeStr;
+                bool isObject;
+                bool isArray;
+                string typeName;
                 // Any type other than a numeric enum is treated as a boolean. The item value must
                 // be a boxed int here, and any nonzero value means true.
-                if (data.PropertyObject.GetType("", 0, out isRTTypeRefEntry, out isRTTypeRefElementType, out rtRefTypeStr) != PropertyValueTypes.kTSPropValueType_NumericEnum)
+                if (data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName) != PropertyValueTypes.kTSPropValueType_NumericEnum)
                 {
                     data.PropertyObject.SetValBoolean("", 0, ((int)itemValue) != 0);
                 }

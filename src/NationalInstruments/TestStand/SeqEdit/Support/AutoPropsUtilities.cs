@@ -234,9 +234,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		internal static int GetImageIndex(PropertyObject prop)
 		{
 			int imageIndex = -1;
-			bool isArray, isContainerArray;
+			bool isObject, isContainerArray;
 			string elementTypeName;
-			PropertyValueTypes propType = prop.GetType("", 0, out isArray, out isContainerArray, out elementTypeName);
+			PropertyValueTypes propType = prop.GetType("", 0, out isObject, out isContainerArray, out elementTypeName);
 			PropertyRepresentations rep = prop.GetPropertyObject("", 0).Type.Representation;
 			switch (propType)
 			{

@@ -65,15 +65,15 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		}
 
 		/// <summary>
-		/// Returns the isParameter output of GetType; the array flag and type name are ignored.
+		/// Returns the isObject output of GetType; the array flag and type name are ignored.
 		/// </summary>
 		private static bool PropertyObjectIsObject(PropertyObject propertyObject)
 		{
-			bool isParameter;
+			bool isObject;
 			bool isArray;
-			string typeNameWithAttr;
-			propertyObject.GetType("", 0, out isParameter, out isArray, out typeNameWithAttr);
-			return isParameter;
+			string typeName;
+			propertyObject.GetType("", 0, out isObject, out isArray, out typeName);
+			return isObject;
 		}
 
 		/// <summary>
