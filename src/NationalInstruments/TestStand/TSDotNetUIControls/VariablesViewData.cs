@@ -478,8 +478,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			{
 				if (mObjectContext == null)
 				{
-					object refObj;
-					mObjectContext = ((TestStand.IEngine)mVariablesViewControl.Engine).NewEditContext(PropertyObject, null, out refObj) as TestStand.PropertyObject;
+					object editToken;
+					mObjectContext = ((TestStand.IEngine)mVariablesViewControl.Engine).NewEditContext(PropertyObject, null, out editToken) as TestStand.PropertyObject;
 				}
 				return mObjectContext;
 			}

@@ -555,8 +555,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             SequenceContext context = GetSequenceContextCore();
             if (context == null)
             {
-                object editArgs;
-                context = Engine.NewEditContext(propertyObject, null, out editArgs);
+                object editToken;
+                context = Engine.NewEditContext(propertyObject, null, out editToken);
             }
             return context;
         }

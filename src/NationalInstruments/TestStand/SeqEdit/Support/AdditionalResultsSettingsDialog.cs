@@ -71,10 +71,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             string dlgTitle = prms.DialogTitle;
             int helpID = prms.HelpID;
 
-            object miscInfo;
+            object editToken;
             // The edit context built here supplies the step and engine that the dialog and the
             // panel manager work against.
-            SequenceContext seqContext = engine.NewEditContext(step as PropertyObject, null, out miscInfo);
+            SequenceContext seqContext = engine.NewEditContext(step as PropertyObject, null, out editToken);
 
             // Make sure the GDI TSImages are initialized.  This is usually done on behalf
             // of the engine when it loads a sequence file.  In some cases using standalone

@@ -1148,7 +1148,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             PropertyObject stepObject = sweepLoopStep.AsPropertyObject();
             // An edit-time context is enough to evaluate the parameters without running the
             // sequence.
-            SequenceContext context = engine.NewEditContext(stepObject, null, out object encoding);
+            SequenceContext context = engine.NewEditContext(stepObject, null, out object editToken);
             PropertyObject parameters = stepObject.GetPropertyObject(SweepLoopStepProperties.ParametersLookupString);
             record = null;
             inputRecordStream = null;
