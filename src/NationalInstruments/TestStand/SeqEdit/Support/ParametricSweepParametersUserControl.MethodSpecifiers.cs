@@ -759,8 +759,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 if (varManipulationHelper.ShouldCreateVariable(paramPropertyObject, mOldName, newName))
                 {
                     IUndoItem undoItem;
-                    bool createVariableUIIfMissing;
-                    if (!varManipulationHelper.CreateVariableAndAssignToParameterValue(paramPropertyObject, null, string.Empty, false, true, out undoItem, out createVariableUIIfMissing) || undoItem == null)
+                    bool createdFileGlobal;
+                    if (!varManipulationHelper.CreateVariableAndAssignToParameterValue(paramPropertyObject, null, string.Empty, false, true, out undoItem, out createdFileGlobal) || undoItem == null)
                         return;
                     // The variable change is merged with the earlier name edit, so one undo
                     // reverses both.

@@ -37,13 +37,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // the base binder's handling.
                 if (button.ButtonId == ElementId.kDgnButtonBase)
                 {
-                    string variableLocation;
+                    string dataType;
                     string variableExpression;
                     // Nothing is written and the error summary is not refreshed when the dialog is
                     // cancelled, because OpenSelectParameter then returns false.
-                    if (ParametricSweepValueExprCellBinder.OpenSelectParameter(mParentControl, propertySource, out variableLocation, out variableExpression))
+                    if (ParametricSweepValueExprCellBinder.OpenSelectParameter(mParentControl, propertySource, out dataType, out variableExpression))
                     {
-                        ParametricSweepValueExprCellBinder.SetSpecificationExpressionValues(mParentControl, variableLocation, variableExpression, SelectSessionToolTip);
+                        ParametricSweepValueExprCellBinder.SetSpecificationExpressionValues(mParentControl, dataType, variableExpression, SelectSessionToolTip);
                         // The summary is refreshed after the values are written so that it
                         // reflects the newly chosen session.
                         mParentControl.RefreshErrorSummary();
@@ -553,12 +553,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 string locationOfTheParameter = parameter.GetLocation(context.SequenceFile.AsPropertyObject());
 
                 VariableManipulationHelper variableManipulationHelper = new VariableManipulationHelper(context);
-                bool variableIsLockedByUser;
-                bool canSuggestChangingVariableType = variableManipulationHelper.CanChangeVariableType(parameter, locationOfTheParameter, out variableIsLockedByUser);
-                // A variable the user has locked produces a warning naming the expression (%1) and
+                bool referencePresent;
+                bool canSuggestChangingVariableType = variableManipulationHelper.CanChangeVariableType(parameter, locationOfTheParameter, out referencePresent);
+                // A variable with other references produces a warning naming the expression (%1) and
                 // the wanted type (%2). The result of CanChangeVariableType is still returned
                 // unchanged.
-                if (variableIsLockedByUser)
+                if (referencePresent)
                 {
                     string changeVariableTypeFailedMessage = parentControl.Translator.Translate("VARIABLE_TYPE_CHANGED_FAILED");
                     changeVariableTypeFailedMessage = changeVariableTypeFailedMessage.Replace("%1", VariableManipulationHelper.GetValueExpression(parameter));

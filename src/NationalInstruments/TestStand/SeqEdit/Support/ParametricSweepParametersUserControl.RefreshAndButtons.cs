@@ -245,10 +245,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private void RefreshReadOnlyState()
         {
-            int cpuBitness;
+            int firstIOSessionParameterIndex;
             // A 32-bit session step forces read-only mode and disables both child controls,
             // whatever the edit manager says.
-            if (Is32BitTSSessionStep(out cpuBitness))
+            if (Is32BitTSSessionStep(out firstIOSessionParameterIndex))
             {
                 ReadOnly = true;
                 mSweepParameterConfigurationControl.Enabled = false;

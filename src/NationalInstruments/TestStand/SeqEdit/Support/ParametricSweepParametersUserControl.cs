@@ -278,8 +278,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             }
             else
             {
-                string filePath;
-                if(SweepLoopUtilities.HasStreamParameters(StepSettingsPanel.SelectedSteps[0],Translator, out filePath))
+                string errorMessage;
+                if(SweepLoopUtilities.HasStreamParameters(StepSettingsPanel.SelectedSteps[0],Translator, out errorMessage))
                 {
                     enableMenuItem = false;
                     mAddParameterFromFileMenuItem.Hint = Translator.Translate("CANNOT_ADD_PARAMETERS_FROM_CSV_FILE_EXISTING_STREAM_TOOLTIP");
@@ -322,10 +322,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     string variableName = variableManipulationHelper.GetVariableNameFromExpression(expression);
 
                     IUndoItem undoItem;
-                    bool variableCreated;
+                    bool createdFileGlobal;
                     // An item is pushed only when creation succeeded and produced an undo item. A
                     // false result or a null undo item adds nothing.
-                    if (variableManipulationHelper.CreateVariableAndAssignToParameterValue(parameter, container, variableName, true, true, out undoItem, out variableCreated, null)
+                    if (variableManipulationHelper.CreateVariableAndAssignToParameterValue(parameter, container, variableName, true, true, out undoItem, out createdFileGlobal, null)
                         && undoItem != null)
                     {
                         undoStack.Push(undoItem);
