@@ -195,11 +195,11 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             tsExpression.Text = mOriginalName;
             tsExpression.Tokenize(0, 0);
             int tokenIndex = 0;
-            int tokenLen = -1;
-            int tokenLine = 0;
+            int charIndex = -1;
+            int numChars = 0;
             TokenCode tokenCode;
             string tokenText = null;
-            tsExpression.GetToken(tokenIndex, out tokenCode, out tokenLen, out tokenLine, out tokenText);
+            tsExpression.GetToken(tokenIndex, out tokenCode, out charIndex, out numChars, out tokenText);
             // Only the first token decides the scope. "Locals.Count" and "Parameters.X" both yield
             // "Locals" or "Parameters" here, and the comparison ignores case.
             if (tokenText.Equals(LOCALS_IDENTIFIER, System.StringComparison.OrdinalIgnoreCase) ||

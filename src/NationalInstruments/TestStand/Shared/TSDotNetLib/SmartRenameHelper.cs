@@ -179,15 +179,15 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 // property.
                 foreach (SearchMatch match in filteredResults[type])                             //Collation Container
                 {
-                    var startLocation = 0;
+                    var matchType = 0;
                     string propertyPath = match.GetPropertyPath(false);
-                    match.GetLocation(out int thisMatchStartLocation, out int thisMatchMatchToEol, out int thisMatchChars);
+                    match.GetLocation(out int thisMatchType, out int thisMatchStart, out int thisMatchChars);
                     var existsInList = typeOfMatch.TryGetValue(propertyPath, out List<SearchMatch> thisTypeList);
                     if (existsInList)
                     {
-                        // startLocation stays 0 when the path is new; it is read only when the
+                        // matchType stays 0 when the path is new; it is read only when the
                         // path already exists.
-                        match.GetLocation(out startLocation, out thisMatchMatchToEol, out thisMatchChars);
+                        match.GetLocation(out matchType, out thisMatchStart, out thisMatchChars);
                     }
 
                     if (existsInList)                                                                       // Used to verify the match is not a repeat location if we are 
@@ -195,7 +195,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                         // Non-comment hits always join the existing list. A comment hit joins only
                         // when the first out value matches; otherwise typeOfMatch.Add on the next
                         // lines throws, because the key already exists.
-                        if (type != SearchType.Comments || startLocation == thisMatchStartLocation)                         //  until the match is updated  
+                        if (type != SearchType.Comments || matchType == thisMatchType)                                      //  until the match is updated  
                         {
                             thisTypeList?.Add(match);
                             continue;
@@ -414,7 +414,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             // ReSharper disable once NotAccessedVariable
             PropertyObject propObj = null;
             int flags = 0;
-            int numPropMatched = 0;
+            int matchType = 0;
             int start = -1;
             int extent = -1;
             // ReSharper disable once NotAccessedVariable
@@ -434,11 +434,11 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 isShared = PropertyObjectUtilities.IsTypeInstanceSharedItem(propObj);
 
                 // ReSharper disable once UnusedVariable
-                match.GetLocation(out numPropMatched, out start, out extent);
+                match.GetLocation(out matchType, out start, out extent);
                 textToBeReplaced = match.MatchedText;
                 // An unknown match kind leaves wholeString empty, so the step fails unless the
                 // matched text is empty too.
-                switch (numPropMatched)
+                switch (matchType)
                 {
                     case MATCH_TEXT_STEP_COMMENT:
                         wholeString = propObj.Comment;
@@ -501,7 +501,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 {
                     // The error checks record a message and skip the write; otherwise SetValString
                     // may raise a COMException that replaces the message.
-                    if ((numPropMatched & MATCH_TEXT_VALUE_KINDS) != 0)
+                    if ((matchType & MATCH_TEXT_VALUE_KINDS) != 0)
                     {
                         if (isShared && match.TypeCategoryOfMatch == OBJECT_TYPE_CATEGORY)
                         {
@@ -514,7 +514,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                             errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY, "REPLACE_FAILED_NOT_EDITABLE", System.Type.Missing, out errorCode);
                         }
 
-                        if (numPropMatched == MATCH_TEXT_PROPERTY_VALUE_STRING
+                        if (matchType == MATCH_TEXT_PROPERTY_VALUE_STRING
                             && runtimeType == "Expression")
                         {
                             // Expression text is delocalized before storing so the engine reads
@@ -524,7 +524,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                         if (!errorOccurred)
                             propObj.SetValString("", SET_VALUE_OPTIONS, newText);
                     }
-                    else if (numPropMatched == MATCH_TEXT_STEP_COMMENT)
+                    else if (matchType == MATCH_TEXT_STEP_COMMENT)
                     {
                         if (isShared && match.TypeCategoryOfMatch == OBJECT_TYPE_CATEGORY)
                         {
