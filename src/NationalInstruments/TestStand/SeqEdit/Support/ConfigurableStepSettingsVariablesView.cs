@@ -149,9 +149,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // settings to consult.
                 if (owningStep != null)
                 {
-                    PropertyObject settingsPanel;
+                    PropertyObject propTypeDef;
                     PropertyObject autoProps =  AutoPropsUtilities.GetAutoPropsPanelSettings(propertyObject,
-                        owningStep, out settingsPanel);
+                        owningStep, out propTypeDef);
 
                     // With no auto-props settings the array is hidden. With settings, it is hidden
                     // only when "UseExpression" is true.

@@ -357,8 +357,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             PropertyObject step = FindStep(obj);
             if (step != null)
             {
-                PropertyObject settingsPanel;
-                displayName = AutoPropsUtilities.GetAutoPropDisplayName(AutoPropsUtilities.GetAutoPropsPanelSettings(obj, step, out settingsPanel), VariablesView.Engine);
+                PropertyObject propTypeDef;
+                displayName = AutoPropsUtilities.GetAutoPropDisplayName(AutoPropsUtilities.GetAutoPropsPanelSettings(obj, step, out propTypeDef), VariablesView.Engine);
             }
             return displayName;
         }
@@ -369,8 +369,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             PropertyObject step = FindStep(obj);
             if (step != null)
             {
-                PropertyObject settingsPanel;
-                isArrayResizable = AutoPropsUtilities.IsArrayResizable(AutoPropsUtilities.GetAutoPropsPanelSettings(obj, step, out settingsPanel), VariablesView.Engine);
+                PropertyObject propTypeDef;
+                isArrayResizable = AutoPropsUtilities.IsArrayResizable(AutoPropsUtilities.GetAutoPropsPanelSettings(obj, step, out propTypeDef), VariablesView.Engine);
             }
             return isArrayResizable;
         }
