@@ -10,7 +10,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	/// Enum values are passed as whole property objects, not strings, so the base switch is
 	/// bypassed.
 	/// </summary>
-	internal class EnumPropertySpecifier : BasicPropertySpecifier_Dopl
+	internal class EnumPropertySpecifier : ConfigurableStepBasicPropertySpecifier
 	{
 		public EnumPropertySpecifier(ConfigurableStepUserControl control, string path, PropertyObject prop) :
 			base(control, path, ConfigurableStepUserControl.BasicType.kEnum)

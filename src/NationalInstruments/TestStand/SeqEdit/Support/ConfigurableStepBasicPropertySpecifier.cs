@@ -8,21 +8,21 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	/// Binds a basic-typed leaf property; the type is fixed at construction, so a property whose
 	/// type later changes needs a new specifier.
 	/// </summary>
-	internal class BasicPropertySpecifier_Dopl : StepPropertySpecifier, IPropertySpecifier
+	internal class ConfigurableStepBasicPropertySpecifier : StepPropertySpecifier, IPropertySpecifier
 	{
 		private readonly ConfigurableStepUserControl mSeqEditUserControl;
 		protected readonly ConfigurableStepUserControl.BasicType mType;
 
 		protected Engine Engine { get { return mSeqEditUserControl.Engine; } }
 
-		protected BasicPropertySpecifier_Dopl(ConfigurableStepUserControl control, string path, ConfigurableStepUserControl.BasicType type) :
+		protected ConfigurableStepBasicPropertySpecifier(ConfigurableStepUserControl control, string path, ConfigurableStepUserControl.BasicType type) :
 			base(path)
 		{
 			mSeqEditUserControl = control;
 			mType = type;
 		}
 
-		public BasicPropertySpecifier_Dopl(ConfigurableStepUserControl control, string path, PropertyObject prop) :
+		public ConfigurableStepBasicPropertySpecifier(ConfigurableStepUserControl control, string path, PropertyObject prop) :
 			this(control, path, AutoPropsUtilities.GetBasicType(prop))
 		{
 		}

@@ -6,7 +6,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	/// Binds a step property whose value is itself an expression string, reading and writing it
 	/// directly rather than through the instance-settings attribute.
 	/// </summary>
-	class ExpressionPropertySpecifier_Dopl : StepPropertySpecifier, IPropertySpecifier
+	class ConfigurableStepExpressionPropertySpecifier : StepPropertySpecifier, IPropertySpecifier
 	{
 		private readonly ConfigurableStepUserControl mSeqEditUserControl;
 
@@ -16,7 +16,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// <param name="control">The ConfigurableStepUserControl that contains this propery specifier.</param>
 		/// <param name="path">The path to the correlated step property from the step object. This can 
 		/// contain both {Indices} and ^Tabs.</param>
-		public ExpressionPropertySpecifier_Dopl(ConfigurableStepUserControl control, string path) :
+		public ConfigurableStepExpressionPropertySpecifier(ConfigurableStepUserControl control, string path) :
 			base(path)
 		{
 			mSeqEditUserControl = control;

@@ -6,7 +6,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 	/// Represents a generic expression cell binder.  This is used for any basic type that an
 	/// expression can evaluate to.
 	/// </summary>
-	internal class BasicExprCellBinder_Dopl : ExprTextBoxPropertyPanelCellBinder
+	internal class ConfigurableStepBasicExprCellBinder : ExprTextBoxPropertyPanelCellBinder
 	{
 		/// <summary>
 		/// Bit set of allowed evaluation types, turned into an EvaluationTypes object each time
@@ -31,7 +31,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public BasicExprCellBinder_Dopl(IPropertySpecifier propSpecifir, string commandDescription, string displayName, int types,
+		public ConfigurableStepBasicExprCellBinder(IPropertySpecifier propSpecifir, string commandDescription, string displayName, int types,
 			Interop.API.PropertyRepresentations[] allowedRepresentations, bool allowEmpty,
 			ConfigurableStepUserControl parent, IPropertySpecifier defaultSpecifer,
 			NationalInstruments.TestStand.Interop.UI.Ax._ExpressionEditEvents_CheckExpressionEventHandler checkExpr = null) :
