@@ -250,8 +250,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 PropertyObject oldStepProperties = PropertySpecifierBase.ClonePropertyObject(sequence as PropertyObject);
                 // Clone the file globals property object so the undo command can directly set it again instead of messing around with setting individual properties on undo.
                 PropertyObject oldFileGlobals = PropertySpecifierBase.ClonePropertyObject(sequencePropObj.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, PropertyOptions.NoOptions));
-                PropertyObject oldAutoCreatedVar = null;
-                PropertyObject newAutoCreatedVar = null;
+                PropertyObject sequenceAfterEdit = null;
+                PropertyObject fileGlobalsAfterEdit = null;
 
                 // Turn off undo stack pushing before making a lot of changes, so we can push a single undo command once all changes are made.
                 IUndoControl combineUndoControl = new PropertyPanelCellUndoControl(parentPanel.PropertyPanelControl, parentPanel.PropertyPanelControl.FirstSelectedItem, 5, cmd);
@@ -261,7 +261,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 {
                     // Handle auto variable update for related fields, this needs 
                     // to be performed before updating any of the other properties since logic to check the type of selected variable is based on the current specification.
-                    ParametricSweepSpecificationPropertySpecifier.HandleAutoCreatedVariables(currentSpecification, selectedDataType, selectedExpression, parameter, context, parentPanel, true, ref oldAutoCreatedVar, ref newAutoCreatedVar);
+                    ParametricSweepSpecificationPropertySpecifier.HandleAutoCreatedVariables(currentSpecification, selectedDataType, selectedExpression, parameter, context, parentPanel, true, ref sequenceAfterEdit, ref fileGlobalsAfterEdit);
                 }
 
                 // Update specification and all related fields
@@ -289,7 +289,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     oldStepProperties,
                     newStepProperties,
                     oldFileGlobals,
-                    newAutoCreatedVar,
+                    fileGlobalsAfterEdit,
                     parentPanel);
 
                 parentPanel.StepSettingsPanel.SelectedSteps.EditManager.ExecuteCommand(undoItem, COMExceptionHandlingOption.CatchAndDisplay, out _);

@@ -391,9 +391,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     // The file object is used as a root for locating the sequence, while the
                     // sequence and FileGlobals are cloned. The clones are the pre-edit snapshots
                     // that undo restores.
-                    PropertyObject sequenceBeforeEdit = sequence.SequenceFile.AsPropertyObject();
+                    PropertyObject sequenceFile = sequence.SequenceFile.AsPropertyObject();
                     PropertyObject sequenceObjectBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequence as PropertyObject);
-                    PropertyObject fileGlobalsBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequenceBeforeEdit.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0));
+                    PropertyObject fileGlobalsBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequenceFile.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0));
                     // The undo control is tied to the first selected item in the panel, so undo
                     // returns the user to this cell.
                     IUndoControl undoControl = new PropertyPanelCellUndoControl(mParametersControl.PropertyPanelControl, mParametersControl.PropertyPanelControl.FirstSelectedItem, 3, "CMD");
@@ -411,8 +411,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                         // The command is only built when some variable action happened. It carries
                         // before and after snapshots of both the sequence and FileGlobals, and an
                         // after value may still be null if that container was not touched.
-                        ExecuteSweepUndoRedoCommand sweepUndoRedoCommand = new ExecuteSweepUndoRedoCommand(sequenceBeforeEdit,
-                                                                                                            sequence.AsPropertyObject().GetLocation(sequenceBeforeEdit),
+                        ExecuteSweepUndoRedoCommand sweepUndoRedoCommand = new ExecuteSweepUndoRedoCommand(sequenceFile,
+                                                                                                            sequence.AsPropertyObject().GetLocation(sequenceFile),
                                                                                                             sequenceObjectBeforeEdit, sequenceAfterEdit, fileGlobalsBeforeEdit, fileGlobalsAfterEdit, mParametersControl);
                         COMException comException;
                         // COM errors are caught and shown to the user, and the edit still ends

@@ -385,7 +385,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 if (parametersAdded)
 				{
 					// For the undo item we need actual results of the user's modifications, get them here.
-					PropertyObject stepAfterEdit, sequenceAfterEdit;
+					PropertyObject sequenceOrStepBeforeEdit, sequenceOrStepAfterEdit;
 					PropertyObject fileglobalsAfterEditCopy = null;
 					string propertyObjectLocationLookupString;
 					// When file globals are unchanged, only the sequence is captured after the
@@ -395,20 +395,20 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 					if (!parameterDialog.FileGlobalsUpdated)
 					{
 						propertyObjectLocationLookupString = sequence.AsPropertyObject().GetLocation(fileglobalsAfterEdit);
-						stepAfterEdit = sequenceBeforeEdit;
-						sequenceAfterEdit = PropertySpecifierBase.ClonePropertyObject(sequence.AsPropertyObject());
+						sequenceOrStepBeforeEdit = sequenceBeforeEdit;
+						sequenceOrStepAfterEdit = PropertySpecifierBase.ClonePropertyObject(sequence.AsPropertyObject());
 					}
 					else
 					{
 						fileglobalsAfterEditCopy = PropertySpecifierBase.ClonePropertyObject(fileglobalsAfterEdit.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0));
 						propertyObjectLocationLookupString =  step.AsPropertyObject().GetLocation(fileglobalsAfterEdit);
-						stepAfterEdit = stepBeforeEdit;
-						sequenceAfterEdit = PropertySpecifierBase.ClonePropertyObject(step.AsPropertyObject());
+						sequenceOrStepBeforeEdit = stepBeforeEdit;
+						sequenceOrStepAfterEdit = PropertySpecifierBase.ClonePropertyObject(step.AsPropertyObject());
 					}
 					// The undo command gets the before and after objects. Executing it through the
 					// EditManager registers it for undo and shows any COM error instead of
 					// throwing it.
-					ExecuteSweepUndoRedoCommand undoCommand = new ExecuteSweepUndoRedoCommand(fileglobalsAfterEdit, propertyObjectLocationLookupString, stepAfterEdit, sequenceAfterEdit, fileglobalsBeforeEdit, fileglobalsAfterEditCopy, this);
+					ExecuteSweepUndoRedoCommand undoCommand = new ExecuteSweepUndoRedoCommand(fileglobalsAfterEdit, propertyObjectLocationLookupString, sequenceOrStepBeforeEdit, sequenceOrStepAfterEdit, fileglobalsBeforeEdit, fileglobalsAfterEditCopy, this);
 					COMException commandException;
 					StepSettingsPanel.SelectedSteps.EditManager.ExecuteCommand(undoCommand, COMExceptionHandlingOption.CatchAndDisplay, out commandException);
 
@@ -713,7 +713,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             Step step = stepSettingsPanel.SelectedSteps[0];
             Sequence sequence = step.Sequence;
             PropertyObject fileglobalsAfterEdit = sequence.SequenceFile.AsPropertyObject();
-            PropertyObject stepAfterEdit = null;
+            PropertyObject sequenceAfterEdit = null;
             PropertyObject fileglobalsAfterEditCopy = null;
             // Deleting variables and executing the undo command both happen inside one edit
             // session, so they are undone together.
@@ -726,11 +726,11 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             {
                 // After-edit copies are taken only for the scopes whose variables were replaced.
                 // The other scopes are passed as null.
-                stepAfterEdit = stepVariablesReplaced ? PropertySpecifierBase.ClonePropertyObject(sequence as PropertyObject) : null;
+                sequenceAfterEdit = stepVariablesReplaced ? PropertySpecifierBase.ClonePropertyObject(sequence as PropertyObject) : null;
                 fileglobalsAfterEditCopy = fileglobalsReplaced ? PropertySpecifierBase.ClonePropertyObject(fileglobalsAfterEdit.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0)) : null;
             }
             
-            ExecuteSweepUndoRedoCommand undoCommand = new ExecuteSweepUndoRedoCommand(fileglobalsAfterEdit, sequence.AsPropertyObject().GetLocation(fileglobalsAfterEdit), sequenceBeforeEdit, stepAfterEdit, fileFlobalsBeforeEdit, fileglobalsAfterEditCopy, mParameterControl);
+            ExecuteSweepUndoRedoCommand undoCommand = new ExecuteSweepUndoRedoCommand(fileglobalsAfterEdit, sequence.AsPropertyObject().GetLocation(fileglobalsAfterEdit), sequenceBeforeEdit, sequenceAfterEdit, fileFlobalsBeforeEdit, fileglobalsAfterEditCopy, mParameterControl);
             COMException commandException;
             stepSettingsPanel.SelectedSteps.EditManager.ExecuteCommand(undoCommand, COMExceptionHandlingOption.CatchAndDisplay, out commandException);
             stepSettingsPanel.SelectedSteps.EditManager.EndEdit();
