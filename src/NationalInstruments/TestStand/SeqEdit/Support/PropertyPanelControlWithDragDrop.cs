@@ -166,20 +166,20 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 PropertyObject[] dragData = SetDragDataObject(mParentPanel.Engine, data, mDragDataObjectFormat);
 
                 List<int> insertIndices = new List<int>();
-                List<PropertyObject> docoList = new List<PropertyObject>();
+                List<PropertyObject> insertObjects = new List<PropertyObject>();
 
                 int Len = dragData.Length;
                 for (int i = 0; i < Len; ++i)
                 {
                     insertIndices.Add(i + insertionIndex);
-                    docoList.Add(dragData[i]);
+                    insertObjects.Add(dragData[i]);
                 }
 
                 /// Do a Step Properties edit.
                 PropertyPanelRowUndoControl undoControl = new PropertyPanelRowUndoControl(this, SelectedRows.CreateOrderedIndexList(), description);
 
                 ModifyingMethodInvoker specifierInvoker = mParentPanel.StepSettingsPanel.SelectedSteps.GetModifyingMethodInvoker(mInsertSpecifier);
-                specifierInvoker.Invoke(undoControl, new object[] { insertIndices, docoList });
+                specifierInvoker.Invoke(undoControl, new object[] { insertIndices, insertObjects });
 
                 // We need to refresh the panel because the GetCollectionNumItems may have changed.
                 mParametersPanelManager.Refresh();
