@@ -343,9 +343,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     stream.WriteRecordPrototype(prototype, ""); 
                 }
 
-                InputRecordStream realsource = recordSource;
                 DialogResult result;
-                using (SweepLoopExportParameterValuesDialog dialog = new SweepLoopExportParameterValuesDialog(maxRows, numLimit, realsource, recordSink, prototype, mTranslator))
+                using (SweepLoopExportParameterValuesDialog dialog = new SweepLoopExportParameterValuesDialog(maxRows, numLimit, recordSource, recordSink, prototype, mTranslator))
                 {
                     result = dialog.ShowDialog(this.mControl);
                 }
