@@ -14,7 +14,6 @@ using System.IO;
 using System.Linq;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTabControl;
-using SysDiag = System.Drawing;
 using System.Windows.Forms;
 using Win32Interop;
 using CancelEventArgs = System.ComponentModel.CancelEventArgs;
