@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using NationalInstruments.TestStand.Interop.API;
 using NationalInstruments.TestStand.TSUtils;
 
-using EditContext = NationalInstruments.TestStand.Interop.API.SequenceContext;
-
 namespace NationalInstruments.TestStand.SeqEdit.Support
 {
     
@@ -33,7 +31,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         private ITranslator Translator => mTranslator;
 
-        private EditContext SequenceContext => mControl.StepSettingsPanel.SelectedSteps.EditManager.EditContext;
+        private SequenceContext SequenceContext => mControl.StepSettingsPanel.SelectedSteps.EditManager.EditContext;
 
         public SweepLoopGenerateParameterValuesDialog()
         {
