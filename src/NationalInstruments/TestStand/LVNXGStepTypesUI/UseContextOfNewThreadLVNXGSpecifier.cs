@@ -51,9 +51,9 @@ namespace NationalInstruments.TestStand.LVNXGStepTypesUI
 			PropertyObject stepPropertyObject = stepObject as PropertyObject;
 			if (GetAttributeProperty(stepPropertyObject.GetPropertyObject("GVIModule", 0)) != null)
 				return IsPropertyEditable(stepObject);
-			// With no attribute yet, editability follows flag bit 1 of GVIModule: the value is
-			// editable only while that bit is clear.
-			return (stepPropertyObject.GetPropertyObject("GVIModule", 0).GetFlags("", 0) & 1) == 0;
+			// With no attribute yet, editability follows the PropFlags_ReadOnly flag of GVIModule: the
+			// value is editable only while that flag is clear.
+			return (stepPropertyObject.GetPropertyObject("GVIModule", 0).GetFlags("", 0) & PropertyFlags.PropFlags_ReadOnly) == 0;
 		}
 
 		public void SetValue(object stepObject, object newValue)

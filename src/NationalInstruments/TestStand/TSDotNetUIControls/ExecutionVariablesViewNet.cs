@@ -445,12 +445,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         public override bool GetIsEditable(bool excludeFlags, bool excludeAliases)
         {
             PropertyObject[] props = { PropertyObject };
-            // Every condition must hold for the item to be editable. Flag bit 0x1 blocks editing
+            // Every condition must hold for the item to be editable. PropFlags_ReadOnly blocks editing
             // unless excludeFlags is set, and aliases block it unless excludeAliases is set.
             // StationGlobals can be edited only while no executions are running, and the current
             // user needs the EditRuntimeVariables privilege.
             if (!IsInsertionLine &&
-                (excludeFlags || (PropertyObject.GetFlags("", 0) & 0x1) == 0) &&
+                (excludeFlags || (PropertyObject.GetFlags("", 0) & PropertyFlags.PropFlags_ReadOnly) == 0) &&
                 !IsGroupName && VariablesViewControl.OnCanEditFile(new EditingFileEventArgs(this, EditKinds.EditKind_Border, props)) &&
                 !IsShared &&
                 (excludeAliases || !IsAliasOrAliasArrayElement) &&

@@ -437,8 +437,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		internal static bool IsHidden(PropertyObject obj)
 		{
-			// Bit 8 of the property flags marks a hidden property.
-			return (obj.GetFlags("", 0) & 8) != 0;
+			// The PropFlags_Hidden bit of the property flags marks a hidden property.
+			return (obj.GetFlags("", 0) & PropertyFlags.PropFlags_Hidden) != 0;
 		}
 
 		internal static bool IsEmptyExpressionAllowed(PropertyObject settings)
