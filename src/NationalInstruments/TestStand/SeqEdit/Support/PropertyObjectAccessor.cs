@@ -847,19 +847,19 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         {
             PropertyObject po1 = element1 as PropertyObject;
             PropertyObject po2 = element2 as PropertyObject;
+            bool isObject1;
             bool isArray1;
-            bool isReference1;
             string elementTypeAsString1;
-            PropertyValueTypes type1 = po1.GetType(string.Empty, 0, out isArray1, out isReference1, out elementTypeAsString1);
+            PropertyValueTypes type1 = po1.GetType(string.Empty, 0, out isObject1, out isArray1, out elementTypeAsString1);
 
+            bool isObject2;
             bool isArray2;
-            bool isReference2;
             string elementTypeAsString2;
-            PropertyValueTypes type2 = po2.GetType(string.Empty, 0, out isArray2, out isReference2, out elementTypeAsString2);
+            PropertyValueTypes type2 = po2.GetType(string.Empty, 0, out isObject2, out isArray2, out elementTypeAsString2);
 
-            // Only the value type and reference status are compared; values, array status and
+            // Only the value type and array status are compared; values, the object flag and
             // element type names are not.
-            return type1 == type2 && isReference1 == isReference2;
+            return type1 == type2 && isArray1 == isArray2;
 
         }
 
