@@ -990,14 +990,14 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 					{
 						bool isArray;
 						bool isContainer;
-						string dims;
-						string refType;
-						int numDims;
+						string lowerBounds;
+						string upperBounds;
+						int numElements;
 						TestStand.PropertyValueTypes elemPropValType = TestStand.PropertyValueTypes.PropValType_Container;
 
 						TestStand.PropertyValueTypes propObjPropValType = MiscUtil.GetPropertyObjectType(PropertyObject, out isArray, out isContainer);
 						if (isArray)
-							PropertyObject.GetDimensions("", 0, out dims, out refType, out numDims, out elemPropValType);
+							PropertyObject.GetDimensions("", 0, out lowerBounds, out upperBounds, out numElements, out elemPropValType);
 
 						if ((VariablesViewNet.HasNumericFormat(propObjPropValType) && isContainer) || (isArray && VariablesViewNet.HasNumericFormat(elemPropValType)))
 							canEdit = IsEditable;
@@ -1021,14 +1021,14 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 					{
 						bool isArray;
 						bool isContainer;
-						string dims;
-						string refType;
-						int numDims;
+						string lowerBounds;
+						string upperBounds;
+						int numElements;
 						TestStand.PropertyValueTypes elemPropValType = TestStand.PropertyValueTypes.PropValType_Container;
 
 						TestStand.PropertyValueTypes propObjPropValType = MiscUtil.GetPropertyObjectType(PropertyObject, out isArray, out isContainer);
 						if (isArray)
-							PropertyObject.GetDimensions("", 0, out dims, out refType, out numDims, out elemPropValType);
+							PropertyObject.GetDimensions("", 0, out lowerBounds, out upperBounds, out numElements, out elemPropValType);
 
 						if ((propObjPropValType == TestStand.PropertyValueTypes.PropValType_Number && isContainer) ||
 							(isArray && elemPropValType == TestStand.PropertyValueTypes.PropValType_Number) ||
@@ -2416,17 +2416,17 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 			childIsArrayElement = false;
 			childIsReferencedObject = false;
 			numberOfDimensions = 0;
-			int numDims;
-			string indexIn;
-			string refType;
+			int numElements;
+			string lowerBounds;
+			string upperBounds;
 			TestStand.PropertyValueTypes elemType;
 			TestStand.PropertyValueTypes type = MiscUtil.GetPropertyObjectType(PropertyObject, out childIsArrayElement);
 			if (childIsArrayElement)
 			{
-				PropertyObject.GetDimensions("", 0, out indexIn, out refType, out numDims, out elemType);
-				// The dimension count is the number of '[' in the index text. For example,
-				// "[0..2][0..3]" gives 2.
-				foreach (char c in indexIn)
+				PropertyObject.GetDimensions("", 0, out lowerBounds, out upperBounds, out numElements, out elemType);
+				// The dimension count is the number of '[' in the lower bounds text. For example,
+				// "[0][0]" gives 2.
+				foreach (char c in lowerBounds)
 				{
 					if (c == '[')
 						numberOfDimensions++;
