@@ -709,7 +709,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
         public override bool SetStringValue(VariablesViewData data, string str, TIWValueArgs args)
         {
-            bool refreshNameColumn = false;
+            bool isValid = false;
             // Validate the new name first, then set it.
             PropertyObject step = null;
 			if (data.VariablesViewControl.NumberSelectedSteps > 1)
@@ -725,25 +725,25 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
 
 			// The selected item is validated first; on multi-step edits the same relative location
 			// in every selected step must also validate.
-			errorDesc = data.PropertyObject.ValidateNewName(str, data.IsArrayElement, out refreshNameColumn);
+			errorDesc = data.PropertyObject.ValidateNewName(str, data.IsArrayElement, out isValid);
 
-			if (step != null && refreshNameColumn)
+			if (step != null && isValid)
 			{
 				foreach(Step currentStep in data.VariablesViewControl.SelectedSteps)
 				{
 					// The location is relative to the enclosing step so it resolves to the
 					// matching property in each selected step.
 					string location = data.PropertyObject.GetLocation(step);
-					errorDesc = currentStep.GetPropertyObject(location, 0).ValidateNewName(str, data.IsArrayElement, out refreshNameColumn);
+					errorDesc = currentStep.GetPropertyObject(location, 0).ValidateNewName(str, data.IsArrayElement, out isValid);
 
 					// Validation stops at the first failing step, leaving errorDesc holding that
 					// step's message.
-					if(refreshNameColumn == false)
+					if(isValid == false)
 						break;
 				}
 			}
 
-			if(refreshNameColumn)
+			if(isValid)
             {
 				// Validation succeeded, attempt to set the name.
 				if (data.VariablesViewControl.OnEditingFile(new EditingFileEventArgs(data, EditKinds.kEditKind_ObjectName, data.VariablesViewControl.GetSelectedObjects())))

@@ -710,10 +710,10 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         {
             bool hasLocation = false;
             List<int> pathToLocation;
-            bool locationFound;
+            bool propertyIsHidden;
             for (int locationIndex = 0; locationIndex < locations.Count && !hasLocation; locationIndex++)
             {
-                if (Root.HasLocation(locations[locationIndex], out locationFound, out pathToLocation))
+                if (Root.HasLocation(locations[locationIndex], out propertyIsHidden, out pathToLocation))
                     hasLocation = true;
             }
             return hasLocation;
@@ -820,8 +820,8 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         public virtual bool GotoLocation(Location location, object locationDetails)
         {
             List<int> pathToLocation;
-            bool locationFound;
-            if (Root.HasLocation(location, out locationFound, out pathToLocation))
+            bool propertyIsHidden;
+            if (Root.HasLocation(location, out propertyIsHidden, out pathToLocation))
             {
                 VariablesViewLocationDetails details = locationDetails as VariablesViewLocationDetails;
                 // A path supplied in the details takes precedence over the one found by
@@ -900,7 +900,7 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
                 }
                 return true;
             }
-            return locationFound;
+            return propertyIsHidden;
         }
 
         /// <summary>
