@@ -410,7 +410,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             string newText = "";
             string textToBeReplaced = "";
             string lookupString = "";
-            object errorCode;
+            object found;
             // ReSharper disable once NotAccessedVariable
             PropertyObject propObj = null;
             int flags = 0;
@@ -506,12 +506,12 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                         if (isShared && match.TypeCategoryOfMatch == OBJECT_TYPE_CATEGORY)
                         {
                             errorOccurred = true;
-                            errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY, "REPLACE_FAILED_SHARED_ERR", System.Type.Missing, out errorCode);
+                            errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY, "REPLACE_FAILED_SHARED_ERR", System.Type.Missing, out found);
                         }
                         if ((flags & PROPERTY_FLAG_NOT_EDITABLE) != 0)
                         {
                             errorOccurred = true;
-                            errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY, "REPLACE_FAILED_NOT_EDITABLE", System.Type.Missing, out errorCode);
+                            errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY, "REPLACE_FAILED_NOT_EDITABLE", System.Type.Missing, out found);
                         }
 
                         if (matchType == MATCH_TEXT_PROPERTY_VALUE_STRING
@@ -530,14 +530,14 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                         {
                             errorOccurred = true;
                             errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY,
-                                "REPLACE_FAILED_SHARED_ERR", System.Type.Missing, out errorCode);
+                                "REPLACE_FAILED_SHARED_ERR", System.Type.Missing, out found);
                         }
 
                         if ((flags & PROPERTY_FLAG_COMMENT_NOT_EDITABLE) != 0)
                         {
                             errorOccurred = true;
                             errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY,
-                                "REPLACE_FAILED_COMMENT_NOT_EDITABLE", System.Type.Missing, out errorCode);
+                                "REPLACE_FAILED_COMMENT_NOT_EDITABLE", System.Type.Missing, out found);
                         }
 
                         if (!errorOccurred)
@@ -553,7 +553,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 {
                     errorOccurred = true;
                     errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY,
-                        "REPLACE_FAILED_BECAUSE_ERROR_ERR", System.Type.Missing, out errorCode);
+                        "REPLACE_FAILED_BECAUSE_ERROR_ERR", System.Type.Missing, out found);
                     string message = e.Message;
                     if (message == "")
                     {
@@ -570,7 +570,7 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
             {
                 errorOccurred = true;
                 errorMessage = engine.GetResourceString(ERROR_DESCRIPTION_CATEGORY,
-                    "REPLACE_FAILED_BECAUSE_EDITED_ERR", System.Type.Missing, out errorCode);
+                    "REPLACE_FAILED_BECAUSE_EDITED_ERR", System.Type.Missing, out found);
             }
 
             // Success is judged by errorOccurred, so a recorded error makes the call return false.
