@@ -136,8 +136,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			if (autoPropSettings == null)
 				return string.Empty;
-			object prev;
-			string evaluateErrStr = engine.GetResourceString("AUTO_PROPS_STEP_SETTINGS", "ERROR_EVALUATING_DISPLAY_NAME", string.Empty, out prev);
+			object found;
+			string evaluateErrStr = engine.GetResourceString("AUTO_PROPS_STEP_SETTINGS", "ERROR_EVALUATING_DISPLAY_NAME", string.Empty, out found);
 			return SafeEvaluateExpr(autoPropSettings.GetValString("DisplayName", 0), evaluateErrStr, engine);
 		}
 

@@ -825,10 +825,10 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		public static string Translate(string textToTranslate, string resourceCategory)
 		{
-			object resourceValue;
+			object found;
 			// textToTranslate is passed as the default, so a missing resource entry gives back the
 			// original text.
-			return sEngine.GetResourceString(resourceCategory, textToTranslate, textToTranslate, out resourceValue);
+			return sEngine.GetResourceString(resourceCategory, textToTranslate, textToTranslate, out found);
 		}
 
 		/// <summary>

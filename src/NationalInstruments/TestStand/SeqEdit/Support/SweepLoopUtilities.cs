@@ -142,8 +142,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         }
         private static string GetErrorWithLocation(SequenceContext sequenceContext, string location, string errorMessage)
         {
-            object id;
-            return sequenceContext.Engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, GetNameForLocation(location), string.Empty, out id) + ": " + errorMessage;
+            object found;
+            return sequenceContext.Engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, GetNameForLocation(location), string.Empty, out found) + ": " + errorMessage;
         }
         private static bool IsArrayOfEnums(PropertyObject property, string literalExpression, EvaluationTypes expectedTypes)
         {
@@ -678,7 +678,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 {
                     retVal.Clear();
                     generateErrorMessage = true;
-                    errorMessage = engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, "SELECT_SESSION_ERROR", string.Empty, out object resourceID2);
+                    errorMessage = engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, "SELECT_SESSION_ERROR", string.Empty, out object found);
                 }
 
                 // The session lookup compares the ID to the raw expression text, so it matches
@@ -696,7 +696,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     {
                         retVal.Clear();
                         generateErrorMessage = true;
-                        errorMessage = engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, "SELECT_SESSION_NOT_CONFIGURED_ERROR", string.Empty, out object resourceID3);
+                        errorMessage = engine.GetResourceString(ResourceDlls.SweepLoopStepTypeID, "SELECT_SESSION_NOT_CONFIGURED_ERROR", string.Empty, out object found);
                     }
                 }
             }
