@@ -309,12 +309,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             PropertyObject[] props = { data.PropertyObject };
             if (data.VariablesViewControl.OnEditingFile(new EditingFileEventArgs(data, EditKinds.EditKind_Other, props)))
             {
-                bool isRTTypeRefEntry;
-                bool isRTTypeRefElementType;
-                string rtRefTypeStr;
+                bool isObject;
+                bool isArray;
+                string typeName;
                 // Any type other than a numeric enum is treated as a boolean. The item value must
                 // be a boxed int here, and any nonzero value means true.
-                if (data.PropertyObject.GetType("", 0, out isRTTypeRefEntry, out isRTTypeRefElementType, out rtRefTypeStr) != PropertyValueTypes.kTSPropValueType_NumericEnum)
+                if (data.PropertyObject.GetType("", 0, out isObject, out isArray, out typeName) != PropertyValueTypes.kTSPropValueType_NumericEnum)
                 {
                     data.PropertyObject.SetValBoolean("", 0, ((int)itemValue) != 0);
                 }
@@ -445,12 +445,12 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         public override bool GetIsEditable(bool excludeFlags, bool excludeAliases)
         {
             PropertyObject[] props = { PropertyObject };
-            // Every condition must hold for the item to be editable. Flag bit 0x1 blocks editing
+            // Every condition must hold for the item to be editable. PropFlags_ReadOnly blocks editing
             // unless excludeFlags is set, and aliases block it unless excludeAliases is set.
             // StationGlobals can be edited only while no executions are running, and the current
             // user needs the EditRuntimeVariables privilege.
             if (!IsInsertionLine &&
-                (excludeFlags || (PropertyObject.GetFlags("", 0) & 0x1) == 0) &&
+                (excludeFlags || (PropertyObject.GetFlags("", 0) & PropertyFlags.PropFlags_ReadOnly) == 0) &&
                 !IsGroupName && VariablesViewControl.OnCanEditFile(new EditingFileEventArgs(this, EditKinds.EditKind_Border, props)) &&
                 !IsShared &&
                 (excludeAliases || !IsAliasOrAliasArrayElement) &&

@@ -136,8 +136,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		{
 			if (autoPropSettings == null)
 				return string.Empty;
-			object prev;
-			string evaluateErrStr = engine.GetResourceString("AUTO_PROPS_STEP_SETTINGS", "ERROR_EVALUATING_DISPLAY_NAME", string.Empty, out prev);
+			object found;
+			string evaluateErrStr = engine.GetResourceString("AUTO_PROPS_STEP_SETTINGS", "ERROR_EVALUATING_DISPLAY_NAME", string.Empty, out found);
 			return SafeEvaluateExpr(autoPropSettings.GetValString("DisplayName", 0), evaluateErrStr, engine);
 		}
 
@@ -234,9 +234,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 		internal static int GetImageIndex(PropertyObject prop)
 		{
 			int imageIndex = -1;
-			bool isArray, isContainerArray;
+			bool isObject, isContainerArray;
 			string elementTypeName;
-			PropertyValueTypes propType = prop.GetType("", 0, out isArray, out isContainerArray, out elementTypeName);
+			PropertyValueTypes propType = prop.GetType("", 0, out isObject, out isContainerArray, out elementTypeName);
 			PropertyRepresentations rep = prop.GetPropertyObject("", 0).Type.Representation;
 			switch (propType)
 			{
@@ -437,8 +437,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
 		internal static bool IsHidden(PropertyObject obj)
 		{
-			// Bit 8 of the property flags marks a hidden property.
-			return (obj.GetFlags("", 0) & 8) != 0;
+			// The PropFlags_Hidden bit of the property flags marks a hidden property.
+			return (obj.GetFlags("", 0) & PropertyFlags.PropFlags_Hidden) != 0;
 		}
 
 		internal static bool IsEmptyExpressionAllowed(PropertyObject settings)

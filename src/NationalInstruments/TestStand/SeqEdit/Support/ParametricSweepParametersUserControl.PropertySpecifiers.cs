@@ -37,13 +37,13 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 // the base binder's handling.
                 if (button.ButtonId == ElementId.kDgnButtonBase)
                 {
-                    string variableLocation;
+                    string dataType;
                     string variableExpression;
                     // Nothing is written and the error summary is not refreshed when the dialog is
                     // cancelled, because OpenSelectParameter then returns false.
-                    if (ParametricSweepValueExprCellBinder.OpenSelectParameter(mParentControl, propertySource, out variableLocation, out variableExpression))
+                    if (ParametricSweepValueExprCellBinder.OpenSelectParameter(mParentControl, propertySource, out dataType, out variableExpression))
                     {
-                        ParametricSweepValueExprCellBinder.SetSpecificationExpressionValues(mParentControl, variableLocation, variableExpression, SelectSessionToolTip);
+                        ParametricSweepValueExprCellBinder.SetSpecificationExpressionValues(mParentControl, dataType, variableExpression, SelectSessionToolTip);
                         // The summary is refreshed after the values are written so that it
                         // reflects the newly chosen session.
                         mParentControl.RefreshErrorSummary();
@@ -391,9 +391,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                     // The file object is used as a root for locating the sequence, while the
                     // sequence and FileGlobals are cloned. The clones are the pre-edit snapshots
                     // that undo restores.
-                    PropertyObject sequenceBeforeEdit = sequence.SequenceFile.AsPropertyObject();
+                    PropertyObject sequenceFile = sequence.SequenceFile.AsPropertyObject();
                     PropertyObject sequenceObjectBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequence as PropertyObject);
-                    PropertyObject fileGlobalsBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequenceBeforeEdit.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0));
+                    PropertyObject fileGlobalsBeforeEdit = PropertySpecifierBase.ClonePropertyObject(sequenceFile.GetPropertyObject(FILEGLOBAL_LOOKUP_STRING, 0));
                     // The undo control is tied to the first selected item in the panel, so undo
                     // returns the user to this cell.
                     IUndoControl undoControl = new PropertyPanelCellUndoControl(mParametersControl.PropertyPanelControl, mParametersControl.PropertyPanelControl.FirstSelectedItem, 3, "CMD");
@@ -411,8 +411,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                         // The command is only built when some variable action happened. It carries
                         // before and after snapshots of both the sequence and FileGlobals, and an
                         // after value may still be null if that container was not touched.
-                        ExecuteSweepUndoRedoCommand sweepUndoRedoCommand = new ExecuteSweepUndoRedoCommand(sequenceBeforeEdit,
-                                                                                                            sequence.AsPropertyObject().GetLocation(sequenceBeforeEdit),
+                        ExecuteSweepUndoRedoCommand sweepUndoRedoCommand = new ExecuteSweepUndoRedoCommand(sequenceFile,
+                                                                                                            sequence.AsPropertyObject().GetLocation(sequenceFile),
                                                                                                             sequenceObjectBeforeEdit, sequenceAfterEdit, fileGlobalsBeforeEdit, fileGlobalsAfterEdit, mParametersControl);
                         COMException comException;
                         // COM errors are caught and shown to the user, and the edit still ends
@@ -553,12 +553,12 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 string locationOfTheParameter = parameter.GetLocation(context.SequenceFile.AsPropertyObject());
 
                 VariableManipulationHelper variableManipulationHelper = new VariableManipulationHelper(context);
-                bool variableIsLockedByUser;
-                bool canSuggestChangingVariableType = variableManipulationHelper.CanChangeVariableType(parameter, locationOfTheParameter, out variableIsLockedByUser);
-                // A variable the user has locked produces a warning naming the expression (%1) and
+                bool referencePresent;
+                bool canSuggestChangingVariableType = variableManipulationHelper.CanChangeVariableType(parameter, locationOfTheParameter, out referencePresent);
+                // A variable with other references produces a warning naming the expression (%1) and
                 // the wanted type (%2). The result of CanChangeVariableType is still returned
                 // unchanged.
-                if (variableIsLockedByUser)
+                if (referencePresent)
                 {
                     string changeVariableTypeFailedMessage = parentControl.Translator.Translate("VARIABLE_TYPE_CHANGED_FAILED");
                     changeVariableTypeFailedMessage = changeVariableTypeFailedMessage.Replace("%1", VariableManipulationHelper.GetValueExpression(parameter));
