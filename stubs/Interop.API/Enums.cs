@@ -434,8 +434,8 @@ namespace NationalInstruments.TestStand.Interop.API
 		PropertyObjectFileType_UserInterface = 8,
 		kPropertyObjectFileType_NoSave = 9,
 		kPropertyObjectFileType_Workspace = 10,
-		// The editor's Python adapter settings name the adapter configuration file by its number. Its file is named
-		// by the member Mono's ToString gives (of the three, the one declared in the middle).
+		// The adapter configuration file is named by the member Mono's ToString gives (of the three, the one declared in
+		// the middle).
 		ConfigFileType = 11,
 		FileType_AdapterConfigFile = ConfigFileType,
 		PropObjFile_Config = ConfigFileType,
