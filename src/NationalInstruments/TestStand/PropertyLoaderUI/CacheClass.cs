@@ -337,7 +337,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     // merged expressions back to the real-name tree, so edits made in the union
                     // view are not lost. The check uses the view being left, because mSelectedView
                     // is not yet assigned the new value.
-                    PropertyObject expressions = mStepUnionRootPropertyObject.GetPropertyObject("Merged Properties.Expressions", 0).Clone(string.Empty, 671088640);
+                    PropertyObject expressions = mStepUnionRootPropertyObject.GetPropertyObject("Merged Properties.Expressions", 0).Clone(string.Empty, ClonePropertyOptionFlags);
 
                     // promote expressions from the copy made in Step union view
                     mRootPropertyObject.SetPropertyObject("Properties.Expressions", 0, expressions);
@@ -349,7 +349,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         // When leaving the real-name view, the expressions are cloned into the
                         // union tree, so both trees show the same expressions. The union tree may
                         // not exist yet, hence the null check.
-                        PropertyObject expressions = mRootPropertyObject.GetPropertyObject("Properties.Expressions", 0).Clone(string.Empty, 671088640);
+                        PropertyObject expressions = mRootPropertyObject.GetPropertyObject("Properties.Expressions", 0).Clone(string.Empty, ClonePropertyOptionFlags);
                         if (mStepUnionRootPropertyObject != null)
                         {
                             mStepUnionRootPropertyObject.SetPropertyObject("Merged Properties.Expressions", 0, expressions);
