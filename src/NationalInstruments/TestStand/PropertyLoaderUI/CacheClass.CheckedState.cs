@@ -291,8 +291,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             List<string> roots = GetPropertyObjectForStepViewLookUp(objectToBeUpdated.GetLocation(mStepUnionRootPropertyObject));
             if (roots != null)
             {
-                int num = roots.Count;
-                for (int i = 0; i < num; i++)
+                int rootCount = roots.Count;
+                for (int i = 0; i < rootCount; i++)
                 {
                     if (mRootPropertyObject.Exists(roots[i], 0))
                     {
@@ -331,8 +331,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             PropertyValueTypes valueType = objectToBeUpdated.Type.ValueType;
             if (valueType == PropertyValueTypes.PropertyValueTypeSubProperties)
             {
-                int num2 = objectToBeUpdated.GetNumSubProperties(string.Empty);
-                for (int j = 0; j < num2; j++)
+                int subPropertyCount = objectToBeUpdated.GetNumSubProperties(string.Empty);
+                for (int j = 0; j < subPropertyCount; j++)
                 {
                     PropertyObject nthSubProperty = objectToBeUpdated.GetNthSubProperty(string.Empty, j, 0);
                     UpdatedCheckedStateInternalForStepUnion(nthSubProperty, checkedState, updateGroupDetails, updateChild);
@@ -342,8 +342,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
             if (valueType == PropertyValueTypes.PropertyValueTypeArray)
             {
-                int num3 = objectToBeUpdated.GetNumElements();
-                for (int k = 0; k < num3; k++)
+                int elementCount = objectToBeUpdated.GetNumElements();
+                for (int k = 0; k < elementCount; k++)
                 {
                     var propertyObject = objectToBeUpdated.GetPropertyObjectByOffset(k, 0);
                     UpdatedCheckedStateInternalForStepUnion(propertyObject, checkedState, updateGroupDetails, updateChild);
@@ -363,8 +363,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             {
                 if (objectToBeUpdated.Type.ValueType == PropertyValueTypes.PropertyValueTypeArray)
                 {
-                    int num = objectToBeUpdated.GetNumElements();
-                    for (int i = 0; i < num; i++)
+                    int elementCount = objectToBeUpdated.GetNumElements();
+                    for (int i = 0; i < elementCount; i++)
                     {
                         PropertyObject propertyObject = objectToBeUpdated.GetPropertyObjectByOffset(i, 0);
                         UpdateCheckedStateInternalForAlias(propertyObject, checkedState, updateGroupDetails, updateChild);
@@ -372,8 +372,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 }
                 else
                 {
-                    int num2 = objectToBeUpdated.GetNumSubProperties(string.Empty);
-                    for (int j = 0; j < num2; j++)
+                    int subPropertyCount = objectToBeUpdated.GetNumSubProperties(string.Empty);
+                    for (int j = 0; j < subPropertyCount; j++)
                     {
                         PropertyObject nthSubProperty = objectToBeUpdated.GetNthSubProperty(string.Empty, j, 0);
                         UpdateCheckedStateInternalForAlias(nthSubProperty, checkedState, updateGroupDetails, updateChild);
@@ -780,8 +780,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     List<string> roots = GetPropertyObjectForStepViewLookUp(propertyObject.GetLocation(mStepUnionRootPropertyObject));
                     if (roots != null)
                     {
-                        int num = roots.Count;
-                        for (int i = 0; i < num; i++)
+                        int rootCount = roots.Count;
+                        for (int i = 0; i < rootCount; i++)
                         {
                             if (mRootPropertyObject.Exists(roots[i], 0))
                             {

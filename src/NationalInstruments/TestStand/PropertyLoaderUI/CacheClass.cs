@@ -1213,8 +1213,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         sequences.Add(mSequenceContext.SequenceFile.GetSequenceByName(sequenceName));
                     }
                 }
-                int count2 = sequences.Count;
-                for (int index = 0; index < count2 && !exists; index++)
+                int sequenceCount = sequences.Count;
+                for (int index = 0; index < sequenceCount && !exists; index++)
                 {
                     Sequence sequence = sequences[index];
                     if (category == PropertySelectorCategory.SequenceAttributes)
@@ -1244,8 +1244,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         StepGroups[] grouping = new StepGroups[] { StepGroups.StepGroup_Setup, StepGroups.StepGroup_Main, StepGroups.StepGroup_Cleanup };
                         foreach (StepGroups group in grouping)
                         {
-                            int count3 = sequence.GetNumSteps(group);
-                            for (int i = 0; i < count3; i++)
+                            int stepCount = sequence.GetNumSteps(group);
+                            for (int i = 0; i < stepCount; i++)
                             {
                                 Step step = sequence.GetStep(i, group);
                                 // An empty step id matches every step in the Setup, Main and
@@ -1261,10 +1261,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                                 }
                             }
                         }
-                        int count4 = steps.Count;
-                        for (int index2 = 0; index2 < count4 && !exists; index2++)
+                        int matchingStepCount = steps.Count;
+                        for (int stepIndex = 0; stepIndex < matchingStepCount && !exists; stepIndex++)
                         {
-                            if (steps[index2].AsPropertyObject().Exists(lookup, 0))
+                            if (steps[stepIndex].AsPropertyObject().Exists(lookup, 0))
                             {
                                 exists = true;
                             }
