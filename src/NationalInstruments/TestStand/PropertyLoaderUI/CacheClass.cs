@@ -1074,14 +1074,14 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
             errorMessage = CheckForCacheEntriesNotPresentInPropertyTree(true);
 
-            string modelesMessage = GetErrorMessageForMissingAliasProperties();
-            if (!string.IsNullOrEmpty(modelesMessage))
+            string missingAliasMessage = GetErrorMessageForMissingAliasProperties();
+            if (!string.IsNullOrEmpty(missingAliasMessage))
             {
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     errorMessage = errorMessage + Environment.NewLine;
                 }
-                errorMessage = errorMessage + modelesMessage;
+                errorMessage = errorMessage + missingAliasMessage;
             }
 
             string duplicateMessage;
