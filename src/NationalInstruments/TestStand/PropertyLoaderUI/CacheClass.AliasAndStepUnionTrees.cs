@@ -308,13 +308,13 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
             // shift indices still to be visited.
             for (int k = aliasRefStep.AsPropertyObject().GetNumSubProperties("") - 1; k >= 0; k--)
             {
-                PropertyObject p1 = aliasRefStep.AsPropertyObject().GetNthSubProperty("", k, 0);
-                int stepSubFlag = p1.GetFlags("", 0);
+                PropertyObject stepSubProperty = aliasRefStep.AsPropertyObject().GetNthSubProperty("", k, 0);
+                int stepSubFlag = stepSubProperty.GetFlags("", 0);
                 if ((stepSubFlag & LocalPropertyFlag) != 0)
                 {
-                    p1.SetFlags("", 0, stepSubFlag & ~LocalPropertyFlag);
+                    stepSubProperty.SetFlags("", 0, stepSubFlag & ~LocalPropertyFlag);
                 }
-                if (!p1.Name.Equals("TS"))
+                if (!stepSubProperty.Name.Equals("TS"))
                 {
                     aliasRefStep.AsPropertyObject().DeleteNthSubProperty("", k, 0x400000);
                 }
