@@ -337,7 +337,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                     // merged expressions back to the real-name tree, so edits made in the union
                     // view are not lost. The check uses the view being left, because mSelectedView
                     // is not yet assigned the new value.
-                    PropertyObject expressions = mStepUnionRootPropertyObject.GetPropertyObject("Merged Properties.Expressions", 0).Clone(string.Empty, 671088640);
+                    PropertyObject expressions = mStepUnionRootPropertyObject.GetPropertyObject("Merged Properties.Expressions", 0).Clone(string.Empty, ClonePropertyOptionFlags);
 
                     // promote expressions from the copy made in Step union view
                     mRootPropertyObject.SetPropertyObject("Properties.Expressions", 0, expressions);
@@ -349,7 +349,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         // When leaving the real-name view, the expressions are cloned into the
                         // union tree, so both trees show the same expressions. The union tree may
                         // not exist yet, hence the null check.
-                        PropertyObject expressions = mRootPropertyObject.GetPropertyObject("Properties.Expressions", 0).Clone(string.Empty, 671088640);
+                        PropertyObject expressions = mRootPropertyObject.GetPropertyObject("Properties.Expressions", 0).Clone(string.Empty, ClonePropertyOptionFlags);
                         if (mStepUnionRootPropertyObject != null)
                         {
                             mStepUnionRootPropertyObject.SetPropertyObject("Merged Properties.Expressions", 0, expressions);
@@ -1074,14 +1074,14 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
             errorMessage = CheckForCacheEntriesNotPresentInPropertyTree(true);
 
-            string modelesMessage = GetErrorMessageForMissingAliasProperties();
-            if (!string.IsNullOrEmpty(modelesMessage))
+            string missingAliasMessage = GetErrorMessageForMissingAliasProperties();
+            if (!string.IsNullOrEmpty(missingAliasMessage))
             {
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     errorMessage = errorMessage + Environment.NewLine;
                 }
-                errorMessage = errorMessage + modelesMessage;
+                errorMessage = errorMessage + missingAliasMessage;
             }
 
             string duplicateMessage;
@@ -1213,8 +1213,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         sequences.Add(mSequenceContext.SequenceFile.GetSequenceByName(sequenceName));
                     }
                 }
-                int count2 = sequences.Count;
-                for (int index = 0; index < count2 && !exists; index++)
+                int sequenceCount = sequences.Count;
+                for (int index = 0; index < sequenceCount && !exists; index++)
                 {
                     Sequence sequence = sequences[index];
                     if (category == PropertySelectorCategory.SequenceAttributes)
@@ -1244,8 +1244,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                         StepGroups[] grouping = new StepGroups[] { StepGroups.StepGroup_Setup, StepGroups.StepGroup_Main, StepGroups.StepGroup_Cleanup };
                         foreach (StepGroups group in grouping)
                         {
-                            int count3 = sequence.GetNumSteps(group);
-                            for (int i = 0; i < count3; i++)
+                            int stepCount = sequence.GetNumSteps(group);
+                            for (int i = 0; i < stepCount; i++)
                             {
                                 Step step = sequence.GetStep(i, group);
                                 // An empty step id matches every step in the Setup, Main and
@@ -1261,10 +1261,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                                 }
                             }
                         }
-                        int count4 = steps.Count;
-                        for (int index2 = 0; index2 < count4 && !exists; index2++)
+                        int matchingStepCount = steps.Count;
+                        for (int stepIndex = 0; stepIndex < matchingStepCount && !exists; stepIndex++)
                         {
-                            if (steps[index2].AsPropertyObject().Exists(lookup, 0))
+                            if (steps[stepIndex].AsPropertyObject().Exists(lookup, 0))
                             {
                                 exists = true;
                             }
