@@ -16,7 +16,7 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 	partial class CacheClass : ICache
 	{
 		/// <summary>
-		/// Passed as the option flags of every Clone call in this file, so all copies placed in the
+		/// Passed as the option flags of the Clone calls that fill the cache tree, so all copies placed in the
 		/// cache tree are made the same way.
 		/// </summary>
 		private const int ClonePropertyOptionFlags = 671088640;
