@@ -473,15 +473,15 @@ namespace AnalyzerUI
                     string dotNetClass = (string)item.Value;
 
                     DotNetAdapter dotNetAdapter = (DotNetAdapter)Utilities.Engine.GetAdapterByKeyName("DotNet Adapter");
-                    dotNetAdapter.GetMemberNames(DotNetModuleAssemblyLocations.dotNetModuleAssemblyLocAll, assemblyPath, dotNetClass, (int)DotNetMemberSelectorFlags.dotNetMembersPublic, out string[] memberDisplayNames, out string[] memberNames);
+                    dotNetAdapter.GetMemberNames(DotNetModuleAssemblyLocations.dotNetModuleAssemblyLocAll, assemblyPath, dotNetClass, (int)DotNetMemberSelectorFlags.dotNetMembersPublic, out string[] memberSignatures, out string[] memberDisplayNames);
 
                     // gather the method descriptions to include
                     var methodInfos = new System.Collections.Generic.List<MethodInfo>();
-                    for (int i = 0; i < memberDisplayNames.GetLength(0); ++i)
+                    for (int i = 0; i < memberSignatures.GetLength(0); ++i)
                     {
-                        if (ShouldIncludeMember(dotNetClass, memberDisplayNames[i], out string methodName))
+                        if (ShouldIncludeMember(dotNetClass, memberSignatures[i], out string methodName))
                         {
-                            var methodInfo = new MethodInfo(memberNames[i], memberDisplayNames[i], methodName);
+                            var methodInfo = new MethodInfo(memberDisplayNames[i], memberSignatures[i], methodName);
                             // Overloads share a name. When a second "Run" arrives, every "Run"
                             // entry, including the first one already added, is marked as a
                             // duplicate. They then show their full display name instead of just
