@@ -43,7 +43,7 @@ namespace NationalInstruments.TestStand.Interop.AdapterAPI
 	{
 		void CacheAssemblyInfo(DotNetModuleAssemblyLocations location, string assembly);
 		void GetClassNames(DotNetModuleAssemblyLocations location, string assembly, int flags, out string[] classNames, out string[] displayNames);
-		void GetMemberNames(DotNetModuleAssemblyLocations location, string assembly, string className, int flags, out string[] displayNames, out string[] memberNames);
+		void GetMemberNames(DotNetModuleAssemblyLocations location, string assembly, string className, int flags, out string[] signatures, out string[] displayNames);
 		bool IsClassValid(DotNetModuleAssemblyLocations location, string assembly, string className);
 		string[] GetGACAssemblyStrongNames();
 		bool GetStructurePassingEnabled(PropertyObject typeDefinition);
