@@ -134,9 +134,9 @@ namespace AnalyzerUI.RuleEditor
 					// A file is editable only if it is writable on disk and is either the custom
 					// file or built-in editing is on. Unlike IsRulesFileEditable, this treats the
 					// semiconductor file like the built-in file.
-					bool flag = TSPath.FileIsReadOnly(mRulesFile.Path);
-					bool flag2 = mRulesFile == Utilities.Analyzer.CustomRulesFile;
-					return !flag && (flag2 || Utilities.EnableEditingBuiltinItems);
+					bool isReadOnly = TSPath.FileIsReadOnly(mRulesFile.Path);
+					bool isCustomFile = mRulesFile == Utilities.Analyzer.CustomRulesFile;
+					return !isReadOnly && (isCustomFile || Utilities.EnableEditingBuiltinItems);
 				}
 			}
 
@@ -229,8 +229,8 @@ namespace AnalyzerUI.RuleEditor
 			public override void QueryDragEffect(DragEventArgs drgEvent)
 			{
 				// A row cannot be the drop target of a drag that includes that row itself.
-				bool flag = FileRowData.CanDrop && !DragonHelper.IsDraggingRow(this);
-				drgEvent.Effect = flag ? DragDropEffects.Move : DragDropEffects.None;
+				bool canDropHere = FileRowData.CanDrop && !DragonHelper.IsDraggingRow(this);
+				drgEvent.Effect = canDropHere ? DragDropEffects.Move : DragDropEffects.None;
 			}
 
 			public override InsertionType GetInsertionPolicy(InsertionAttributes insertAttr)
@@ -501,7 +501,7 @@ namespace AnalyzerUI.RuleEditor
 				string text = null;
 				// Plain display shows the localized or display text. Tooltips show the raw stored
 				// value.
-				bool flag = args.ValueContext != ValueContext.ToolTipValue;
+				bool showDisplayText = args.ValueContext != ValueContext.ToolTipValue;
 				switch (args.ColumnID)
 				{
 					case 1:
@@ -516,13 +516,13 @@ namespace AnalyzerUI.RuleEditor
 						}
 						break;
 					case 2:
-						text = (flag ? mRule.DisplayName : mRule.Name);
+						text = (showDisplayText ? mRule.DisplayName : mRule.Name);
 						break;
 					case 3:
-						text = (flag ? Utilities.GetRuleCategoriesString(mRule.Category) : mRule.Category);
+						text = (showDisplayText ? Utilities.GetRuleCategoriesString(mRule.Category) : mRule.Category);
 						break;
 					case 5:
-						text = (flag ? mRule.GetDisplayDescription(null) : mRule.Description);
+						text = (showDisplayText ? mRule.GetDisplayDescription(null) : mRule.Description);
 						break;
 					case 4:
 						text = Utilities.GetSeverityString(mRule.Severity);
@@ -606,14 +606,14 @@ namespace AnalyzerUI.RuleEditor
 			/// </summary>
 			private static string GetUniqueRuleId(string baseId)
 			{
-				string text = baseId;
-				int num = 1;
-				while (!IsRuleIdUnique(text))
+				string ruleId = baseId;
+				int suffixNumber = 1;
+				while (!IsRuleIdUnique(ruleId))
 				{
-					text = baseId + "_" + MiscUtil.IntToString(num, true);
-					num++;
+					ruleId = baseId + "_" + MiscUtil.IntToString(suffixNumber, true);
+					suffixNumber++;
 				}
-				return text;
+				return ruleId;
 			}
 
 			/// <summary>
@@ -623,7 +623,7 @@ namespace AnalyzerUI.RuleEditor
 			/// </summary>
 			public static string GetUniqueRuleId()
 			{
-				string text = null;
+				string registryCompanyName = null;
 				string testStandLocalMachineRegistryKeyName = MiscUtil.GetTestStandLocalMachineRegistryKeyName(Utilities.Engine);
 				if (testStandLocalMachineRegistryKeyName != null)
 				{
@@ -631,23 +631,23 @@ namespace AnalyzerUI.RuleEditor
 					{
 						if (registryKey != null)
 						{
-							using (RegistryKey registryKey2 = registryKey.OpenSubKey("User Info"))
+							using (RegistryKey userInfoKey = registryKey.OpenSubKey("User Info"))
 							{
-								if (registryKey2 != null)
+								if (userInfoKey != null)
 								{
-									text = (registryKey2.GetValue("Company Name") as string);
+									registryCompanyName = (userInfoKey.GetValue("Company Name") as string);
 								}
 							}
 						}
 					}
 				}
-				string companyName = (!string.IsNullOrEmpty(text)) ? text : LocalizeString("COMPANY_NAME");
+				string companyName = (!string.IsNullOrEmpty(registryCompanyName)) ? registryCompanyName : LocalizeString("COMPANY_NAME");
 				return GetUniqueRuleId(LocalizeString("NEW_RULE_ID").Replace("%1", companyName));
 			}
 
 			public IList<Rule> CopyItems(IList<Rule> items, bool forPaste)
 			{
-				List<Rule> list = new List<Rule>();
+				List<Rule> copies = new List<Rule>();
 				foreach (Rule item in items)
 				{
 					Rule rule = item.Clone();
@@ -658,9 +658,9 @@ namespace AnalyzerUI.RuleEditor
 						// against the rules loaded at that moment.
 						rule.Id = GetUniqueRuleId(rule.Id);
 					}
-					list.Add(rule);
+					copies.Add(rule);
 				}
-				return list;
+				return copies;
 			}
 
 			public void InsertItems(RulesFile rulesFile, int insertIndex, IList<Rule> items)
@@ -674,9 +674,9 @@ namespace AnalyzerUI.RuleEditor
 						item.IsBuiltin = false;
 					}
 				}
-				foreach (Rule item2 in items)
+				foreach (Rule item in items)
 				{
-					rulesFile.Rules.Insert(insertIndex++, item2);
+					rulesFile.Rules.Insert(insertIndex++, item);
 				}
 				rulesFile.IsModified = true;
 			}
@@ -838,8 +838,8 @@ namespace AnalyzerUI.RuleEditor
 						break;
 					case 3:
 						{
-							string separator2 = (args.ValueContext == ValueContext.ToolTipValue) ? "\n" : ", ";
-							text = RuleModuleScopeTypesUtilities.GetTypeListText(mRuleModule, separator2);
+							string separator = (args.ValueContext == ValueContext.ToolTipValue) ? "\n" : ", ";
+							text = RuleModuleScopeTypesUtilities.GetTypeListText(mRuleModule, separator);
 							break;
 						}
 					case 2:
@@ -850,8 +850,8 @@ namespace AnalyzerUI.RuleEditor
 						}
 					case 4:
 						{
-							string separator3 = (args.ValueContext == ValueContext.ToolTipValue) ? "\n" : ", ";
-							text = RuleModuleScopeTransitionsUtilities.GetTransitionsText(mRuleModule, separator3);
+							string separator = (args.ValueContext == ValueContext.ToolTipValue) ? "\n" : ", ";
+							text = RuleModuleScopeTransitionsUtilities.GetTransitionsText(mRuleModule, separator);
 							break;
 						}
 				}
@@ -922,12 +922,12 @@ namespace AnalyzerUI.RuleEditor
 
 			public IList<RuleModule> CopyItems(IList<RuleModule> items, bool forPaste)
 			{
-				List<RuleModule> list = new List<RuleModule>();
+				List<RuleModule> copies = new List<RuleModule>();
 				foreach (RuleModule item in items)
 				{
-					list.Add(item.Clone());
+					copies.Add(item.Clone());
 				}
-				return list;
+				return copies;
 			}
 
 			public void InsertItems(RulesFile rulesFile, int insertIndex, IList<RuleModule> items)
@@ -939,9 +939,9 @@ namespace AnalyzerUI.RuleEditor
 						item.IsBuiltin = false;
 					}
 				}
-				foreach (RuleModule item2 in items)
+				foreach (RuleModule item in items)
 				{
-					rulesFile.RuleModules.Insert(insertIndex++, item2);
+					rulesFile.RuleModules.Insert(insertIndex++, item);
 				}
 				rulesFile.IsModified = true;
 			}
@@ -1045,9 +1045,9 @@ namespace AnalyzerUI.RuleEditor
 				DragonDragDropData currentDragDropData = mCurrentDragDropData;
 				Point point = mDragon.PointToClient(new Point(e.X, e.Y));
 				int row = mDragon.GetRowFromPoint(point);
-				int num;
-				RulesFile dropLocation = GetDropLocation(row, out num);
-				IList<T> selectedItems = MoveItems(currentDragDropData.DraggedRows, dropLocation, num);
+				int insertIndex;
+				RulesFile dropLocation = GetDropLocation(row, out insertIndex);
+				IList<T> selectedItems = MoveItems(currentDragDropData.DraggedRows, dropLocation, insertIndex);
 				RefreshDragon();
 				SelectItems(selectedItems);
 			}
@@ -1127,13 +1127,13 @@ namespace AnalyzerUI.RuleEditor
 			private RulesFile GetInsertOrDropLocation(int insertionRow, bool forDrop, out int insertIndex)
 			{
 				BaseDragonRowData baseDragonRowData = mDragon.GetRowData(insertionRow) as BaseDragonRowData;
-				bool flag = baseDragonRowData is InsertItemDragonRowData<T>;
+				bool isNewItemRow = baseDragonRowData is InsertItemDragonRowData<T>;
 				int index = baseDragonRowData.GetIndex();
 				// A file row inserts at the top (index 0). An item row inserts after itself for
 				// Insert or Paste, but at its own index when dropping, so a drop lands above the
 				// target row. The trailing "new item" row uses its own index, which equals the
 				// item count, so it appends.
-				insertIndex = ((!(baseDragonRowData is FileDragonRowData)) ? ((flag || forDrop) ? index : (index + 1)) : 0);
+				insertIndex = ((!(baseDragonRowData is FileDragonRowData)) ? ((isNewItemRow || forDrop) ? index : (index + 1)) : 0);
 				return baseDragonRowData.RulesFile;
 			}
 
@@ -1202,46 +1202,46 @@ namespace AnalyzerUI.RuleEditor
 			/// </summary>
 			private IList<T> MoveItems(IList<DragonRowData<T>> selectedRows, RulesFile rulesFile, int insertIndex)
 			{
-				IList<T> list = new List<T>();
-				for (int num = selectedRows.Count - 1; num >= 0; num--)
+				IList<T> items = new List<T>();
+				for (int i = selectedRows.Count - 1; i >= 0; i--)
 				{
-					DragonRowData<T> dragonRowData = selectedRows[num];
-					RulesFile rulesFile2 = dragonRowData.RulesFile;
+					DragonRowData<T> dragonRowData = selectedRows[i];
+					RulesFile sourceRulesFile = dragonRowData.RulesFile;
 					int index = dragonRowData.GetIndex();
-					T item = mDragonFunctions.GetItem(rulesFile2, index);
-					list.Insert(0, item);
+					T item = mDragonFunctions.GetItem(sourceRulesFile, index);
+					items.Insert(0, item);
 				}
-				mDragonFunctions.InsertItems(rulesFile, insertIndex, list);
-				for (int num2 = selectedRows.Count - 1; num2 >= 0; num2--)
+				mDragonFunctions.InsertItems(rulesFile, insertIndex, items);
+				for (int i = selectedRows.Count - 1; i >= 0; i--)
 				{
-					DragonRowData<T> dragonRowData2 = selectedRows[num2];
-					RulesFile rulesFile3 = dragonRowData2.RulesFile;
-					int num3 = dragonRowData2.GetIndex();
+					DragonRowData<T> dragonRowData = selectedRows[i];
+					RulesFile sourceRulesFile = dragonRowData.RulesFile;
+					int index = dragonRowData.GetIndex();
 					// An original in the target file that sat after the insert point has moved
 					// down by the number inserted. For example, dropping 2 rules at index 1 pushes
 					// a source rule at index 3 to index 5. An original at exactly the insert index
 					// is not adjusted.
-					if (rulesFile3 == rulesFile && num3 > insertIndex)
+					if (sourceRulesFile == rulesFile && index > insertIndex)
 					{
-						num3 += selectedRows.Count;
+						index += selectedRows.Count;
 					}
-					mDragonFunctions.DeleteItem(rulesFile3, num3);
+					mDragonFunctions.DeleteItem(sourceRulesFile, index);
 				}
-				return list;
+				return items;
 			}
 
 			private IList<RulesFile> GetSelectedRulesFiles()
 			{
-				List<RulesFile> list = new List<RulesFile>();
+				List<RulesFile> rulesFiles = new List<RulesFile>();
 				foreach (int selectedRow in mDragon.SelectedRows)
 				{
 					BaseDragonRowData baseRowData = GetBaseRowData(selectedRow);
-					if (!list.Contains(baseRowData.RulesFile))
+					if (!rulesFiles.Contains(baseRowData.RulesFile))
 					{
-						list.Add(baseRowData.RulesFile);
+						rulesFiles.Add(baseRowData.RulesFile);
 					}
 				}
-				return list;
+				return rulesFiles;
 			}
 
 			private bool IsInsertItemSelected => mDragon.FirstSelectedItem is InsertItemDragonRowData<T>;
@@ -1282,12 +1282,12 @@ namespace AnalyzerUI.RuleEditor
 				{
 					return;
 				}
-				foreach (int item in mDragon.SelectedRows.CreateOrderedIndexList())
+				foreach (int row in mDragon.SelectedRows.CreateOrderedIndexList())
 				{
-					Data rowData = mDragon.GetRowData(item);
+					Data rowData = mDragon.GetRowData(row);
 					if (rowData is FileDragonRowData || rowData is InsertItemDragonRowData<T>)
 					{
-						mDragon.SelectedRows.SetRowHilite(item, hilite: false);
+						mDragon.SelectedRows.SetRowHilite(row, hilite: false);
 					}
 				}
 			}
@@ -1428,34 +1428,34 @@ namespace AnalyzerUI.RuleEditor
 
 			public void DoCopy()
 			{
-				IList<int> list = mDragon.SelectedRows.CreateOrderedIndexList();
-				IList<T> list2 = new List<T>();
-				foreach (int item in list)
+				IList<int> selectedRows = mDragon.SelectedRows.CreateOrderedIndexList();
+				IList<T> items = new List<T>();
+				foreach (int row in selectedRows)
 				{
-					DragonRowData<T> dragonRowData = mDragon.GetRowData(item) as DragonRowData<T>;
-					list2.Add(dragonRowData.EditedObject);
+					DragonRowData<T> dragonRowData = mDragon.GetRowData(row) as DragonRowData<T>;
+					items.Add(dragonRowData.EditedObject);
 				}
-				mClipboardData = mDragonFunctions.CopyItems(list2, forPaste: false);
+				mClipboardData = mDragonFunctions.CopyItems(items, forPaste: false);
 			}
 
 			public void DoPaste()
 			{
-				IList<T> list = mDragonFunctions.CopyItems(mClipboardData, forPaste: true);
+				IList<T> pastedItems = mDragonFunctions.CopyItems(mClipboardData, forPaste: true);
 				int insertIndex;
 				RulesFile insertLocation = GetInsertLocation(out insertIndex);
-				mDragonFunctions.InsertItems(insertLocation, insertIndex, list);
+				mDragonFunctions.InsertItems(insertLocation, insertIndex, pastedItems);
 				RefreshDragon();
-				SelectItems(list);
+				SelectItems(pastedItems);
 			}
 
 			public void DoDelete()
 			{
-				IList<int> list = mDragon.SelectedRows.CreateOrderedIndexList();
+				IList<int> selectedRows = mDragon.SelectedRows.CreateOrderedIndexList();
 				// Deletes from the last selected row back to the first, so removing one item never
 				// shifts the index of an item still to be removed.
-				for (int num = list.Count - 1; num >= 0; num--)
+				for (int i = selectedRows.Count - 1; i >= 0; i--)
 				{
-					int row = list[num];
+					int row = selectedRows[i];
 					BaseDragonRowData baseRowData = GetBaseRowData(row);
 					mDragonFunctions.DeleteItem(baseRowData.RulesFile, baseRowData.GetIndex());
 				}
@@ -1463,18 +1463,18 @@ namespace AnalyzerUI.RuleEditor
 				// Its index is then used to pick a neighbour to select. It is clamped to the new
 				// count, so deleting the last items selects the new last item, and nothing is
 				// selected once the file is empty.
-				BaseDragonRowData baseRowData2 = GetBaseRowData(mDragon.SelectedRows.FirstSelectedRow);
-				FileDragonRowData fileDragonRowData = baseRowData2.GetParentData() as FileDragonRowData;
-				int num2 = baseRowData2.GetIndex();
+				BaseDragonRowData firstSelectedRowData = GetBaseRowData(mDragon.SelectedRows.FirstSelectedRow);
+				FileDragonRowData fileDragonRowData = firstSelectedRowData.GetParentData() as FileDragonRowData;
+				int firstSelectedIndex = firstSelectedRowData.GetIndex();
 				RefreshDragon();
 				int itemCount = mDragonFunctions.GetItemCount(fileDragonRowData.RulesFile);
 				if (itemCount > 0)
 				{
-					if (num2 >= itemCount)
+					if (firstSelectedIndex >= itemCount)
 					{
-						num2 = itemCount - 1;
+						firstSelectedIndex = itemCount - 1;
 					}
-					T itemToSelect = mDragonFunctions.GetItem(fileDragonRowData.RulesFile, num2);
+					T itemToSelect = mDragonFunctions.GetItem(fileDragonRowData.RulesFile, firstSelectedIndex);
 					SelectItem(itemToSelect);
 				}
 			}
