@@ -357,27 +357,27 @@ namespace AnalyzerUI
                 initialPath = string.Empty;
             selectedPaths = null;
 
-            // options1 and options2 are raw option words for Engine.DisplayFileDialog. Each flag
-            // ORs in further bits, so the base bits are always present.
-            int options1 = 1155;
+            // displayOptions and win32Flags are raw option words for Engine.DisplayFileDialog. Each
+            // flag ORs in further bits, so the base bits are always present.
+            int displayOptions = 1155;
 
             if ((options & FileDialogOptions.SelectDirectories) != 0)
-                options1 |= 512;
+                displayOptions |= 512;
 
             if ((options & FileDialogOptions.SaveAs) != 0)
-                options1 |= 64 | 4096;
+                displayOptions |= 64 | 4096;
 
-            int options2 = 4;
+            int win32Flags = 4;
 
             if ((options & FileDialogOptions.MultiSelect) != 0)
-                options2 |= 512;
+                win32Flags |= 512;
 
             // SaveAs and open mode add different bits, so exactly one of the two branches always
             // contributes.
             if ((options & FileDialogOptions.SaveAs) != 0)
-                options2 |= 2048 | 2;
+                win32Flags |= 2048 | 2;
             else
-                options2 |= 4096;
+                win32Flags |= 4096;
 
             string filters = string.Empty;
             string defExt = "";
@@ -387,7 +387,7 @@ namespace AnalyzerUI
             if ((options & FileDialogOptions.SelectSequenceFiles) != 0)
             {
                 filters += LocalizeString("FILE_DIALOG_SEQUENCE_FILES") + "|*.seq|";
-                options1 |= 2048;
+                displayOptions |= 2048;
             }
 
             if ((options & FileDialogOptions.SelectWorkspaceFiles) != 0)
@@ -415,12 +415,12 @@ namespace AnalyzerUI
                 filters += "|";
 
             // Type.Missing lets these optional COM ref parameters keep the engine's defaults.
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
            
-            bool returnValue = Engine.DisplayFileDialog(title, "", initialPath, out paths, out fileTypes, options1, defExt, options2, filters, null, ref startRelativeToAppDir, ref changeDirectory);
+            bool returnValue = Engine.DisplayFileDialog(title, "", initialPath, out paths, out fileTypes, displayOptions, defExt, win32Flags, filters, null, ref fileFilterIndex, ref dialogOptions);
 
             if (returnValue)
             {
@@ -981,19 +981,19 @@ namespace AnalyzerUI
         {
             string newPath = null;
             // Raw option words for Engine.DisplayFileDialog, passed through unchanged.
-            int options1 = 4291;
+            int displayOptions = 4291;
 
-            int options2 = 2054;
+            int win32Flags = 2054;
 
             string filters = LocalizeString("FILE_DIALOG_RULES_FILES") + "|*.tsarules||";
 
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
 
             if (Engine.DisplayFileDialog(String.Empty, String.Empty, initialPath, out paths, out fileTypes,
-                options1, String.Empty, options2, filters, null, ref startRelativeToAppDir, ref changeDirectory))
+                displayOptions, String.Empty, win32Flags, filters, null, ref fileFilterIndex, ref dialogOptions))
             {
                 // Only the first path is used. A canceled dialog returns null.
                 newPath = paths[0];
@@ -1012,21 +1012,21 @@ namespace AnalyzerUI
             string newPath = null;
 
             // Options for what to display to the user when requesting a rules file.
-            int options1 = 131;
+            int displayOptions = 131;
 
-            int options2 = 4100;
+            int win32Flags = 4100;
 
             // The types of files programmers are allowed to select.
             string filter = LocalizeString("FILE_DIALOG_RULES_FILES") + "|*.tsarules||";
 
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
             
             // If the programmer does not cancel the dialog box, get the value they selected.
             if (Engine.DisplayFileDialog(String.Empty, String.Empty, initialPath, out paths, out fileTypes,
-                options1, ".tsarules", options2, filter, null, ref startRelativeToAppDir, ref changeDirectory))
+                displayOptions, ".tsarules", win32Flags, filter, null, ref fileFilterIndex, ref dialogOptions))
             {
                 newPath = paths[0];
             } //end if dialog was not canceled.
