@@ -367,7 +367,7 @@ namespace AnalyzerUI
             if ((options & FileDialogOptions.SaveAs) != 0)
                 displayOptions |= 64 | 4096;
 
-            int win32Flags = 4;
+            int win32Flags = WinFileDialogFlags.OFN_HIDEREADONLY;
 
             if ((options & FileDialogOptions.MultiSelect) != 0)
                 win32Flags |= 512;
@@ -377,7 +377,7 @@ namespace AnalyzerUI
             if ((options & FileDialogOptions.SaveAs) != 0)
                 win32Flags |= 2048 | 2;
             else
-                win32Flags |= 4096;
+                win32Flags |= WinFileDialogFlags.OFN_FILEMUSTEXIST;
 
             string filters = string.Empty;
             string defExt = "";
