@@ -73,7 +73,7 @@ namespace FileDifferUI
             // changed and the target's comment cannot be edited. The same flag keeps the edit box
             // read-only.
             bool disableControl = mElementDiff.IsFileReadOnly(mSourceFile) ||
-                ((mElementDiff.PropertyElement == DifferPropertyElements.DifferPropertyElementComment) &&
+                ((mElementDiff.PropertyElement == DifferPropertyElements.DifferPEComment) &&
                 (!mElementDiff.CommentIsEditable(mSourceFile)));
             if (disableControl)
             {
@@ -102,11 +102,11 @@ namespace FileDifferUI
                 Size = mDifferSettingsFile.TwoFilesCustomValueDialogSize;
                 mValueOnFile1Label.Text = translator.Translate("VALUE_IN_FILE").Replace("%1", mPropertyInfoList[0].mFilename);
                 mValueOnFile2Label.Text = translator.Translate("VALUE_IN_FILE").Replace("%1", mPropertyInfoList[1].mFilename);
-                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) != DifferenceTypes.DifferenceTypeNone)
+                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) != DifferenceTypes.msNoChanges)
                 {
                     mFile1ValueRichTextBox.BackColor = mPropertyInfoList[0].mFileBackColor;
                 }
-                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) != DifferenceTypes.DifferenceTypeNone)
+                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) != DifferenceTypes.msNoChanges)
                 {
                     mFile2ValueRichTextBox.BackColor = mPropertyInfoList[1].mFileBackColor;
                 }
@@ -134,11 +134,11 @@ namespace FileDifferUI
                 // a difference on the first file colors that box rather than
                 // mFile1ValueRichTextBox. The base box is never colored, while the merge box below
                 // is always colored.
-                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) != DifferenceTypes.DifferenceTypeNone)
+                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) != DifferenceTypes.msNoChanges)
                 {
                     mFile2ValueRichTextBox.BackColor = mPropertyInfoList[1].mFileBackColor;
                 }
-                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) != DifferenceTypes.DifferenceTypeNone)
+                if (elementDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) != DifferenceTypes.msNoChanges)
                 {
                     mFile3ValueRichTextBox.BackColor = mPropertyInfoList[2].mFileBackColor;
                 }
@@ -169,11 +169,11 @@ namespace FileDifferUI
             }
             switch (mElementDiff.PropertyElement)
             {
-                case DifferPropertyElements.DifferPropertyElementComment:
+                case DifferPropertyElements.DifferPEComment:
                     exprEditCtrl.Text = property.Comment;
                     break;
 
-                case DifferPropertyElements.DifferPropertyElementArrayElement:
+                case DifferPropertyElements.kElementArrayElementValue:
                     // First handle the special (common) case of a string element.
                     if (property.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
                         && mElementDiff.ArrayElementIndex < property.GetNumElements())
@@ -182,7 +182,7 @@ namespace FileDifferUI
                     }
                     break;
 
-                case DifferPropertyElements.DifferPropertyElementValue:
+                case DifferPropertyElements.kElementValue:
                     // First handle the special (common) cast of a string value.
                     if (property.Type.ValueType == PropertyValueTypes.PropValType_String)
                     {
@@ -282,11 +282,11 @@ namespace FileDifferUI
             // are string-typed; any other type leaves the property unchanged.
             switch (mElementDiff.PropertyElement)
             {
-                case DifferPropertyElements.DifferPropertyElementComment:
+                case DifferPropertyElements.DifferPEComment:
                     mProperty.Comment = newValue;
                     break;
 
-                case DifferPropertyElements.DifferPropertyElementArrayElement:
+                case DifferPropertyElements.kElementArrayElementValue:
                     // Handle the special (common) case of a string element.
                     if (mProperty.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
                         && mElementDiff.ArrayElementIndex < mProperty.GetNumElements())
@@ -300,7 +300,7 @@ namespace FileDifferUI
                     }
                     break;
 
-                case DifferPropertyElements.DifferPropertyElementValue:
+                case DifferPropertyElements.kElementValue:
                     // Handle the special (common) case of a string value.
                     if (mProperty.Type.ValueType == PropertyValueTypes.PropValType_String)
                     {
@@ -325,7 +325,7 @@ namespace FileDifferUI
             string prefix = "";
             switch (sourceFile)
             {
-                case DifferSourceFiles.DifferSourceFilesBase:
+                case DifferSourceFiles.DifferSourceFileBase:
                     prefix = "Base";
                     break;
                 case DifferSourceFiles.DifferSourceFileFirst:
@@ -376,7 +376,7 @@ namespace FileDifferUI
                 {
                     switch (sourceFile)
                     {
-                        case DifferSourceFiles.DifferSourceFilesBase:
+                        case DifferSourceFiles.DifferSourceFileBase:
                             filename = mPropertyInfoList[0].mFilename;
                             break;
 
@@ -461,14 +461,14 @@ namespace FileDifferUI
                     // file, and index 3 holds the merge file. Each temp file is made read-only
                     // exactly when its box is read-only, so the external tool can only save into
                     // copies the user is allowed to edit.
-                    baseTempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFilesBase, mFile1ValueRichTextBox.Text, mFile1ValueRichTextBox.ReadOnly);
+                    baseTempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileBase, mFile1ValueRichTextBox.Text, mFile1ValueRichTextBox.ReadOnly);
                     file1TempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileFirst, mFile2ValueRichTextBox.Text, mFile2ValueRichTextBox.ReadOnly);
                     file2TempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileSecond, mFile3ValueRichTextBox.Text, mFile3ValueRichTextBox.ReadOnly);
                     mergeTempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileMerge, mMergeFileValueExprEdit.Text, mMergeFileValueExprEdit.ReadOnly);
 
                     if (mElementDiff.LaunchExternalTool(baseTempFile, file1TempFile, file2TempFile, mergeTempFile))
                     {
-                        UpdateTextBoxValueFromFile(mFile1ValueRichTextBox, baseTempFile, DifferSourceFiles.DifferSourceFilesBase);
+                        UpdateTextBoxValueFromFile(mFile1ValueRichTextBox, baseTempFile, DifferSourceFiles.DifferSourceFileBase);
                         UpdateTextBoxValueFromFile(mFile2ValueRichTextBox, file1TempFile, DifferSourceFiles.DifferSourceFileFirst);
                         UpdateTextBoxValueFromFile(mFile3ValueRichTextBox, file2TempFile, DifferSourceFiles.DifferSourceFileSecond);
                         UpdateTextBoxValueFromFile(mMergeFileValueExprEdit, mergeTempFile, DifferSourceFiles.DifferSourceFileMerge);
@@ -479,7 +479,7 @@ namespace FileDifferUI
                     // In two-file mode the first two files are still created with the Base and
                     // First prefixes. The refresh below passes First and Second, though, so the
                     // warning names map to list indexes 0 and 1.
-                    baseTempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFilesBase, mFile1ValueRichTextBox.Text, mFile1ValueRichTextBox.ReadOnly);
+                    baseTempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileBase, mFile1ValueRichTextBox.Text, mFile1ValueRichTextBox.ReadOnly);
                     file1TempFile = CreateFileWithStringValue(DifferSourceFiles.DifferSourceFileFirst, mFile2ValueRichTextBox.Text, mFile2ValueRichTextBox.ReadOnly);
                     // The null paths tell the tool there is no second file and no merge file,
                     // which makes this a two-way diff.

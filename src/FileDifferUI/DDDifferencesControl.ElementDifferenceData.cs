@@ -74,7 +74,7 @@ namespace FileDifferUI
                             int numElements = mElementDifference.NumberOfElementDifferences;
                             for (int i = 0; i < numElements; i++)
                             {
-                                if (mElementDifference.GetElementDifference(i).GetDifferenceType(DifferSourceFiles.kDestinationFile) == DifferenceTypes.kConflicting)
+                                if (mElementDifference.GetElementDifference(i).GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge) == DifferenceTypes.msConflictingDifference)
                                     return true;
                             }
                         }						
@@ -98,19 +98,19 @@ namespace FileDifferUI
                     string firstValue = null;
                     string secondValue = null;
 
-                    if (GetPropertyObject(DifferSourceFiles.kOriginalFile) != null)
-                        firstValue = GetValue(DifferSourceFiles.kOriginalFile);
-                    if (GetPropertyObject(DifferSourceFiles.kModifiedFile) != null)
-                        secondValue = GetValue(DifferSourceFiles.kModifiedFile);
+                    if (GetPropertyObject(DifferSourceFiles.DifferSourceFileFirst) != null)
+                        firstValue = GetValue(DifferSourceFiles.DifferSourceFileFirst);
+                    if (GetPropertyObject(DifferSourceFiles.DifferSourceFileSecond) != null)
+                        secondValue = GetValue(DifferSourceFiles.DifferSourceFileSecond);
 
                     if (firstValue != null && secondValue != null)
                         valuesAreTheSame = firstValue == secondValue;
 
                     if (valuesAreTheSame && HasMergeFile)
                     {
-                        if (GetPropertyObject(DifferSourceFiles.kBaseFile) != null)
+                        if (GetPropertyObject(DifferSourceFiles.DifferSourceFileBase) != null)
                         {
-                            string baseValue = GetValue(DifferSourceFiles.kBaseFile);
+                            string baseValue = GetValue(DifferSourceFiles.DifferSourceFileBase);
                             if (firstValue != null)
                                 valuesAreTheSame = firstValue == baseValue;
                             else
@@ -395,7 +395,7 @@ namespace FileDifferUI
             {
                 get
                 {
-                    return HasMergeFile && GetDifferenceType(DifferSourceFiles.kDestinationFile) == DifferenceTypes.kConflicting;
+                    return HasMergeFile && GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge) == DifferenceTypes.msConflictingDifference;
                 }
             }
 
@@ -430,7 +430,7 @@ namespace FileDifferUI
                 ColorFontStyleCellInfo differenceColorAndFontStyle = null;
                 if (IsItemColumn(columnId))
                 {
-                    differenceColorAndFontStyle = DifferencesControl.FileDifferControl.GetDifferenceColorAndFontStyle(DifferenceTypes.kUnchanged);
+                    differenceColorAndFontStyle = DifferencesControl.FileDifferControl.GetDifferenceColorAndFontStyle(DifferenceTypes.msNoChanges);
                 }
                 else
                 {
@@ -438,9 +438,9 @@ namespace FileDifferUI
                     DifferenceTypes diffType = GetDifferenceType(sourceFile);
                     // An eccentric cell that is expanded shows as unchanged, so colour stays on
                     // the child rows, unless settings ask to keep the colour on expand.
-                    if (diffType == DifferenceTypes.kEccentric && IsExpanded()
+                    if (diffType == DifferenceTypes.msSubpropertyDifference && IsExpanded()
                             && !DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding)
-                        diffType = DifferenceTypes.kUnchanged;
+                        diffType = DifferenceTypes.msNoChanges;
                     differenceColorAndFontStyle = DifferencesControl.FileDifferControl.GetDifferenceColorAndFontStyle(diffType);
                 }
 
@@ -458,11 +458,11 @@ namespace FileDifferUI
                     PropertyObject parentProperty = GetPropertyObjectOrAttributesRootProperty(sourceFile);
                     // A conflict in the merged column always gets the conflict colour, ahead of
                     // every other rule.
-                    if (sourceFile == DifferSourceFiles.kDestinationFile && diffType == DifferenceTypes.kConflicting)
+                    if (sourceFile == DifferSourceFiles.DifferSourceFileMerge && diffType == DifferenceTypes.msConflictingDifference)
                         return DifferencesControl.FileDifferControl.GetDifferenceColorAndFontStyle(diffType).BGColor;
 
                     // Use hatch brush for missing values
-                    if (diffType == DifferenceTypes.kUnchanged && !PropertyHasThisElement(sourceFile))
+                    if (diffType == DifferenceTypes.msNoChanges && !PropertyHasThisElement(sourceFile))
                     {
                         useHatchBrush = true;
                         hatchStyle = HatchStyle.OutlinedDiamond;
@@ -476,11 +476,11 @@ namespace FileDifferUI
                     {
                         // The merged column is coloured like the file its value was taken from,
                         // except for eccentric rows.
-                        if (sourceFile == DifferSourceFiles.kDestinationFile && diffType != DifferenceTypes.kEccentric)
+                        if (sourceFile == DifferSourceFiles.DifferSourceFileMerge && diffType != DifferenceTypes.msSubpropertyDifference)
                             sourceFile = mElementDifference.SourceFileForPropertyAppliedToMergedFile;
 
-                        if (diffType == DifferenceTypes.kUnchanged
-                            || (diffType == DifferenceTypes.kEccentric && (IsExpanded() || DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding)))
+                        if (diffType == DifferenceTypes.msNoChanges
+                            || (diffType == DifferenceTypes.msSubpropertyDifference && (IsExpanded() || DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding)))
                         {
                             // Don't use hatch brush or files color
                             return base.GetBackgroundColor(columnId, out useHatchBrush, out hatchStyle);
@@ -494,15 +494,15 @@ namespace FileDifferUI
                     // When new structure members are added to structs,
                     // they don't have a parent property to compare to so
                     // we have to special case that.
-                    if (diffType == DifferenceTypes.kDeleted)
+                    if (diffType == DifferenceTypes.msDeleteDifference)
                     {
-                        if (sourceFile == DifferSourceFiles.kDestinationFile)
+                        if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                             sourceFile = mElementDifference.SourceFileForPropertyAppliedToMergedFile;
 
                         return DifferencesControl.LegendControl.GetFileBGColor(sourceFile);
                     }
 
-                    if (diffType == DifferenceTypes.kUnchanged)
+                    if (diffType == DifferenceTypes.msNoChanges)
                     {
                         useHatchBrush = true;
                         hatchStyle = HatchStyle.OutlinedDiamond;
@@ -523,8 +523,8 @@ namespace FileDifferUI
                     {
                         // When the parent was deleted as well, the row is greyed and italic
                         // instead of coloured.
-                        if (GetDifferenceType(sourceFile) == DifferenceTypes.kDeleted
-                            && GetParentDifferenceType(sourceFile) == DifferenceTypes.kDeleted)
+                        if (GetDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference
+                            && GetParentDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference)
                         {
                             textAttr.fStyle = FontStyle.Italic;
                             textAttr.color = SystemColors.GrayText;
@@ -574,12 +574,12 @@ namespace FileDifferUI
 
                 DifferSourceFiles sourceFile = (DifferSourceFiles)args.ColumnID;
                 string value;
-                if (GetDifferenceType(sourceFile) == DifferenceTypes.kDeleted 
+                if (GetDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference 
                     || GetDifferenceType(sourceFile) == DifferenceTypes.kTypeChanged)
                 {
                     // A deleted or retyped parent shows one message in place of repeating the item
                     // name on every child.
-                    if(GetParentDifferenceType(sourceFile) == DifferenceTypes.kDeleted
+                    if(GetParentDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference
                         || GetParentDifferenceType(sourceFile) == DifferenceTypes.kTypeChanged)
                         return DifferencesControl.Translator.Translate("PARENT_DELETED");
 
@@ -589,7 +589,7 @@ namespace FileDifferUI
                 value = GetValue(sourceFile);
                 PropertyObject property = GetPropertyObject(sourceFile);
                 // Conflicting cells keep the raw value from GetValue and get no reformatting.
-                if (property != null && GetDifferenceType(sourceFile) != DifferenceTypes.kConflicting)
+                if (property != null && GetDifferenceType(sourceFile) != DifferenceTypes.msConflictingDifference)
                 {
                     if (args.ValueContext == DragonNet.ValueContext.ToolTipValue)
                     {
@@ -769,13 +769,13 @@ namespace FileDifferUI
                 if (rediff)
                 {
                     //Update the mergefile 
-                    if (sourceFile == DifferSourceFiles.kDestinationFile)
+                    if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                         UpdateDifferenceInfoForMergedFile();
                     
                     if (mElementDifference.PropertyElement != DifferPropertyElements.kElementValueString)
                     {
                         // Option 1 is passed only for the merged file.
-                        int options = sourceFile != DifferSourceFiles.kDestinationFile ? 0 : 1;
+                        int options = sourceFile != DifferSourceFiles.DifferSourceFileMerge ? 0 : 1;
                         Rediff(options);
                     }
                     else
@@ -783,7 +783,7 @@ namespace FileDifferUI
                         // A rename changes the parent's identity, so the parent is rediffed, or
                         // for the merged file the parent is refreshed, instead of only this
                         // element.
-                        if (sourceFile != DifferSourceFiles.kDestinationFile)
+                        if (sourceFile != DifferSourceFiles.DifferSourceFileMerge)
                         {
                             RediffParent(2);
                         }
@@ -856,10 +856,10 @@ namespace FileDifferUI
                 if (rediff)
                 {
                     //Update the mergefile 
-                    if (sourceFile == DifferSourceFiles.kDestinationFile)
+                    if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                         UpdateDifferenceInfoForMergedFile();
 
-                    int options = sourceFile != DifferSourceFiles.kDestinationFile ? 0 : 1;
+                    int options = sourceFile != DifferSourceFiles.DifferSourceFileMerge ? 0 : 1;
                     Rediff(options);
 
                     if (parentDifference != null)
@@ -888,14 +888,14 @@ namespace FileDifferUI
                         switch (mElementDifference.PropertyElement)
                         {
                             case DifferPropertyElements.kElementChildProperties:
-                            case DifferPropertyElements.kElementPropertyType:
+                            case DifferPropertyElements.kType:
                                 break;
                             default:
                                 {
                                     // A deleted array element can still be edited, which lets a
                                     // merged array receive an element. A read-only item still
                                     // allows a comment edit on FILE_DATA_PROP.
-                                    canEatValue = (GetDifferenceType(sourceFile) != DifferenceTypes.kDeleted
+                                    canEatValue = (GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference
                                         || mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementValue)
                                         && IsEditable(sourceFile) && (IsReadOnlyItem(sourceFile) == false
                                         || (mElementDifference.PropertyElement == DifferPropertyElements.kElementValueExpression && property.Name == FILE_DATA_PROP));
@@ -934,9 +934,9 @@ namespace FileDifferUI
                                     // files differ, or, in the merged column, when the row is
                                     // neither deleted nor unchanged.
                                     canEatValue = !HasMergeFile || FilesHaveDifferences;
-                                    if (!canEatValue && sourceFile == DifferSourceFiles.kDestinationFile)
+                                    if (!canEatValue && sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                                     {
-                                        canEatValue = GetDifferenceType(sourceFile) != DifferenceTypes.kDeleted && GetDifferenceType(sourceFile) != DifferenceTypes.kUnchanged;
+                                        canEatValue = GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference && GetDifferenceType(sourceFile) != DifferenceTypes.msNoChanges;
                                     }
                                     break;
                                 }

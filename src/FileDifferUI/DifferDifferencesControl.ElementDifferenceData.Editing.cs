@@ -30,16 +30,16 @@ namespace FileDifferUI
 				bool result = false;
 
 				// Only applies without a merge file and only to array element type rows.
-				if (!HasMergeFile && mElementDifference.PropertyElement == DifferPropertyElements.DiffSubPropertyElementType)
+				if (!HasMergeFile && mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementType)
 				{
 					// Two-way compares pair the new file with the third file, so the check looks
 					// at whichever of the two is not the given column.
-					DifferSourceFiles differSourceFileToCheck = sourceFile==DifferSourceFiles.DiffSourceFileNew?DifferSourceFiles.DiffSourceFileThird:DifferSourceFiles.DiffSourceFileNew;
+					DifferSourceFiles differSourceFileToCheck = sourceFile==DifferSourceFiles.DifferSourceFileFirst?DifferSourceFiles.DifferSourceFileSecond:DifferSourceFiles.DifferSourceFileFirst;
 					// True when this file is equal while the other lacks the element (an array
 					// element insertion), or, with the first file as base, when this file is
 					// modified and the other is equal.
-					if (GetDifferenceType(sourceFile) == DifferenceTypes.DiffTypeEqual && GetDifferenceType(differSourceFileToCheck) == DifferenceTypes.DiffTypeNotFound			// insert an array element
-						|| (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && GetDifferenceType(sourceFile) == DifferenceTypes.DiffTypeModified && GetDifferenceType(differSourceFileToCheck) == DifferenceTypes.DiffTypeEqual))		// pass item in the 3rd file
+					if (GetDifferenceType(sourceFile) == DifferenceTypes.msNoChanges && GetDifferenceType(differSourceFileToCheck) == DifferenceTypes.msDeleteDifference			// insert an array element
+						|| (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && GetDifferenceType(sourceFile) == DifferenceTypes.msValueDifference && GetDifferenceType(differSourceFileToCheck) == DifferenceTypes.msNoChanges))		// pass item in the 3rd file
 						result = true;
 				}
 
@@ -77,15 +77,15 @@ namespace FileDifferUI
 				// A missing target always fails; type rows additionally need the parent types to
 				// match.
 				bool result = (property2 != null && 
-							((differPropertyElement != DifferPropertyElements.DiffSubPropertyType && differPropertyElement != DifferPropertyElements.DiffSubPropertyElementType) || ParentHasSameType)); // types may be different
+							((differPropertyElement != DifferPropertyElements.kType && differPropertyElement != DifferPropertyElements.kElementArrayElementType) || ParentHasSameType)); // types may be different
 
 				if (result)
 				{
 					// Container values and container elements are never copied, so collections
 					// cannot be appended to.
-					if (differPropertyElement == DifferPropertyElements.DiffSubPropertyType)
+					if (differPropertyElement == DifferPropertyElements.kType)
 						result = (property1.Type.ValueType!=PropertyValueTypes.PropValType_Container); // no way to append property collections
-					else if (differPropertyElement == DifferPropertyElements.DiffSubPropertyElementType)
+					else if (differPropertyElement == DifferPropertyElements.kElementArrayElementType)
 						result = (property1.Type.ElementType.ValueType!=PropertyValueTypes.PropValType_Container);
 				}
 
@@ -95,7 +95,7 @@ namespace FileDifferUI
 			private bool CanAppliedValueToMergedFile(DifferSourceFiles sourceFile)
 			{
 				PropertyObject propertyObject = GetPropertyObject(sourceFile);
-				PropertyObject propertyObjectOnMerge = GetPropertyObject(DifferSourceFiles.DiffSourceFileMerge);
+				PropertyObject propertyObjectOnMerge = GetPropertyObject(DifferSourceFiles.DifferSourceFileMerge);
 
 				// A locked merge property blocks applying any value to it.
 				return 	!IsLocked(propertyObjectOnMerge) && PropertyHasThisElement(sourceFile) && CanCopyValueToOtherProperty(propertyObject, propertyObjectOnMerge);
@@ -112,35 +112,35 @@ namespace FileDifferUI
 				// because copying them overwrites the property and its sub-properties together.
 				if (differPropertyElement == DifferPropertyElements.DiffPropertyRemoved 
 					|| differPropertyElement == DifferPropertyElements.DiffPropertyAdded
-					|| differPropertyElement == DifferPropertyElements.DiffSubOptionRepresentation
-					|| (differPropertyElement == DifferPropertyElements.DiffSubPropertyType && MiscUtil.PropertyObjectIsArray(propertyObject)))
+					|| differPropertyElement == DifferPropertyElements.kElementNumericFormat
+					|| (differPropertyElement == DifferPropertyElements.kType && MiscUtil.PropertyObjectIsArray(propertyObject)))
 				// because there is a message asking about overwriting the property and it's sub-properties at the same time,
 				// we are not comparing sub-properties here - we take whatever from the original file condition...
 				{
-					isDifferent = (GetDifferenceType(sourceFile) != DifferenceTypes.DiffTypeEqual);
+					isDifferent = (GetDifferenceType(sourceFile) != DifferenceTypes.msNoChanges);
 					// The old file may be equal to the merge while the merge side still differs,
 					// so the merge file's own difference type is checked too.
-					if (!isDifferent && sourceFile==DifferSourceFiles.DiffSourceFileOld)
+					if (!isDifferent && sourceFile==DifferSourceFiles.DifferSourceFileBase)
 					// if there is no apparent difference between source and merged on the old file, try on the other side 
 					{
-						isDifferent = (GetDifferenceType(DifferSourceFiles.DiffSourceFileMerge) != DifferenceTypes.DiffTypeEqual);
+						isDifferent = (GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge) != DifferenceTypes.msNoChanges);
 					}
 				}
 				else
 				{
-                    isDifferent = ValuesAreDifferent(sourceFile, DifferSourceFiles.DiffSourceFileMerge);
+                    isDifferent = ValuesAreDifferent(sourceFile, DifferSourceFiles.DifferSourceFileMerge);
 					// A source differing from the merge may only reflect a revert, so it is also
 					// compared with the other sources; the third file counts as different only if
 					// it differs from both old and new.
-					if (isDifferent && sourceFile!=DifferSourceFiles.DiffSourceFileOld)
+					if (isDifferent && sourceFile!=DifferSourceFiles.DifferSourceFileBase)
 					// if there is a difference in result and we are checking source not on the merge file, try to check the source files against each other,
 					// in case the change was a reverting change (e.g. source file condition was modified and the merge still has the original one) 
 					{
-						if (sourceFile == DifferSourceFiles.DiffSourceFileNew)
-							isDifferent = ValuesAreDifferent(DifferSourceFiles.DiffSourceFileOld, DifferSourceFiles.DiffSourceFileNew);
-						else if (sourceFile == DifferSourceFiles.DiffSourceFileThird)
-							isDifferent = ValuesAreDifferent(DifferSourceFiles.DiffSourceFileOld, DifferSourceFiles.DiffSourceFileThird) 
-								&& ValuesAreDifferent(DifferSourceFiles.DiffSourceFileNew, DifferSourceFiles.DiffSourceFileThird);
+						if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
+							isDifferent = ValuesAreDifferent(DifferSourceFiles.DifferSourceFileBase, DifferSourceFiles.DifferSourceFileFirst);
+						else if (sourceFile == DifferSourceFiles.DifferSourceFileSecond)
+							isDifferent = ValuesAreDifferent(DifferSourceFiles.DifferSourceFileBase, DifferSourceFiles.DifferSourceFileSecond) 
+								&& ValuesAreDifferent(DifferSourceFiles.DifferSourceFileFirst, DifferSourceFiles.DifferSourceFileSecond);
 					}
 				}
 
@@ -235,15 +235,15 @@ namespace FileDifferUI
 
 							DifferPropertyElements dpe = mElementDifference.PropertyElement;
 
-							if (dpe == DifferPropertyElements.DiffSubPropertyType
-								|| dpe == DifferPropertyElements.DiffSubPropertyElementType)
+							if (dpe == DifferPropertyElements.kType
+								|| dpe == DifferPropertyElements.kElementArrayElementType)
 							{
 								// Type rows offer a boolean choice: the text is shown and 0 or 1
 								// is the value.
 								dropItems.Add(new DragonNet.ValuePair("False", 0));
 								dropItems.Add(new DragonNet.ValuePair("True", 1));
 							}
-							else if (dpe == DifferPropertyElements.DiffOptions)
+							else if (dpe == DifferPropertyElements.kElementTypeRepresentationMode)
 							{
 								// Option rows offer the three numeric representations, each shown
 								// by name with the enum as value.
@@ -307,7 +307,7 @@ namespace FileDifferUI
 					// just properties and thir sub-properties have only one messages if the values are different, no matter if it's locked and an
 					// copy process is needed to be initiated by "user" on the locked row 
 					
-					if (differenceResult == DifferenceTypes.DiffTypeModified && GetParentDifferenceType(sourceFile) == differenceResult)
+					if (differenceResult == DifferenceTypes.msValueDifference && GetParentDifferenceType(sourceFile) == differenceResult)
 					{
 						// - modified element of an modified element of a modified element of ...modified property
 						return DifferInputWindowType.TextInputWindow;
@@ -317,22 +317,22 @@ namespace FileDifferUI
 						// In two-way mode with the first file as base, the new column's result is
 						// remapped from the third file's result; other results keep the new file's
 						// own type.
-						if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && sourceFile==DifferSourceFiles.DiffSourceFileNew)
+						if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && sourceFile==DifferSourceFiles.DifferSourceFileFirst)
 						// compare merged with last file since the merged file (pretends to work in two way file and has no merged file, just a copy of the first one)
 						{
-							DifferenceTypes secondDifferenceResult = GetDifferenceType(DifferSourceFiles.DiffSourceFileThird);
+							DifferenceTypes secondDifferenceResult = GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
 							
-							if (secondDifferenceResult == DifferenceTypes.DiffTypeConflict)		// SAME_TWO_FILE_DIFF_THREE
+							if (secondDifferenceResult == DifferenceTypes.msConflictingDifference)		// SAME_TWO_FILE_DIFF_THREE
 							{
-								differenceResult = DifferenceTypes.DiffTypeConflict;
+								differenceResult = DifferenceTypes.msConflictingDifference;
 							}
-							else if (secondDifferenceResult == DifferenceTypes.DiffTypeModified)	// TWO_FILE_MODIFIED_DIFF_THREE
+							else if (secondDifferenceResult == DifferenceTypes.msValueDifference)	// TWO_FILE_MODIFIED_DIFF_THREE
 							{
-								differenceResult = DifferenceTypes.DiffTypeNotFound;
+								differenceResult = DifferenceTypes.msDeleteDifference;
 							}
-							else if (secondDifferenceResult == DifferenceTypes.DiffTypeExtraneous)	// TWO_FILE_NOT_FOUND_DIFF_THREE
+							else if (secondDifferenceResult == DifferenceTypes.msInsertDifference)	// TWO_FILE_NOT_FOUND_DIFF_THREE
 							{
-								differenceResult = DifferenceTypes.DiffTypeExtraneous;
+								differenceResult = DifferenceTypes.msInsertDifference;
 							}
 						}
 						
@@ -340,12 +340,12 @@ namespace FileDifferUI
 						
 						switch (dpe)
 						{
-							case DifferPropertyElements.DiffCustomData:
+							case DifferPropertyElements.DifferPEComment:
 							{
 								// because there is a message asking about overwriting the property and it's sub-properties at the same time,
 								// we are not providing any editing here, just a label (difference type won't change!)
-								if ((differenceResult != DifferenceTypes.DiffTypeEqual && differenceResult != DifferenceTypes.DiffTypeNotFound)
-									|| (sourceFile == DifferSourceFiles.DiffSourceFileMerge && !ValuesAreTheSame))
+								if ((differenceResult != DifferenceTypes.msNoChanges && differenceResult != DifferenceTypes.msDeleteDifference)
+									|| (sourceFile == DifferSourceFiles.DifferSourceFileMerge && !ValuesAreTheSame))
 								{
 									return DifferInputWindowType.LabelButtonInputWindow;
 								}
@@ -355,11 +355,11 @@ namespace FileDifferUI
 								}
 							}
 
-							case DifferPropertyElements.DiffSubProperty:
-							case DifferPropertyElements.DiffSubPropertyElement:
+							case DifferPropertyElements.kElementChildProperties:
+							case DifferPropertyElements.kElementArrayElementValue:
 							{
-								if ((differenceResult != DifferenceTypes.DiffTypeEqual && differenceResult != DifferenceTypes.DiffTypeNotFound)
-									|| (sourceFile == DifferSourceFiles.DiffSourceFileMerge && !ValuesAreTheSame))
+								if ((differenceResult != DifferenceTypes.msNoChanges && differenceResult != DifferenceTypes.msDeleteDifference)
+									|| (sourceFile == DifferSourceFiles.DifferSourceFileMerge && !ValuesAreTheSame))
 								{
 									return DifferInputWindowType.LabelButtonInputWindow;
 								}
@@ -369,16 +369,16 @@ namespace FileDifferUI
 								}
 							}							
 
-							case DifferPropertyElements.DiffOptions:
+							case DifferPropertyElements.kElementTypeRepresentationMode:
 							{
 								if (!IsFileReadOnly(sourceFile))
 								{
 									// An equal or missing value gets a plain drop-down, except on
 									// the merge column when values differ; every other case needs
 									// the button for the context menu.
-									if (differenceResult == DifferenceTypes.DiffTypeEqual || differenceResult == DifferenceTypes.DiffTypeNotFound)
+									if (differenceResult == DifferenceTypes.msNoChanges || differenceResult == DifferenceTypes.msDeleteDifference)
 									{
-    									if (sourceFile != DifferSourceFiles.DiffSourceFileMerge || ValuesAreTheSame)
+    									if (sourceFile != DifferSourceFiles.DifferSourceFileMerge || ValuesAreTheSame)
 										{
 											return DifferInputWindowType.DropDownComboBoxInputWindow;
 										}
@@ -392,7 +392,7 @@ namespace FileDifferUI
 								}
 							}
 
-							case DifferPropertyElements.DiffSubPropertyElementType:
+							case DifferPropertyElements.kElementArrayElementType:
 							{
 								PropertyObject po = GetPropertyObject(sourceFile);
 
@@ -420,7 +420,7 @@ namespace FileDifferUI
 									}
 									else
 									{
-										if (differenceResult == DifferenceTypes.DiffTypeExtraneous)
+										if (differenceResult == DifferenceTypes.msInsertDifference)
 										{
 											// extraneous element (in binary file ExportVisitor always creates an array with at least 1 element)
 
@@ -439,7 +439,7 @@ namespace FileDifferUI
 											// Differences are editable with a button only on
 											// one-dimensional arrays or on the merge column;
 											// container elements get no editor.
-											if (differenceResult != DifferenceTypes.DiffTypeEqual && (MiscUtil.GetArrayDimensions(po) == 1 || sourceFile == DifferSourceFiles.DiffSourceFileMerge))
+											if (differenceResult != DifferenceTypes.msNoChanges && (MiscUtil.GetArrayDimensions(po) == 1 || sourceFile == DifferSourceFiles.DifferSourceFileMerge))
 											{
 												if (po.Type.ElementType.ValueType == PropertyValueTypes.PropValType_Boolean)
 													return DifferInputWindowType.DrowDownComboBoxButtonInputWindow;
@@ -456,7 +456,7 @@ namespace FileDifferUI
 													// On the merge column with differing values the type
 													// cannot be changed in place, so only a button
 													// window is given.
-													if (sourceFile != DifferSourceFiles.DiffSourceFileMerge || ValuesAreTheSame)
+													if (sourceFile != DifferSourceFiles.DifferSourceFileMerge || ValuesAreTheSame)
 													{
 														if (po.Type.ElementType.ValueType == PropertyValueTypes.PropValType_Boolean)
 															return DifferInputWindowType.DropDownComboBoxInputWindow;
@@ -486,7 +486,7 @@ namespace FileDifferUI
 								}
 							}
 
-							case DifferPropertyElements.DiffSubPropertyType:
+							case DifferPropertyElements.kType:
 							{
 								PropertyObject po = GetPropertyObject(sourceFile);
 
@@ -497,9 +497,9 @@ namespace FileDifferUI
 									if (po.Type.ValueType == PropertyValueTypes.PropValType_NamedType)
 									{
 										// we have a property collection
-										if (differenceResult != DifferenceTypes.DiffTypeEqual 
+										if (differenceResult != DifferenceTypes.msNoChanges 
 											// and it's from the merge file or file comparison (so no OK button on the message) 
-											|| (sourceFile == DifferSourceFiles.DiffSourceFileMerge && FilesHaveDifferences))
+											|| (sourceFile == DifferSourceFiles.DifferSourceFileMerge && FilesHaveDifferences))
 										{
 											return DifferInputWindowType.LabelButtonInputWindow;
 										}
@@ -513,9 +513,9 @@ namespace FileDifferUI
 										// Equal or missing scalar values on an editable file get
 										// an inline editor matching their type; containers or
 										// read-only files get none.
-										if (differenceResult == DifferenceTypes.DiffTypeEqual || differenceResult == DifferenceTypes.DiffTypeNotFound)
+										if (differenceResult == DifferenceTypes.msNoChanges || differenceResult == DifferenceTypes.msDeleteDifference)
 										{
-    										if (sourceFile != DifferSourceFiles.DiffSourceFileMerge || ValuesAreTheSame)
+    										if (sourceFile != DifferSourceFiles.DifferSourceFileMerge || ValuesAreTheSame)
 											{
 												if (!IsFileReadOnly(sourceFile) && po.Type.ValueType != PropertyValueTypes.PropValType_Container)
 												{
@@ -534,9 +534,9 @@ namespace FileDifferUI
 										// NotEqual rows and containers fall to a label, so no type
 										// change or needless OK button is offered here.
 										if (!IsFileReadOnly(sourceFile) && po.Type.ValueType != PropertyValueTypes.PropValType_Container 
-											// changing type is not allowed (could probably be) because DiffSubPropertyElementType already offers that
+											// changing type is not allowed (could probably be) because kElementArrayElementType already offers that
 											// also this column may contain an OK button which is not necessary and the InPlaceEdit hides the button ot this row!
-											&& differenceResult != DifferenceTypes.DiffTypeNotEqual)
+											&& differenceResult != DifferenceTypes.msSubpropertyDifference)
 										{
 											if (po.Type.ValueType == PropertyValueTypes.PropValType_Boolean)
 												return DifferInputWindowType.DrowDownComboBoxButtonInputWindow;
@@ -555,14 +555,14 @@ namespace FileDifferUI
 								}
 							}
 
-							case DifferPropertyElements.DiffSubPropertyName:
+							case DifferPropertyElements.kName:
 							{
 								// Names that cannot be renamed always get a plain text window.
 								if (IsRenameable(sourceFile))
 								{
-									if (differenceResult != DifferenceTypes.DiffTypeEqual 
+									if (differenceResult != DifferenceTypes.msNoChanges 
 										// and it's from the merge file or file comparison (so no OK button on the message)
-										|| (sourceFile == DifferSourceFiles.DiffSourceFileMerge && FilesHaveDifferences))
+										|| (sourceFile == DifferSourceFiles.DifferSourceFileMerge && FilesHaveDifferences))
 									{
 										if (!IsFileReadOnly(sourceFile))
 										{
@@ -582,12 +582,12 @@ namespace FileDifferUI
 								return DifferInputWindowType.TextInputWindow;
 							}
 
-							case DifferPropertyElements.DiffSubOptionRepresentation:
+							case DifferPropertyElements.kElementNumericFormat:
 							case DifferPropertyElements.DiffPropertyRemoved:
 							case DifferPropertyElements.DiffPropertyAdded:
 							{
 								// just shows it as a string
-								if ((differenceResult != DifferenceTypes.DiffTypeEqual && differenceResult != DifferenceTypes.DiffTypeModified) || FilesHaveDifferences)
+								if ((differenceResult != DifferenceTypes.msNoChanges && differenceResult != DifferenceTypes.msValueDifference) || FilesHaveDifferences)
 								{
 									return DifferInputWindowType.LabelButtonInputWindow;
 								}
@@ -602,9 +602,9 @@ namespace FileDifferUI
 								// The default case follows the same rule as scalar type rows:
 								// inline editor when equal, button editor when different, label
 								// when NotEqual or read-only.
-								if (differenceResult == DifferenceTypes.DiffTypeEqual || differenceResult == DifferenceTypes.DiffTypeNotFound)
+								if (differenceResult == DifferenceTypes.msNoChanges || differenceResult == DifferenceTypes.msDeleteDifference)
 								{
-									if (sourceFile != DifferSourceFiles.DiffSourceFileMerge || ValuesAreTheSame)
+									if (sourceFile != DifferSourceFiles.DifferSourceFileMerge || ValuesAreTheSame)
 									{
 										if (!IsFileReadOnly(sourceFile))
 										{
@@ -617,7 +617,7 @@ namespace FileDifferUI
 									}
 								}
 
-								if (!IsFileReadOnly(sourceFile) && differenceResult != DifferenceTypes.DiffTypeNotEqual)
+								if (!IsFileReadOnly(sourceFile) && differenceResult != DifferenceTypes.msSubpropertyDifference)
 								{
 									return DifferInputWindowType.TextButtonInputWindow;
 								}
@@ -651,26 +651,26 @@ namespace FileDifferUI
 					// The same two-way remapping as in GetInputWindow is repeated so the menu
 					// matches the editor that was shown.
 					if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay 
-						&& !HasMergeFile && sourceFile==DifferSourceFiles.DiffSourceFileNew)
+						&& !HasMergeFile && sourceFile==DifferSourceFiles.DifferSourceFileFirst)
 					// compare merged with last file since the merged file (pretends to work in two way file and has no merged file, just a copy of the first one)
 					{
-						DifferenceTypes secondDifferenceResult = GetDifferenceType(DifferSourceFiles.DiffSourceFileThird);
+						DifferenceTypes secondDifferenceResult = GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
 						
-						if (secondDifferenceResult == DifferenceTypes.DiffTypeConflict)		// SAME_TWO_FILE_DIFF_THREE
+						if (secondDifferenceResult == DifferenceTypes.msConflictingDifference)		// SAME_TWO_FILE_DIFF_THREE
 						{
-							differenceResult = DifferenceTypes.DiffTypeConflict;
+							differenceResult = DifferenceTypes.msConflictingDifference;
 						}
-						else if (secondDifferenceResult == DifferenceTypes.DiffTypeModified)	// TWO_FILE_MODIFIED_DIFF_THREE
+						else if (secondDifferenceResult == DifferenceTypes.msValueDifference)	// TWO_FILE_MODIFIED_DIFF_THREE
 						{
-							differenceResult = DifferenceTypes.DiffTypeNotFound;
+							differenceResult = DifferenceTypes.msDeleteDifference;
 						}
-						else if (secondDifferenceResult == DifferenceTypes.DiffTypeExtraneous)	// TWO_FILE_NOT_FOUND_DIFF_THREE
+						else if (secondDifferenceResult == DifferenceTypes.msInsertDifference)	// TWO_FILE_NOT_FOUND_DIFF_THREE
 						{
-							differenceResult = DifferenceTypes.DiffTypeExtraneous;
+							differenceResult = DifferenceTypes.msInsertDifference;
 						}
 					}
 
-					if (differenceResult != DifferenceTypes.DiffTypeEqual || FilesHaveDifferences)
+					if (differenceResult != DifferenceTypes.msNoChanges || FilesHaveDifferences)
 					{
 						// Any earlier temporary menu is disposed before a new one is made, so only
 						// one exists at a time.
@@ -698,17 +698,17 @@ namespace FileDifferUI
 					}
 					else if (dpe != DifferPropertyElements.DiffPropertyRemoved && dpe != DifferPropertyElements.DiffPropertyAdded
 						&& (
-							dpe == DifferPropertyElements.DiffSubPropertyValue || dpe == DifferPropertyElements.DiffSubPropertyElement
-							|| dpe == DifferPropertyElements.DiffSubProperty || dpe == DifferPropertyElements.DiffCustomData
-							|| (dpe == DifferPropertyElements.DiffSubPropertyType && propertyObject.Type.ValueType == PropertyValueTypes.PropValType_String)
-							|| (dpe == DifferPropertyElements.DiffSubPropertyElementType && propertyObject.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
+							dpe == DifferPropertyElements.kElementValue || dpe == DifferPropertyElements.kElementArrayElementValue
+							|| dpe == DifferPropertyElements.kElementChildProperties || dpe == DifferPropertyElements.DifferPEComment
+							|| (dpe == DifferPropertyElements.kType && propertyObject.Type.ValueType == PropertyValueTypes.PropValType_String)
+							|| (dpe == DifferPropertyElements.kElementArrayElementType && propertyObject.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
 								&& ArrayElementIndex < propertyObject.GetNumElements()))
 					)
 					// ... and directly handle with it
 					{
 						// Custom data changes directly only on writable files without a merge
 						// file.
-						if (dpe != DifferPropertyElements.DiffCustomData || 
+						if (dpe != DifferPropertyElements.DifferPEComment || 
 							(!IsFileReadOnly(sourceFile) && !HasMergeFile))
 						DoCustomChange(sourceFile, false);
 					}
@@ -744,14 +744,14 @@ namespace FileDifferUI
 				// The external-tool item needs an existing property, a non-item column, a
 				// non-value element, a parent of the same type and this element in the file.
 				if (propertyObject != null && PropertyElementSupportsExternalTool(sourceFile) && !IsItemColumn((int)sourceFile) 
-					&& dpe != DifferPropertyElements.DiffSubPropertyValue
+					&& dpe != DifferPropertyElements.kElementValue
 					&& ParentHasSameType && PropertyHasThisElement(sourceFile))
 				{
 					IconMenuItem mi;
 					
 					// With a merge file the item appears only on the merge column, and never under
 					// types.
-					if (!HasMergeFile || sourceFile == DifferSourceFiles.DiffSourceFileMerge)
+					if (!HasMergeFile || sourceFile == DifferSourceFiles.DifferSourceFileMerge)
 					{
 						if (!IsUnderTypes)
 						{

@@ -33,23 +33,23 @@ namespace FileDifferUI
 					ElementDifferenceData data = DifferencesControl.DifferencesPropertyPanel.GetRowData(selectedRow)
 						as ElementDifferenceData;
 
-					PropertyObject mergedPropertyObject = data.GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile);
-					TSFileDiffer.Interop.DifferenceTypes curDiffType = data.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile);
+					PropertyObject mergedPropertyObject = data.GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge);
+					TSFileDiffer.Interop.DifferenceTypes curDiffType = data.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge);
 
 					// Array elements get an extra positional check against the merged array before
 					// the source-specific checks run, so one misplaced selected row can veto the
 					// whole selection.
-					if (data.mElementDifference.PropertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementPathOffsetInArray)
+					if (data.mElementDifference.PropertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementArrayElementValue)
 					{
-						if (curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeElementAdded
-							|| curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeElementModified)
+						if (curDiffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference
+							|| curDiffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference)
 						{
 							// An added element can go in only when its index equals the merged
 							// array's current length, so it lands at the end. For example, with 3
 							// merged elements only index 3 qualifies; index 5 would leave a gap
 							// and index 1 would collide.
 							if (mergedPropertyObject != null
-								&& curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeElementAdded
+								&& curDiffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference
 								&& (data.ArrayElementIndex != mergedPropertyObject.GetNumElements()))
 							{
 								return false;
@@ -71,13 +71,13 @@ namespace FileDifferUI
 					// The original file is the merge base, so two extra cases count as applicable
 					// here: an "only in" difference and a row with no difference. Either may still
 					// need the base value written back.
-					if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
+					if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
 					{
-						if (data.CanAppliedValueToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
-						&& (data.ValueIsDifferentFromMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
-						|| (data.mElementDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
-						|| (curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeOnlyInGit)
-						|| (curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeNoDifference)
+						if (data.CanAppliedValueToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
+						&& (data.ValueIsDifferentFromMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
+						|| (data.mElementDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
+						|| (curDiffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
+						|| (curDiffType == TSFileDiffer.Interop.DifferenceTypes.msNoChanges)
 						))
 						{
 							canApplyChanges = true;
@@ -93,7 +93,7 @@ namespace FileDifferUI
 							// is attributed to.
 							if (data.ValueIsDifferentFromMergedFile(sourceFile)
 								|| data.mElementDifference.SourceFileForPropertyAppliedToMergedFile != sourceFile
-								|| curDiffType == TSFileDiffer.Interop.DifferenceTypes.DifferenceTypeNoDifference
+								|| curDiffType == TSFileDiffer.Interop.DifferenceTypes.msNoChanges
 								)
 							{
 								canApplyChanges = true;
@@ -133,14 +133,14 @@ namespace FileDifferUI
 							&& (fileType != PropertyObjectFileTypes.FileType_StationGlobalsFile)
 							&& (fileType != PropertyObjectFileTypes.FileType_UsersFile)
 							&& GetPropertyObjectOrAttributesRootProperty(sourceFile) != null
-							&& (propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementValue
+							&& (propertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementValue
 								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementDefaultValue
-								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment
-								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementFlags
-								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementNumericFormat
+								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment
+								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementFlags
+								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementNumericFormat
 								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementLocking
-								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementAttributes
-								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementSubProperties
+								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementPropertyAttributes
+								|| propertyElement == TSFileDiffer.Interop.DifferPropertyElements.kElementChildProperties
 								);
 			}
 
@@ -151,7 +151,7 @@ namespace FileDifferUI
 
 				// The merged file must exist on disk before the editor can open it. After the jump
 				// the editor's changes are not read back, so the user is warned first.
-				if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
+				if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
 				{
 					if (string.IsNullOrEmpty(file.FilePath) || !File.Exists(file.FilePath))
 					{
@@ -175,7 +175,7 @@ namespace FileDifferUI
 					{
 						// Saving the merged file goes through the control's save of all modified
 						// files instead of the holder's own Save.
-						if (sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
+						if (sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
 						{
 							file.Save();
 						}
@@ -254,10 +254,10 @@ namespace FileDifferUI
 						{
 							default:
 								break;
-							case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment:
+							case TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment:
 								sw.Write(propertyObject.Comment);
 								break;
-							case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementValue:
+							case TSFileDiffer.Interop.DifferPropertyElements.kElementValue:
 								// Only string values are written out; other types leave the file
 								// empty. The same formatted-value call is used when reading the
 								// file back, so an unedited file compares equal.
@@ -266,7 +266,7 @@ namespace FileDifferUI
 									sw.Write(propertyObject.GetFormattedValue("", 0, "", true, ""));
 								}
 								break;
-							case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementPathOffsetInArray:
+							case TSFileDiffer.Interop.DifferPropertyElements.kElementArrayElementValue:
 								// An array element is written only if it is a string and its index
 								// is inside the array; otherwise the file stays empty.
 								if (propertyObject.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String
@@ -313,14 +313,14 @@ namespace FileDifferUI
 					{
 						default:
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment:
+						case TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment:
 							if (propertyObject.Comment != filecontents)
 							{
 								propertyObject.Comment = filecontents;
 								valueChanged = true;
 							}
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementValue:
+						case TSFileDiffer.Interop.DifferPropertyElements.kElementValue:
 							// The file text is compared with the formatted value rather than the
 							// raw value, so saving an untouched file reports no change.
 							if (propertyObject.GetFormattedValue("", 0, "", true, "") != filecontents)
@@ -329,7 +329,7 @@ namespace FileDifferUI
 								valueChanged = true;
 							}
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementPathOffsetInArray:
+						case TSFileDiffer.Interop.DifferPropertyElements.kElementArrayElementValue:
 							// An out-of-range index is skipped silently and reports no change.
 							if ((ArrayElementIndex < propertyObject.GetNumElements())
 								&& (propertyObject.GetValStringByOffset(ArrayElementIndex, 0) != filecontents))
@@ -412,13 +412,13 @@ namespace FileDifferUI
 					{
 						default:
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment:
+						case TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment:
 							oldValue = propertyObject.Comment;
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementValue:
+						case TSFileDiffer.Interop.DifferPropertyElements.kElementValue:
 							oldValue = propertyObject.GetFormattedValue("", 0, "", true, "");
 							break;
-						case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementPathOffsetInArray:
+						case TSFileDiffer.Interop.DifferPropertyElements.kElementArrayElementValue:
 							if (ArrayElementIndex < propertyObject.GetNumElements())
 							{
 								oldValue = propertyObject.GetValStringByOffset(ArrayElementIndex, 0);
@@ -539,22 +539,22 @@ namespace FileDifferUI
 						// Writes to the merged file require that the value is editable, the file
 						// is not read-only, and the differences are not in types. Otherwise its
 						// temp file is read-only and edits to it are dropped.
-						bool allowWrites = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
-							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
+						bool allowWrites = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
+							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
 							&& !DifferencesControl.FileDifferControl.DifferencesInTypes;
 
 						// The original, parent and sibling temp files are always read-only in a
 						// merge; only the merged file can be written.
-						originalFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile,
+						originalFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase,
 							propertyElement,
 							true);
-						parentFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile,
+						parentFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst,
 							propertyElement,
 							true);
-						siblingFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile,
+						siblingFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond,
 							propertyElement,
 							true);
-						mergedFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile,
+						mergedFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge,
 							propertyElement,
 							!allowWrites);
 
@@ -563,30 +563,30 @@ namespace FileDifferUI
 						{
 							if (allowWrites)
 							{
-								applyModificationInTSDiffer = SetStringValueFromFile(mergedFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile, propertyElement);
+								applyModificationInTSDiffer = SetStringValueFromFile(mergedFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge, propertyElement);
 							}
 							else
 							{
 								DisplayErrorIfValueModifiedInExternalTool(mergedFile,
-									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile,
+									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge,
 									propertyElement);
 							}
 						}
 					}
 					else
 					{
-						bool allowWrites = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)
-							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)
+						bool allowWrites = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
+							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
 							&& !DifferencesControl.FileDifferControl.DifferencesInTypes;
 
-						bool allowWrites2 = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)
-							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)
+						bool allowWrites2 = CanEditValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)
+							&& !IsFileReadOnly(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)
 							&& !DifferencesControl.FileDifferControl.DifferencesInTypes;
 
-						parentFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile,
+						parentFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst,
 							propertyElement,
 							!allowWrites);
-						siblingFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile,
+						siblingFile = CreateFileWithStringValue(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond,
 							propertyElement,
 							!allowWrites2);
 
@@ -595,24 +595,24 @@ namespace FileDifferUI
 						{
 							if (allowWrites)
 							{
-								applyModificationInTSDiffer = SetStringValueFromFile(parentFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile, propertyElement);
+								applyModificationInTSDiffer = SetStringValueFromFile(parentFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst, propertyElement);
 							}
 							else
 							{
 								DisplayErrorIfValueModifiedInExternalTool(parentFile,
-									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile,
+									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst,
 									propertyElement);
 							}
 							if (allowWrites2)
 							{
 								// The two sides are applied independently. The result is true if
 								// either one changed, and |= keeps the result of the first side.
-								applyModificationInTSDiffer |= SetStringValueFromFile(siblingFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile, propertyElement);
+								applyModificationInTSDiffer |= SetStringValueFromFile(siblingFile, TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond, propertyElement);
 							}
 							else
 							{
 								DisplayErrorIfValueModifiedInExternalTool(siblingFile,
-									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile,
+									TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond,
 									propertyElement);
 							}
 						}
@@ -661,8 +661,8 @@ namespace FileDifferUI
 						{
 							break;
 						}
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementAttributes:
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementSubProperties:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementPropertyAttributes:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementChildProperties:
 						{
 							rediffParent = true;
 							// BeginUpdate is paired with the EndUpdate at the end, guarded by
@@ -675,7 +675,7 @@ namespace FileDifferUI
 							changedArray = true;
 						}
 						break;
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment:
+					case TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment:
 						{
 							bool doinTSDiffer = true;
 							List<CustomValueChangeForm.PropertyInfo> propInfoList = new List<CustomValueChangeForm.PropertyInfo>();
@@ -685,7 +685,7 @@ namespace FileDifferUI
 								if (useExternalDifferToolForEditing)
 								{
 									doinTSDiffer = false;
-									changedArray = UseExternalToolToCompareAndEditValues(TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment);
+									changedArray = UseExternalToolToCompareAndEditValues(TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment);
 
 								}
 								else
@@ -694,44 +694,44 @@ namespace FileDifferUI
 									// came from. When that is the original file, the plain window
 									// colour is used instead.
 									Color BGcolor = DifferencesControl.LegendControl.GetFileBGColor(mElementDifference.SourceFileForPropertyAppliedToMergedFile);
-									if (mElementDifference.SourceFileForPropertyAppliedToMergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
+									if (mElementDifference.SourceFileForPropertyAppliedToMergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
 									{
 										BGcolor = SystemColors.Window;
 									}
 
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile),
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge),
 										BGcolor));
 								}
 							}
 							else if (useExternalDifferToolForEditing)
 							{
 								doinTSDiffer = false;
-								changedArray = UseExternalToolToCompareAndEditValues(TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementComment);
+								changedArray = UseExternalToolToCompareAndEditValues(TSFileDiffer.Interop.DifferPropertyElements.DifferPEComment);
 							}
 							else
 							{
 								propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)));
+									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)));
 								propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)));
+									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)));
 							}
 							if (doinTSDiffer)
 							{
@@ -750,7 +750,7 @@ namespace FileDifferUI
 							}
 						}
 						break;
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementFlags:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementFlags:
 						{
 							// Bit 8 of the dialog result marks that the flags changed.
 							if ((propertyObject.DisplayFlagsDialog("", options) & 8) != 0)
@@ -759,7 +759,7 @@ namespace FileDifferUI
 							}
 							break;
 						}
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementNumericFormat:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementNumericFormat:
 						{
 							bool changedDefaultVal;
 							if (propertyObject.DisplayEditNumericFormatDialog("", out changedDefaultVal, options | 1))
@@ -768,7 +768,7 @@ namespace FileDifferUI
 							}
 							break;
 						}
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementFileType:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementArrayDimensions:
 						{
 							if (propertyObject.DisplayArrayBoundsDialog("", options))
 							{
@@ -777,8 +777,8 @@ namespace FileDifferUI
 							}
 							break;
 						}
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementValue:
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementPathOffsetInArray:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementValue:
+					case TSFileDiffer.Interop.DifferPropertyElements.kElementArrayElementValue:
 						{
 							bool doinTSDiffer = true;
 							List<CustomValueChangeForm.PropertyInfo> propInfoList = new List<CustomValueChangeForm.PropertyInfo>();
@@ -794,26 +794,26 @@ namespace FileDifferUI
 								else
 								{
 									Color BGcolor = DifferencesControl.LegendControl.GetFileBGColor(mElementDifference.SourceFileForPropertyAppliedToMergedFile);
-									if (mElementDifference.SourceFileForPropertyAppliedToMergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)
+									if (mElementDifference.SourceFileForPropertyAppliedToMergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)
 									{
 										BGcolor = SystemColors.Window;
 									}
 
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForOriginalFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)));
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+										DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)));
 									propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile),
-										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile),
+										GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge),
+										DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge),
 										BGcolor));
 								}
 							}
@@ -825,13 +825,13 @@ namespace FileDifferUI
 							else
 							{
 								propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile),
-									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForParentFile)));
+									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst),
+									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)));
 								propInfoList.Add(new CustomValueChangeForm.PropertyInfo(
-									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile),
-									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForSiblingFile)));
+									GetPropertyObject(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+									DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond),
+									DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond)));
 							}
 							if (doinTSDiffer)
 							{
@@ -850,7 +850,7 @@ namespace FileDifferUI
 							}
 						}
 						break;
-					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementName:
+					case TSFileDiffer.Interop.DifferPropertyElements.kName:
 					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementDefaultValue:
 					case TSFileDiffer.Interop.DifferPropertyElements.DifferPropertiesElementLocking:
 						{
@@ -860,7 +860,7 @@ namespace FileDifferUI
 
 				if (changedArray)
 				{
-					if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
+					if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
 					{
 						UpdateDifferenceInfoForMergedFile();
 					}
@@ -870,13 +870,13 @@ namespace FileDifferUI
 					if (actionDone == false)
 					{
 						// Rediff gets 1 for the merged file and 0 for any other source.
-						int differObjectType = sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile
+						int differObjectType = sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge
 													? 1
 													: 0;
 
 						Rediff(differObjectType);
 					}
-					else if (sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileForMergedFile)
+					else if (sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
 					{
 						RediffParent(0);
 

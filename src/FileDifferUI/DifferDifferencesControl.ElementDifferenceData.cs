@@ -22,28 +22,28 @@ namespace FileDifferUI {
                     DifferPropertyElements propertyElement = mElementDifference.PropertyElement;
                     PropertyObject propertyObject = GetPropertyObject(sourceFile);
                     if (CanMergeChanges(columnID) && !IsLocked(propertyObject)) {
-                        if (propertyElement == DifferPropertyElements.DifferPEAttributes ||
-                            propertyElement == DifferPropertyElements.DifferPETypeAttributes ||
-                            propertyElement == DifferPropertyElements.DifferPEDataFlags ||
-                            propertyElement == DifferPropertyElements.DifferPENumericFormat ||
-                            propertyElement == DifferPropertyElements.DifferPEArrayDims ||
+                        if (propertyElement == DifferPropertyElements.kElementPropertyAttributes ||
+                            propertyElement == DifferPropertyElements.kElementTypeAttributes ||
+                            propertyElement == DifferPropertyElements.kElementFlags ||
+                            propertyElement == DifferPropertyElements.kElementNumericFormat ||
+                            propertyElement == DifferPropertyElements.kElementArrayDimensions ||
                             propertyElement == DifferPropertyElements.DifferPEComment ||
-                            (propertyElement == DifferPropertyElements.DifferPEValue &&
+                            (propertyElement == DifferPropertyElements.kElementValue &&
                              propertyObject.Type.ValueType == PropertyValueTypes.PropValType_String) ||
-                            (propertyElement == DifferPropertyElements.DifferPEArrayElement &&
+                            (propertyElement == DifferPropertyElements.kElementArrayElementValue &&
                              propertyObject.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String &&
                              ArrayElementIndex < propertyObject.GetNumElements())) {
                             bool allowChange = true;
                             // Array bounds are never edited in place on a read-only file or while
                             // a merged file exists.
-                            if (propertyElement == DifferPropertyElements.DifferPEArrayDims) {
+                            if (propertyElement == DifferPropertyElements.kElementArrayDimensions) {
                                 if (IsFileReadOnly(sourceFile) || HasMergeFile) {
                                     allowChange = false;
                                 }
                             }
 
                             // With a merged file, attributes are not edited in place from here.
-                            if (propertyElement == DifferPropertyElements.DifferPEAttributes && HasMergeFile) {
+                            if (propertyElement == DifferPropertyElements.kElementPropertyAttributes && HasMergeFile) {
                                 allowChange = false;
                             }
                             if (allowChange) {
@@ -73,9 +73,9 @@ namespace FileDifferUI {
             /// </summary>
             protected void AcceptMultipleChangesFromOtherFile(object sender, EventArgs e) {
                 DifferSourceFiles sourceFile = (DifferSourceFiles) (sender as System.Windows.Forms.MenuItem).Tag;
-                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSrcFileA
-                    ? DifferSourceFiles.DifferSrcFileB
-                    : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst
+                    ? DifferSourceFiles.DifferSourceFileSecond
+                    : DifferSourceFiles.DifferSourceFileFirst;
                 // Starts as this row's parent and is raised while the loop runs, so one Rediff at
                 // the end covers every changed row.
                 ItemDifferData commonParentData = GetParentData() as ItemDifferData;
@@ -97,7 +97,7 @@ namespace FileDifferUI {
                         PropertyObject destPropertyObject = itemData.GetPropertyObject(sourceFile);
                         try {
                             switch (itemData.mElementDifference.PropertyElement) {
-                                case DifferPropertyElements.DifferPEAttributes:
+                                case DifferPropertyElements.kElementPropertyAttributes:
                                     MiscUtil.CopyAttributes(destPropertyObject, srcPropertyObject);
 
                                     // Since we just copied all the attributes, we also want to copy any conflicting type attributes.
@@ -110,7 +110,7 @@ namespace FileDifferUI {
 
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPETypeAttributes:
+                                case DifferPropertyElements.kElementTypeAttributes:
                                     MiscUtil.CopyTypeAttributes(destPropertyObject, srcPropertyObject);
 
                                     // Since we just copied all the type attributes, we also want to copy any conflicting attributes in attributes.
@@ -123,7 +123,7 @@ namespace FileDifferUI {
 
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPEArrayPrototype: {
+                                case DifferPropertyElements.kElementArrayElementType: {
                                     // The same clone flags are used wherever the prototype is
                                     // copied, so every copy path produces the same kind of clone.
                                     const int flags = 0x28000000;
@@ -135,7 +135,7 @@ namespace FileDifferUI {
                                     destPropertyObject.Comment = srcPropertyObject.Comment;
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPEDataFlags: {
+                                case DifferPropertyElements.kElementFlags: {
                                     int flags = srcPropertyObject.GetFlags("", 0);
                                     destPropertyObject.SetFlags("", 0, flags);
                                     bChanged = true;
@@ -143,7 +143,7 @@ namespace FileDifferUI {
                                 }
                                 // A rename that would collide with a sibling is skipped without an
                                 // error, and it does not mark the file as changed.
-                                case DifferPropertyElements.DifferPEName:
+                                case DifferPropertyElements.kName:
                                     // Make sure naming conflict doesn't exist...
                                     if (itemData.PropertyNameNotInUse(destPropertyObject.Parent,
                                         srcPropertyObject.Name)) {
@@ -152,21 +152,21 @@ namespace FileDifferUI {
                                     }
 
                                     break;
-                                case DifferPropertyElements.DifferPENumericFormat:
+                                case DifferPropertyElements.kElementNumericFormat:
                                     destPropertyObject.NumericFormat = srcPropertyObject.NumericFormat;
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPEArrayDims:
+                                case DifferPropertyElements.kElementArrayDimensions:
                                     itemData.ApplyArrayBounds(srcPropertyObject, destPropertyObject);
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPEType:
+                                case DifferPropertyElements.kType:
                                     // Only the numeric representation is copied, not the whole
                                     // type.
                                     destPropertyObject.GetPropertyObject("", 0).Type.Representation = srcPropertyObject.GetPropertyObject("", 0).Type.Representation;
                                     bChanged = true;
                                     break;
-                                case DifferPropertyElements.DifferPEArrayElement: {
+                                case DifferPropertyElements.kElementArrayElementValue: {
                                     // Need to first check to see if this is a deleted array element difference...
                                     if (itemData.ArrayElementIndex < srcPropertyObject.GetNumElements()) {
                                         object value = srcPropertyObject.GetValVariantByOffset(itemData.ArrayElementIndex, 0);
@@ -211,7 +211,7 @@ namespace FileDifferUI {
                                     break;
                                 }
 
-                                case DifferPropertyElements.DifferPEValue: {
+                                case DifferPropertyElements.kElementValue: {
                                     object value = srcPropertyObject.GetValVariant("", 0);
                                     // A null source value is skipped and does not mark the file as
                                     // changed.
@@ -263,7 +263,7 @@ namespace FileDifferUI {
                 // Tag names the base or updated file whose value goes into the merged file.
                 DifferSourceFiles sourceFile = (DifferSourceFiles)(sender as System.Windows.Forms.MenuItem).Tag;
                 if (DifferencesControl.FileDifferControl.HasEditingPriviledges(null) && AcceptChangeFromBaseOrUpdatedFile(sourceFile)) {
-                    DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSrcFileMerged);
+                    DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSourceFileMerge);
                     DifferencesControl.FileDifferControl.RefreshViews(true);
                 }
             }
@@ -279,38 +279,38 @@ namespace FileDifferUI {
                 DifferSourceFiles oldMergedFileSourceValue =
                     mElementDifference.SourceFileForPropertyAppliedToMergedFile;
 
-                PropertyObject destPropertyObject = GetPropertyObject(DifferSourceFiles.DifferSrcFileMerged);
+                PropertyObject destPropertyObject = GetPropertyObject(DifferSourceFiles.DifferSourceFileMerge);
                 PropertyObject srcPropertyObject = GetPropertyObject(sourceFile);
                 // This is set before the copy so that later refresh steps see the new source. It
                 // is restored below if the copy fails or is refused.
                 mElementDifference.SourceFileForPropertyAppliedToMergedFile = sourceFile;
                 try {
                     switch (mElementDifference.PropertyElement) {
-                        case DifferPropertyElements.DifferPEAttributes:
+                        case DifferPropertyElements.kElementPropertyAttributes:
                             MiscUtil.CopyAttributes(destPropertyObject, srcPropertyObject);
                             // After attribute and prototype copies the merged property is
                             // refreshed here. These kinds skip the Rediff further below.
                             mElementDifference.RefreshPropertyInMergedFileAndApplyAllChanges(0);
                             break;
-                        case DifferPropertyElements.DifferPEArrayPrototype: {
+                        case DifferPropertyElements.kElementArrayElementType: {
                             const int flags = 0x28000000;
                             destPropertyObject.ArrayElementPrototype = srcPropertyObject.ArrayElementPrototype.Clone("", flags);
                             mElementDifference.RefreshPropertyInMergedFileAndApplyAllChanges(0);
                             break;
                         }
-                        case DifferPropertyElements.DifferPETypeAttributes:
+                        case DifferPropertyElements.kElementTypeAttributes:
                             MiscUtil.CopyTypeAttributes(destPropertyObject, srcPropertyObject);
                             mElementDifference.RefreshPropertyInMergedFileAndApplyAllChanges(0);
                             break;
                         case DifferPropertyElements.DifferPEComment:
                             destPropertyObject.Comment = srcPropertyObject.Comment;
                             break;
-                        case DifferPropertyElements.DifferPEDataFlags: {
+                        case DifferPropertyElements.kElementFlags: {
                             int flags = srcPropertyObject.GetFlags("", 0);
                             destPropertyObject.SetFlags("", 0, flags);
                             break;
                         }
-                        case DifferPropertyElements.DifferPEName:
+                        case DifferPropertyElements.kName:
                             // Make sure naming conflict doesn't exist...
                             if (PropertyNameNotInUse(destPropertyObject.Parent, srcPropertyObject.Name)) {
                                 destPropertyObject.Name = srcPropertyObject.Name;
@@ -320,15 +320,15 @@ namespace FileDifferUI {
                             }
 
                             break;
-                        case DifferPropertyElements.DifferPENumericFormat:
+                        case DifferPropertyElements.kElementNumericFormat:
                             destPropertyObject.NumericFormat = srcPropertyObject.NumericFormat;
                             break;
-                        case DifferPropertyElements.DifferPEArrayDims:
+                        case DifferPropertyElements.kElementArrayDimensions:
                             // Since this might cause array indexes to be deleted and thereby invalidate to contents of 
                             // them container pointers for the arrays, we cache the differences to non-existent array values.
                             // to restore the PEArrayElement ElementDifferences for this array after it is redone (at that time 
                             // the ElementDifferences are recreated).
-                            arrayElementDiff = GetElement(DifferPropertyElements.DifferPEValue);
+                            arrayElementDiff = GetElement(DifferPropertyElements.kElementValue);
 
                             ApplyArrayBounds(srcPropertyObject, destPropertyObject);
 
@@ -337,13 +337,13 @@ namespace FileDifferUI {
                             }
 
                             break;
-                        case DifferPropertyElements.DifferPEType:
+                        case DifferPropertyElements.kType:
                             // The value row is kept so it can be rediffed after the representation
                             // changes.
-                            arrayElementDiff = GetElement(DifferPropertyElements.DifferPEValue);
+                            arrayElementDiff = GetElement(DifferPropertyElements.kElementValue);
                             destPropertyObject.GetPropertyObject("", 0).Type.Representation = srcPropertyObject.GetPropertyObject("", 0).Type.Representation;
                             break;
-                        case DifferPropertyElements.DifferPEArrayElement: {
+                        case DifferPropertyElements.kElementArrayElementValue: {
                             // Need to first check to see if this is a deleted array element difference...
                             if (ArrayElementIndex < srcPropertyObject.GetNumElements()) {
                                 object value = srcPropertyObject.GetValVariantByOffset(ArrayElementIndex, 0);
@@ -380,7 +380,7 @@ namespace FileDifferUI {
                             break;
                         }
 
-                        case DifferPropertyElements.DifferPEValue: {
+                        case DifferPropertyElements.kElementValue: {
                             object value = srcPropertyObject.GetValVariant("", 0);
                             if (value != null) {
                                 destPropertyObject.SetValVariant("", 0, value);
@@ -398,7 +398,7 @@ namespace FileDifferUI {
                                                              .Replace("%1", DifferencesControl.FileDifferControl.GetFileName(sourceFile))
                                                              .Replace("%2",
                                                                  DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles
-                                                                     .DifferSrcFileMerged)) + exc.Message,
+                                                                     .DifferSourceFileMerge)) + exc.Message,
                         DifferencesControl.FileDifferControl.App.MessageBoxCaption, System.Windows.Forms.MessageBoxButtons.OK,
                         System.Windows.Forms.MessageBoxIcon.Error);
                     allowRediff = false;
@@ -411,18 +411,18 @@ namespace FileDifferUI {
                 if (allowRediff) {
                     UpdateDifferenceInfoForMergedFile();
 
-                    if (mElementDifference.PropertyElement != DifferPropertyElements.DifferPEAttributes &&
+                    if (mElementDifference.PropertyElement != DifferPropertyElements.kElementPropertyAttributes &&
                         mElementDifference.PropertyElement !=
-                        DifferPropertyElements.DifferPETypeAttributes &&
+                        DifferPropertyElements.kElementTypeAttributes &&
                         mElementDifference.PropertyElement !=
-                        DifferPropertyElements.DifferPEArrayPrototype) {
+                        DifferPropertyElements.kElementArrayElementType) {
                         Rediff(1);
 
                         if (arrayElementDiff != null) {
                             arrayElementDiff.Rediff(1);
                         }
                         // When we change the dimensions of an array for a primitive or enumeration type, apply the change to all the array elements in the merged file.
-                        else if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEArrayDims) {
+                        else if (mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayDimensions) {
                             // A named type or a numeric element type has its bounds change pushed
                             // to every array element in the merged file.
                             PropertyObjectType type = srcPropertyObject.Type.ElementType;
@@ -468,7 +468,7 @@ namespace FileDifferUI {
                     }
 
                     if (bChanged) {
-                        DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSrcFileMerged);
+                        DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSourceFileMerge);
                         DifferencesControl.FileDifferControl.RefreshViews(true);
                     }
                 }
@@ -480,9 +480,9 @@ namespace FileDifferUI {
             /// rediffed instead of just this row.
             /// </summary>
             private void CopyValueToOtherFile(DifferSourceFiles sourceFile) {
-                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSrcFileA
-                    ? DifferSourceFiles.DifferSrcFileB
-                    : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst
+                    ? DifferSourceFiles.DifferSourceFileSecond
+                    : DifferSourceFiles.DifferSourceFileFirst;
                 PropertyObject propertyObject = GetPropertyObject(sourceFile);
                 PropertyObject otherPropertyObject = GetPropertyObject(otherSourceFile);
 
@@ -497,12 +497,12 @@ namespace FileDifferUI {
                         case DifferPropertyElements.DifferPEComment:
                             otherPropertyObject.Comment = propertyObject.Comment;
                             break;
-                        case DifferPropertyElements.DifferPEDataFlags: {
+                        case DifferPropertyElements.kElementFlags: {
                             int flags = propertyObject.GetFlags("", 0);
                             otherPropertyObject.SetFlags("", 0, flags);
                             break;
                         }
-                        case DifferPropertyElements.DifferPEName:
+                        case DifferPropertyElements.kName:
                             // Make sure naming conflict doesn't exist...
                             if (PropertyNameNotInUse(otherPropertyObject.Parent, propertyObject.Name)) {
                                 otherPropertyObject.Name = propertyObject.Name;
@@ -513,17 +513,17 @@ namespace FileDifferUI {
                             }
 
                             break;
-                        case DifferPropertyElements.DifferPENumericFormat:
+                        case DifferPropertyElements.kElementNumericFormat:
                             otherPropertyObject.NumericFormat = propertyObject.NumericFormat;
                             break;
-                        case DifferPropertyElements.DifferPEArrayDims:
+                        case DifferPropertyElements.kElementArrayDimensions:
                             ApplyArrayBounds(propertyObject, otherPropertyObject);
                             doCreateConfigObjectContainer = true;
                             break;
-                        case DifferPropertyElements.DifferPEType:
+                        case DifferPropertyElements.kType:
                             otherPropertyObject.GetPropertyObject("", 0).Type.Representation = propertyObject.GetPropertyObject("", 0).Type.Representation;
                             break;
-                        case DifferPropertyElements.DifferPEArrayElement: {
+                        case DifferPropertyElements.kElementArrayElementValue: {
                             object value = propertyObject.GetValVariantByOffset(ArrayElementIndex, 0);
                             int offsetFlags = 0;
                             int offset = ArrayElementIndex;
@@ -536,7 +536,7 @@ namespace FileDifferUI {
                             break;
                         }
 
-                        case DifferPropertyElements.DifferPEValue: {
+                        case DifferPropertyElements.kElementValue: {
                             // Unlike the merge paths, a null value is passed through to the other
                             // file.
                             object value = propertyObject.GetValVariant("", 0);
@@ -559,9 +559,9 @@ namespace FileDifferUI {
                     if (!doCreateConfigObjectContainer) {
                         Rediff(0);
                         if (mElementDifference.PropertyElement ==
-                            DifferPropertyElements.DifferPEType) {
+                            DifferPropertyElements.kType) {
                             ElementDifference itemData =
-                                GetElement(DifferPropertyElements.DifferPEValue);
+                                GetElement(DifferPropertyElements.kElementValue);
                             if (itemData != null) {
                                 itemData.Rediff(0);
                             }
@@ -584,8 +584,8 @@ namespace FileDifferUI {
             protected void AcceptValueFromOtherFile(object sender, EventArgs e) {
                 // The Tag names the file to receive the value, so the copy runs from the other
                 // file.
-                DifferSourceFiles sourceFile = (DifferSourceFiles) (sender as System.Windows.Forms.MenuItem).Tag == DifferSourceFiles.DifferSrcFileA
-                    ? DifferSourceFiles.DifferSrcFileB : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles sourceFile = (DifferSourceFiles) (sender as System.Windows.Forms.MenuItem).Tag == DifferSourceFiles.DifferSourceFileFirst
+                    ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
                 CopyValueToOtherFile(sourceFile);
             }
 
@@ -602,7 +602,7 @@ namespace FileDifferUI {
                 if (!DifferencesControl.FileDifferControl.HasEditingPriviledges(null)) {
                     return;
                 }
-                if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEValue) {
+                if (mElementDifference.PropertyElement == DifferPropertyElements.kElementValue) {
                     try {
                         object value = propertyObject.GetValVariant("", 0);
                         destPropertyObject.SetValVariant("", 0, value);
@@ -616,11 +616,11 @@ namespace FileDifferUI {
                             System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     }
                 }
-                else if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEArrayPrototype) {
+                else if (mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementType) {
                     const int flags = 0x28000000;
                     destPropertyObject.ArrayElementPrototype = propertyObject.ArrayElementPrototype.Clone("", flags);
                 }
-                else if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEAttributes) {
+                else if (mElementDifference.PropertyElement == DifferPropertyElements.kElementPropertyAttributes) {
                     MiscUtil.CopyAttributes(destPropertyObject, propertyObject);
                 }
                 else {
@@ -632,7 +632,7 @@ namespace FileDifferUI {
                     // The array bounds row is rediffed too, when this element has child
                     // differences.
                     if (mElementDifference.NumberOfElementDifferences > 0) {
-                        ElementDifference arrayItemValue = GetElement(DifferPropertyElements.DifferPEArrayDims);
+                        ElementDifference arrayItemValue = GetElement(DifferPropertyElements.kElementArrayDimensions);
                         if (arrayItemValue != null) {
                             arrayItemValue.Rediff(0);
                         }
@@ -645,17 +645,17 @@ namespace FileDifferUI {
 
             protected void AcceptChangeFromOtherFile(object sender, EventArgs e) {
                 DifferSourceFiles sourceFile = (DifferSourceFiles) (sender as System.Windows.Forms.MenuItem).Tag;
-                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSrcFileA
-                    ? DifferSourceFiles.DifferSrcFileB
-                    : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst
+                    ? DifferSourceFiles.DifferSourceFileSecond
+                    : DifferSourceFiles.DifferSourceFileFirst;
                 AcceptChangeFromOtherFile(otherSourceFile, sourceFile, true);
             }
 
             protected void ApplyChangeToOtherFile(object sender, EventArgs e) {
                 DifferSourceFiles sourceFile = (DifferSourceFiles) (sender as System.Windows.Forms.MenuItem).Tag;
-                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSrcFileA
-                    ? DifferSourceFiles.DifferSrcFileB
-                    : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles otherSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst
+                    ? DifferSourceFiles.DifferSourceFileSecond
+                    : DifferSourceFiles.DifferSourceFileFirst;
                 AcceptChangeFromOtherFile(sourceFile, otherSourceFile, true);
             }
 
@@ -663,15 +663,15 @@ namespace FileDifferUI {
                 System.Windows.Forms.MenuItem menuItem = sender as System.Windows.Forms.MenuItem;
                 DifferSourceFiles sourceFile = (DifferSourceFiles) menuItem.Tag;
 
-                DifferSourceFiles otherSourceFile = (sourceFile == DifferSourceFiles.DifferSrcFileA)
-                    ? DifferSourceFiles.DifferSrcFileB
-                    : DifferSourceFiles.DifferSrcFileA;
+                DifferSourceFiles otherSourceFile = (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
+                    ? DifferSourceFiles.DifferSourceFileSecond
+                    : DifferSourceFiles.DifferSourceFileFirst;
 
                 PropertyObject propertyObject = GetPropertyObject(sourceFile);
                 PropertyObject otherPropertyObject = GetPropertyObject(otherSourceFile);
 
                 if (DifferencesControl.FileDifferControl.HasEditingPriviledges(null)) {
-                    if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEAttributes) {
+                    if (mElementDifference.PropertyElement == DifferPropertyElements.kElementPropertyAttributes) {
                         MiscUtil.CopyAttributes(otherPropertyObject, propertyObject);
                     }
                     else {
@@ -692,7 +692,7 @@ namespace FileDifferUI {
                 PropertyObject propertyObject = GetPropertyObject(sourceFile);
 
                 if (DifferencesControl.FileDifferControl.HasEditingPriviledges(null)) {
-                    if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEAttributes) {
+                    if (mElementDifference.PropertyElement == DifferPropertyElements.kElementPropertyAttributes) {
                         MiscUtil.ClearAttributes(propertyObject);
                     }
                     else {
@@ -707,13 +707,13 @@ namespace FileDifferUI {
             }
 
             protected void CopyArrayElementFromOtherFile(object sender, EventArgs e) {
-                if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEArrayElement) {
+                if (mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementValue) {
                     System.Windows.Forms.MenuItem menuItem = sender as System.Windows.Forms.MenuItem;
                     DifferSourceFiles sourceFile = (DifferSourceFiles) (menuItem.Tag);
 
-                    DifferSourceFiles otherSourceFile = (sourceFile == DifferSourceFiles.DifferSrcFileA)
-                        ? DifferSourceFiles.DifferSrcFileB
-                        : DifferSourceFiles.DifferSrcFileA;
+                    DifferSourceFiles otherSourceFile = (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
+                        ? DifferSourceFiles.DifferSourceFileSecond
+                        : DifferSourceFiles.DifferSourceFileFirst;
 
                     PropertyObject propertyObject = GetPropertyObject(sourceFile);
                     PropertyObject otherPropertyObject = GetPropertyObject(otherSourceFile);
@@ -741,7 +741,7 @@ namespace FileDifferUI {
                     ElementDifferenceData itemData = GetParentData() as ElementDifferenceData;
                     itemData.Rediff(0);
 
-                    ElementDifference arrayItemValue = itemData.GetElement(DifferPropertyElements.DifferPEArrayDims);
+                    ElementDifference arrayItemValue = itemData.GetElement(DifferPropertyElements.kElementArrayDimensions);
                     if (arrayItemValue != null) {
                         arrayItemValue.Rediff(0);
                     }
@@ -752,7 +752,7 @@ namespace FileDifferUI {
             }
 
             protected void DeleteArrayElement(object sender, EventArgs e) {
-                if (mElementDifference.PropertyElement == DifferPropertyElements.DifferPEArrayElement) {
+                if (mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementValue) {
                     System.Windows.Forms.MenuItem menuItem = sender as System.Windows.Forms.MenuItem;
                     DifferSourceFiles sourceFile = (DifferSourceFiles) (menuItem.Tag);
                     PropertyObject propertyObject = GetPropertyObject(sourceFile);
@@ -766,7 +766,7 @@ namespace FileDifferUI {
                     ElementDifferenceData itemData = GetParentData() as ElementDifferenceData;
                     itemData.Rediff(0);
 
-                    ElementDifference arrayItemValue = itemData.GetElement(DifferPropertyElements.DifferPEArrayDims);
+                    ElementDifference arrayItemValue = itemData.GetElement(DifferPropertyElements.kElementArrayDimensions);
                     if (arrayItemValue != null) {
                         arrayItemValue.Rediff(0);
                     }

@@ -30,13 +30,13 @@ namespace FileDifferUI
 				foreach (int rowIndex in DifferencesControl.DifferencesPropertyPanel.SelectedRows)
 				{
 					DifferDifferencesControl.PropertyDifferenceData item = DifferencesControl.DifferencesPropertyPanel.GetRowData(rowIndex) as DifferDifferencesControl.PropertyDifferenceData;
-					PropertyObject mergePropertyObject = item.GetPropertyObject(DifferSourceFiles.kDifferSourceFile_Merged);
-					DifferenceTypes mergeDiffType = item.GetDifferenceType(DifferSourceFiles.kDifferSourceFile_Merged);
+					PropertyObject mergePropertyObject = item.GetPropertyObject(DifferSourceFiles.DifferSourceFileMerge);
+					DifferenceTypes mergeDiffType = item.GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge);
 
 					// If the merged link exists and has type mismatch in type def file or is in a file with an error then it's not replaceable
 					// For example in seq files where types are shared the types are only reported in the type definitions file. So if we are
 					// trying to link in a file within a seq file and not in the types file, that should not be allowed
-					if (mergePropertyObject != null && !item.IsReplaceable(DifferSourceFiles.kDifferSourceFile_Merged))
+					if (mergePropertyObject != null && !item.IsReplaceable(DifferSourceFiles.DifferSourceFileMerge))
 					{
 						// This assigns false rather than leaving the flag alone, so one blocked
 						// row disables the action for the whole selection.
@@ -48,13 +48,13 @@ namespace FileDifferUI
 					//      1. The previous source file was not the base file (changes were applied from the updated file
 					//      2. The property in the merged file was changed
 					//      3. Property has new or missing properties in subproperties.
-					if (sourceFile == DifferSourceFiles.kDifferSourceFile_Base)
+					if (sourceFile == DifferSourceFiles.DifferSourceFileBase)
 					{
 						// For the base file, a row qualifies if the merged value came from another
 						// file, was changed in the merged file, or has added or missing
 						// sub-properties.
 						if (item.mDifference.SourceFileForPropertyAppliedToMergedFile != sourceFile ||
-							 mergeDiffType == DifferenceTypes.kDifferenceType_Changed || 
+							 mergeDiffType == DifferenceTypes.msValueDifference || 
 							 item.HasConflictInSubProperties)
 						{
 							canNotApply = true;
@@ -94,7 +94,7 @@ namespace FileDifferUI
 				DifferFileHolder fileHolder = DifferencesControl.FileDifferControl.GetFileHolder(sourceFile);
 				// The merged file must already exist on disk to be located, and the sequence
 				// editor's edits to it will not be reloaded here.
-				if (sourceFile == DifferSourceFiles.kDifferSourceFile_Merged)
+				if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
 				{
 					if (string.IsNullOrEmpty(fileHolder.FilePath)|| !File.Exists(fileHolder.FilePath))
 					{
@@ -117,7 +117,7 @@ namespace FileDifferUI
 
 					if (dialogResult == DialogResult.Yes)
 					{
-						if (sourceFile != DifferSourceFiles.kDifferSourceFile_Merged)
+						if (sourceFile != DifferSourceFiles.DifferSourceFileMerge)
 						{
 							fileHolder.Save();
 						}
@@ -202,27 +202,27 @@ namespace FileDifferUI
 
 				DifferenceTypes diffType = GetDifferenceType(sourceFile);
 				PropertyObject sourcePropertyObject = GetPropertyObject(sourceFile);
-				PropertyObject mergePropertyObject = GetPropertyObject(DifferSourceFiles.kDifferSourceFile_Merged);
+				PropertyObject mergePropertyObject = GetPropertyObject(DifferSourceFiles.DifferSourceFileMerge);
 
 				try
 				{
 					// A removed difference or a missing source property means the merged copy is
 					// deleted. The source is recorded only if the delete succeeded.
-					if (diffType == DifferenceTypes.kDifferenceType_Removed || sourcePropertyObject == null)
+					if (diffType == DifferenceTypes.msDeleteDifference || sourcePropertyObject == null)
 					{
-						if (mergePropertyObject != null && this.DeletePropertyObject(DifferSourceFiles.kDifferSourceFile_Merged, false))
+						if (mergePropertyObject != null && this.DeletePropertyObject(DifferSourceFiles.DifferSourceFileMerge, false))
 						{
 							mDifference.SourceFileForPropertyAppliedToMergedFile = sourceFile;
 						}
 					}
-					else if ((diffType == DifferenceTypes.kDifferenceType_Added && mergePropertyObject == null) || mergePropertyObject == null)
+					else if ((diffType == DifferenceTypes.msInsertDifference && mergePropertyObject == null) || mergePropertyObject == null)
 					{
 						// The source is recorded before copying, because the copy may call back
 						// into code that reads it. It is rolled back if the user cancels the
 						// rename prompt.
 						mDifference.SourceFileForPropertyAppliedToMergedFile = sourceFile;
 						bool cancel;
-						CopyPropertyToOtherFile(sourceFile, DifferSourceFiles.kDifferSourceFile_Merged, false, out cancel);
+						CopyPropertyToOtherFile(sourceFile, DifferSourceFiles.DifferSourceFileMerge, false, out cancel);
 						if (cancel)
 						{
 							mDifference.SourceFileForPropertyAppliedToMergedFile = prevSourceFile;
@@ -232,7 +232,7 @@ namespace FileDifferUI
 					else
 					{
 						mDifference.SourceFileForPropertyAppliedToMergedFile = sourceFile;
-						AcceptChangeFromOtherFile(sourceFile, DifferSourceFiles.kDifferSourceFile_Merged, false);
+						AcceptChangeFromOtherFile(sourceFile, DifferSourceFiles.DifferSourceFileMerge, false);
 					}
 				}
 				catch (Exception ex)
@@ -257,7 +257,7 @@ namespace FileDifferUI
 				if (DifferencesControl.FileDifferControl.HasEditingPriviledges(null))
 				{
 					ApplyChangeFromSourceFileToMergedFile(sourceFile);
-					DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.kDifferSourceFile_Merged);
+					DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSourceFileMerge);
 					DifferencesControl.FileDifferControl.RefreshViews(true);
 				}
 			} // AcceptChangeFromBaseOrUpdatedFile
@@ -282,7 +282,7 @@ namespace FileDifferUI
 						}
 					}
 
-					DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.kDifferSourceFile_Merged);
+					DifferencesControl.FileDifferControl.MarkAsModified(DifferSourceFiles.DifferSourceFileMerge);
 					DifferencesControl.FileDifferControl.RefreshViews(true);
 				}
 			} // AcceptMultipleChangesFromBaseAndOrUpdatedFile
@@ -370,7 +370,7 @@ namespace FileDifferUI
 						// Rediff the array element difference to make wee remove an InheritedValue from the array since it's no longer valid
 						if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray && !MiscUtil.IsArrayElementPrototype(sourceObject))
 						{
-							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kDifferPropertyElement_ArrayElementValue);
+							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 							if (arrayElementDiff != null)
 							{
 								arrayElementDiff.Rediff(DifferCallFlags.kDifferCallFlag_Normal);
@@ -389,7 +389,7 @@ namespace FileDifferUI
 				DifferSourceFiles sourceFile = (DifferSourceFiles)((MenuItem)sender).Tag;
 				// In two-way mode the other file is Updated when the menu tag is Local, and Local
 				// otherwise. Here the tagged file is the destination.
-				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.kDifferSourceFile_Local ? DifferSourceFiles.kDifferSourceFile_Updated : DifferSourceFiles.kDifferSourceFile_Local;
+				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 				AcceptChangeFromOtherFile(destSourceFile, sourceFile, true);
 			} // AcceptChangeFromOtherFile
 
@@ -397,7 +397,7 @@ namespace FileDifferUI
 			protected void ApplyChangeToOtherFile(object sender, EventArgs e)
 			{
 				DifferSourceFiles sourceFile = (DifferSourceFiles)((MenuItem)sender).Tag;
-				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.kDifferSourceFile_Local ? DifferSourceFiles.kDifferSourceFile_Updated : DifferSourceFiles.kDifferSourceFile_Local;
+				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 				AcceptChangeFromOtherFile(sourceFile, destSourceFile, true);
 			} // ApplyChangeToOtherFile
 
@@ -406,7 +406,7 @@ namespace FileDifferUI
 			protected void AcceptMultipleChangesFromOtherFile(object sender, EventArgs e)
 			{
 				DifferSourceFiles sourceFile = (DifferSourceFiles)((MenuItem)sender).Tag;
-				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.kDifferSourceFile_Local ? DifferSourceFiles.kDifferSourceFile_Updated : DifferSourceFiles.kDifferSourceFile_Local;
+				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 				ItemDifferData highestParent = GetParentData() as ItemDifferData;
 				if (!DifferencesControl.FileDifferControl.HasEditingPriviledges(null))
 				{
@@ -416,7 +416,7 @@ namespace FileDifferUI
 				// When the first file is treated as the base in two-way mode, the updated file's
 				// difference type is reversed while taking into Local. Added becomes Removed,
 				// Removed becomes Added, and Changed stays Changed.
-				bool twoWayTreatBase = DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && destSourceFile == DifferSourceFiles.kDifferSourceFile_Local;
+				bool twoWayTreatBase = DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && destSourceFile == DifferSourceFiles.DifferSourceFileFirst;
 				using (new AutoWaitCursor())
 				{
 					ArrayList selectedRows = (ArrayList)DifferencesControl.DifferencesPropertyPanel.SelectedRows.Clone();
@@ -428,45 +428,45 @@ namespace FileDifferUI
 						// A row reported as Same on the destination side falls back to the source
 						// side's difference type. This only happens while the destination property
 						// exists.
-						if (destDiffType == DifferenceTypes.kDifferenceType_Same && destPropertyObject != null)
+						if (destDiffType == DifferenceTypes.msNoChanges && destPropertyObject != null)
 						{
 							destDiffType = item.GetDifferenceType(sourceFile);
 						}
 						if (twoWayTreatBase)
 						{
 							// We are in two way mode and need to reverse what we do.
-							DifferenceTypes Testdifftype = item.GetDifferenceType(DifferSourceFiles.kDifferSourceFile_Updated);
+							DifferenceTypes Testdifftype = item.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
 
 							// a changed property stays a change
-							if (Testdifftype == DifferenceTypes.kDifferenceType_Changed)
+							if (Testdifftype == DifferenceTypes.msValueDifference)
 							{
-								destDiffType = DifferenceTypes.kDifferenceType_Changed;
+								destDiffType = DifferenceTypes.msValueDifference;
 							}
 							// if the property was removed than we add it
-							else if (Testdifftype == DifferenceTypes.kDifferenceType_Removed)
+							else if (Testdifftype == DifferenceTypes.msDeleteDifference)
 							{
-								destDiffType = DifferenceTypes.kDifferenceType_Added;
+								destDiffType = DifferenceTypes.msInsertDifference;
 							}
 							// if the property was added than we remove it
-							else if (Testdifftype == DifferenceTypes.kDifferenceType_Added)
+							else if (Testdifftype == DifferenceTypes.msInsertDifference)
 							{
-								destDiffType = DifferenceTypes.kDifferenceType_Removed;
+								destDiffType = DifferenceTypes.msDeleteDifference;
 							}
 						}
 
-						if (destDiffType == DifferenceTypes.kDifferenceType_Added)
+						if (destDiffType == DifferenceTypes.msInsertDifference)
 						{
 							// The property only exists in the other file, so we copy it over
 							// from the other file.
 							bool cancel;
 							item.CopyPropertyToOtherFile(destSourceFile, sourceFile, false, out cancel);
 						} 
-						else if (destDiffType == DifferenceTypes.kDifferenceType_Changed)
+						else if (destDiffType == DifferenceTypes.msValueDifference)
 						{
 							// Otherwise, we take the change by applying the value from the other file
 							item.AcceptChangeFromOtherFile(destSourceFile, sourceFile, false);
 						}
-						else if (destDiffType == DifferenceTypes.kDifferenceType_Removed || destPropertyObject == null)
+						else if (destDiffType == DifferenceTypes.msDeleteDifference || destPropertyObject == null)
 						{
 							// Accepting that the property doesn't exist accepts the deletion of the current file properties.
 							item.DeletePropertyObject(sourceFile, false);
@@ -633,7 +633,7 @@ namespace FileDifferUI
 						// Rediff the array element difference to make wee add InheritedValue to the array since the values are now different
 						if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
 						{
-							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kDifferPropertyElement_ArrayElementValue);
+							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 							if (arrayElementDiff != null)
 							{
 								arrayElementDiff.Rediff(DifferCallFlags.kDifferCallFlag_Normal);
@@ -668,7 +668,7 @@ namespace FileDifferUI
 			protected void CopyPropertyToOtherFile(object sender, EventArgs e)
 			{
 				DifferSourceFiles sourceFile = (DifferSourceFiles)((MenuItem)sender).Tag;
-				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.kDifferSourceFile_Local ? DifferSourceFiles.kDifferSourceFile_Updated : DifferSourceFiles.kDifferSourceFile_Local;
+				DifferSourceFiles destSourceFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 				bool cancel;
 
 				CopyPropertyToOtherFile(sourceFile, destSourceFile, true, out cancel);
@@ -746,7 +746,7 @@ namespace FileDifferUI
 
 							if (parentPropertyObject.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
 							{
-								ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kDifferPropertyElement_ArrayElementValue);
+								ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 								if (arrayElementDiff != null)
 								{
 									arrayElementDiff.Rediff(DifferCallFlags.kDifferCallFlag_Normal);

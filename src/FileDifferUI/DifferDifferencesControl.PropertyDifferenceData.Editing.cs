@@ -45,18 +45,19 @@ namespace FileDifferUI
                 if (PropertyNameNotInUse(propertyObject.Parent, str))
                 {
                     propertyObject.Name = str;
-                    // Two-way rename: the other side is whichever of NEW_FILE and UPDATED_FILE was
-                    // not edited. Any other column also maps to NEW_FILE.
-                    TSFileDiffer.Interop.DifferSourceFiles anotherMergedFile = (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE) ? TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE : TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
+                    // Two-way rename: the other side is whichever of DifferSourceFileFirst and
+                    // DifferSourceFileSecond was not edited. Any other column also maps to
+                    // DifferSourceFileFirst.
+                    TSFileDiffer.Interop.DifferSourceFiles anotherMergedFile = (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) ? TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond : TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
                     TSFileDiffer.Interop.DifferenceTypes diffType = GetDifferenceType(mergedFile);
                     TSFileDiffer.Interop.DifferenceTypes diffType2 = GetDifferenceType(anotherMergedFile);
                     // Only a plain change on both sides can be rediffed in place. If either side
                     // is an insert or a delete, the parent is rediffed so the matching against its
                     // siblings is recomputed.
-                    if (diffType != TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE &&
-                        diffType != TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT &&
-                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE &&
-                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT)
+                    if (diffType != TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference &&
+                        diffType != TSFileDiffer.Interop.DifferenceTypes.msInsertDifference &&
+                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference &&
+                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
                     {
                         // Rediffing two levels down lets a rename that turns a child element
                         // difference into an insert plus a delete show up as such.
@@ -126,22 +127,22 @@ namespace FileDifferUI
                     // original state.
                     if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay &&
                         !HasMergeFile                                                                         &&
-                        (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE))
+                        (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst))
                     {
                         // The diff type is remapped the same way as in AddContextMenuItems, so
                         // cell editors and context menus agree on what the right side can do.
-                        TSFileDiffer.Interop.DifferenceTypes mergedDiffType = GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
-                        if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE)
-                            diffType = TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE;
-                        else if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT)
-                            diffType = TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE;
+                        TSFileDiffer.Interop.DifferenceTypes mergedDiffType = GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
+                        if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference)
+                            diffType = TSFileDiffer.Interop.DifferenceTypes.msValueDifference;
+                        else if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
+                            diffType = TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference;
                     }
 
-                    if ((diffType != TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_NONE) ||
+                    if ((diffType != TSFileDiffer.Interop.DifferenceTypes.msNoChanges) ||
                         FilesHaveDifferences)
                     {
-                        if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE ||
-                            diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT)
+                        if (diffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference ||
+                            diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
                         {
                             // An insert or delete under a parent with the same difference type is
                             // merged by the parent, so it gets a plain text cell with no button.
@@ -150,7 +151,7 @@ namespace FileDifferUI
                                 return DifferInputWindowType.TextInputWindow;
                             }
 
-                            if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT)
+                            if (diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
                                 return DifferInputWindowType.LabelButtonInputWindow;
                         }
 
@@ -168,7 +169,7 @@ namespace FileDifferUI
 
                         // The merged column offers no value button when its property cannot be
                         // replaced.
-                        if (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.MERGED_FILE &&
+                        if (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge &&
                             GetPropertyObject(mergedFile) != null &&
                             !IsReplaceable(mergedFile))
                         {
@@ -181,7 +182,7 @@ namespace FileDifferUI
                         if (GetPropertyObject(mergedFile) == null ||
                             IsUnderTypes ||
                             IsFileReadOnly(mergedFile) ||
-                            mergedFile == TSFileDiffer.Interop.DifferSourceFiles.MERGED_FILE ||
+                            mergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge ||
                             HasNameElement)
                         {
                             return DifferInputWindowType.LabelButtonInputWindow;
@@ -196,7 +197,7 @@ namespace FileDifferUI
                     // an unchanged property may still be renamed in place.
                     if (!IsUnderTypes &&                                  // "files" under types cannot be renamed
                         !IsFileReadOnly(mergedFile) &&                    // Only try to rename if we can actually set a value
-                        mergedFile != TSFileDiffer.Interop.DifferSourceFiles.MERGED_FILE &&   // Applied File cannot be renamed
+                        mergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge &&   // Applied File cannot be renamed
                         !HasNameElement &&
                         IsRenameable(mergedFile))
                     {
@@ -261,15 +262,15 @@ namespace FileDifferUI
                         // BASE_FILE.
                         if (HasMergeFile)
                         {
-                            TSFileDiffer.Interop.DifferSourceFiles currentFile = TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE;
+                            TSFileDiffer.Interop.DifferSourceFiles currentFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase;
 
-                            if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE) == DifferenceTypes.DIFFERENCE_DELETE)
+                            if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) == DifferenceTypes.msDeleteDifference)
                             {
-                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
+                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
                             }
-                            else if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE) == DifferenceTypes.DIFFERENCE_DELETE)
+                            else if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond) == DifferenceTypes.msDeleteDifference)
                             {
-                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
+                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
                             }
 
                             if (showPopup)
@@ -291,24 +292,25 @@ namespace FileDifferUI
                                     // element-difference rows are skipped first. For example, with
                                     // 3 element differences, index 2 maps to child 5.
                                     PropertyDifferenceData ancestorData = parentData.GetChild(movedPropertyIndices[i] + elementSkipAmount) as PropertyDifferenceData;
-                                    // Only the first matching property deleted from NEW_FILE
-                                    // targets NEW_FILE. After gotNew is set, later matches fall
-                                    // through to the UPDATED_FILE or BASE_FILE checks.
-                                    if (!gotNew && (ancestorData.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE) == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE))
+                                    // Only the first matching property deleted from
+                                    // DifferSourceFileFirst targets DifferSourceFileFirst. After
+                                    // gotNew is set, later matches fall through to the
+                                    // DifferSourceFileSecond or DifferSourceFileBase checks.
+                                    if (!gotNew && (ancestorData.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference))
                                     {
-                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE);
-                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE));
+                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst);
+                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst));
                                         gotNew = true;
                                     }
-                                    else if (ancestorData.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE) == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE)
+                                    else if (ancestorData.GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond) == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
                                     {
-                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
-                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE));
+                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
+                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond));
                                     }
                                     else
                                     {
-                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE);
-                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE));
+                                        movedInfo = new MatchingMovedInfo(GetRow(), (int)currentFile, ancestorData.GetRow(), (int)TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase);
+                                        menuItemText = menuItemText.Replace("%1", DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase));
                                     }
 
                                     if (showPopup)
@@ -322,12 +324,12 @@ namespace FileDifferUI
                         }
                         else
                         {
-                            TSFileDiffer.Interop.DifferSourceFiles currentFile = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
-                            if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE) == DifferenceTypes.DIFFERENCE_DELETE)
+                            TSFileDiffer.Interop.DifferSourceFiles currentFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
+                            if (GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond) == DifferenceTypes.msDeleteDifference)
                             {
-                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
+                                currentFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
                             }
-                            TSFileDiffer.Interop.DifferSourceFiles moveToFile = (currentFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE) ? TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE : TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
+                            TSFileDiffer.Interop.DifferSourceFiles moveToFile = (currentFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) ? TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond : TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
                             // In a two-way diff only the first matching index is used and no popup
                             // is built. The target column is always the side opposite the one this
                             // property sits in.
@@ -411,7 +413,7 @@ namespace FileDifferUI
                 // Check if our parent is an insert or a delete.  If so, and the type of the thing we
                 // are on is the same as our parent, don't enable merging since this value will get encaspulated
                 // in the the parents merge operation.
-                if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT || diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE)
+                if (diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference || diffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
                 {
                     if (GetParentDifferenceType(sourceFile) == diffType)
                     {
@@ -424,40 +426,40 @@ namespace FileDifferUI
                 // to resurrect the original values (either a change or a delete)
                 if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay &&
                     !HasMergeFile &&
-                    sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE)
+                    sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
                 {
-                    TSFileDiffer.Interop.DifferenceTypes mergedDiffType = GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
-                    if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE)
-                        diffType = TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE;
-                    else if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT)
-                        diffType = TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE;
+                    TSFileDiffer.Interop.DifferenceTypes mergedDiffType = GetDifferenceType(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
+                    if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference)
+                        diffType = TSFileDiffer.Interop.DifferenceTypes.msValueDifference;
+                    else if (mergedDiffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
+                        diffType = TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference;
                 }
 
                 // For the left and right columns, the action depends on the difference type:
                 // change gives accept or apply, delete gives delete, insert or missing gives copy.
-                if (canMergeChanges && sourceFile != TSFileDiffer.Interop.DifferSourceFiles.MERGED_FILE)
+                if (canMergeChanges && sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
                 {
                     PropertyObject currentPropertyObject = GetPropertyObject(sourceFile);
                     TSFileDiffer.Interop.DifferSourceFiles otherSourceFile;
                     switch (sourceFile)
                     {
-                        case TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE:
+                        case TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst:
                             {
-                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
+                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
                                 break;
                             }
                         default:
                             {
-                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
+                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
                                 break;
                             }
                     }
 
-                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE)
+                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference)
                     {
                         // For two-way diff, when we are not using the left file as the base, we need "apply to the
                         // other side" to be possible on both sides, so we need special handling for this case
-                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                         {
                             menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), new EventHandler(ApplyChangeToOtherFile));
                             menuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images["NI_FileDiffer\\Right.ico"]);
@@ -472,7 +474,7 @@ namespace FileDifferUI
                         else
                         {
                             menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), new EventHandler(AcceptChangeFromOtherFile));
-                            if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE)
+                            if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
                             {
                                 menuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images["NI_FileDiffer\\Left.ico"]);
                             }
@@ -489,7 +491,7 @@ namespace FileDifferUI
                             contextMenu.MenuItems.Add(menuItem);
                         }
                     }
-                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE)
+                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
                     {
                         menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("DELETE_SELECTED_PROPERTY"), new EventHandler(DeleteSelectedProperty));
                         menuItem.Tag = sourceFile;
@@ -503,7 +505,7 @@ namespace FileDifferUI
                         menuItem.Enabled = IsDeletable(sourceFile, currentPropertyObject, true) && !IsFileReadOnly(sourceFile);
                         contextMenu.MenuItems.Add(menuItem);
                     }
-                    else if ((diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT) ||     // Only check for inserts if value is null.  We can have inserts that have a value
+                    else if ((diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference) ||     // Only check for inserts if value is null.  We can have inserts that have a value
                              (currentPropertyObject == null))
                     {
                         // Get the object in the other file.  This can be harder to get if we are working on the element
@@ -513,7 +515,7 @@ namespace FileDifferUI
                                                             currentPropertyObject.Parent :
                                                             mDifference.Parent.GetPropertyObject(sourceFile);
                         menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("COPY_PROPERTY_FROM_OTHER_FILE"), new EventHandler(CopyPropertyToOtherFile));
-                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE)
+                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
                         {
                             menuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images["NI_FileDiffer\\Left.ico"]);
                         }
@@ -547,23 +549,23 @@ namespace FileDifferUI
                         // "Accept children from Left File"
                         // "Accept children from Right File"
                         
-                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
-                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE;
-                        menuItem.Enabled = (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE ||
-                                            diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE || HasConflictInSubProperties);
+                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
+                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase;
+                        menuItem.Enabled = (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase ||
+                                            diffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference || HasConflictInSubProperties);
                         contextMenu.MenuItems.Add(menuItem);
 
-                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
-                        menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE);
-                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
-                        menuItem.Enabled = ((FilesHaveDifferences || mDifference.ChildrenHaveIgnoredDifferences) && (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE ||
+                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
+                        menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst);
+                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
+                        menuItem.Enabled = ((FilesHaveDifferences || mDifference.ChildrenHaveIgnoredDifferences) && (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst ||
                                                                                                                 HasConflictInSubProperties));
                         contextMenu.MenuItems.Add(menuItem);
 
-                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
-                        menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
-                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
-                        menuItem.Enabled = ((FilesHaveDifferences || mDifference.ChildrenHaveIgnoredDifferences) && (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE ||
+                        menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond), new EventHandler(AcceptChangeFromBaseOrUpdatedFile));
+                        menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
+                        menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
+                        menuItem.Enabled = ((FilesHaveDifferences || mDifference.ChildrenHaveIgnoredDifferences) && (mDifference.SourceFileForPropertyAppliedToMergedFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond ||
                                                                                                                     HasConflictInSubProperties));
                         contextMenu.MenuItems.Add(menuItem);
                     }
@@ -619,7 +621,7 @@ namespace FileDifferUI
                     // Check if our parent is an insert or a delete.  If so, and the type of the thing we
                     // are on is the same as our parent, don't enable merging since this value will get encaspulated
                     // in the the parents merge operation.
-                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT || diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE)
+                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference || diffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
                     {
                         if (data.GetParentDifferenceType(sourceFile) == diffType)
                         {
@@ -629,24 +631,24 @@ namespace FileDifferUI
                     }
                 }
 
-                if (canMergeChanges && sourceFile != TSFileDiffer.Interop.DifferSourceFiles.MERGED_FILE)
+                if (canMergeChanges && sourceFile != TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileMerge)
                 {
                     TSFileDiffer.Interop.DifferSourceFiles otherSourceFile;
                     switch (sourceFile)
                     {
-                        case TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE:
+                        case TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst:
                             {
-                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
+                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
                                 break;
                             }
                         default:
                             {
-                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
+                                otherSourceFile = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
                                 break;
                             }
                     }
 
-                    if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                    if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                     {
                         menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), new EventHandler(AcceptMultipleChangesFromOtherFile));
                         menuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images["NI_FileDiffer\\Right.ico"]);
@@ -659,7 +661,7 @@ namespace FileDifferUI
                     else
                     {
                         menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), new EventHandler(AcceptMultipleChangesFromOtherFile));
-                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE)
+                        if (sourceFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst)
                         {
                             menuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images["NI_FileDiffer\\Left.ico"]);
                         }
@@ -674,21 +676,21 @@ namespace FileDifferUI
                 }
                 else if (canMergeChanges)
                 {
-                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
-                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE;
-                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.BASE_FILE);
+                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
+                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase;
+                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileBase);
                     contextMenu.MenuItems.Add(menuItem);
 
-                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
-                    menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE);
-                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE;
-                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.NEW_FILE);
+                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
+                    menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst);
+                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
+                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst);
                     contextMenu.MenuItems.Add(menuItem);
 
-                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
-                    menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
-                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE;
-                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.UPDATED_FILE);
+                    menuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond), new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
+                    menuItem.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
+                    menuItem.Tag = TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond;
+                    menuItem.Enabled = CanApplySelectedChangesToMergedFile(TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond);
                     contextMenu.MenuItems.Add(menuItem);
                 }
             }
@@ -705,21 +707,21 @@ namespace FileDifferUI
                     PropertyObject currentPropertyObject = data.GetPropertyObject(sourceFile);
                     TSFileDiffer.Interop.DifferenceTypes diffType = data.GetDifferenceType(sourceFile);
 
-                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_DELETE)
+                    if (diffType == TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference)
                     {
                         if (!data.IsDeletable(sourceFile, currentPropertyObject, true))
                         {
                             return false;
                         }
                     }
-                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_CHANGE)
+                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.msValueDifference)
                     {
                         if (!data.IsReplaceable(sourceFile))
                         {
                             return false;
                         }
                     }
-                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.DIFFERENCE_INSERT || currentPropertyObject == null)
+                    else if (diffType == TSFileDiffer.Interop.DifferenceTypes.msInsertDifference || currentPropertyObject == null)
                     {
                         PropertyObject validatePropObject = (currentPropertyObject != null) ? currentPropertyObject.Parent : data.PropertyDifference.Parent.GetPropertyObject(sourceFile);
 

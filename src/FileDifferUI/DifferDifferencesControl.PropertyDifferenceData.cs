@@ -213,12 +213,12 @@ namespace FileDifferUI
                     // The base file is preferred only in a three-way merge; after that the
                     // original file wins over the modified file, and null is returned when no file
                     // holds the property.
-                    if (HasMergeFile && mDifference.GetPropertyObject(DifferSourceFiles.kBaseFile) != null)
-                        return mDifference.GetPropertyObject(DifferSourceFiles.kBaseFile);
-                    if (mDifference.GetPropertyObject(DifferSourceFiles.kOriginalFile) != null)
-                        return mDifference.GetPropertyObject(DifferSourceFiles.kOriginalFile);
-                    if (mDifference.GetPropertyObject(DifferSourceFiles.kModifiedFile) != null)
-                        return mDifference.GetPropertyObject(DifferSourceFiles.kModifiedFile);
+                    if (HasMergeFile && mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileBase) != null)
+                        return mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileBase);
+                    if (mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileFirst) != null)
+                        return mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileFirst);
+                    if (mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileSecond) != null)
+                        return mDifference.GetPropertyObject(DifferSourceFiles.DifferSourceFileSecond);
                     return null;
                 }
             }
@@ -229,7 +229,7 @@ namespace FileDifferUI
             /// <value><c>true</c> if [has conflict in sub properties]; otherwise, <c>false</c>.</value>
             public override bool HasConflictInSubProperties
             {
-                get { return HasMergeFile && mDifference.GetNumberOfConflicts(DifferSourceFiles.kMergedFile) > 0; }
+                get { return HasMergeFile && mDifference.GetNumberOfConflicts(DifferSourceFiles.DifferSourceFileMerge) > 0; }
             }
 
             /// <summary>
@@ -254,8 +254,8 @@ namespace FileDifferUI
                     {
                         // A type element added on either side means the two files hold different
                         // types, so children are told their parent does not share a type.
-                        if (typeElement.GetDifferenceType(DifferSourceFiles.kOriginalFile) == DifferenceTypes.kElementAdded ||
-                            typeElement.GetDifferenceType(DifferSourceFiles.kModifiedFile) == DifferenceTypes.kElementAdded)
+                        if (typeElement.GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) == DifferenceTypes.msInsertDifference ||
+                            typeElement.GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) == DifferenceTypes.msInsertDifference)
                         {
                             return false;
                         }
@@ -306,12 +306,12 @@ namespace FileDifferUI
                 {
                     // In the merged column a value element in conflict is shown as a translated
                     // conflict marker, because the merged value cannot be displayed.
-                    if (sourceFile == DifferSourceFiles.kMergedFile && HasConflictInSubProperties)
+                    if (sourceFile == DifferSourceFiles.DifferSourceFileMerge && HasConflictInSubProperties)
                     {
                         //Special case for value elements
-                        ElementDifference valueDiff = mDifference.GetElementDifferenceByPart(DifferPropertyElements.kPropertyValue);
+                        ElementDifference valueDiff = mDifference.GetElementDifferenceByPart(DifferPropertyElements.kElementValue);
                         if (valueDiff != null &&
-                            valueDiff.GetDifferenceType(DifferSourceFiles.kMergedFile) == DifferenceTypes.kElementConflict)
+                            valueDiff.GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge) == DifferenceTypes.msConflictingDifference)
                         {
                             displayValue = displayValue = " {" + DifferencesControl.Translator.Translate("PROPERTY_VALUE_FOR_A_CONFLICT") + "}";
                             return displayValue;
@@ -858,12 +858,12 @@ namespace FileDifferUI
 
                 DifferSourceFiles sourceFile = (DifferSourceFiles)args.ColumnID;
                 PropertyObject prop = mDifference.GetPropertyObject(sourceFile);
-                if (GetDifferenceType(sourceFile) == DifferenceTypes.kElementDeleted ||
+                if (GetDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference ||
                     GetDifferenceType(sourceFile) == DifferenceTypes.kElementMovedAndDeleted)
                 {
                     // An item deleted together with its parent shows a parent-deleted message
                     // instead of its own name.
-                    if (GetParentDifferenceType(sourceFile) == DifferenceTypes.kElementDeleted ||
+                    if (GetParentDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference ||
                         GetParentDifferenceType(sourceFile) == DifferenceTypes.kElementMovedAndDeleted)
                         return DifferencesControl.Translator.Translate("PARENT_DELETED");
 
@@ -911,7 +911,7 @@ namespace FileDifferUI
                         && !string.IsNullOrEmpty(ItemName)
                         && ItemName[0] == '[')
                     {
-                        int firstFileColumnId = HasMergeFile ? (int)DifferSourceFiles.kBaseFile : (int)DifferSourceFiles.kOriginalFile;
+                        int firstFileColumnId = HasMergeFile ? (int)DifferSourceFiles.DifferSourceFileBase : (int)DifferSourceFiles.DifferSourceFileFirst;
                         // Only the first file column shows the ordinary index name; later file
                         // columns are rebuilt from the element's real position in its parent
                         // array, so misaligned elements line up by index and type name.
@@ -944,15 +944,15 @@ namespace FileDifferUI
             {
                 //Touch Expand placemarkers can flash up in the column you are looking at 
                 //Don't change color if in modified control on the left top and it is an expand placemarker. Search all kinds of reasons so as not to break other things.
-                DifferenceTypes diffType = DifferenceTypes.kNoDifference;
+                DifferenceTypes diffType = DifferenceTypes.msNoChanges;
                 if (!IsItemColumn(columnId))
                 {
                     DifferSourceFiles sourceFile = (DifferSourceFiles)columnId;
                     diffType = GetDifferenceType(sourceFile);
                     // Once a placeholder row is expanded its own colour is dropped in favour of
                     // the children's, unless the setting asks to keep it.
-                    if (diffType == DifferenceTypes.kExpandPlaceholder && IsExpanded() && !DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding)
-                        diffType = DifferenceTypes.kNoDifference;
+                    if (diffType == DifferenceTypes.msSubpropertyDifference && IsExpanded() && !DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding)
+                        diffType = DifferenceTypes.msNoChanges;
                 }
                 return DifferencesControl.FileDifferControl.GetDifferenceColorAndFontStyle(diffType);
             }
@@ -974,21 +974,21 @@ namespace FileDifferUI
                     DifferenceTypes diffType = GetDifferenceType(sourceFile);
                     if (mDifference.GetPropertyObject(sourceFile) != null)
                     {
-                        if (sourceFile == DifferSourceFiles.kMergedFile && diffType != DifferenceTypes.kExpandPlaceholder)
+                        if (sourceFile == DifferSourceFiles.DifferSourceFileMerge && diffType != DifferenceTypes.msSubpropertyDifference)
                             sourceFile = mDifference.SourceFileForPropertyAppliedToMergedFile;
                         // An expand placeholder is coloured only while collapsed, unless the
                         // setting to keep font colours when expanding is on, so expanding a node
                         // does not leave its row highlighted.
-                        if (diffType != DifferenceTypes.kNoDifference &&
-                            (diffType != DifferenceTypes.kExpandPlaceholder ||
+                        if (diffType != DifferenceTypes.msNoChanges &&
+                            (diffType != DifferenceTypes.msSubpropertyDifference ||
                              !IsExpanded() && !DifferencesControl.FileDifferControl.DifferSettingsFile.DontChangeFontColorWhenExpanding))
                             return DifferencesControl.LegendControl.GetFileBGColor(sourceFile);
                     }
                     else
                     {
-                        if (diffType == DifferenceTypes.kElementDeleted)
+                        if (diffType == DifferenceTypes.msDeleteDifference)
                         {
-                            if (sourceFile == DifferSourceFiles.kMergedFile)
+                            if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                                 sourceFile = mDifference.SourceFileForPropertyAppliedToMergedFile;
                             return DifferencesControl.LegendControl.GetFileBGColor(sourceFile);
                         }
@@ -996,7 +996,7 @@ namespace FileDifferUI
                         // A file that has no property here and no difference is drawn with an
                         // outlined diamond hatch and an empty colour, marking the item as absent
                         // from that file.
-                        if (diffType == DifferenceTypes.kNoDifference)
+                        if (diffType == DifferenceTypes.msNoChanges)
                         {
                             useHatchBrush = true;
                             hatchStyle = HatchStyle.OutlinedDiamond;
@@ -1020,8 +1020,8 @@ namespace FileDifferUI
                     // If we are an item deleted along with our parent in the same file,
                     //  gray out the text.
                     if (!IsItemColumn(textAttr.ColumnID) &&
-                        GetDifferenceType(sourceFile) == DifferenceTypes.kElementDeleted &&
-                        GetParentDifferenceType(sourceFile) == DifferenceTypes.kElementDeleted)
+                        GetDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference &&
+                        GetParentDifferenceType(sourceFile) == DifferenceTypes.msDeleteDifference)
                     {
                         textAttr.fStyle = FontStyle.Italic;
                         textAttr.color = SystemColors.GrayText;
@@ -1039,7 +1039,7 @@ namespace FileDifferUI
                             {
                                 textAttr.fStyle |= FontStyle.Italic;
                                 if (IsItemColumn(textAttr.ColumnID) ||
-                                    GetDifferenceType(sourceFile) == DifferenceTypes.kNoDifference)
+                                    GetDifferenceType(sourceFile) == DifferenceTypes.msNoChanges)
                                     textAttr.color = SystemColors.GrayText;
                             }
                         }

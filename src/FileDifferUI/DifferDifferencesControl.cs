@@ -302,16 +302,16 @@ namespace FileDifferUI
 			{
 				get
 				{
-					DifferenceTypes differenceBetweenOrigAndMerged = GetDifferenceType(DifferSourceFiles.dsMergedFile);
-					DifferenceTypes differenceBetweenOrigAndNew = GetDifferenceType(DifferSourceFiles.dsNewFile);
-					bool hasDifference = ((differenceBetweenOrigAndMerged != DifferenceTypes.dtNone) ||
-										  (differenceBetweenOrigAndNew != DifferenceTypes.dtNone));
+					DifferenceTypes differenceBetweenOrigAndMerged = GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge);
+					DifferenceTypes differenceBetweenOrigAndNew = GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
+					bool hasDifference = ((differenceBetweenOrigAndMerged != DifferenceTypes.msNoChanges) ||
+										  (differenceBetweenOrigAndNew != DifferenceTypes.msNoChanges));
 
 					// With three files diffed, the merged and new comparisons may both show
 					// nothing while the original still differs, so the original file is checked
 					// too.
 					if ((hasDifference == false) && (HasMergeFile == true))
-						hasDifference = (GetDifferenceType(DifferSourceFiles.dsOrignalFile) != DifferenceTypes.dtNone);
+						hasDifference = (GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst) != DifferenceTypes.msNoChanges);
 
 					return hasDifference;
 				}
@@ -321,15 +321,15 @@ namespace FileDifferUI
 			{
 				get
 				{
-					DifferenceTypes differenceBetweenOrigAndMerged = GetDifferenceType(DifferSourceFiles.dsMergedFile);
-					DifferenceTypes differenceBetweenOrigAndNew = GetDifferenceType(DifferSourceFiles.dsNewFile);
+					DifferenceTypes differenceBetweenOrigAndMerged = GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge);
+					DifferenceTypes differenceBetweenOrigAndNew = GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
 					bool hasDifference = false;
 
 					switch (differenceBetweenOrigAndMerged)
 					{
-						case DifferenceTypes.dtRemoved:
-						case DifferenceTypes.dtChanged:
-						case DifferenceTypes.dtAdded:
+						case DifferenceTypes.msDeleteDifference:
+						case DifferenceTypes.msValueDifference:
+						case DifferenceTypes.msInsertDifference:
 							hasDifference = true;
 							break;
 
@@ -339,9 +339,9 @@ namespace FileDifferUI
 
 					switch (differenceBetweenOrigAndNew)
 					{
-						case DifferenceTypes.dtRemoved:
-						case DifferenceTypes.dtChanged:
-						case DifferenceTypes.dtAdded:
+						case DifferenceTypes.msDeleteDifference:
+						case DifferenceTypes.msValueDifference:
+						case DifferenceTypes.msInsertDifference:
 							hasDifference = true;
 							break;
 
@@ -353,12 +353,12 @@ namespace FileDifferUI
 					// added counts; other difference types do not mark this item.
 					if ((hasDifference == false) && (HasMergeFile == true))
 					{
-						DifferenceTypes differenceBetweenOrigAndSan = GetDifferenceType(DifferSourceFiles.dsOrignalFile);
+						DifferenceTypes differenceBetweenOrigAndSan = GetDifferenceType(DifferSourceFiles.DifferSourceFileFirst);
 						switch (differenceBetweenOrigAndSan)
 						{
-							case DifferenceTypes.dtRemoved:
-							case DifferenceTypes.dtChanged:
-							case DifferenceTypes.dtAdded:
+							case DifferenceTypes.msDeleteDifference:
+							case DifferenceTypes.msValueDifference:
+							case DifferenceTypes.msInsertDifference:
 								hasDifference = true;
 								break;
 
@@ -392,8 +392,8 @@ namespace FileDifferUI
 			{
 				get
 				{
-					return ((GetDifferenceType(DifferSourceFiles.dsMergedFile) != DifferenceTypes.dtNone) ||
-						    (GetDifferenceType(DifferSourceFiles.dsNewFile) != DifferenceTypes.dtNone));
+					return ((GetDifferenceType(DifferSourceFiles.DifferSourceFileMerge) != DifferenceTypes.msNoChanges) ||
+						    (GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond) != DifferenceTypes.msNoChanges));
 				}
 			}
 
@@ -436,7 +436,7 @@ namespace FileDifferUI
 
 			public virtual DifferenceTypes GetDifferenceType(DifferSourceFiles sourceFile)
 			{
-				return DifferenceTypes.dtNone;
+				return DifferenceTypes.msNoChanges;
 			}
 
 			public DifferenceTypes GetParentDifferenceType(DifferSourceFiles sourceFile)
@@ -445,7 +445,7 @@ namespace FileDifferUI
 				if (parent != null)
 					return parent.GetDifferenceType(sourceFile);
 				else
-					return DifferenceTypes.dtNone;
+					return DifferenceTypes.msNoChanges;
 			}
 
 			public virtual PropertyObject GetPropertyObject(DifferSourceFiles sourceFile)
@@ -1231,11 +1231,11 @@ namespace FileDifferUI
 					bool threeFiles = mFileDifferControl.NumberOfFilesDiffed > 2;
 					mDifferencesPropertyPanel.Columns.Add(Translator.Translate("ITEM_COLUMN"), threeFiles ? settingsFile.ThreeFilesItemColumnWidth : settingsFile.TwoFilesItemColumnWidth, true, 100);
 					if (threeFiles)
-						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesBaseColumnWidth, true, (int)DifferSourceFiles.kBaseFile);
-					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile1ColumnWidth : settingsFile.TwoFilesFile1ColumnWidth, true, (int)DifferSourceFiles.kOriginalFile);
-					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile2ColumnWidth : settingsFile.TwoFilesFile2ColumnWidth, true, (int)DifferSourceFiles.kModifiedFile);
+						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesBaseColumnWidth, true, (int)DifferSourceFiles.DifferSourceFileBase);
+					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile1ColumnWidth : settingsFile.TwoFilesFile1ColumnWidth, true, (int)DifferSourceFiles.DifferSourceFileFirst);
+					mDifferencesPropertyPanel.Columns.Add("", threeFiles ? settingsFile.ThreeFilesFile2ColumnWidth : settingsFile.TwoFilesFile2ColumnWidth, true, (int)DifferSourceFiles.DifferSourceFileSecond);
 					if (threeFiles)
-						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesMergedColumnWidth, true, (int)DifferSourceFiles.kMergedFile);
+						mDifferencesPropertyPanel.Columns.Add("", settingsFile.ThreeFilesMergedColumnWidth, true, (int)DifferSourceFiles.DifferSourceFileMerge);
 					UpdateColumnNames();
 				}
 			}
@@ -1274,19 +1274,19 @@ namespace FileDifferUI
 			ColumnCollection columns = mDifferencesPropertyPanel.Columns;
 			if (columns.Count == 0)
 				return;
-			if (columns.Contains((int)DifferSourceFiles.kMergedFile))
+			if (columns.Contains((int)DifferSourceFiles.DifferSourceFileMerge))
 			{
 				settingsFile.ThreeFilesItemColumnWidth = columns.GetColumnById(100).Width;
-				settingsFile.ThreeFilesBaseColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kBaseFile).Width;
-				settingsFile.ThreeFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kOriginalFile).Width;
-				settingsFile.ThreeFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kModifiedFile).Width;
-				settingsFile.ThreeFilesMergedColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kMergedFile).Width;
+				settingsFile.ThreeFilesBaseColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileBase).Width;
+				settingsFile.ThreeFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileFirst).Width;
+				settingsFile.ThreeFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileSecond).Width;
+				settingsFile.ThreeFilesMergedColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileMerge).Width;
 			}
 			else
 			{
 				settingsFile.TwoFilesItemColumnWidth = columns.GetColumnById(100).Width;
-				settingsFile.TwoFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kOriginalFile).Width;
-				settingsFile.TwoFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.kModifiedFile).Width;
+				settingsFile.TwoFilesFile1ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileFirst).Width;
+				settingsFile.TwoFilesFile2ColumnWidth = columns.GetColumnById((int)DifferSourceFiles.DifferSourceFileSecond).Width;
 			}
 		}
 

@@ -28,27 +28,27 @@ namespace FileDifferUI
                     // The other side of a two-way comparison. Every value that is not File1,
                     // including the merged column, maps to File1, so this only means something for
                     // the File1 and File2 columns.
-                    DifferSourceFiles otherFile = sourceFile == DifferSourceFiles.DifferSourceFiles_File1 ? DifferSourceFiles.DifferSourceFiles_File2 : DifferSourceFiles.DifferSourceFiles_File1;
+                    DifferSourceFiles otherFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 
                     // Two-way mode with the first file treated as base: the File1 row takes its
                     // difference type from File2, because File2 records the change relative to
                     // File1. A deletion in File2 shows here as an addition, so File1 is offered
                     // items that push its content across.
-                    if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                    if (DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay && !HasMergeFile && sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                     {
-                        DifferenceTypes otherFileDifferenceType = GetDifferenceType(DifferSourceFiles.DifferSourceFiles_File2);
+                        DifferenceTypes otherFileDifferenceType = GetDifferenceType(DifferSourceFiles.DifferSourceFileSecond);
 
-                        if (otherFileDifferenceType == DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName)
+                        if (otherFileDifferenceType == DifferenceTypes.msValueDifference)
                         {
-                            differenceType = DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName;
+                            differenceType = DifferenceTypes.msValueDifference;
                         }
-                        else if (otherFileDifferenceType == DifferenceTypes.DifferenceTypes_Deleted)
+                        else if (otherFileDifferenceType == DifferenceTypes.msDeleteDifference)
                         {
-                            differenceType = DifferenceTypes.DifferenceTypes_Added;
+                            differenceType = DifferenceTypes.msInsertDifference;
                         }
-                        else if (otherFileDifferenceType == DifferenceTypes.DifferenceTypes_GeneralModification)
+                        else if (otherFileDifferenceType == DifferenceTypes.msValueDifference)
                         {
-                            differenceType = DifferenceTypes.DifferenceTypes_GeneralModification;
+                            differenceType = DifferenceTypes.msValueDifference;
                         }
                     }
 
@@ -56,7 +56,7 @@ namespace FileDifferUI
                     // generic accept/copy/edit items further down are added.
                     bool addMergeAndValueItems = true;
 
-                    if (propertyElement == DifferPropertyElements.DifferPropertyElements_QuotedPropertyName)
+                    if (propertyElement == DifferPropertyElements.kName)
                     {
                         // In three-way merges a renamed property falls through to the generic
                         // merge items. Only two-way comparisons get the dedicated accept/apply
@@ -65,12 +65,12 @@ namespace FileDifferUI
                         {
                             addMergeAndValueItems = false;
 
-                            if (differenceType == DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName)
+                            if (differenceType == DifferenceTypes.msValueDifference)
                             {
                                 // When File1 is the base, the action from the File1 column pushes
                                 // to File2. So the item is enabled only if the other file is
                                 // writable, not the clicked one.
-                                if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                                if (sourceFile == DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                                 {
                                     IconMenuItem applyCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), ApplyChangeToOtherFile);
                                     applyCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
@@ -83,7 +83,7 @@ namespace FileDifferUI
                                 else
                                 {
                                     IconMenuItem acceptCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), AcceptChangeFromOtherFile);
-                                    if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                    if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                     {
                                         acceptCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                     }
@@ -100,30 +100,30 @@ namespace FileDifferUI
                             }
                         }
                     }
-                    else if (propertyElement == DifferPropertyElements.DifferPropertyElements_ArrayIndex)
+                    else if (propertyElement == DifferPropertyElements.kElementArrayElementValue)
                     {
                         // An inserted or removed array element cannot be handled as a value copy.
                         // It needs a whole-element delete or copy, so the generic value items are
                         // suppressed below.
-                        if (differenceType == DifferenceTypes.DifferenceTypes_Deleted || differenceType == DifferenceTypes.DifferenceTypes_Added || OtherFileHasAnArrayElementInsertion(sourceFile))
+                        if (differenceType == DifferenceTypes.msDeleteDifference || differenceType == DifferenceTypes.msInsertDifference || OtherFileHasAnArrayElementInsertion(sourceFile))
                         {
                             if (!HasMergeFile)
                             {
                                 addMergeAndValueItems = false;
 
-                                if (differenceType == DifferenceTypes.DifferenceTypes_Added)
+                                if (differenceType == DifferenceTypes.msInsertDifference)
                                 {
                                     IconMenuItem deleteArrayElementMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("DELETE_SELECTED_ITEM"), DeleteArrayElement)
                                     {
                                         Tag = sourceFile,
-                                        Enabled = (differenceType != DifferenceTypes.DifferenceTypes_NoDifference) && (IsEditable(sourceFile) && !IsFileReadOnly(sourceFile))
+                                        Enabled = (differenceType != DifferenceTypes.msNoChanges) && (IsEditable(sourceFile) && !IsFileReadOnly(sourceFile))
                                     };
                                     contextMenu.MenuItems.Add(deleteArrayElementMenuItem);
                                 }
                                 else
                                 {
                                     IconMenuItem copyDeletedArrayElementMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("COPY_ITEM_FROM_OTHER_FILE"), CopyArrayElementFromOtherFile);
-                                    if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                    if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                     {
                                         copyDeletedArrayElementMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                     }
@@ -140,7 +140,7 @@ namespace FileDifferUI
                                     contextMenu.MenuItems.Add(copyDeletedArrayElementMenuItem);
                                 }
                             }
-                            else if (prop != null && differenceType == DifferenceTypes.DifferenceTypes_Deleted && ArrayElementIndex != prop.GetNumElements())
+                            else if (prop != null && differenceType == DifferenceTypes.msDeleteDifference && ArrayElementIndex != prop.GetNumElements())
                             {
                                 addMergeAndValueItems = false;
                             }
@@ -150,13 +150,13 @@ namespace FileDifferUI
                             addMergeAndValueItems = false;
                         }
                     }
-                    else if ((propertyElement == DifferPropertyElements.DifferPropertyElements_Attributes || propertyElement == DifferPropertyElements.DifferPropertyElements_AttributesSeparatorNL) && !HasMergeFile)
+                    else if ((propertyElement == DifferPropertyElements.kElementPropertyAttributes || propertyElement == DifferPropertyElements.kElementTypeAttributes) && !HasMergeFile)
                     {
                         addMergeAndValueItems = false;
 
-                        if (differenceType == DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName)
+                        if (differenceType == DifferenceTypes.msValueDifference)
                         {
-                            if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                            if (sourceFile == DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                             {
                                 IconMenuItem applyCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), ApplyChangeToOtherFile);
                                 applyCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
@@ -167,7 +167,7 @@ namespace FileDifferUI
                             else
                             {
                                 IconMenuItem acceptCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), AcceptChangeFromOtherFile);
-                                if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                 {
                                     acceptCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                 }
@@ -180,7 +180,7 @@ namespace FileDifferUI
                                 contextMenu.MenuItems.Add(acceptCurrentMenuItem);
                             }
                         }
-                        else if (differenceType == DifferenceTypes.DifferenceTypes_Added)
+                        else if (differenceType == DifferenceTypes.msInsertDifference)
                         {
                             IconMenuItem clearAttributesMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("CLEAR_ATTRIBUTES"), ClearAttributes);
                             clearAttributesMenuItem.Tag = sourceFile;
@@ -190,7 +190,7 @@ namespace FileDifferUI
                         else if (prop != null && !prop.HasAttributes)
                         {
                             IconMenuItem copyAttributesMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("COPY_ATTRIBUTES_FROM_OTHER_FILE"), CopyAttributesToOtherFile);
-                            if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                            if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                             {
                                 copyAttributesMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                             }
@@ -207,7 +207,7 @@ namespace FileDifferUI
 
                         // Edit Value is offered for every attribute difference except deletions,
                         // because a deleted entry has nothing to edit.
-                        if (prop != null && differenceType != DifferenceTypes.DifferenceTypes_Deleted)
+                        if (prop != null && differenceType != DifferenceTypes.msDeleteDifference)
                         {
                             IconMenuItem editValueMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("EDIT_VALUE"), UseCustomChange);
                             editValueMenuItem.Enabled = !IsLocked(prop);
@@ -220,25 +220,25 @@ namespace FileDifferUI
                     {
                         // The merged column gets one accept item per input file: base, File1 and
                         // File2. Each is tagged with the file it accepts from.
-                        if (sourceFile == DifferSourceFiles.DifferSourceFiles_FileMerged)
+                        if (sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                         {
-                            IconMenuItem acceptBaseMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_FileBase), AcceptChangeFromBaseOrUpdatedFile);
-                            acceptBaseMenuItem.Tag = DifferSourceFiles.DifferSourceFiles_FileBase;
+                            IconMenuItem acceptBaseMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileBase), AcceptChangeFromBaseOrUpdatedFile);
+                            acceptBaseMenuItem.Tag = DifferSourceFiles.DifferSourceFileBase;
                             // Each accept item stays enabled while the value differs from the
                             // merged result, or while the merged result came from another file.
                             // This lets the user switch sources. Conflicts, and for base also
                             // renamed names, keep it enabled even when values match.
-                            acceptBaseMenuItem.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFiles_FileBase) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFiles_FileBase) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFiles_FileBase || differenceType == DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName || differenceType == DifferenceTypes.DifferenceTypes_Conflict);
+                            acceptBaseMenuItem.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFileBase) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFileBase) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFileBase || differenceType == DifferenceTypes.msValueDifference || differenceType == DifferenceTypes.msConflictingDifference);
                             contextMenu.MenuItems.Add(acceptBaseMenuItem);
-                            IconMenuItem acceptUpdatedMenuItem1 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_File1), AcceptChangeFromBaseOrUpdatedFile);
-                            acceptUpdatedMenuItem1.Tag = DifferSourceFiles.DifferSourceFiles_File1;
-                            acceptUpdatedMenuItem1.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFiles_File1);
-                            acceptUpdatedMenuItem1.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFiles_File1) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFiles_File1) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFiles_File1 || differenceType == DifferenceTypes.DifferenceTypes_Conflict);
+                            IconMenuItem acceptUpdatedMenuItem1 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileFirst), AcceptChangeFromBaseOrUpdatedFile);
+                            acceptUpdatedMenuItem1.Tag = DifferSourceFiles.DifferSourceFileFirst;
+                            acceptUpdatedMenuItem1.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileFirst);
+                            acceptUpdatedMenuItem1.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFileFirst) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFileFirst) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFileFirst || differenceType == DifferenceTypes.msConflictingDifference);
                             contextMenu.MenuItems.Add(acceptUpdatedMenuItem1);
-                            IconMenuItem acceptUpdatedMenuItem2 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_File2), AcceptChangeFromBaseOrUpdatedFile);
-                            acceptUpdatedMenuItem2.Tag = DifferSourceFiles.DifferSourceFiles_File2;
-                            acceptUpdatedMenuItem2.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFiles_File2);
-                            acceptUpdatedMenuItem2.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFiles_File2) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFiles_File2) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFiles_File2 || differenceType == DifferenceTypes.DifferenceTypes_Conflict);
+                            IconMenuItem acceptUpdatedMenuItem2 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileSecond), AcceptChangeFromBaseOrUpdatedFile);
+                            acceptUpdatedMenuItem2.Tag = DifferSourceFiles.DifferSourceFileSecond;
+                            acceptUpdatedMenuItem2.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileSecond);
+                            acceptUpdatedMenuItem2.Enabled = CanAppliedValueToMergedFile(DifferSourceFiles.DifferSourceFileSecond) && (ValueIsDifferentFromMergedFile(DifferSourceFiles.DifferSourceFileSecond) || mElementDifference.SourceFileForPropertyAppliedToMergedFile != DifferSourceFiles.DifferSourceFileSecond || differenceType == DifferenceTypes.msConflictingDifference);
                             contextMenu.MenuItems.Add(acceptUpdatedMenuItem2);
                         }
                         else
@@ -248,13 +248,13 @@ namespace FileDifferUI
                             // rows.
                             bool canEditValue = CanCopyValueToOtherProperty(prop, GetPropertyObject(otherFile));
 
-                            if (differenceType != DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName)
+                            if (differenceType != DifferenceTypes.msValueDifference)
                             {
                                 // Array elements get a value item only when a copy is possible.
                                 // Other elements always get the item, which may be disabled.
-                                if ((propertyElement != DifferPropertyElements.DifferPropertyElements_ArrayIndex) || canEditValue)
+                                if ((propertyElement != DifferPropertyElements.kElementArrayElementValue) || canEditValue)
                                 {
-                                    if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                                    if (sourceFile == DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                                     {
                                         IconMenuItem copyCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("COPY_VALUE_TO_OTHER_FILE"), CopyValueToOtherFile);
                                         copyCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
@@ -262,13 +262,13 @@ namespace FileDifferUI
                                         // Copy pushes into the other file, so that file's write
                                         // access counts. Rows without a difference get a disabled
                                         // item.
-                                        copyCurrentMenuItem.Enabled = (differenceType != DifferenceTypes.DifferenceTypes_NoDifference) && (canEditValue && !IsFileReadOnly(otherFile));
+                                        copyCurrentMenuItem.Enabled = (differenceType != DifferenceTypes.msNoChanges) && (canEditValue && !IsFileReadOnly(otherFile));
                                         contextMenu.MenuItems.Add(copyCurrentMenuItem);
                                     }
                                     else
                                     {
                                         IconMenuItem acceptCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_VALUE_FROM_OTHER_FILE"), AcceptValueFromOtherFile);
-                                        if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                        if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                         {
                                             acceptCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                         }
@@ -277,14 +277,14 @@ namespace FileDifferUI
                                             acceptCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
                                         }
                                         acceptCurrentMenuItem.Tag = sourceFile;
-                                        acceptCurrentMenuItem.Enabled = (differenceType != DifferenceTypes.DifferenceTypes_NoDifference) && (canEditValue && !IsFileReadOnly(sourceFile));
+                                        acceptCurrentMenuItem.Enabled = (differenceType != DifferenceTypes.msNoChanges) && (canEditValue && !IsFileReadOnly(sourceFile));
                                         contextMenu.MenuItems.Add(acceptCurrentMenuItem);
                                     }
                                 }
                             }
                             else
                             {
-                                if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                                if (sourceFile == DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                                 {
                                     IconMenuItem copyCurrentMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), ApplyChangeToOtherFile);
                                     copyCurrentMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
@@ -295,7 +295,7 @@ namespace FileDifferUI
                                 else
                                 {
                                     IconMenuItem acceptDeletedMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), AcceptChangeFromOtherFile);
-                                    if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                    if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                     {
                                         acceptDeletedMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                     }
@@ -306,7 +306,7 @@ namespace FileDifferUI
                                     acceptDeletedMenuItem.Tag = sourceFile;
                                     // For a renamed property, value rows also need copyability;
                                     // other elements need only a replaceable, writable target.
-                                    acceptDeletedMenuItem.Enabled = (propertyElement != DifferPropertyElements.DifferPropertyElements_Value || canEditValue) && IsReplaceable(sourceFile) && !IsFileReadOnly(sourceFile);
+                                    acceptDeletedMenuItem.Enabled = (propertyElement != DifferPropertyElements.kElementValue || canEditValue) && IsReplaceable(sourceFile) && !IsFileReadOnly(sourceFile);
                                     contextMenu.MenuItems.Add(acceptDeletedMenuItem);
                                 }
                             }
@@ -314,21 +314,21 @@ namespace FileDifferUI
 
                         // Attribute rows already got their edit item above, so they are excluded
                         // from the generic edit item.
-                        if (propertyElement != DifferPropertyElements.DifferPropertyElements_Attributes
-                            && propertyElement != DifferPropertyElements.DifferPropertyElements_AttributesSeparatorNL)
+                        if (propertyElement != DifferPropertyElements.kElementPropertyAttributes
+                            && propertyElement != DifferPropertyElements.kElementTypeAttributes)
                         {
-                            if (propertyElement == DifferPropertyElements.DifferPropertyElements_Comment
-                                || propertyElement == DifferPropertyElements.DifferPropertyElements_Flags
-                                || propertyElement == DifferPropertyElements.DifferPropertyElements_TypeName
-                                || propertyElement == DifferPropertyElements.DifferPropertyElements_ArraySize
-                                || (propertyElement == DifferPropertyElements.DifferPropertyElements_Value && prop.Type.ValueType == PropertyValueTypes.PropValType_String)
-                                || (propertyElement == DifferPropertyElements.DifferPropertyElements_ArrayIndex && prop.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String))
+                            if (propertyElement == DifferPropertyElements.DifferPEComment
+                                || propertyElement == DifferPropertyElements.kElementFlags
+                                || propertyElement == DifferPropertyElements.kType
+                                || propertyElement == DifferPropertyElements.kElementArrayDimensions
+                                || (propertyElement == DifferPropertyElements.kElementValue && prop.Type.ValueType == PropertyValueTypes.PropValType_String)
+                                || (propertyElement == DifferPropertyElements.kElementArrayElementValue && prop.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String))
                             {
                                 bool canEditProperty = true;
 
                                 // The type name can be edited only for containers or arrays of
                                 // containers.
-                                if (propertyElement == DifferPropertyElements.DifferPropertyElements_TypeName && prop.Type.ValueType != PropertyValueTypes.PropValType_Container)
+                                if (propertyElement == DifferPropertyElements.kType && prop.Type.ValueType != PropertyValueTypes.PropValType_Container)
                                 {
                                     if (prop.Type.ValueType != PropertyValueTypes.PropValType_Array || prop.Type.ElementType.ValueType != PropertyValueTypes.PropValType_Container)
                                     {
@@ -336,7 +336,7 @@ namespace FileDifferUI
                                     }
                                 }
 
-                                if (propertyElement == DifferPropertyElements.DifferPropertyElements_ArraySize)
+                                if (propertyElement == DifferPropertyElements.kElementArrayDimensions)
                                 {
                                     // The array size can be edited only for arrays, only in
                                     // writable files, and never in a merge.
@@ -356,7 +356,7 @@ namespace FileDifferUI
                                 IconMenuItem editValueMenuItem = new IconMenuItem(editValueMenuItemText, UseCustomChange);
                                 editValueMenuItem.Tag = sourceFile;
                                 // A deleted entry has nothing on this side to edit.
-                                editValueMenuItem.Enabled = canEditProperty && (differenceType != DifferenceTypes.DifferenceTypes_Deleted);
+                                editValueMenuItem.Enabled = canEditProperty && (differenceType != DifferenceTypes.msDeleteDifference);
                                 contextMenu.MenuItems.Add(editValueMenuItem);
                             }
                         }
@@ -371,7 +371,7 @@ namespace FileDifferUI
                     {
                         // In a merge, only the merged column runs the external merge tool. In
                         // two-way, either column runs a diff.
-                        if (!HasMergeFile || sourceFile == DifferSourceFiles.DifferSourceFiles_FileMerged)
+                        if (!HasMergeFile || sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                         {
                             // Nothing under type definitions is sent to the external tool.
                             if (!IsUnderTypes)
@@ -419,13 +419,13 @@ namespace FileDifferUI
 
                 DifferenceTypes thisDiffType = GetDifferenceType(sourceFile);
 
-                if ((thisDiffType == DifferenceTypes.DifferenceTypes_GeneralModification)
-                    || (thisDiffType == DifferenceTypes.DifferenceTypes_NoDifference)
-                    || (thisDiffType == DifferenceTypes.DifferenceTypes_Conflict))
+                if ((thisDiffType == DifferenceTypes.msValueDifference)
+                    || (thisDiffType == DifferenceTypes.msNoChanges)
+                    || (thisDiffType == DifferenceTypes.msConflictingDifference))
                 {
                     supportsExternalTool = true;
                 }
-                else if ((thisDiffType == DifferenceTypes.DifferenceTypes_Added) && (HasMergeFile))
+                else if ((thisDiffType == DifferenceTypes.msInsertDifference) && (HasMergeFile))
                 {
                     supportsExternalTool = true;
                 }
@@ -444,9 +444,9 @@ namespace FileDifferUI
                 DifferPropertyElements thisPropElement = PropertyElement;
                 PropertyObject prop = GetPropertyObject(sourceFile);
 
-                if (thisPropElement == DifferPropertyElements.DifferPropertyElements_Comment
-                    || (thisPropElement == DifferPropertyElements.DifferPropertyElements_Value && prop.Type.ValueType == PropertyValueTypes.PropValType_String)
-                    || (thisPropElement == DifferPropertyElements.DifferPropertyElements_ArrayIndex && prop.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String))
+                if (thisPropElement == DifferPropertyElements.DifferPEComment
+                    || (thisPropElement == DifferPropertyElements.kElementValue && prop.Type.ValueType == PropertyValueTypes.PropValType_String)
+                    || (thisPropElement == DifferPropertyElements.kElementArrayElementValue && prop.Type.ElementType.ValueType == PropertyValueTypes.PropValType_String))
                 {
                     supportsExternalTool = true;
                 }
@@ -491,27 +491,27 @@ namespace FileDifferUI
                 {
                     switch (sourceFile)
                     {
-                        case DifferSourceFiles.DifferSourceFiles_FileMerged:
-                            IconMenuItem acceptFromBase = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_FileBase), 
+                        case DifferSourceFiles.DifferSourceFileMerge:
+                            IconMenuItem acceptFromBase = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileBase), 
                                                                             new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
 
-                            acceptFromBase.Tag = DifferSourceFiles.DifferSourceFiles_FileBase;
-                            acceptFromBase.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFiles_FileBase);
+                            acceptFromBase.Tag = DifferSourceFiles.DifferSourceFileBase;
+                            acceptFromBase.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFileBase);
                             contextMenu.MenuItems.Add(acceptFromBase);
 
-                            IconMenuItem acceptFromUpdated1 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_File1),
+                            IconMenuItem acceptFromUpdated1 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileFirst),
                                                                                 new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
 
-                            acceptFromUpdated1.Tag = DifferSourceFiles.DifferSourceFiles_File1;
-                            acceptFromUpdated1.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFiles_File1);
-                            acceptFromUpdated1.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFiles_File1);
+                            acceptFromUpdated1.Tag = DifferSourceFiles.DifferSourceFileFirst;
+                            acceptFromUpdated1.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileFirst);
+                            acceptFromUpdated1.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFileFirst);
                             contextMenu.MenuItems.Add(acceptFromUpdated1);
 
-                            IconMenuItem acceptFromUpdated2 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFiles_File2),
+                            IconMenuItem acceptFromUpdated2 = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGE_FROM") + " " + DifferencesControl.FileDifferControl.GetFileName(DifferSourceFiles.DifferSourceFileSecond),
                                                                                 new EventHandler(AcceptMultipleChangesFromBaseAndOrUpdatedFile));
-                            acceptFromUpdated2.Tag = DifferSourceFiles.DifferSourceFiles_File2;
-                            acceptFromUpdated2.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFiles_File2);
-                            acceptFromUpdated2.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFiles_File2);
+                            acceptFromUpdated2.Tag = DifferSourceFiles.DifferSourceFileSecond;
+                            acceptFromUpdated2.FileBGColor = DifferencesControl.LegendControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileSecond);
+                            acceptFromUpdated2.Enabled = CanApplySelectedChangesToMergedFile(DifferSourceFiles.DifferSourceFileSecond);
                             contextMenu.MenuItems.Add(acceptFromUpdated2);
                             break;
 
@@ -520,9 +520,9 @@ namespace FileDifferUI
                                 // Same direction rules as the single-row menu. Apply pushes File1
                                 // into File2 when File1 is the base; otherwise the clicked file
                                 // accepts from the other.
-                                DifferSourceFiles otherFile = sourceFile == DifferSourceFiles.DifferSourceFiles_File1 ? DifferSourceFiles.DifferSourceFiles_File2 : DifferSourceFiles.DifferSourceFiles_File1;
+                                DifferSourceFiles otherFile = sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
 
-                                if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
+                                if (sourceFile == DifferSourceFiles.DifferSourceFileFirst && DifferencesControl.FileDifferControl.DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                                 {
                                     IconMenuItem applyChangesMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("APPLY_CHANGES_TO_OTHER_FILE"), AcceptMultipleChangesFromOtherFile);
                                     applyChangesMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Right.ico"]);
@@ -535,7 +535,7 @@ namespace FileDifferUI
                                 else
                                 {
                                     IconMenuItem acceptChangesMenuItem = new IconMenuItem(DifferencesControl.Translator.Translate("ACCEPT_CHANGES_FROM_OTHER_FILE"), AcceptMultipleChangesFromOtherFile);
-                                    if (sourceFile == DifferSourceFiles.DifferSourceFiles_File1)
+                                    if (sourceFile == DifferSourceFiles.DifferSourceFileFirst)
                                     {
                                         acceptChangesMenuItem.Icon = TSImages.ImageToIcon(TSImages.ImageList.Images[@"NI_FileDiffer\Left.ico"]);
                                     }
@@ -560,7 +560,7 @@ namespace FileDifferUI
             /// </summary>
             private bool CanApplySelectedChangesToFile(DifferSourceFiles sourceFile)
             {
-                DifferSourceFiles otherFile = (sourceFile == DifferSourceFiles.DifferSourceFiles_File1 ? DifferSourceFiles.DifferSourceFiles_File2 : DifferSourceFiles.DifferSourceFiles_File1);
+                DifferSourceFiles otherFile = (sourceFile == DifferSourceFiles.DifferSourceFileFirst ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst);
                 foreach (int index in DifferencesControl.DifferencesPropertyPanel.SelectedRows)
                 {
                     ElementDifferenceData item = DifferencesControl.DifferencesPropertyPanel.GetRowData(index) as ElementDifferenceData;
@@ -569,9 +569,9 @@ namespace FileDifferUI
 
                     switch (item.mElementDifference.PropertyElement)
                     {
-                        case DifferPropertyElements.DifferPropertyElements_QuotedPropertyName:
-                        case DifferPropertyElements.DifferPropertyElements_Attributes:
-                        case DifferPropertyElements.DifferPropertyElements_AttributesSeparatorNL:
+                        case DifferPropertyElements.kName:
+                        case DifferPropertyElements.kElementPropertyAttributes:
+                        case DifferPropertyElements.kElementTypeAttributes:
                             // Renamed names and attributes only need the file to be writable.
                             // Continue skips the value checks below.
                             if (IsFileReadOnly(sourceFile))
@@ -579,14 +579,14 @@ namespace FileDifferUI
                                 return false;
                             }
                             continue;
-                        case DifferPropertyElements.DifferPropertyElements_ArrayIndex:
-                            if (diffType == DifferenceTypes.DifferenceTypes_Deleted || diffType == DifferenceTypes.DifferenceTypes_Added || item.OtherFileHasAnArrayElementInsertion(sourceFile))
+                        case DifferPropertyElements.kElementArrayElementValue:
+                            if (diffType == DifferenceTypes.msDeleteDifference || diffType == DifferenceTypes.msInsertDifference || item.OtherFileHasAnArrayElementInsertion(sourceFile))
                             {
-                                if (diffType == DifferenceTypes.DifferenceTypes_Added)
+                                if (diffType == DifferenceTypes.msInsertDifference)
                                 {
                                     // The NoDifference check is redundant in this branch, since
                                     // diffType is already Added.
-                                    if (diffType != DifferenceTypes.DifferenceTypes_NoDifference && item.IsEditable(sourceFile) && !IsFileReadOnly(sourceFile))
+                                    if (diffType != DifferenceTypes.msNoChanges && item.IsEditable(sourceFile) && !IsFileReadOnly(sourceFile))
                                     {
                                         continue;
                                     }
@@ -611,11 +611,11 @@ namespace FileDifferUI
                     {
                         return false;
                     }
-                    if (diffType != DifferenceTypes.DifferenceTypes_OtherQuotedPropertyName)
+                    if (diffType != DifferenceTypes.msValueDifference)
                     {
                         // A non-renamed row needs a real difference and a writable file. An array
                         // row also needs its index inside the other side's array.
-                        if (diffType != DifferenceTypes.DifferenceTypes_NoDifference && !IsFileReadOnly(sourceFile) && (item.mElementDifference.PropertyElement != DifferPropertyElements.DifferPropertyElements_ArrayIndex
+                        if (diffType != DifferenceTypes.msNoChanges && !IsFileReadOnly(sourceFile) && (item.mElementDifference.PropertyElement != DifferPropertyElements.kElementArrayElementValue
                             || (item.ArrayElementIndex < item.GetPropertyObject(otherFile).GetNumElements())))
                         {
                             continue;

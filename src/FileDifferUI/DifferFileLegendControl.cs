@@ -174,9 +174,9 @@ namespace FileDifferUI
         {
             mFileColors = new Dictionary<DifferSourceFiles, Color>(4);
             mFileColors.Add(DifferSourceFiles.DifferSourceFileBase, Color.FromArgb(mFileDifferControl.DifferSettingsFile.BaseFileBackgroundColor));
-            mFileColors.Add(DifferSourceFiles.DifferSourceFileTwo, Color.FromArgb(mFileDifferControl.DifferSettingsFile.File1BackgroundColor));
-            mFileColors.Add(DifferSourceFiles.DifferSourceFileThree, Color.FromArgb(mFileDifferControl.DifferSettingsFile.File2BackgroundColor));
-            mFileColors.Add(DifferSourceFiles.DifferSourceFileTargetFile, Color.FromArgb(mFileDifferControl.DifferSettingsFile.MergedFileBackgroundColor));
+            mFileColors.Add(DifferSourceFiles.DifferSourceFileFirst, Color.FromArgb(mFileDifferControl.DifferSettingsFile.File1BackgroundColor));
+            mFileColors.Add(DifferSourceFiles.DifferSourceFileSecond, Color.FromArgb(mFileDifferControl.DifferSettingsFile.File2BackgroundColor));
+            mFileColors.Add(DifferSourceFiles.DifferSourceFileMerge, Color.FromArgb(mFileDifferControl.DifferSettingsFile.MergedFileBackgroundColor));
             // Clearing the selection keeps the selection highlight from covering the new row
             // colours.
             mFilesPropertyPanel.SelectedRows.Clear();
@@ -266,7 +266,7 @@ namespace FileDifferUI
                 if (FileLegendControl.NumberOfFilesDiffed == 2) ++numButtons;
                 if (mFile.Locked)
                 {
-                    if (FileLegendControl.NumberOfFilesDiffed == 2 || mDifferSourceFile == DifferSourceFiles.DifferSourceFileTargetFile)
+                    if (FileLegendControl.NumberOfFilesDiffed == 2 || mDifferSourceFile == DifferSourceFiles.DifferSourceFileMerge)
                     {
                         ++numButtons;
                     }
@@ -575,20 +575,20 @@ namespace FileDifferUI
                     file = mSeqFileHolderList[num].FileObject;
                     if (num == 0)
                     {
-                        differSourceFile = numFiles ? DifferSourceFiles.DifferSourceFileTwo : DifferSourceFiles.DifferSourceFileBase;
+                        differSourceFile = numFiles ? DifferSourceFiles.DifferSourceFileFirst : DifferSourceFiles.DifferSourceFileBase;
                     }
                     else if (num == 1)
                     {
-                        differSourceFile = numFiles ? DifferSourceFiles.DifferSourceFileThree : DifferSourceFiles.DifferSourceFileTwo;
+                        differSourceFile = numFiles ? DifferSourceFiles.DifferSourceFileSecond : DifferSourceFiles.DifferSourceFileFirst;
                     }
                     else
-                        differSourceFile = DifferSourceFiles.DifferSourceFileThree;
+                        differSourceFile = DifferSourceFiles.DifferSourceFileSecond;
                 }
                 else
                 {
                     // Any index past the compared files is the merge target row.
                     file = File;
-                    differSourceFile = DifferSourceFiles.DifferSourceFileTargetFile;
+                    differSourceFile = DifferSourceFiles.DifferSourceFileMerge;
                 }
                 return new FileData(FileLegendControl, differSourceFile, file);
             }

@@ -159,10 +159,10 @@ namespace FileDifferUI
 				// Values outside the enum fall through and do nothing.
 				switch ((DifferSourceFiles)mFileToSelect)
 				{
-					case DifferSourceFiles.DifferFileBase:
+					case DifferSourceFiles.DifferSourceFileBase:
 						mBaseFileBrowseButton_Click(null, new EventArgs());
 						break;
-					case DifferSourceFiles.DifferFileOne:
+					case DifferSourceFiles.DifferSourceFileFirst:
 						if (mOperationTabControl.SelectedIndex == 0)
 						{
 							mDiffFile1BrowseBtn_Click(null, new EventArgs());
@@ -172,7 +172,7 @@ namespace FileDifferUI
 							mMergeFile1BrowseButton_Click(null, new EventArgs());
 						}
 						break;
-					case DifferSourceFiles.DifferFileTwo:
+					case DifferSourceFiles.DifferSourceFileSecond:
 						if (mOperationTabControl.SelectedIndex == 0)
 						{
 							mDiffFile2BrowseBtn_Click(null, new EventArgs());
@@ -182,7 +182,7 @@ namespace FileDifferUI
 							mMergeFile2BrowseButton_Click(null, new EventArgs());
 						}
 						break;
-					case DifferSourceFiles.DifferFileConflictMerge:
+					case DifferSourceFiles.DifferSourceFileMerge:
 						mMergeFileBrowseButton_Click(null, new EventArgs());
 						break;
 					default:
@@ -564,7 +564,7 @@ namespace FileDifferUI
 		// Handles showing the Options dialog
 		private void mOptionsButton_Click(object sender, EventArgs e)
 		{
-			using (DifferOptionsForm optionsDialog = new DifferOptionsForm(mEngine, mDifferSettingsFile, (int)TSFD.DifferSourceFiles.DifferFileBase))
+			using (DifferOptionsForm optionsDialog = new DifferOptionsForm(mEngine, mDifferSettingsFile, (int)TSFD.DifferSourceFiles.DifferSourceFileBase))
 			{
 				optionsDialog.ShowDialog();
 			}

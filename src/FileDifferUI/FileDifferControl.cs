@@ -244,7 +244,7 @@ namespace FileDifferUI
                 {
                     // Conflicts are counted against the merged file, so with no merge the count is
                     // 0.
-                    return mFileDiffer.RootDifference.GetNumberOfConflicts(DifferSourceFiles.msDifferMergedFile);
+                    return mFileDiffer.RootDifference.GetNumberOfConflicts(DifferSourceFiles.DifferSourceFileMerge);
                 }
                 return 0;
             }
@@ -257,7 +257,7 @@ namespace FileDifferUI
             {
                 if ((mMergedFileHolder != null) && (mFileDiffer != null))
                 {
-                    return mFileDiffer.RootDifference.GetNumberOfIgnoredChanges(DifferSourceFiles.msDifferMergedFile);
+                    return mFileDiffer.RootDifference.GetNumberOfIgnoredChanges(DifferSourceFiles.DifferSourceFileMerge);
                 }
                 return 0;
             }
@@ -626,11 +626,11 @@ namespace FileDifferUI
             {
                 // The base file is always at index 0. In a two-way diff File1 is also at index 0
                 // and File2 at index 1; in a three-way diff they are at 1 and 2.
-                case DifferSourceFiles.msDifferBaseFile:
+                case DifferSourceFiles.DifferSourceFileBase:
                     // Throws if no file list has been set, since the list is then null.
                     return mFilesToDiffFileHolderList[0];
 
-                case DifferSourceFiles.msDifferNewFile1:
+                case DifferSourceFiles.DifferSourceFileFirst:
                     if (NumberOfFilesDiffed == 2)
                     {
                         return mFilesToDiffFileHolderList[0];
@@ -640,7 +640,7 @@ namespace FileDifferUI
                         return mFilesToDiffFileHolderList[1];
                     }
 
-                case DifferSourceFiles.msDifferNewFile2:
+                case DifferSourceFiles.DifferSourceFileSecond:
                     if (NumberOfFilesDiffed == 2)
                     {
                         return mFilesToDiffFileHolderList[1];
@@ -650,7 +650,7 @@ namespace FileDifferUI
                         return mFilesToDiffFileHolderList[2];
                     }
 
-                case DifferSourceFiles.msDifferMergedFile:
+                case DifferSourceFiles.DifferSourceFileMerge:
                     return mMergedFileHolder;
             }
             // Only an unknown enum value reaches this line; the merged case can still return null
@@ -758,16 +758,16 @@ namespace FileDifferUI
 
             switch (sourceFile)
             {
-                case DifferSourceFiles.msDifferBaseFile:
+                case DifferSourceFiles.DifferSourceFileBase:
                     fileTypeString = mTranslator.Translate("BASE_FILE");
                     break;
-                case DifferSourceFiles.msDifferNewFile1:
+                case DifferSourceFiles.DifferSourceFileFirst:
                     fileTypeString = mTranslator.Translate("FILE1");
                     break;
-                case DifferSourceFiles.msDifferNewFile2:
+                case DifferSourceFiles.DifferSourceFileSecond:
                     fileTypeString = mTranslator.Translate("FILE2");
                     break;
-                case DifferSourceFiles.msDifferMergedFile:
+                case DifferSourceFiles.DifferSourceFileMerge:
                     fileTypeString = mTranslator.Translate("MERGE_FILE");
                     break;
             }
@@ -1245,7 +1245,7 @@ namespace FileDifferUI
                 {
                     // This runs after RefreshViews so the modified indicator on the merged file's
                     // column is not overwritten by the refresh.
-                    MarkAsModified(DifferSourceFiles.msDifferMergedFile);
+                    MarkAsModified(DifferSourceFiles.DifferSourceFileMerge);
                 }
             }
         }
@@ -1810,23 +1810,23 @@ namespace FileDifferUI
                         Color backgroundColor = Color.White;
                         if (!DifferSettingsFile.TreatFirstFileAsBaseForTwoWay)
                         {
-                            backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.msDifferNewFile1);
+                            backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileFirst);
                         }
 
                         // The colour is written as #RRGGBB, e.g. R=255, G=128, B=0 gives
                         // "#FF8000".
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
 
-                        baseSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferNewFile1));
+                        baseSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileFirst));
                         baseSource.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         baseSource.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.File1Comments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, baseSource);
 
                         // Source1
                         PropertyObject source1 = (PropertyObject)mEngine.NewPropertyObject(PropertyValueTypes.PropValType_Container, false, "", 0);
-                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.msDifferNewFile2);
+                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileSecond);
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
-                        source1.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferNewFile2));
+                        source1.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileSecond));
                         source1.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         source1.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.File2Comments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, source1);
@@ -1838,34 +1838,34 @@ namespace FileDifferUI
                         Color backgroundColor = Color.White;
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
 
-                        baseSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferBaseFile));
+                        baseSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileBase));
                         baseSource.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         baseSource.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.BaseFileComments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, baseSource);
 
                         // Source1
                         PropertyObject source1 = (PropertyObject)mEngine.NewPropertyObject(PropertyValueTypes.PropValType_Container, false, "", 0);
-                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.msDifferNewFile1);
+                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileFirst);
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
-                        source1.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferNewFile1));
+                        source1.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileFirst));
                         source1.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         source1.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.File1Comments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, source1);
 
                         // Source2
                         PropertyObject source2 = (PropertyObject)mEngine.NewPropertyObject(PropertyValueTypes.PropValType_Container, false, "", 0);
-                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.msDifferNewFile2);
+                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileSecond);
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
-                        source2.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferNewFile2));
+                        source2.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileSecond));
                         source2.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         source2.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.File2Comments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, source2);
 
                         // Merge
                         PropertyObject mergedSource = (PropertyObject)mEngine.NewPropertyObject(PropertyValueTypes.PropValType_Container, false, "", 0);
-                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.msDifferMergedFile);
+                        backgroundColor = mFilesControl.GetFileBGColor(DifferSourceFiles.DifferSourceFileMerge);
                         colorName = string.Format("#{0:X2}{1:X2}{2:X2}", backgroundColor.R, backgroundColor.G, backgroundColor.B);
-                        mergedSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.msDifferMergedFile));
+                        mergedSource.SetValString("LocalizedText", (int)PropertyOptions.PropOption_InsertIfMissing, GetFileName(DifferSourceFiles.DifferSourceFileMerge));
                         mergedSource.SetValString("BGColor", (int)PropertyOptions.PropOption_InsertIfMissing, colorName);
                         mergedSource.SetValString("Comment", (int)PropertyOptions.PropOption_InsertIfMissing, differReportOptionsDlg.MergedFileComments);
                         files.SetPropertyObjectByOffset(filesIndex++, (int)PropertyOptions.PropOption_InsertIfMissing, mergedSource);

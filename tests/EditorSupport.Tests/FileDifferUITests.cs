@@ -195,7 +195,7 @@ namespace EditorSupport.Tests
 					select.Controls.Find("mDiffFile2Edit", true).Single().Text = d;
 					((Button)select.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
-				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, (int)DifferSourceFiles.DifferFileOne));
+				WaitForDiff(host, () => host.Differ.OpenNewFiles(false, (int)DifferSourceFiles.DifferSourceFileFirst));
 				Assert.Contains(ShownRows(host), r => r.Contains("43") && r.Contains("44"));
 			}
 		}
@@ -248,13 +248,13 @@ namespace EditorSupport.Tests
 			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
 			using (DifferHost host = Diff(Seq("a.seq", 41, "Hello"), Seq("b.seq", 41, "World")))
 			{
-				DifferDifferencesControl.ElementDifferenceData world = Element(host, DifferSourceFiles.kModifiedFile, "World");
+				DifferDifferencesControl.ElementDifferenceData world = Element(host, DifferSourceFiles.DifferSourceFileSecond, "World");
 				Answer<CustomValueChangeForm>(host, edit =>
 				{
 					edit.Controls.Find("mFile2ValueRichTextBox", true).Single().Text = "Both";
 					((Button)edit.Controls.Find("mOKButton", true).Single()).PerformClick();
 				});
-				world.HandleDoubleClick((int)DifferSourceFiles.kModifiedFile);
+				world.HandleDoubleClick((int)DifferSourceFiles.DifferSourceFileSecond);
 				Assert.Equal("Both", host.Files[1].FileObject.Data.GetValString("Seq.MainSequence.Locals.s", 0));
 			}
 		}
@@ -381,10 +381,10 @@ namespace EditorSupport.Tests
 			engine.ApplicationIsEditor = true; // the test passes the editing licence check itself
 			using (DifferHost host = Diff(Seq("base.seq", 41), Seq("a.seq", 42, "World"), Seq("b.seq", 41, "Again")))
 			{
-				DifferDifferencesControl.ElementDifferenceData again = Element(host, DifferSourceFiles.kModifiedFile, "Again");
+				DifferDifferencesControl.ElementDifferenceData again = Element(host, DifferSourceFiles.DifferSourceFileSecond, "Again");
 				ContextMenu menu = new ContextMenu();
-				again.AddContextMenuItems(menu, DifferSourceFiles.kMergedFile);
-				menu.MenuItems.Cast<MenuItem>().Single(m => Equals(m.Tag, DifferSourceFiles.kModifiedFile)).PerformClick();
+				again.AddContextMenuItems(menu, DifferSourceFiles.DifferSourceFileMerge);
+				menu.MenuItems.Cast<MenuItem>().Single(m => Equals(m.Tag, DifferSourceFiles.DifferSourceFileSecond)).PerformClick();
 				PropertyObject merged = host.Differ.MergedFileHolder.FileObject.Data;
 				Assert.Equal(42, merged.GetValNumber("Seq.MainSequence.Locals.x", 0));
 				Assert.Equal("Again", merged.GetValString("Seq.MainSequence.Locals.s", 0));
