@@ -696,7 +696,7 @@ namespace AnalyzerUI
             LabVIEWNXGAdapter nxgAdapter = (LabVIEWNXGAdapter)Utilities.Engine.GetAdapterByKeyName("LabVIEW NXG Adapter");
             // True when NXG is not installed or the server is not an editor. In NXG mode, this
             // message on the path takes priority over an empty module name.
-            bool nxgUnecessaryWarning = nxgAdapter.IsLabVIEWNXGInstalled(out string niInstallRootDir, out string nxgExePath, out string nxgVersion)
+            bool nxgUnavailable = nxgAdapter.IsLabVIEWNXGInstalled(out string niInstallRootDir, out string nxgExePath, out string nxgVersion)
                 == false
                 || nxgAdapter.IsCurrentServerAnEditor == false;
 
@@ -709,9 +709,9 @@ namespace AnalyzerUI
 				mErrorProvider.SetError(mClassNameComboBox, LocalizeString("NO_CLASS_SELECTED"), true);
 			else if (mMode == ModuleMode.DotNet && string.IsNullOrEmpty(mMethodNameComboBox.Text))
 				mErrorProvider.SetError(mMethodNameComboBox, LocalizeString("NO_METHOD_SELECTED"), true);
-            else if (mMode == ModuleMode.LabVIEWNXG && (nxgUnecessaryWarning || isModuleNameEmpty))
+            else if (mMode == ModuleMode.LabVIEWNXG && (nxgUnavailable || isModuleNameEmpty))
             {
-                if (nxgUnecessaryWarning)
+                if (nxgUnavailable)
                 {
                     // Display the warning before the error
                     mErrorProvider.SetError(mPathControl, LocalizeString("LV_NXG_UNAVAILABLE"), true);
