@@ -881,7 +881,7 @@ namespace FileDifferUI
                 CachedBool canEditValue; 
                 if (!mCanEditValue.TryGetValue(sourceFile, out canEditValue))
                 {
-                    bool canEatValue = false;
+                    bool isValueEditable = false;
                     PropertyObject property = GetPropertyObject(sourceFile);
                     if (!IsUnderTypes && property != null)
                     {
@@ -895,30 +895,30 @@ namespace FileDifferUI
                                     // A deleted array element can still be edited, which lets a
                                     // merged array receive an element. A read-only item still
                                     // allows a comment edit on FILE_DATA_PROP.
-                                    canEatValue = (GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference
+                                    isValueEditable = (GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference
                                         || mElementDifference.PropertyElement == DifferPropertyElements.kElementArrayElementValue)
                                         && IsEditable(sourceFile) && (IsReadOnlyItem(sourceFile) == false
                                         || (mElementDifference.PropertyElement == DifferPropertyElements.kElementValueExpression && property.Name == FILE_DATA_PROP));
-                                    if (canEatValue)
+                                    if (isValueEditable)
                                     {
                                         switch (mElementDifference.PropertyElement)
                                         {
                                             case DifferPropertyElements.kElementTypeRepresentationMode:
                                                 // Representation can only be changed on a property
                                                 // that has no type definition.
-                                                canEatValue = property.GetTypeDefinition("", 0) == null;
+                                                isValueEditable = property.GetTypeDefinition("", 0) == null;
                                                 break;
                                             case DifferPropertyElements.kElementArrayElementValue:
                                                 // Without a merge file the offset must be inside the
                                                 // array. With one, the offset may equal the element
                                                 // count, so one element can be added at the end.
                                                 if(!HasMergeFile)
-                                                    canEatValue = mElementDifference.GetArrayOffset() < property.GetNumElements();
+                                                    isValueEditable = mElementDifference.GetArrayOffset() < property.GetNumElements();
                                                 else
-                                                    canEatValue = mElementDifference.GetArrayOffset() <= property.GetNumElements();
+                                                    isValueEditable = mElementDifference.GetArrayOffset() <= property.GetNumElements();
                                                 break;
                                             case DifferPropertyElements.kElementValueExpression:
-                                                canEatValue = CommentIsEditable(sourceFile);
+                                                isValueEditable = CommentIsEditable(sourceFile);
                                                 break;
                                             default:
                                                 break;
@@ -933,17 +933,17 @@ namespace FileDifferUI
                                     // With a merge file these rows are editable only when the
                                     // files differ, or, in the merged column, when the row is
                                     // neither deleted nor unchanged.
-                                    canEatValue = !HasMergeFile || FilesHaveDifferences;
-                                    if (!canEatValue && sourceFile == DifferSourceFiles.DifferSourceFileMerge)
+                                    isValueEditable = !HasMergeFile || FilesHaveDifferences;
+                                    if (!isValueEditable && sourceFile == DifferSourceFiles.DifferSourceFileMerge)
                                     {
-                                        canEatValue = GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference && GetDifferenceType(sourceFile) != DifferenceTypes.msNoChanges;
+                                        isValueEditable = GetDifferenceType(sourceFile) != DifferenceTypes.msDeleteDifference && GetDifferenceType(sourceFile) != DifferenceTypes.msNoChanges;
                                     }
                                     break;
                                 }
                         }
                     }
 
-                    mCanEditValue[sourceFile] = new CachedBool(canEatValue);
+                    mCanEditValue[sourceFile] = new CachedBool(isValueEditable);
                 }
 
                 return mCanEditValue[sourceFile].Value;

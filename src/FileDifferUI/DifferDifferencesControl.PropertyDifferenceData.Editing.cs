@@ -32,8 +32,8 @@ namespace FileDifferUI
             /// </summary>
             public override bool SetStringValue(TIWValueArgs args, string str)
             {
-                TSFileDiffer.Interop.DifferSourceFiles mergedFile = (TSFileDiffer.Interop.DifferSourceFiles)args.ColumnID;
-                PropertyObject propertyObject = GetPropertyObject(mergedFile);
+                TSFileDiffer.Interop.DifferSourceFiles editedFile = (TSFileDiffer.Interop.DifferSourceFiles)args.ColumnID;
+                PropertyObject propertyObject = GetPropertyObject(editedFile);
 
                 // Without editing privileges the rename is refused before the property object is
                 // touched.
@@ -48,16 +48,16 @@ namespace FileDifferUI
                     // Two-way rename: the other side is whichever of DifferSourceFileFirst and
                     // DifferSourceFileSecond was not edited. Any other column also maps to
                     // DifferSourceFileFirst.
-                    TSFileDiffer.Interop.DifferSourceFiles anotherMergedFile = (mergedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) ? TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond : TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
-                    TSFileDiffer.Interop.DifferenceTypes diffType = GetDifferenceType(mergedFile);
-                    TSFileDiffer.Interop.DifferenceTypes diffType2 = GetDifferenceType(anotherMergedFile);
+                    TSFileDiffer.Interop.DifferSourceFiles otherFile = (editedFile == TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst) ? TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileSecond : TSFileDiffer.Interop.DifferSourceFiles.DifferSourceFileFirst;
+                    TSFileDiffer.Interop.DifferenceTypes diffType = GetDifferenceType(editedFile);
+                    TSFileDiffer.Interop.DifferenceTypes otherDiffType = GetDifferenceType(otherFile);
                     // Only a plain change on both sides can be rediffed in place. If either side
                     // is an insert or a delete, the parent is rediffed so the matching against its
                     // siblings is recomputed.
                     if (diffType != TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference &&
                         diffType != TSFileDiffer.Interop.DifferenceTypes.msInsertDifference &&
-                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference &&
-                        diffType2 != TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
+                        otherDiffType != TSFileDiffer.Interop.DifferenceTypes.msDeleteDifference &&
+                        otherDiffType != TSFileDiffer.Interop.DifferenceTypes.msInsertDifference)
                     {
                         // Rediffing two levels down lets a rename that turns a child element
                         // difference into an insert plus a delete show up as such.
@@ -70,7 +70,7 @@ namespace FileDifferUI
                         
                     // Mark the file modified and refresh only after the rediff, so the views show
                     // the recomputed differences.
-                    DifferencesControl.FileDifferControl.MarkAsModified(mergedFile);
+                    DifferencesControl.FileDifferControl.MarkAsModified(editedFile);
                     DifferencesControl.FileDifferControl.RefreshViews(true);
                 }
 

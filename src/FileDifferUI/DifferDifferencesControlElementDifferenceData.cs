@@ -376,16 +376,16 @@ namespace FileDifferUI
                             // Nothing under type definitions is sent to the external tool.
                             if (!IsUnderTypes)
                             {
-                                string midiText = "";
+                                string externalToolMenuItemText = "";
                                 if (HasMergeFile)
                                 {
-                                    midiText = DifferencesControl.Translator.Translate("MERGE_VALUE");
+                                    externalToolMenuItemText = DifferencesControl.Translator.Translate("MERGE_VALUE");
                                 }
                                 else
                                 {
-                                    midiText = DifferencesControl.Translator.Translate("DIFF_VALUE");
+                                    externalToolMenuItemText = DifferencesControl.Translator.Translate("DIFF_VALUE");
                                 }
-                                IconMenuItem externalToolMenuItem = new IconMenuItem(midiText, UseCustomChangeUsingExternalTool);
+                                IconMenuItem externalToolMenuItem = new IconMenuItem(externalToolMenuItemText, UseCustomChangeUsingExternalTool);
 
                                 externalToolMenuItem.Tag = sourceFile;
                                 externalToolMenuItem.Enabled = DifferenceTypeSupportsExternalTool(sourceFile);
