@@ -532,7 +532,7 @@ namespace FileDifferUI
 						}
 					}
 
-					// At Task 3045258 there was an issue where a user had added the Locks section when a baseline with no locks or testing status. When it came to reorder the component the
+					// There was an issue where a user had added the Locks section when a baseline with no locks or testing status. When it came to reorder the component the
 					// error was: 
 					// Failed to set the property at offset 9 on object ResultService.
 					// Error Code = -2144711680.
