@@ -515,11 +515,11 @@ namespace FileDifferUI
 				try
 				{
 					Difference parent = mDifference.Parent;
-					int num = parent.NumberOfChildDifferences;
+					int numChildDifferences = parent.NumberOfChildDifferences;
 					// The insert index is the number of earlier siblings that exist in the
 					// destination file. If the third child is inserted and only the first of the
 					// two before it exists in the destination, the index is 1.
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < numChildDifferences; i++)
 					{
 						Difference child = parent.GetChildDifference(i);
 						if (child == mDifference)
