@@ -501,8 +501,8 @@ namespace AnalyzerUI.RuleEditor
 
         private void CustomizeDataTypesMenuItem(MenuItem menuItem)
         {
-            MenuItem type1;
-            MenuItem type2;
+            MenuItem typesSubmenuMenuItem;
+            MenuItem arrayTypesSubmenuMenuItem;
             var newItems = TSUtils.MenuUtility.CreateInsertVariablesMenuItems(
                 Utilities.Engine,
                 8,
@@ -511,8 +511,8 @@ namespace AnalyzerUI.RuleEditor
                 new EventHandler(InsertDataTypeMenuItem_Click),
                 new EventHandler(InsertDataTypeMenuItem_Click),
                 new EventHandler(InsertDataTypeMenuItem_Click),
-                out type1,
-                out type2);
+                out typesSubmenuMenuItem,
+                out arrayTypesSubmenuMenuItem);
 
             menuItem.MenuItems.Clear();
             menuItem.MenuItems.AddRange(newItems);
