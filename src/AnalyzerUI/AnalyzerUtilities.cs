@@ -676,17 +676,17 @@ namespace AnalyzerUI
 
             switch (ruleSettingType)
             {
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Boolean:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeBoolean:
                     valueString = (bool)ruleSettingValue ?
                         LocalizeString("BOOLEAN_TRUE", "VALUE DISPLAY STRINGS") :
                         LocalizeString("BOOLEAN_FALSE", "VALUE DISPLAY STRINGS");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Number:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeNumber:
                     // Uses the expression-language number formatting of the converter created in
                     // Initialize.
                     valueString = NumberConverter.NumberToString((double)ruleSettingValue, true);
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_String:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeString:
                     // A value that is not a string becomes null here, not an empty string.
                     valueString = ruleSettingValue as string;
                     break;
@@ -780,7 +780,7 @@ namespace AnalyzerUI
                 case TSAnalyzer.RuleSeverity.Warning:
                     iconPath = @"NI_Analyzer\SeverityWarning.ico";
                     break;
-                // An unrecognised severity, including ItemDefault, gives an empty path.
+                // An unrecognised severity, including RuleSeverityDefault, gives an empty path.
                 default:
                     iconPath = "";
                     break;
@@ -806,8 +806,8 @@ namespace AnalyzerUI
                 case TSAnalyzer.RuleSeverity.Warning:
                     severityString = LocalizeString("SEVERITY_WARNING");
                     break;
-                // ItemDefault has its own string here but no icon in GetSeverityImage.
-                case TSAnalyzer.RuleSeverity.ItemDefault:
+                // RuleSeverityDefault has its own string here but no icon in GetSeverityImage.
+                case TSAnalyzer.RuleSeverity.RuleSeverityDefault:
                     severityString = LocalizeString("SEVERITY_DEFAULT");
                     break;
                 default:
@@ -828,13 +828,13 @@ namespace AnalyzerUI
             string settingTypeString = string.Empty;
             switch (settingType)
             {
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Boolean:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeBoolean:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_BOOLEAN_TYPE");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Number:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeNumber:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_NUMBER_TYPE");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_String:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeString:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_STRING_TYPE");
                     break;
                 // An unknown setting type gives an empty string.

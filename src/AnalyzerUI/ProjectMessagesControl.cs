@@ -1463,7 +1463,7 @@ namespace AnalyzerUI
                 switch (mDisplayMode)
                 {
                     case DisplayMode.ShowingActiveMessages:
-                        ChangeMessagesStatus(MessageStatus.MessageStatus_Hidden);
+                        ChangeMessagesStatus(MessageStatus.Fixed);
                         break;
                     case DisplayMode.ShowingMessagesIgnoredBySequenceFile:
                         DeleteSelectedMessages();
@@ -1710,7 +1710,7 @@ namespace AnalyzerUI
             {
                 return;
             }
-            ChangeMessagesStatus(MessageStatus.MessageStatus_Ignored, justificationToIgnore);
+            ChangeMessagesStatus(MessageStatus.Ignored, justificationToIgnore);
         }
 
         private string PromptForJustificationToIgnore()
@@ -1729,12 +1729,12 @@ namespace AnalyzerUI
 
         private void mHideMessageMenuItem_Click(object sender, System.EventArgs e)
         {
-            ChangeMessagesStatus(MessageStatus.MessageStatus_Hidden);
+            ChangeMessagesStatus(MessageStatus.Fixed);
         }
 
         private void mMakeActiveMenuItem_Click(object sender, System.EventArgs e)
         {
-            ChangeMessagesStatus(MessageStatus.MessageStatus_Active);
+            ChangeMessagesStatus(MessageStatus.Active);
         }
 
         /// <summary>
@@ -2070,9 +2070,9 @@ namespace AnalyzerUI
 
             private bool ShouldDisplayProjectMessage(MessageStatus status)
             {
-                return (status == MessageStatus.MessageStatus_Active && mDisplayMode == DisplayMode.ShowingActiveMessages) ||
-                    (status == MessageStatus.MessageStatus_Ignored && mDisplayMode == DisplayMode.ShowingMessagesIgnoredByProject) ||
-                    (status == MessageStatus.MessageStatus_Hidden && mDisplayMode == DisplayMode.ShowingFixedMessages);
+                return (status == MessageStatus.Active && mDisplayMode == DisplayMode.ShowingActiveMessages) ||
+                    (status == MessageStatus.Ignored && mDisplayMode == DisplayMode.ShowingMessagesIgnoredByProject) ||
+                    (status == MessageStatus.Fixed && mDisplayMode == DisplayMode.ShowingFixedMessages);
             }
 
             private void AddSequenceFileMessagesToSortedMessageList()
@@ -2098,7 +2098,7 @@ namespace AnalyzerUI
                 {
                     foreach (MessageSortData messageSortData in mSortedMessageList)
                     {
-                        if (messageSortData.Message.Severity == RuleSeverity.RuleSeverity_Error)
+                        if (messageSortData.Message.Severity == RuleSeverity.Error)
                         {
                             return index;
                         }
@@ -2630,13 +2630,13 @@ namespace AnalyzerUI
                 string image = @"NI_Analyzer\UnknownSeverity.ico";
                 switch (mMessage.Severity)
                 {
-                    case RuleSeverity.RuleSeverity_Error:
+                    case RuleSeverity.Error:
                         image = @"NI_Analyzer\SeverityError.ico";
                         break;
-                    case RuleSeverity.RuleSeverity_Information:
+                    case RuleSeverity.Information:
                         image = @"NI_Analyzer\SeverityInformation.ico";
                         break;
-                    case RuleSeverity.RuleSeverity_Warning:
+                    case RuleSeverity.Warning:
                         image = @"NI_Analyzer\SeverityWarning.ico";
                         break;
                     default:

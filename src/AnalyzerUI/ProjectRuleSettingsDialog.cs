@@ -206,7 +206,7 @@ namespace AnalyzerUI
                         {
                             DragonNet.DropDownComboBoxInputWindow.GetSink().Message(ref msg);
                         }
-                        else if (mRuleSettingWrapper.RuleSettingValue.Definition.Type == NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingType_Boolean)
+                        else if (mRuleSettingWrapper.RuleSettingValue.Definition.Type == NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingTypeBoolean)
                         {
                             DragonNet.CheckBoxInputWindow.GetSink().Message(ref msg);
                         }
@@ -245,7 +245,7 @@ namespace AnalyzerUI
                             DragonNet.TIWDropListArgs dropListArgs = new DragonNet.TIWDropListArgs(GetEnumerationValuePairs());
                             editWindow = new DragonNet.DropDownComboBoxInputWindow(createStruct, dropListArgs);
                         }
-                        else if (mRuleSettingWrapper.RuleSettingValue.Definition.Type == NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingType_Boolean)
+                        else if (mRuleSettingWrapper.RuleSettingValue.Definition.Type == NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingTypeBoolean)
                         {
                             editWindow = new DragonNet.CheckBoxInputWindow(createStruct);
                         }
@@ -282,7 +282,7 @@ namespace AnalyzerUI
                 bool success = true;
                 switch (mRuleSettingWrapper.RuleSettingValue.Definition.Type)
                 {
-                    case NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingType_Number:
+                    case NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingTypeNumber:
                         double number;
                         COMException ex;
                         // Text that fails to parse shows the conversion error and returns false,
@@ -297,7 +297,7 @@ namespace AnalyzerUI
                             success = false;
                         }
                         break;
-                    case NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingType_String:
+                    case NationalInstruments.TestStand.Interop.SequenceAnalyzer.RuleSettingType.RuleSettingTypeString:
                         mRuleSettingWrapper.Value = str;
                         break;
                     default:

@@ -466,8 +466,8 @@ namespace AnalyzerUI
 							string defaultSeverityString = Utilities.GetSeverityString(mRule.Severity);
 							string defaultText = LocalizeString("RULE_DEFAULT_SEVERITY_TEXT").Replace("%1", defaultSeverityString);
 							DragonNet.TIWDropListArgs dropListArgs = new DragonNet.TIWDropListArgs(new DragonNet.ValuePair[]{ 
-																										  new DragonNet.ValuePair(Utilities.GetSeverityString(RuleSeverity.RuleSeverityWarning), RuleSeverity.RuleSeverityWarning),
-																										  new DragonNet.ValuePair(Utilities.GetSeverityString(RuleSeverity.RuleSeverityError), RuleSeverity.RuleSeverityError),
+																										  new DragonNet.ValuePair(Utilities.GetSeverityString(RuleSeverity.Warning), RuleSeverity.Warning),
+																										  new DragonNet.ValuePair(Utilities.GetSeverityString(RuleSeverity.Error), RuleSeverity.Error),
 																										  new DragonNet.ValuePair(Utilities.GetSeverityString(RuleSeverity.RuleSeverityNoAlarm), RuleSeverity.RuleSeverityNoAlarm),
 																										  new DragonNet.ValuePair(defaultText, RuleSeverity.RuleSeverityDefault)
 																									  });

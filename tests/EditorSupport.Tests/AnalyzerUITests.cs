@@ -899,9 +899,9 @@ namespace EditorSupport.Tests
 				DragonNet.WndPropertyPanel rules = Find<DragonNet.WndPropertyPanel>(host.Rules, "mRulesDragon");
 				host.Rules.GotoRule("TEST_Precondition");
 				DragonNet.Data rule = rules.GetRowData(rules.SelectedRows.FirstSelectedRow);
-				rule.SetObjectValue(new DragonNet.TIWValueArgs(2), RuleSeverity.RuleSeverityWarning);
+				rule.SetObjectValue(new DragonNet.TIWValueArgs(2), RuleSeverity.Warning);
 				Analyze(host);
-				Assert.Equal(RuleSeverity.RuleSeverityWarning, host.Manager.Project.Messages[0].Severity);
+				Assert.Equal(RuleSeverity.Warning, host.Manager.Project.Messages[0].Severity);
 				rule.SetNumericValue(new DragonNet.TIWValueArgs(3), 0);
 				Assert.False(host.Manager.Project.RuleSet.GetRuleConfiguration("TEST_Precondition").Enabled);
 				Analyze(host);

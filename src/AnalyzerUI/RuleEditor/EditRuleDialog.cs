@@ -632,9 +632,9 @@ namespace AnalyzerUI.RuleEditor
 
         private void FillSeverityComboBox()
         {
-            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_INFORMATION", RuleSeverity.RuleSeverityInformation, "ANALYZER_UI_COMMON"));
-            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_WARNING", RuleSeverity.RuleSeverityWarning, "ANALYZER_UI_COMMON"));
-            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_ERROR", RuleSeverity.RuleSeverityError, "ANALYZER_UI_COMMON"));
+            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_INFORMATION", RuleSeverity.Information, "ANALYZER_UI_COMMON"));
+            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_WARNING", RuleSeverity.Warning, "ANALYZER_UI_COMMON"));
+            mSeverityComboBox.Items.Add(new AnalyzerComboBoxItem("SEVERITY_ERROR", RuleSeverity.Error, "ANALYZER_UI_COMMON"));
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

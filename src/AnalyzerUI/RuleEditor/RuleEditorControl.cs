@@ -424,7 +424,7 @@ namespace AnalyzerUI.RuleEditor
 							{
 								new ValuePair(Utilities.GetSeverityString(RuleSeverity.Error), RuleSeverity.Error),
 								new ValuePair(Utilities.GetSeverityString(RuleSeverity.Warning), RuleSeverity.Warning),
-								new ValuePair(Utilities.GetSeverityString(RuleSeverity.Disabled), RuleSeverity.Disabled)
+								new ValuePair(Utilities.GetSeverityString(RuleSeverity.RuleSeverityNoAlarm), RuleSeverity.RuleSeverityNoAlarm)
 							});
 							inputWindow = new DropDownComboBoxInputWindow(createStruct, args);
 						}
