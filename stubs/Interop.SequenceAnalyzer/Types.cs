@@ -8,25 +8,25 @@ namespace NationalInstruments.TestStand.Interop.SequenceAnalyzer
 {
 	public enum RuleSeverity
 	{
-		RuleSeverityDefault = 0, ItemDefault = 0,
-		Information = 1, RuleSeverityInformation = 1, RuleSeverity_Information = 1,
-		Warning = 2, RuleSeverityWarning = 2, RuleSeverity_Warning = 2,
-		Error = 3, RuleSeverityError = 3, RuleSeverity_Error = 3,
-		RuleSeverityNoAlarm = 4, Disabled = 4,
+		RuleSeverityDefault = 0,
+		Information = 1,
+		Warning = 2,
+		Error = 3,
+		RuleSeverityNoAlarm = 4,
 	}
 
 	public enum MessageStatus
 	{
-		Active = 0, MessageStatus_Active = 0,
-		Ignored = 1, MessageStatus_Ignored = 1,
-		Fixed = 2, MessageStatus_Hidden = 2,
+		Active = 0,
+		Ignored = 1,
+		Fixed = 2,
 	}
 
 	public enum RuleSettingType
 	{
-		RuleSettingTypeBoolean = 0, RuleSettingType_Boolean = 0,
-		RuleSettingTypeNumber = 1, RuleSettingType_Number = 1,
-		RuleSettingTypeString = 2, RuleSettingType_String = 2,
+		RuleSettingTypeBoolean = 0,
+		RuleSettingTypeNumber = 1,
+		RuleSettingTypeString = 2,
 	}
 
 	public enum ModuleType { ModuleTypeCodeModule = 0, ModuleTypeRuleEditor = 1 }
