@@ -168,22 +168,22 @@ namespace FileDifferUI
                     {
                         case DifferPropertyElements.kElementArrayDimensions:
                             {
-                                return property.Type.ValueType == PropertyValueTypes.kPropValTypeArray;
+                                return property.Type.ValueType == PropertyValueTypes.PropValType_Array;
                             }
                         case DifferPropertyElements.kElementArrayElementType:
                             {
                                 PropertyObjectType elementType = property.Type.ElementType;
                                 // An element type counts when it is named, or when it is the
                                 // untyped None value type.
-                                return elementType != null && (elementType.TypeName.Length > 0 || elementType.ValueType == PropertyValueTypes.kPropValTypeNone);
+                                return elementType != null && (elementType.TypeName.Length > 0 || elementType.ValueType == PropertyValueTypes.PropValType_Unknown);
                             }
                         case DifferPropertyElements.kElementNumericFormat:
                         case DifferPropertyElements.kElementTypeRepresentationMode:
                             {
                                 // Numeric format and representation apply to a number or to an
                                 // array whose element type is number.
-                                return property.Type.ValueType == PropertyValueTypes.kPropValTypeNumber ||
-                                    (property.Type.ElementType != null && (property.Type.ElementType.ValueType == PropertyValueTypes.kPropValTypeNumber));
+                                return property.Type.ValueType == PropertyValueTypes.PropValType_Number ||
+                                    (property.Type.ElementType != null && (property.Type.ElementType.ValueType == PropertyValueTypes.PropValType_Number));
                             }
                         default:
                             break;
@@ -605,7 +605,7 @@ namespace FileDifferUI
                     PropertyObjectType type = property.Type;
                     if (mElementDifference.PropertyElement == DifferPropertyElements.kElementValue)
                     {
-                        if (type.ValueType == PropertyValueTypes.kPropValTypeString 
+                        if (type.ValueType == PropertyValueTypes.PropValType_String 
                             && mElementDifference.NumberOfElementDifferences == 0)
                         {
                             // Strings are quoted outside the grid so that an empty value is still
@@ -620,7 +620,7 @@ namespace FileDifferUI
                                 }
                             }
                         }
-                        if (type.ValueType == PropertyValueTypes.kPropValTypeNumber)
+                        if (type.ValueType == PropertyValueTypes.PropValType_Number)
                         {
                             // Number values use format option 4096, and outside the grid an
                             // enumerated display name is shown when the property has one.
@@ -643,12 +643,12 @@ namespace FileDifferUI
                         // Offsets at or past the array end keep the GetValue text.
                         if (ArrayElementIndex < property.GetNumElements())
                         {
-                            if (type.ElementType.ValueType == PropertyValueTypes.kPropValTypeString)
+                            if (type.ElementType.ValueType == PropertyValueTypes.PropValType_String)
                             {
                                 if (args.ValueContext == DragonNet.ValueContext.ValueInGrid)
                                     value = property.GetValStringByOffset(ArrayElementIndex, 0);
                             }
-                            else if (type.ElementType.ValueType == PropertyValueTypes.kPropValTypeNumber)
+                            else if (type.ElementType.ValueType == PropertyValueTypes.PropValType_Number)
                             {
                                 value = property.GetValStringByOffset(ArrayElementIndex, 201208);
                             }
@@ -716,8 +716,8 @@ namespace FileDifferUI
                             int flags = 0;
                             PropertyObjectType type = property.Type;
 
-                            if (type.ValueType == PropertyValueTypes.kPropValTypeArray &&
-                                type.ElementType.ValueType == PropertyValueTypes.kPropValTypeNumber)
+                            if (type.ValueType == PropertyValueTypes.PropValType_Array &&
+                                type.ElementType.ValueType == PropertyValueTypes.PropValType_Number)
                             {
                                 // For number arrays, flag 64 is passed to the value set. The same
                                 // flag is used for a plain number value below.
@@ -738,7 +738,7 @@ namespace FileDifferUI
                     case DifferPropertyElements.kElementValue:
                         {
                             int flags = 0;
-                            if (property.Type.ValueType == PropertyValueTypes.kPropValTypeNumber)
+                            if (property.Type.ValueType == PropertyValueTypes.PropValType_Number)
                                 flags |= 64;
 
                             try

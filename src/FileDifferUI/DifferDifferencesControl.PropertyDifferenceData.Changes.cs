@@ -312,7 +312,7 @@ namespace FileDifferUI
 						// exact value copy without the source's directive or expression flags.
 						int flags = (int)PropertyObjectCloneFlags.kPropertyObjectClone_OverrideProhibited | (int)PropertyObjectCloneFlags.kPropertyObjectClone_IgnoreConfigFlags | (int)PropertyObjectCloneFlags.kPropertyObjectClone_ClearDirectiveExpressionFlags;
 						PropertyObject clonedObject = sourceObject.Clone("", flags);
-						if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+						if (destContainer.Type.ValueType == PropertyValueTypes.PropValType_Array)
 						{
 							// An array's element prototype has no index, so it is replaced through
 							// ArrayElementPrototype rather than by offset.
@@ -368,7 +368,7 @@ namespace FileDifferUI
 						Rediff(DifferCallFlags.kDifferCallFlag_Normal);
 
 						// Rediff the array element difference to make wee remove an InheritedValue from the array since it's no longer valid
-						if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray && !MiscUtil.IsArrayElementPrototype(sourceObject))
+						if (destContainer.Type.ValueType == PropertyValueTypes.PropValType_Array && !MiscUtil.IsArrayElementPrototype(sourceObject))
 						{
 							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 							if (arrayElementDiff != null)
@@ -597,7 +597,7 @@ namespace FileDifferUI
 					// Clone it
 					int flags = (int)PropertyObjectCloneFlags.kPropertyObjectClone_OverrideProhibited | (int)PropertyObjectCloneFlags.kPropertyObjectClone_IgnoreConfigFlags | (int)PropertyObjectCloneFlags.kPropertyObjectClone_ClearDirectiveExpressionFlags;
 					PropertyObject clonedObject = sourceObject.Clone("", flags);
-					if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+					if (destContainer.Type.ValueType == PropertyValueTypes.PropValType_Array)
 					{
 						// It's an array element.  Insert the cloned one.
 						int elementFlags = (int)PropertyObjectReturnTypes.kPropertyObjectReturn_CreateMissingProperty | (int)PropertyObjectAccessFlags.kPropertyObjectAccess_InhibitCreateTypes;
@@ -631,7 +631,7 @@ namespace FileDifferUI
 						Rediff(DifferCallFlags.kDifferCallFlag_NewItem);
 
 						// Rediff the array element difference to make wee add InheritedValue to the array since the values are now different
-						if (destContainer.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+						if (destContainer.Type.ValueType == PropertyValueTypes.PropValType_Array)
 						{
 							ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 							if (arrayElementDiff != null)
@@ -678,7 +678,7 @@ namespace FileDifferUI
 			private int GetPropertyIndex(PropertyObject parent, PropertyObject propertyToFind)
 			{
 				int numPropertyParent;
-				if (parent.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+				if (parent.Type.ValueType == PropertyValueTypes.PropValType_Array)
 				{
 					// A match is made by comparing each child's underlying object with the one
 					// wanted. If none matches, the count of children is returned, which is one
@@ -729,7 +729,7 @@ namespace FileDifferUI
 						PropertyObject parentPropertyObject = sourceObject.Parent;
 						int propertyIndex = GetPropertyIndex(parentPropertyObject, sourceObject);
 
-						if (parentPropertyObject.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+						if (parentPropertyObject.Type.ValueType == PropertyValueTypes.PropValType_Array)
 						{
 							parentPropertyObject.DeleteElements(propertyIndex, 1, 0);
 						}
@@ -744,7 +744,7 @@ namespace FileDifferUI
 
 							Rediff(DifferCallFlags.kDifferCallFlag_Normal);
 
-							if (parentPropertyObject.Type.ValueType == PropertyValueTypes.kPropertyValueTypeArray)
+							if (parentPropertyObject.Type.ValueType == PropertyValueTypes.PropValType_Array)
 							{
 								ElementDifference arrayElementDiff = mDifference.Parent.GetElementDifferenceByPart(DifferPropertyElements.kElementArrayElementValue);
 								if (arrayElementDiff != null)

@@ -321,7 +321,7 @@ namespace FileDifferUI
                     PropertyObjectType propType = property.Type;
                     // Unknown and ActiveX values get no value suffix, and the suffix is only added
                     // when the settings ask for values in property names.
-                    if (propType.ValueType != PropertyValueTypes.PropValType_Unknown && propType.ValueType != PropertyValueTypes.PropValType_ActiveXData)
+                    if (propType.ValueType != PropertyValueTypes.PropValType_Unknown && propType.ValueType != PropertyValueTypes.PropValType_Reference)
                     {
                         if (propType.ValueType == PropertyValueTypes.PropValType_String)
                         {
