@@ -71,7 +71,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             // A deep copy taken before any edit; IsModified compares against it and
             // PopulateSweepableAttributes reads the old instrument type and plugin id from it, so
             // it must be made before the control can write to rootObj.
-            _mOriginalRootObj = rootObj.Clone("", PropertyOptions.NoOptions);
+            _mOriginalRootObj = rootObj.Clone("", PropertyOptions.PropOption_NoOptions);
             Engine = engine;
             Translator = new Translator(Engine, "EDIT_IO_SESSION_DIALOG");
             Translator.Translate(this);
@@ -135,8 +135,8 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         private void PopulateSweepableAttributes()
         {
-            var originalInstrType = _mOriginalRootObj.GetValString("Attributes.SessionData.SessionInfo.InstrumentType", PropertyOptions.NoOptions);
-            var newInstrType = _mRootObj.GetValString("Attributes.SessionData.SessionInfo.InstrumentType", PropertyOptions.NoOptions);
+            var originalInstrType = _mOriginalRootObj.GetValString("Attributes.SessionData.SessionInfo.InstrumentType", PropertyOptions.PropOption_NoOptions);
+            var newInstrType = _mRootObj.GetValString("Attributes.SessionData.SessionInfo.InstrumentType", PropertyOptions.PropOption_NoOptions);
             // The sweepable list is rebuilt only when the instrument type changed, ignoring case;
             // other edits leave it as it is.
             if (!MiscUtil.StringEqualsIgnoreCase(originalInstrType, newInstrType))
@@ -148,7 +148,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
                 // The plugin id comes from the original copy; an empty id falls back to the
                 // InstrumentStudio editor plugin.
-                string pluginId = _mOriginalRootObj.GetValString("Attributes.SessionData.PluginId", PropertyOptions.NoOptions);
+                string pluginId = _mOriginalRootObj.GetValString("Attributes.SessionData.PluginId", PropertyOptions.PropOption_NoOptions);
                 IOConfigFramework.IIOConfigurationPluginInternal itf;
                 if (string.IsNullOrEmpty(pluginId))
                 {
@@ -166,9 +166,9 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
                 // The numeric index is truncated to an unsigned integer; a negative value would
                 // not map to a meaningful index.
-                ulong index = (ulong)_mRootObj.GetValNumber("Attributes.SessionData.Index", PropertyOptions.NoOptions);
-                string modelName = _mRootObj.GetValString("Attributes.SessionData.SessionInfo.ModelName", PropertyOptions.NoOptions);
-                string serializedData = _mRootObj.GetValString("Attributes.SessionData.SerializedData", PropertyOptions.NoOptions);
+                ulong index = (ulong)_mRootObj.GetValNumber("Attributes.SessionData.Index", PropertyOptions.PropOption_NoOptions);
+                string modelName = _mRootObj.GetValString("Attributes.SessionData.SessionInfo.ModelName", PropertyOptions.PropOption_NoOptions);
+                string serializedData = _mRootObj.GetValString("Attributes.SessionData.SerializedData", PropertyOptions.PropOption_NoOptions);
 
                 var sweepableAttributes = itf.GetSweepableAttributes(newInstrType, modelName);
                 // The serialized session data is passed on as UTF-8 bytes, and the results go into
@@ -176,12 +176,12 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                 IOConfigFramework.IOConfigFrameworkUtil.PopulateAttributesInformation(
                     itf, index, Encoding.UTF8.GetBytes(serializedData), sweepableAttributes, sweepableAttributesInfo, newInstrType, modelName);
 
-                var sweepableAttributesPropObj = _mRootObj.Attributes.GetPropertyObject("SessionData.SweepableAttributes", PropertyOptions.NoOptions);
+                var sweepableAttributesPropObj = _mRootObj.Attributes.GetPropertyObject("SessionData.SweepableAttributes", PropertyOptions.PropOption_NoOptions);
                 var numAttr = sweepableAttributesPropObj.GetNumElements();
                 // All old elements are deleted before refilling, so the array ends up holding only
                 // the new type's attributes; an empty result leaves it empty.
                 if (numAttr > 0)
-                    sweepableAttributesPropObj.DeleteElements(0, numAttr, PropertyOptions.NoOptions);
+                    sweepableAttributesPropObj.DeleteElements(0, numAttr, PropertyOptions.PropOption_NoOptions);
                 int i = 0;
                 foreach (KeyValuePair<string, IOConfigFramework.AttributeInfo> attrInfo in sweepableAttributesInfo)
                 {
@@ -220,7 +220,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             mSessionInfoControl.Columns.Add(Translator.Translate("VALUE_COLUMN_NAME"), mSessionInfoControl.Width / 2 - 1, true, (int)ColumnIDs.Value);
             // The panel edits only the SessionData sub-object of the attributes; row lookups are
             // relative to it.
-            mSessionInfoControl.RootObject = new SessionInfoRootData(this, _mRootObj.Attributes.GetPropertyObject("SessionData", PropertyOptions.NoOptions));
+            mSessionInfoControl.RootObject = new SessionInfoRootData(this, _mRootObj.Attributes.GetPropertyObject("SessionData", PropertyOptions.PropOption_NoOptions));
             mSessionInfoControl.Refresh();
 
         }
@@ -260,7 +260,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             // Any tag other than EditAttrs opens the flags editor.
             if (selectedItem.Tag.Equals(EditAttrs))
             {
-                _mRootObj.DisplayAttributesDialog("", null, PropertyOptions.NoOptions);
+                _mRootObj.DisplayAttributesDialog("", null, PropertyOptions.PropOption_NoOptions);
             }
             else
             {
@@ -268,13 +268,13 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                 int mask = ~0;
                 int overriddenFlags = 0;
 
-                mask &= _mRootObj.GetFlags("", PropertyOptions.NoOptions);
+                mask &= _mRootObj.GetFlags("", PropertyOptions.PropOption_NoOptions);
 
-                rootFlags |= _mRootObj.GetFlags("", PropertyOptions.NoOptions);
+                rootFlags |= _mRootObj.GetFlags("", PropertyOptions.PropOption_NoOptions);
 
-                PropertyObject typeDef = _mRootObj.GetTypeDefinition(string.Empty, PropertyOptions.NoOptions);
+                PropertyObject typeDef = _mRootObj.GetTypeDefinition(string.Empty, PropertyOptions.PropOption_NoOptions);
                 if (typeDef != null)
-                    overriddenFlags |= typeDef.GetInstanceOverrideFlags("", PropertyOptions.NoOptions);
+                    overriddenFlags |= typeDef.GetInstanceOverrideFlags("", PropertyOptions.PropOption_NoOptions);
                 // The mask holds the root's current flags, so XOR with a copy of the same flags
                 // gives zero; the flags dialog therefore starts from rootFlags of 0 with every
                 // current flag marked in the mask.
@@ -288,7 +288,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                         // When the dialog reports no change, rootFlags (zero after the XOR) is
                         // kept but never written back, so an unmodified OK leaves the object's
                         // flags untouched.
-                        int rootFlagsOnly = flagsDlg.Modified ? _mRootObj.GetFlags("", PropertyOptions.NoOptions) : rootFlags;
+                        int rootFlagsOnly = flagsDlg.Modified ? _mRootObj.GetFlags("", PropertyOptions.PropOption_NoOptions) : rootFlags;
                         if (flagsDlg.Modified)
                         {
                             // Flags are reread from the object and then edited with set before
@@ -296,7 +296,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                             // Example: flags 0b0101, set 0b0010, clear 0b0100 give 0b0011.
                             rootFlagsOnly |= flagsDlg.FlagsToSet;
                             rootFlagsOnly &= ~flagsDlg.FlagsToClear;                            
-                            _mRootObj.SetFlags("", PropertyOptions.NoOptions, rootFlagsOnly);
+                            _mRootObj.SetFlags("", PropertyOptions.PropOption_NoOptions, rootFlagsOnly);
                         }
                     }
                 }
@@ -362,7 +362,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                 // The channel row appears only when ChannelList is not empty, so the panel shows 4
                 // rows without it and 5 with it; CreateChildData indexes must stay in the same
                 // order.
-                int numChildren = string.IsNullOrEmpty(RootPropertyObject.GetPropertyObject("SessionInfo.ChannelList", PropertyOptions.NoOptions).GetValString("", 0)) ? 4 : 5;
+                int numChildren = string.IsNullOrEmpty(RootPropertyObject.GetPropertyObject("SessionInfo.ChannelList", PropertyOptions.PropOption_NoOptions).GetValString("", 0)) ? 4 : 5;
                 return numChildren;
             }
             
@@ -559,7 +559,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                         default:
                             // Every column other than the key shows the raw string stored at the
                             // row's lookup path.
-                            returnString = this._mRootData.RootPropertyObject.GetValString(_mLookup, PropertyOptions.NoOptions);
+                            returnString = this._mRootData.RootPropertyObject.GetValString(_mLookup, PropertyOptions.PropOption_NoOptions);
                             break;
                     }
 
@@ -578,7 +578,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                         // stored value is kept; returning false tells the panel the edit failed.
                         if (!string.IsNullOrWhiteSpace(str))
                         {
-                            _mRootData.RootPropertyObject.SetValString(_mLookup, PropertyOptions.NoOptions, str);
+                            _mRootData.RootPropertyObject.SetValString(_mLookup, PropertyOptions.PropOption_NoOptions, str);
                             return true;
                         }   
                         else
