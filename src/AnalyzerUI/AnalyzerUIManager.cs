@@ -967,7 +967,7 @@ namespace AnalyzerUI
         /// </summary>
         public OutputMessageSeverityTypes GenerateReportUsingPath(string reportFilePath)
         {
-            OutputMessageSeverityTypes projectMessageSeverityType = OutputMessageSeverityTypes.OutputMsgInformation;
+            OutputMessageSeverityTypes projectMessageSeverityType = OutputMessageSeverityTypes.OutputMessageSeverity_Information;
 
             // The report is generated and its severity worked out before the file is opened, so a
             // failure here does not create a file.

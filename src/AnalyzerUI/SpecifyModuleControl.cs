@@ -536,7 +536,7 @@ namespace AnalyzerUI
                     for (int i = 0; i < count; ++i)
                     {
                         LabVIEWNXGProjectItem item = items.Item(i);
-                        if (item.Type == LabVIEWNXGProjectItemTypes.projectItemModule)
+                        if (item.Type == LabVIEWNXGProjectItemTypes.LabVIEWNXGProjectItemType_CodeModule)
                             mModuleNameCombobox.Items.InsertItem(j++, new TSComboBoxItem(item.ModuleQualifiedName));
                     }
 

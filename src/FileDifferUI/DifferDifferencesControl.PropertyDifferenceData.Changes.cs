@@ -141,7 +141,7 @@ namespace FileDifferUI
 
 				// The sequence editor is looked up only in the TestStand install folder. If it is
 				// absent, an error is shown instead of launching.
-				string seqEditFileName = DifferencesControl.FileDifferControl.Engine.GetTestStandPath(TestStandPaths.kTestStandDir) + "\\SeqEdit.exe";
+				string seqEditFileName = DifferencesControl.FileDifferControl.Engine.GetTestStandPath(TestStandPaths.TestStandPath_TestStand) + "\\SeqEdit.exe";
 				if (File.Exists(seqEditFileName))
 				{
 					DifferencesControl.Locations.GotoLocationInApplication(seqEditFileName, flags);

@@ -585,7 +585,7 @@ namespace FileDifferUI
                 diffSettingsMutex.WaitOne();
                 try
                 {
-                    mPropertyObjectFile.WriteFile(WriteFileFormat.WriteFileFormat_XML);
+                    mPropertyObjectFile.WriteFile(WriteFileFormat.CurrentVersion);
                 }
                 finally
                 {

@@ -168,7 +168,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             _mNameCellBinder.ExprTextBoxProperties.EvaluationArgs.AllowEmpty = false;
             // The name cell is read-only and shows a resolved name, not an expression, so no error
             // checking is done on it.
-            _mNameCellBinder.ExprTextBoxProperties.EvaluationArgs.ErrorCheck = ErrorCheck.No;
+            _mNameCellBinder.ExprTextBoxProperties.EvaluationArgs.ErrorCheck = ErrorCheck.ErrorCheck_None;
             _mNameCellBinder.PropertyPanelControl = IOSessionsPropertyPanelCtrl;
 
             _mIgnorePropertySpecifier = new IgnoreErrorPropertySpecifier();
@@ -262,7 +262,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
         private void SessionNameCellBinder_ControlCreated(object sender, ControlCreatedEventArgs e)
         {
             var exprBox = (TSExprTextBox)e.Control;
-            exprBox.AutomaticallyPrefixVariables = BooleanOrPreference.No;
+            exprBox.AutomaticallyPrefixVariables = BooleanOrPreference.BOOLEAN_OR_PREFERENCE_FALSE;
             exprBox.CommittedValue += OnSessionSelected;
         }
 
@@ -887,7 +887,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                 // An empty variable is allowed, and values that are not session types only warn. A
                 // new row starts with an empty SessionLocation.
                 e.EvaluationArgs.AllowEmpty = true;
-                e.EvaluationArgs.ErrorCheck = ErrorCheck.Warn;
+                e.EvaluationArgs.ErrorCheck = ErrorCheck.eSyntaxAndTypeErrorCheck;
 
                 e.EvaluationArgs.ValidEvaluationTypes = Panel.Engine.NewEvaluationTypes(EvaluationTypeConstants.TS_EvaluationType_Variable);
                 e.EvaluationArgs.ValidEvaluationTypes.NamedTypes =

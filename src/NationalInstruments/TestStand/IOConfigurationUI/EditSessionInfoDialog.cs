@@ -497,11 +497,11 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
                                 // types.
                                 VariableExpressionTextInputWindowEx tiw = new VariableExpressionTextInputWindowEx(createStruct, new TIWExpressionEditArgs(null, ExpressionEditStyles.EditCombo, false, false), new DragonNet.TIWElementArgs(0, 1, 0));
                                 ExprTextBoxEx oExprTxtBox = tiw.ActiveControl as ExprTextBoxEx;
-                                oExprTxtBox.AutomaticallyPrefixVariables = BooleanOrPreference.No;
+                                oExprTxtBox.AutomaticallyPrefixVariables = BooleanOrPreference.BOOLEAN_OR_PREFERENCE_FALSE;
                                 // Empty text is refused at the editor as well as in
                                 // SetStringValue.
                                 oExprTxtBox.AllowEmpty = false;
-                                oExprTxtBox.ErrorCheck = ErrorCheck.NoErrorCheck;
+                                oExprTxtBox.ErrorCheck = ErrorCheck.ErrorCheck_None;
                                 oExprTxtBox.Multiline = false;
                                 var niScope = _mRootData.Translator.Translate("NI_SCOPE");
                                 var niDcpower = _mRootData.Translator.Translate("NI_DCPOWER");

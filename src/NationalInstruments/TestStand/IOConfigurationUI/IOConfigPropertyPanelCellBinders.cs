@@ -363,7 +363,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
             validEvaluationTypes.NamedTypes = new[] {"NI_IOSession"};
             ExprTextBoxProperties.EvaluationArgs.ValidEvaluationTypes = validEvaluationTypes;
             ExprTextBoxProperties.EvaluationArgs.AllowEmpty = false;
-            ExprTextBoxProperties.EvaluationArgs.ErrorCheck = ErrorCheck.ErrorCheckPath;
+            ExprTextBoxProperties.EvaluationArgs.ErrorCheck = ErrorCheck.eSyntaxAndTypeErrorCheck;
             // Dropping data into the cell changes the expression without going through typing, so
             // the error provider is refreshed then as well.
             DroppedData += IOSessionExprCellBinder_DroppedData;

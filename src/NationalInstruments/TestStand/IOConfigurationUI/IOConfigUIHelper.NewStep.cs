@@ -100,7 +100,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 					return VariableCategories.Locals;
 				case AutoCreateVariableLocationOptions.Parameters:
 					return VariableCategories.Parameters;
-				case AutoCreateVariableLocationOptions.FileGlobals:
+				case AutoCreateVariableLocationOptions.FileGlobal:
 					return VariableCategories.FileGlobals;
 				case AutoCreateVariableLocationOptions.StationGlobals:
 					return VariableCategories.StationGlobals;

@@ -392,7 +392,7 @@ namespace NationalInstruments.TestStand.IOConfigurationUI
 
         private bool IsExecutionRunning()
         {
-            var appMgr = _mEngine.GetInternalOption(Interop.API.InternalOptions.InternalOpt_EngineApplicationMgr) as Interop.UI.ApplicationMgr;
+            var appMgr = _mEngine.GetInternalOption(Interop.API.InternalOptions.InternalApplicationMgr) as Interop.UI.ApplicationMgr;
             return appMgr != null && appMgr.Executions.NumIncomplete > 0;
         }
 

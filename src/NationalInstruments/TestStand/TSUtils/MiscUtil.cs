@@ -2713,7 +2713,7 @@ namespace NationalInstruments.TestStand.TSUtils
             {
                 case PropertyObjectElements.TypeAttributeElement:
                     return 2;
-                case PropertyObjectElements.AttributeElement:
+                case PropertyObjectElements.kPropertyObjectElement_Attributes:
                     return 1;
                 case PropertyObjectElements.AnyAttributeElement:
                     return 28;
@@ -2743,7 +2743,7 @@ namespace NationalInstruments.TestStand.TSUtils
             }
             else if ((searchElement & 1) != 0)
             {
-                return PropertyObjectElements.AttributeElement;
+                return PropertyObjectElements.kPropertyObjectElement_Attributes;
             }
             else if ((searchElement & 64) != 0)
             {
