@@ -357,27 +357,27 @@ namespace AnalyzerUI
                 initialPath = string.Empty;
             selectedPaths = null;
 
-            // options1 and options2 are raw option words for Engine.DisplayFileDialog. Each flag
-            // ORs in further bits, so the base bits are always present.
-            int options1 = 1155;
+            // displayOptions and win32Flags are raw option words for Engine.DisplayFileDialog. Each
+            // flag ORs in further bits, so the base bits are always present.
+            int displayOptions = 1155;
 
             if ((options & FileDialogOptions.SelectDirectories) != 0)
-                options1 |= 512;
+                displayOptions |= 512;
 
             if ((options & FileDialogOptions.SaveAs) != 0)
-                options1 |= 64 | 4096;
+                displayOptions |= 64 | 4096;
 
-            int options2 = 4;
+            int win32Flags = WinFileDialogFlags.OFN_HIDEREADONLY;
 
             if ((options & FileDialogOptions.MultiSelect) != 0)
-                options2 |= 512;
+                win32Flags |= 512;
 
             // SaveAs and open mode add different bits, so exactly one of the two branches always
             // contributes.
             if ((options & FileDialogOptions.SaveAs) != 0)
-                options2 |= 2048 | 2;
+                win32Flags |= 2048 | 2;
             else
-                options2 |= 4096;
+                win32Flags |= WinFileDialogFlags.OFN_FILEMUSTEXIST;
 
             string filters = string.Empty;
             string defExt = "";
@@ -387,7 +387,7 @@ namespace AnalyzerUI
             if ((options & FileDialogOptions.SelectSequenceFiles) != 0)
             {
                 filters += LocalizeString("FILE_DIALOG_SEQUENCE_FILES") + "|*.seq|";
-                options1 |= 2048;
+                displayOptions |= 2048;
             }
 
             if ((options & FileDialogOptions.SelectWorkspaceFiles) != 0)
@@ -415,12 +415,12 @@ namespace AnalyzerUI
                 filters += "|";
 
             // Type.Missing lets these optional COM ref parameters keep the engine's defaults.
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
            
-            bool returnValue = Engine.DisplayFileDialog(title, "", initialPath, out paths, out fileTypes, options1, defExt, options2, filters, null, ref startRelativeToAppDir, ref changeDirectory);
+            bool returnValue = Engine.DisplayFileDialog(title, "", initialPath, out paths, out fileTypes, displayOptions, defExt, win32Flags, filters, null, ref fileFilterIndex, ref dialogOptions);
 
             if (returnValue)
             {
@@ -676,17 +676,17 @@ namespace AnalyzerUI
 
             switch (ruleSettingType)
             {
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Boolean:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeBoolean:
                     valueString = (bool)ruleSettingValue ?
                         LocalizeString("BOOLEAN_TRUE", "VALUE DISPLAY STRINGS") :
                         LocalizeString("BOOLEAN_FALSE", "VALUE DISPLAY STRINGS");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Number:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeNumber:
                     // Uses the expression-language number formatting of the converter created in
                     // Initialize.
                     valueString = NumberConverter.NumberToString((double)ruleSettingValue, true);
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_String:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeString:
                     // A value that is not a string becomes null here, not an empty string.
                     valueString = ruleSettingValue as string;
                     break;
@@ -780,7 +780,7 @@ namespace AnalyzerUI
                 case TSAnalyzer.RuleSeverity.Warning:
                     iconPath = @"NI_Analyzer\SeverityWarning.ico";
                     break;
-                // An unrecognised severity, including ItemDefault, gives an empty path.
+                // An unrecognised severity, including RuleSeverityDefault, gives an empty path.
                 default:
                     iconPath = "";
                     break;
@@ -806,8 +806,8 @@ namespace AnalyzerUI
                 case TSAnalyzer.RuleSeverity.Warning:
                     severityString = LocalizeString("SEVERITY_WARNING");
                     break;
-                // ItemDefault has its own string here but no icon in GetSeverityImage.
-                case TSAnalyzer.RuleSeverity.ItemDefault:
+                // RuleSeverityDefault has its own string here but no icon in GetSeverityImage.
+                case TSAnalyzer.RuleSeverity.RuleSeverityDefault:
                     severityString = LocalizeString("SEVERITY_DEFAULT");
                     break;
                 default:
@@ -828,13 +828,13 @@ namespace AnalyzerUI
             string settingTypeString = string.Empty;
             switch (settingType)
             {
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Boolean:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeBoolean:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_BOOLEAN_TYPE");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_Number:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeNumber:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_NUMBER_TYPE");
                     break;
-                case TSAnalyzer.RuleSettingType.RuleSettingType_String:
+                case TSAnalyzer.RuleSettingType.RuleSettingTypeString:
                     settingTypeString = LocalizeString("CUSTOM_SETTING_STRING_TYPE");
                     break;
                 // An unknown setting type gives an empty string.
@@ -981,19 +981,19 @@ namespace AnalyzerUI
         {
             string newPath = null;
             // Raw option words for Engine.DisplayFileDialog, passed through unchanged.
-            int options1 = 4291;
+            int displayOptions = 4291;
 
-            int options2 = 2054;
+            int win32Flags = 2054;
 
             string filters = LocalizeString("FILE_DIALOG_RULES_FILES") + "|*.tsarules||";
 
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
 
             if (Engine.DisplayFileDialog(String.Empty, String.Empty, initialPath, out paths, out fileTypes,
-                options1, String.Empty, options2, filters, null, ref startRelativeToAppDir, ref changeDirectory))
+                displayOptions, String.Empty, win32Flags, filters, null, ref fileFilterIndex, ref dialogOptions))
             {
                 // Only the first path is used. A canceled dialog returns null.
                 newPath = paths[0];
@@ -1012,21 +1012,21 @@ namespace AnalyzerUI
             string newPath = null;
 
             // Options for what to display to the user when requesting a rules file.
-            int options1 = 131;
+            int displayOptions = 131;
 
-            int options2 = 4100;
+            int win32Flags = 4100;
 
             // The types of files programmers are allowed to select.
             string filter = LocalizeString("FILE_DIALOG_RULES_FILES") + "|*.tsarules||";
 
-            object startRelativeToAppDir = Type.Missing;
-            object changeDirectory = Type.Missing;
+            object fileFilterIndex = Type.Missing;
+            object dialogOptions = Type.Missing;
 
             string[] paths, fileTypes;
             
             // If the programmer does not cancel the dialog box, get the value they selected.
             if (Engine.DisplayFileDialog(String.Empty, String.Empty, initialPath, out paths, out fileTypes,
-                options1, ".tsarules", options2, filter, null, ref startRelativeToAppDir, ref changeDirectory))
+                displayOptions, ".tsarules", win32Flags, filter, null, ref fileFilterIndex, ref dialogOptions))
             {
                 newPath = paths[0];
             } //end if dialog was not canceled.

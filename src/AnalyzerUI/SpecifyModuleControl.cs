@@ -473,15 +473,15 @@ namespace AnalyzerUI
                     string dotNetClass = (string)item.Value;
 
                     DotNetAdapter dotNetAdapter = (DotNetAdapter)Utilities.Engine.GetAdapterByKeyName("DotNet Adapter");
-                    dotNetAdapter.GetMemberNames(DotNetModuleAssemblyLocations.dotNetModuleAssemblyLocAll, assemblyPath, dotNetClass, (int)DotNetMemberSelectorFlags.dotNetMembersPublic, out string[] memberDisplayNames, out string[] memberNames);
+                    dotNetAdapter.GetMemberNames(DotNetModuleAssemblyLocations.dotNetModuleAssemblyLocAll, assemblyPath, dotNetClass, (int)DotNetMemberSelectorFlags.dotNetMembersPublic, out string[] memberSignatures, out string[] memberDisplayNames);
 
                     // gather the method descriptions to include
                     var methodInfos = new System.Collections.Generic.List<MethodInfo>();
-                    for (int i = 0; i < memberDisplayNames.GetLength(0); ++i)
+                    for (int i = 0; i < memberSignatures.GetLength(0); ++i)
                     {
-                        if (ShouldIncludeMember(dotNetClass, memberDisplayNames[i], out string methodName))
+                        if (ShouldIncludeMember(dotNetClass, memberSignatures[i], out string methodName))
                         {
-                            var methodInfo = new MethodInfo(memberNames[i], memberDisplayNames[i], methodName);
+                            var methodInfo = new MethodInfo(memberDisplayNames[i], memberSignatures[i], methodName);
                             // Overloads share a name. When a second "Run" arrives, every "Run"
                             // entry, including the first one already added, is marked as a
                             // duplicate. They then show their full display name instead of just
@@ -536,7 +536,7 @@ namespace AnalyzerUI
                     for (int i = 0; i < count; ++i)
                     {
                         LabVIEWNXGProjectItem item = items.Item(i);
-                        if (item.Type == LabVIEWNXGProjectItemTypes.projectItemModule)
+                        if (item.Type == LabVIEWNXGProjectItemTypes.LabVIEWNXGProjectItemType_CodeModule)
                             mModuleNameCombobox.Items.InsertItem(j++, new TSComboBoxItem(item.ModuleQualifiedName));
                     }
 
@@ -696,7 +696,7 @@ namespace AnalyzerUI
             LabVIEWNXGAdapter nxgAdapter = (LabVIEWNXGAdapter)Utilities.Engine.GetAdapterByKeyName("LabVIEW NXG Adapter");
             // True when NXG is not installed or the server is not an editor. In NXG mode, this
             // message on the path takes priority over an empty module name.
-            bool nxgUnecessaryWarning = nxgAdapter.IsLabVIEWNXGInstalled(out string niInstallRootDir, out string nxgExePath, out string nxgVersion)
+            bool nxgUnavailable = nxgAdapter.IsLabVIEWNXGInstalled(out string niInstallRootDir, out string nxgExePath, out string nxgVersion)
                 == false
                 || nxgAdapter.IsCurrentServerAnEditor == false;
 
@@ -709,9 +709,9 @@ namespace AnalyzerUI
 				mErrorProvider.SetError(mClassNameComboBox, LocalizeString("NO_CLASS_SELECTED"), true);
 			else if (mMode == ModuleMode.DotNet && string.IsNullOrEmpty(mMethodNameComboBox.Text))
 				mErrorProvider.SetError(mMethodNameComboBox, LocalizeString("NO_METHOD_SELECTED"), true);
-            else if (mMode == ModuleMode.LabVIEWNXG && (nxgUnecessaryWarning || isModuleNameEmpty))
+            else if (mMode == ModuleMode.LabVIEWNXG && (nxgUnavailable || isModuleNameEmpty))
             {
-                if (nxgUnecessaryWarning)
+                if (nxgUnavailable)
                 {
                     // Display the warning before the error
                     mErrorProvider.SetError(mPathControl, LocalizeString("LV_NXG_UNAVAILABLE"), true);
