@@ -56,26 +56,31 @@ namespace EditorSupport.Tests
 			File.Delete(path);
 		}
 
-		[Fact]
-		public void CloseSessionPaneAddsTheSessionsPickedInTheSessionDialog()
+		// Add All on the close-session pane of step Close, the picks in the session dialog's tree, then OK on both.
+		static void AddSessions(string path, Action<TreeView> pick)
 		{
-			string path = Example();
 			Assert.Equal(0, SweepJobsTests.Play(() => Host.StepPanesHost.Run(Host.Program.Engine, "close-session", path, "Close"), next =>
 			{
 				Form pane = next(f => f is SimpleStepSettingsPanelDialog);
 				SweepJobsTests.Click(pane, "mAddAllIOSessionButton");
 				Form sessions = next(f => f is SweepSessionDialog);
-				sessions.Invoke((Action)(() =>
-				{
-					var tree = SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView");
-					Assert.Equal(new[] { "Steps", "Variables" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
-					tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Create").Checked = true;
-					tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
-				}));
+				sessions.Invoke((Action)(() => pick(SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView"))));
 				SweepJobsTests.Click(sessions, "mOKButton");
 				SweepJobsTests.Closed(sessions);
 				SweepJobsTests.Click(pane, "mOKButton");
 			}));
+		}
+
+		[Fact]
+		public void CloseSessionPaneAddsTheSessionsPickedInTheSessionDialog()
+		{
+			string path = Example();
+			AddSessions(path, tree =>
+			{
+				Assert.Equal(new[] { "Steps", "Variables" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+				tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Create").Checked = true;
+				tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
+			});
 			string text = File.ReadAllText(path);
 			File.Delete(path);
 			// Only the two picked: the Steps group, selected when the tree takes the focus, has no check box to keep a check.
@@ -94,20 +99,10 @@ namespace EditorSupport.Tests
 			string list = string.Concat(new[] { "Old1", "Old2", "Old1" }.Select(name => string.Format(session, name)));
 			File.WriteAllText(path, File.ReadAllText(path).Replace("</Prototype></Prop>\n          </Prop>\n          <Prop name=\"Run\"", "</Prototype>" + list + "</Prop>\n          </Prop>\n          <Prop name=\"Run\""));
 			Assert.Equal(3, File.ReadAllText(path).Split(new[] { "typeName=\"NI_SessionToClose\"" }, StringSplitOptions.None).Length - 1);
-			Assert.Equal(0, SweepJobsTests.Play(() => Host.StepPanesHost.Run(Host.Program.Engine, "close-session", path, "Close"), next =>
+			AddSessions(path, tree =>
 			{
-				Form pane = next(f => f is SimpleStepSettingsPanelDialog);
-				SweepJobsTests.Click(pane, "mAddAllIOSessionButton");
-				Form sessions = next(f => f is SweepSessionDialog);
-				sessions.Invoke((Action)(() =>
-				{
-					var tree = SeqEditSupportJobsTests.Find<TreeView>(sessions, "mSweepConfigurationTreeView");
-					tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
-				}));
-				SweepJobsTests.Click(sessions, "mOKButton");
-				SweepJobsTests.Closed(sessions);
-				SweepJobsTests.Click(pane, "mOKButton");
-			}));
+				tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "DMM1").Checked = true;
+			});
 			string text = File.ReadAllText(path);
 			File.Delete(path);
 			// Only the picked session stays: both copies of Old1 and Old2 are gone.

@@ -511,18 +511,7 @@ namespace EditorSupport.Tests
 					vectors.GridView.SelectRow(2);
 					grid[enabled.Index, 2].Value = false;
 				}));
-				Click(table, "mExportToCSVButtonEditView");
-				Form export = next(f => Has(f, "mExportButton"));
-				export.Invoke((Action)(() =>
-				{
-					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
-					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
-				}));
-				Click(export, "mExportButton");
-				Closed(export);
-				table.Invoke((Action)table.Close);
-				Closed(table);
-				Click(sweep, "mOKButton");
+				ExportVectorsAndClose(next, sweep, table, dir);
 			}, t => // The second vector was disabled in the file beforehand (the Parametric step's flags come last).
 				t.Substring(0, t.LastIndexOf("\"EnabledTestVectors\"")) + t.Substring(t.LastIndexOf("\"EnabledTestVectors\"")).Replace("\"EnabledTestVectors\" type=\"String\" value=\"\"", "\"EnabledTestVectors\" type=\"String\" value=\"AQABAQEBAQEBAQE=\""));
 			string[] lines = File.ReadAllLines(Directory.GetFiles(dir).Single());
@@ -530,6 +519,23 @@ namespace EditorSupport.Tests
 			// One byte a vector, the second and third 0; the export leaves the disabled vectors out.
 			Assert.Contains("<Prop name=\"EnabledTestVectors\" type=\"String\" value=\"AQAAAQEBAQEBAQE=\"", text);
 			Assert.Equal(new[] { "Voltage", "0", "3", "4", "5", "6", "7", "8", "9", "10" }, lines);
+		}
+
+		// Exports the test vectors to dir/vectors.csv, then closes the table and presses OK on the step's pane.
+		static void ExportVectorsAndClose(Func<Func<Form, bool>, Form> next, Form sweep, Form table, string dir)
+		{
+			Click(table, "mExportToCSVButtonEditView");
+			Form export = next(f => Has(f, "mExportButton"));
+			export.Invoke((Action)(() =>
+			{
+				Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
+				Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
+			}));
+			Click(export, "mExportButton");
+			Closed(export);
+			table.Invoke((Action)table.Close);
+			Closed(table);
+			Click(sweep, "mOKButton");
 		}
 
 		[Fact]
@@ -546,18 +552,7 @@ namespace EditorSupport.Tests
 				int rows = 0;
 				for (int i = 0; i < 50 && rows < 1; i++, Thread.Sleep(200))
 					table.Invoke((Action)(() => rows = vectors.GridView.DataRowCount));
-				Click(table, "mExportToCSVButtonEditView");
-				Form export = next(f => Has(f, "mExportButton"));
-				export.Invoke((Action)(() =>
-				{
-					Find<NationalInstruments.TestStand.SeqEdit.Support.PathControl>(export, "mDirectoryPathControl").ComboBox.Text = dir;
-					Find<TextBox>(export, "mFileNameTextBox").Text = "vectors.csv";
-				}));
-				Click(export, "mExportButton");
-				Closed(export);
-				table.Invoke((Action)table.Close);
-				Closed(table);
-				Click(sweep, "mOKButton");
+				ExportVectorsAndClose(next, sweep, table, dir);
 			}, t => // A first parameter that captures the existing value of Locals.x, ahead of Voltage: one vector.
 			{
 				int start = t.LastIndexOf("<Prop name=\"Voltage\" type=\"Container\" typeName=\"NI_SweepParameter\">");
