@@ -60,7 +60,8 @@ namespace EditorSupport.Tests
 				foreach (SortOrder order in new[] { SortOrder.Ascending, SortOrder.Descending })
 				{
 					PostedInput.Click(grid, new System.Drawing.Point(header.X + header.Width / 2, header.Y + header.Height / 2));
-					Application.DoEvents();
+					for (int i = 0; i < 50 && grid.Columns[1].HeaderCell.SortGlyphDirection != order; i++, System.Threading.Thread.Sleep(20))
+						Application.DoEvents();
 					Assert.Equal(order, grid.Columns[1].HeaderCell.SortGlyphDirection);
 				}
 				UIControlsJobsTests.Find<Button>(form, "okButton").PerformClick();
