@@ -18,8 +18,8 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
         /// </summary>
         private static Dictionary<PropertyObjectPartDescriptor, GenericLookupStringPropertySpecifier>
             sPartDescriptorPropertySpecifierTable = new Dictionary<PropertyObjectPartDescriptor, GenericLookupStringPropertySpecifier>();
-        private static Dictionary<KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>, GenericLookupStringPropertySpecifier>
-            sOptionPropertySpecifierTable = new Dictionary<KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>, GenericLookupStringPropertySpecifier>();
+        private static Dictionary<Tuple<PropertyObjectPartDescriptor, Type, bool>, GenericLookupStringPropertySpecifier>
+            sOptionPropertySpecifierTable = new Dictionary<Tuple<PropertyObjectPartDescriptor, Type, bool>, GenericLookupStringPropertySpecifier>();
         private Hashtable mArrayAccessorTable;
 
         /// <summary>Initializes a new instance of the PropertyObjectCollectionBase class.</summary>
@@ -100,8 +100,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
             // Specifiers with a valueType or ignoreCase are cached separately, keyed by those options too.
             if (valueType != null || ignoreCase)
             {
-                KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>> optionKey =
-                    new KeyValuePair<PropertyObjectPartDescriptor, KeyValuePair<Type, bool>>(partDescriptor, new KeyValuePair<Type, bool>(valueType, ignoreCase));
+                Tuple<PropertyObjectPartDescriptor, Type, bool> optionKey = Tuple.Create(partDescriptor, valueType, ignoreCase);
                 if (!sOptionPropertySpecifierTable.TryGetValue(optionKey, out propertySpecifier))
                 {
                     propertySpecifier = new GenericLookupStringPropertySpecifier(partDescriptor, valueType, ignoreCase);
