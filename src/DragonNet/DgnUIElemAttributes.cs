@@ -174,8 +174,8 @@ namespace DragonNet
          Image img = (Image) null;
          try
          {
-            // Returns null when no ImageList is set or no index is given. A reference to
-            // ImageIndices before this call keeps mIndices from being null.
+            // Returns null when no ImageList is set or no index is given. Reading ImageIndices
+            // creates the index list when no caller has read it yet.
             if (mImages != null && ImageIndices.Count > 0)
             {
                // Get an image from the ImageList setup in the User's UIElement
