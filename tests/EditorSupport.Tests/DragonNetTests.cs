@@ -18,7 +18,8 @@ namespace EditorSupport.Tests
 		}
 
 		/// <summary>
-		/// A row: column 0 the name and 1 the value in text editors, 2 a check box, 3 a drop list.
+		/// A row: column 0 the name and 1 the value in text editors, 2 a check box, 3 a drop list, 4 a label with a button
+		/// whose images come from an image list, with no index given (as binders that give one only to some buttons).
 		/// </summary>
 		class ItemData : Data
 		{
@@ -29,7 +30,9 @@ namespace EditorSupport.Tests
 			public override Data CreateChildData(int num) { return new ItemData(this, Item.Children[num]); }
 			public override void MessageItem(ref TIWMsg msg)
 			{
-				if (msg.ColumnID == 3)
+				if (msg.ColumnID == 4)
+					LabelButtonInputWindow.GetSink().Message(ref msg);
+				else if (msg.ColumnID == 3)
 					DropDownComboBoxInputWindow.GetSink().Message(ref msg);
 				else if (msg.ColumnID == 2)
 					CheckBoxInputWindow.GetSink().Message(ref msg);
@@ -38,6 +41,8 @@ namespace EditorSupport.Tests
 			}
 			public override InputWindow CreateInputWindow(TIWCreate create)
 			{
+				if (create.ColumnID == 4)
+					return new LabelButtonInputWindow(create);
 				if (create.ColumnID == 3)
 					return new DropDownComboBoxInputWindow(create, new TIWDropListArgs(new[] { new ValuePair("Low", 1), new ValuePair("High", 2) }));
 				if (create.ColumnID == 2)
@@ -54,9 +59,12 @@ namespace EditorSupport.Tests
 				if (args.ColumnID == 0) Item.Name = str; else Item.Value = str;
 				return true;
 			}
+			public override void GetImages(TIWImageArgs args) { if (args.ColumnID == 4) args.ImageList = Images; }
 			public override long GetNumericValue(TIWValueArgs args) { return Item.Flag ? 1 : 0; }
 			public override bool SetNumericValue(TIWValueArgs args, long value) { Item.Flag = value != 0; return true; }
 		}
+
+		static readonly ImageList Images = new ImageList();
 
 		class Panel : WndPropertyPanel
 		{
@@ -240,6 +248,28 @@ namespace EditorSupport.Tests
 				Assert.Equal(-1, panel.GetColumnIndexFromPoint(6, 2));
 				panel.Click(new Point(6, headerHeight + 2 * panel.RowHeight + panel.RowHeight / 2));
 				Assert.True(model.Children[2].Flag);
+			}
+		}
+
+		[Fact]
+		public void AButtonGivenAnImageListButNoImageIsDrawnWithoutOne()
+		{
+			using (Form form = new Form())
+			{
+				Panel panel = Show(form, NewModel());
+				panel.Columns.Add("Browse", 100, true, 4);
+				form.ClientSize = new Size(600, 220);
+				using (Bitmap image = new Bitmap(panel.Width, panel.Height))
+				{
+					panel.DrawToBitmap(image, new Rectangle(Point.Empty, panel.Size));
+					// The button at the right of the first row's cell is drawn (with "..."): it is not all one colour.
+					int top = panel.Font.Height + 8, right = panel.Columns.GetRight(4) - 1;
+					HashSet<Color> colors = new HashSet<Color>();
+					for (int x = right - panel.RowHeight + 2; x < right - 2; x++)
+						for (int y = top + 2; y < top + panel.RowHeight - 2; y++)
+							colors.Add(image.GetPixel(x, y));
+					Assert.True(colors.Count > 1, "the button is blank");
+				}
 			}
 		}
 	}
