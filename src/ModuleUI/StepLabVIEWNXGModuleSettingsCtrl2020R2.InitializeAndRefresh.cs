@@ -735,7 +735,7 @@ namespace ModuleUI
             // only one step is selected; with several steps selected an empty path does not lock
             // it.
             bool fullCallPathNotSet = !mQualifiedNamePathControl.ReadOnly && !multiSelection && string.IsNullOrEmpty(mQualifiedNamePathControl.AbsolutePath);
-            bool vipNotSet = mModuleQualifiedNamePathControl.ReadOnly || string.IsNullOrEmpty(mModuleQualifiedNamePathControl.AbsolutePath);
+            bool vipNotSet = !mModuleQualifiedNamePathControl.ReadOnly && !multiSelection && string.IsNullOrEmpty(mModuleQualifiedNamePathControl.AbsolutePath);
             // Example: not read-only, prototype matching, development mode with an empty module
             // path gives false | false | true, so the grid is read-only.
             mParametersPropertyPanelControl.ReadOnly = readOnly | applyingProtoTypeCausingReadOnly | (IsRTE ? fullCallPathNotSet : vipNotSet);
