@@ -2522,17 +2522,17 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
         {
             if (COMKeyDown != null)
             {
-                // The modifier state is rebuilt as a bit mask: Alt is 1, Control is 2, Shift is 4.
-                // For example, Control+Shift gives 6.
+                // The modifier state is rebuilt as a bit mask: Shift is 1, Control is 2, Alt is 4.
+                // For example, Control+Shift gives 3.
                 int state = 0; // This is to make it compatible with VB.
 
                 // We have to map .NET modifiers to VB modifiers here.
                 // Both .NET and VB uses a bit parttern.
-                if (e.Alt)
+                if (e.Shift)
                     state++;
                 if (e.Control)
                     state += 2;
-                if (e.Shift)
+                if (e.Alt)
                     state += 4;  
                 
                 COMKeyDown(e.KeyValue, state);
