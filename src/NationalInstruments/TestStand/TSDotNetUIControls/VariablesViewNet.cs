@@ -3723,11 +3723,11 @@ namespace NationalInstruments.TestStand.TSDotNetUIControls
             if (!allowEdit)
                 flags |= 0x20000;
 
-            // EndEdit is only called when the dialog reports success and edits were made. This
-            // check reads HaveEditsBeenMade before EndEdit.
-            if (po.DisplayAttributesDialog(string.Empty, data.File, flags) && undoItemCreator.HaveEditsBeenMade)
+            // The edit is ended, whatever the dialog reports, before HaveEditsBeenMade is read.
+            bool dialogResult = po.DisplayAttributesDialog(string.Empty, data.File, flags);
+            undoItemCreator.EndEdit();
+            if (dialogResult && undoItemCreator.HaveEditsBeenMade)
             {
-                undoItemCreator.EndEdit();
                 OnFileEdited(new FileEditedEventArgs(false, data, EditKinds.Properties, pos));
                 undoItemCreator.CreateAndPostUndoItem(0, data.ApplicationSite, data.LocationDetails);
             }
