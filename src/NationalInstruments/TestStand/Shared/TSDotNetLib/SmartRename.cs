@@ -79,8 +79,8 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
         {
             mTSEngine = engine;
             mSequenceFile = seqFile.AsPropertyObjectFile();
-            // -1 means no particular sequence. A file global rename then searches the whole file,
-            // while locals and parameters still need a real index.
+            // -1 means no particular sequence. A file global rename searches the whole file either
+            // way, while locals and parameters still need a real index.
             mSeqIndex = seqIndex;
             mIsFileGlobal = false;
         }
@@ -214,11 +214,11 @@ namespace NationalInstruments.TestStand.Shared.TSDotNetLib
                 // The flag is set before the scope is chosen, because GetPropertyObjectFromName
                 // relies on it to look the variable up under the file's global defaults.
                 mIsFileGlobal = true;
-                // A file global renamed with a sequence index given is searched only inside that
-                // sequence. Without an index, the whole file is searched.
+                // A file global is declared for the whole file, so the whole file is searched, with
+                // a sequence index given or without one.
                 if (mSeqIndex > -1)
                 {
-                    mScope = ScopeOfUpdateOperation.CurrentSequence;
+                    mScope = ScopeOfUpdateOperation.CurrentSequenceFile;
                     return;
                 }
                 // Names whose first token is none of the three identifiers leave mScope as the
