@@ -127,6 +127,23 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void RenameOfAFileGlobalInASequenceUpdatesItsReferencesInEverySequence()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".seq");
+			string sequence = "<Prop name=\"{0}\" type=\"Container\" kind=\"Sequence\"><Prop name=\"Locals\" type=\"Container\"/><Prop name=\"Main\" type=\"Container\">"
+				+ "<Prop name=\"{0} Step\" type=\"Container\" kind=\"Step\"><Prop name=\"TS\" type=\"Container\"><Prop name=\"PostExpr\" type=\"String\" value=\"FileGlobals.g = {1}\"/></Prop></Prop></Prop></Prop>";
+			File.WriteAllText(path, "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\">"
+				+ string.Format(sequence, "Main", 1) + string.Format(sequence, "Other", 2)
+				+ "</Prop><Prop name=\"FileGlobalDefaults\" type=\"Container\"><Prop name=\"g\" type=\"Number\"/></Prop></Prop></PropertyObjectFile>");
+			// Renamed from the first sequence: the other sequence's reference is updated too.
+			Assert.Equal("2", RunWithForm(null, null, "rename", path, "FileGlobals.g", "FileGlobals.h", "0"));
+			string saved = File.ReadAllText(path);
+			Assert.Contains("<Prop name=\"h\" type=\"Number\"", saved);
+			Assert.Contains("value=\"FileGlobals.h = 1\"", saved);
+			Assert.Contains("value=\"FileGlobals.h = 2\"", saved);
+		}
+
+		[Fact]
 		public void RenameToASiblingsNameIsRefusedAndTheFileKept()
 		{
 			string path = RenameFile();

@@ -347,6 +347,33 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void VariablesViewTellsTheHostTheShiftAndAltKeysHeldWithAKey()
+		{
+			List<int> states = new List<int>();
+			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("variables").Run(new[] { SeqPath }), next =>
+			{
+				VariablesViewHost host = (VariablesViewHost)next(f => f is VariablesViewHost);
+				// A host listening for key downs, as a COM host does, gets the VB modifier mask: Shift 1, Control 2, Alt 4.
+				host.Invoke((Action)(() =>
+				{
+					host.View.COMKeyDown += (keyValue, state) =>
+					{
+						if (((Keys)keyValue & Keys.KeyCode) == Keys.F5)
+							states.Add(state);
+					};
+					host.Find("Locals").Expand();
+					Click(host, "Locals.x", 2, MouseButtons.Left);
+				}));
+				IOConfigJobsTests.Chord(host.View, "Shift_L", "F5");
+				Until(host, () => states.Count == 1);
+				IOConfigJobsTests.Chord(host.View, "Alt_L", "F5");
+				Until(host, () => states.Count == 2);
+				host.Invoke((Action)host.Close);
+			}));
+			Assert.Equal(new[] { 1, 4 }, states);
+		}
+
+		[Fact]
 		public void EditorVariablesViewInsertsAVariableIntoItsLocals()
 		{
 			Assert.Equal(0, SweepJobsTests.Play(() => Program.Find("seqedit-variables").Run(new[] { SeqPath }), next =>
