@@ -29,11 +29,16 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         /// <summary>
         /// Writing a value also switches the parameter's Specification to "Expression", so an undo
-        /// or paste always leaves the parameter in expression mode.
+        /// or paste always leaves the parameter in expression mode. A parameter that leaves
+        /// "Session" takes one off the step's session count, as a Specification change does.
         /// </summary>
         public virtual void SetValue(object sweepParameter, object newValue)
         {
             PropertyObject paramObj = sweepParameter as PropertyObject;
+            if (paramObj.GetValString("Specification", 0) == SweepConstants.Spec_Session)
+            {
+                ParameterSpecificationSpecifier.ModifySessionCount(paramObj.Parent.Parent, false);
+            }
             paramObj.SetValString("Specification", 0, "Expression");
             
             paramObj.SetValString("ExpressionSettings.ValueExpr", 0, (string)newValue);
