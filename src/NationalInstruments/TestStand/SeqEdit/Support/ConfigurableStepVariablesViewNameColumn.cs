@@ -39,8 +39,9 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 
         public override bool IsEnabled(VariablesViewData data, TIWEnabledAttributes args)
         {
-            // The button part of an array row can be used only when exactly one object is selected
-            // and the node is an editable array in an enabled, writable panel.
+            // The button part of an array row can be used only when at least one object is selected
+            // (several selected steps are resized together by InputWindowEvent) and the node is an
+            // editable array in an enabled, writable panel.
             if (args.ControlID == ElementId.kDgnButtonBase)
             {
                 ConfigurableStepUserControl userControl =
@@ -49,7 +50,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
                 Step step = (Step)userControl.StepToProcess;
 
                 if (((ConfigurableStepSettingsVariablesView)data.VariablesViewControl)
-                    .ConfigurableUserControl.StepSettingsPanel.TestStandData.PropertySource.SelectedObjects.Count != 1)
+                    .ConfigurableUserControl.StepSettingsPanel.TestStandData.PropertySource.SelectedObjects.Count < 1)
                 {
                     return false;
                 }
