@@ -912,7 +912,7 @@ namespace NationalInstruments.TestStand.SeqEdit.Support
 			//[in]	VARIANT_BOOL nodeUsesDataValueReference,
 			//[in]	SAFEARRAY(BSTR) nodePropertyNames,
 			//[in]	SAFEARRAY(BSTR) nodePropertySubPropertyNames,
-			//[in]	SAFEARRAY(long) nodePropertyDataTypes,
+			//[in]	SAFEARRAY(BSTR) nodePropertyUniqueIDs,
 			//[in]	SAFEARRAY(long) nodePropertyDirections,
 			//[in]	BSTR enum_BinaryFile_TypeDef_PathAndFile,										Only when used with overrides
 			//[in]	BSTR enum_ClassFile_TypeDef_PathAndFile
