@@ -785,8 +785,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 if (data.PropertyValueType == PropertyValueTypes.PropValType_NamedType || data.PropertyValueType == PropertyValueTypes.PropValType_Container)
                 {
                     // Once a parent already selects its whole hierarchy, the children hide their
-                    // own button, because choosing it there would repeat the parent's choice.
-                    if (!mVariablesViewControl.mCache.GetDetails(data.PropertyObject).ParentHasEntireHierarchySelected)
+                    // own button, because choosing it there would repeat the parent's choice. A row
+                    // with no details in the cache gets no button either: choosing it needs them.
+                    PropertyObjectDetails objectDetails = mVariablesViewControl.mCache.GetDetails(data.PropertyObject);
+                    if (objectDetails != null && !objectDetails.ParentHasEntireHierarchySelected)
                     {
                         buttonRequired = true;
                     }
