@@ -42,6 +42,8 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
         private int mSequenceIconIndex;
         private Engine mEngine;
         private PropertyLoaderVariablesView mVariablesViewControl;
+        private ImageList mCheckBoxImageList;
+        private Image mCheckBoxImage;
 
         #endregion
 
@@ -310,9 +312,12 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 // The check-box images are loaded from the Components\Icons folder on every call,
                 // into a fresh ImageList. Index 0 is therefore always the single image that was
                 // just added. If the file is missing, Image.FromFile throws, so nothing draws for
-                // this cell.
+                // this cell. The list and image made for the previous cell are drawn by then, so
+                // they are disposed here.
                 string imagePath = (mEngine.GetTestStandPath(TestStandPaths.TestStandPath_Components) + @"\Icons\").Replace('\\', System.IO.Path.DirectorySeparatorChar);
-                args.ImageList = new ImageList();
+                mCheckBoxImageList?.Dispose();
+                mCheckBoxImage?.Dispose();
+                args.ImageList = mCheckBoxImageList = new ImageList();
 
                 // When PropertyObject is null the row is drawn as UnChecked, because the cache is
                 // never asked about it.
@@ -324,15 +329,15 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
 
                 if (state == PropertySelectorCheckedState.Checked)
                 {
-                    args.ImageList.Images.Add(Image.FromFile(imagePath + @"PropertyLoader//box_checked.ico"));
+                    args.ImageList.Images.Add(mCheckBoxImage = Image.FromFile(imagePath + @"PropertyLoader//box_checked.ico"));
                 }
                 else if (state == PropertySelectorCheckedState.UnChecked)
                 {
-                    args.ImageList.Images.Add(Image.FromFile(imagePath + @"PropertyLoader//box_unchecked.ico"));
+                    args.ImageList.Images.Add(mCheckBoxImage = Image.FromFile(imagePath + @"PropertyLoader//box_unchecked.ico"));
                 }
                 else
                 {
-                    args.ImageList.Images.Add(Image.FromFile(imagePath + @"PropertyLoader//box_partial.ico"));
+                    args.ImageList.Images.Add(mCheckBoxImage = Image.FromFile(imagePath + @"PropertyLoader//box_partial.ico"));
                 }
 
                 args.ImageIndices.Add(0);
