@@ -297,6 +297,47 @@ namespace EditorSupport.Tests
 		}
 
 		[Fact]
+		public void DatabaseOptionsOfASourceWithoutConnectionTellOnValidateThatNoTablesCameAndStayOpen()
+		{
+			// The first source made a database source, with the database's options, that names no connection yet, as one just added.
+			string path = CopyExample();
+			File.WriteAllText(path, File.ReadAllText(path).Replace("41DC9DED-3DD3-4F46-89E2-BA08B660973B", "76806EE6-BD0D-41AE-A58B-B3809508C92B")
+				.Replace("&quot;Limits.csv&quot;", "").Replace("<Prop name=\"DecimalPoint\" type=\"String\" value=\".\"/>", "<Prop name=\"GroupTableName\" type=\"String\" value=\"\"/>" +
+				"<Prop name=\"PropertyTableName\" type=\"String\" value=\"\"/><Prop name=\"Filter\" type=\"Array\"><Prototype><Prop name=\"\" type=\"Container\"/></Prototype></Prop>"));
+			string told = null;
+			RunOnExample("PropertyLoaderSettingsDialog", f => new System.Threading.Thread(() =>
+			{
+				try
+				{
+					// The user clicks the source's plug-in options, then their validate button; a message tells of the fetch.
+					TreeView tree = (TreeView)f.Controls.Find("mTreeView", true)[0];
+					IOConfigJobsTests.Click(tree, (System.Drawing.Point)f.Invoke((Func<System.Drawing.Point>)(() =>
+					{
+						System.Drawing.Rectangle node = tree.Nodes[0].Nodes[1].Bounds;
+						return new System.Drawing.Point(node.Left + node.Width / 2, node.Top + node.Height / 2);
+					})));
+					Control validate = null;
+					for (int i = 0; i < 50 && validate == null; i++, System.Threading.Thread.Sleep(200))
+						validate = (Control)f.Invoke((Func<Control>)(() => f.Controls.Find("mValidateButton", true).FirstOrDefault(c => c.Visible)));
+					System.Threading.Thread.Sleep(1000);
+					IOConfigJobsTests.Click(validate);
+					Form message = IOConfigJobsTests.WaitForForm(m => m is NationalInstruments.TestStand.TSUtils.TSMessageBox);
+					told = (string)message.Invoke((Func<string>)(() => message.Controls.Find("mMessageText", true)[0].Text));
+					IOConfigJobsTests.Click(message.Controls.OfType<Button>().First(b => b.Visible));
+					System.Threading.Thread.Sleep(500);
+					IOConfigJobsTests.Click(f.Controls.Find("mOKButton", true)[0]);
+				}
+				catch (Exception)
+				{
+				}
+				// A dialog the clicks did not end is closed, so that the job returns and the test fails.
+				foreach (Form form in ModuleUIDialogTests.OpenForms())
+					try { form.BeginInvoke((Action)form.Close); } catch (Exception) { }
+			}).Start(), "property-loader-advanced", path, "Load Limits");
+			Assert.Equal("ERROR_FETCHING_TABLE", told);
+		}
+
+		[Fact]
 		public void PreviewImportsARowNamedByAnAliasOfTheSourcesAliasFile()
 		{
 			string path = WithAliasFile("Low,Sequence[MainSequence].Step[Check Voltage].Limits.Low");
