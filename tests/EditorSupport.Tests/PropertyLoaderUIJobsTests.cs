@@ -321,7 +321,7 @@ namespace EditorSupport.Tests
 						validate = (Control)f.Invoke((Func<Control>)(() => f.Controls.Find("mValidateButton", true).FirstOrDefault(c => c.Visible)));
 					System.Threading.Thread.Sleep(1000);
 					IOConfigJobsTests.Click(validate);
-					Form message = IOConfigJobsTests.WaitForForm(m => m is NationalInstruments.TestStand.TSUtils.TSMessageBox);
+					Form message = IOConfigJobsTests.WaitForForm(m => m is NationalInstruments.TestStand.TSUtils.TSMessageBox && f.Visible);
 					told = (string)message.Invoke((Func<string>)(() => message.Controls.Find("mMessageText", true)[0].Text));
 					IOConfigJobsTests.Click(message.Controls.OfType<Button>().First(b => b.Visible));
 					System.Threading.Thread.Sleep(500);
@@ -329,11 +329,10 @@ namespace EditorSupport.Tests
 				}
 				catch (Exception)
 				{
+					// A dialog the clicks did not end is closed, so that the job returns and the test fails.
+					try { f.BeginInvoke((Action)f.Close); } catch (Exception) { }
 				}
-				// A dialog the clicks did not end is closed, so that the job returns and the test fails.
-				foreach (Form form in ModuleUIDialogTests.OpenForms())
-					try { form.BeginInvoke((Action)form.Close); } catch (Exception) { }
-			}).Start(), "property-loader-advanced", path, "Load Limits");
+			}) { IsBackground = true }.Start(), "property-loader-advanced", path, "Load Limits");
 			Assert.Equal("ERROR_FETCHING_TABLE", told);
 		}
 
