@@ -309,6 +309,8 @@ namespace EditorSupport.Tests
 			{
 				try
 				{
+					foreach (string dll in Directory.GetFiles(PropertyLoaderUITests.DatabasePlugIn, "*.dll"))
+						File.Copy(dll, Path.Combine(Environment.GetEnvironmentVariable("EDITOR_ENGINE_HOME"), "Components", "PropertyLoader", "PropertyLoader", Path.GetFileName(dll)));
 					// The user clicks the source's plug-in options, then their validate button; a message tells of the fetch.
 					TreeView tree = (TreeView)f.Controls.Find("mTreeView", true)[0];
 					IOConfigJobsTests.Click(tree, (System.Drawing.Point)f.Invoke((Func<System.Drawing.Point>)(() =>

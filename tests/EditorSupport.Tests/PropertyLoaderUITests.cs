@@ -21,6 +21,7 @@ namespace EditorSupport.Tests
 		}
 
 		static readonly string Bin = Path.GetDirectoryName(typeof(PropertyLoaderUITests).Assembly.Location);
+		internal static readonly string DatabasePlugIn = Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48");
 
 		// Runs a host job in its own process, so the real plug-ins load apart from the test's own stand-in plug-ins.
 		internal static string[] RunHost(string home, params string[] args)
@@ -135,7 +136,7 @@ namespace EditorSupport.Tests
 			string dir = Path.Combine(Path.GetTempPath(), table);
 			string plugins = Path.Combine(dir, "Components", "PropertyLoader", "PropertyLoader");
 			Directory.CreateDirectory(plugins);
-			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
+			foreach (string dll in Directory.GetFiles(DatabasePlugIn, "*.dll"))
 				File.Copy(dll, Path.Combine(plugins, Path.GetFileName(dll)));
 			Assert.Equal(0, Shell("PGPASSWORD=postgres psql -q -h localhost -U postgres -c 'CREATE TABLE " + table + " (name text)'"));
 			try { Assert.Contains(table, RunHost(dir, "property-db", "Host=localhost;Username=postgres;Password=postgres;Database=postgres")); }
@@ -153,7 +154,7 @@ namespace EditorSupport.Tests
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "pl" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "Bin"));
-			foreach (string dll in Directory.GetFiles(Path.Combine(Bin, "..", "..", "..", "..", "..", "plugins", "PropertyLoader", "NI_Database", "bin", "Debug", "net48"), "*.dll"))
+			foreach (string dll in Directory.GetFiles(DatabasePlugIn, "*.dll"))
 				File.Copy(dll, Path.Combine(dir, "Bin", Path.GetFileName(dll)));
 			File.Copy(Path.Combine(Bin, "PropertyLoader.dll"), Path.Combine(dir, "Bin", "PropertyLoader.dll"));
 			File.WriteAllText(Path.Combine(dir, "a.seq"), "<PropertyObjectFile kind=\"SequenceFile\"><Prop name=\"\" type=\"Container\"><Prop name=\"Seq\" type=\"Container\"/>" +

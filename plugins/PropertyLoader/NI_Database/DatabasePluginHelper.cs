@@ -12,12 +12,20 @@ namespace NationalInstruments.TestStand.PropertyLoader.NI_Database
 	{
 		/// <summary>
 		/// The names of the tables in the connected database's public schema, sorted. The engine argument is the caller's and
-		/// is not needed here.
+		/// is not needed here. A connection that fails (no server, a refused login, no connection string) lists no tables,
+		/// which the editor shows as a failed fetch.
 		/// </summary>
 		public static List<string> GetTablesInDatabase(string connectionString, object engine)
 		{
 			PlugInFolder.ResolveBeside(typeof(DatabasePluginHelper));
-			return ListTables(connectionString);
+			try
+			{
+				return ListTables(connectionString);
+			}
+			catch (Exception)
+			{
+				return new List<string>();
+			}
 		}
 
 		private static List<string> ListTables(string connectionString)

@@ -299,19 +299,10 @@ namespace NationalInstruments.TestStand.PropertyLoaderUI
                 mComboBoxItems = new List<ComboBoxItem>();
                 // mComboBoxItems is replaced by the out argument, so the empty list created just
                 // before is only a placeholder.
-                try
-                {
-                    mTableNames = DatabaseUtility.GetTableNamesAndPopulateComboBox(mParentPanel.Engine, out mComboBoxItems, lookupString);
-                }
-                catch
-                {
-                    // A fetch that fails (no server, a refused login, no connection string) gives
-                    // no tables, which the callers show as a failed fetch.
-                    mTableNames = new List<string>();
-                }
+                mTableNames = DatabaseUtility.GetTableNamesAndPopulateComboBox(mParentPanel.Engine, out mComboBoxItems, lookupString);
 
-                // The cache key is updated after the fetch, one that failed too, so the same
-                // string is not fetched again until the validate button clears the key.
+                // The cache key is updated only after the fetch returns. If the fetch throws, the
+                // old key stays and the next call tries again.
                 mPreviousConnectionString = lookupString;
                 // The items are reversed once per fetch, right after they arrive. Each item is
                 // then inserted at its own ItemIndex when the comboboxes are filled.
